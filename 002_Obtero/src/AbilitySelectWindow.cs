@@ -1,0 +1,152 @@
+using Beltelio;
+using Obtero.Const;
+using Obtero.Models.Data;
+using UnityEngine;
+using System.Collections.Generic;
+using Obtero.Master;
+
+/// <summary>
+/// Window for picking which ability to practise; the choice, or null, is reported when the window
+/// is torn down.
+/// </summary>
+public class AbilitySelectWindow : WindowSceneRoot {
+
+	public delegate void SelectDelegate(AbilityType? abilityType);
+
+	[SerializeField] AbilitySelectItem[] _abilityItems;
+	[SerializeField] AbilityMeter[] _abilityMeters;
+	[SerializeField] GameObject _closeButton;
+
+	Param _param;
+	AbilityType? _selectedAbility;
+	bool _isShowCloseButton;
+
+	class Param {
+		public AbilityType? 			selectedAbility;
+		public PlayerLargeData 			player;
+		public SelectDelegate 			onSelectedAbility;
+	}
+
+	public static void
+	Open(AbilityType? selectedAbility, PlayerLargeData player, SelectDelegate onSelectedAbility) {
+		Param param = new Param ();
+		param.player = player;
+		param.onSelectedAbility = onSelectedAbility;
+		param.selectedAbility = selectedAbility;
+
+		SceneManager.Instance.AddScene<AbilitySelectWindow> (param: param);
+	}
+
+	public override void InitWithParam(object sceneParam) {
+		_param = (Param) sceneParam;
+		base.InitWithParam (sceneParam);
+	}
+
+	public override void InitAsync(System.Action onComplete) {
+		_selectedAbility = null;
+		if (_param == null || _param.player == null) {
+			Debug.LogError ("_param is null");
+			base.InitAsync (onComplete);
+			return;
+		}
+
+		CloseAbilityMetersCover ();
+
+		_selectedAbility = _param.selectedAbility;
+		// The window can be dismissed without choosing only when an ability was already picked; a
+		// first-time choice is forced.
+		_isShowCloseButton = _selectedAbility.HasValue;
+
+		SetupAbility ();
+
+		_closeButton.SetActive (_isShowCloseButton);
+
+		base.InitAsync (onComplete);
+	}
+
+	void
+	SetupAbility() {
+		PlayerLargeData player = _param.player;
+		if (player == null) {
+			Debug.LogError ("player == null");
+			return;
+		}
+		if (player.positionData == null) {
+			Debug.LogError ("player.positionData == null");
+			return;
+		}
+
+		// This list needs at least as many entries as there are meters, since it is read by meter
+		// index.
+		List<AbilityType> abilitis = player.positionData.abilityTypesForPractice;
+
+		// The bonus is added to every upper value, e.g. an upper value of 40 with a bonus of 5
+		// shows as 45.
+		int upperAbilityBonus = player.GetUpperAbilityBonus ();
+
+		for (int i = 0; i < _abilityMeters.Length; i++) {
+			AbilityType type = abilitis [i];
+			_abilityMeters [i].Setup (
+				gauge: player.GetAbilityGauge (type), 
+				restrictScale: player.GetAbilityGaugeMaxScale (type), 
+				abilityType: type,
+				normalValue: player.GetAbilityValue(type),
+				upperValue: player.GetUpperAbility(type) + upperAbilityBonus
+			);
+
+			bool isSelected = _selectedAbility.HasValue ? type == _selectedAbility.Value : false;
+			_abilityItems [i].Setup (type, OnSelectAbility, isSelected);
+		}
+	}
+
+	void
+	CloseAbilityMetersCover() {
+		foreach (var ability in _abilityMeters) {
+			if (ability != null) {
+				ability.CloseCover();
+			}
+		}
+	}
+
+	void
+	OnSelectAbility(AbilityType abilityType) {
+		CloseAbilityMetersCover ();
+
+		// Tapping the current ability does nothing; any other choice marks it and closes the
+		// window.
+		if (!_selectedAbility.HasValue
+		|| _selectedAbility.Value != abilityType) {
+			foreach (var item in _abilityItems) {
+				item.Select (item.abilityType == abilityType);
+			}
+			_selectedAbility = abilityType;
+			Close ();
+		}
+	}
+
+	void
+	OnCloseButtonClick() {
+		Close ();
+	}
+
+	/// <summary>
+	/// When there is no close button, back is refused so that the user has to pick.
+	/// </summary>
+	public override bool TryClose() {
+		if (_isShowCloseButton) {
+			OnCloseButtonClick ();
+			return true;
+		}
+		return false;
+	}
+
+	public override void Format () {
+		// The callback runs exactly once per opening, here on teardown, and passes null when
+		// nothing was set up.
+		if (_param != null && _param.onSelectedAbility != null) {
+			_param.onSelectedAbility (_selectedAbility);
+		}
+		_param = null;
+		base.Format ();
+	}
+}

@@ -1,0 +1,42 @@
+public static class AvatarAnimationDirectionExt
+{
+	public static bool IsLeft(this BaseAvatarAnimation.Direction direction)
+	{
+		return (direction == BaseAvatarAnimation.Direction.Undefined) ||
+			(direction == BaseAvatarAnimation.Direction.BackLeft);
+	}
+
+	public static bool IsFront(this BaseAvatarAnimation.Direction direction)
+	{
+		return (direction == BaseAvatarAnimation.Direction.Undefined) ||
+			(direction == BaseAvatarAnimation.Direction.FrontRight);
+	}
+
+	/// <summary>
+	/// Maps only the four listed values. Any other direction is returned unchanged, so applying
+	/// Flip twice does not always restore the input.
+	/// </summary>
+	public static BaseAvatarAnimation.Direction Flip(this BaseAvatarAnimation.Direction direction)
+	{
+		// Undefined is treated as FrontRight before flipping, matching IsFront's handling of
+		// Undefined.
+		if (direction == BaseAvatarAnimation.Direction.Undefined)
+		{
+			return BaseAvatarAnimation.Direction.FrontRight;
+		}
+		else if (direction == BaseAvatarAnimation.Direction.FrontRight)
+		{
+			return BaseAvatarAnimation.Direction.FrontLeft;
+		}
+		else if (direction == BaseAvatarAnimation.Direction.BackLeft)
+		{
+			return BaseAvatarAnimation.Direction.BackRight;
+		}
+		else if (direction == BaseAvatarAnimation.Direction.BackRight)
+		{
+			return BaseAvatarAnimation.Direction.BackLeft;
+		}
+
+		return direction;
+	}
+}	// AvatarAnimationDirectionExt

@@ -1,0 +1,27 @@
+namespace Beltelio.Logic.Backend
+{
+	public class JsonNetBackendResponse : BackendResponse
+	{
+		public JsonNetBackendResponse()
+		{
+			error = 0;
+			timestamp = 0;
+			result = null;
+		}
+		
+		public int error { get; set; }
+		public long timestamp { get; set; }
+		/// <summary>
+		/// Declared as object so SmartJsonConverter can fill it with the response class paired with
+		/// the request.
+		/// </summary>
+		public object result { get; set; }
+
+		public int status { get; set; }
+		
+		public override string ToString()
+		{
+			return Newtonsoft.Json.JsonConvert.SerializeObject(this, Newtonsoft.Json.Formatting.Indented);
+		}
+	}
+}

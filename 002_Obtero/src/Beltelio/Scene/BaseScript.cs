@@ -1,0 +1,127 @@
+using System;
+using UnityEngine;
+
+using Beltelio;
+
+namespace Beltelio.Scene
+{
+    /// <summary>
+    /// Base for scene scripts. Init runs at Start and on each later enable, and Format on each
+    /// disable after Start. Overrides of Start, OnEnable or OnDisable must call base to keep this.
+    /// </summary>
+    public class BaseScript : MonoBehaviour
+    {
+        public virtual void Awake()
+        {
+        }
+
+        /// <summary>
+        /// ObjectをEnable(表示状態にする）する度に仕様するStart関数
+        /// </summary>
+        public virtual void OnEnable()
+        {
+            // Scriptが起動される場合があるので、Fase中は、Initしない
+            if (!_startedFlag)
+            {
+                // Unity calls OnEnable before Start on first activation, so returning here keeps
+                // Init from running twice.
+                return;
+            }
+            this.Init();
+        }
+
+        bool _startedFlag = false;
+        /// <summary>
+        /// Objectが始めて有効化した時に一回行われるStart関数です。
+        /// </summary>
+        public virtual void Start()
+        {
+            this.Init();
+            // Set after Init, so if Init throws the flag stays false and later enables and
+            // disables skip Init and Format.
+            _startedFlag = true;
+        }
+
+        /// <summary>
+        /// ObjectをDisable(非表示状態にする）する度に仕様するDestory関数
+        /// </summary>
+        public virtual void OnDisable()
+        {
+            // Scriptが起動される場合があるので、Fase中は、Initしない
+            if (!_startedFlag)
+            {
+                return;
+            }
+            this.Format();
+        }
+
+        public virtual void OnDestroy()
+        {
+
+        }
+
+        /// <summary>
+        /// SceneManagerに使い始める事が知らしめた時に一回呼び出される関数です。
+        /// </summary>
+        public virtual void Init()
+        { }
+
+        /// <summary>
+        /// SceneManagerに使うんじまえ事が知らしめた時に一回呼び出される関数です。
+        /// </summary>
+        public virtual void Format()
+        { }
+
+        protected virtual void Preformat()
+        {
+        }
+
+        public bool isDestroiedObject
+        {
+            get
+            {
+                return BaseScript.IsDestroiedObject(this);
+            }
+        }
+        /// <summary>
+        ///MonoBehaviourから削除されているか判断します。
+        ///gameObjectコンポーネントを取得する時にMonoBehaviourの特性を利用します。
+        /// </summary>
+        /// <returns><c>true</c> if this instance is destroied object the specified mono; otherwise, <c>false</c>.</returns>
+        /// <param name="mono">Mono.</param>
+        public static bool IsDestroiedObject(MonoBehaviour mono)
+        {
+            try
+            {
+                // Unity's == treats a destroyed object as null. Touching a destroyed component may
+                // throw instead, which is caught below.
+                return mono.gameObject == null;
+            }
+            catch (NullReferenceException nullrefe)
+            {
+                // Reached when mono itself is a C# null.
+                return true;
+            }
+            catch (MissingReferenceException invalidOprationE)
+            {
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// IsDestroiedObjectをかえり値だけ変えて実行したものです。
+        /// </summary>
+        /// <returns><c>true</c> if this instance is undestroied need objects; otherwise, <c>false</c>.</returns>
+        public virtual bool IsUndestroiedNeedObjects()
+        {
+            return !this.isDestroiedObject;
+        }
+
+        public SceneRootBase GetSceneRoot()
+        {
+            // Finds the scene by the root GameObject's name, so renaming the root breaks the
+            // lookup.
+            return Singleton<SceneManager>.Instance.GetScene(this.transform.root.gameObject.name);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using Obtero.Models.Data;
+using Obtero.Logic;
+using Obtero.Service;
+
+/// <summary>
+/// Game entry that also shows the winner's name; topName and topId must be set on the param by the
+/// caller.
+/// </summary>
+public class BlockWinnerTournamentItem : GameTournamentItem
+{
+    [SerializeField] protected SpacingLabel _teamName;
+
+    public override void SetUp(TournamentItem.TournamentItemParam param) {
+        base.SetUp(param);
+
+        _teamName.text = _param.topName;
+    }
+
+    public void OnClickTeamNameButton() {
+        if (_param.topId > 0) {
+            ProfileServiceGenerated.New().GetState().ChangeSceneToTeamTop(_param.topId);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary> ダンジョン挑戦画面のフッターの表示位置 </summary>
+public enum DTFooterPosition {
+	/// <summary> 表示状態（フル表示）</summary>
+	Full,
+	/// <summary> 表示状態（フル表示以外）</summary>
+	Show,
+	/// <summary> 非表示状態</summary>
+	Hide,
+    /// <summary> 表示状態（さらにフッターを表示）</summary>
+    OverFull,
+}

@@ -1,0 +1,111 @@
+using UnityEngine;
+using _lineSetting = GameDefenderMoveController._lineSetting;
+using _animationPattern = GameDefenderMoveController._animationPattern;
+using _moverSetting = GameDefenderMoveController._moverSetting;
+
+public class LineWorkBounder_6 {
+	public LineWorkBounder_6(){}
+
+	/// <summary>
+	/// Builds a fresh setting on every call, holding a single pattern, so callers can edit the
+	/// result without touching other callers' copies.
+	/// </summary>
+	public static _lineSetting GetLineSetting() {
+		_lineSetting lineSetting = new  _lineSetting();
+		_animationPattern pattern1 = new _animationPattern();
+		// This number matches positionNumber 6, the fielder given GoroCatchPose below. Change both
+		// together.
+		pattern1.catchAnimationNumber = 6;
+		pattern1.catchSoundShowTime = 0.5f;
+		_moverSetting mover;
+		// Exactly nine movers must be added, in fielder order. The index-based assignments below
+		// read movers[0] to movers[8] and would throw if fewer were added.
+		mover = new _moverSetting();
+		// A zero offset leaves this fielder where the controller places it. In this play positions
+		// 1, 2, 8 and 9 keep a zero offset.
+		mover.relativePosition = new Vector3(0,0,0);
+		mover.scale = new Vector3(0.4499969f,0.4499969f,0);
+		pattern1.movers.Add(mover);
+		mover = new _moverSetting();
+		mover.relativePosition = new Vector3(0,0,0);
+		mover.scale = new Vector3(0.5f,0.5f,0);
+		pattern1.movers.Add(mover);
+		mover = new _moverSetting();
+		mover.relativePosition = new Vector3(58.7f,-46.5f,0);
+		mover.scale = new Vector3(0.5f,0.5f,0);
+		pattern1.movers.Add(mover);
+		mover = new _moverSetting();
+		mover.relativePosition = new Vector3(-17.2f,12.9f,0);
+		mover.scale = new Vector3(0.3499908f,0.3499908f,0);
+		pattern1.movers.Add(mover);
+		mover = new _moverSetting();
+		mover.relativePosition = new Vector3(36.3f,11.95f,0);
+		// The x and y scales are kept equal. The z scale stays 0 for every mover.
+		mover.scale = new Vector3(0.35998535f,0.35998535f,0);
+		pattern1.movers.Add(mover);
+		mover = new _moverSetting();
+		mover.relativePosition = new Vector3(-28.5f,-54.6f,0);
+		mover.scale = new Vector3(0.37998962f,0.37998962f,0);
+		pattern1.movers.Add(mover);
+		mover = new _moverSetting();
+		mover.relativePosition = new Vector3(58.1f,-20.9f,0);
+		mover.scale = new Vector3(0.2899933f,0.2899933f,0);
+		pattern1.movers.Add(mover);
+		mover = new _moverSetting();
+		mover.relativePosition = new Vector3(0,0,0);
+		mover.scale = new Vector3(0.25f,0.25f,0);
+		pattern1.movers.Add(mover);
+		mover = new _moverSetting();
+		mover.relativePosition = new Vector3(0,0,0);
+		mover.scale = new Vector3(0.2999878f,0.2999878f,0);
+		pattern1.movers.Add(mover);
+
+		// positionNumber is always the list index plus one. Reordering the adds above would give
+		// the offsets and scales to different fielders.
+		pattern1.movers[0].positionNumber = 1;
+		pattern1.movers[1].positionNumber = 2;
+		pattern1.movers[2].positionNumber = 3;
+		pattern1.movers[3].positionNumber = 4;
+		pattern1.movers[4].positionNumber = 5;
+		pattern1.movers[5].positionNumber = 6;
+		pattern1.movers[6].positionNumber = 7;
+		pattern1.movers[7].positionNumber = 8;
+		pattern1.movers[8].positionNumber = 9;
+
+		pattern1.movers[0].animationName = PlayerAvatarAnimation.AnimationName.Crouth.ToString();
+		pattern1.movers[1].animationName = PlayerAvatarAnimation.AnimationName.DefenceStand.ToString();
+		pattern1.movers[2].animationName = PlayerAvatarAnimation.AnimationName.Crouth.ToString();
+		pattern1.movers[3].animationName = PlayerAvatarAnimation.AnimationName.Crouth.ToString();
+		pattern1.movers[4].animationName = PlayerAvatarAnimation.AnimationName.Crouth.ToString();
+		// Position 6 takes the catch pose, in line with catchAnimationNumber 6. The others crouch,
+		// except position 2, who stands.
+		pattern1.movers[5].animationName = PlayerAvatarAnimation.AnimationName.GoroCatchPose.ToString();
+		pattern1.movers[6].animationName = PlayerAvatarAnimation.AnimationName.Crouth.ToString();
+		pattern1.movers[7].animationName = PlayerAvatarAnimation.AnimationName.Crouth.ToString();
+		pattern1.movers[8].animationName = PlayerAvatarAnimation.AnimationName.Crouth.ToString();
+
+		pattern1.movers[0].direction = BaseAvatarAnimation.Direction.FrontLeft;
+		pattern1.movers[1].direction = BaseAvatarAnimation.Direction.BackRight;
+		pattern1.movers[2].direction = BaseAvatarAnimation.Direction.FrontLeft;
+		pattern1.movers[3].direction = BaseAvatarAnimation.Direction.FrontLeft;
+		pattern1.movers[4].direction = BaseAvatarAnimation.Direction.FrontRight;
+		pattern1.movers[5].direction = BaseAvatarAnimation.Direction.FrontRight;
+		pattern1.movers[6].direction = BaseAvatarAnimation.Direction.FrontRight;
+		pattern1.movers[7].direction = BaseAvatarAnimation.Direction.FrontLeft;
+		pattern1.movers[8].direction = BaseAvatarAnimation.Direction.FrontLeft;
+
+		pattern1.movers[0].moveDuration = 0.1f;
+		pattern1.movers[1].moveDuration = 0.1f;
+		pattern1.movers[2].moveDuration = 0.3f;
+		pattern1.movers[3].moveDuration = 0.2f;
+		// 0.25 sits between the 0.2 and 0.3 used elsewhere. It is the only quarter-step time in
+		// these plays.
+		pattern1.movers[4].moveDuration = 0.25f;
+		pattern1.movers[5].moveDuration = 0.3f;
+		pattern1.movers[6].moveDuration = 0.3f;
+		pattern1.movers[7].moveDuration = 0.2f;
+		pattern1.movers[8].moveDuration = 0.1f;
+		lineSetting.animationPattern.Add(pattern1);
+		return lineSetting;
+	}
+}

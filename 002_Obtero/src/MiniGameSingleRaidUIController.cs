@@ -1,0 +1,9 @@
+using UnityEngine;
+using Holoville.HOTween;
+
+/// <summary>
+/// RAIDイベントのUIクラス.
+/// </summary>
+public class MiniGameSingleRaidUIController : MiniGameRaidUIController
+{
+}

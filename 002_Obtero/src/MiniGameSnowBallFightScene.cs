@@ -1,0 +1,26 @@
+using Obtero.Const;
+using Obtero.Models.State;
+
+public class MiniGameSnowBallFightScene : MiniGameScene
+{
+	public static void PlayEventAnimation(MiniGameScene.SceneParam param)
+	{
+		MiniGameSnowBallFightScene scene = Beltelio.Singleton<SceneManager>.Instance.GetActiveScene<MiniGameSnowBallFightScene>();
+		if (scene != null)
+		{
+			scene.Play(param);
+			return;
+		}
+		Beltelio.Singleton<SceneManager>.Instance.AddScene<MiniGameSnowBallFightScene>(null, param);
+	}
+
+    public override void StartScene()
+    {
+        base.StartScene();
+    }
+
+    protected override void Complete()
+    {
+        base.Complete();
+    }
+}

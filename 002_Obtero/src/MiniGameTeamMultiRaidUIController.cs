@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// チーム複数レイドイベントのUIクラス.
+/// </summary>
+public class MiniGameTeamMultiRaidUIController : MiniGameRaidUIController
+{
+}

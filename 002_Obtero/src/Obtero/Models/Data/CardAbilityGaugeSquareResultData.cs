@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+using Newtonsoft.Json;
+using Obtero.Common;
+using Obtero.Models.State;
+using Newtonsoft.Json.Linq;
+using Obtero.Difinition;
+using BeltelioUtil.Exception;
+using Obtero.Models.Data.Response;
+using Obtero.Commond;
+using GarvatroErr = Obtero.Common.Error;
+
+namespace Obtero.Models.Data {
+	/// <summary>
+	/// The result of using an ability-gauge card, which is the updated squares.
+	/// </summary>
+	[System.Serializable]
+	public class CardAbilityGaugeSquareResultData : CardResultBase {
+		public CardAbilityGaugeSquareResultData() {
+		}
+
+		public virtual void Merge(Obtero.Models.Data.CardResultBase data) {
+			this.squares = data.squares;
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+using Newtonsoft.Json;
+using Obtero.Common;
+using Obtero.Models.State;
+using Newtonsoft.Json.Linq;
+using Obtero.Difinition;
+using BeltelioUtil.Exception;
+using Obtero.Models.Data.Response;
+using Obtero.Commond;
+using GarvatroErr = Obtero.Common.Error;
+
+namespace Obtero.Models.Data {
+	/// <summary>
+	/// Card attributes that carry the number of dice to use.
+	/// </summary>
+	[System.Serializable]
+	public class CardDiceCountAttrsData : CardAttrsBase {
+		[JsonProperty("dice_count")]
+		public int diceCount;
+
+		public  CardDiceCountAttrsData() {
+		}
+
+		public virtual void Merge(Obtero.Models.Data.CardAttrsBase data) {
+		}
+	}
+}

@@ -1,0 +1,60 @@
+using System;
+using UnityEngine;
+using Newtonsoft.Json;
+using Obtero.Common;
+using Obtero.Models.State;
+using Newtonsoft.Json.Linq;
+using Obtero.Difinition;
+using BeltelioUtil.Exception;
+using Obtero.Models.Data.Response;
+using Obtero.Commond;
+using GarvatroErr = Obtero.Common.Error;
+
+namespace Obtero.Models.Data {
+	/// <summary>
+	/// One reward of a serial campaign. It is linked back to the campaign by
+	/// commonSerialCampaignId.
+	/// </summary>
+	[System.Serializable]
+	public class CommonSerialCampaignIncentiveData : AbstractEntity, IdentifiableEntity, ProductEntity {
+		int _id;
+		Obtero.Models.Data.Const.ProductType _productType;
+		int _productNumber;
+		int _amount;
+		ProductParameters _productParameters;
+		[JsonProperty("common_serial_campaign_id")]
+		public int commonSerialCampaignId;
+
+		public  CommonSerialCampaignIncentiveData() {
+		}
+
+		[JsonProperty("id")]
+		public virtual int id {
+			get { return _id; }
+			set { this._id = value; }
+		}
+		[JsonProperty("product_type")]
+		public virtual Obtero.Models.Data.Const.ProductType productType {
+			get { return _productType; }
+			set { this._productType = value; }
+		}
+		[JsonProperty("product_number")]
+		public virtual int productNumber {
+			get { return _productNumber; }
+			set { this._productNumber = value; }
+		}
+		[JsonProperty("amount")]
+		public virtual int amount {
+			get { return _amount; }
+			set { this._amount = value; }
+		}
+		/// <summary>
+		/// productParameters may be null when the JSON omits it.
+		/// </summary>
+		[JsonProperty("product_parameters")]
+		public virtual Obtero.Models.Data.ProductParameters productParameters {
+			get { return _productParameters; }
+			set { this._productParameters = value; }
+		}
+	}
+}

@@ -1,0 +1,52 @@
+using Beltelio.Logic.Backend;
+using System.Collections.Generic;
+
+namespace Obtero.Models.Data.Request
+{
+	/// <summary>
+	/// POST ad/info; needs a session and ad_id.
+	/// </summary>
+	public class AdCountRequest : AbstractRequest
+	{
+		public AdCountRequest ()
+		{
+		}
+
+		private Dictionary<string, Requirement> _parameterKeys;
+
+		public override string path {
+			get {
+				return "ad/info";
+			}
+		}
+
+		public override BackendRequest.RequestMethod requestMethod {
+			get {
+				return BackendRequest.RequestMethod.POST;
+			}
+		}
+
+		/// <summary>
+		/// Built lazily once per instance and then reused.
+		/// </summary>
+		public override Dictionary<string, Requirement> parameterKeys {
+			get {
+				if (this._parameterKeys != null) {
+					return this._parameterKeys;
+				}
+
+				this._parameterKeys = new Dictionary<string, Requirement> ();
+				this._parameterKeys.Add ("session", Requirement.Required);
+				this._parameterKeys.Add ("ad_id", Requirement.Required);
+
+				return this._parameterKeys;
+			}
+		}
+
+		public override bool isSignatureRequired {
+			get {
+				return false;
+			}
+		}
+	}
+}

@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using Beltelio.ExpandServices;
+using Beltelio.Logic.Backend;
+namespace Obtero.Models.Data.Request
+{
+    /// <summary>
+    /// Request for event/information, fetched with GET and not signed.
+    /// </summary>
+    public class EventInformationRequest : AbstractRequest
+    {
+        public EventInformationRequest() : base()
+        {}
+
+        public override string path
+        {
+            get
+            {
+                return "event/information";
+            }
+        }
+
+        public override BackendRequest.RequestMethod requestMethod
+        {
+            get
+            {
+                return BackendRequest.RequestMethod.GET;
+            }
+        }
+
+        Dictionary<string, AbstractRequest.Requirement> _parameterKeys;
+        public override Dictionary<string, AbstractRequest.Requirement> parameterKeys
+        {
+            get
+            {
+                // The table is built once per instance, and later reads return that same
+                // dictionary.
+                if(_parameterKeys != null) return _parameterKeys;
+                // Only session and event_id are taken, and both are required.
+                _parameterKeys = new Dictionary<string, AbstractRequest.Requirement>()
+                {
+                    { "session", AbstractRequest.Requirement.Required} ,
+                    { "event_id", AbstractRequest.Requirement.Required} ,
+                };
+                return _parameterKeys;
+            }
+        }
+
+        public override bool isSignatureRequired
+        {
+            get
+            {
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using Beltelio.Logic.Backend;
+
+namespace Obtero.Models.Data.Request
+{
+    /// <summary>フレンド・コレクション/ペア練習ステータス更新のリクエスト</summary>
+    public class FriendChangePairTrainingAndCollectionStatusRequest : AbstractRequest
+    {
+        /// <summary>Parameter keys to request the backend.</summary>
+        private Dictionary<string, Requirement> _parameterKeys;
+
+        /// <summary>Initializes a new instance of the <see cref="Obtero.Models.Data.Request.FriendChangePairTrainingAndCollectionStatusRequest"/> class.</summary>
+        public FriendChangePairTrainingAndCollectionStatusRequest()
+        {
+        }
+
+        /// <summary>Gets the path.</summary>
+        public override string path
+        {
+            // Only this path separates it from the favourite status request, because the key
+            // tables match.
+            get { return "friend/change_pair_training_and_collection_status"; }
+        }
+
+        /// <summary>Gets the request method.</summary>
+        public override BackendRequest.RequestMethod requestMethod
+        {
+            get { return BackendRequest.RequestMethod.POST; }
+        }
+
+        /// <summary>Gets the parameter keys.</summary>
+        public override Dictionary<string, Requirement> parameterKeys
+        {
+            get
+            {
+                // Cached after the first build, so the same dictionary is returned on every later
+                // call.
+                if (_parameterKeys != null)
+                {
+                    return _parameterKeys;
+                }
+
+                _parameterKeys = new Dictionary<string, Requirement>();
+                _parameterKeys.Add("session", Requirement.Required);
+                _parameterKeys.Add("target_id", Requirement.Required);
+                // Required. The meaning of the status values is not defined in this class.
+                _parameterKeys.Add("status", Requirement.Required);
+
+                return _parameterKeys;
+            }
+        }
+
+        /// <summary>署名の有無</summary>
+        /// <value><c>true</c> 署名あり(デフォルト)；<c>false</c> 署名なし。ログイン画面などで署名を付けられないリクエストは false にする。</value>
+        public override bool isSignatureRequired
+        {
+            // Always false, so this request is unsigned.
+            get { return false; }
+        }
+    }
+}

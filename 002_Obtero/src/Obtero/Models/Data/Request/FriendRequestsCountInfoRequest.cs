@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using Beltelio.Logic.Backend;
+
+namespace Obtero.Models.Data.Request
+{
+    /// <summary>フレンド申請関連の件数取得のリクエスト</summary>
+    public class FriendRequestsCountInfoRequest : AbstractRequest
+    {
+        /// <summary>Parameter keys to request the backend.</summary>
+        private Dictionary<string, Requirement> _parameterKeys;
+
+        /// <summary>Initializes a new instance of the <see cref="Obtero.Models.Data.Request.FriendRequestsCountInfoRequest"/> class.</summary>
+        public FriendRequestsCountInfoRequest()
+        {
+        }
+
+        /// <summary>Gets the path.</summary>
+        public override string path
+        {
+            // GET endpoint whose only parameter is the session.
+            get { return "friend/requests_count_info"; }
+        }
+
+        /// <summary>Gets the request method.</summary>
+        public override BackendRequest.RequestMethod requestMethod
+        {
+            get { return BackendRequest.RequestMethod.GET; }
+        }
+
+        /// <summary>Gets the parameter keys.</summary>
+        public override Dictionary<string, Requirement> parameterKeys
+        {
+            get
+            {
+                // Built on the first read and cached for all later calls.
+                if (_parameterKeys != null)
+                {
+                    return _parameterKeys;
+                }
+
+                _parameterKeys = new Dictionary<string, Requirement>();
+                // Session is the only key in this table.
+                _parameterKeys.Add("session", Requirement.Required);
+
+                return _parameterKeys;
+            }
+        }
+
+        /// <summary>署名の有無</summary>
+        /// <value><c>true</c> 署名あり(デフォルト)；<c>false</c> 署名なし。ログイン画面などで署名を付けられないリクエストは false にする。</value>
+        public override bool isSignatureRequired
+        {
+            // Always false, so this request goes out unsigned.
+            get { return false; }
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using Beltelio.Logic.Backend;
+
+namespace Obtero.Models.Data.Request
+{
+	/// <summary>
+	/// Sent as POST to lobi_oauth_uri with only the session key.
+	/// </summary>
+	public class LobiOauthUriRequest : AbstractRequest
+	{
+		private Dictionary<string, Requirement> _parameterKeys;
+
+		public LobiOauthUriRequest()
+		{
+		}
+
+		public override string path
+		{
+			get { return "lobi_oauth_uri"; }
+		}
+
+		public override BackendRequest.RequestMethod requestMethod
+		{
+			get { return BackendRequest.RequestMethod.POST; }
+		}
+
+		public override Dictionary<string, Requirement> parameterKeys
+		{
+			get {
+				// The table is built lazily once, and later reads return the same instance.
+				if(_parameterKeys != null) return _parameterKeys;
+				_parameterKeys = new Dictionary<string, Requirement>();
+				_parameterKeys.Add("session", Requirement.Required);
+				return _parameterKeys;
+			}
+		}
+
+		public override bool isSignatureRequired
+		{
+			get { return false; }
+		}
+	}
+
+}

@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using Beltelio.Logic.Backend;
+using Beltelio.Logic.Exception;
+using Beltelio.Logic.Exception.Backend;
+using Beltelio.Logic.Exception.Json;
+using Beltelio.Logic.Result;
+using Beltelio.Logic.Util.Different;
+using UnityEngine;
+
+namespace Obtero.Models.Data.Request
+{
+	/// <summary>
+	/// Non-boss form of MeteorBossUpdateInfoRequest. It omits meteor_token and remain_life and
+	/// keeps session, meteor_result and event_id.
+	/// </summary>
+	public class MeteorUpdateInfoRequest : AbstractRequest
+	{
+		/// <summary>
+		/// パス
+		/// ベースURL以下のパスを指定
+		/// </summary>
+		public override string path
+		{
+			get { return "meteor/update_info"; }
+		}
+		
+		/// <summary>
+		/// リクエストメソッド
+		/// RequestMethodを指定
+		/// </summary>
+		public override BackendRequest.RequestMethod requestMethod
+		{
+			get { return BackendRequest.RequestMethod.POST; }
+		}
+
+        Dictionary<string, Requirement> _parameterKeys = null;
+
+		/// <summary>
+		/// リクエストパラメータ名とRequirement
+		/// (※指定しないパラメータはOptionalとみなして送信しません)
+		/// </summary>
+		public override Dictionary<string, Requirement> parameterKeys
+		{
+			get
+            {
+                // Built once on the first read. Later reads return that same dictionary.
+                if (this._parameterKeys != null)
+                {
+                    return this._parameterKeys;
+                }
+                
+                this._parameterKeys = new Dictionary<string, Requirement>();
+                this._parameterKeys.Add("session", Requirement.Required);
+				this._parameterKeys.Add("meteor_result", Requirement.Required);
+				this._parameterKeys.Add("event_id", Requirement.Required);
+
+                return this._parameterKeys;
+            }
+		}
+
+		/// <summary>
+		/// 署名の必要有無(将来的な削除予定)
+		/// 必要有りならリクエストURL末尾に"/"を追加し
+		/// isSignatureRequired = trueにする
+		/// </summary>
+		public override bool isSignatureRequired
+		{
+			// Signed, like the other calls that send meteor_result.
+			get { return true; }
+		}
+	}
+}

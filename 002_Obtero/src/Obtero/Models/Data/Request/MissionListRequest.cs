@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using Beltelio.Logic.Backend;
+using Beltelio.Logic.Exception;
+using Beltelio.Logic.Exception.Backend;
+using Beltelio.Logic.Exception.Json;
+using Beltelio.Logic.Result;
+using Beltelio.Logic.Util.Different;
+using UnityEngine;
+
+namespace Obtero.Models.Data.Request
+{
+	/// <summary>
+	/// カテゴリータイプに属するミッションリストを返します
+	/// </summary>
+	public class MissionListRequest : AbstractRequest
+	{
+		/// <summary>
+		/// パス
+		/// ベースURL以下のパスを指定
+		/// </summary>
+		public override string path
+		{
+			get { return "mission/list"; }
+		}
+		
+		/// <summary>
+		/// リクエストメソッド
+		/// RequestMethodを指定
+		/// </summary>
+		public override BackendRequest.RequestMethod requestMethod
+		{
+			// GET with session as its only key. The mission calls that change state use POST.
+			get { return BackendRequest.RequestMethod.GET; }
+		}
+
+        Dictionary<string, Requirement> _parameterKeys = null;
+
+		/// <summary>
+		/// リクエストパラメータ名とRequirement
+		/// (※指定しないパラメータはOptionalとみなして送信しません)
+		/// </summary>
+		public override Dictionary<string, Requirement> parameterKeys
+		{
+			get
+            {
+                // Built on the first read and reused. The same dictionary is returned each time.
+                if (this._parameterKeys != null)
+                {
+                    return this._parameterKeys;
+                }
+                
+                this._parameterKeys = new Dictionary<string, Requirement>();
+                this._parameterKeys.Add("session", Requirement.Required);
+
+                return this._parameterKeys;
+            }
+		}
+
+		/// <summary>
+		/// 署名の必要有無(将来的な削除予定)
+		/// 必要有りならリクエストURL末尾に"/"を追加し
+		/// isSignatureRequired = trueにする
+		/// </summary>
+		public override bool isSignatureRequired
+		{
+			// Unsigned, like the other mission calls.
+			get { return false; }
+		}
+	}
+}

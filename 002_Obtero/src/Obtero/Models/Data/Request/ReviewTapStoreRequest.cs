@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using Beltelio.Logic.Backend;
+
+namespace Obtero.Models.Data.Request
+{
+    /// <summary>
+    /// レビュー評価時のストア遷移APIリクエストを表すクラス.
+    /// </summary>
+    public class ReviewTapStoreRequest : AbstractRequest
+    {
+        /// <summary>
+        /// Null until the parameterKeys getter first runs; after that it holds the cached key
+        /// table.
+        /// </summary>
+        private Dictionary<string, AbstractRequest.Requirement> _parameterKeys = null;
+
+        /// <summary>
+        /// Path.
+        /// </summary>
+        public override string path
+        {
+            get
+            {
+                return "mypage/review_tap_store";
+            }
+        }
+
+        public override BackendRequest.RequestMethod requestMethod
+        {
+            get
+            {
+                // Sent as GET with only the session, so no extra data travels with the store-tap
+                // call.
+                return BackendRequest.RequestMethod.GET;
+            }
+        }
+
+        public override Dictionary<string, AbstractRequest.Requirement> parameterKeys
+        {
+            get
+            {
+                // The table is built once per instance; later reads return the same dictionary.
+                if (this._parameterKeys != null)
+                {
+                    return this._parameterKeys;
+                }
+                this._parameterKeys = new Dictionary<string, AbstractRequest.Requirement>();
+                this._parameterKeys.Add("session", AbstractRequest.Requirement.Required);
+                return this._parameterKeys;
+            }
+        }
+
+        public override bool isSignatureRequired
+        {
+            get
+            {
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+using Obtero.Models.Data;
+
+namespace Obtero.Models.Data.Response
+{
+    /// <summary>
+    /// Player switch reply; playerSwitchSeqNumber orders the switches.
+    /// </summary>
+    [Serializable]
+    public class GamePlayerSwitchResponse : AbstractEntity, GameDTUpdateResponseDataEntity
+    {
+        private List<GameTimelineLargeData> _gameTimelines;
+
+        [JsonProperty("game_timelines")]
+
+        public virtual List<GameTimelineLargeData> gameTimelines
+        {
+            get { return _gameTimelines; }
+            set { _gameTimelines = value; }
+        }
+
+        private List<GameCheerInfoData> _gameCheerInfo;
+
+        [JsonProperty("game_cheer_info")]
+
+        public virtual List<GameCheerInfoData> gameCheerInfo
+        {
+            get { return _gameCheerInfo; }
+            set { _gameCheerInfo = value; }
+        }
+
+        [JsonProperty("from_player")]
+
+        public PlayerLargeData fromPlayer;
+
+        [JsonProperty("to_player")]
+
+        public PlayerLargeData toPlayer;
+
+        [JsonProperty("player_switch_seq_number")]
+
+        public Int64 playerSwitchSeqNumber;
+
+        private String _inningsModifiedEpoch;
+
+        [JsonProperty("innings_modified_epoch")]
+
+        public virtual String inningsModifiedEpoch
+        {
+            get { return _inningsModifiedEpoch; }
+            set { _inningsModifiedEpoch = value; }
+        }
+
+        private String _teamsModifiedEpoch;
+
+        [JsonProperty("teams_modified_epoch")]
+
+        public virtual String teamsModifiedEpoch
+        {
+            get { return _teamsModifiedEpoch; }
+            set { _teamsModifiedEpoch = value; }
+        }
+
+        /// <summary>
+        /// Builds a plain switch reply from the designated variant so one path handles both. Base
+        /// entity data is not copied, and lists and players are shared, not cloned. A null content
+        /// throws.
+        /// </summary>
+        public static GamePlayerSwitchResponse Merge(GamePlayerSwitchWithDesignatedResponse content)
+        {
+            return new GamePlayerSwitchResponse()
+            {
+                fromPlayer = content.fromPlayer,
+                playerSwitchSeqNumber = content.playerSwitchSeqNumber,
+                toPlayer = content.toPlayer,
+                gameCheerInfo = content.gameCheerInfo,
+                gameTimelines = content.gameTimelines,
+                inningsModifiedEpoch = content.inningsModifiedEpoch,
+                teamsModifiedEpoch = content.teamsModifiedEpoch,
+            };
+        }
+    }
+}

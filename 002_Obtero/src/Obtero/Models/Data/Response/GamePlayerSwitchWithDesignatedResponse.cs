@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+using Obtero.Models.Data;
+
+namespace Obtero.Models.Data.Response
+{
+    /// <summary>
+    /// Same members as GamePlayerSwitchResponse; it is turned into that type through Merge.
+    /// </summary>
+    [Serializable]
+    public class GamePlayerSwitchWithDesignatedResponse : AbstractEntity, GameDTUpdateResponseDataEntity
+    {
+        private List<GameTimelineLargeData> _gameTimelines;
+
+        [JsonProperty("game_timelines")]
+
+        public virtual List<GameTimelineLargeData> gameTimelines
+        {
+            get { return _gameTimelines; }
+            set { _gameTimelines = value; }
+        }
+
+        private List<GameCheerInfoData> _gameCheerInfo;
+
+        [JsonProperty("game_cheer_info")]
+
+        public virtual List<GameCheerInfoData> gameCheerInfo
+        {
+            get { return _gameCheerInfo; }
+            set { _gameCheerInfo = value; }
+        }
+
+        [JsonProperty("from_player")]
+
+        public PlayerLargeData fromPlayer;
+
+        [JsonProperty("to_player")]
+
+        public PlayerLargeData toPlayer;
+
+        [JsonProperty("player_switch_seq_number")]
+
+        public Int64 playerSwitchSeqNumber;
+
+        private String _inningsModifiedEpoch;
+
+        [JsonProperty("innings_modified_epoch")]
+
+        public virtual String inningsModifiedEpoch
+        {
+            get { return _inningsModifiedEpoch; }
+            set { _inningsModifiedEpoch = value; }
+        }
+
+        private String _teamsModifiedEpoch;
+
+        [JsonProperty("teams_modified_epoch")]
+
+        public virtual String teamsModifiedEpoch
+        {
+            get { return _teamsModifiedEpoch; }
+            set { _teamsModifiedEpoch = value; }
+        }
+    }
+}

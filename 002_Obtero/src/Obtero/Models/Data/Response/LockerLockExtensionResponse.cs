@@ -1,0 +1,20 @@
+using System;
+using Obtero.Models.Data.Response;
+using Newtonsoft.Json;
+
+namespace Obtero.Models.Data.Response
+{
+	/// <summary>
+	/// The lock state is read from "status" through BoolConverter, next to the target id.
+	/// </summary>
+	[Serializable]
+	public class LockerLockExtensionResponse : AbstractEntity {
+		
+		[JsonProperty("user_extension_id")]
+		public long userExtensionId;
+		
+		[JsonConverter(typeof(BoolConverter)),JsonProperty("status")]	
+		public bool status;
+		
+	}
+}

@@ -1,0 +1,55 @@
+namespace Obtero.Models.Data.Response
+{
+    using System;
+    using Newtonsoft.Json;
+
+    /// <summary>流星獲得API返却データ</summary>
+    [Serializable]
+    public class MeteorBossRefillBallResponse : MeteorBossCollectData
+    {
+        /// <summary>
+        /// Json.NET instantiates the reply through this constructor before assigning fields.
+        /// </summary>
+        public MeteorBossRefillBallResponse() {}
+
+        /// <summary>流星ボール数</summary>
+        [JsonProperty("current_physical")]
+        public int currentPhysical;
+        /// <summary>流星ボール回復時間</summary>
+        [JsonConverter(typeof(ObteroApi.Unity.Json.DateTimeConverter))]
+        [JsonProperty("physical_updated_at")]
+        public DateTime physicalUpdatedAt;
+
+        /// <summary>
+        /// Overwrites every listed inherited field with data's values, nulls included.
+        /// currentPhysical and physicalUpdatedAt are untouched and keep what this reply parsed. A
+        /// null data throws before any change, and reference values are shared with data.
+        /// </summary>
+        public virtual void Merge(MeteorBossCollectData data)
+        {
+            this.teamId = data.teamId;
+            this.friendNum = data.friendNum;
+            this.teamEventCheers = data.teamEventCheers;
+            this.teamEventFeverPoint = data.teamEventFeverPoint;
+            this.termNumber = data.termNumber;
+            this.userEventFeverPoint = data.userEventFeverPoint;
+            this.userMeteorBall = data.userMeteorBall;
+            this.coin = data.coin;
+            this.player = data.player;
+            this.userEventPoints = data.userEventPoints;
+            this.teamEventPoints = data.teamEventPoints;
+            this.eventUserRanking = data.eventUserRanking;
+            this.eventTeamRanking = data.eventTeamRanking;
+            this.reinitRequired = data.reinitRequired;
+            this.sleepTime = data.sleepTime;
+            this.userItems = data.userItems;
+            this.userGameItems = data.userGameItems;
+            this.userCutieGrowthItems = data.userCutieGrowthItems;
+            this.userCutieCureItems = data.userCutieCureItems;
+            this.userCutieUtilityItems = data.userCutieUtilityItems;
+            this.userSkillBooks = data.userSkillBooks;
+            this.userUnlockedCuties = data.userUnlockedCuties;
+            this.userMeteorBoss = data.userMeteorBoss;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+
+
+namespace Obtero.Models.Data.Response
+{
+    /// <summary>
+    /// Empty reply; only the AbstractEntity fields are read.
+    /// </summary>
+    [System.Serializable]
+    public class ReportErrorResponse : AbstractEntity
+    {    }
+    
+}

@@ -1,0 +1,16 @@
+namespace Obtero.Models.Data.Response
+{
+	using System;
+	using Newtonsoft.Json;
+	
+	/// <summary>
+	/// Carries no fields; only a successful reply matters.
+	/// </summary>
+	[Serializable()]
+	public class TutorialPassCheckPointResponse : AbstractEntity
+	{
+		#region TutorialPassCheckPointResponse_1
+
+		#endregion
+	}
+}

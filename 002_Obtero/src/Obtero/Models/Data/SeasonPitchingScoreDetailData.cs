@@ -1,0 +1,76 @@
+using System;
+using Newtonsoft.Json;
+
+namespace Obtero.Models.Data {
+
+	/// <summary>
+	/// Pitching stats with game totals, team rank and eligibility, where canPlayAtKoshien holds 1
+	/// or 0.
+	/// </summary>
+	[Serializable]
+	public class SeasonPitchingScoreDetailData :
+		SeasonPitchingScoreLargeData
+	{
+
+		/// <summary>
+		/// 試合総数
+		/// </summary>
+		[JsonProperty("game_total")]
+		public int gameTotal;
+
+		/// <summary>
+		/// 勝利数
+		/// </summary>
+		[JsonProperty("win_total")]
+		public int winTotal;
+
+		/// <summary>
+		/// 敗北数
+		/// </summary>
+		[JsonProperty("lose_total")]
+		public int loseTotal;
+
+		/// <summary>
+		/// チームの順位
+		/// </summary>
+		[JsonProperty("team_rank")]
+		public long teamRank;
+
+		[JsonProperty("block")]
+		public BlockNormalData block;
+
+		/// <summary>
+		/// その劇団員が甲子園に出場できるかどうか 1 or 0
+		/// </summary>
+		[JsonProperty("can_play_at_koshien")]
+		public int canPlayAtKoshien;
+
+		/// <summary>
+		/// 出場する球団が農場チームか
+		/// </summary>
+		[JsonProperty("is_farm")]
+		public int? isFarm;
+
+		public SeasonPitchingScoreDetailData() {}
+
+		/// <summary>
+		/// Copies the pitching stats along with the season and block ids, but not the fields added
+		/// in this class.
+		/// </summary>
+		public virtual void Merge(SeasonPitchingScoreLargeData data) {
+			strikeout = data.strikeout;
+			inning = data.inning;
+			game = data.game;
+			win = data.win;
+			lose = data.lose;
+			walk = data.walk;
+			earnedRun = data.earnedRun;
+			earnedRunAverage = data.earnedRunAverage;
+			seasonId = data.seasonId;
+			blockId = data.blockId;
+		}
+
+	}
+
+
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class PitchingAnimation : Beltelio.Scene.BaseScript
+{
+    [SerializeField]
+    PitchingPairAnimation[] _pairs;
+
+    public void Setup(PlayerAvatarAnimation avatar3, PlayerAvatarAnimation avatar4)
+    {
+        // Only the first pair receives avatars, so the array must hold at least one element, and
+        // any further pairs play with whatever they were set up with.
+        _pairs[0].Setup(avatar3, avatar4);
+    }
+
+    public void Play()
+    {
+        foreach (var pair in _pairs)
+        {
+            pair.Play();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty scene root; it adds nothing to SceneRoot.
+/// </summary>
+public class ProfileBackgroundScene : SceneRoot {}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using Obtero.Common.MemoryData;
+using Obtero.Models.Data;
+using Obtero.Service;
+
+public class TeamButton : Button 
+{
+	public int teamId { get; set; }
+	private string _teamName = string.Empty;
+	public string teamName
+	{
+		get{
+			return _teamName;
+		}
+		set{
+			if(_teamNameLabel != null)
+			{
+				// The padding spaces around the name are only put on the label; teamName keeps the
+				// plain value.
+				_teamNameLabel.text = " " + value + " ";
+			}
+			_teamName = value;
+		}
+	}
+	[SerializeField]
+	private SpacingLabel _teamNameLabel;
+
+	public void SetTeam(KoshienEntryTeamDetailData teamData)
+	{
+		teamId = teamData.teamId;
+		teamName = teamData.teamName;
+	}
+
+	public void OnTapTeamButton()
+	{
+		if (teamId > 0) {
+			ProfileServiceGenerated.New().GetState().ChangeSceneToTeamTop(teamId);
+		}
+	}
+}

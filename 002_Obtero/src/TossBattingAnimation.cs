@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class TossBattingAnimation : Beltelio.Scene.BaseScript
+{
+    [SerializeField]
+    TossBattingPairAnimation[] _pairs;
+
+    public void Setup(PlayerAvatarAnimation avatar9, PlayerAvatarAnimation avatar10)
+    {
+        // Only the first pair receives the two avatars, so an empty array throws here and any
+        // further pairs are played without setup.
+        _pairs[0].Setup(avatar9, avatar10);
+    }
+
+    public void Play()
+    {
+        foreach (var pair in _pairs)
+        {
+            pair.Play();
+        }
+    }
+}
