@@ -1,8 +1,6 @@
 using UnityEngine;
 using Obtero;
-using TransformExtension;
-using Obtero.Const;
-using Obtero.Def;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Common;
 using Obtero.Logic;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Beltelio;
 using Obtero.Service;

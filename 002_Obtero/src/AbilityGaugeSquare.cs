@@ -1,9 +1,8 @@
 using UnityEngine;
 
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Models.Exceptions;
 using Obtero.Service;
 
 using Beltelio;

@@ -1,14 +1,12 @@
 using UnityEngine;
 
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Models.State;
-using Obtero.Models.Exceptions;
 using Obtero.Service;
 
 using Beltelio;
-using Calnora.Ext;
 
 public class AbilityGaugeSquareBase : RuntimeSquareBase {
 	

@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using Beltelio.Scene;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Holoville.HOTween;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Beltelio;
 using Beltelio.Scene;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Holoville.HOTween;

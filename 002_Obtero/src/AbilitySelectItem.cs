@@ -1,11 +1,10 @@
 using Beltelio;
 using Beltelio.Scene;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 using UnityEngine;
-using Obtero.Master;
 
 /// <summary>
 /// One ability row in the selection window, coloured to show whether it is picked.

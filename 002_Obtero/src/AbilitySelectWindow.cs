@@ -1,9 +1,8 @@
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using UnityEngine;
 using System.Collections.Generic;
-using Obtero.Master;
 
 /// <summary>
 /// Window for picking which ability to practise; the choice, or null, is reported when the window

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections;
 using Holoville.HOTween;
 using Beltelio;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 /// <summary>
 /// Control training sequence: a catcher zoom-in, then a pitch and a close-up ball shake, each phase

@@ -3,7 +3,6 @@ using System.Collections;
 using Holoville.HOTween;
 using Beltelio;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 /// <summary>
 /// Control result: the catcher reacts to a bad outcome, or to any other outcome with an air burst,

@@ -2,7 +2,6 @@ using System.Collections;
 using Holoville.HOTween;
 using Beltelio;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 /// <summary>
 /// Fielding training sequence: a run toward a thrown ball, a dash with a camera shake, a slide, and

@@ -3,7 +3,6 @@ using System.Collections;
 using Holoville.HOTween;
 using Beltelio;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 /// <summary>
 /// Fielding result: plays a named container clip per outcome, then a catch with a shake, or sweat

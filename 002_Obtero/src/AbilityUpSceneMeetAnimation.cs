@@ -2,7 +2,6 @@ using System.Collections;
 using Holoville.HOTween;
 using Beltelio;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 /// <summary>
 /// Contact training sequence: a batter zoom, a pitch from the other player with camera shake, then

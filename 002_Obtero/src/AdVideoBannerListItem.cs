@@ -1,7 +1,6 @@
 using UnityEngine;
 using Obtero.Common;
-using Obtero.Const;
-using Obtero.Models.Context;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 public class AdVideoBannerListItem : ListItemBase

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Beltelio.Systems;
 using Obtero.Service;
 using Obtero.Models.Data;
 

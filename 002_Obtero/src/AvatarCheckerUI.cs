@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using Obtero.Models.Data.Response;
 using Beltelio;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.State;
 using Obtero.Service;
 

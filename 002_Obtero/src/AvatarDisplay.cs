@@ -5,7 +5,7 @@ using System.Linq;
 using Beltelio;
 using Beltelio.Scene;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Shows player avatars in _avatarContainer: one large avatar, or a set keyed by avatar id where

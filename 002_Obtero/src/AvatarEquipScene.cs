@@ -7,7 +7,7 @@ using Obtero.Models.Data;
 using Obtero.Service;
 using UnityEngine;
 using ItemType = Obtero.Models.Data.ItemBase.ItemType;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Screen with two views: Info shows the five equipped slots, List shows owned items for one slot

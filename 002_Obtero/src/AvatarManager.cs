@@ -5,7 +5,7 @@ using Beltelio;
 using Beltelio.Util;
 using UnityEngine.SceneManagement;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using SmoothMoves;
 
 /// <summary>
@@ -71,8 +71,8 @@ public class AvatarManager : Singleton<AvatarManager>
 		// The player prefab is a root object of an additive scene. It is kept with
 		// DontDestroyOnLoad before the scene is unloaded. If no root has the component,
 		// _playerPrefab stays null and PoolBoneAnimation throws.
-		yield return SceneManager.LoadSceneAsync("AvatarLoadScene", LoadSceneMode.Additive);
-		var scene = SceneManager.GetSceneByName("AvatarLoadScene");
+		yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("AvatarLoadScene", LoadSceneMode.Additive);
+		var scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("AvatarLoadScene");
 		foreach (var rootGo in scene.GetRootGameObjects())
 		{
 			var avatarAnimation = rootGo.GetComponent<PlayerAvatarAnimation>();
@@ -83,7 +83,7 @@ public class AvatarManager : Singleton<AvatarManager>
 				break;
 			}
 		}
-		SceneManager.UnloadSceneAsync("AvatarLoadScene");
+		UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync("AvatarLoadScene");
 
 		PoolBoneAnimation(_playerPrefab);
 		if (!PoolingManager.Instance.IsPooling<PlayerAvatarAnimation>())

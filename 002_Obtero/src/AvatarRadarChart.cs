@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Beltelio.Scene;
 using Obtero;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 
 public class AvatarRadarChart : BaseScript {
     public List<UISprite> labelSprites;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 using Beltelio.Scene;
 
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 public class BackhomeAnimation : BaseScript

@@ -3,7 +3,7 @@ using Beltelio;
 using Beltelio.Scene;
 using Obtero;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 /// <summary>

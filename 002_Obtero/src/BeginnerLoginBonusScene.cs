@@ -3,7 +3,7 @@ using System;
 using UnityEngine;
 using Beltelio;
 using Beltelio.Util;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Response;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Beltelio;
-using Beltelio.UI;
 using Beltelio.Scene;
 
 public class ButtonSetting : MonoBehaviour

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Beltelio;
-using Beltelio.TSV;
 using UnityEngine;
 
 public class CameraManager : Singleton<CameraManager>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Beltelio;
-using Obtero.Common.Models;
 
 public class CaptureAvatarExporterCreatePauseView : CaptureAvatarExporterViewBase{
 	#region SerializeField

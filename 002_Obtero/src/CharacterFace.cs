@@ -1,5 +1,5 @@
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Character Parts

@@ -2,7 +2,7 @@ using UnityEngine;
 using Obtero.Assets;
 using Beltelio.Scene;
 using Beltelio.Assets;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// キャラクター立ち絵を管理する

@@ -9,7 +9,7 @@ using Beltelio;
 using Beltelio.Scene;
 
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 
 public class CharacterPictureChecker : SceneRoot
 {

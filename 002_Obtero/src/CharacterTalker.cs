@@ -1,6 +1,6 @@
 using Holoville.HOTween;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using UnityEngine;
 
 /// <summary>

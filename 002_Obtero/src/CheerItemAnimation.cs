@@ -1,8 +1,7 @@
 using Beltelio.Scene;
 using UnityEngine;
-using Beltelio.Splitter;
 
-using Obtero.Const;
+using static Obtero.Const;
 using System.Collections;
 
 /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.State;
 using Obtero.Service;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Holoville.HOTween;
 using Obtero.Models.Data;
 using System.Collections.Generic;

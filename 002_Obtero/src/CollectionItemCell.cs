@@ -1,9 +1,7 @@
 using DG.Tweening;
-using Beltelio.Const;
 using Beltelio.Logic;
-using Beltelio.Model;
 using Beltelio.Scene;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;

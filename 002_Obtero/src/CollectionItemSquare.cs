@@ -1,7 +1,7 @@
 using System;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Beltelio.Util;
 using UnityEngine;
 using System;
-using Beltelio.UI;
 
 public class ColorSelector : ColorSelectorBase {
     /// <summary>

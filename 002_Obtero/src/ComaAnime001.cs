@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Beltelio.File;
 
 /// <summary>
 /// チームの全選手でお辞儀をする

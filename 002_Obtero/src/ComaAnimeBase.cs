@@ -5,7 +5,7 @@ using Obtero.Models.Data;
 using System.Collections.Generic;
 using Obtero.Common;
 using System.Collections;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Base for one comic panel's animation: borrows avatars from the controller and pools, registers

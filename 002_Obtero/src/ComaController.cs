@@ -6,7 +6,7 @@ using Obtero.Models.Data;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Builds the comic pages from panel data, then plays them in order, choosing player or computer

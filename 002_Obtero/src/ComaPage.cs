@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Beltelio;
-using Beltelio.Cmd;
 using Beltelio.Scene;
 using Beltelio.Util;
 

@@ -5,10 +5,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using Beltelio;
 using Beltelio.Scene;
-using Beltelio.Asset;
-using Beltelio.File.Json;
 using Beltelio.Util;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Service;
 
 /// <summary>

@@ -2,7 +2,7 @@ using System.Collections;
 using Holoville.HOTween;
 using Beltelio;
 using Beltelio.Util;
-using Obtero.Const;
+using static Obtero.Const;
 using UnityEngine;
 
 /// <summary>

@@ -2,13 +2,11 @@ using System.Collections;
 using UnityEngine;
 
 using Holoville.HOTween;
-using GUnityStruct;
 using Beltelio;
 using Beltelio.Scene;
 using Obtero.Logic;
 using Obtero.Models.State;
 using Obtero.Models.Data;
-using Obtero.MasterData;
 
 /// <summary>
 /// Drives the team raid stage. The stage state gates everything: taps and the periodic checks act

@@ -7,7 +7,6 @@ using Obtero.Common;
 using Obtero.Service;
 using Obtero.Models.Data;
 using Obtero.Models.State;
-using Obtero.Models.Constant;
 
 public class CorpsDropItemListDialogWindow : WindowSceneRoot
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using Beltelio;
 using Holoville.HOTween;
-using Obtero.Models.Constant;
 using Obtero.Service;
 
 public class CorpsHelpWindow : BaseHelpWindow

@@ -4,7 +4,6 @@ using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Models.Constant;
 using UnityEngine;
 
 public static class CorpsLogic

@@ -6,7 +6,7 @@ using Obtero.Models.State;
 using Obtero.Service;
 using Obtero.Common;
 using Obtero.Assets;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// 軍団バトル[シーン]

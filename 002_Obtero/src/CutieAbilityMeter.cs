@@ -1,6 +1,6 @@
 using Holoville.HOTween;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using System;
 using System.Collections;

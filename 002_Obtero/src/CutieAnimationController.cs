@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Obtero.Models.Data;
 using Beltelio.Util;
-using Obtero.Const;
+using static Obtero.Const;
 using Beltelio;
 using Obtero.Common;
 

@@ -3,7 +3,6 @@ using Obtero.Common;
 using Beltelio;
 using Obtero.Models.Data;
 using Obtero;
-using Obtero.Views.Components;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Beltelio;
 
 /// <summary>

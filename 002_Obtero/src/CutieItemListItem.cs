@@ -1,6 +1,6 @@
 using Obtero;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using UnityEngine;
 

@@ -4,8 +4,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Models.Api.Responses;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Detail panel with three modes picked in SetUp: owned and unlocked, unlocked only, or neither, in

@@ -2,7 +2,6 @@ using Beltelio;
 using Beltelio.Scene;
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Rules;
 using UnityEngine;
 
 /// <summary>

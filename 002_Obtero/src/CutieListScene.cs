@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Obtero.Models;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 

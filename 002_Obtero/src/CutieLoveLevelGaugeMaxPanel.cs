@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using Holoville.HOTween;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 /// <summary>

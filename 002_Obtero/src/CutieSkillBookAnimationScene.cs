@@ -1,7 +1,7 @@
 using UnityEngine;
 using Beltelio;
 using Beltelio.Scene;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using System;
 using System.Collections;

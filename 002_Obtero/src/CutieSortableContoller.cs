@@ -2,10 +2,9 @@ using UnityEngine;
 using Beltelio;
 using Beltelio.Scene;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Util;
-using Obtero.Window;
 
 
 /// <summary>

@@ -5,7 +5,7 @@ using Holoville.HOTween;
 using System.Collections.Generic;
 using Obtero.Models.Data;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 
 public class CutieSpecialitiesLearnPanel : MonoBehaviour

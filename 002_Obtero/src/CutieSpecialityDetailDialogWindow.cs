@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Models.Data;
 

@@ -1,7 +1,7 @@
 using Beltelio;
 using Obtero;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 using UnityEngine;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Beltelio;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 using System.Collections;
 using System.Collections.Generic;
 

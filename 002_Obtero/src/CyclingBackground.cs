@@ -4,10 +4,8 @@ using Beltelio.Scene;
 using UnityEngine;
 using At.Pkgs.Logging;
 
-using Obtero.Enum;
 using Obtero.Models.Data;
 using Obtero.Models.State;
-using Obtero.Models.Proto;
 
 using Beltelio.Util;
 using Holoville.HOTween;

@@ -2,9 +2,6 @@ using UnityEngine;
 
 using Beltelio;
 using Obtero;
-using Obtero.Repository;
-using Obtero.Enum;
-using Obtero.Api;
 using Obtero.Util;
 using Obtero.Models.Data;
 using Obtero.Models.State;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 
 using Beltelio;
-using Obtero.Enum;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 

@@ -8,7 +8,7 @@ using Holoville.HOTween;
 using Obtero.Models.State;
 using Obtero.Models.Data;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 
 using Beltelio;
-using Obtero.Enum;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 

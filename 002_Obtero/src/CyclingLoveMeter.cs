@@ -2,7 +2,7 @@ using UnityEngine;
 using Obtero;
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.State;
 
 public class CyclingLoveMeter : MonoBehaviour

@@ -1,10 +1,8 @@
 using UnityEngine;
 using Beltelio;
 using Beltelio.Scene;
-using Obtero.Enum;
 using Obtero.Models.Data;
 using Obtero.Models.State;
-using Obtero.Repository;
 using Obtero.Util;
 
 /// <summary>

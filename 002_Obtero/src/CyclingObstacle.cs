@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Beltelio;
-using Obtero.Enum;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 

@@ -5,7 +5,6 @@ using Obtero.Logic;
 using Obtero.Models.State;
 using Beltelio.Util;
 using Obtero.Models.Data;
-using Jig;
 
 public class CyclingResultUIController : CyclingUIControllerBase
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Obtero.Models.State;
 using System;
-using Beltelio.Core;
 using Beltelio.Scene;
 using Beltelio.Util;
 using UnityEngine;

@@ -2,8 +2,6 @@ using UnityEngine;
 using Beltelio.Scene;
 using Obtero.Models.Data;
 using Obtero.Logic;
-using Beltelio.Scene.Data;
-using Jig;
 
 public class CyclingStartButton : MonoBehaviour
 {

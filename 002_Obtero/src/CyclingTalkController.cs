@@ -1,13 +1,8 @@
-using Obtero.Const;
-using Obtero.Logic.View.Battle;
+using static Obtero.Const;
 using UnityEngine;
 using Beltelio;
 using Obtero.Logic;
 using Obtero.Models;
-using Jig;
-using Common.Const;
-using Obtero.Choreograph.Battle;
-using Obtero.Model;
 using Holoville.HOTween;
 
 

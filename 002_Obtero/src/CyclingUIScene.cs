@@ -6,15 +6,12 @@ using System;
 using System.Collections.Generic;
 using Beltelio.Scene;
 using DG.Tweening;
-using DG.Tweening.Core;
 using Obtero.Models.State;
 using UnityEngine.UI;
 using Obtero.Models.Data;
 using Obtero.Common;
 using Obtero.Service;
 using Obtero.Service;
-using Obtero.DebugMenu;
-using Obtero.DebugMenu;
 using Newtonsoft.Json;
 
 /// <summary>

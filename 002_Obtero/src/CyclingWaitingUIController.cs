@@ -4,9 +4,8 @@ using Beltelio.Scene;
 using System;
 using Obtero.Models.State;
 using Obtero.Logic;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using Jig;
 
 public class CyclingWaitingUIController : CyclingUIControllerBase
 {

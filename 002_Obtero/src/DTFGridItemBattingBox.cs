@@ -1,7 +1,7 @@
 using UnityEngine;
 using Holoville.HOTween;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 
 public class DTFGridItemBattingBox : DTFGridItemBase
 {

@@ -1,8 +1,7 @@
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Service.GameEvents.EventArgs;
 using UnityEngine;
 
 public class DTFGridItemUseSkill : DTFGridItemBase

@@ -4,7 +4,7 @@ using Obtero.Models.Data;
 using Holoville.HOTween;
 using Obtero.Util;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 
 public class DTFGridItemYell : DTFGridItemBase 
 {

@@ -1,6 +1,6 @@
 using DG.Tweening;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Response;

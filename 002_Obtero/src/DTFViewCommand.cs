@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Service;
 using Obtero.Models.State;
 using Obtero.Models.Data;

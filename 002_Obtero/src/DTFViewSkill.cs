@@ -9,8 +9,7 @@ using Obtero.Models.Data;
 using Obtero.Models.Data.Response;
 using Obtero.Service;
 using Obtero.Common;
-using Obtero.Const;
-using Obtero.Utility;
+using static Obtero.Const;
 using Obtero.Models.State;
 
 

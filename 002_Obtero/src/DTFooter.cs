@@ -7,12 +7,10 @@ using Beltelio;
 using Obtero;
 using Obtero.Common;
 using Obtero.Service;
-using Obtero.Const;
-using Obtero.Definition;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Models.Data.Response;
-using Obtero.Network;
 
 public class DTFooter : GameMainContent
 {

@@ -7,7 +7,6 @@ using Holoville.HOTween;
 using Beltelio;
 using Beltelio.Scene;
 using Obtero.Models.Data;
-using Beltelio.Analytics;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Beltelio.ExMath;
 using Beltelio.Scene;
 using Obtero.Models.Data;
 using UnityEngine;

@@ -1,12 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
-using At;
 using Beltelio;
 using Beltelio.Scene;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Logic;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Duel screen controller: owns the shared DuelState, drives polling and the once-a-second

@@ -2,7 +2,6 @@ using UnityEngine;
 using Beltelio;
 using Beltelio.Scene;
 using System.Collections.Generic;
-using Random = UnityEngine.Random;
 
 /// <summary>
 /// Plays the idle field animations: avatars fill paired slots first, then single slots, plus the

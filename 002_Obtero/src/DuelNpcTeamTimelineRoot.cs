@@ -4,10 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Obtero.Service;
 using Obtero.Models.State;
-using Obtero.Models.Master;
 using Obtero.Assets;
 using Obtero.Models.Data;
-using Obtero.Maker.DataTables;
 
 /// <summary>
 /// Paged timeline: newer entries come after _lastGetSeqNumber, older ones before

@@ -1,7 +1,7 @@
 using Beltelio;
 using Beltelio.Scene;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using System.Collections;

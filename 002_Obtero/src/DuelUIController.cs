@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Obtero.Models.Data;
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.State;
 
 public class DuelUIController : EventStageUIController

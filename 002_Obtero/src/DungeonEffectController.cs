@@ -1,6 +1,5 @@
 using System.Collections;
 
-using FantasyCore;
 
 using Beltelio;
 using Beltelio.Scene;

@@ -1,7 +1,6 @@
 using System.Collections;
 using Holoville.HOTween;
 using Obtero.Assets;
-using Obtero.Mock.Config;
 using Obtero.Models.Data;
 using UnityEngine;
 using Beltelio;

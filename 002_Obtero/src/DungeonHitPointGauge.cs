@@ -7,8 +7,6 @@ using Obtero.Models.State;
 
 using UnityEngine;
 
-using VRS;
-using Obtero.Utils;
 
 /// <summary>
 /// ダンジョンの通常時HPゲージ

@@ -3,10 +3,7 @@ using Beltelio;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Models.State;
-using Obtero.Server;
 using Obtero.Service;
-using Obtero.Service.Stub;
-using Obtero.Services.Parameter;
 using Obtero.Assets;
 using DG.Tweening;
 

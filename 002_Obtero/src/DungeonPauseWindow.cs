@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Beltelio;
 using Obtero.Models.Data;
-using Obtero.Mock.Config;
 
 /**
  * ダンジョン選択画面の一時停止ウィンドウ

@@ -1,8 +1,7 @@
 using UnityEngine;
 using Obtero.Models.Data;
-using Obtero.Models.Entities;
 using Obtero.Models;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero;
 using Obtero.Models.State;
 

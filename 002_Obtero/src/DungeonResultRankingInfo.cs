@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Holoville.HOTween;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using UnityEngine;

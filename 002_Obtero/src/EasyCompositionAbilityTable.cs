@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using Obtero.Models.Display;
-using Obtero.Models.Logic;
 
 public class EasyCompositionAbilityTable : MonoBehaviour
 {

@@ -3,13 +3,9 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using Obtero.Extensions;
-using Obtero.Core;
-using Obtero.Sound;
 
-using Scene;
 
 /// <summary>
 /// Panel that edits the EasyCompositionFilter it is given. Every button changes that filter object

@@ -1,9 +1,8 @@
 using System;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using Obtero.Utils;
 using UnityEngine;
 
 /// <summary>

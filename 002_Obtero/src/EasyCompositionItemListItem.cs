@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Obtero;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using System.Collections;
 using Holoville.HOTween;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Service;

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using Beltelio;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using Localize;
 using UnityEngine;
 
 public class EquipScene : EquipSceneBase

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using Beltelio;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using UnityEngine;
 

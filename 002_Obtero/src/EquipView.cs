@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Beltelio.Scene;
 using UnityEngine;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 using Beltelio;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 

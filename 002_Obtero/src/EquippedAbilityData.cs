@@ -1,6 +1,6 @@
 using System;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Sums gear abilities per stat, giving both a raw total and a total with each item clamped to the

@@ -1,5 +1,4 @@
-using Obtero.Const;
-using Obtero.Master;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using System;
 using System.Collections.Generic;

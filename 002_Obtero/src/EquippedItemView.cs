@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Beltelio.Scene;
-using Obtero.Const;
-using Obtero.Master;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 

@@ -1,5 +1,5 @@
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Service;
 using Obtero.Util;
 using Obtero.Models.Data;

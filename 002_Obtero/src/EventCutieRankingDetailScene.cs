@@ -1,9 +1,8 @@
 using Beltelio;
 using Obtero;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
-using Obtero.Models.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 using Obtero.Util;

@@ -1,7 +1,7 @@
 using Beltelio;
 using System.Collections.Generic;
 using System;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Util;
 using Obtero.Models.Data;
 using Obtero.Service;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Beltelio;
-using Beltelio.Audio;
 using Beltelio.Util;
 
 using Obtero;

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 using Obtero;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 using At.Pkgs.Logging;

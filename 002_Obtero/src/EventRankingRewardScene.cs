@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Service;

@@ -5,7 +5,7 @@ using Meta = Obtero.Models.Data.Metadata;
 
 using Beltelio;
 using Beltelio.Util;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Service;

@@ -6,7 +6,7 @@ using Beltelio;
 using Obtero;
 using Obtero.Common;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using System.Linq;
 

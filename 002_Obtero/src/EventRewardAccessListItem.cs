@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Obtero.Models.Data;
 
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// One cell of the reward catalogue, drawn from all rows that share a cell position: a title, a

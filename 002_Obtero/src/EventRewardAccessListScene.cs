@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using Obtero.Common;
 using Obtero.Models.Data;
 
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Scene listing reward cells from master data for the event id passed as the scene parameter.

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Product list item that also shows an earned marker.

@@ -2,7 +2,7 @@ using UnityEngine;
 using Obtero.Common;
 using Obtero.Service;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 
 public class EventRewardScene : EventRewardSceneBase
 {

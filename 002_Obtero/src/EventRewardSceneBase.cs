@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Obtero.Common;
 using Obtero.Service;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Base reward screen. It fetches the user's event points, then opens the content scene with itself

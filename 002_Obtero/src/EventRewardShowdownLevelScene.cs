@@ -1,5 +1,4 @@
 using Obtero.Common;
-using Obtero.Models.AssetBundleLargeData;
 using Obtero.Models.Data;
 using Obtero.Service;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using Beltelio;
 using Obtero.Common;
-using Obtero.Models.AssetBundleLargeData;
 using Obtero.Models.Data;
 using Obtero.Service;
 using Obtero.Util;

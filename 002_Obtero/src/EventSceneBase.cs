@@ -3,12 +3,10 @@ using System.Reflection;
 using System.Collections.Generic;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Models.AssetBundleLargeData;
 using Obtero.Models.Data;
 using Obtero.Service;
 using Obtero.Util;
 using UnityEngine;
-using Obtero.Exception;
 
 /// <summary>
 /// Base for event scenes. The event id comes either from the scene parameter or from the last event

@@ -3,10 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Beltelio;
 using Beltelio.Scene;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
-using Obtero.Utility;
 using Newtonsoft.Json;
 
 public abstract class EventStageSceneBase : SceneRoot

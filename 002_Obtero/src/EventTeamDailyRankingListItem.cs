@@ -1,6 +1,5 @@
 using UnityEngine;
 using Beltelio;
-using Obtero.Models.AssetBundleLargeData;
 using Obtero.Models.Data;
 
 /// <summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using Beltelio;
 using Obtero.Common;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 using UnityEngine;

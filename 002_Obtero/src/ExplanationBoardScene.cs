@@ -1,10 +1,8 @@
 using System;
 using UnityEngine;
-using Ralbenor.UiU;
-using At.Ui;
 using Beltelio;
 using Obtero.Assets;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 using Holoville.HOTween;

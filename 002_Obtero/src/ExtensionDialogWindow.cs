@@ -1,13 +1,10 @@
 using UnityEngine;
-using Ralbenor.UiU;
-using At.Ui;
 using Beltelio;
 using Obtero;
 using Obtero.Common;
 using Obtero.Models;
 using Obtero.Models.Data;
-using Obtero.Consts;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// 拡張パネルダイアログ

@@ -1,5 +1,4 @@
-using Obtero.Const;
-using Obtero.Models.Context;
+using static Obtero.Const;
 using UnityEngine;
 
 /// <summary>

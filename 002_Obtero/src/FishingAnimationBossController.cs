@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using Holoville.HOTween;
 using Beltelio;
-using Obtero.Data;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 

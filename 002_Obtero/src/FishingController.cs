@@ -7,7 +7,6 @@ using Obtero.Logic;
 using Obtero.Service;
 using Obtero.Models.Data;
 using Obtero.Models.State;
-using DebugUtil;
 using Obtero;
 
 /// <summary>

@@ -5,7 +5,6 @@ using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.TimeServer;
 using UnityEngine;
 
 public static class FishingLogic

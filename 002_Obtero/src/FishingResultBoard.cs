@@ -1,17 +1,13 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Obtero.Service.SeedResource;
 using Holoville.HOTween;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.UI;
 using Obtero;
-using Obtero.Models.Score;
-using Obtero.Common.SpiritCharacter;
 using Beltelio.Util;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Beltelio;
 using Beltelio.Scene;
 

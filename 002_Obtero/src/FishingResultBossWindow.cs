@@ -1,9 +1,7 @@
-using ActionPool;
 using Beltelio;
 using Beltelio.Scene;
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Renderers;
 using Obtero.Service;
 using UnityEngine;
 

@@ -1,15 +1,11 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Obtero.Common.SpiritCharacter;
-using Obtero.UI;
 using Obtero.Service;
 using Obtero.Models.Data;
 using Beltelio;
 using Beltelio.Scene;
-using Obtero.Service.SeedResource;
-using Obtero.Const;
-using Beltelio.Api.Errors;
+using static Obtero.Const;
 
 /// <summary>
 /// Runs the collected-goods display, then the battle-point animation, then the result board, behind

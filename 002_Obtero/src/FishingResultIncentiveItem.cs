@@ -7,8 +7,6 @@ using Obtero.Common;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Obtero.Models.Data;
-using Obtero.UI;
-using Obtero.Service.SeedResource;
 
 /// <summary>
 /// Shows a single reward, either one already won or the next target with its remaining-BP number

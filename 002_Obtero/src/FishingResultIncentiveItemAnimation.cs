@@ -1,10 +1,8 @@
 using UnityEngine;
 using Beltelio;
-using Obtero.Common.SpiritCharacter;
 using Holoville.HOTween;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using Obtero.Service.SeedResource;
 
 /// <summary>
 /// Adds movement and scale tweens plus a "got" effect for the reward that flies during the

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Beltelio;
 using Beltelio.Scene;
-using Obtero.UI;
 
 public class FishingResultRankingViewer : BaseScript
 {

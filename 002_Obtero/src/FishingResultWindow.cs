@@ -1,10 +1,8 @@
-using ActionPool;
 using Beltelio;
 using Beltelio.Scene;
 using Obtero.Assets;
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Renderers;
 using Obtero.Service;
 using UnityEngine;
 

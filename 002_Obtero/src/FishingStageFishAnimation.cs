@@ -4,7 +4,6 @@ using Obtero.Assets;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Models.State;
-using Obtero.Renderers;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Beltelio.Scene;
-using Obtero.Const;
-using Obtero.UI;
+using static Obtero.Const;
 
 /// <summary>
 /// Start button for the mini-game: it shows the stamina cost, a normal or boss icon, and a tap

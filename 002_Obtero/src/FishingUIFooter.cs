@@ -1,5 +1,5 @@
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;

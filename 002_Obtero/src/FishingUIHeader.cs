@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 /// <summary>

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Beltelio;
 using Beltelio.Scene;
-using Matrix;
-using Matrix.Map.PointMap;
 using Holoville.HOTween;
 
 public class FishingWaterWall : BaseScript

@@ -2,7 +2,7 @@ using System.Xml.Serialization;
 using UnityEngine;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 

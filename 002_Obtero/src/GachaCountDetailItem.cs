@@ -1,7 +1,7 @@
 using Beltelio;
 using Beltelio.Scene;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Beltelio;

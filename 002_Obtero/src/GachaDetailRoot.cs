@@ -8,7 +8,7 @@ using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Models;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 using Holoville.HOTween;
 
 /// <summary>

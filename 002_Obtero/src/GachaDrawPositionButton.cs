@@ -2,10 +2,9 @@ using UnityEngine;
 using Beltelio;
 using Beltelio.Scene;
 using Obtero.Common;
-using Obtero.Sound;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Button that shows the saved draw position and opens a dialog to change it.

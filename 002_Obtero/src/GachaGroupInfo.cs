@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Manager.GachaButtonLottery;
 using Obtero.Service;
 
 public partial class GachaGroupInfo {

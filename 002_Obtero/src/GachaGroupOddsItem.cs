@@ -2,7 +2,7 @@ using UnityEngine;
 using Beltelio;
 using Beltelio.Util;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 public class GachaGroupOddsItem : ListItemBase

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Beltelio;
 using Obtero;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 public class GachaGroupOddsWindow : WindowSceneRoot

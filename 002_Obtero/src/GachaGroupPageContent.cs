@@ -10,7 +10,6 @@ using Obtero.Assets;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Manager.GachaButtonLottery;
 using Obtero.Logic;
 using GalleTec;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// ガチャリザルトの星出現アニメ 基底

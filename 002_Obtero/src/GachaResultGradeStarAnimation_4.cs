@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using Beltelio;
 using Obtero;
-using Obtero.Net;
 
 public class GachaResultGradeStarAnimation_4 : GachaResultGradeStarAnimationBase
 {

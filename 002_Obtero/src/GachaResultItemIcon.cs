@@ -2,11 +2,8 @@ using UnityEngine;
 using Beltelio;
 using Beltelio.Scene;
 using Obtero;
-using Obtero.Master;
-using Obtero.Const;
-using Obtero.DB;
+using static Obtero.Const;
 using Obtero.Logic;
-using Obtero.Net;
 using Obtero.Models.Data;
 
 /// <summary>

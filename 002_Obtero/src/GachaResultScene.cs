@@ -1,6 +1,6 @@
 using System.Collections;
 using Holoville.HOTween;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using UnityEngine;

@@ -4,8 +4,7 @@ using Holoville.HOTween;
 using Beltelio;
 using Beltelio.Scene;
 using Beltelio.Util;
-using Obtero.Asset.Scene;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Beltelio;
 using Obtero.Assets;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.State;

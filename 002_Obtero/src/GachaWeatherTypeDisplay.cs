@@ -1,6 +1,6 @@
 using UnityEngine;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 
 public class GachaWeatherTypeDisplay : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Beltelio;
 using GalleTec;
-using GalleTec.ClientModelGateway;
 using Obtero.Service;
 using Obtero.Models.Data;
 

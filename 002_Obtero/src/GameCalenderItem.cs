@@ -1,10 +1,7 @@
 using Beltelio;
 using Obtero.Common;
-using Obtero.Globalization;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Service.GameEvents.EventArgs;
-using Obtero.Service.GameEvents.EventArgsExt;
 using System;
 using UnityEngine;
 

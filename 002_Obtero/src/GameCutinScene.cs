@@ -1,4 +1,3 @@
-using Beltelio.Assert;
 using Beltelio.Scene;
 using Obtero.Models.Data;
 using System.Collections;

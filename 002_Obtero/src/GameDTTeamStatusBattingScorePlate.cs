@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Obtero.Models;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 
 public class GameDTTeamStatusBattingScorePlate : MonoBehaviour
 {

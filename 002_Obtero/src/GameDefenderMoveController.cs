@@ -3,7 +3,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Collections;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 public class GameDefenderMoveController : MonoBehaviour

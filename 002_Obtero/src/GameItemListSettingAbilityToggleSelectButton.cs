@@ -1,7 +1,7 @@
 using UnityEngine;
 using Beltelio;
 using Beltelio.Util;
-using Obtero.Const;
+using static Obtero.Const;
 
 public class GameItemListSettingAbilityToggleSelectButton : GameItemListSettingSortToggleSelectButton
 {

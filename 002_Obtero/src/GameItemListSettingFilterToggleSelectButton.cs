@@ -1,6 +1,6 @@
 using UnityEngine;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Filter button that reports its configured filter type to the tap handler given in Setup.

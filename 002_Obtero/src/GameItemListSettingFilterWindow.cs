@@ -1,6 +1,6 @@
 using UnityEngine;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using System.Linq;
 using Obtero.Models.Data;

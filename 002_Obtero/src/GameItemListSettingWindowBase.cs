@@ -1,6 +1,6 @@
 using Beltelio;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 public class GameLineworkController : MonoBehaviour

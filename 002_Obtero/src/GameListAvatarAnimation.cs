@@ -1,12 +1,7 @@
 using UnityEngine;
 
-using GameDataEditor;
-using Beltelio.Avatar;
-using Beltelio.Avatar.ModelData;
-using Beltelio.Avatar.View;
 
 using Obtero.Common;
-using Obtero.Data.StaticData;
 using Obtero.Models.Data;
 
 using At.Pkgs.Logging;

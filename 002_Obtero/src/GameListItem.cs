@@ -1,11 +1,8 @@
 using Beltelio.Util;
 using Obtero.Common;
-using Obtero.Const;
-using Obtero.Globalization;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Service.GameEvents.EventArgs;
-using Obtero.Service.GameEvents.EventArgsExt;
 using System;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Beltelio;
-using Obtero.Const;
-using Obtero.Domain.DataAccessor;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Service;

@@ -2,11 +2,9 @@ using DG.Tweening;
 using Beltelio;
 using Beltelio.Util;
 using Obtero.Assets;
-using Obtero.Const;
-using Obtero.Domain.DataAccessor;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Service;
-using Obtero.Utils;
 using UnityEngine;
 
 /// <summary>

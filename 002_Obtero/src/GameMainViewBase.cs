@@ -2,11 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using Beltelio;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.State;
 using Obtero.Service;
 using Obtero.Models.Data;
-using Obtero.Models.Entity;
 
 /// <summary>
 /// Battle screen base that toggles listed objects and reparents both teams' avatars on Initialize.

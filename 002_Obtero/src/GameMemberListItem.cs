@@ -2,10 +2,6 @@ using UnityEngine;
 using Beltelio;
 using Obtero.Assets;
 using Obtero.Models.Data;
-using d = Beltelio.DebugWrapper;
-using Deco;
-using Obtero.Common.Cache.Ext;
-using Obtero.Encode;
 using Obtero.Logic;
 
 

@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DarkTonic.MasterAudio;
 using DG.Tweening;
-using ExitGames.Client.Photon;
 using Holoville.HOTween;
 using Beltelio;
 using Beltelio.Util;
 using Obtero.Assets;
-using Obtero.Const;
-using Obtero.Domain.DataAccessor;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Service;
 using UnityEngine;

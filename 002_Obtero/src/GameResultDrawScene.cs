@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DarkTonic.MasterAudio;
 using DG.Tweening;
 using Beltelio;
 using Beltelio.Util;
 using Obtero.Assets;
-using Obtero.Const;
-using Obtero.Domain.DataAccessor;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Service;
 using UnityEngine;

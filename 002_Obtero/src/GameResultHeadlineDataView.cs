@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models;
 using Obtero.Models.Data;
 using Obtero.Models.State;

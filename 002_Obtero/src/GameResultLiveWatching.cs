@@ -1,7 +1,7 @@
 using Beltelio.Scene;
 using Obtero;
 using Obtero.Assets;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models;
 using Obtero.Models.Data;
 using Obtero.Models.State;

@@ -2,10 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Beltelio;
-using Obtero.Data;
 using Obtero.Logic;
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Service;
 
 /// <summary>

@@ -2,9 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Beltelio;
-using Obtero.Data;
 using Obtero.Logic;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Service;
 using UnityEngine;
 

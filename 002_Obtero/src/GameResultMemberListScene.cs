@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using Beltelio;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;

@@ -5,7 +5,7 @@ using Obtero;
 using Obtero.Assets;
 using Obtero.Service;
 using Obtero.Logic;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Holoville.HOTween;

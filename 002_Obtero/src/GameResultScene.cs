@@ -5,16 +5,12 @@ using Beltelio;
 using Beltelio.Util;
 using Obtero;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Services;
-using Obtero.Service.Batch;
-using Obtero.Mahoroba;
-using I2.Loc;
 
 public class GameResultScene : SceneRoot {
 	private enum Views {

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Obtero;
-using Obtero.Const;
-using Logger = At.Pkgs.Logging.Logger;
+using static Obtero.Const;
 
 /// <summary>
 /// Inning scoreboard with one row per team, indexed by GameInningType.Index(). Negative indices and

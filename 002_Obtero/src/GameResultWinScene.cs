@@ -1,6 +1,6 @@
 using Holoville.HOTween;
 using Obtero.Assets;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Service;
 using System;

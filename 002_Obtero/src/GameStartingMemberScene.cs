@@ -1,7 +1,7 @@
 using System;
 using Obtero;
 using Obtero.Assets;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Service;

@@ -6,7 +6,7 @@ using Obtero.Service;
 using Obtero.Models.State;
 using Newtonsoft.Json;
 using Obtero.Models.Data.Response;
-using Obtero.Const;
+using static Obtero.Const;
 using UnityEngine;
 using Obtero.Models.Data;
 

@@ -9,7 +9,7 @@ using Beltelio;
 
 using Obtero;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Response;
 using Obtero.Models.State;

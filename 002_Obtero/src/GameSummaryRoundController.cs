@@ -4,7 +4,7 @@ using Holoville.HOTween.Core;
 using System.Collections;
 using System.Collections.Generic;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Models.State;

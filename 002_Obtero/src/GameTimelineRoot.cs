@@ -2,22 +2,17 @@ using System;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Beltelio;
-using Beltelio.InternalStorageIO;
-using Beltelio.Kernel;
 using Beltelio.Scene;
-using Beltelio.Sound;
 
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.UI;
 
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UI;
 
 public class GameTimelineRoot : GameMainContent
 {

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Beltelio.Operation;
 using Beltelio.Util;
 using Obtero;
 using Obtero.Common;
@@ -7,9 +6,7 @@ using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Response;
 using Obtero.Models.State;
-using Obtero.Models.Util;
 using Obtero.Service;
-using Obtero.Service.Model;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Beltelio.Util;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.State;
 using Obtero.Service;
 

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
-using Obtero.Errcode;
 using Obtero.Service;
-using Obtero.Webview;
 using Obtero.Models.Data;
 
 /// <summary>

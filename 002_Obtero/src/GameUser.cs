@@ -1,10 +1,9 @@
 using Beltelio;
 using Beltelio.Scene;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.UI;
 using UnityEngine;
 
 public class GameUser : BaseScript {

@@ -3,7 +3,7 @@ using Obtero;
 using Obtero.Models.Data;
 using System;
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.State;
 using Obtero.Service;

@@ -3,7 +3,7 @@ using System.Collections;
 using Beltelio;
 using Obtero;
 using Obtero.Assets;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.State;
 using Obtero.Service;

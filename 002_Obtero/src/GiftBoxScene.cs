@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Service;
 using Obtero.Models.Data;
 

@@ -2,7 +2,7 @@ using Holoville.HOTween;
 using Beltelio;
 using Obtero.Assets;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using System.Collections;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using System.Collections;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using UnityEngine;
 
 public class GrowthItemStart : BaseGameAnimation 

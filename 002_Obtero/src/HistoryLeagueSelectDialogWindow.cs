@@ -3,15 +3,8 @@ using System.Collections.Generic;
 using System;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Common.MemoryData;
-using Obtero.Common.Page;
-using Obtero.Common.URL;
-using Obtero.Graphics;
 using Obtero.Models.Data;
 using Obtero.Models;
-using Obtero.Network.API.Responses;
-using Obtero.Network;
-using Obtero.Submodels.Data;
 using Obtero.Service;
 
 /// <summary>

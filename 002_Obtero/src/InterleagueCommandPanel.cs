@@ -1,8 +1,7 @@
 #region
 
-using Assets.Scripts.Presentation.View.Battle.Common;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using UnityEngine;

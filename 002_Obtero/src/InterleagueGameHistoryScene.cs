@@ -3,12 +3,11 @@ using System.Collections;
 using Beltelio;
 using System.Collections.Generic;
 using Obtero.Service;
-using Obtero.Service.Params;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using System;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 
 public class InterleagueGameHistoryScene : SceneRoot
 {

@@ -7,7 +7,7 @@ using Obtero.Common;
 using Obtero.Service;
 using Obtero.Models.Data;
 using Obtero.Models.State;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Beltelio;
 using Beltelio.Util;

@@ -1,11 +1,9 @@
 #region
 
 using System;
-using Assets.Scripts;
-using Assets.Scripts.Presentation.View.Battle.Common;
 using Obtero;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using System.Linq;
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Models.Data;
 

@@ -5,7 +5,7 @@ using Beltelio.Util;
 using System.Collections.Generic;
 using Obtero;
 using Obtero.Assets;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 public class ItemIcon : Beltelio.Scene.BaseScript

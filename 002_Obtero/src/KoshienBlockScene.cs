@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Service;
 using Obtero.Common;
 using Obtero.Models.State;

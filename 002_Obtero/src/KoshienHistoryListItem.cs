@@ -1,11 +1,9 @@
 using UnityEngine;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Common.MemoryData;
 using Obtero.Models;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Network;
 
 /// <summary>
 /// List row for one past champion, either a tournament-winning team or an interleague champion

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using Beltelio;
 using Obtero;
-using Obtero.Models.System;
 using Obtero.Models.Data;
 using Obtero.Common;
 using Obtero.Service;
-using Obtero.Models.User;
 using Obtero.Models.State;
-using Obtero.Service.Util;
 
 /// <summary>
 /// Paged history list for one league. The window is kept between _currentHeadPageNo and

@@ -5,7 +5,6 @@ using Obtero;
 using Obtero.Service;
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Service.Util;
 
 /// <summary>
 /// Shows one button per league id from 1 up to the button count. The league that is already

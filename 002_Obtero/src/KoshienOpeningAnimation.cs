@@ -4,7 +4,7 @@ using Beltelio;
 using Beltelio.Util;
 using Obtero.Assets;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Logic;

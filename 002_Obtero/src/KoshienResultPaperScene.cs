@@ -4,18 +4,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using Beltelio;
 using Obtero;
-using Obtero.Models.System;
-using Obtero.Models.User;
-using Obtero.State;
 using Obtero.Models.State;
-using Obtero.Models.Player;
-using Obtero.Service.Facade;
 using Obtero.Models.Data;
 using Service = Obtero.Service;
 using Obtero.Common;
 using Config = Obtero.Config;
-using Obtero.SE;
-using Obtero.Service.Util;
 
 /// <summary>
 /// Shows a result newspaper image downloaded from Config.IMAGE_URL. A loading sprite is shown until

@@ -4,13 +4,12 @@ using System.Collections.Generic;
 using Beltelio;
 using Obtero.Assets;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Response;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Errcode;
 using Beltelio.Util;
 
 /// <summary>

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Obtero.Service;
-using Obtero.Network;
 using Obtero.Common;
-using Obtero.Common.MemoryData;
 using Obtero.Models;
 using Obtero.Models.Data;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Obtero.Models.Data;
-using Obtero.Common.MemoryData;
 using Obtero.Service;
 using Obtero.Common;
 using Beltelio.Util;

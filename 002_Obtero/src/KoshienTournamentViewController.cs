@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Obtero.Models.Data;
-using Obtero.Common.MemoryData;
 using Obtero.Service;
 using Beltelio.Util;
 using Obtero.Common;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Beltelio;
-using Obtero.Instructions;
 using Obtero.Models.Data;
 using Obtero.Service;
 

@@ -4,7 +4,6 @@ using Obtero.Common;
 using Obtero.Service;
 using Obtero.Models.Data;
 using Obtero.Logic;
-using Obtero.Controller;
 
 /// <summary>
 /// Lists the leagues other than the current one, marking which ones the main player may move to.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Beltelio;
-using Beltelio.Net;
 using Beltelio.Util;
 using Obtero.Service;
 using Obtero.Models.Data;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Arms.Singleton;
 using System.Collections.Generic;
 using Holoville.HOTween;
 

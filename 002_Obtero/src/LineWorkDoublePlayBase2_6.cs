@@ -1,5 +1,5 @@
 using UnityEngine;
-using PlayerAvatarAnimation;
+using static PlayerAvatarAnimation;
 
 public class LineWorkDoublePlayBase2_6
 {

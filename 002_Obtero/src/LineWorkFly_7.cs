@@ -1,4 +1,3 @@
-using AvatarControl.MiniGame.Animation;
 
 /// <summary>
 /// 集団飛び A7

@@ -1,4 +1,3 @@
-using AvatarControl.MiniGame.Animation;
 
 /// <summary>
 /// Layout for an extra-base hit (double or triple). No mover catches, so catch animation stays 0.

@@ -1,4 +1,3 @@
-using AvatarControl.MiniGame.Animation;
 
 /// <summary>
 /// Extra-base hit layout B8. No catch is set, and four positions run out.

@@ -1,5 +1,5 @@
 using Obtero.Assets;
-using Obtero.Const;
+using static Obtero.Const;
 using UnityEngine;
 
 public class ListPlayerColumn : MonoBehaviour

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Beltelio;
-using BeltelioF;
 using Obtero.Common;
 using Obtero.Models;
 using Obtero.Models.Data;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 
-using Beltelio.Resources;
 
 /// <summary>
 /// Carries what LoadingScene needs to move on: the target scene type, its parameter, whether to add

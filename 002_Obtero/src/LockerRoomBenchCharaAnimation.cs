@@ -5,16 +5,11 @@ using System.Linq;
 
 using UnityEngine;
 
-using GameBase;
-using GameDataEditor;
 
 using Obtero.Models.Data;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 
-using Meta4.Obtero.Glue.Constants;
-using Meta4.Obtero.Glue.Models.Data;
-using Meta4.Obtero.Glue.Constants.EffectType;
 
 using Holoville.HOTween;
 

@@ -4,7 +4,6 @@ using Beltelio.Scene;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Logic;
-using Obtero.User;
 using Beltelio.Util;
 
 /// <summary>

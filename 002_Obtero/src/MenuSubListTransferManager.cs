@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Obtero.Logic;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Service;
 using Beltelio;
 

@@ -1,5 +1,4 @@
 using Beltelio;
-using Obtero.Context;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Service;

@@ -5,10 +5,8 @@ using Holoville.HOTween;
 
 using Beltelio;
 
-using Obtero.Service.UI;
 using Obtero.Assets;
 using Obtero.Common;
-using Obtero.Consts;
 using Obtero.Models;
 using Obtero.Models.Data;
 using Obtero.Models.State;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Obtero.Consts;
 using Obtero.Models.Data;
 
 using PushCategory = Obtero.Models.Data.UserPushNotificationSwitchDetailData.PushCategory;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Beltelio;
-using Obtero.Service.UI;
 
 public class MenuSubSound : Scene.BaseScript {
 	[SerializeField] private UISlider _bgmSlider;

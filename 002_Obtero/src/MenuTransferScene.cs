@@ -7,8 +7,6 @@ using Beltelio;
 
 using Obtero.Assets;
 using Obtero.Common;
-using Obtero.Consts;
-using Obtero.Service.UI;
 using Holoville.HOTween.Core;
 
 public class MenuTransferScene : SceneRoot {

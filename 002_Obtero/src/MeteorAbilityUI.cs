@@ -1,5 +1,5 @@
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Holoville.HOTween;
 using Obtero.Common;

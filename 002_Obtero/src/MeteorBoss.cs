@@ -10,9 +10,6 @@ using Beltelio.Scene;
 using Beltelio.Util;
 
 using Obtero.Models.Data;
-using Obtero.Models.Api.Request;
-using Obtero.Models.Api.Response;
-using Obtero.Models.UserState;
 
 /// <summary>
 /// ボス.

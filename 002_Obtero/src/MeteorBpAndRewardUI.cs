@@ -1,6 +1,6 @@
 using Beltelio;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using System.Collections;

@@ -1,14 +1,12 @@
 using Beltelio;
 using Beltelio.Scene;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using Obtero.Models.Response;
 using Obtero.Models.State;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Obtero.API;
 
 /// <summary>
 /// ドロップアイテムの作成・管理を行うクラス

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;

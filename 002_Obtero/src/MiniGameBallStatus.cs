@@ -1,5 +1,5 @@
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Service;
 using Obtero.Models.State;
 using Obtero.Models.Data;

@@ -3,7 +3,7 @@ using System.Collections;
 using Beltelio;
 using Obtero.Models.State;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Batter and pitcher avatars for the batting mini-game; the pitcher is either an NPC or a player

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Holoville.HOTween;
-using Obtero.Const;
+using static Obtero.Const;
 using Holoville.HOTween.Plugins;
 
 /// <summary>

@@ -6,7 +6,7 @@ using Obtero.Models.State;
 using Obtero.Service;
 using DG.Tweening;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 
 public class MiniGameController : Beltelio.Scene.BaseScript
 {

@@ -2,13 +2,10 @@ using System.Collections;
 using UnityEngine;
 using Beltelio;
 using Beltelio.Scene;
-using Obtero.Scene;
 using Obtero.Models.State;
 using Holoville.HOTween;
 using Obtero.Common;
-using GBridge;
-using Obtero.Const;
-using Obtero.Proto;
+using static Obtero.Const;
 
 /// <summary>
 /// カットイン表示アイテム.

@@ -1,9 +1,8 @@
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using Beltelio.Scene.Quest.Manager;
 using Beltelio.Util;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using System.Collections;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Beltelio.Scene;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
-using Obtero.Scene;
 
 public class MiniGameFullCutin : BaseScript {
     [SerializeField]

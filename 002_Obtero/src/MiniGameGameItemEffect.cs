@@ -1,9 +1,7 @@
 using UnityEngine;
 using Beltelio.Scene;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using Obtero.Scene;
-using Proto;
 
 public class MiniGameGameItemEffect : MiniGameItemEffect
 {

@@ -4,11 +4,9 @@ using Beltelio.Scene;
 using Obtero.Models.State;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Const;
-using Proto;
+using static Obtero.Const;
 using System;
 using Obtero.Common;
-using Obtero.Scene;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,7 @@
 using UnityEngine;
 using Beltelio.Scene;
 using Obtero.Models.State;
-using Obtero.Model;
-using Obtero.Const;
+using static Obtero.Const;
 using Holoville.HOTween;
 using Obtero.Service;
 using Obtero.Models.Data;

@@ -1,11 +1,10 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Service.Narrative;
 using Beltelio;
 
 /// <summary>

@@ -1,6 +1,5 @@
-using Beltelio.Scene.Quest.Manager;
 using Beltelio.Util;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;

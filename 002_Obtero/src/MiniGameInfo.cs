@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Common;
 using Obtero.Models.Data.Request;

@@ -1,7 +1,6 @@
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 public class MiniGameKnockBallNormal : MiniGameKnockBall
 {

@@ -3,7 +3,6 @@ using Beltelio.Scene;
 
 using HOTween = Holoville.HOTween.HOTween;
 using TweenParms = Holoville.HOTween.TweenParms;
-using TweenCallback = Holoville.HOTween.Core.TweenDelegate.TweenCallback;
 using EaseType = Holoville.HOTween.EaseType;
 
 /// <summary>

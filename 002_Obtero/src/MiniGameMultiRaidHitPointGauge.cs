@@ -1,6 +1,5 @@
 using UnityEngine;
 using Obtero.Models.State;
-using Obtero.Model;
 using Obtero.Service;
 using Obtero.Models.Data;
 

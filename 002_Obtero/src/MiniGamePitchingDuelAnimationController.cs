@@ -5,9 +5,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Service.Response.Generated;
 using Obtero.Models.State;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Drives one pitch of the duel: setup for the batter's side, the chance-time intro, the ball

@@ -5,7 +5,7 @@ using Holoville.HOTween;
 using Obtero.Models.Data;
 using Obtero.Service;
 using Obtero.Models.State;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Places the pitcher, the batter and the catcher for the batter's side, and loads their avatars.

@@ -3,7 +3,7 @@ using Beltelio;
 using Beltelio.Scene;
 using Holoville.HOTween;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// The visible ball: the trail or the tail fire follows the ball's vertical transform every frame

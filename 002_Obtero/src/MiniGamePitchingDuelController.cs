@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Obtero.Models.Data;
 using Obtero.Models.State;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// ピッチングイベントの進行

@@ -3,7 +3,7 @@ using UnityEngine;
 using System;
 using Beltelio;
 using Beltelio.Util;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Service;
 using Obtero.Models;

@@ -1,7 +1,7 @@
 using System.Collections;
 using Holoville.HOTween;
 using Beltelio.Scene;
-using Obtero.Const;
+using static Obtero.Const;
 using UnityEngine;
 
 /// <summary>

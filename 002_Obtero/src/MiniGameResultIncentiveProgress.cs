@@ -1,7 +1,6 @@
 using System.Collections;
 using Obtero;
 using Obtero.Models.Data;
-using Obtero.View;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
-using Obtero.Const;
-using Obtero.Model;
+using static Obtero.Const;
 using Obtero.Models.State;
 using Obtero.Service;
 using Beltelio.Scene;

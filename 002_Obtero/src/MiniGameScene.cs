@@ -1,6 +1,6 @@
 using Obtero.Models.Data;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Assets;
 using Obtero.Models.State;
 

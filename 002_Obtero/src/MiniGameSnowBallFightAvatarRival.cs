@@ -2,16 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using UnityEngine;
-using Obtero.DB;
 using Obtero.Models;
-using Obtero.Models.MasterModel;
 using Obtero.Service;
-using Obtero.Services;
-using Obtero.UI.Utility;
-using Obtero.View.Utility;
 using Beltelio;
 using Beltelio.Scene;
-using Beltelio.Web;
 
 /// <summary>
 /// Rival enemy avatar. It waits for the perfect-timing window, shows the just-time marker, and

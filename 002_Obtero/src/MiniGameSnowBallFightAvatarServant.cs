@@ -1,16 +1,10 @@
 using Holoville.HOTween;
 using UnityEngine;
-using Obtero.DB;
 using Obtero.Models;
-using Obtero.Models.MasterModel;
 using Obtero.Service;
-using Obtero.Services;
-using Obtero.UI.Utility;
-using Obtero.View.Utility;
 using Beltelio;
 using Beltelio.Extension;
 using Beltelio.Scene;
-using Beltelio.Web;
 
 /// <summary>
 /// Decoy enemy (servant). It only plays a hit animation and returns its fake sprite to the stored

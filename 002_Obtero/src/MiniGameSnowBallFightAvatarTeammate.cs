@@ -3,17 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using UnityEngine;
-using Obtero.DB;
 using Obtero.Models;
-using Obtero.Models.MasterModel;
 using Obtero.Service;
-using Obtero.Services;
-using Obtero.UI.Utility;
-using Obtero.View.Utility;
 using Beltelio;
 using Beltelio.Extension;
 using Beltelio.Scene;
-using Beltelio.Web;
 
 /// <summary>
 /// One teammate throwing combo snowballs. The index in the Inspector picks this teammate's throw

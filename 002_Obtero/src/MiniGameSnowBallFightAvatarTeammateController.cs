@@ -2,17 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Obtero.DB;
 using Obtero.Models;
-using Obtero.Models.MasterModel;
 using Obtero.Service;
-using Obtero.Services;
-using Obtero.UI.Utility;
-using Obtero.View.Utility;
 using Beltelio;
 using Beltelio.Extension;
 using Beltelio.Scene;
-using Beltelio.Web;
 
 /// <summary>
 /// Handles the teammate avatars. The number of active throwers is capped at both the number of

@@ -1,6 +1,6 @@
 using System.Collections;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using UnityEngine;
 
 public class MiniGameSnowBallFightController : MiniGameTeamMultiRaidController

@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Obtero.DB;
 using Obtero.Models;
-using Obtero.Models.MasterModel;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Services;
-using Obtero.UI.Utility;
-using Obtero.View.Utility;
 using Beltelio;
 using Beltelio.Extension;
 using Beltelio.Scene;

@@ -1,5 +1,5 @@
 using Holoville.HOTween;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using UnityEngine;

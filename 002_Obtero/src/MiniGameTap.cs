@@ -1,5 +1,5 @@
 using System.Collections;
-using Obtero.Const;
+using static Obtero.Const;
 using UnityEngine;
 
 /// <summary>

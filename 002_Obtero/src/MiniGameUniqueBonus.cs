@@ -1,6 +1,5 @@
 using Obtero.Assets;
-using Obtero.Const;
-using Obtero.Models.Domain;
+using static Obtero.Const;
 using Obtero.Models.State;
 using UnityEngine;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using Beltelio;
 using Obtero;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Logic;
 
@@ -16,7 +16,7 @@ public class MissionContent : TalkBase
 		// Counts as talking while a line is still being spoken, even after the base flag has been
 		// cleared.
 		get { return base.isTalking || _isSpeaking; }
-		set { base.isTalking = value; }
+		protected set { base.isTalking = value; }
 	}
 
 	public bool isPrepair

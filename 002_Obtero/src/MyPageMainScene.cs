@@ -7,14 +7,12 @@ using Beltelio.Util;
 using Obtero;
 using Obtero.Assets;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Response;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Service.Exception;
-using Obtero.UI;
 using GalleTec;
 using UnityEngine;
 

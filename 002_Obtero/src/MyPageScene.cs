@@ -5,11 +5,9 @@ using Obtero.Service;
 using Obtero.Models.Data;
 using Obtero.Common;
 using Obtero.Logic;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data.Response;
-using Obtero.View;
 using Obtero.Models.Data.Request;
-using Obtero.Common.Tracker;
 
 /// <summary>
 /// Root scene of the home screen: it fetches the home data once and stacks the matching child scene

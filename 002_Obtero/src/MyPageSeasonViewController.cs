@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Obtero.Models.Data;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Beltelio.Util;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Obtero.Models.Data;
 using Obtero.Service;
 using GalleTec;
-using GalleTec.ClientModelGateway;
 
 /// <summary>
 /// Entry screen: the demand button is usable only while the agreement toggle is checked.

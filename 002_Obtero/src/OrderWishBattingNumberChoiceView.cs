@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using Beltelio.Scene;
 
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 /// <summary>

@@ -6,7 +6,7 @@ using Beltelio.Scene;
 using Beltelio.Util;
 
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 /// <summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using Beltelio.Scene;
 using Beltelio.Util;
 
-using Obtero.Const;
+using static Obtero.Const;
 
 using Holoville.HOTween;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// 希望ポジション（投手）選択画面.

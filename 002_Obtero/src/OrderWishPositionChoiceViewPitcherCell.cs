@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using Beltelio.Scene;
-using Obtero.Const;
+using static Obtero.Const;
 using Beltelio.Util;
 
 /// <summary>

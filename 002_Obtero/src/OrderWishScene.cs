@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Obtero;
 using Obtero.Assets;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models;
 using Obtero.Models.Data;
 using Obtero.Service;

@@ -6,7 +6,7 @@ using Beltelio.Util;
 using Obtero;
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Models.State.GameState;
+using static Obtero.Models.State.GameState;
 using Obtero.Service;
 using UnityEngine;
 

@@ -3,10 +3,9 @@ using UnityEngine;
 using Beltelio;
 using Obtero.Logic;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using System.Collections.Generic;
-using Obtero.Engine;
 
 /// <summary>
 /// mypage main scent内 オーナー部分のupdate、初期化を扱う

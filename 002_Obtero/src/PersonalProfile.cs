@@ -1,7 +1,6 @@
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Const;
-using Solretor;
+using static Obtero.Const;
 using DG.Tweening;
 using UnityEngine;
 

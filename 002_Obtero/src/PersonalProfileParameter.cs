@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Plain serializable value holder; Init must be called by its owner before the value is

@@ -1,5 +1,5 @@
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using UnityEngine;
 
 /// <summary>選手個人成績の選手ランキング用アイテム</summary>

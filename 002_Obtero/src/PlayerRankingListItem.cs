@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Obtero;
-using Obtero.AssetBundles;
 using Obtero.Common;
 using Obtero.Models;
 using Obtero.Models.Data;

@@ -3,10 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
-using Obtero.Asset;
 
 public class PlayerRankingScene : SceneRoot
 {

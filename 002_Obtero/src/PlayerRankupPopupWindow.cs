@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Obtero;
 using Obtero.Logic;
 using Obtero.Service;
-using Obtero.Service.Parameters;
 using Obtero.Models.Data;
-using Obtero.Models.Node;
 
 /// <summary>
 /// Rank-up popup. Once the rank-up animation ends, it may ask for a store rating at ranks 5 and 10

@@ -1,5 +1,4 @@
 using Beltelio.Scene;
-using Obtero.ConstPlayer;
 using Obtero.Models.Data;
 using UnityEngine;
 

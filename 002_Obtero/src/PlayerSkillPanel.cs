@@ -3,7 +3,7 @@ using System.Collections;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Holoville.HOTween;
 
 public class PlayerSkillPanel : MonoBehaviour

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 
 public class PointGet : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using Holoville.HOTween;
 using UnityEngine;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models;
 using Obtero.Common;
 using Obtero.Assets;

@@ -5,7 +5,7 @@ using Obtero.Models.State;
 using Obtero.Service;
 using Beltelio;
 using Beltelio.Scene;
-using Obtero.Const;
+using static Obtero.Const;
 using HOTween = Holoville.HOTween.HOTween;
 using EaseType = Holoville.HOTween.EaseType;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Service;
 using Obtero.Models.Data;
 using Obtero.Models.State;

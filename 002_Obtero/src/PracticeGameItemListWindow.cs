@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Beltelio;
-using Obtero.Master;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;

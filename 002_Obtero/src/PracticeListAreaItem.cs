@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using Beltelio;
 using Beltelio.Util;
 using Obtero;
-using Obtero.AssetBundles;
 using Obtero.Assets;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Views;
 using SmoothMoves;
 using UnityEngine;
 

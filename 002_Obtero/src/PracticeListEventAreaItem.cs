@@ -2,7 +2,7 @@ using UnityEngine;
 using Obtero.Models.Data;
 using Obtero.Service;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Event付き広場選択項目

@@ -1,6 +1,5 @@
 using Beltelio;
 using Obtero;
-using Obtero.AssetBundles;
 using Obtero.Common;
 using Obtero.Logic;
 using Obtero.Models.Data;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Util;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data.Request;
 
 using Newtonsoft.Json;

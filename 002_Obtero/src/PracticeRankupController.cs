@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Obtero.Models.Data;
-using Obtero.Models.Opponent;
 using Holoville.HOTween;
 using System.Collections.Generic;
 using Beltelio;

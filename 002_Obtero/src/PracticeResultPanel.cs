@@ -9,7 +9,7 @@ using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Service;
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 
 public class PracticeResultPanel : BaseScript
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.State;

@@ -5,7 +5,6 @@ using Obtero.Assets;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using ObteroResources;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using ObteroResources;
 using System.Collections.Generic;
 using UnityEngine;
 

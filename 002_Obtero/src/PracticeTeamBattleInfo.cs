@@ -3,7 +3,7 @@ using Obtero.Models.Data.Request;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 using Newtonsoft.Json;
 
 [System.Serializable]

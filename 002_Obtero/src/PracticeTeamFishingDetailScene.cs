@@ -1,6 +1,6 @@
 using Beltelio.Util;
 using Obtero.Assets;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 using System;

@@ -1,10 +1,7 @@
 using Obtero.Assets;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using Obtero.Models.DTO;
-using Obtero.Models.DTO.Response;
-using Obtero.Models.Data.MasterData;
 using Obtero.Models.State;
 using Obtero.Service;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Beltelio;
 using UnityEngine;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Response;

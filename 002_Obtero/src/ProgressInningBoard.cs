@@ -1,6 +1,6 @@
 using UnityEngine;
 using Beltelio.Scene;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.State;
 using Obtero.Service;
 

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Beltelio.Scene;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Beltelio.Util;
 using Obtero.Models.Data;
 using Obtero.Models.State;

@@ -1,7 +1,6 @@
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using Obtero.Constants;
 using Obtero.Models.State;
 using Obtero.Service;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using Obtero.Constants;
 
 /// <summary>
 /// Score row shown after a scoring at-bat. The attacking side is drawn in the selected colours.

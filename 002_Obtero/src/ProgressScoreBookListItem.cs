@@ -1,8 +1,7 @@
 using UnityEngine;
 using Beltelio.Util;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using Obtero.Constants;
 using Obtero.Models.State;
 using Obtero.Service;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Tab that tints its widget with the active or inactive colour when selected.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Obtero.Common;
-using Obtero.Models.Context;
 using Obtero.Models.Data;
 using Obtero.Service;
 

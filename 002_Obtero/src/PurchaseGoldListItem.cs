@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Obtero.Common;
-using Obtero.Models.Context;
 using Obtero.Models.Data;
 using Obtero.Assets;
 

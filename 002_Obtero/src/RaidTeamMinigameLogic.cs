@@ -1,11 +1,10 @@
 using Beltelio;
 using Obtero;
 using System;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.UI;
 using UnityEngine;
 
 /// <summary>

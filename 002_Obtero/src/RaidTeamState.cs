@@ -2,8 +2,7 @@ using System;
 
 using Obtero.Models.Data;
 using Obtero.Models.Data.Response;
-using Obtero.Models.Manager;
-using Obtero.Const;
+using static Obtero.Const;
 using UnityEngine;
 using Newtonsoft.Json;
 using System.Collections.Generic;

@@ -2,10 +2,9 @@ using System;
 using Obtero;
 using Obtero.Assets;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
-using Obtero.Network.Request.Rpc;
 using Obtero.Service;
 using UnityEngine;
 

@@ -5,8 +5,7 @@ using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.UI;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Last step of the avatar registration flow: shows a closing story line, then moves on to farm

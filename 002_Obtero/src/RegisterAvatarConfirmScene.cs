@@ -5,12 +5,9 @@ using Obtero;
 using Obtero.Common;
 using Obtero.Logic;
 using Obtero.Models.Data;
-using Obtero.Models.Entity;
-using Obtero.Models.Input;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Const;
-using Obtero.UI;
+using static Obtero.Const;
 
 /// <summary>
 /// Shows the chosen avatar, position, name and world, and runs the signup chain: optional world

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Beltelio.Scene;
 using Obtero.Models.Data;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero;
 
 /// <summary>

@@ -3,8 +3,6 @@ using Beltelio;
 using Obtero;
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Models.Entity;
-using Obtero.Models.Input;
 using Obtero.Models.State;
 using Obtero.Service;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using System.Collections.Generic;
 using Beltelio;
 using Beltelio.Scene;

@@ -1,8 +1,7 @@
 using UnityEngine;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
-using Obtero.Controller;
 using Obtero.Models.Data;
 using Obtero.Service;
 

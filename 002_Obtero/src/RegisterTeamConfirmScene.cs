@@ -2,9 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Obtero.Service;
-using Obtero.Controller;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 
 public class RegisterTeamConfirmScene : SceneRoot
 {

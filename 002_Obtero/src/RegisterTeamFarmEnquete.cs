@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Obtero.Models.Data;
-using Obtero.Controller;
 using Obtero.Common;
 
 public class RegisterTeamFarmEnquete : TeamFarmEnquete

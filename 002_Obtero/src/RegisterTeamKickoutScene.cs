@@ -2,8 +2,7 @@ using UnityEngine;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Const;
-using Obtero.Controller;
+using static Obtero.Const;
 
 public class RegisterTeamKickoutScene : SceneRoot
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Controller;
 using Obtero.Common;
 
 public class RegisterTeamScene : SceneRoot

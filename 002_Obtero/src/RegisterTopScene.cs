@@ -3,7 +3,6 @@ using Beltelio;
 using Beltelio.Scene;
 using Obtero.Models.Data;
 using Obtero.Service;
-using I2.Loc;
 
 public class RegisterTopScene : SceneRoot {
 

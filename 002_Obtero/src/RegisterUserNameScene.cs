@@ -4,7 +4,6 @@ using Beltelio;
 using Obtero.Service;
 using Obtero.Models.State;
 using Obtero.Models.Data;
-using I2.Loc;
 
 public class RegisterUserNameScene : SceneRoot {
 	[SerializeField] UIInput _nameInput;

@@ -9,7 +9,6 @@ using Obtero.Common;
 using Obtero.Logic;
 using Obtero.Service;
 using Obtero.Models.Data;
-using I2.Loc;
 
 public class RegisterWorldScene : SceneRoot {
 

@@ -3,9 +3,8 @@ using Beltelio;
 using Obtero;
 using Obtero.Service;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
-using I2.Loc;
 
 public class RemoveSnsTransferTokenWindow : WindowSceneRoot {
 

@@ -4,10 +4,6 @@ using System.Collections;
 
 using DG.Tweening;
 
-using DG.Tweening.Plugins.Core.PathCore;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
-using DG.Tweening.Plugins;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Holoville.HOTween.Core.Easing;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Models.State;

@@ -8,12 +8,11 @@ using Beltelio.Util;
 using Obtero;
 using Obtero.Assets;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Beltelio.Scene;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Service.PaymentInterface;
 
 public class SceneRoot : SceneRootBase
 {

@@ -1,5 +1,5 @@
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.State;

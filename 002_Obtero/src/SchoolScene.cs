@@ -2,14 +2,10 @@ using UnityEngine;
 using System.Collections;
 using Beltelio;
 using Obtero.Logic;
-using Obtero.Const;
-using Obtero.Api;
-using Obtero.Master;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 
-using AraBaki;
-using Obtero.State;
 
 /// <summary>
 /// Hub scene. Initialisation sets up the buttons first, then loads stamina info and friend request

@@ -1,12 +1,9 @@
 using UnityEngine;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Const;
-using Obtero.Master;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
-using AraBaki;
-using Obtero.State;
 
 public class ScoutAppealListItem : PlayerAvatarListItemBase 
 {

@@ -2,14 +2,11 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Beltelio;
-using Obtero.Api;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
-using Obtero.State;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 
-using AraBaki;
 using Obtero.Service;
 
 /// <summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Beltelio;
 using Obtero;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 using Obtero.Util;

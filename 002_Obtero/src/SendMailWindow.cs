@@ -1,6 +1,5 @@
 using Obtero.Assets;
 using Obtero.Service;
-using Parameter;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 public class ShopAvatarItemScene : ShopTryOnSceneBase

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Obtero.Models.Data;
-using SpriteItemType = SpriteNameUtil.ItemType;
 using ItemType = Obtero.Models.Data.ItemBase.ItemType;
 using Obtero.Service;
 

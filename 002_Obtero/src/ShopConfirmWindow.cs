@@ -1,10 +1,8 @@
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using UniRx;
 using UnityEngine;
 
-using SpriteItemType = SpriteNameUtil.ItemType;
 
 /// <summary>
 /// Confirmation pop-up for buying a shop item or selling a user item. The Param subtype passed to

@@ -1,10 +1,8 @@
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using UniRx;
 using UnityEngine;
 
-using SpriteItemType = SpriteNameUtil.ItemType;
 
 /// <summary>
 /// Confirmation pop-up for cutie items. Buying uses a shop item, and selling shows growth effects

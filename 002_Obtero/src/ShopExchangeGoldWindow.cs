@@ -1,16 +1,13 @@
 using UnityEngine;
 using System;
 
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using Obtero.View;
 using Obtero.Logic;
-using Obtero.Common.Abstract;
 using Obtero.Common;
 
 using Obtero.Service;
 
-using BrataDex;
 
 /// <summary>
 /// Shop window that trades the player's gold for coins, with a confirm step and a result popup

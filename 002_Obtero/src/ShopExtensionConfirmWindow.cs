@@ -3,13 +3,11 @@ using UnityEngine;
 
 using Obtero;
 using Obtero.Logic;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.View;
 using Obtero.Service;
 
-using BrataDex;
 
 /// <summary>
 /// ショップエクステンションウィンドウ類のベースクラス

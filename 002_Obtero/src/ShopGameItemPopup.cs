@@ -1,6 +1,5 @@
 using Beltelio.Scene;
 using Obtero.Models.Data;
-using Obtero.View;
 using UnityEngine;
 using System;
 

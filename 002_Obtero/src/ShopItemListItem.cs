@@ -4,8 +4,7 @@ using Obtero.Models.Data;
 using At.Pkgs.Logging;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Const;
-using Beltelio.Util.UtilExtensions;
+using static Obtero.Const;
 using Beltelio.Util;
 
 /// <summary>

@@ -4,8 +4,7 @@ using System.Collections.Generic;
 using Obtero.Models.Data;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Const;
-using Obtero.WebApi.Data;
+using static Obtero.Const;
 using Obtero.Service;
 using At.Pkgs.Logging;
 

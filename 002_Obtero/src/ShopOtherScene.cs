@@ -2,7 +2,7 @@ using UnityEngine;
 using Beltelio;
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Service;
 using System;
 using At.Pkgs.Logging;

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using Beltelio;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Common;
-using Cast = Obtero.Cast;
 using Obtero.Logic;
-using Obtero.UI;
-using Obtero.Api;
 using Obtero.Service;
 using Obtero.Assets;
 

@@ -1,16 +1,11 @@
 using UnityEngine;
 using Obtero;
-using Obtero.UI;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Assets;
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Api;
-using Obtero.Map;
-using Obtero.Viewer;
 using Obtero.Logic;
 using SmoothMoves;
-using Cast = Obtero.Cast;
 
 
 public class ShopSellAvatarItemScene : ShopTabSellItemSceneBase

@@ -1,17 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Obtero;
-using Obtero.UI;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Assets;
 using Obtero.Common;
 using Obtero.Models.Data;
-using Obtero.Api;
-using Obtero.Map;
-using Obtero.Viewer;
 using Obtero.Logic;
 using SmoothMoves;
-using Cast = Obtero.Cast;
 
 
 public class ShopSellGameItemScene : ShopTabSellItemSceneBase

@@ -3,7 +3,7 @@ using Beltelio;
 using Obtero.Models.Data;
 using Obtero.Service;
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 using Holoville.HOTween;
 
 /// <summary>

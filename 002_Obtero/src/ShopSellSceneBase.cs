@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Beltelio;
 using Obtero.Models.Data;
 using Obtero.Service;
-using UniceraGameInterface;
 
 /// <summary>
 /// シーン基底。

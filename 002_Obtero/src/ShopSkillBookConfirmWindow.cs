@@ -1,6 +1,5 @@
 using UnityEngine;
 using Obtero;
-using Obtero.Model;
 using Obtero.Models.Data;
 
 /// <summary>

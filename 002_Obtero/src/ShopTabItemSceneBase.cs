@@ -1,8 +1,7 @@
 using System.Collections;
 using System;
 using UnityEngine;
-using Obtero.Const;
-using Obtero.Model;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Obtero.Const;
-using Obtero.Model;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 /// <summary>

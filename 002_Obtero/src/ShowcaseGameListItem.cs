@@ -1,9 +1,6 @@
 using UnityEngine;
 using Obtero.Models.Data;
 using GameMinimumStatus = Obtero.Models.Data.GameMinimumData.GameStatus;
-using Deco;
-using d = Beltelio.DebugWrapper;
-using Facade;
 using Beltelio.Util;
 
 /// <summary>

@@ -6,10 +6,10 @@ using Beltelio.Scene;
 using Beltelio.Util;
 using Obtero;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
-using Obtero.Models.State.GameState;
+using static Obtero.Models.State.GameState;
 using Obtero.Service;
 using UnityEngine;
 

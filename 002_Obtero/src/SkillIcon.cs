@@ -5,7 +5,7 @@ using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// スキルアイコン

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Beltelio.Scene;
-using Obtero.Generic;
 using Obtero;
 using Obtero.Common;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 // フィルタリング情報.

@@ -2,7 +2,7 @@ using UnityEngine;
 
 using System;
 using System.Collections.Generic;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Models.Data;
 

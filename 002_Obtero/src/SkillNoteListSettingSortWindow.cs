@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using System;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 public class SkillNoteListSettingSortWindow : SkillNoteListSettingWindowBase 

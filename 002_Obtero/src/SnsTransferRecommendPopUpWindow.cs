@@ -2,13 +2,11 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Beltelio;
-using Hangout;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Service;
 using Obtero.Models.Data;
 using Obtero.Logic;
-using Obtero.Models.Data.Params;
 
 /// <summary>
 /// 引継ぎ促す画面

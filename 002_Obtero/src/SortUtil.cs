@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 public static class SortUtil {

@@ -1,11 +1,9 @@
 using System;
-using GameDataEditor;
 using Beltelio;
 using Beltelio.Util;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
-using PlayerData = Obtero.Models.Data.FixedData.PlayerData;
 
 public static class SpriteNameUtil
 {

@@ -3,10 +3,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
-using Beltelio.Frax;
 using Beltelio.Scene;
 using Obtero.Models.Data;
-using Obtero.Scene;
 
 /// <summary>
 /// Normal title animation: four runners and a cyclist slide in after the logo shows, then loop idle

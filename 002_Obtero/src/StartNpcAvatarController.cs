@@ -1,8 +1,6 @@
 using Beltelio;
-using Beltelio.Frax;
 using Beltelio.Scene;
 using Obtero.Models.Data;
-using Obtero.Scene;
 using System.Collections;
 using Holoville.HOTween;
 using UnityEngine;

@@ -1,12 +1,8 @@
-using GExtension;
 using Beltelio;
-using Beltelio.Frax;
 using Beltelio.Scene;
-using Obtero.Scene;
 using System.Collections;
 using Holoville.HOTween;
 using Obtero.Models.Data;
-using Obtero.Models.Data.Extension;
 using UnityEngine;
 
 /// <summary>

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
-using Beltelio.Frax;
 using Beltelio.Scene;
 using Obtero.Models.Data;
-using Obtero.Scene;
 
 /// <summary>
 /// Tutorial title animation: the player's own avatar in school uniform runs in, stumbles, the logo

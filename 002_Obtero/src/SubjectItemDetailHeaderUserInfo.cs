@@ -1,5 +1,4 @@
 using Beltelio;
-using SyriRo_Master;
 using Obtero.Models.Data;
 using Obtero.Service;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Beltelio;
 using Obtero.Models.Data;
 using Obtero.Service;
-using SyriRo_Master;
 using System;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Obtero.Const;
+using static Obtero.Const;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,7 @@
 
 using System;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using UnityEngine;
 

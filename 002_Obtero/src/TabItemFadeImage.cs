@@ -1,5 +1,3 @@
-using HOTween = Holoville.HOTween.HOTween;
-using EaseType = Holoville.HOTween.EaseType;
 using UnityEngine;
 
 /// <summary>

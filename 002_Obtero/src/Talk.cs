@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 
 [RequireComponent(typeof(BoxCollider))]

@@ -1,6 +1,6 @@
 using System;
 using Beltelio.Scene;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models;
 using Obtero.Models.Data;
 using System.Collections.Generic;
@@ -26,7 +26,7 @@ public class TalkBase : BaseScript {
 	private bool _isTalking;
 	protected string _playerName = string.Empty;
 
-	public bool isTalking {
+	public virtual bool isTalking {
 		get { return _isTalking; }
 		// The collider receives the taps, so it is enabled only while a conversation accepts
 		// input.

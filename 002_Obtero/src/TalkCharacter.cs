@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
-using Obtero.Const;
+using static Obtero.Const;
 using Beltelio.Scene;
 using Beltelio.Util;
 

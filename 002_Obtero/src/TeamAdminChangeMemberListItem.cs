@@ -1,12 +1,10 @@
 using UnityEngine;
 using System;
-using DataList;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Assets;
 using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Localize;
 
 public class TeamAdminChangeMemberListItem : FilterableListItem {
 	public class TeamMemberListItemParam : FilterableListItemParam {

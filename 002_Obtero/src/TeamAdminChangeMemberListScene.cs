@@ -1,12 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DataList;
-using Obtero.Const;
-using Obtero.Controller;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Localize;
 
 /// <summary>
 /// チームメンバー一覧

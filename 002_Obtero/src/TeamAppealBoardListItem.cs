@@ -1,9 +1,7 @@
 using UnityEngine;
 using Obtero.Assets;
 using Obtero.Common;
-using DataList;
 using Obtero.Models.Data;
-using Localize;
 using Obtero.Logic;
 
 public class TeamAppealBoardListItem : PlayerAvatarListItemBase {

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Obtero.Const;
-using Obtero.Controller;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
-using DataList;
 
 public class TeamAppealBoardListScene : SceneRoot {
 	[SerializeField]

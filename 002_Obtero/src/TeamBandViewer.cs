@@ -2,7 +2,6 @@ using Obtero.Models;
 using Obtero.Models.Data;
 using UnityEngine;
 using Obtero.Common;
-using Obtero.Views;
 
 /// <summary>
 /// チームバンド表示 (Windowに貼る)

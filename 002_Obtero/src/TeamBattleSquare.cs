@@ -1,7 +1,7 @@
 using UnityEngine;
 using Beltelio;
 
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;

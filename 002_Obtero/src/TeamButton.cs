@@ -1,5 +1,4 @@
 using UnityEngine;
-using Obtero.Common.MemoryData;
 using Obtero.Models.Data;
 using Obtero.Service;
 

@@ -1,5 +1,5 @@
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,5 @@
 using Beltelio;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// チーム作成の基底クラスです．

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Obtero.Models.State;
 using System.Collections.Generic;
-using Const;
 using Obtero.Models.Data;
 
 public class TeamKickoutState : IBaseState, IExportable

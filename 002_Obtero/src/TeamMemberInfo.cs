@@ -1,9 +1,8 @@
 using UnityEngine;
 using Obtero.Common;
 using Models = Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using Beltelio;
-using Obtero.Battle;
 
 public class TeamMemberInfo : MonoBehaviour {
 

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 using UnityEngine;

@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using Beltelio;
 using Obtero;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
-using UIAnimation;
 using UnityEngine;
 
 /// <summary>

@@ -4,7 +4,7 @@ using Obtero.Common;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 
 
 /// <summary>

@@ -6,7 +6,7 @@ using Obtero.Models.State;
 using Obtero.Models.Data;
 using Obtero.Common;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Assets;
 
 public class TeamMultiRaidSuccessScene : PracticeSuccessSceneBase

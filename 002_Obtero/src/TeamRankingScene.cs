@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Obtero.Models.Request;
 using Obtero.Models.State;
 using System;
 using Obtero.Service;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Obtero.Service;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Beltelio;

@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Team ShowdownやEvent Minigameで使用するゲーム情報

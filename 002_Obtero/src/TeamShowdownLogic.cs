@@ -1,9 +1,7 @@
 using System;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Models.Common;
 using Obtero.Models.Data;
-using Obtero.Models.Master;
 using Obtero.Models.State;
 using Obtero.Service;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using Holoville.HOTween;
 using Obtero.Common;
-using Obtero.Extensions;
 using Obtero.Models;
 using Obtero.Models.Data;
 using UnityEngine;

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using HoloDev.Unity;
 using Holoville.HOTween;
 using Beltelio;
-using Beltelio.SmoothMoves;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 

@@ -1,5 +1,4 @@
 using System;
-using RennotoTGAccessor;
 using UnityEngine;
 using Beltelio;
 using Beltelio.Util;

@@ -7,7 +7,7 @@ using UnityEngine;
 using Beltelio;
 using Obtero.Assets;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.State;
 using Obtero.Models.Data;
 using Obtero.Service;

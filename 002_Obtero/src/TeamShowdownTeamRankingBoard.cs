@@ -1,5 +1,4 @@
 using Holoville.HOTween;
-using Obtero.Model;
 using Obtero.Models.Data;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Holoville.HOTween;
 using Beltelio.Util;
-using Obtero.Model;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections;
 using Holoville.HOTween;
-using Obtero.Model;
 using Obtero.Models.Data;
 using UnityEngine;
 

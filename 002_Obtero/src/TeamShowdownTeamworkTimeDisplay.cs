@@ -1,4 +1,3 @@
-using Obtero.Model;
 using Obtero.Models.State;
 using UnityEngine;
 

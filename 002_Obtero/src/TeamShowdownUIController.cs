@@ -1,12 +1,8 @@
 using UnityEngine;
-using Beltelio.UICommands;
 using Beltelio;
 using Beltelio.Scene;
-using Obtero.Scene;
-using Obtero.UICommands;
 using Obtero.Models.Data;
 using Obtero.Models.State;
-using Obtero.Models.Api.BattleApi;
 using Obtero.Logic;
 using Holoville.HOTween.Core;
 using Holoville.HOTween.Plugins;

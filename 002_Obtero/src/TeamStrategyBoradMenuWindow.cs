@@ -3,7 +3,6 @@ using UnityEngine;
 using Beltelio;
 using Beltelio.Scene;
 using Beltelio.Util;
-using Localization = GameCommon.Localization;
 
 /// <summary>
 /// TeamStrategyBoard作戦本部メニューウィンドウ

@@ -6,12 +6,9 @@ using Holoville.HOTween.Core;
 using Beltelio;
 using Obtero;
 using Obtero.Assets;
-using Obtero.Environment;
-using Obtero.Events;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using LitJson;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Beltelio;
 using Obtero;
-using Obtero.Analytics;
 using Obtero.Assets;
 using Obtero.Logic;
 using Obtero.Models;

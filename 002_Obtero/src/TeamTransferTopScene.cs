@@ -7,7 +7,6 @@ using Beltelio.Scene;
 
 using Obtero.Common;
 using Obtero.Logic;
-using Obtero.Models.Constant;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;

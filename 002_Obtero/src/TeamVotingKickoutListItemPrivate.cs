@@ -9,7 +9,6 @@ using Obtero.Service;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
 /// <summary>
 /// List item for one nominee in a private-team kick-out vote; the leader also sees how many

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-using Obtero.Collections;
-using Obtero.Networks;
 
 using Beltelio;
 using Beltelio.Scene;

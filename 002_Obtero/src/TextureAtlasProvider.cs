@@ -4,8 +4,6 @@ using UnityEngine;
 using DG.Tweening;
 using Beltelio;
 
-using TransformExtension;
-using Obtero.Def;
 using Obtero.Logic;
 using Obtero.Assets;
 using Obtero.Models.Data;

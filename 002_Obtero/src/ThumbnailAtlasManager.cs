@@ -5,13 +5,10 @@ using UnityEngine;
 using DG.Tweening;
 using Beltelio;
 
-using TransformExtension;
-using Obtero.Def;
 using Obtero.Logic;
 using Obtero.Assets;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Response;
-using Obtero.Models.Data.Response.Receive;
 using Obtero.Common;
 
 /// <summary>

@@ -11,7 +11,7 @@ using Obtero;
 using Obtero.Assets;
 using Obtero.Logic;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Common;

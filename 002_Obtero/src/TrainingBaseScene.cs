@@ -1,5 +1,4 @@
 using UnityEngine;
-using Obtero.Services;
 using Obtero.Models.State;
 using Obtero.Models.Data;
 using Obtero.Models;

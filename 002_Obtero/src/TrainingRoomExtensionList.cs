@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.State;
 using Obtero.Service;
 

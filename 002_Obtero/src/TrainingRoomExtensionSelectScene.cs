@@ -1,8 +1,7 @@
 using UnityEngine;
 using Beltelio;
-using Obtero.Models.Things;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Service;
 
 /// <summary>

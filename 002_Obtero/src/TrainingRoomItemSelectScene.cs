@@ -3,8 +3,7 @@ using System.Linq;
 using UnityEngine;
 
 using Beltelio;
-using Obtero.Models.Things;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Logic;
 using Beltelio;

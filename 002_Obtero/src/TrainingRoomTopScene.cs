@@ -5,7 +5,7 @@ using UnityEngine;
 using Beltelio;
 
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Service;

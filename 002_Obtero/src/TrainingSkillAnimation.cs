@@ -4,10 +4,8 @@ using Holoville.HOTween;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using System.Collections.Generic;
-using Obtero.Calc;
 using Obtero.Service;
 using Obtero.Models;
-using Obtero.Models.Master;
 
 /// <summary>
 /// Plays the skill-book use sequence, which the player can skip by tapping, and ends in a level-up

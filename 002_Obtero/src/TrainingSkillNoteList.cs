@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using UIThread.Runnables;
 using Obtero.Models.Data;
 using System.Collections.Generic;
 using Obtero.Models.State;

@@ -1,8 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Obtero.Const;
-using Obtero.Extensions;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using UnityEngine;
 

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System;
 using Obtero.Models.Data;
-using Obtero.Const;
-using Obtero.Const.API;
+using static Obtero.Const;
 
 [RequireComponent(typeof(BoxCollider), typeof(UIDragScrollView))]
 public class TrainingSkillPlayerListItem : ListItemBase

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Obtero.Logic;
 using Obtero.Models.Data;
-using Obtero.Table;
 using Obtero.Common;
 
 /// <summary>

@@ -2,12 +2,11 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Obtero.J;
 using Obtero.Common;
 using Obtero.Models.State;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Skill note picker: the list selection is kept local and is written to PlayerSkillState only on

@@ -1,7 +1,7 @@
 using System;
 using Beltelio;
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 

@@ -1,7 +1,7 @@
 using Holoville.HOTween;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 using System.Collections;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Beltelio.Scene;
 using System;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Service;
 using Obtero.Models;
 using Obtero.Models.Data;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Obtero.Const;
+using static Obtero.Const;
 
 /// <summary>
 /// Turns weather attributes into localized names and sprite names. Every result is gated by the

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using Beltelio;
 using Beltelio.Util;
-using Beltelio.Variation;
-using Beltelio.File;
 
 /// <summary>
 /// Lays out structured notice content as a stack of XMLItem children under this object; every Add

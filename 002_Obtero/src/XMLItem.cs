@@ -3,9 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using Beltelio;
-using Beltelio.Variation;
 using Beltelio.Util;
-using Beltelio.File;
 
 /// <summary>
 /// One row of content: a text label, an image, or a cloned prefab, plus an optional button that

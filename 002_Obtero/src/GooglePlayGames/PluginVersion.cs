@@ -1,6 +1,5 @@
 namespace GooglePlayGames
 {
-    using GooglePlayGames.OurUtils;
 
     /// <summary>
     /// Class containing Plugin version.

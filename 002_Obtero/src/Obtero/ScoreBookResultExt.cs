@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Obtero.Models.Domain;
 
 namespace Obtero
 {

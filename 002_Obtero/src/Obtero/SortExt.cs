@@ -1,6 +1,6 @@
 using Obtero.Models.Data;
 using Obtero.Logic;
-using Const;
+using static Obtero.Const;
 using System.Runtime.CompilerServices;
 
 namespace Obtero
@@ -11,7 +11,7 @@ namespace Obtero
         /// Each delegate takes the direction explicitly so one comparer serves both ascending and
         /// descending lists.
         /// </summary>
-        public delegate int SortDelegate(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order);
+        public delegate int SortDelegate(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order);
         public delegate int ShopSortDelegate(ShopItemDataEntity a, ShopItemDataEntity b, Const.SortOrder order);
         public delegate int CutieGrowthSortDelegate(UserCutieGrowthItemData a, UserCutieGrowthItemData b, Const.SortOrder order);
         public delegate int CutieCureSortDelegate(UserCutieCureItemData a, UserCutieCureItemData b, Const.SortOrder order);
@@ -101,7 +101,7 @@ namespace Obtero
             }
         }
 
-        public static int SortUniqueId(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b)
+        public static int SortUniqueId(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b)
         {
             // Always ascending regardless of chosen direction, so it can serve as a stable
             // tie-breaker.
@@ -109,82 +109,82 @@ namespace Obtero
         }
 
         // データエンティティの具象が違うので応対する型に合わせて関数化させる。
-        private static int SortPrice(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortPrice(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortPrice(), b.GetSortPrice(), order);
         }
 
-        private static int SortName(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortName(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareString(a.GetSortName(), b.GetSortName(), order);
         }
 
-        private static int SortPower(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortPower(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortPower(), b.GetSortPower(), order);
         }
 
-        private static int SortMeet(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortMeet(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortMeet(), b.GetSortMeet(), order);
         }
 
-        private static int SortRun(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortRun(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortRun(), b.GetSortRun(), order);
         }
 
-        private static int SortFielding(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortFielding(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortFielding(), b.GetSortFielding(), order);
         }
 
-        private static int SortVelocity(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortVelocity(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortVelocity(), b.GetSortVelocity(), order);
         }
 
-        private static int SortControl(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortControl(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortControl(), b.GetSortControl(), order);
         }
 
-        private static int SortBreakingBall(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortBreakingBall(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortBreakingBall(), b.GetSortBreakingBall(), order);
         }
 
-        private static int SortAmount(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortAmount(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortAmount(), b.GetSortAmount(), order);
         }
 
-        private static int SortGrade(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortGrade(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortGrade(), b.GetSortGrade(), order);
         }
 
-        private static int SortDate(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortDate(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareDate(a.GetSortDate(), b.GetSortDate(), order);
         }
 
-        private static int SortExperiencePoint(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortExperiencePoint(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortExperiencePoint(), b.GetSortExperiencePoint(), order);
         }
 
-        private static int SortSkillNormal(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortSkillNormal(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortSkillNormal(), b.GetSortSkillNormal(), order);
         }
 
-        private static int SortSkillActive(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortSkillActive(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortSkillActive(), b.GetSortSkillActive(), order);
         }
 
-        public static int SortFielderTotal(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        public static int SortFielderTotal(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             // Fielder total sums power, meet, run and fielding, e.g. 50+40+30+20 = 140.
             int totalA = a.GetSortPower() + a.GetSortMeet() + a.GetSortRun() + a.GetSortFielding();
@@ -192,7 +192,7 @@ namespace Obtero
             return SortUtil.CompareInt(totalA, totalB, order);
         }
 
-        public static int SortPitcherTotal(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        public static int SortPitcherTotal(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             // Pitcher total also includes fielding, alongside velocity, control and breaking ball.
             int totalA = a.GetSortVelocity() + a.GetSortControl() + a.GetSortBreakingBall() + a.GetSortFielding();
@@ -200,12 +200,12 @@ namespace Obtero
             return SortUtil.CompareInt(totalA, totalB, order);
         }
 
-        public static int SortSkillLevel(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        public static int SortSkillLevel(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortSkillLevel(), b.GetSortSkillLevel(), order);
         }
 
-        public static int SortPersonality(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        public static int SortPersonality(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return SortUtil.CompareInt(a.GetSortPersonality(), b.GetSortPersonality(), order);
         }
@@ -215,7 +215,7 @@ namespace Obtero
         /// weather value to keep empty entries last.
         /// </summary>
         private static readonly int ascWeatherBottom = 99;
-        private static int SortWeather(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortWeather(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             int weatherA, weatherB;
             weatherA = a.GetSortWeather();
@@ -230,7 +230,7 @@ namespace Obtero
             return SortUtil.CompareInt(weatherA, weatherB, order);
         }
 
-        private static int SortDummy(Obtero.Logic.SortItemDataEntity a, Obtero.Logic.SortItemDataEntity b, Const.SortOrder order)
+        private static int SortDummy(Obtero.SortItemDataEntity a, Obtero.SortItemDataEntity b, Const.SortOrder order)
         {
             return 0;
         }

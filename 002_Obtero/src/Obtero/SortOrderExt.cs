@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Const;
 using Obtero.Models.Data;
 
 namespace Obtero

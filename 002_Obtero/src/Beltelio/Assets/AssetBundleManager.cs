@@ -7,7 +7,6 @@ using System.Threading;
 using System.Net;
 using Beltelio.Collections;
 using Beltelio.Util;
-using Beltelio.Net;
 
 namespace Beltelio.Assets
 {

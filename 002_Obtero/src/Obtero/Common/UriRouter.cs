@@ -2,7 +2,6 @@ namespace Obtero.Common {
     using System;
     using System.Collections.Generic;
     using Obtero.Models.Data;
-    using Obtero.Scenes.Helper;
 
     /// <summary>
     /// Parses a deep link into a scene change; unknown hosts or a wrong number of path segments

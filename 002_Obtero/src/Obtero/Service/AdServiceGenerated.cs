@@ -1,5 +1,4 @@
 using At.Pkgs.Logging;
-using Obtero.Api;
 
 namespace Obtero.Service
 {

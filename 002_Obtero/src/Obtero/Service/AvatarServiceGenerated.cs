@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Obtero.Api;
 using Obtero.Models.Data;
 
 namespace Obtero.Service

@@ -1,4 +1,3 @@
-using Obtero.Api;
 using Obtero.Models.Data;
 
 namespace Obtero.Service

@@ -3,7 +3,7 @@ using Obtero.Models.Data;
 using Obtero.Models.Data.Response;
 using Obtero.Models.Data.Request;
 using Obtero.Logic;
-using Obtero.Models.Data.ItemBase;
+using static Obtero.Models.Data.ItemBase;
 using Beltelio.Logic.Backend;
 
 namespace Obtero.Service {

@@ -1,6 +1,5 @@
 using At.Pkgs.Logging;
 using System.Collections.Generic;
-using Obtero.Api;
 using Obtero.Models.Data;
 
 namespace Obtero.Service

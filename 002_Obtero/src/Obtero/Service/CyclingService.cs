@@ -1,12 +1,11 @@
 using Beltelio.Logic.Backend;
 using System;
 using System.Collections.Generic;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Response;
 using Obtero.Models.State;
-using Obtero.Routing;
 
 namespace Obtero.Service
 {

@@ -1,7 +1,6 @@
 using At.Pkgs.Logging;
 using System;
 using System.Collections.Generic;
-using Obtero.Api;
 using Obtero.Models.Data;
 
 namespace Obtero.Service

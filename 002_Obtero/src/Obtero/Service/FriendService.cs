@@ -1,32 +1,11 @@
-using Const;
+using static Obtero.Const;
 using System.Collections.Generic;
 using Obtero.Logic;
 using Beltelio.Logic.Backend;
-using Obtero.Api.Response;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Request;
 using Obtero.Models.Data.Response;
 using UnityEngine.EventSystems;
-using Obtero.Scene.Common;
-using Obtero.Views.Battle;
-using Obtero.Views.BattleResults;
-using Obtero.Views.Chat;
-using Obtero.Views.Common;
-using Obtero.Views.Common.Lobby;
-using Obtero.Views.Common.Title;
-using Obtero.Views.Events;
-using Obtero.Views.Extra;
-using Obtero.Views.Friend;
-using Obtero.Views.Gacha;
-using Obtero.Views.Information;
-using Obtero.Views.Notice;
-using Obtero.Views.Option;
-using Obtero.Views.Present;
-using Obtero.Views.Shop;
-using Obtero.Views.TactixChange;
-using Obtero.Views.Tips;
-using Obtero.Views.UserData;
-using Obtero.Views.Weekly;
 namespace Obtero.Service
 {
     /// <summary>

@@ -14,10 +14,7 @@ using Obtero.Common;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Obtero.Service.Framework;
-using Obtero.View;
 using Obtero.Models.State;
-using Obtero.Models.Data.Event;
 using Obtero.Models.Data.Request;
 using Obtero.Models.Data.Response;
 

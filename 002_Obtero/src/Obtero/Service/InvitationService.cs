@@ -1,8 +1,6 @@
 using UnityEngine;
 using Beltelio;
 using Beltelio.Logic.Backend;
-using Beltelio.Logic.Backend.Mastalet;
-using Const;
 using Obtero.Common;
 using Obtero.Logic;
 using Obtero.Models.State;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Obtero.Models.Data;
-using GExtention;
 
 namespace Obtero.Service
 {

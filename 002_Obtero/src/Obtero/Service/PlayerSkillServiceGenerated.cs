@@ -1,4 +1,3 @@
-using GExtention;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 

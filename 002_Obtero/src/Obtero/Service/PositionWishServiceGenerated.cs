@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GExtention;
 using Obtero.Models.Data;
 
 namespace Obtero.Service

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GExtention;
 using Obtero.Models.Data;
 
 namespace Obtero.Service

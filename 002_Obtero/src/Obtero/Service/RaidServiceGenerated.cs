@@ -1,4 +1,3 @@
-using GExtention;
 
 namespace Obtero.Service
 {

@@ -4,7 +4,6 @@ using Obtero.Models.Data.Response;
 using Obtero.Models.Data.Request;
 using Obtero.Models.State;
 using Beltelio.Util;
-using Beltelio.Logic.Exceptions;
 using Beltelio.Logic.Backend;
 using Beltelio;
 using Obtero.Logic;

@@ -4,7 +4,6 @@ using Obtero.Models.Data.Response;
 using Obtero.Models.Data.Request;
 using Obtero.Logic;
 using Beltelio.Logic.Backend;
-using Obtero.Logic.Backend;
 
 namespace Obtero.Service
 {

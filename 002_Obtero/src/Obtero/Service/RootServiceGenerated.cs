@@ -1,4 +1,3 @@
-using GExtention;
 using Obtero.Models.Data;
 
 namespace Obtero.Service

@@ -7,8 +7,6 @@ using UnityEngine;
 
 using Beltelio;
 using Beltelio.Logic.Backend;
-using Beltelio.TinyJSON;
-using Beltelio.Ui;
 
 using Obtero.Common;
 using Obtero.Models.Data;

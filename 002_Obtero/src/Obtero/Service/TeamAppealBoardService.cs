@@ -6,8 +6,6 @@ using UnityEngine;
 
 using Beltelio;
 using Beltelio.Logic.Backend;
-using Beltelio.TinyJSON;
-using Beltelio.Ui;
 
 using Obtero.Models.Data;
 using Obtero.Models.Data.Request;

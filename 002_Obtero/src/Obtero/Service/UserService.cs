@@ -7,8 +7,6 @@ using Obtero.Models.Data.Request;
 using Obtero.Models.Data.Response;
 using Obtero.Logic;
 using Obtero.Common;
-using Obtero.Segment;
-using Obtero.Models.Data.Response.Receive;
 
 namespace Obtero.Service
 {

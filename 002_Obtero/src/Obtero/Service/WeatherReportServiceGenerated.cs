@@ -1,9 +1,7 @@
 using UnityEngine;
 using Beltelio;
 using Beltelio.Logic.Backend;
-using Beltelio.Logic.Backend.Mastalet;
 using System.Collections.Generic;
-using Const;
 using Obtero.Common;
 using Obtero.Logic;
 using Obtero.Models.State;

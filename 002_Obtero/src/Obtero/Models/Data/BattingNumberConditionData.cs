@@ -5,11 +5,7 @@ using Newtonsoft.Json;
 using Obtero.Common;
 using Obtero.Models.State;
 using Newtonsoft.Json.Linq;
-using Obtero.Difinition;
-using BeltelioUtil.Exception;
 using Obtero.Models.Data.Response;
-using Obtero.Commond;
-using GarvatroErr = Obtero.Common.Error;
 
 namespace Obtero.Models.Data {
 	/// <summary>
@@ -51,8 +47,8 @@ namespace Obtero.Models.Data {
 		/// A null positionType maps to enum value 0. Callers should treat that value as meaning no
 		/// position condition.
 		/// </summary>
-		public Obtero.Models.Data.Const.FieldingPositionType GetPositionType() {
-			return (Obtero.Models.Data.Const.FieldingPositionType)(positionType.HasValue ? positionType.Value : 0);
+		public Obtero.Const.FieldingPositionType GetPositionType() {
+			return (Obtero.Const.FieldingPositionType)(positionType.HasValue ? positionType.Value : 0);
 		}
 
 		/// <summary>
@@ -62,13 +58,13 @@ namespace Obtero.Models.Data {
 		public List<AbilityConditionData> GetAbilityConditions(AbilityEntity ability) {
 			var list = new List<AbilityConditionData> ();
 			if (HasAbilityCondition (minPower)) {
-				list.Add (new AbilityConditionData (){ abilityType = Obtero.Models.Data.Const.AbilityType.Power, targetValue = ability.power, minValue = minPower.Value });
+				list.Add (new AbilityConditionData (){ abilityType = Obtero.Const.AbilityType.Power, targetValue = ability.power, minValue = minPower.Value });
 			}
 			if (HasAbilityCondition (minMeet)) {
-				list.Add (new AbilityConditionData (){ abilityType = Obtero.Models.Data.Const.AbilityType.Meet, targetValue = ability.meet, minValue = minMeet.Value });
+				list.Add (new AbilityConditionData (){ abilityType = Obtero.Const.AbilityType.Meet, targetValue = ability.meet, minValue = minMeet.Value });
 			}
 			if (HasAbilityCondition (minRun)) {
-				list.Add (new AbilityConditionData (){ abilityType = Obtero.Models.Data.Const.AbilityType.Run, targetValue = ability.run, minValue = minRun.Value });
+				list.Add (new AbilityConditionData (){ abilityType = Obtero.Const.AbilityType.Run, targetValue = ability.run, minValue = minRun.Value });
 			}
 			return list;
 		}
@@ -87,7 +83,7 @@ namespace Obtero.Models.Data {
 			set { this._id = value; }
 		}
 		public struct AbilityConditionData {
-			public Obtero.Models.Data.Const.AbilityType abilityType;
+			public Obtero.Const.AbilityType abilityType;
 			public int targetValue;
 			public int minValue;
 

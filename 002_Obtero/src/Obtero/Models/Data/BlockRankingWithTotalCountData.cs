@@ -4,11 +4,7 @@ using Newtonsoft.Json;
 using Obtero.Common;
 using Obtero.Models.State;
 using Newtonsoft.Json.Linq;
-using Obtero.Difinition;
-using BeltelioUtil.Exception;
 using Obtero.Models.Data.Response;
-using Obtero.Commond;
-using GarvatroErr = Obtero.Common.Error;
 
 namespace Obtero.Models.Data {
 	/// <summary>

@@ -4,11 +4,7 @@ using Newtonsoft.Json;
 using Obtero.Common;
 using Obtero.Models.State;
 using Newtonsoft.Json.Linq;
-using Obtero.Difinition;
-using BeltelioUtil.Exception;
 using Obtero.Models.Data.Response;
-using Obtero.Commond;
-using GarvatroErr = Obtero.Common.Error;
 
 namespace Obtero.Models.Data {
 	/// <summary>
@@ -20,11 +16,11 @@ namespace Obtero.Models.Data {
 		[JsonProperty("event_id")]
 		public int eventId;
 		[JsonProperty("character_type")]
-		public Obtero.Models.Data.Const.CharacterType characterType;
+		public Obtero.Const.CharacterType characterType;
 		[JsonProperty("character_id")]
 		public int characterId;
 		[JsonProperty("minigame_type")]
-		public Obtero.Models.Data.Const.MinigameType minigameType;
+		public Obtero.Const.MinigameType minigameType;
 		[JsonProperty("background")]
 		public int background;
 

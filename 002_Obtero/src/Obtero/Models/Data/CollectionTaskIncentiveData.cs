@@ -4,11 +4,7 @@ using Newtonsoft.Json;
 using Obtero.Common;
 using Obtero.Models.State;
 using Newtonsoft.Json.Linq;
-using Obtero.Difinition;
-using BeltelioUtil.Exception;
 using Obtero.Models.Data.Response;
-using Obtero.Commond;
-using GarvatroErr = Obtero.Common.Error;
 
 namespace Obtero.Models.Data {
 	/// <summary>
@@ -18,7 +14,7 @@ namespace Obtero.Models.Data {
 	[System.Serializable]
 	public class CollectionTaskIncentiveData : AbstractEntity, IdentifiableEntity, ProductEntity {
 		int _id;
-		Obtero.Models.Data.Const.ProductType _productType;
+		Obtero.Const.ProductType _productType;
 		int _productNumber;
 		int _amount;
 		ProductParameters _productParameters;
@@ -34,7 +30,7 @@ namespace Obtero.Models.Data {
 			set { this._id = value; }
 		}
 		[JsonProperty("product_type")]
-		public virtual Obtero.Models.Data.Const.ProductType productType {
+		public virtual Obtero.Const.ProductType productType {
 			get { return _productType; }
 			set { this._productType = value; }
 		}

@@ -61,7 +61,7 @@ namespace Obtero.Models.Data
 		[JsonIgnore]
 		public Const.DefencePosition defencePosition
 		{
-			get { return (Obtero.Common.Const.DefencePosition)position; }
+			get { return (Obtero.Const.DefencePosition)position; }
 		}
 
 		/// <summary>
@@ -77,7 +77,7 @@ namespace Obtero.Models.Data
 				var defencePosition = Const.DefencePosition.None;
 				if (participatedPosition.HasValue)
 				{
-					defencePosition = (Obtero.Common.Const.DefencePosition)participatedPosition.Value;
+					defencePosition = (Obtero.Const.DefencePosition)participatedPosition.Value;
 				}
 
 				return defencePosition;

@@ -12,7 +12,7 @@ namespace Obtero.Models.Data
 		/// <summary>
 		/// Backing fields for the JSON-mapped virtual properties.
 		/// </summary>
-		private Obtero.Common.Const.ProductType _productType;
+		private Obtero.Const.ProductType _productType;
 		private int _productNumber;
 		private int _amount;
 		private ProductParameters _productParameters;
@@ -22,7 +22,7 @@ namespace Obtero.Models.Data
 		/// </summary>
 		/// <value>商品種別</value>
 		[JsonProperty("product_type")]
-		public virtual Obtero.Common.Const.ProductType productType
+		public virtual Obtero.Const.ProductType productType
 		{
 			get
 			{

@@ -47,7 +47,7 @@ namespace Obtero.Models.Data
 		/// <param name="data">スキル発動成功時の詳細データ</param>
 		/// <param name="index">チェックするスキルが格納されているスロット</param>
 		/// <param name="gameAttr">ゲームの属性</param>
-		public static bool CheckSkillBoosted( GameSkillData data, int index, Obtero.Common.Const.WeatherAttribute gameAttr )
+		public static bool CheckSkillBoosted( GameSkillData data, int index, Obtero.Const.WeatherAttribute gameAttr )
 		{
 			//機能フラグのチェック
 			if (!Obtero.Logic.ApplicationLogic.IsEnableGameFunction(Logic.ApplicationLogic.GameFunction.Enable_Revive_Weather))
@@ -74,7 +74,7 @@ namespace Obtero.Models.Data
 			// weather.
 			SkillData skillData = Obtero.Common.MasterDataManager.GetSkillData(data.skillIds[index]);
 			//スキルが存在し、かつ常時パッシブ属性が一致した場合は強化とする.
-			if (skillData != null && skillData.actionType != Common.Const.SkillActionType.Active && data.playerWeatherAttribute == gameAttr)
+			if (skillData != null && skillData.actionType != Obtero.Const.SkillActionType.Active && data.playerWeatherAttribute == gameAttr)
 			{
 				return true;
 			}

@@ -1,9 +1,7 @@
 using System;
 using Beltelio;
 using Obtero.Common;
-using Obtero.Utils;
 using Newtonsoft.Json;
-using UnityStruct;
 using Obtero.Service;
 using UnityEngine;
 

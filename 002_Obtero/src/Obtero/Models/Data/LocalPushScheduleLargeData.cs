@@ -1,7 +1,6 @@
 using System;
 using Obtero.Common;
 using Newtonsoft.Json;
-using Obtero.Utils;
 using Obtero.Service;
 
 namespace Obtero.Models.Data

@@ -2,7 +2,6 @@ using System;
 using Beltelio;
 using Obtero.Common;
 using Newtonsoft.Json;
-using UnityStruct;
 using Obtero.Service;
 
 namespace Obtero.Models.Data

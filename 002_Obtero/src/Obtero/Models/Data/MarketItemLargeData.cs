@@ -3,7 +3,6 @@ using Beltelio;
 using Obtero.Common;
 using Newtonsoft.Json;
 using Beltelio.Util;
-using UnityStruct;
 using Obtero.Service;
 
 namespace Obtero.Models.Data

@@ -2,7 +2,7 @@ namespace Obtero.Models.Data
 {
     using System;
     using System.Collections.Generic;
-    using Obtero.Const;
+    using static Obtero.Const;
 
     [Serializable]
     public class MeteorDropData

@@ -5,7 +5,6 @@ using UnityEngine;
 using Beltelio;
 using Beltelio.Util;
 using Newtonsoft.Json;
-using At.Pkgs.Networking;
 using Obtero.Common;
 using Obtero.Models.State;
 using Obtero.Models.Data.Response;
@@ -1146,7 +1145,7 @@ namespace Obtero.Models.Data
 		/// <summary>
 		/// ○ギフトリストから除外するカテゴリー
 		/// </summary>
-		public List<Obtero.Common.Const.GiftCategory> giftExclusionCategories { get; set; }
+		public List<Obtero.Const.GiftCategory> giftExclusionCategories { get; set; }
 
 		/// <summary>
 		/// ○ギフトリストのソート

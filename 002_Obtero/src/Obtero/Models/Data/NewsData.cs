@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Obtero.Common;
-using Obtero.Table;
 
 namespace Obtero.Models.Data
 {

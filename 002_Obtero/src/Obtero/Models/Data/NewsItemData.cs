@@ -1,6 +1,4 @@
-using Obtero.Table;
 using Obtero.Common;
-using Obtero.Models.Requests;
 
 namespace Obtero.Models.Data
 {

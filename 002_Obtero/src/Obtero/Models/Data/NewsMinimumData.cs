@@ -1,7 +1,6 @@
 using Obtero.Common;
 using Obtero.Models.Data.Response;
 using Newtonsoft.Json;
-using Obtero.Models.Query.Entity;
 using System;
 
 namespace Obtero.Models.Data

@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using Obtero.Models.Query.Entity;
 
 namespace Obtero.Models.Data
 {

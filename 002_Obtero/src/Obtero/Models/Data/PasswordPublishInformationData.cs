@@ -1,6 +1,5 @@
 using Obtero.Models.Data.Response;
 using Newtonsoft.Json;
-using Obtero.Models.Query.Entity;
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Obtero.Models.Query.Entity;
 using System;
 
 namespace Obtero.Models.Data

@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using Obtero.Models.Data.Response;
 using Obtero.Common;
-using Obtero.Models.Query.Entity;
 
 namespace Obtero.Models.Data
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Obtero.Models.Data.Response;
 using Obtero.Common;
-using Obtero.Models.Query.Entity;
 
 namespace Obtero.Models.Data
 {

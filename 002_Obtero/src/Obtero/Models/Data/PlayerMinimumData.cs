@@ -1,7 +1,6 @@
 using System;
 using Newtonsoft.Json;
 using Obtero.Common;
-using Obtero.Models.Query.Entity;
 
 namespace Obtero.Models.Data
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Obtero.Data.Response;
 
 namespace Obtero.Models.Data
 {

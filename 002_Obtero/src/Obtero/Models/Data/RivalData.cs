@@ -1,7 +1,7 @@
 using System;
 using Newtonsoft.Json;
 
-using Obtero.Const;
+using static Obtero.Const;
 
 namespace Obtero.Models.Data {
 

@@ -2,7 +2,7 @@ using System;
 using Newtonsoft.Json;
 
 using Obtero.Common;
-using Obtero.Const;
+using static Obtero.Const;
 
 namespace Obtero.Models.Data {
 	/// <summary>

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System;
 using Newtonsoft.Json;
 
-using Obtero.Const;
+using static Obtero.Const;
 
 namespace Obtero.Models.Data {
 

@@ -1,4 +1,3 @@
-using Obtero.Models.Client;
 using Obtero.Models.Data.Response;
 using Newtonsoft.Json;
 using System;

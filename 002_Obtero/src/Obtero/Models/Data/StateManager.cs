@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Obtero.Models.State;
 using Obtero.Models.Data;
 using Obtero.Common;
-using Obtero.Models.Manager;
-using GUnityStruct;
 
 namespace Obtero.Models.Data
 {

@@ -1,4 +1,3 @@
-using ObteroEnumerator;
 using Newtonsoft.Json;
 using System;
 

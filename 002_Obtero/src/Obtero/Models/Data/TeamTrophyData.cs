@@ -1,4 +1,3 @@
-using Obtero.Models.Data.ObteroEnumerator;
 using Newtonsoft.Json;
 using System;
 

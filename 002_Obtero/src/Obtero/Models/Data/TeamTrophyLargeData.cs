@@ -1,5 +1,4 @@
 using Obtero.Common;
-using ObteroEnumerator;
 using Newtonsoft.Json;
 using System;
 

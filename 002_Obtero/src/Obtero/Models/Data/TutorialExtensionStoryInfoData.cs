@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using System;
-using Obtero.Models.Data.ObteroEnumerator;
 
 namespace Obtero.Models.Data
 {

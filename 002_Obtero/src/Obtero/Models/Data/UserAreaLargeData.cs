@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Obtero.Common;
-using Obtero.Common.Err;
-using Obtero.Common.PB;
-using Obtero.Models.Data.Component;
 
 namespace Obtero.Models.Data {
   /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using Obtero.Common.Err;
 using Beltelio.Util;
 
 namespace Obtero.Models.Data {

@@ -1,8 +1,6 @@
 using System;
 using Newtonsoft.Json;
 using Obtero.Common;
-using Obtero.Common.Err;
-using Obtero.Common.PB;
 using Beltelio.Util;
 
 namespace Obtero.Models.Data {

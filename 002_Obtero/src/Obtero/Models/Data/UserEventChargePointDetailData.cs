@@ -5,7 +5,6 @@ using System;
 using Obtero.Service;
 using Obtero.Models.State;
 using Obtero.Models.Data;
-using Obtero.Helper;
 
 namespace Obtero.Models.Data
 {

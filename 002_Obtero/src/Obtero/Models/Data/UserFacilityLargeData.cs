@@ -1,7 +1,6 @@
 using System;
 using Obtero.Common;
 using Obtero.Service;
-using Gunity;
 using Beltelio;
 using Newtonsoft.Json;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using At.Pkgs.Logging;
 using Obtero.Common;
-using Obtero.Models.Element;
 using Obtero.Models.Data;
 
 namespace Obtero.Models.State

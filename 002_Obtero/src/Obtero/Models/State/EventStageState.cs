@@ -1,7 +1,6 @@
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Common;
-using Obtero.Utility;
 using UnityEngine;
 
 namespace Obtero.Models.State

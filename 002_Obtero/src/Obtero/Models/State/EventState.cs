@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Obtero.Common;
-using Obtero.Models.Element;
 using Obtero.Models.Data;
 
 namespace Obtero.Models.State

@@ -1,5 +1,4 @@
 using Obtero.Common;
-using Obtero.Models.Element;
 using Obtero.Models.Data;
 
 namespace Obtero.Models.State

@@ -1,11 +1,8 @@
 using System;
-using RSG;
 
 using Obtero.Common;
 using Obtero.Models.Data;
 
-using ModelData_CharaFormula = Obtero.Models.Data.CharaFormula;
-using UiData_CharaFormula = Obtero.Ui.Data.CharaFormula;
 using Newtonsoft.Json;
 
 namespace Obtero.Models.State

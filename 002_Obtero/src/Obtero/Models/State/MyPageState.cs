@@ -1,10 +1,7 @@
-using RSG;
 
 using Obtero.Common;
 using Obtero.Models.Data;
 
-using ModelData_CharaFormula = Obtero.Models.Data.CharaFormula;
-using UiData_CharaFormula = Obtero.Ui.Data.CharaFormula;
 using Newtonsoft.Json;
 
 namespace Obtero.Models.State

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Obtero.Models.Data;
-using Obtero.Const;
+using static Obtero.Const;
 using Obtero.Models.Data.Response;
 
 namespace Obtero.Models.State

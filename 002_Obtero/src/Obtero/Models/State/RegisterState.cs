@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Response;
-using EasyJson;
 using Obtero.Common;
 
 namespace Obtero.Models.State

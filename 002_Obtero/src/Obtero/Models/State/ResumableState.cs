@@ -1,5 +1,4 @@
 using System;
-using Obtero.Models.Manager;
 using Obtero.Models.Data;
 using Newtonsoft.Json;
 

@@ -2,13 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Obtero.Common;
-using Obtero.Beltelio;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Response;
-using Obtero.Models.Manager;
-using Obtero.Uiq.Const;
-using Obtero.Uiq.Models;
-using Obtero.Uiq.Models.Data;
 
 
 namespace Obtero.Models.State

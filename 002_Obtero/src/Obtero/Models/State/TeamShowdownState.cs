@@ -1,9 +1,7 @@
 using Obtero.Models.Data;
 using System.Collections.Generic;
-using Const;
 using UnityEngine;
 using Newtonsoft.Json;
-using Ninja;
 
 namespace Obtero.Models.State
 {

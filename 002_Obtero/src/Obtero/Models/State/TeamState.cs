@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Obtero.Models.Data;
 using Obtero.Models.State;
-using Ninja;
 using UnityEngine;
 
 namespace Obtero.Models.State

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Beltelio.Logic.Backend;
-using Beltelio.Utility;
 
 namespace Obtero.Models.Data.Request
 {

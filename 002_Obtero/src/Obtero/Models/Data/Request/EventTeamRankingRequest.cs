@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Beltelio.ExpandServices;
 using Beltelio.Logic.Backend;
 namespace Obtero.Models.Data.Request
 {

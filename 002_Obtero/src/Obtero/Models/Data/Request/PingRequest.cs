@@ -1,10 +1,5 @@
 using System.Collections.Generic;
 using Beltelio.Logic.Backend;
-using Beltelio.Logic.Exception;
-using Beltelio.Logic.Exception.Backend;
-using Beltelio.Logic.Exception.Json;
-using Beltelio.Logic.Result;
-using Beltelio.Logic.Util.Different;
 using UnityEngine;
 
 namespace Obtero.Models.Data.Request

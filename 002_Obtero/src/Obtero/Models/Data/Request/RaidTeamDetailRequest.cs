@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using MsgPack;
-using MsgPack.Serialization;
 using Beltelio.Logic.Backend;
 
 namespace Obtero.Models.Data.Request

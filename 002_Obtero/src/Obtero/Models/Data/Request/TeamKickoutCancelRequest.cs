@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using MessagePack;
 using Beltelio.Logic.Backend;
 
 namespace Obtero.Models.Data.Request

@@ -33,7 +33,7 @@ namespace Obtero.Models.Data.Response
         /// encoding of the flag is accepted.
         /// </summary>
         [JsonProperty("is_use_amulet")]
-        [JsonConverter(typeof(Obtero.Models.Data.BoolConverter))]
+        [JsonConverter(typeof(Obtero.Models.Data.Response.BoolConverter))]
 
         public Boolean isUseAmulet;
     }

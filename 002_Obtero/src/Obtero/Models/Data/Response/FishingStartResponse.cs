@@ -20,7 +20,7 @@ namespace Obtero.Models.Data.Response
         /// Json.NET's defaults.
         /// </summary>
         [JsonProperty("physical_updated_at")]
-        [JsonConverter(typeof(Obtero.Models.Data.DateTimeConverter))]
+        [JsonConverter(typeof(Obtero.Models.Data.Response.DateTimeConverter))]
 
         public DateTime physicalUpdatedAt;
 

@@ -45,7 +45,7 @@ namespace Obtero.Models.Data.Response
         /// Converted by BoolConverter so the server's flag encoding maps to a Boolean.
         /// </summary>
         [JsonProperty("is_exist_unread_collection_wishlist")]
-        [JsonConverter(typeof(Obtero.Models.Data.BoolConverter))]
+        [JsonConverter(typeof(Obtero.Models.Data.Response.BoolConverter))]
 
         public Boolean isExistUnreadCollectionWishlist;
 

@@ -19,7 +19,7 @@ namespace Obtero.Models.Data.Response
         /// BoolConverter maps the server's encoding to true or false.
         /// </summary>
         [JsonProperty("status")]
-        [JsonConverter(typeof(Obtero.Models.Data.BoolConverter))]
+        [JsonConverter(typeof(Obtero.Models.Data.Response.BoolConverter))]
 
         public Boolean status;
     }

@@ -16,7 +16,7 @@ namespace Obtero.Models.Data.Response
         public Int64 targetId;
 
         [JsonProperty("status")]
-        [JsonConverter(typeof(Obtero.Models.Data.BoolConverter))]
+        [JsonConverter(typeof(Obtero.Models.Data.Response.BoolConverter))]
 
         public Boolean status;
     }

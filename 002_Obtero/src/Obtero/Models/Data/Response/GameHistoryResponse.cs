@@ -20,7 +20,7 @@ namespace Obtero.Models.Data.Response
         /// Parsed by the project's DateTimeConverter.
         /// </summary>
         [JsonProperty("start_date")]
-        [JsonConverter(typeof(Obtero.Models.Data.DateTimeConverter))]
+        [JsonConverter(typeof(Obtero.Models.Data.Response.DateTimeConverter))]
 
         public DateTime startDate;
     }

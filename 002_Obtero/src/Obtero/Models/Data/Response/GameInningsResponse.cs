@@ -24,12 +24,12 @@ namespace Obtero.Models.Data.Response
         public String modifiedEpoch;
 
         [JsonProperty("is_live_watching")]
-        [JsonConverter(typeof(Obtero.Models.Data.BoolConverter))]
+        [JsonConverter(typeof(Obtero.Models.Data.Response.BoolConverter))]
 
         public Boolean isLiveWatching;
 
         [JsonProperty("is_enabled_live_watching")]
-        [JsonConverter(typeof(Obtero.Models.Data.BoolConverter))]
+        [JsonConverter(typeof(Obtero.Models.Data.Response.BoolConverter))]
 
         public Boolean isEnabledLiveWatching;
 

@@ -13,10 +13,10 @@ namespace Obtero.Models.Data.Response
     [Serializable]
     public class GameListResponse : AbstractEntity, WeatherAttributeEntity
     {
-        private Obtero.Models.Data.Const.WeatherAttribute _weatherAttribute;
+        private Obtero.Const.WeatherAttribute _weatherAttribute;
 
         [JsonProperty("weather_attribute")]
-        public virtual Obtero.Models.Data.Const.WeatherAttribute weatherAttribute
+        public virtual Obtero.Const.WeatherAttribute weatherAttribute
         {
             get { return _weatherAttribute; }
             set { _weatherAttribute = value; }
@@ -62,7 +62,7 @@ namespace Obtero.Models.Data.Response
         public BlockDetailData block;
 
         [JsonProperty("is_consecutive_pitching")]
-        [JsonConverter(typeof(Obtero.Models.Data.BoolConverter))]
+        [JsonConverter(typeof(Obtero.Models.Data.Response.BoolConverter))]
 
         public Boolean isConsecutivePitching;
 

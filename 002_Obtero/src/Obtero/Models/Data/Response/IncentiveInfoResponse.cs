@@ -1,7 +1,6 @@
 using System;
 using Newtonsoft.Json;
 using Obtero.Models.Data.Response;
-using Obtero.Models.Data.Response.Common;
 
 namespace Obtero.Models.Data.Response
 {
@@ -16,7 +15,7 @@ namespace Obtero.Models.Data.Response
 		/// Any field added to the base data must also be copied here, or a merge will leave it
 		/// stale.
 		/// </summary>
-		public override void Merge(IncentiveInfoResponseData data) {
+		public virtual void Merge(IncentiveInfoResponseData data) {
 			this.headerAssetName = data.headerAssetName;
 			this.backgroundAssetName = data.backgroundAssetName;
 			this.backgroundAtlasName = data.backgroundAtlasName;

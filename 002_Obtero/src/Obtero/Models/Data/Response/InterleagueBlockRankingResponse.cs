@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Obtero.Models.Data.Response;
-using Obtero.Models.Data.Response.Common;
 using Obtero.Models.Data;
 using Newtonsoft.Json.Converters;
 

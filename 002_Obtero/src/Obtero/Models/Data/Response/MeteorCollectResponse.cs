@@ -1,7 +1,6 @@
 namespace Obtero.Models.Data.Response
 {
     using System;
-    using ObteroApi.Unity.Data;
     using Newtonsoft.Json;
 
     /// <summary>流星獲得API返却データ</summary>

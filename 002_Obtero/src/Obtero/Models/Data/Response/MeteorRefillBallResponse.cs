@@ -16,7 +16,7 @@ namespace Obtero.Models.Data.Response
         [JsonProperty("current_physical")]
         public int currentPhysical;
         /// <summary>流星ボール回復時間</summary>
-        [JsonConverter(typeof(ObteroApi.Unity.Json.DateTimeConverter))]
+        [JsonConverter(typeof(Obtero.Models.Data.Response.DateTimeConverter))]
         [JsonProperty("physical_updated_at")]
         public DateTime physicalUpdatedAt;
 

@@ -1,8 +1,6 @@
 namespace Obtero.Models.Data.Response
 {
     using System;
-    using ObteroApi.Unity.Data;
-    using ObteroApi.Unity.Json;
     using Newtonsoft.Json;
 
     /// <summary>ミッション達成 一括報酬受取API返却データ</summary>

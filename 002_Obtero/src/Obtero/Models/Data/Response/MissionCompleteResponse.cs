@@ -2,8 +2,6 @@ namespace Obtero.Models.Data.Response
 {
     using System;
     using System.Collections.Generic;
-    using ObteroApi.Unity.Data;
-    using ObteroApi.Unity.Json;
     using Newtonsoft.Json;
 
     /// <summary>ミッション達成 報酬受取API返却データ</summary>

@@ -2,8 +2,6 @@ namespace Obtero.Models.Data.Response
 {
     using System;
     using System.Collections.Generic;
-    using ObteroApi.Unity.Data;
-    using ObteroApi.Unity.Json;
     using Newtonsoft.Json;
 
     /// <summary>マイページ取得API返却データ</summary>

@@ -2,7 +2,6 @@ namespace Obtero.Models.Data.Response
 {
     using System;
     using System.Collections.Generic;
-    using ObteroApi.Unity.Data;
     using Newtonsoft.Json;
 
     /// <summary>お知らせ一覧取得API返却データ</summary>

@@ -1,7 +1,6 @@
 namespace Obtero.Models.Data.Response
 {
     using System;
-    using ObteroApi.Unity.Data;
     using Newtonsoft.Json;
 
     /// <summary>注文の願い事回答API返却データ</summary>

@@ -2,7 +2,6 @@ namespace Obtero.Models.Data.Response
 {
     using System;
     using System.Collections.Generic;
-    using ObteroApi.Unity.Data;
     using Newtonsoft.Json;
 
     /// <summary>注文の願い事チームメンバー一覧API返却データ</summary>

@@ -1,7 +1,6 @@
 namespace Obtero.Models.Data.Response
 {
     using System;
-    using ObteroApi.Unity.Data;
     using Newtonsoft.Json;
 
     /// <summary>選手の名前を変更する</summary> 

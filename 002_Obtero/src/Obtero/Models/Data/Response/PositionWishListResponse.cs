@@ -2,7 +2,7 @@ using Obtero.Models.Data;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using Obtero.Const;
+using static Obtero.Const;
 
 namespace Obtero.Models.Data.Response {
     /// <summary>
