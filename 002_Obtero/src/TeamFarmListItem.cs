@@ -23,7 +23,7 @@ public class TeamFarmListItem : ListItemBase {
 		if(team != null) {
 			_teamName.text = team.name;
 			_prefectureName.text = "/" + team.prefectureData.name;
-			string format = I2.Loc.Localization.instance.Get("user_number");
+			string format = Localization.instance.Get("user_number");
 			_pitcherNumber.text = string.Format(format, team.pitcherNum);
 			_fielderNumber.text = string.Format(format, team.fielderNum);
 			// farmUserNum is read through Value, so it must hold a value here.

@@ -4,7 +4,6 @@ using Beltelio;
 using Beltelio.Scene;
 using Obtero.Models.Data;
 using Obtero.Service;
-using Localization = GameCommon.Localization;
 
 public class TeamStrategyBoardDetail : BaseScript
 {

@@ -7,7 +7,6 @@ using Obtero.Models.Data;
 using Beltelio;
 using Beltelio.Scene;
 using Beltelio.Util;
-using Localization = GameCommon.Localization;
 
 public class TeamStrategyBoardScene : SceneRoot
 {

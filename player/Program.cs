@@ -1,0 +1,123 @@
+// The start: does the engine's part and no more (paths under --data, the load-time methods, the title
+// scene, frames of 1/30 s) and reads the commands frames N, screen, tap PATH, type PATH TEXT, back, quit.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Program
+	{
+		const float FrameTime = 1f / 30f;
+
+		public static int Main(string[] args)
+		{
+			string data = Path.Combine(Path.GetTempPath(), "obtero");
+			for (int i = 0; i + 1 < args.Length; i++) {
+				if (args[i] == "--data") data = args[i + 1];
+			}
+			string root = FindRoot();
+			EngineHost.PersistentDataPath = Path.Combine(data, "persistent");
+			EngineHost.TemporaryCachePath = Path.Combine(data, "cache");
+			EngineHost.DataPath = Path.Combine(data, "data");
+			EngineHost.StreamingAssetsPath = Path.Combine(root, "002_Obtero", "StreamingAssets");
+			EngineHost.ResourcesPath = Path.Combine(root, "002_Obtero", "Resources");
+			Directory.CreateDirectory(EngineHost.PersistentDataPath);
+			Directory.CreateDirectory(EngineHost.TemporaryCachePath);
+
+			EngineHost.RunInitializeOnLoadMethods(System.Reflection.Assembly.Load("Obtero"));
+			EngineHost.LoadScene("TopScene");
+
+			var commands = new BlockingCollection<string>();
+			new Thread(() => {
+				string line;
+				while ((line = Console.ReadLine()) != null) commands.Add(line);
+				commands.CompleteAdding();
+			}) { IsBackground = true }.Start();
+
+			int wait = 0;
+			while (!EngineHost.QuitRequested) {
+				EngineHost.Step(FrameTime);
+				if (wait > 0) { wait--; continue; }
+				string command;
+				if (commands.IsCompleted) break;
+				if (!commands.TryTake(out command, (int)(FrameTime * 1000))) continue;
+				if (!Run(command.Trim(), ref wait)) break;
+			}
+			return 0;
+		}
+
+		static bool Run(string command, ref int wait)
+		{
+			string[] parts = command.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 0) return true;
+			switch (parts[0]) {
+			case "quit":
+				return false;
+			case "frames":
+				wait = parts.Length > 1 ? int.Parse(parts[1]) : 1;
+				break;
+			case "back":
+				EngineHost.Back();
+				break;
+			case "screen":
+				Console.WriteLine(Screen());
+				break;
+			case "tap":
+			case "type":
+				GameObject target = parts.Length > 1 ? GameObject.Find(parts[1]) : null;
+				if (target == null || !target.activeInHierarchy) {
+					Console.WriteLine("no active object at " + (parts.Length > 1 ? parts[1] : ""));
+				} else if (parts[0] == "tap") {
+					EngineHost.Tap(target);
+				} else {
+					UIInput input = target.GetComponent<UIInput>();
+					if (input == null) {
+						Console.WriteLine("no input at " + parts[1]);
+					} else {
+						input.value = parts.Length > 2 ? parts[2] : "";
+						input.Submit();
+					}
+				}
+				break;
+			default:
+				Console.WriteLine("commands: frames N, screen, tap PATH, type PATH TEXT, back, quit");
+				break;
+			}
+			return true;
+		}
+
+		// The active labels' texts and the tappable objects (a collider or an input), with their paths.
+		static string Screen()
+		{
+			var sb = new StringBuilder();
+			foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>()) {
+				if (label.gameObject.activeInHierarchy && label.enabled && !string.IsNullOrEmpty(label.text)) {
+					sb.AppendLine("label " + PathOf(label.transform) + ": " + label.text);
+				}
+			}
+			foreach (Collider collider in UnityEngine.Object.FindObjectsOfType<Collider>()) {
+				if (collider.gameObject.activeInHierarchy && collider.enabled) {
+					sb.AppendLine((collider.GetComponent<UIInput>() != null ? "input " : "tap ") + PathOf(collider.transform));
+				}
+			}
+			return sb.ToString().TrimEnd();
+		}
+
+		static string PathOf(Transform t)
+		{
+			return t.parent == null ? "/" + t.name : PathOf(t.parent) + "/" + t.name;
+		}
+
+		static string FindRoot()
+		{
+			for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent) {
+				if (File.Exists(Path.Combine(dir.FullName, "Obtero.sln"))) return dir.FullName;
+			}
+			return Directory.GetCurrentDirectory();
+		}
+	}
+}
