@@ -19,7 +19,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> s_delayedDestroys = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		static readonly List<InvokeTimer> s_invokes = new List<InvokeTimer>();
-		static readonly Dictionary<string, MethodInfo> s_messages = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> s_messages = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static int s_frame;
 		static bool s_prune;
 
@@ -201,7 +201,7 @@ namespace UnityEngine
 
 		static MethodInfo FindMessage(Type type, string name, int argc)
 		{
-			string key = type.AssemblyQualifiedName + "|" + name + "|" + argc;
+			var key = (type, name, argc);
 			if (s_messages.TryGetValue(key, out MethodInfo m)) return m;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
 				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -314,7 +314,7 @@ namespace UnityEngine
 				if (!more)
 				{
 					co.m_stack.Pop();
-					if (co.m_stack.Count == 0) { co.m_done = true; return; }
+					if (co.m_stack.Count == 0) { Finished(co); return; }
 					continue;
 				}
 				object y = top.Current;
@@ -337,6 +337,15 @@ namespace UnityEngine
 				co.m_wait = Coroutine.Wait.NextFrame;
 				return;
 			}
+		}
+
+		// A coroutine waiting on one that just ended goes on at once, as in Unity.
+		static void Finished(Coroutine co)
+		{
+			co.m_done = true;
+			foreach (Coroutine w in s_coroutines.ToArray())
+				if (!w.m_done && w.m_wait == Coroutine.Wait.Other && w.m_waitObj == co && !w.m_owner.m_destroyed && w.m_owner.m_gameObject.ActiveInHierarchy)
+					Advance(w);
 		}
 
 		enum Phase { Fixed, Normal, EndOfFrame }

@@ -140,7 +140,11 @@ namespace UnityEngine.SceneManagement
 				if (g.m_transform.m_parent == null && g.m_scene == d) Engine.DestroyImmediate(g);
 			d.isLoaded = false;
 			SceneData.Loaded.Remove(d);
-			if (SceneData.Active == d) SceneData.Active = SceneData.Loaded.FirstOrDefault() ?? new SceneData { name = "", isLoaded = true };
+			if (SceneData.Active == d)
+			{
+				SceneData.Active = SceneData.Loaded.FirstOrDefault();
+				if (SceneData.Active == null) { SceneData.Active = new SceneData { name = "", isLoaded = true }; SceneData.Loaded.Add(SceneData.Active); }
+			}
 		}
 
 		internal static void Reset() { s_pending.Clear(); SceneData.Reset(); }

@@ -19,7 +19,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
 					if (!Serializable(f.FieldType, 0)) continue;
 					list.Add(f);
@@ -38,8 +38,8 @@ namespace UnityEngine
 			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType(), depth + 1) && !t.GetElementType().IsArray;
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0], depth + 1);
 			if (t.IsGenericType || t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t)) return false;
-			if (t.IsValueType) return t.Namespace == "UnityEngine" || t.IsSerializable;
-			return t.IsSerializable;
+			if (t.IsValueType) return t.Namespace == "UnityEngine" || t.IsDefined(typeof(SerializableAttribute), false);
+			return t.IsDefined(typeof(SerializableAttribute), false);
 		}
 
 		static bool IsPlainClass(Type t)
@@ -108,7 +108,7 @@ namespace UnityEngine
 				foreach (object e in (IList)v) n.Add(CloneValue(e, map, depth + 1, out bool _));
 				return n;
 			}
-			if (t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t))
+			if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t))
 			{
 				object n = New(t);
 				if (n == null) { keep = true; return null; }
