@@ -1,0 +1,53 @@
+// Stand-in for NGUI (outside code that can't be had here): the cameras that take UI input and the touch being handled (none while no touch is being processed).
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	public enum ClickNotification
+	{
+		None,
+		Always,
+		BasedOnDelta,
+	}
+
+	public class MouseOrTouch
+	{
+		public Vector2 pos;
+		public Camera pressedCam;
+		public ClickNotification clickNotification = ClickNotification.Always;
+	}
+
+	static readonly List<UICamera> list = new List<UICamera>();
+
+	public static MouseOrTouch currentTouch;
+	public static Camera currentCamera;
+	public static Vector2 lastTouchPosition = Vector2.zero;
+
+	public int eventReceiverMask = -1;
+
+	public Camera cachedCamera { get { return GetComponent<Camera>(); } }
+
+	// The camera of the first UI camera that is on.
+	public static Camera mainCamera
+	{
+		get
+		{
+			foreach (UICamera cam in list)
+			{
+				if (cam != null && cam.cachedCamera != null) return cam.cachedCamera;
+			}
+			return null;
+		}
+	}
+
+	void OnEnable()
+	{
+		list.Add(this);
+	}
+
+	void OnDisable()
+	{
+		list.Remove(this);
+	}
+}

@@ -1,0 +1,63 @@
+// Stand-in for NGUI (outside code that can't be had here): a sprite widget keeps its atlas, sprite name and fill.
+using UnityEngine;
+
+public class UISprite : UIWidget
+{
+	public enum FillDirection
+	{
+		Horizontal,
+		Vertical,
+		Radial90,
+		Radial180,
+		Radial360,
+	}
+
+	UIAtlas mAtlas;
+	string mSpriteName;
+	float mFillAmount = 1f;
+
+	public FillDirection fillDirection = FillDirection.Radial360;
+
+	public UIAtlas atlas
+	{
+		get { return mAtlas; }
+		set { if (mAtlas != value) { mAtlas = value; mChanged = true; } }
+	}
+
+	public string spriteName
+	{
+		get { return mSpriteName; }
+		set { if (mSpriteName != value) { mSpriteName = value; mChanged = true; } }
+	}
+
+	public float fillAmount
+	{
+		get { return mFillAmount; }
+		set
+		{
+			float val = Mathf.Clamp01(value);
+			if (mFillAmount != val) { mFillAmount = val; mChanged = true; }
+		}
+	}
+
+	public Texture mainTexture { get { return mAtlas != null ? mAtlas.texture : null; } }
+
+	public UISpriteData GetAtlasSprite()
+	{
+		return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
+	}
+
+	// Takes the size the sprite has in its atlas, padding included.
+	public override void MakePixelPerfect()
+	{
+		UISpriteData sp = GetAtlasSprite();
+		if (sp == null) return;
+		width = sp.width + sp.paddingLeft + sp.paddingRight;
+		height = sp.height + sp.paddingTop + sp.paddingBottom;
+	}
+
+	public void MarkAsChangedLite()
+	{
+		mChanged = true;
+	}
+}
