@@ -6,7 +6,7 @@ public class UIAnchor : MonoBehaviour
 	public bool runOnlyOnce = false;
 	public Vector2 pixelOffset = Vector2.zero;
 
-	void Update()
+	protected void Update()
 	{
 		if (runOnlyOnce) enabled = false;
 	}

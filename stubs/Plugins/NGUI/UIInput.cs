@@ -45,14 +45,14 @@ public class UIInput : MonoBehaviour
 
 	public bool isSelected { get { return mSelected; } }
 
-	void Start()
+	protected void Start()
 	{
 		if (label != null && string.IsNullOrEmpty(mDefaultText) && string.IsNullOrEmpty(mValue)) mDefaultText = label.text;
 		UpdateLabel();
 	}
 
 	// A press on the field selects it.
-	void OnPress(bool isPressed)
+	protected void OnPress(bool isPressed)
 	{
 		if (isPressed && enabled && !mSelected) OnSelect(true);
 	}

@@ -21,7 +21,7 @@ public abstract class UITweener : MonoBehaviour
 	float mDelayLeft = -1f;
 
 	// Plays from where the tween stands; a disabled tween does not move.
-	void Update()
+	protected void Update()
 	{
 		float delta = Time.deltaTime;
 		if (mDelayLeft < 0f) mDelayLeft = delay;
