@@ -65,7 +65,7 @@ public class UIToggle : MonoBehaviour
 		{
 			foreach (UIToggle other in list.ToArray())
 			{
-				if (other != this && other.group == group && other.mStarted && other.mIsActive) other.Set(false);
+				if (other != null && other != this && other.group == group && other.mStarted && other.mIsActive) other.Set(false);
 			}
 		}
 		if (mActiveSprite != null) mActiveSprite.alpha = state ? 1f : 0f;
