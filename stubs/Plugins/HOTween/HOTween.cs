@@ -19,6 +19,12 @@ namespace Holoville.HOTween
 			return tweener;
 		}
 
+		/// <summary>Tweens one member of p_target to p_endVal (or by p_endVal, if relative), with the default settings.</summary>
+		public static Tweener To(object p_target, float p_duration, string p_propName, object p_endVal, bool p_isRelative)
+		{
+			return To(p_target, p_duration, new TweenParms().Prop(p_propName, p_endVal, p_isRelative));
+		}
+
 		/// <summary>Puts p_target's members at the values in p_parms at once and tweens them back to where they were.</summary>
 		public static Tweener From(object p_target, float p_duration, TweenParms p_parms)
 		{

@@ -1,5 +1,6 @@
 // Stand-in for HOTween (outside code that can't be had here): the settings of a tween, written as a chain.
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Holoville.HOTween.Core;
 
 namespace Holoville.HOTween
@@ -72,6 +73,8 @@ namespace Holoville.HOTween
 		}
 
 		/// <summary>Called when the tween starts, after its delay.</summary>
+		// Preferred where an anonymous method without parameters fits both forms.
+		[OverloadResolutionPriority(1)]
 		public TweenParms OnStart(TweenDelegate.TweenCallback p_function)
 		{
 			onStart = new TweenCallbackInfo(p_function);
@@ -92,6 +95,8 @@ namespace Holoville.HOTween
 		}
 
 		/// <summary>Called once the tween has reached its end.</summary>
+		// Preferred where an anonymous method without parameters fits both forms.
+		[OverloadResolutionPriority(1)]
 		public TweenParms OnComplete(TweenDelegate.TweenCallback p_function)
 		{
 			onComplete = new TweenCallbackInfo(p_function);
