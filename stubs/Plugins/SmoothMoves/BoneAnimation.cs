@@ -32,7 +32,13 @@ namespace SmoothMoves
 		readonly Dictionary<Material, Material> _materialSwaps = new Dictionary<Material, Material>();
 
 		/// <summary>The legacy Animation that keeps the clips' time.</summary>
-		public Animation mAnimation { get { return GetComponent<Animation>(); } }
+		public Animation mAnimation
+		{
+			get {
+				Animation animation = GetComponent<Animation>();
+				return animation != null ? animation : gameObject.AddComponent<Animation>();
+			}
+		}
 
 		/// <summary>One state per clip, in clip order.</summary>
 		public AnimationStateSM[] mAnimationStates { get { return _states; } }
@@ -53,10 +59,7 @@ namespace SmoothMoves
 		{
 			get {
 				if (_playing == null) return false;
-				if (!IsLooping(_playing) && _playing._realAnimationState.time > _playing.length) {
-					Update();
-				}
-				return _playing != null;
+				return IsLooping(_playing) || IsClampForever(_playing) || _playing._realAnimationState.time <= _playing.length;
 			}
 		}
 
