@@ -480,7 +480,11 @@ namespace UnityEngine
 			GameObject clone = CloneTree(srcGo, map);
 			clone.m_name = srcGo.m_name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> kv in map.ToArray())
-				if (kv.Key is Component sc && !(sc is Transform)) Serializer.Copy(sc, kv.Value, map);
+				if (kv.Key is Component sc && !(sc is Transform))
+				{
+					if (sc.GetType().Assembly == typeof(Engine).Assembly) Serializer.CopyBuiltIn(sc, kv.Value, map);
+					else Serializer.Copy(sc, kv.Value, map);
+				}
 			clone.m_scene = SceneData.Active;
 			if (parent != null)
 			{

@@ -86,6 +86,7 @@ namespace UnityEngine
 				{
 					string path = Uri.UnescapeDataString(url.Substring(url.IndexOf("file://", StringComparison.OrdinalIgnoreCase) + 7));
 					await ReadFile(path);
+					if (m_error == null && m_cacheFile != null) Caching.Store(m_cacheFile, m_bytes);
 					return;
 				}
 				using (HttpRequestMessage req = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url))

@@ -88,6 +88,21 @@ namespace UnityEngine
 			}
 		}
 
+		// The engine's own components keep their state in private fields: copy the plain ones (values, object references, arrays).
+		internal static void CopyBuiltIn(Component src, Object dst, Dictionary<Object, Object> map)
+		{
+			for (Type t = src.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != null; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType;
+					if (f.IsInitOnly || !(ft.IsPrimitive || ft.IsEnum || ft == typeof(string) || ft.IsValueType || ft.IsArray || typeof(Object).IsAssignableFrom(ft))) continue;
+					object v = f.GetValue(src);
+					if (v is Array a) v = a.Clone();
+					if (v is Object o && map.TryGetValue(o, out Object m)) v = m;
+					f.SetValue(dst, v);
+				}
+		}
+
 		static object CloneValue(object v, Dictionary<Object, Object> map, int depth, out bool keep)
 		{
 			keep = false;
