@@ -63,7 +63,7 @@ namespace UnityEngine
 		void Log(LogType logType, object message);
 	}
 
-	public class Logger : ILogger
+	internal sealed class Logger : ILogger
 	{
 		public bool logEnabled { get; set; } = true;
 		public LogType filterLogType { get; set; } = LogType.Log;
