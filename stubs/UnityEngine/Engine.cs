@@ -76,8 +76,11 @@ namespace UnityEngine
 			return r;
 		}
 
+		static readonly Dictionary<(string, Type), Type> s_types = new Dictionary<(string, Type), Type>();
+
 		internal static Type FindType(string name, Type baseType)
 		{
+			if (s_types.TryGetValue((name, baseType), out Type known)) return known;
 			Type best = null;
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
@@ -85,10 +88,11 @@ namespace UnityEngine
 				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
 				foreach (Type t in types)
 				{
-					if (t.Name != name || t.IsAbstract || t.IsGenericTypeDefinition || !baseType.IsAssignableFrom(t)) continue;
+					if ((t.Name != name && t.FullName != name) || t.IsAbstract || t.IsGenericTypeDefinition || !baseType.IsAssignableFrom(t)) continue;
 					if (best == null || (t.Namespace == null && best.Namespace != null)) best = t;
 				}
 			}
+			if (best != null) s_types[(name, baseType)] = best;
 			return best;
 		}
 
@@ -596,11 +600,22 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(Phase.Normal);
 			CallAll("LateUpdate");
+			ProcessDestroyQueue();
 			RunCoroutines(Phase.EndOfFrame);
-			foreach (Object o in s_destroyQueue.ToArray()) DestroyImmediate(o);
-			s_destroyQueue.Clear();
+			ProcessDestroyQueue();
 			Input.EndFrame();
 			Prune();
+		}
+
+		// Destroy takes effect after the frame's updates, before its end (rendering and WaitForEndOfFrame).
+		static void ProcessDestroyQueue()
+		{
+			while (s_destroyQueue.Count > 0)
+			{
+				Object[] work = s_destroyQueue.ToArray();
+				s_destroyQueue.Clear();
+				foreach (Object o in work) DestroyImmediate(o);
+			}
 		}
 
 		static void RunStarts()

@@ -45,7 +45,7 @@ namespace UnityEngine
 		// Loads scene `name` at once (single mode): root GameObject `name` carrying the component type of that name.
 		public static void LoadScene(string name) { SceneManagement.SceneManager.Load(name, LoadSceneMode.Single); }
 
-		// One frame: native messages, pending scene loads, Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame, destroys.
+		// One frame: native messages, pending scene loads, Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, destroys, end of frame.
 		public static void Step(float deltaTime = 1f / 30f) { Engine.Step(deltaTime); }
 
 		// A tap: OnPress(true), OnPress(false) and OnClick sent to the object as messages.
