@@ -21,6 +21,7 @@ namespace UnityEngine
 		static readonly List<InvokeTimer> s_invokes = new List<InvokeTimer>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_messages = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static int s_frame;
+		static float s_fixedAccum;
 		static bool s_prune;
 
 		class InvokeTimer { public MonoBehaviour owner; public string name; public float due; public float rate; public bool done; }
@@ -594,8 +595,15 @@ namespace UnityEngine
 			foreach (KeyValuePair<Object, float> kv in s_delayedDestroys.ToArray())
 				if (Time.time >= kv.Value) { Destroy(kv.Key); s_delayedDestroys.Remove(kv); }
 			RunStarts();
-			CallAll("FixedUpdate");
-			RunCoroutines(Phase.Fixed);
+			// FixedUpdate runs once per fixedDeltaTime of game time gone by (at most a few times a frame).
+			s_fixedAccum += Time.deltaTime;
+			for (int i = 0; i < 8 && Time.fixedDeltaTime > 0f && s_fixedAccum >= Time.fixedDeltaTime; i++)
+			{
+				s_fixedAccum -= Time.fixedDeltaTime;
+				CallAll("FixedUpdate");
+				RunCoroutines(Phase.Fixed);
+			}
+			if (s_fixedAccum > Time.fixedDeltaTime) s_fixedAccum = 0f;
 			CallAll("Update");
 			RunInvokes();
 			RunCoroutines(Phase.Normal);
@@ -671,6 +679,7 @@ namespace UnityEngine
 			s_invokes.Clear();
 			s_assets.Clear();
 			s_frame = 0;
+			s_fixedAccum = 0f;
 		}
 	}
 }
