@@ -85,6 +85,12 @@ namespace UnityEngine
 			Write(LogType.Exception, text + Environment.NewLine + exception.StackTrace);
 			Application.RaiseLog(text, exception.StackTrace ?? "", LogType.Exception);
 		}
+		// The engine's own messages (as Unity's native log): shown and reported whether or not logging is enabled.
+		internal void Native(LogType t, string text, string stack)
+		{
+			Write(t, t == LogType.Exception && stack != "" ? text + Environment.NewLine + stack : text);
+			Application.RaiseLog(text, stack, t);
+		}
 		static void Write(LogType t, string text)
 		{
 			string prefix = t == LogType.Log ? "" : t == LogType.Warning ? "Warning: " : t == LogType.Exception ? "Exception: " : "Error: ";
@@ -114,6 +120,8 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void Break() { }
+		internal static void EngineLog(LogType type, object message) { s_logger.Native(type, message == null ? "Null" : message.ToString(), ""); }
+		internal static void EngineException(Exception e) { s_logger.Native(LogType.Exception, e.GetType().FullName + ": " + e.Message, e.StackTrace ?? ""); }
 		internal static void ResetLogger() { s_logger.logEnabled = true; s_logger.filterLogType = LogType.Log; }
 	}
 

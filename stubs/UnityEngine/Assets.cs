@@ -491,7 +491,7 @@ namespace UnityEngine
 
 		public static AssetBundle LoadFromFile(string path)
 		{
-			if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
+			if (!File.Exists(path)) { Debug.EngineLog(LogType.Error, "Unable to open archive file: " + path); return null; }
 			return new AssetBundle { m_data = File.ReadAllBytes(path), m_name = Path.GetFileName(path) };
 		}
 		public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle { m_data = binary }; }

@@ -103,7 +103,7 @@ namespace UnityEngine
 		{
 			if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface)
 			{
-				Debug.LogError("AddComponent asking for invalid type " + (type != null ? type.Name : "null"));
+				Debug.EngineLog(LogType.Error, "AddComponent asking for invalid type " + (type != null ? type.Name : "null"));
 				return null;
 			}
 			if (type == typeof(Transform)) return go.m_transform;
@@ -115,7 +115,7 @@ namespace UnityEngine
 			s_constructingFor = go;
 			Component c;
 			try { c = (Component)Activator.CreateInstance(type, true); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
+			catch (TargetInvocationException e) { Debug.EngineException(e.InnerException ?? e); return null; }
 			finally { s_constructingFor = prev; }
 			c.m_gameObject = go;
 			go.m_components.Add(c);
@@ -247,8 +247,7 @@ namespace UnityEngine
 
 		internal static void ReportException(Exception e, Object context, string what)
 		{
-			Debug.LogException(e);
-			if (!Debug.logger.logEnabled) Console.Error.WriteLine("[engine] " + what + ": " + e);
+			Debug.EngineException(e);
 		}
 
 		internal static void CallMessage(MonoBehaviour mb, string name, object value = null, int argc = 0)
@@ -276,7 +275,7 @@ namespace UnityEngine
 				if (r is IEnumerator e && !mb.m_destroyed && mb.m_gameObject.ActiveInHierarchy) StartCoroutine(mb, e, null);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + name + " has no receiver!");
+				Debug.EngineLog(LogType.Error, "SendMessage " + name + " has no receiver!");
 		}
 
 		// ---------------------------------------------------------------- coroutines
@@ -284,10 +283,10 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
 		{
 			mb.Check();
-			if (routine == null) { Debug.LogError("Coroutine couldn't be started: the routine is null"); return null; }
+			if (routine == null) { Debug.EngineLog(LogType.Error, "Coroutine couldn't be started: the routine is null"); return null; }
 			if (mb.m_gameObject == null || !mb.m_gameObject.ActiveInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.m_gameObject?.m_name + "' is inactive!");
+				Debug.EngineLog(LogType.Error, "Coroutine couldn't be started because the the game object '" + mb.m_gameObject?.m_name + "' is inactive!");
 				return null;
 			}
 			Coroutine co = new Coroutine(mb, routine, methodName);
@@ -401,7 +400,7 @@ namespace UnityEngine
 				if (Time.time < t.due) continue;
 				if (t.rate > 0f) t.due += t.rate; else t.done = true;
 				MethodInfo m = FindMessage(t.owner.GetType(), t.name, 0);
-				if (m == null) { Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.name + " couldn't be called."); continue; }
+				if (m == null) { Debug.EngineLog(LogType.Error, "Trying to Invoke method: " + t.owner.GetType().Name + "." + t.name + " couldn't be called."); continue; }
 				Invoke(t.owner, m, null, t.owner.GetType().Name + "." + t.name);
 			}
 			s_invokes.RemoveAll(t => t.done);
@@ -412,7 +411,7 @@ namespace UnityEngine
 		internal static void Destroy(Object o)
 		{
 			if ((object)o == null || o.m_destroyed) return;
-			if (o is Transform) { Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
+			if (o is Transform) { Debug.EngineLog(LogType.Error, "Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
 			if (o is GameObject || o is Component) { if (!s_destroyQueue.Contains(o)) s_destroyQueue.Add(o); }
 			else o.m_destroyed = true;
 		}
@@ -427,7 +426,7 @@ namespace UnityEngine
 		{
 			if ((object)o == null || o.m_destroyed) return;
 			if (o is GameObject g) DestroyGameObject(g);
-			else if (o is Transform t) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+			else if (o is Transform t) Debug.EngineLog(LogType.Error, "Destroying the transform component is not permitted. Destroy the GameObject instead.");
 			else if (o is Component c)
 			{
 				if (c is MonoBehaviour mb)
@@ -527,7 +526,7 @@ namespace UnityEngine
 				s_constructingFor = g;
 				Component n;
 				try { n = (Component)Activator.CreateInstance(c.GetType(), true); }
-				catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); continue; }
+				catch (TargetInvocationException e) { Debug.EngineException(e.InnerException ?? e); continue; }
 				finally { s_constructingFor = prev; }
 				n.m_gameObject = g;
 				if (c is Behaviour b) ((Behaviour)n).m_enabled = b.m_enabled;

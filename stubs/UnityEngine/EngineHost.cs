@@ -74,7 +74,7 @@ namespace UnityEngine
 			foreach (string[] m in work)
 			{
 				GameObject go = GameObject.Find(m[0]);
-				if (go == null) { Debug.LogError("SendNativeMessage: object " + m[0] + " not found"); continue; }
+				if (go == null) { Debug.EngineLog(LogType.Error, "SendNativeMessage: object " + m[0] + " not found"); continue; }
 				go.SendMessage(m[1], m[2] ?? "", SendMessageOptions.RequireReceiver);
 			}
 		}

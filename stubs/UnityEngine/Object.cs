@@ -318,7 +318,7 @@ namespace UnityEngine
 			MethodInfo m = Engine.FindMethod(GetType(), methodName, value);
 			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
 			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				Debug.EngineLog(LogType.Error, "Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
 			IEnumerator e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { value } : null);

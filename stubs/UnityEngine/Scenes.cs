@@ -127,7 +127,7 @@ namespace UnityEngine.SceneManagement
 			SceneData.Loaded.Add(d);
 			if (mode == LoadSceneMode.Single || SceneData.Active == null || !SceneData.Active.isLoaded) SceneData.Active = d;
 			Type type = Engine.FindType(name, typeof(Component));
-			if (type == null) Debug.LogWarning("Scene '" + name + "': no component type of that name; the scene holds a bare root.");
+			if (type == null) Debug.EngineLog(LogType.Warning, "Scene '" + name + "': no component type of that name; the scene holds a bare root.");
 			GameObject root = Engine.BuildFromType(name, type);
 			d.isLoaded = true;
 			if (mode == LoadSceneMode.Single) Time.LevelLoaded();

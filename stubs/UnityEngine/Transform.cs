@@ -77,7 +77,7 @@ namespace UnityEngine
 			if (p != null) p.Check();
 			if (p == m_parent) return;
 			for (Transform t = p; t != null; t = t.m_parent)
-				if (t == this) { Debug.LogError("Can't make a transform a child of itself"); return; }
+				if (t == this) { Debug.EngineLog(LogType.Error, "Can't make a transform a child of itself"); return; }
 			GameObject go = m_gameObject;
 			bool wasActive = go.ActiveInHierarchy;
 			List<GameObject> was = wasActive ? Engine.ActiveSubtree(go) : null;
