@@ -19,8 +19,9 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> s_delayedDestroys = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		static readonly List<InvokeTimer> s_invokes = new List<InvokeTimer>();
-		static readonly Dictionary<string, MethodInfo> s_messages = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> s_messages = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static int s_frame;
+		static float s_fixedAccum;
 		static bool s_prune;
 
 		class InvokeTimer { public MonoBehaviour owner; public string name; public float due; public float rate; public bool done; }
@@ -76,8 +77,11 @@ namespace UnityEngine
 			return r;
 		}
 
+		static readonly Dictionary<(string, Type), Type> s_types = new Dictionary<(string, Type), Type>();
+
 		internal static Type FindType(string name, Type baseType)
 		{
+			if (s_types.TryGetValue((name, baseType), out Type known)) return known;
 			Type best = null;
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
@@ -85,10 +89,11 @@ namespace UnityEngine
 				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
 				foreach (Type t in types)
 				{
-					if (t.Name != name || t.IsAbstract || t.IsGenericTypeDefinition || !baseType.IsAssignableFrom(t)) continue;
+					if ((t.Name != name && t.FullName != name) || t.IsAbstract || t.IsGenericTypeDefinition || !baseType.IsAssignableFrom(t)) continue;
 					if (best == null || (t.Namespace == null && best.Namespace != null)) best = t;
 				}
 			}
+			if (best != null) s_types[(name, baseType)] = best;
 			return best;
 		}
 
@@ -98,7 +103,7 @@ namespace UnityEngine
 		{
 			if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface)
 			{
-				Debug.LogError("AddComponent asking for invalid type " + (type != null ? type.Name : "null"));
+				Debug.EngineLog(LogType.Error, "AddComponent asking for invalid type " + (type != null ? type.Name : "null"));
 				return null;
 			}
 			if (type == typeof(Transform)) return go.m_transform;
@@ -110,7 +115,7 @@ namespace UnityEngine
 			s_constructingFor = go;
 			Component c;
 			try { c = (Component)Activator.CreateInstance(type, true); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
+			catch (TargetInvocationException e) { Debug.EngineException(e.InnerException ?? e); return null; }
 			finally { s_constructingFor = prev; }
 			c.m_gameObject = go;
 			go.m_components.Add(c);
@@ -201,7 +206,7 @@ namespace UnityEngine
 
 		static MethodInfo FindMessage(Type type, string name, int argc)
 		{
-			string key = type.AssemblyQualifiedName + "|" + name + "|" + argc;
+			var key = (type, name, argc);
 			if (s_messages.TryGetValue(key, out MethodInfo m)) return m;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
 				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -242,8 +247,7 @@ namespace UnityEngine
 
 		internal static void ReportException(Exception e, Object context, string what)
 		{
-			Debug.LogException(e);
-			if (!Debug.logger.logEnabled) Console.Error.WriteLine("[engine] " + what + ": " + e);
+			Debug.EngineException(e);
 		}
 
 		internal static void CallMessage(MonoBehaviour mb, string name, object value = null, int argc = 0)
@@ -271,7 +275,7 @@ namespace UnityEngine
 				if (r is IEnumerator e && !mb.m_destroyed && mb.m_gameObject.ActiveInHierarchy) StartCoroutine(mb, e, null);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + name + " has no receiver!");
+				Debug.EngineLog(LogType.Error, "SendMessage " + name + " has no receiver!");
 		}
 
 		// ---------------------------------------------------------------- coroutines
@@ -279,10 +283,10 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
 		{
 			mb.Check();
-			if (routine == null) { Debug.LogError("Coroutine couldn't be started: the routine is null"); return null; }
+			if (routine == null) { Debug.EngineLog(LogType.Error, "Coroutine couldn't be started: the routine is null"); return null; }
 			if (mb.m_gameObject == null || !mb.m_gameObject.ActiveInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.m_gameObject?.m_name + "' is inactive!");
+				Debug.EngineLog(LogType.Error, "Coroutine couldn't be started because the the game object '" + mb.m_gameObject?.m_name + "' is inactive!");
 				return null;
 			}
 			Coroutine co = new Coroutine(mb, routine, methodName);
@@ -314,7 +318,7 @@ namespace UnityEngine
 				if (!more)
 				{
 					co.m_stack.Pop();
-					if (co.m_stack.Count == 0) { co.m_done = true; return; }
+					if (co.m_stack.Count == 0) { Finished(co); return; }
 					continue;
 				}
 				object y = top.Current;
@@ -337,6 +341,15 @@ namespace UnityEngine
 				co.m_wait = Coroutine.Wait.NextFrame;
 				return;
 			}
+		}
+
+		// A coroutine waiting on one that just ended goes on at once, as in Unity.
+		static void Finished(Coroutine co)
+		{
+			co.m_done = true;
+			foreach (Coroutine w in s_coroutines.ToArray())
+				if (!w.m_done && w.m_wait == Coroutine.Wait.Other && w.m_waitObj == co && !w.m_owner.m_destroyed && w.m_owner.m_gameObject.ActiveInHierarchy)
+					Advance(w);
 		}
 
 		enum Phase { Fixed, Normal, EndOfFrame }
@@ -387,7 +400,7 @@ namespace UnityEngine
 				if (Time.time < t.due) continue;
 				if (t.rate > 0f) t.due += t.rate; else t.done = true;
 				MethodInfo m = FindMessage(t.owner.GetType(), t.name, 0);
-				if (m == null) { Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.name + " couldn't be called."); continue; }
+				if (m == null) { Debug.EngineLog(LogType.Error, "Trying to Invoke method: " + t.owner.GetType().Name + "." + t.name + " couldn't be called."); continue; }
 				Invoke(t.owner, m, null, t.owner.GetType().Name + "." + t.name);
 			}
 			s_invokes.RemoveAll(t => t.done);
@@ -398,7 +411,7 @@ namespace UnityEngine
 		internal static void Destroy(Object o)
 		{
 			if ((object)o == null || o.m_destroyed) return;
-			if (o is Transform) { Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
+			if (o is Transform) { Debug.EngineLog(LogType.Error, "Destroying the transform component is not permitted. Destroy the GameObject instead."); return; }
 			if (o is GameObject || o is Component) { if (!s_destroyQueue.Contains(o)) s_destroyQueue.Add(o); }
 			else o.m_destroyed = true;
 		}
@@ -413,7 +426,7 @@ namespace UnityEngine
 		{
 			if ((object)o == null || o.m_destroyed) return;
 			if (o is GameObject g) DestroyGameObject(g);
-			else if (o is Transform t) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+			else if (o is Transform t) Debug.EngineLog(LogType.Error, "Destroying the transform component is not permitted. Destroy the GameObject instead.");
 			else if (o is Component c)
 			{
 				if (c is MonoBehaviour mb)
@@ -471,7 +484,11 @@ namespace UnityEngine
 			GameObject clone = CloneTree(srcGo, map);
 			clone.m_name = srcGo.m_name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> kv in map.ToArray())
-				if (kv.Key is Component sc && !(sc is Transform)) Serializer.Copy(sc, kv.Value, map);
+				if (kv.Key is Component sc && !(sc is Transform))
+				{
+					if (sc.GetType().Assembly == typeof(Engine).Assembly) Serializer.CopyBuiltIn(sc, kv.Value, map);
+					else Serializer.Copy(sc, kv.Value, map);
+				}
 			clone.m_scene = SceneData.Active;
 			if (parent != null)
 			{
@@ -509,7 +526,7 @@ namespace UnityEngine
 				s_constructingFor = g;
 				Component n;
 				try { n = (Component)Activator.CreateInstance(c.GetType(), true); }
-				catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); continue; }
+				catch (TargetInvocationException e) { Debug.EngineException(e.InnerException ?? e); continue; }
 				finally { s_constructingFor = prev; }
 				n.m_gameObject = g;
 				if (c is Behaviour b) ((Behaviour)n).m_enabled = b.m_enabled;
@@ -577,17 +594,35 @@ namespace UnityEngine
 			foreach (KeyValuePair<Object, float> kv in s_delayedDestroys.ToArray())
 				if (Time.time >= kv.Value) { Destroy(kv.Key); s_delayedDestroys.Remove(kv); }
 			RunStarts();
-			CallAll("FixedUpdate");
-			RunCoroutines(Phase.Fixed);
+			// FixedUpdate runs once per fixedDeltaTime of game time gone by (at most a few times a frame).
+			s_fixedAccum += Time.deltaTime;
+			for (int i = 0; i < 8 && Time.fixedDeltaTime > 0f && s_fixedAccum >= Time.fixedDeltaTime; i++)
+			{
+				s_fixedAccum -= Time.fixedDeltaTime;
+				CallAll("FixedUpdate");
+				RunCoroutines(Phase.Fixed);
+			}
+			if (s_fixedAccum > Time.fixedDeltaTime) s_fixedAccum = 0f;
 			CallAll("Update");
 			RunInvokes();
 			RunCoroutines(Phase.Normal);
 			CallAll("LateUpdate");
+			ProcessDestroyQueue();
 			RunCoroutines(Phase.EndOfFrame);
-			foreach (Object o in s_destroyQueue.ToArray()) DestroyImmediate(o);
-			s_destroyQueue.Clear();
+			ProcessDestroyQueue();
 			Input.EndFrame();
 			Prune();
+		}
+
+		// Destroy takes effect after the frame's updates, before its end (rendering and WaitForEndOfFrame).
+		static void ProcessDestroyQueue()
+		{
+			while (s_destroyQueue.Count > 0)
+			{
+				Object[] work = s_destroyQueue.ToArray();
+				s_destroyQueue.Clear();
+				foreach (Object o in work) DestroyImmediate(o);
+			}
 		}
 
 		static void RunStarts()
@@ -643,6 +678,7 @@ namespace UnityEngine
 			s_invokes.Clear();
 			s_assets.Clear();
 			s_frame = 0;
+			s_fixedAccum = 0f;
 		}
 	}
 }

@@ -127,7 +127,7 @@ namespace UnityEngine.SceneManagement
 			SceneData.Loaded.Add(d);
 			if (mode == LoadSceneMode.Single || SceneData.Active == null || !SceneData.Active.isLoaded) SceneData.Active = d;
 			Type type = Engine.FindType(name, typeof(Component));
-			if (type == null) Debug.LogWarning("Scene '" + name + "': no component type of that name; the scene holds a bare root.");
+			if (type == null) Debug.EngineLog(LogType.Warning, "Scene '" + name + "': no component type of that name; the scene holds a bare root.");
 			GameObject root = Engine.BuildFromType(name, type);
 			d.isLoaded = true;
 			if (mode == LoadSceneMode.Single) Time.LevelLoaded();
@@ -140,7 +140,11 @@ namespace UnityEngine.SceneManagement
 				if (g.m_transform.m_parent == null && g.m_scene == d) Engine.DestroyImmediate(g);
 			d.isLoaded = false;
 			SceneData.Loaded.Remove(d);
-			if (SceneData.Active == d) SceneData.Active = SceneData.Loaded.FirstOrDefault() ?? new SceneData { name = "", isLoaded = true };
+			if (SceneData.Active == d)
+			{
+				SceneData.Active = SceneData.Loaded.FirstOrDefault();
+				if (SceneData.Active == null) { SceneData.Active = new SceneData { name = "", isLoaded = true }; SceneData.Loaded.Add(SceneData.Active); }
+			}
 		}
 
 		internal static void Reset() { s_pending.Clear(); SceneData.Reset(); }
