@@ -68,7 +68,7 @@ namespace UnityEngine
 					if (!includeInactive && !g.ActiveInHierarchy) continue;
 					if (type.IsInstanceOfType(g)) r.Add(g);
 					foreach (Component c in g.m_components)
-						if (!c.m_destroyed && type.IsInstanceOfType(c) && (includeInactive || !(c is Behaviour b) || b.m_enabled)) r.Add(c);
+						if (!c.m_destroyed && type.IsInstanceOfType(c)) r.Add(c);
 				}
 			}
 			if (!typeof(GameObject).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type))
