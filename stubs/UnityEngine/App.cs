@@ -28,7 +28,11 @@ namespace UnityEngine
 		public static bool isMobilePlatform { get { return true; } }
 		public static string persistentDataPath { get { return EngineHost.PersistentDataPath; } }
 		public static string temporaryCachePath { get { return EngineHost.TemporaryCachePath; } }
-		public static string streamingAssetsPath { get { return EngineHost.StreamingAssetsPath; } }
+		// As on Android, a jar:file:// url (read it with WWW) of the folder the host names.
+		public static string streamingAssetsPath
+		{
+			get { return string.IsNullOrEmpty(EngineHost.StreamingAssetsPath) ? "" : "jar:file://" + EngineHost.StreamingAssetsPath.Replace('\\', '/'); }
+		}
 		public static string dataPath { get { return EngineHost.DataPath; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool runInBackground { get; set; }
