@@ -490,7 +490,12 @@ namespace UnityEngine
 					else Serializer.Copy(sc, kv.Value, map);
 				}
 			clone.m_scene = SceneData.Active;
-			if (parent != null)
+			if (parent == null)
+			{
+				clone.m_transform.localPosition = srcGo.m_transform.position;
+				clone.m_transform.localRotation = srcGo.m_transform.rotation;
+			}
+			else
 			{
 				Transform ct = clone.m_transform, st = srcGo.m_transform;
 				Vector3 wp = st.position; Quaternion wr = st.rotation; Vector3 ws = st.lossyScale;
