@@ -20,7 +20,7 @@ namespace GalleTec
 		/// </summary>
 		public static readonly bool IS_TW = true;
 
-		public static void DebugLog(string message)
+		public static void DebugLog(object message)
 		{
 			if (IsDebug)
 			{
