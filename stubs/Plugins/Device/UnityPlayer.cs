@@ -176,7 +176,8 @@ namespace AndroidDevice
 
 		public void nsNewClient_GalleTecEventLog(string eventType, string[] args)
 		{
-			string line = eventType + (args != null && args.Length > 0 ? " " + string.Join(",", args) : string.Empty);
+			string joined = args != null ? string.Join(",", args) : string.Empty;
+			string line = joined.Length > 0 ? eventType + " " + joined : eventType;
 			eventLog.Add(line);
 			Log("event " + line);
 		}

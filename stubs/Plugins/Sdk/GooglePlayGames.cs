@@ -1,12 +1,14 @@
 // Stand-in for the Google Play Games plugin (a sign-in service that can't be had here): the player is never signed in to Play Games.
 using System;
 using GooglePlayGames.BasicApi;
+using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
 {
-	public class PlayGamesPlatform
+	public class PlayGamesPlatform : ISocialPlatform
 	{
 		static PlayGamesPlatform instance;
+		readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
 
 		public static PlayGamesPlatform Instance
 		{
@@ -24,9 +26,16 @@ namespace GooglePlayGames
 		{
 		}
 
+		/// <summary>Makes Play Games the platform behind UnityEngine.Social.</summary>
 		public static PlayGamesPlatform Activate()
 		{
+			UnityEngine.Social.Active = Instance;
 			return Instance;
+		}
+
+		public ILocalUser localUser
+		{
+			get { return user; }
 		}
 
 		public void SignOut()
@@ -43,8 +52,32 @@ namespace GooglePlayGames
 		}
 	}
 
-	public class PlayGamesLocalUser
+	/// <summary>The player, never signed in: Authenticate answers false on a later frame.</summary>
+	public class PlayGamesLocalUser : ILocalUser
 	{
+		public bool authenticated
+		{
+			get { return false; }
+		}
+
+		public void Authenticate(Action<bool> callback)
+		{
+			if (callback != null)
+			{
+				AndroidDevice.Phone.Later(() => callback(false));
+			}
+		}
+
+		public string userName
+		{
+			get { return string.Empty; }
+		}
+
+		public string id
+		{
+			get { return string.Empty; }
+		}
+
 		public class PlayerStats
 		{
 		}
