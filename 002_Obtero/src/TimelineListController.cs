@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 
 #if Debug
-using Debug = At.Pkgs.Logging.Debug;
 #endif
 
 public class TimelineListController : GameMainContent {

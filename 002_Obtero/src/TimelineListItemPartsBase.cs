@@ -2,7 +2,6 @@ using UnityEngine;
 using Beltelio.Scene;
 
 #if Debug
-using Debug = At.Pkgs.Logging.Debug;
 #endif
 
 public abstract class TimelineListItemPartsBase : BaseScript {

@@ -2,7 +2,6 @@ using UnityEngine;
 using Beltelio.Scene;
 
 #if Debug
-using Debug = At.Pkgs.Logging.Debug;
 #endif
 
 public class TimelineListItemPartsContainer : BaseScript {

@@ -2,7 +2,6 @@ using UnityEngine;
 using Obtero.Models.Data;
 
 #if Debug
-using Debug = At.Pkgs.Logging.Debug;
 #endif
 
 public class TimelineListItemPartsFace : TimelineListItemPartsBase {

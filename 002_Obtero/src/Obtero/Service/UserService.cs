@@ -74,7 +74,7 @@ namespace Obtero.Service
 				{
 					GalleTec.Utilities.DebugLog("@@@@@@@isSkip");
 					request.parameters.Add("np_token_skip", "1");
-					GalleTec.API.EventLog ("REGISTRATION", GalleTec.API.GetUserInfo().uid); 
+					GalleTec.API.EventLog ("REGISTRATION", new string[] { GalleTec.API.GetUserInfo().uid }); 
 				}
 				else
 				{
