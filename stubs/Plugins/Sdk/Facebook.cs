@@ -4,14 +4,6 @@ namespace Facebook.Unity
 	/// <summary>The token of a Facebook login; the stand-in never logs in, so none is made.</summary>
 	public class AccessToken
 	{
-		public string TokenString { get; private set; }
-		public string UserId { get; private set; }
-
-		public AccessToken(string tokenString, string userId)
-		{
-			TokenString = tokenString;
-			UserId = userId;
-		}
 	}
 
 	public interface IFacebook

@@ -75,8 +75,6 @@ namespace NendUnityPlugin.AD.Video
 
 	public class NendAdRewardedItem
 	{
-		public string currencyName;
-		public int rewardAmount;
 	}
 
 	public class NendAdRewardedVideo : NendAdVideo
