@@ -108,6 +108,15 @@ public class CommonScene : SceneRoot
 		base.OnDestroy();
 	}
 
+	/// <summary>
+	/// The common scene keeps the navigation the main scene set up when its own StartScene sets
+	/// up the chrome (SceneRoot.StartScene), whichever of the two starts last.
+	/// </summary>
+	protected override NaviType GetNaviType()
+	{
+		return _naviType;
+	}
+
 	/// <summary>Whether the common scene is shown with its navigation tabs.</summary>
 	public static bool IsDisplayNavi()
 	{
@@ -323,6 +332,11 @@ public class CommonScene : SceneRoot
 
 	public void SetupBackground(BackgroundType backgroundType, bool useBorder, float borderY)
 	{
+		// Kept as this scene's own setting too, so its own StartScene shows the same background.
+		commonBackgroundType = backgroundType;
+		useCommonBackgroundBorder = useBorder;
+		commonBackgroundBorderY = borderY;
+
 		SetActive(_backgroundRoot, backgroundType != BackgroundType.None);
 		SetActive(_backgroundBorder, useBorder);
 		if (useBorder && _backgroundBorder != null)
