@@ -18,6 +18,11 @@ namespace Beltelio.Logic.Backend
 		public object result { get; set; }
 
 		public int status { get; set; }
+
+		protected override object content
+		{
+			get { return result; }
+		}
 		
 		public override string ToString()
 		{

@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+
+using Obtero.Logic;
+using Obtero.Models.Data;
+using Obtero.Models.Data.Request;
+using Obtero.Models.Data.Response;
+using Obtero.Models.State;
+
+namespace Obtero.Service
+{
+    public class CorpsService : CorpsServiceGenerated
+    {
+        public override void Enter(int eventId, long playerId, OnSuccessEnter onSuccess, OnFailure onFailure)
+        {
+            CorpsEnterRequest request = new CorpsEnterRequest();
+            request.parameters.Add("event_id", eventId);
+            request.parameters.Add("player_id", playerId);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    onSuccess();
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void PrepareStart(int eventId, Const.AbilityType abilityType, long teamCorpsRaidEnemyId, OnSuccessPrepareStart onSuccess, OnFailure onFailure)
+        {
+            CorpsPrepareStartRequest request = new CorpsPrepareStartRequest();
+            request.parameters.Add("event_id", eventId);
+            request.parameters.Add("ability_type", (int)abilityType);
+            request.parameters.Add("team_corps_raid_enemy_id", teamCorpsRaidEnemyId);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    onSuccess();
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void Start(int eventId, string corpsToken, OnSuccessStart onSuccess, OnFailure onFailure)
+        {
+            CorpsStartRequest request = new CorpsStartRequest();
+            request.parameters.Add("event_id", eventId);
+            request.parameters.Add("corps_token", corpsToken);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    onSuccess();
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void Complete(int eventId, long playerId, string corpsToken, long damageDealt, long rawDamageDealt, int invokedKillingBlowCount, OnSuccessComplete onSuccess, OnFailure onFailure)
+        {
+            CorpsCompleteRequest request = new CorpsCompleteRequest();
+            request.parameters.Add("event_id", eventId);
+            request.parameters.Add("player_id", playerId);
+            request.parameters.Add("corps_token", corpsToken);
+            request.parameters.Add("damage_dealt", damageDealt);
+            request.parameters.Add("raw_damage_dealt", rawDamageDealt);
+            request.parameters.Add("invoked_killing_blow_count", invokedKillingBlowCount);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    onSuccess();
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void UpdateInfo(int eventId, OnSuccessUpdateInfo onSuccess, OnFailure onFailure)
+        {
+            CorpsUpdateInfoRequest request = new CorpsUpdateInfoRequest();
+            request.parameters.Add("event_id", eventId);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    onSuccess();
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void ConsumeItem(int eventId, int itemId, OnSuccessConsumeItem onSuccess, OnFailure onFailure)
+        {
+            CorpsConsumeItemRequest request = new CorpsConsumeItemRequest();
+            request.parameters.Add("event_id", eventId);
+            request.parameters.Add("item_id", itemId);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    CorpsConsumeItemResponse response = metadata.backendResult.responseObject.GetContent<CorpsConsumeItemResponse>();
+                    onSuccess(response.cardResult);
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void DropItemList(int? page, int eventId, int? lastUserCorpsDropItemSeqNumber, OnSuccessDropItemList onSuccess, OnFailure onFailure)
+        {
+            UserCorpsDropItemListRequest request = new UserCorpsDropItemListRequest();
+            if (page != null)
+            {
+                request.parameters.Add("page", page.Value);
+            }
+            request.parameters.Add("event_id", eventId);
+            if (lastUserCorpsDropItemSeqNumber != null)
+            {
+                request.parameters.Add("last_user_corps_drop_item_seq_number", lastUserCorpsDropItemSeqNumber.Value);
+            }
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    UserCorpsDropItemListResponse response = metadata.backendResult.responseObject.GetContent<UserCorpsDropItemListResponse>();
+                    onSuccess(response.userCorpsDropItems, response.pager);
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+    }
+}

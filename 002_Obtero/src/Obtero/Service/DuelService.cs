@@ -1,0 +1,237 @@
+using System;
+using System.Collections.Generic;
+
+using Obtero.Logic;
+using Obtero.Models.Data;
+using Obtero.Models.Data.Request;
+using Obtero.Models.Data.Response;
+using Obtero.Models.State;
+
+namespace Obtero.Service
+{
+    public class DuelService : DuelServiceGenerated
+    {
+        public override void Game(int eventId, int duelPhase, OnSuccessGame onSuccess, OnFailure onFailure)
+        {
+            DuelGameRequest request = new DuelGameRequest();
+            request.parameters.Add("event_id", eventId);
+            request.parameters.Add("duel_phase", duelPhase);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    DuelGameResponse response = metadata.backendResult.responseObject.GetContent<DuelGameResponse>();
+                    onSuccess(response.duelGame);
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void GameList(int eventId, string date, OnSuccessGameList onSuccess, OnFailure onFailure)
+        {
+            DuelGameListRequest request = new DuelGameListRequest();
+            request.parameters.Add("event_id", eventId);
+            if (date != null)
+            {
+                request.parameters.Add("date", date);
+            }
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    DuelGameListResponse response = metadata.backendResult.responseObject.GetContent<DuelGameListResponse>();
+                    onSuccess(response.npcTeam, response.win, response.loss, response.draw, response.previousDuelGame, response.duelGames, response.teamEventDuelPoints);
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void DuelNpcTeamTimelineHistory(int eventId, long sinceSeqNumber, OnSuccessDuelNpcTeamTimelineHistory onSuccess, OnFailure onFailure)
+        {
+            DuelNpcTeamTimelineHistoryRequest request = new DuelNpcTeamTimelineHistoryRequest();
+            request.parameters.Add("event_id", eventId);
+            request.parameters.Add("since_seq_number", sinceSeqNumber);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    onSuccess();
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void DuelNpcTeamTimeline(int eventId, long seqNumber, bool? forRefresh, OnSuccessDuelNpcTeamTimeline onSuccess, OnFailure onFailure)
+        {
+            DuelNpcTeamTimelineRequest request = new DuelNpcTeamTimelineRequest();
+            request.parameters.Add("event_id", eventId);
+            request.parameters.Add("seq_number", seqNumber);
+            if (forRefresh != null)
+            {
+                request.parameters.Add("for_refresh", forRefresh.Value ? 1 : 0);
+            }
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    onSuccess();
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void Enter(int eventId, long playerId, OnSuccessEnter onSuccess, OnFailure onFailure)
+        {
+            DuelEnterRequest request = new DuelEnterRequest();
+            request.parameters.Add("event_id", eventId);
+            request.parameters.Add("player_id", playerId);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    onSuccess();
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void UpdateInfo(int eventId, OnSuccessUpdateInfo onSuccess, OnFailure onFailure)
+        {
+            DuelUpdateInfoRequest request = new DuelUpdateInfoRequest();
+            request.parameters.Add("event_id", eventId);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    onSuccess();
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void PrepareStart(int eventId, long playerId, int rivalId, long? selectedUserGameItemId, bool isUseAmulet, OnSuccessPrepareStart onSuccess, OnFailure onFailure)
+        {
+            DuelPrepareStartRequest request = new DuelPrepareStartRequest();
+            request.parameters.Add("event_id", eventId);
+            request.parameters.Add("player_id", playerId);
+            request.parameters.Add("rival_id", rivalId);
+            if (selectedUserGameItemId != null)
+            {
+                request.parameters.Add("selected_user_game_item_id", selectedUserGameItemId.Value);
+            }
+            request.parameters.Add("is_use_amulet", isUseAmulet ? 1 : 0);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    onSuccess();
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void Start(int eventId, string duelToken, OnSuccessStart onSuccess, OnFailure onFailure)
+        {
+            DuelStartRequest request = new DuelStartRequest();
+            request.parameters.Add("event_id", eventId);
+            request.parameters.Add("duel_token", duelToken);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    onSuccess();
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void Complete(int eventId, long playerId, Const.AbilityType abilityType, long damageDealt, long rawDamageDealt, bool isApplyBonusDamage, string duelToken, bool isUseAmulet, OnSuccessComplete onSuccess, OnFailure onFailure)
+        {
+            DuelCompleteRequest request = new DuelCompleteRequest();
+            request.parameters.Add("event_id", eventId);
+            request.parameters.Add("player_id", playerId);
+            request.parameters.Add("ability_type", (int)abilityType);
+            request.parameters.Add("damage_dealt", damageDealt);
+            request.parameters.Add("raw_damage_dealt", rawDamageDealt);
+            request.parameters.Add("is_apply_bonus_damage", isApplyBonusDamage ? 1 : 0);
+            request.parameters.Add("duel_token", duelToken);
+            request.parameters.Add("is_use_amulet", isUseAmulet ? 1 : 0);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    onSuccess();
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void ConsumeItem(int eventId, int itemId, string teamEventCheerExpiredAt, OnSuccessConsumeItem onSuccess, OnFailure onFailure)
+        {
+            DuelConsumeItemRequest request = new DuelConsumeItemRequest();
+            request.parameters.Add("event_id", eventId);
+            request.parameters.Add("item_id", itemId);
+            if (teamEventCheerExpiredAt != null)
+            {
+                request.parameters.Add("team_event_cheer_expired_at", teamEventCheerExpiredAt);
+            }
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    DuelConsumeItemResponse response = metadata.backendResult.responseObject.GetContent<DuelConsumeItemResponse>();
+                    onSuccess(response.cardResult);
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+
+        public override void DuelLevel(int eventId, OnSuccessDuelLevel onSuccess, OnFailure onFailure)
+        {
+            DuelLevelRequest request = new DuelLevelRequest();
+            request.parameters.Add("event_id", eventId);
+            ApplicationLogic.Instance.Execute(request, (metadata) =>
+            {
+                if (metadata.isSuccess)
+                {
+                    DuelLevelResponse response = metadata.backendResult.responseObject.GetContent<DuelLevelResponse>();
+                    onSuccess(response.npcTeamLevel);
+                }
+                else
+                {
+                    onFailure(metadata);
+                }
+            });
+        }
+    }
+}
