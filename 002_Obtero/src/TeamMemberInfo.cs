@@ -21,7 +21,7 @@ public class TeamMemberInfo : MonoBehaviour {
 	/// A null player blanks the slot and sets the stamina slider to zero rather than hiding the
 	/// whole object.
 	/// </summary>
-	public void SetUp(Models.TeamPlayerData playerData) {
+	public void SetUp(Models.TeamPlayerMinimumData playerData) {
 		if (playerData == null) {
 			_face.enabled = false;
 			_positionType.enabled = false;

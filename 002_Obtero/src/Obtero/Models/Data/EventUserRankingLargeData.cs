@@ -1,0 +1,22 @@
+using System;
+using Newtonsoft.Json;
+
+namespace Obtero.Models.Data
+{
+	/// <summary>A user's place in an event ranking.</summary>
+	[Serializable]
+	public class EventUserRankingLargeData : AbstractEntity, SortOrderEntity
+	{
+		[JsonProperty("sort_order")]
+		public virtual int? sortOrder { get; set; }
+
+		[JsonProperty("rank")]
+		public long rank;
+
+		[JsonProperty("point")]
+		public long point;
+
+		[JsonProperty("point_type")]
+		public Const.EventPointType pointType;
+	}
+}
