@@ -724,5 +724,17 @@ namespace Obtero.Models.Data.Response
 		[JsonProperty("questionnaire_choices")]
 		public List<FarmQuestionnaireChoiceData> questionnaireChoices;
 
+		/// <summary>
+		/// 都道府県のマスター（同梱のマスターデータにのみある）
+		/// </summary>
+		[JsonProperty("prefectures")]
+		public List<PrefectureData> prefectures;
+
+		/// <summary>
+		/// ポジションのマスター（同梱のマスターデータにのみある）
+		/// </summary>
+		[JsonProperty("positions")]
+		public List<PositionData> positions;
+
 	}
 }
