@@ -11,6 +11,12 @@ namespace Obtero.Service
 {
     public class TeamMemberService : TeamMemberServiceGenerated
     {
+        public enum SortColumn
+        {
+            CreatedAt = 1,
+            PlayerRank = 2,
+        }
+
         public override void Request(int teamId, OnSuccessRequest onSuccess, OnFailure onFailure)
         {
             TeamMemberRequestRequest request = new TeamMemberRequestRequest();
@@ -76,6 +82,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    TeamMemberAcceptRequestResponse response = metadata.backendResult.responseObject.GetContent<TeamMemberAcceptRequestResponse>();
+                    MyUserData.Instance.UpdateUserTeamData(response.team);
                     onSuccess();
                 }
                 else
@@ -127,6 +135,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    TeamMemberChangeAdminUserResponse response = metadata.backendResult.responseObject.GetContent<TeamMemberChangeAdminUserResponse>();
+                    MyUserData.Instance.UpdateUserTeamData(response.team);
                     onSuccess();
                 }
                 else

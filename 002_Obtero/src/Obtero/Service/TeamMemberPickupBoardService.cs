@@ -1,0 +1,10 @@
+namespace Obtero.Service
+{
+    public class TeamMemberPickupBoardService : TeamMemberPickupBoardServiceGenerated
+    {
+        public TeamMemberPickupBoardService()
+        {
+
+        }
+    }
+}
