@@ -42,8 +42,8 @@ namespace Obtero.Models.Data
 				break;
 			}
 
-			// Default view type means the character type decides it.
-			ViewType viewType = data.viewType == ViewType.Default ? GetViewTypeByCharacterType (characterType) : data.viewType;
+			// No view type (None) means the character type decides it.
+			ViewType viewType = data.viewType == ViewType.None ? GetViewTypeByCharacterType (characterType) : data.viewType;
 
 			this.Init (data.id, MyUserData.Instance.newsData.HasRead (data.id), data.displayedAt, characterType, characterId, characterName, data.title, viewType, data.imageName, data.label);
 		}
