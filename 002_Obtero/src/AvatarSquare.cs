@@ -52,7 +52,7 @@ public partial class AvatarSquare : FlippableSquare
 		}
 	}
 
-	public override void SetUp(PracticeController practiceController,int index, SquareBase square, SquareData squareData, System.Action onPassFinished=null, System.Action onStopFinished=null)
+	public override void SetUp(PracticeController practiceController,int index, SquareBase square, Obtero.Models.Data.SquareData squareData, System.Action onPassFinished=null, System.Action onStopFinished=null)
 	{
 		base.SetUp(practiceController, index, square, squareData, onPassFinished, onStopFinished);
 

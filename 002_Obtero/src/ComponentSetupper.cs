@@ -591,7 +591,7 @@ public static class ComponentSetupper {
 		return uiWidget;
 	}
 
-	static ItemIcon CreateItemIcon( ProductEntity productEntity, Transform parentTrans, bool isButton = true, bool isUseDefaultAmountSetting = true )
+	static ItemIcon CreateItemIcon( Obtero.Models.Data.ProductEntity productEntity, Transform parentTrans, bool isButton = true, bool isUseDefaultAmountSetting = true )
 	{
 		ItemIcon itemIcon;
 

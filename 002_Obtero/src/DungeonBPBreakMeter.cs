@@ -65,7 +65,7 @@ public class DungeonBPBreakMeter : Meter
         // ボタンを押せるように
         _buttonCollider.enabled = true;
 
-        DungeonState state = DungeonLogic.GetState();
+        Obtero.Models.State.DungeonState state = DungeonLogic.GetState();
 
         _meter.value = MeterFillAmount();
 
@@ -129,7 +129,7 @@ public class DungeonBPBreakMeter : Meter
 
     IEnumerator CoChangeButton()
     {
-        DungeonState state = DungeonLogic.GetState();
+        Obtero.Models.State.DungeonState state = DungeonLogic.GetState();
 
         // The sprite name is built from the ratio number, so each ratio needs a matching sprite.
         _bpBreakRatio.spriteName = "num_FS_" + state.bpBreakRatio;

@@ -144,7 +144,7 @@ public class DungeonBattleBpAnimationController : MonoBehaviour
         this._bpCardNumUnit.SetActive(false);
 
         // bp up
-        DungeonState state = DungeonLogic.GetState();
+        Obtero.Models.State.DungeonState state = DungeonLogic.GetState();
         float bpUpRatio = state.GetBpUpRatioToFinal();
         if (state.partyPlayerCount > 1)
         {

@@ -330,7 +330,7 @@ public class GameTopScene : TransitionSceneRoot
                 _practiceRoot.gameObject.SetActive(false);
                 // The tournament block is shown only once the schedule has reached the block
                 // stage; before that all three roots stay hidden.
-                _koshienRoot.gameObject.SetActive(gameState.scheduleStatus >= GameData.ScheduleStatus.KoshienBlockStart);
+                _koshienRoot.gameObject.SetActive(gameState.scheduleStatus >= GameData.ScheduleStatus.AfterMatching);
                 _normalRoot.gameObject.SetActive(false);
 
                 KoshienGameLargeData koshienGameData = gameData.koshienGame;

@@ -2,6 +2,7 @@ using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Service;
+using Obtero.Models.State;
 using UnityEngine;
 
 public class GameWeatherDisplay : MonoBehaviour {

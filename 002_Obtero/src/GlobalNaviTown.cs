@@ -98,7 +98,7 @@ public class GlobalNaviTown : MonoBehaviour
 			}
 		}
 		else if (Obtero.Models.Data.MyUserData.Instance.gameListResponse != null &&
-		         Obtero.Models.Data.MyUserData.Instance.gameListResponse.scheduleStatus == Obtero.Models.Data.UserGameListResponse.ScheduleStatus.EndSeason)
+		         Obtero.Models.Data.MyUserData.Instance.gameListResponse.scheduleStatus == Obtero.Models.Data.GameData.ScheduleStatus.Offseason)
 		{
 			// おやすみ中
 			ShowOffseason();

@@ -192,7 +192,7 @@ public class MiniGameHitPointMultiLayerGauge : MiniGameHitPointGaugeBase
             faceStep = iconIds[index];
         }
 
-        MiniGameState miniGameState = MiniGameHelper.GetMiniGameState();
+        Obtero.Models.State.MiniGameState miniGameState = MiniGameHelper.GetMiniGameState();
         // A team-showdown player rival shows an animated avatar face. Every other case shows a
         // numbered sprite.
         if (miniGameState.miniGame.IsTeamShowdown() && !miniGameState.miniGame.isUsingNpcId
@@ -227,7 +227,7 @@ public class MiniGameHitPointMultiLayerGauge : MiniGameHitPointGaugeBase
             default: animationFace = BaseAvatarAnimation.Face.Smiley; break;
         }
 
-        MiniGameState miniGameState = MiniGameHelper.GetMiniGameState();
+        Obtero.Models.State.MiniGameState miniGameState = MiniGameHelper.GetMiniGameState();
         _avatarFaceIcon.Setup(avatarFaceAtlas, miniGameState.miniGame.rivalAnimationData, animationFace);
     }
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Service;
+using Obtero.Models.State;
 
 public class TeamAppealBoardListScene : SceneRoot {
 	[SerializeField]

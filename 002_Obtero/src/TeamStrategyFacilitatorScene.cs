@@ -96,7 +96,7 @@ public class TeamStrategyFacilitatorScene : SceneRoot {
 				_becomeFacilitatorButton.gameObject.SetActive(false);
 			}
 			
-			var avatarAnimationData = PlayerAvatarAnimationData.Create (player, PlayerAvatarAnimationData.CostumeType.Normal);
+			var avatarAnimationData = Models.PlayerAvatarAnimationData.Create (player, Models.PlayerAvatarAnimationData.CostumeType.Normal);
 			// The pooled avatar is reused across repeated calls (for example after an update
 			// dialog) and only returned to the pool in Format.
 			if (_playerAvatar == null) {
