@@ -6,6 +6,7 @@ using Obtero.Common;
 using Obtero.Logic;
 using Obtero.Models.State;
 using Obtero.Models.Data;
+using static Obtero.Const;
 using Obtero.Models.Data.Request;
 using Obtero.Models.Data.Response;
 

@@ -16,6 +16,9 @@ namespace Obtero.Models.Data
         [Serializable]
         public enum ItemType
         {
+            // アイテムなし（空欄の表示）
+            Null = 0,
+
             // 体力回復アイテム
             Recovery = 1,
 

@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using AbilityType = Const.AbilityType;
+using AbilityType = Obtero.Const.AbilityType;
 
 namespace Obtero.Models.State
 {

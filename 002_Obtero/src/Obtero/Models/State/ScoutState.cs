@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using Obtero.Common;
 using Obtero.Models.Data;
+using static Obtero.Const;
 using Obtero.Models.Data.Response;
 
 

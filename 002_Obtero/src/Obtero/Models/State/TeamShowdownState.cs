@@ -1,4 +1,5 @@
 using Obtero.Models.Data;
+using static Obtero.Const;
 using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
