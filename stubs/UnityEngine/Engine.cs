@@ -21,6 +21,7 @@ namespace UnityEngine
 		static readonly List<InvokeTimer> s_invokes = new List<InvokeTimer>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_messages = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static int s_frame;
+		static float s_fixedAccum;
 		static bool s_prune;
 
 		class InvokeTimer { public MonoBehaviour owner; public string name; public float due; public float rate; public bool done; }
@@ -76,8 +77,11 @@ namespace UnityEngine
 			return r;
 		}
 
+		static readonly Dictionary<(string, Type), Type> s_types = new Dictionary<(string, Type), Type>();
+
 		internal static Type FindType(string name, Type baseType)
 		{
+			if (s_types.TryGetValue((name, baseType), out Type known)) return known;
 			Type best = null;
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
@@ -85,10 +89,11 @@ namespace UnityEngine
 				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
 				foreach (Type t in types)
 				{
-					if (t.Name != name || t.IsAbstract || t.IsGenericTypeDefinition || !baseType.IsAssignableFrom(t)) continue;
+					if ((t.Name != name && t.FullName != name) || t.IsAbstract || t.IsGenericTypeDefinition || !baseType.IsAssignableFrom(t)) continue;
 					if (best == null || (t.Namespace == null && best.Namespace != null)) best = t;
 				}
 			}
+			if (best != null) s_types[(name, baseType)] = best;
 			return best;
 		}
 
@@ -590,17 +595,35 @@ namespace UnityEngine
 			foreach (KeyValuePair<Object, float> kv in s_delayedDestroys.ToArray())
 				if (Time.time >= kv.Value) { Destroy(kv.Key); s_delayedDestroys.Remove(kv); }
 			RunStarts();
-			CallAll("FixedUpdate");
-			RunCoroutines(Phase.Fixed);
+			// FixedUpdate runs once per fixedDeltaTime of game time gone by (at most a few times a frame).
+			s_fixedAccum += Time.deltaTime;
+			for (int i = 0; i < 8 && Time.fixedDeltaTime > 0f && s_fixedAccum >= Time.fixedDeltaTime; i++)
+			{
+				s_fixedAccum -= Time.fixedDeltaTime;
+				CallAll("FixedUpdate");
+				RunCoroutines(Phase.Fixed);
+			}
+			if (s_fixedAccum > Time.fixedDeltaTime) s_fixedAccum = 0f;
 			CallAll("Update");
 			RunInvokes();
 			RunCoroutines(Phase.Normal);
 			CallAll("LateUpdate");
+			ProcessDestroyQueue();
 			RunCoroutines(Phase.EndOfFrame);
-			foreach (Object o in s_destroyQueue.ToArray()) DestroyImmediate(o);
-			s_destroyQueue.Clear();
+			ProcessDestroyQueue();
 			Input.EndFrame();
 			Prune();
+		}
+
+		// Destroy takes effect after the frame's updates, before its end (rendering and WaitForEndOfFrame).
+		static void ProcessDestroyQueue()
+		{
+			while (s_destroyQueue.Count > 0)
+			{
+				Object[] work = s_destroyQueue.ToArray();
+				s_destroyQueue.Clear();
+				foreach (Object o in work) DestroyImmediate(o);
+			}
 		}
 
 		static void RunStarts()
@@ -656,6 +679,7 @@ namespace UnityEngine
 			s_invokes.Clear();
 			s_assets.Clear();
 			s_frame = 0;
+			s_fixedAccum = 0f;
 		}
 	}
 }
