@@ -314,10 +314,18 @@ namespace Obtero.Common
 			return level;
 		}
 
+		/// <summary>
+		/// The level's name; the facility's own name where the level has none.
+		/// </summary>
 		public static string GetFacilityName(long facilityId, int level)
 		{
 			FacilityEffectData effect = GetFacilityEffect(facilityId, level);
-			return effect != null ? effect.name : string.Empty;
+			if (effect != null && !string.IsNullOrEmpty(effect.name))
+			{
+				return effect.name;
+			}
+			FacilityData facility = GetFacility(facilityId);
+			return facility != null ? facility.name : string.Empty;
 		}
 
 		public static int GetFacilityGrade(long facilityId, int level)

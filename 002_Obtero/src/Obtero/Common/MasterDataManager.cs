@@ -497,7 +497,8 @@ namespace Obtero.Common
 		}
 
 		/// <summary>
-		/// The world whose code begins the user code, or null.
+		/// The world whose code begins the user code (an invitation code is the world code followed by
+		/// the user's code), the longest such code where several do; null when none does.
 		/// </summary>
 		public static WorldData GetWorldFromUserCode(string userCode)
 		{
@@ -505,7 +506,16 @@ namespace Obtero.Common
 			{
 				return null;
 			}
-			return worlds.Find(m => !string.IsNullOrEmpty(m.worldCode) && userCode.StartsWith(m.worldCode, StringComparison.OrdinalIgnoreCase));
+			WorldData result = null;
+			foreach (WorldData world in worlds)
+			{
+				if (!string.IsNullOrEmpty(world.worldCode) && userCode.StartsWith(world.worldCode, StringComparison.OrdinalIgnoreCase)
+					&& (result == null || result.worldCode.Length < world.worldCode.Length))
+				{
+					result = world;
+				}
+			}
+			return result;
 		}
 
 		#endregion
