@@ -10,6 +10,19 @@ using UnityEngine;
 /// </summary>
 public class AbilityMeter : Meter
 {
+	/// <summary>The variant (sub id) of a sound effect: the plain one, or the one made for repeated ticks.</summary>
+	private enum EffectSequence
+	{
+		Immediate = 0,
+		Delay = 1,
+	}
+
+	private static class SoundConfig
+	{
+		/// <summary>Twice the normal pitch.</summary>
+		public const float VOLUME_2F = 2f;
+	}
+
 	public delegate void OnFinish();
 
 	[SerializeField]

@@ -239,7 +239,7 @@ public class ApplicationManager : Beltelio.Singleton<ApplicationManager>
             this.isWorkingResumeTask = false;
 
             // 体力全回復の通知
-            if (MyUserData.Instance.IsPushCategoryActivated(PushNotificationMessageCategoryData.PhysicalFullUp))
+            if (MyUserData.Instance.IsPushCategoryActivated((int)UserPushNotificationSwitchDetailData.PushCategory.HealthCharged))
             {
                 var physicalFullRecoveryTime = (int)MyUserData.Instance.PhysicalFullRecoveryTime().TotalSeconds;
                 if (physicalFullRecoveryTime > 0 && this._physicalNotificationObject == null)
@@ -546,7 +546,7 @@ public class ApplicationManager : Beltelio.Singleton<ApplicationManager>
             _cutieCompleteNotificationObject = null;
         }
 
-        if (!MyUserData.Instance.IsPushCategoryActivated(PushNotificationMessageCategoryData.CutieUp))
+        if (!MyUserData.Instance.IsPushCategoryActivated((int)UserPushNotificationSwitchDetailData.PushCategory.Cutie))
         {
             return;
         }

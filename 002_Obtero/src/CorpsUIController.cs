@@ -300,9 +300,9 @@ public class CorpsUIController : BaseScript
     {
         CorpsState state = CorpsLogic.GetState();
 
-        // Fever and hunting state are switched only during the enemy phase; any change waits until
+        // Fever and hunting state are switched only while fighting (Gaming); any change waits until
         // then.
-        if (state.corpsStageState != CorpsStageState.ENEMY_PHASE)
+        if (state.corpsStageState != CorpsState.CorpsStageState.Gaming)
         {
             return;
         }

@@ -189,7 +189,7 @@ public class DTFGridItemUseSkill : DTFGridItemBase
 
             if (_staminaIcon != null)
             {
-                _staminaIcon.spriteName = SpriteNameUtil.GetStaminaIconSpriteName(CharacterStatusType.Stamina, _param.playingInfo.player.stamina);
+                _staminaIcon.spriteName = SpriteNameUtil.GetStaminaIconSpriteName(25, _param.playingInfo.player.stamina);
                 _staminaIcon.color = ColorSelector.GetColorByName("white");
             }
 

@@ -50,6 +50,25 @@ public class EventRewardAccessListItem : ListItemBase
         }
     }
 
+    /// <summary>The category of a row of the reward catalogue (1 is the title, 5 the pick-up marker).</summary>
+    private enum RewardListType
+    {
+        ITEM = 2,
+        NAME = 3,
+        DESCRIPTION = 4,
+    }
+
+    /// <summary>The background of a reward's icon.</summary>
+    private enum IconType
+    {
+        Normal = 1,
+        Gold = 2,
+        Blue = 3,
+        Green = 4,
+        Pink = 5,
+        Red = 6,
+    }
+
     private EventRewardAccessListItemParam _param;
 
     [SerializeField]

@@ -139,6 +139,14 @@ public class GachaDetailScene : SceneRoot
     protected TabController _tabController;
     private TabControllerLabelSupporter _tabControllerLabelSupporter;
 
+    /// <summary>The tabs, in the order of _tabLabels.</summary>
+    private enum SelectTab
+    {
+        Pitcher = 0,
+        Fielder = 1,
+        Explanation = 2,
+    }
+
     private int _currentTabIndex;
 
 

@@ -397,7 +397,7 @@ public class GameSummaryRoot : GameMainViewBase
 		var isFirstShownComplete = false;
 		// Read before ShownGame records the end inning. Otherwise a finished game would already
 		// count as shown and the first-completion flag would never be set.
-		if(_current.data.gameStatus >= GameStatus.END && !MyUserData.Instance.gameReadData.IsShownCompleteGame(_current.data))
+		if(_current.data.gameStatus >= GameMinimumData.GameStatus.EndGame && !MyUserData.Instance.gameReadData.IsShownCompleteGame(_current.data))
 		{
 			isFirstShownComplete = true;
 		}
@@ -408,7 +408,7 @@ public class GameSummaryRoot : GameMainViewBase
 		
 		TouchButton.ButtonType buttonType = TouchButton.ButtonType.TouchNext;
 
-		if(_current.data.gameStatus >= GameStatus.END)
+		if(_current.data.gameStatus >= GameMinimumData.GameStatus.EndGame)
 		{
 			buttonType = TouchButton.ButtonType.TouchEnd;
 		}
@@ -544,7 +544,7 @@ public class GameSummaryRoot : GameMainViewBase
 		}
 		SceneManager.Instance.RemoveLastHistory();
 
-		if(_current.data.gameStatus >= GameStatus.END)
+		if(_current.data.gameStatus >= GameMinimumData.GameStatus.EndGame)
 		{
 			// More innings exist than were shown. The shield is hidden only once the scene change
 			// has finished. HideShield removes itself from that callback list.

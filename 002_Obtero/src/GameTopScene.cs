@@ -829,12 +829,12 @@ public class GameTopScene : TransitionSceneRoot
     }
 
     /// <summary>
-    /// True while the game has started (Going or later) and its completed result has not been
+    /// True while the game has started (WaitingInning or later) and its completed result has not been
     /// shown; in that state the block scene is refused so the result is not given away.
     /// </summary>
     private bool CanShowKoshienBlock(GameData gameData)
     {
-        return gameData != null && (gameData.gameStatus >= GameData.GameStatus.Going) &&
+        return gameData != null && (gameData.gameStatus >= GameData.GameStatus.WaitingInning) &&
             !MyUserData.Instance.gameReadData.IsShownCompleteGame(gameData);
     }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Obtero.Models.Data;
 using Obtero.Logic;
+using static Obtero.Const;
 
 public class GameWeather : Beltelio.Scene.BaseScript
 {

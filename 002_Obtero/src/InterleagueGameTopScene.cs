@@ -9,6 +9,7 @@ using Obtero.Assets;
 using Obtero.Models.Data.Response;
 using Obtero.Models.State;
 using UnityEngine;
+using static Obtero.Const;
 
 /// <summary>
 /// Interleague landing screen: a character greeting over a season and weather backdrop, the

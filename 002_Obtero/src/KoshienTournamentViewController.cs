@@ -164,7 +164,7 @@ public class KoshienTournamentViewController : Beltelio.Scene.BaseScript
 				KoshienGameDetailData gameDetailData = gameDetailDataList.Find ( m => m.tournamentIndex == i );
 				// Games the player has not yet seen finish are left blank so results are not
 				// revealed early.
-				if ( gameDetailData == null || gameDetailData.gameStatus < ProcessStatus.PROCESS_STATUS_END_VIEWED ) {
+				if ( gameDetailData == null || gameDetailData.gameStatus < GameMinimumData.GameStatus.EndGame ) {
 					tournamentItems.Add ( null );
 				} else {
 					tournamentItems.Add ( gameDetailData.GetTournamentItemParam () );
@@ -193,7 +193,7 @@ public class KoshienTournamentViewController : Beltelio.Scene.BaseScript
 			List < KoshienGameDetailData > gameDetailDataList = koshienData.GetGameDetails ( koshienData.section );
 			for ( int i = 0; i < numShowTeams; i++ ) {
 				KoshienGameDetailData gameDetailData = gameDetailDataList.Find ( m => m.tournamentIndex == i );
-				if ( gameDetailData == null || gameDetailData.gameStatus < ProcessStatus.PROCESS_STATUS_END_VIEWED ) {
+				if ( gameDetailData == null || gameDetailData.gameStatus < GameMinimumData.GameStatus.EndGame ) {
 					tournamentItems.Add ( null );
 				} else {
 					GameTournamentItem.Param param = gameDetailData.GetTournamentItemParam ();

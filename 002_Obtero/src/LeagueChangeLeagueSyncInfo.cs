@@ -42,7 +42,7 @@ public class LeagueChangeLeagueSyncInfo : BaseScript
     {
         SetupAvatar(PlayerAvatarAnimationData.Create(playerData, PlayerAvatarAnimationData.CostumeType.Normal));
         this._playerRank.SetNumber(playerData.rank);
-        this._playerPositionIcon.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName(BasePositionType.Group.CharacterPosition, playerData.fieldingPositionType);
+        this._playerPositionIcon.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName(37, playerData.fieldingPositionType);
         this._playerName.text = playerData.name;
 
         var fromLeague = playerData.GetSyncedLeagueData();

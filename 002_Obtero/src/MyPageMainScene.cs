@@ -729,7 +729,7 @@ public class MyPageMainScene : SceneRoot
             for (int i = Mathf.Max(games.Count - 1, 0); 0 <= i; i--)
             {
                 GameData game = games[i];
-                if (game.gameStatus > GAME_STAT_GROUP_PASS_OFF)
+                if (game.gameStatus > GameData.GameStatus.BeforeDecideStartingMember)
                 {
                     moreGame = game;
                     break;
@@ -743,7 +743,7 @@ public class MyPageMainScene : SceneRoot
             DateTime endDate = moreGame.GetEndAt();
             if (DateTimeUtil.Now < endDate)
             {
-                if (GAME_STAT_END > moreGame.gameStatus || !MyUserData.Instance.gameReadData.IsShownCompleteGame(moreGame))
+                if (GameData.GameStatus.EndGame > moreGame.gameStatus || !MyUserData.Instance.gameReadData.IsShownCompleteGame(moreGame))
                 {
                     gameType = moreGame.type;
                     isInGame = true;
@@ -1255,7 +1255,7 @@ public class MyPageMainScene : SceneRoot
 
         _rankNumber.SetNumber(myUserData.mainPlayer.rank);
         _charaName.text = myUserData.mainPlayer.name;
-        _charaPositionType.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName((int)SpriteNameUtil.PositionTypeIconSize.Big, myUserData.mainPlayer.fieldingPositionType);
+        _charaPositionType.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName(37, myUserData.mainPlayer.fieldingPositionType);
         _charaPositionType.MakePixelPerfect();
 
         if (myUserData.team != null)

@@ -148,7 +148,7 @@ public class MyPageSeasonViewController : MonoBehaviour
 					if (game != null) {
 						// A game still running, or finished but whose result has not been shown,
 						// keeps the "start" label until the result is seen.
-						if (game.gameStatus < GameStatus.GameEnd || !isShownCompleteGame) {
+						if (game.gameStatus < GameMinimumData.GameStatus.EndGame || !isShownCompleteGame) {
 							hasCandidateGame = true;
 						}
 					}
@@ -202,11 +202,11 @@ public class MyPageSeasonViewController : MonoBehaviour
 		GameData candidateGame = null;
 
 		if (games != null && games.Count > 0) {
-			// Scans from newest to oldest and returns the latest game past Before, or null if none
+			// Scans from newest to oldest and returns the latest game past BeforeDecideStartingMember, or null if none
 			// has started.
 			for (int i = Mathf.Max (games.Count - 1, 0); 0 <= i; --i) {
 				var g = games [i];
-				if (g.gameStatus > GameStatus.Before) {
+				if (g.gameStatus > GameMinimumData.GameStatus.BeforeDecideStartingMember) {
 					candidateGame = g;
 					break;
 				}

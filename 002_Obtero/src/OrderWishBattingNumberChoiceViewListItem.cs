@@ -170,7 +170,7 @@ public class OrderWishBattingNumberChoiceViewListItem : BaseScript, IScrollViewL
             if( i < iconNeedPositions.Count ) {             
                 // アイコンを使う条件.
                 icon.gameObject.SetActive( true );
-                icon.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName( SpriteNameUtil.SpriteId.COMMON, iconNeedPositions[ i ] );
+                icon.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName( 37, iconNeedPositions[ i ] );
                 icon.MakePixelPerfect();
             } else {
                 // アイコンを全く使わない条件.

@@ -71,7 +71,7 @@ public class PersonalProfile : Beltelio.Scene.BaseScript
 	public void SetData(ProfilePlayerDetailPlayerData playerData)
 	{
 		_playerName.text = playerData.name;
-		var positionIcon = SpriteNameUtil.GetPositionTypeIconSpriteName(IconSize.Normal, (FieldingPositionType)playerData.positionType);
+		var positionIcon = SpriteNameUtil.GetPositionTypeIconSpriteName(37, (FieldingPositionType)playerData.positionType);
 		_position.spriteName = positionIcon;
 
 		UpdateSyllable(playerData.syllable);

@@ -7,6 +7,7 @@ using Obtero.Common;
 using Obtero.Models.Data;
 using Obtero.Service;
 using Obtero.Models.State;
+using static Obtero.Const;
 
 
 public class PlayerRemoveSkillPanel : ListItemBase

@@ -218,8 +218,8 @@ public class ProfileDialogWindow : WindowSceneRoot
 
 		_rank.SetNumber(profileData.rank);
 		_charaName.text = profileData.name;
-		_position.spriteName = _setting.defencePosition <= 0? SpriteNameUtil.GetPositionTypeIconSpriteName(SpriteNameUtil.PositionNameType.Full, (Obtero.Const.FieldingPositionType)profileData.positionType):
-			                                                   SpriteNameUtil.GetPositionIconSpriteName(SpriteNameUtil.PositionNameType.Full, (Obtero.Const.DefencePosition)_setting.defencePosition);
+		_position.spriteName = _setting.defencePosition <= 0? SpriteNameUtil.GetPositionTypeIconSpriteName(37, (Obtero.Const.FieldingPositionType)profileData.positionType):
+			                                                   SpriteNameUtil.GetPositionIconSpriteName(37, (Obtero.Const.DefencePosition)_setting.defencePosition);
 		_stamina.SetStamina(profileData.stamina, profileData.maxStamina);
 		_syllable.text = profileData.syllable;
 		_teamId = profileData.teamId;

@@ -327,7 +327,7 @@ public class ProfileScene : SceneRoot {
 	{
 		SetupAvatar (PlayerAvatarAnimationData.Create<ProfileUserDetailPlayerData>(player, PlayerAvatarAnimationData.CostumeType.Normal));
 		Weather.SetWeatherIcon (_playerWeatherIcon, player.playerWeatherAttribute, Weather.IconSize.Little);
-		_playerPositionIcon.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName (PositionTypeColorId.GrayWhite, player.fieldingPositionType);
+		_playerPositionIcon.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName (37, player.fieldingPositionType);
 		_playerName.text = player.name;
 		_playerRank.SetNumber (player.rank);
 		_playerTotalAbility.SetNumber (player.GetLeagueSyncTotalAbility());

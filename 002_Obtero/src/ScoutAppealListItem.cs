@@ -79,7 +79,7 @@ public class ScoutAppealListItem : PlayerAvatarListItemBase
 		var userAppeal = _param.userAppeal;
 
 		// ポジションアイコン
-		_positionIconSprite.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName( Constants.CommonSpriteType.SpriteAtlas_Icon_Position_Type_37px, userAppeal.player.fieldingPositionType );
+		_positionIconSprite.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName( 37, userAppeal.player.fieldingPositionType );
 		_positionIconSprite.MakePixelPerfect();
 
 		// 選手

@@ -57,7 +57,7 @@ public class TeamKickoutListItemBase : PlayerAvatarListItemBase
         // テキスト類の反映
         _playerName.text = _param.nominee.name;
         _teamName.text = _param.nominee.team.fullName;
-        _positionIcon.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName(SpriteNameUtil.IconSize.Size37, _param.nominee.fieldingPositionType);
+        _positionIcon.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName(37, _param.nominee.fieldingPositionType);
         string lastAccessedAt = Beltelio.Util.DateTimeUtil.ParseToGapString(_param.nominee.lastAccessedAt);
         _lastLoginTime.text = lastAccessedAt;
 

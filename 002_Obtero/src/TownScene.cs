@@ -411,7 +411,7 @@ public class TownScene : TransitionSceneRoot {
         GameState gameState = GameServiceGenerated.New().GetState();
         GameData gameData = gameState.GetInSessionGameCheckTime();
         // 試合状態が最終状態で、達成済みの場合には進行中表示を行わない
-        if (gameData != null && gameData.gameStatus >= GameData.GameStatus.DECIDE_MEMBER) {
+        if (gameData != null && gameData.gameStatus >= GameData.GameStatus.AfterDecideStartingMember) {
             if (DateTimeUtil.Now > gameData.GetEndAt() && MyUserData.Instance.gameReadData.IsShownCompleteGame(gameData)) {
                 gameData = null;
             }

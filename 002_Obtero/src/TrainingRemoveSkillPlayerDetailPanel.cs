@@ -80,7 +80,7 @@ public class TrainingRemoveSkillPlayerDetailPanel : MonoBehaviour
         _rankNumberLabel.text = playerData.rank.ToString();
         _positionIcon.gameObject.SetActive(true);
         _positionIcon.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName(
-            SpriteNameUtil.DefaultInfo.Size3838 , playerData.fieldingPositionType);       
+            37, playerData.fieldingPositionType);       
         _playerName.text = playerData.name;
 
         var avatar = playerData.avatar;
