@@ -216,7 +216,7 @@ public class AvatarEquipScene : EquipSceneBase
 		{
 			actionButtonParams = null,
 		};
-		param.closeButtonParams.playSound = SeId.Back;
+		param.closeButtonParams.playSound = (int)SeId.Cancel;
 
 		SceneManager.Instance.AddScene<ItemDialogWindow>(null, param);
 	}
@@ -232,7 +232,7 @@ public class AvatarEquipScene : EquipSceneBase
 				isDeativeWindow: false,
 				atlasType: _mainAtlas),
 		};
-		param.closeButtonParams.playSound = SeId.Back;
+		param.closeButtonParams.playSound = (int)SeId.Cancel;
 
 		SceneManager.Instance.AddScene<ItemDialogWindow>(null, param);
 	}
@@ -252,7 +252,7 @@ public class AvatarEquipScene : EquipSceneBase
 				isDeativeWindow: false,
 				atlasType: _mainAtlas),
 		};
-		param.closeButtonParams.playSound = SeId.Back;
+		param.closeButtonParams.playSound = (int)SeId.Cancel;
 
 		SceneManager.Instance.AddScene<ItemDialogWindow>(null, param);
 	}

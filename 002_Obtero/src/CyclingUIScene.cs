@@ -231,10 +231,10 @@ public class CyclingUIScene : EventStageSceneBase {
     }
 
 	/// <summary>
-	/// The back button only acts in the Waiting state, and only from the Result or Waiting screens.
+	/// The back button only acts in the None (idle) state, and only from the Result or Waiting screens.
 	/// </summary>
 	public override void OnAndroidBackButton() {
-		if (_state.gameState != EventStageState.GameState.Waiting)
+		if (_state.gameState != EventStageState.GameState.None)
 			return;
 
 		if (uIController.uiType == CyclingUIController.UIType.Result) {
@@ -265,7 +265,7 @@ public class CyclingUIScene : EventStageSceneBase {
 
     private void OnStartButtonClick() {
         Debug.Log("OnStartButtonClick");
-        if (_state.gameState != CyclingState.GameState.Waiting)
+        if (_state.gameState != CyclingState.GameState.None)
             return;
 
         SoundManager.Instance.PlaySE(SeId.OK);
@@ -309,7 +309,7 @@ public class CyclingUIScene : EventStageSceneBase {
 	}
 
 	public void OnRestartButtonClick() {
-        if (_state.gameState != CyclingState.GameState.Waiting)
+        if (_state.gameState != CyclingState.GameState.None)
 			return;
 
 		SoundManager.Instance.PlaySE(SeId.OK);

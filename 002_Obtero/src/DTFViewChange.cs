@@ -77,7 +77,7 @@ public class DTFViewChange : DTFooterViewBase
         {
             _directorAvatarInstance = Beltelio.Singleton<PoolingManager>.Instance.GetPoolingObject<NpcAvatarAnimation>();
 
-            var npcData = Common.MasterDataManager.GetNpc(101);
+            var npcData = Obtero.Common.MasterDataManager.GetNpc(101);
             _directorAvatarInstance.gameObject.SetActive(true);
             _directorAvatarInstance.transform.parent = _dtFooter.avatarController.rightRoot.transform;
             _directorAvatarInstance.transform.localScale = _avatarScale;

@@ -347,7 +347,7 @@ public class DuelUIController : EventStageUIController
     /// </summary>
     private void CheckBonusFever()
     {
-        if (_state.gameState != DuelGameState.batting)
+        if (_state.gameState != EventStageState.GameState.Gaming)
         {
             return;
         }

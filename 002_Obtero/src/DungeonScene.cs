@@ -300,9 +300,9 @@ public class DungeonScene : EventStageSceneBase {
     public override void OnAndroidBackButton()
     {
         DungeonState state = DungeonLogic.GetState();
-        // The back button does nothing unless the game state is Start, and only acts on the result
+        // The back button does nothing unless the game state is None (idle), and only acts on the result
         // and waiting screens.
-        if (state.gameState != GameState.Start)
+        if (state.gameState != EventStageState.GameState.None)
         {
             return;
         }

@@ -275,7 +275,7 @@ public class EasyCompositionItemSelectScene : SceneRoot
 				onSelect();
 			})
 		};
-		param.closeButtonParams.playSound = SeId.CloseDialog;
+		param.closeButtonParams.playSound = (int)SeId.Cancel;
 		
 		SceneManager.Instance.AddScene<EquipItemDialogWindow>(null, param);
 	}

@@ -365,6 +365,6 @@ public class EventTeamBattleDailyRankingScene : EventSceneBase
 
     private void OnTapSpecialPractice()
     {
-        SceneManager.Instance.ChangeScene<PracticeSelectScene>((int)MainMenuTabType.Battle, true);
+        SceneManager.Instance.ChangeScene<PracticeSelectScene>((int)AreaLargeData.AreaType.Special, true);
     }
 }

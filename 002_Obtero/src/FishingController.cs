@@ -271,7 +271,7 @@ public class FishingController : Scene.BaseScript {
         FishingState state = FishingLogic.GetState();
 
         // アクションを初期化する
-        if (state.fishingMode == FishingState.FishingMode.Complete
+        if (state.fishingMode == FishingState.FishingMode.None
             || state.fishingInfo.actionAmount == 0)
         {
             // A finished fishing or one with no actions resets the shared state; otherwise the
@@ -351,7 +351,7 @@ public class FishingController : Scene.BaseScript {
             break;
         case FishingState.FishingMode.Boss:
             break;
-        // Only reached when no fishing is in progress, such as in Complete mode; Normal and Boss
+        // Only reached when no fishing is in progress, such as in None mode; Normal and Boss
         // taps do not start a new round.
         default:
             {
@@ -547,7 +547,7 @@ public class FishingController : Scene.BaseScript {
 
         // Polling, boss end, rank and fever changes only apply between rounds, so they never
         // interrupt a running animation.
-        if (state.fishingMode != FishingState.FishingMode.Complete) return;
+        if (state.fishingMode != FishingState.FishingMode.None) return;
 
         // ポーリング確認
         CheckPolling();
@@ -617,7 +617,7 @@ public class FishingController : Scene.BaseScript {
 
         FishingState state = FishingLogic.GetState ();
 
-        if ((state.fishingMode == FishingState.FishingMode.Complete)
+        if ((state.fishingMode == FishingState.FishingMode.None)
             && uiMode == UIMode.Boss) {
 
             // A missing or expired raid ends the boss; taps are blocked by the shield until the
@@ -639,7 +639,7 @@ public class FishingController : Scene.BaseScript {
 
     private void CheckRankImprovementTime() {
         FishingState state = FishingLogic.GetState ();
-        if (state.fishingMode == FishingState.FishingMode.Complete && uiMode == UIMode.Normal) {
+        if (state.fishingMode == FishingState.FishingMode.None && uiMode == UIMode.Normal) {
             // The stage fish are redrawn only when the rank state changes, not on every check.
             if (_isShowingRankImprovement != state.IsRankImprovement ()) {
                 _isShowingRankImprovement = state.IsRankImprovement ();
@@ -656,7 +656,7 @@ public class FishingController : Scene.BaseScript {
         TeamEventFeverPointDetailData.Level feverLevel = state.GetTeamEventFeverPointLevelForDisplay ();
         // Changes are only applied between rounds, so a level change during fishing waits until
         // the next Check after Complete.
-        if (state.fishingMode == FishingState.FishingMode.Complete && _feverLevel != feverLevel) {
+        if (state.fishingMode == FishingState.FishingMode.None && _feverLevel != feverLevel) {
             if (_feverLevel == TeamEventFeverPointDetailData.Level.LevelMax) {
                 // 最大レベルから他のレベルになったならタブを戻す
                 header.SetFeverMode (false);
@@ -753,7 +753,7 @@ public class FishingController : Scene.BaseScript {
         // ability choice.
         _onSelectAbilityWindowClosed = onComplete;
 
-        if (state.fishingMode != FishingState.FishingMode.Complete) return;
+        if (state.fishingMode != FishingState.FishingMode.None) return;
 
         AbilitySelectWindow.Open (state.abilityType, state.player, OnSelectAbilityType);
     }
@@ -781,7 +781,7 @@ public class FishingController : Scene.BaseScript {
 
         FishingState state = FishingLogic.GetState ();
 
-        if (state.fishingMode != FishingState.FishingMode.Complete) return;
+        if (state.fishingMode != FishingState.FishingMode.None) return;
 
         PlayerLargeData player = state.player;
         List<UserGameItemLargeData> collections = MyUserData.Instance.userGameItems;
@@ -808,7 +808,7 @@ public class FishingController : Scene.BaseScript {
 
         FishingState state = FishingLogic.GetState ();
 
-        if (state.fishingMode != FishingState.FishingMode.Complete) return;
+        if (state.fishingMode != FishingState.FishingMode.None) return;
 
         // ショップイベント画面遷移
         SceneManager.Instance.ChangeScene<ShopEventScene> (null);

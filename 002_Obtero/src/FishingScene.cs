@@ -291,7 +291,7 @@ public class FishingScene : SceneRoot
         // 状態が 待機中 以外の場合は、クリックを無視する
         var state = FishingLogic.GetState();
         // Cards are allowed only in the waiting state, because using one restarts the processing.
-        if (state.fishingMode != FishingModeSurface.WAITING)
+        if (state.fishingMode != FishingState.FishingMode.None)
             return;
 
         OnLeaveGame();
@@ -641,7 +641,7 @@ public class FishingScene : SceneRoot
             return;
 
         var state = FishingLogic.GetState();
-        if (state.fishingMode != FishingModeSurface.WAITING)
+        if (state.fishingMode != FishingState.FishingMode.None)
             return;
 
         OnQuitButtonClick();

@@ -245,8 +245,8 @@ public class FishingUIFooter : FishingUIBase
 	public void SwitchAmulet ()
 	{
 		var state = FishingLogic.GetState ();
-		// Outside IT mode this does nothing.
-		if (state.fishingMode == FishingMode.IT) {
+		// While fishing (any mode but None) this does nothing.
+		if (state.fishingMode == FishingState.FishingMode.None) {
 			_amuletSwitcher.Switch ();
 		}
 	}

@@ -210,7 +210,7 @@ public class GameScheduleScene : SceneRoot {
 
         // A weather with no reporter NPC maps to id 0, which falls back to the current cutie
         // character and its name.
-        if (!Const.weatherReporterNpcIDs.TryGetValue(MyUserData.Instance.todayWeather, out _characterSerifParam.characterId)) {
+        if (!Obtero.Const.weatherReporterNpcIDs.TryGetValue(MyUserData.Instance.todayWeather, out _characterSerifParam.characterId)) {
             _characterSerifParam.characterId = 0;
         }
         if (_characterSerifParam.characterId == 0) {

@@ -66,7 +66,7 @@ public class ItemParameterDialogWindow : WindowSceneRoot {
 			this.dictionaryParams = new List<DictionaryParam>();
 			// The close button always exists, so SetUp can use it without a null check.
 			this.closeButtonParams = DialogBase.CreateSpriteButtonParams("btn_txt_close", colorType);
-			this.closeButtonParams.playSound = ButtonSound.Close;
+			this.closeButtonParams.playSound = (int)SeId.Cancel;
 		}
 	}
 	private System.Action _onCloseAction;

@@ -178,7 +178,7 @@ public class LockerOtherScene : ItemListSceneBase
                 {
                     OnRequestUsingItem(userItem);
                 }, playSound: SeId.Button);
-                param.closeButtonParams.playSound = SeId.PageTurn;
+                param.closeButtonParams.playSound = (int)SeId.SlideTab;
             }
 
             SceneManager.Instance.AddScene<ItemDialogWindow>((SceneManager.OnFinishLoadingOnce)null, param);
@@ -270,7 +270,7 @@ public class LockerOtherScene : ItemListSceneBase
             // Always consumes exactly one item; errors go to the shared system message handler.
             LockerServiceGenerated.New().RecoveryItemConsume(userItem.itemId, 1, OnSuccessRecoveryItemConsume, Beltelio.Singleton<SystemMessageManager>.Instance.HandleError);
         }, playSound: SeId.GetItem);
-        param.closeButtonParams.playSound = SeId.PageTurn;
+        param.closeButtonParams.playSound = (int)SeId.SlideTab;
 
         SceneManager.Instance.AddScene<ItemParameterDialogWindow>((SceneManager.OnFinishLoadingOnce)null, param);
     }

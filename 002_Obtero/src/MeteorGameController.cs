@@ -1816,7 +1816,7 @@ public class MeteorGameController : BaseScript
 
     public void UpdateInfo()
     {
-        if ( _state != null && _state.gameState == MeteorState.GameState.Main )
+        if ( _state != null && _state.gameState == MeteorState.GameState.None )
         {
             UpdateBackgroundSky( _state.teamEventFever.level );
 

@@ -144,7 +144,7 @@ public class MiniGameController : Beltelio.Scene.BaseScript
         }
         else
         {
-            _screenType = ObteroConst.GetScreenType(state.miniGame.eventMinigameType);
+            _screenType = Obtero.Const.GetScreenType(state.miniGame.eventMinigameType);
         }
         switch (_screenType)
         {

@@ -140,7 +140,7 @@ public class MiniGameHitPointGauge : MiniGameHitPointMultiLayerGauge
 			}
 			if (flag)
 			{
-				switch (Const.GetScreenType(miniGameState.miniGame.eventMinigameType))
+				switch (Obtero.Const.GetScreenType(miniGameState.miniGame.eventMinigameType))
 				{
 				default:
 					_slide.transform.localPosition = new Vector3(5f, 270f, 0f);

@@ -831,7 +831,7 @@ public class MyPageMainScene : SceneRoot
 
     private void StartFirstTimeTutorial()
     {
-        CharacterStoryMaker storyMaker = new CharacterStoryMaker((int)CommonDataClass.PlayerId.Cutie, CharacterType.Cutie, CharacterStanding.Left);
+        CharacterStoryMaker storyMaker = new CharacterStoryMaker(201, CharacterType.Cutie, CharacterStanding.Left);
         Task<object> task = new Task<object>();
 
         task.Add((Task<object>.Callbacks callbacks, object lastResult) =>
@@ -1508,7 +1508,7 @@ public class MyPageMainScene : SceneRoot
 
         task.Add((Task<object>.Callbacks callbacks, object lastResult) =>
         {
-            CharacterStoryMaker storyMaker = new CharacterStoryMaker((int)CommonDataClass.PlayerId.Cutie, CharacterType.Cutie, CharacterStanding.Right);
+            CharacterStoryMaker storyMaker = new CharacterStoryMaker(201, CharacterType.Cutie, CharacterStanding.Right);
             storyMaker.AddSerif(Localization.instance.Get("tut_serif_complete_1"), CharacterExpression.Normal);
 
             TalkLargeScene.Open(storyMaker.GetStoryData(), null, () =>

@@ -163,9 +163,9 @@ public class MyPageSeasonViewController : MonoBehaviour
 						int teamCount = KoshienData.GetEntryTeamCount (_seasonData.id, _blockData.leagueId);
 
 						// winCount indexes an 8-entry table, so it must stay within 0 to 7.
-						if (teamCount > Const.koshienRound6EntryNum) {// 128
+						if (teamCount > Obtero.Const.koshienRound6EntryNum) {// 128
 							_koshienResult.spriteName = koshienLabelName128 [_koshienTeamData.winCount];
-						} else if (teamCount > Const.koshienRound5EntryNum) {// 64
+						} else if (teamCount > Obtero.Const.koshienRound5EntryNum) {// 64
 							_koshienResult.spriteName = koshienLabelName64 [_koshienTeamData.winCount];
 						} else { // 32
 							_koshienResult.spriteName = koshienLabelName32 [_koshienTeamData.winCount];

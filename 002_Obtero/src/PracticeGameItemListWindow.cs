@@ -6,6 +6,7 @@ using Beltelio;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using Obtero.Service;
+using static Obtero.Const;
 
 /// <summary>
 /// Window for choosing one item to feed experience, split into Bat, Glove and Spike tabs, each with

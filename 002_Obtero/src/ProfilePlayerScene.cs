@@ -391,7 +391,7 @@ public class ProfilePlayerScene : SceneRoot {
 		var okParams = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.Yes, GetSystemMessageDialogColor(), () => {
 			isOK = true;
 		});
-		okParams.playSound = SeId.Decision2;
+		okParams.playSound = (int)SeId.OK;
 		var cancelButtonParams = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.No, GetSystemMessageDialogColor());
 		cancelButtonParams.playSound = SeId.Cancel;
 		DialogWindow.Open(
@@ -461,7 +461,7 @@ public class ProfilePlayerScene : SceneRoot {
 		var okParams = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.Yes, GetSystemMessageDialogColor(), () => {
 			isOK = true;
 		});
-		okParams.playSound = SeId.Decision2;
+		okParams.playSound = (int)SeId.OK;
 		// The cancel button uses the same sprite as Yes, with its own text and the cancel sound.
 		var returnParams = new Button.ButtonParams(
 			"btn_txt_cancel2",
@@ -496,7 +496,7 @@ public class ProfilePlayerScene : SceneRoot {
 		const int syllableLimit = 18; // 文字数制限
 
 		var changeParams = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.Change, GetSystemMessageDialogColor());
-		changeParams.playSound = SeId.Decision2;
+		changeParams.playSound = (int)SeId.OK;
 		var cancelParams = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.Close, GetSystemMessageDialogColor());
 		cancelParams.playSound = SeId.Cancel;
 
@@ -552,7 +552,7 @@ public class ProfilePlayerScene : SceneRoot {
 					UpdateGrowthLockView();
 				}, SystemMessageManager.Instance.HandleError);
 			});
-			okParams.playSound = SeId.Decision2;
+			okParams.playSound = (int)SeId.OK;
 			var cancelParams = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.No, GetSystemMessageDialogColor());
 			cancelParams.playSound = SeId.Cancel;
 			DialogWindow.Open(
@@ -598,7 +598,7 @@ public class ProfilePlayerScene : SceneRoot {
 		var okParams = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.Yes, GetSystemMessageDialogColor(), () => {
 			PlayerServiceGenerated.New().ResetAbilityBonusPoint(_currentPlayerData.id, OnSuccessResetAbilityBonusPoint, SystemMessageManager.Instance.HandleError);
 		});
-		okParams.playSound = SeId.Decision2;
+		okParams.playSound = (int)SeId.OK;
 		var cancelParams = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.No, GetSystemMessageDialogColor());
 		cancelParams.playSound = SeId.Cancel;
 		DialogWindow.Open(

@@ -481,12 +481,12 @@ public class ProfileScene : SceneRoot {
 		var buttonLeft = DialogBase.CreateSpriteButtonParams (
 			buttonSpriteName: Button.CommonButtonSpriteName.Close,
 			colorType: GetSystemMessageDialogColor());
-		buttonLeft.playSound = (int)SeId.CANCEL;
+		buttonLeft.playSound = (int)SeId.Cancel;
 
 		var buttonRight = DialogBase.CreateSpriteButtonParams (
 			buttonSpriteName: Button.CommonButtonSpriteName.Change,
 			colorType: GetSystemMessageDialogColor());
-		buttonRight.playSound = (int)SeId.CHANGE;
+		buttonRight.playSound = (int)SeId.OK;
 
 		// Set only after a confirmed save or an unchanged submit, so closing with the cancel
 		// button shows no success dialog.
@@ -538,12 +538,12 @@ public class ProfileScene : SceneRoot {
 		var buttonLeft = DialogBase.CreateSpriteButtonParams (
 			buttonSpriteName: Button.CommonButtonSpriteName.Close,
 			colorType: GetSystemMessageDialogColor());
-		buttonLeft.playSound = (int)SeId.CANCEL;
+		buttonLeft.playSound = (int)SeId.Cancel;
 
 		var buttonRight = DialogBase.CreateSpriteButtonParams (
 			buttonSpriteName: Button.CommonButtonSpriteName.Change,
 			colorType: GetSystemMessageDialogColor());
-		buttonRight.playSound = (int)SeId.CHANGE;
+		buttonRight.playSound = (int)SeId.OK;
 
 		// Same flow as the name edit: unchanged text skips the request, and the label refreshes
 		// after the success dialog.
@@ -593,7 +593,7 @@ public class ProfileScene : SceneRoot {
 		var buttonLeft = DialogBase.CreateSpriteButtonParams (
 			buttonSpriteName: Button.CommonButtonSpriteName.No,
 			colorType: GetSystemMessageDialogColor());
-		buttonLeft.playSound = (int)SeId.CANCEL;
+		buttonLeft.playSound = (int)SeId.Cancel;
 
 		var buttonRight = new Button.ButtonParams(
 			spriteName: "btn_blue_txt_decide",

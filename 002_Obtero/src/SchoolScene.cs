@@ -183,9 +183,9 @@ public class SchoolScene : SceneRoot
 		// '重要)CUTIEアイテム 
 		var userCutieGrowthItemProgress = userMine.userCutieGrowthItemProgress;
 		// The in-use marker shows only when all four checks pass: progress exists, an item id is
-		// set, the condition is Excellent, and the item is still in progress. Any other case
+		// set, the condition is Fine, and the item is still in progress. Any other case
 		// clears all three markers.
-		if( userCutieGrowthItemProgress != null && userCutieGrowthItemProgress.cutieGrowthItemId.HasValue && (userCutieGrowthItemProgress.GetCurrentCondition() == CutieGrowthConditionType.Excellent) && userCutieGrowthItemProgress.IsProgress() == true )
+		if( userCutieGrowthItemProgress != null && userCutieGrowthItemProgress.cutieGrowthItemId.HasValue && (userCutieGrowthItemProgress.GetCurrentCondition() == CutieConditionType.Fine) && userCutieGrowthItemProgress.IsProgress() == true )
 		{
 			// 使用中
 			_cutieUsingItem.SetActive(true);
@@ -327,7 +327,7 @@ public class SchoolScene : SceneRoot
 			return;
 		}
 
-		if( userCutieGrowthItemProgress.GetCurrentCondition() != CutieGrowthConditionType.Excellent )
+		if( userCutieGrowthItemProgress.GetCurrentCondition() != CutieConditionType.Fine )
 		{
 			_cutieUsingItem.SetActive(false);
 			_cutieBadCondition.SetActive(true);

@@ -50,7 +50,7 @@ public class TeamAppealBoardListScene : SceneRoot {
 
 	public override string GetHeader()
 	{
-		return Localize.Localization.instance.Get( "header_team_appeal_board_list" );
+		return Localization.instance.Get( "header_team_appeal_board_list" );
 	}
 
 	public override CommonScene.HeaderType GetHeaderType()

@@ -267,7 +267,7 @@ public class TeamSearchResultScene : SceneRoot
 	protected override SceneRoot.FooterParam GetFooterParam ()
 	{
 		return new SceneRoot.FooterParam(CommonScene.FooterType.High, true,
-		    new CommonFooter.SortParam(Const.teamSortTypes, OnSortMenuClose, _searchData.currentSort)
+		    new CommonFooter.SortParam(Obtero.Const.teamSortTypes, OnSortMenuClose, _searchData.currentSort)
 		    );
 	}
 }

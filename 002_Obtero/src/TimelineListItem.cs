@@ -152,7 +152,7 @@ public class TimelineListItem : ListItemBase {
         /// </summary>
         public bool UsedSkillMatchedToGameWehather() {
             //天気属性なしはfalse
-            if (BattleActionType.SKILL != (BattleActionType)this.actionType || WeatherAttribute.None == weatherAttribute) {
+            if (GameActionType.UseSkill != (GameActionType)this.actionType || WeatherAttribute.None == weatherAttribute) {
                 return false;
             }
 

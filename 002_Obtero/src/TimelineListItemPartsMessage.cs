@@ -147,7 +147,7 @@ public class TimelineListItemPartsMessage : TimelineListItemPartsBase
         _text.text = "[000000]" + actionParam.message + "[-]";
 
         // In-gameチュートリアル中の場合、独演バフは sunny に決め打ち
-        if (MyUserData.Instance.IsInGameTutorial() && (int)TalkTriggerType.Skill == actionParam.actionType)
+        if (MyUserData.Instance.IsInGameTutorial() && (int)GameActionType.UseSkill == actionParam.actionType)
         {
             actionParam.weatherAttribute = WeatherAttribute.Sunny;
         }
@@ -261,7 +261,7 @@ public class TimelineListItemPartsMessage : TimelineListItemPartsBase
 
         // 天候ボーナスを発動中ならアイコン表示
         WeatherAttribute boostedWeather = WeatherAttribute.None;
-        if (actionParam.actionType == (int)TalkTriggerType.Skill)
+        if (actionParam.actionType == (int)GameActionType.UseSkill)
         {
             boostedWeather = actionParam.weatherAttribute;
 

@@ -184,7 +184,7 @@ public class TrainingRoomExtensionSelectScene : SceneRoot {
 
     private void OnTapSort() {
         Singleton<SceneManager>.Instance.AddScene<SortMenuWindow>(null,
-                new SortMenuWindow.Param(_isFielder ? Const.fielderExtensionSelectSortType : Const.pitcherExtensionSelectSortType,
+                new SortMenuWindow.Param(_isFielder ? Obtero.Const.fielderExtensionSelectSortType : Obtero.Const.pitcherExtensionSelectSortType,
                     OnSelectSort));
     }
 

@@ -258,7 +258,7 @@ public class TrainingRoomItemSelectScene : SceneRoot {
 			Button.CommonButtonSpriteName.Select,
 			() => { onSelect(); },
 			SeId.OK);
-		param.closeButtonParams.playSound = (int)SeId.Cansel;
+		param.closeButtonParams.playSound = (int)SeId.Cancel;
 
 		Singleton<SceneManager>.Instance.AddScene<EquipItemDialogWindow>(null, param);
 	}

@@ -49,7 +49,7 @@ public class WeeklyWeatherReportScene : SceneRoot
 
 		// If the weather has no reporter entry, the id stays 0 and the current cutie is used
 		// instead.
-		MasterDataConst.weatherReporterNpcIDs.TryGetValue(MyUserData.Instance.todayWeather, out _characterSerifParam.characterId);
+		Obtero.Const.weatherReporterNpcIDs.TryGetValue(MyUserData.Instance.todayWeather, out _characterSerifParam.characterId);
 		if(_characterSerifParam.characterId == 0)
 		{
 			_characterSerifParam.characterId = MyUserData.Instance.GetCurrentCutieData().id;

@@ -148,7 +148,7 @@ namespace Obtero.Models.Data {
 
 			// Falls back to a fixed number of spots when spots is null or has no entry for this
 			// league.
-			return Const.Const.koshienRound6EntryNum;
+			return Const.koshienRound6EntryNum;
 		}
 
 		public bool HasInterleague() {
