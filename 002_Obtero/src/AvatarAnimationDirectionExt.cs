@@ -2,13 +2,13 @@ public static class AvatarAnimationDirectionExt
 {
 	public static bool IsLeft(this BaseAvatarAnimation.Direction direction)
 	{
-		return (direction == BaseAvatarAnimation.Direction.Undefined) ||
+		return (direction == BaseAvatarAnimation.Direction.FrontLeft) ||
 			(direction == BaseAvatarAnimation.Direction.BackLeft);
 	}
 
 	public static bool IsFront(this BaseAvatarAnimation.Direction direction)
 	{
-		return (direction == BaseAvatarAnimation.Direction.Undefined) ||
+		return (direction == BaseAvatarAnimation.Direction.FrontLeft) ||
 			(direction == BaseAvatarAnimation.Direction.FrontRight);
 	}
 
@@ -18,9 +18,8 @@ public static class AvatarAnimationDirectionExt
 	/// </summary>
 	public static BaseAvatarAnimation.Direction Flip(this BaseAvatarAnimation.Direction direction)
 	{
-		// Undefined is treated as FrontRight before flipping, matching IsFront's handling of
-		// Undefined.
-		if (direction == BaseAvatarAnimation.Direction.Undefined)
+		// FrontLeft flips to FrontRight.
+		if (direction == BaseAvatarAnimation.Direction.FrontLeft)
 		{
 			return BaseAvatarAnimation.Direction.FrontRight;
 		}

@@ -85,7 +85,7 @@ public partial class AvatarSquare : FlippableSquare
 		           .Ease(EaseType.Linear)
 		           .OnComplete(()=>{
 						if(_avatar != null){
-							_avatar.direction = xSign > 0 ? BaseAvatarAnimation.Direction.Right : BaseAvatarAnimation.Direction.Left;
+							_avatar.direction = xSign > 0 ? BaseAvatarAnimation.Direction.FrontRight : BaseAvatarAnimation.Direction.FrontLeft;
 						}
 					}));
 	}

@@ -124,10 +124,10 @@ public class BenchWipeAnimation : Beltelio.Scene.BaseScript
 
     public void SetupPlayerAvatars(List<GamePlayerData> players, List<BenchSkillParam> benchSkillList, Dictionary<long, PlayerAvatarAnimation> avatarDictinary)
     {
-        var direction = BaseAvatarAnimation.Direction.Right;
+        var direction = BaseAvatarAnimation.Direction.FrontRight;
 
         if (_side == Side.EnemyTeam){
-            direction = BaseAvatarAnimation.Direction.Left;
+            direction = BaseAvatarAnimation.Direction.FrontLeft;
         }
 
         var avatarIndex = 0;
@@ -274,11 +274,11 @@ public class BenchWipeAnimation : Beltelio.Scene.BaseScript
 
     public void SlideOut()
     {
-        var avatarDirection = BaseAvatarAnimation.Direction.Right;
+        var avatarDirection = BaseAvatarAnimation.Direction.FrontRight;
 
         if (_side == Side.EnemyTeam)
         {
-            avatarDirection = BaseAvatarAnimation.Direction.Left;
+            avatarDirection = BaseAvatarAnimation.Direction.FrontLeft;
         }
 
         // Stays true until the slide-out finishes and every avatar has been restored.

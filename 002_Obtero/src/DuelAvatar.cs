@@ -138,17 +138,17 @@ public class DuelAvatar : BaseScript
 		Run();
 		isMoving = true;
 
-		// Facing rule: a target at or below faces Left if it is to the left, otherwise Up. A
-		// target above faces Down if to the left, otherwise Right.
+		// Facing rule: a target at or below faces FrontRight if it is to the left, otherwise FrontLeft. A
+		// target above faces BackRight if to the left, otherwise BackLeft.
 		if (_cacheTransform.position.y >= targetPosition.y)
 		{
 			_baseAvatarAnimation.direction = _cacheTransform.position.x > targetPosition.x ?
-				BaseAvatarAnimation.Direction.Left : BaseAvatarAnimation.Direction.Up;
+				BaseAvatarAnimation.Direction.FrontRight : BaseAvatarAnimation.Direction.FrontLeft;
 		}
 		else
 		{
 			_baseAvatarAnimation.direction = _cacheTransform.position.x > targetPosition.x ?
-				BaseAvatarAnimation.Direction.Down : BaseAvatarAnimation.Direction.Right;
+				BaseAvatarAnimation.Direction.BackRight : BaseAvatarAnimation.Direction.BackLeft;
 		}
 
 		// Measured in parent local space, so speed is local units per second. For example, 800
@@ -342,12 +342,12 @@ public class DuelAvatar : BaseScript
 		if (_cacheTransform.position.y >= targetPosition.y)
 		{
 			_baseAvatarAnimation.direction = _cacheTransform.position.x > targetPosition.x ?
-				BaseAvatarAnimation.Direction.Left : BaseAvatarAnimation.Direction.Up;
+				BaseAvatarAnimation.Direction.FrontRight : BaseAvatarAnimation.Direction.FrontLeft;
 		}
 		else
 		{
 			_baseAvatarAnimation.direction = _cacheTransform.position.x > targetPosition.x ?
-				BaseAvatarAnimation.Direction.Down : BaseAvatarAnimation.Direction.Right;
+				BaseAvatarAnimation.Direction.BackRight : BaseAvatarAnimation.Direction.BackLeft;
 		}
 	}
 

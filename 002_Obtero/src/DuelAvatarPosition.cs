@@ -5,7 +5,7 @@ using Beltelio.Scene;
 
 public class DuelAvatarPosition : BaseScript
 {
-	public BaseAvatarAnimation.Direction direction = BaseAvatarAnimation.Direction.Up;
+	public BaseAvatarAnimation.Direction direction = BaseAvatarAnimation.Direction.FrontLeft;
 	[SerializeField]
 	private Transform _gatePoint = null;
 	public Transform gatePoint

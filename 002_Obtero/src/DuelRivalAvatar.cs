@@ -260,7 +260,7 @@ public class DuelRivalAvatar : DuelAvatar
 		Vector3 target = avatarPosition.gatePoint.transform.position;
 		// 自キャラと敵キャラは鏡合わせ
 		_baseAvatarAnimation.direction = _cacheTransform.position.x > target.x ? 
-			BaseAvatarAnimation.Direction.LEFT : BaseAvatarAnimation.Direction.RIGHT;
+			BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight;
 		
 		// Both points are in parent space, so time scales with distance. For example, 300 units at
 		// movingSpeed 150 takes 2 seconds.

@@ -347,8 +347,8 @@ public class DuelUniqueCheerAnimation : DuelSingleAnimation
         else
         {
             _avatarData.direction = (_avatarData.transform.position.x > targetPosition.x) ?
-                                     BaseAvatarAnimation.Direction.BottomRight :
-                                     BaseAvatarAnimation.Direction.BottomLeft;
+                                     BaseAvatarAnimation.Direction.BackRight :
+                                     BaseAvatarAnimation.Direction.BackLeft;
         }
     }
 

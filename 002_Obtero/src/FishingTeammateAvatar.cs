@@ -113,7 +113,7 @@ public class FishingTeammateAvatar : FishingAvatar
 		_status = Status.Entering;
 		_pole.gameObject.SetActive(false);
 		// Faces left when the slot is to the left of the current position, otherwise right.
-		_playerAvatarAnimation.direction = transform.position.x > avatarPosition.transform.position.x ? BaseAvatarAnimation.Direction.L : BaseAvatarAnimation.Direction.R;
+		_playerAvatarAnimation.direction = transform.position.x > avatarPosition.transform.position.x ? BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight;
 		_playerAvatarAnimation.Play(PlayerAvatarAnimation.AnimationName.Run);
 		// Distance is measured in parent-local space to match the units of the walk speed.
 		float time = Vector3.Distance(transform.localPosition, transform.parent.InverseTransformPoint(avatarPosition.transform.position)) / _movingSpeed;
@@ -149,7 +149,7 @@ public class FishingTeammateAvatar : FishingAvatar
 
 		_status = Status.Leaving;
 		_pole.gameObject.SetActive(false);
-		_playerAvatarAnimation.direction = transform.position.x > avatarPosition.gatePoint.position.x ? BaseAvatarAnimation.Direction.BackL : BaseAvatarAnimation.Direction.BackR;
+		_playerAvatarAnimation.direction = transform.position.x > avatarPosition.gatePoint.position.x ? BaseAvatarAnimation.Direction.BackLeft : BaseAvatarAnimation.Direction.BackRight;
 		_playerAvatarAnimation.Play(PlayerAvatarAnimation.AnimationName.Run);
 		float time = Vector3.Distance(transform.localPosition, transform.parent.InverseTransformPoint(avatarPosition.gatePoint.position)) / _movingSpeed;
 		HOTween.To(transform, time, new TweenParms().Prop("position", avatarPosition.gatePoint.position).Prop("localScale", avatarPosition.gatePoint.localScale).Ease(EaseType.Linear).OnComplete(() => {

@@ -71,7 +71,7 @@ public class MiniGameKnockTeammateAvatar : Beltelio.Scene.BaseScript
         _avatarAnimation.transform.position = _entrancePoint.position;
         _avatarAnimation.direction = 
             _entrancePoint.position.x > transform.position.x 
-            ? BaseAvatarAnimation.Direction.Left : BaseAvatarAnimation.Direction.Right;
+            ? BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight;
         _avatarAnimation.Play( PlayerAvatarAnimation.AnimationName.Run );
 
         HOTween.To(

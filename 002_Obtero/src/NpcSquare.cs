@@ -17,7 +17,7 @@ public class NpcSquare : AvatarSquare {
 			avatar.renderQueueAdjuster.targetWidget 	= _solidWidgetGroups[0].widgets[0];   //Avatar ikaのwidgetの一番始め
 
 			avatar.SetUp(_data);
-			avatar.direction	= AvatarAnimationDirectionExt.IsLeft(previousDirection) ?	BaseAvatarAnimation.Direction.Left : BaseAvatarAnimation.Direction.Right;
+			avatar.direction	= AvatarAnimationDirectionExt.IsLeft(previousDirection) ?	BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight;
 
 			avatar.Play(NpcAvatarAnimation.AnimationName.Stand);
 
@@ -33,7 +33,7 @@ public class NpcSquare : AvatarSquare {
             avatar.renderQueueAdjuster.targetWidget     = _solidWidgetGroups[0].widgets[0];   //Avatar ikaのwidgetの一番始め
 
             avatar.SetUp(_data);
-            avatar.direction    = AvatarAnimationDirectionExt.IsLeft(previousDirection) ?   BaseAvatarAnimation.Direction.Left : BaseAvatarAnimation.Direction.Right;
+            avatar.direction    = AvatarAnimationDirectionExt.IsLeft(previousDirection) ?   BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight;
 
             avatar.Play(CutieAvatarAnimation.AnimationName.Stand);
 

@@ -18,7 +18,7 @@ public class PlayerSquare : AvatarSquare {
 		avatar.renderQueueAdjuster.targetWidget 	= _solidWidgetGroups[0].widgets[0];   //Avatar ikaのwidgetの一番始め
 
 		avatar.SetUp(_data);
-		avatar.direction	= AvatarAnimationDirectionExt.IsLeft (previousDirection) ?	BaseAvatarAnimation.Direction.Left : BaseAvatarAnimation.Direction.Right;
+		avatar.direction	= AvatarAnimationDirectionExt.IsLeft (previousDirection) ?	BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight;
 
 		avatar.Play(PlayerAvatarAnimation.AnimationName.Stand);
 

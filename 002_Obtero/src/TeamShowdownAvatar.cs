@@ -309,7 +309,7 @@ public class TeamShowdownAvatar : BaseScript
         }
         
         // The avatar faces the way it is moving: left if it starts right of its slot.
-        _playerAvatarAnimation.direction = _cacheTransform.position.x > avatarPosition.transform.position.x ? BaseAvatarAnimation.Direction.Left : BaseAvatarAnimation.Direction.Right;
+        _playerAvatarAnimation.direction = _cacheTransform.position.x > avatarPosition.transform.position.x ? BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight;
         _playerAvatarAnimation.Play(PlayerAvatarAnimation.AnimationName.Run);
 
         // Distance is measured in the parent's local space so that it fits _movingSpeed.
@@ -346,7 +346,7 @@ public class TeamShowdownAvatar : BaseScript
             return;
         }
 
-        _playerAvatarAnimation.direction = _cacheTransform.position.x > avatarPosition.gatePoint.position.x ? BaseAvatarAnimation.Direction.RightDown : BaseAvatarAnimation.Direction.LeftDown;
+        _playerAvatarAnimation.direction = _cacheTransform.position.x > avatarPosition.gatePoint.position.x ? BaseAvatarAnimation.Direction.FrontRight : BaseAvatarAnimation.Direction.FrontLeft;
         _playerAvatarAnimation.Play(PlayerAvatarAnimation.AnimationName.Run);
 
         float _dis = Vector3.Distance(_cacheTransform.localPosition, _cacheTransform.parent.InverseTransformPoint(avatarPosition.gatePoint.position));

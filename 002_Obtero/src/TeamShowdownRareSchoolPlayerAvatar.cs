@@ -110,7 +110,7 @@ public class TeamShowdownRareSchoolPlayerAvatar : TeamShowdownRivalPlayerAvatar
 		if (_playerAvatarAnimation != null)
 		{
 			// The facing check uses world x here, while CoMove compares local x.
-			_playerAvatarAnimation.direction = (_cacheTransform.position.x > avatarPosition.transform.position.x) ? BaseAvatarAnimation.Direction.EAST : BaseAvatarAnimation.Direction.WEST;
+			_playerAvatarAnimation.direction = (_cacheTransform.position.x > avatarPosition.transform.position.x) ? BaseAvatarAnimation.Direction.FrontRight : BaseAvatarAnimation.Direction.FrontLeft;
 		}
 
 		// Tweens world position, unlike CoMove which tweens localPosition.
@@ -147,7 +147,7 @@ public class TeamShowdownRareSchoolPlayerAvatar : TeamShowdownRivalPlayerAvatar
 		if (_playerAvatarAnimation != null)
 		{
 			// Faces EAST when the target is to the left, WEST when it is to the right.
-			_playerAvatarAnimation.direction = (_cacheTransform.localPosition.x > targetPosition.x) ? BaseAvatarAnimation.Direction.EAST : BaseAvatarAnimation.Direction.WEST;
+			_playerAvatarAnimation.direction = (_cacheTransform.localPosition.x > targetPosition.x) ? BaseAvatarAnimation.Direction.FrontRight : BaseAvatarAnimation.Direction.FrontLeft;
 		}
 
 		Tweener tween = HOTween.To(_cacheTransform, duration, new TweenParms().Prop("localPosition", targetPosition).Prop("localScale", targetScale).Ease(EaseType.Linear));

@@ -107,7 +107,7 @@ public class TeamShowdownRivalPlayerAvatar : TeamShowdownRivalAvatar
 			playPosition.localScale != _cacheTransform.localScale)
 		{
 			_playerAvatarAnimation.Play(PlayerAvatarAnimation.AnimationName.Run);
-			_playerAvatarAnimation.direction =  _cacheTransform.position.x > playPosition.position.x ? BaseAvatarAnimation.Direction.EAST : BaseAvatarAnimation.Direction.WEST;
+			_playerAvatarAnimation.direction =  _cacheTransform.position.x > playPosition.position.x ? BaseAvatarAnimation.Direction.FrontRight : BaseAvatarAnimation.Direction.FrontLeft;
 
 			Vector3 targetPosition = _cacheTransform.parent.InverseTransformPoint(playPosition.position);
 			float distance = (_cacheTransform.localPosition - targetPosition).magnitude;
