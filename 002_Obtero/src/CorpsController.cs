@@ -871,7 +871,7 @@ public class CorpsController : BaseScript
     public void PlayBGM()
     {
         CorpsState state = CorpsLogic.GetState();
-        BgmId bgmId = (state.hasBossNow) ? BgmId.Battle_Main4 : BgmId.Battle_Main3;
+        BgmId bgmId = (state.hasBossNow) ? BgmId.CorpsBoss : BgmId.Corps;
         SoundManager.Instance.PlayBGM(bgmId);
     }
 

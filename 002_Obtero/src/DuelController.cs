@@ -628,7 +628,7 @@ public class DuelController : BaseScript
 
     public void PlayBGM() {
         // Bgm307 while the bonus points are at max, Bgm306 otherwise.
-        BgmId bgmId = _state.IsBonusTimePointMax() ? BgmId.Bgm307 : BgmId.Bgm306;
+        BgmId bgmId = _state.IsBonusTimePointMax() ? BgmId.DuelBonusTime : BgmId.DuelStage;
         SoundManager.Instance.PlayBGM(bgmId);
     }
 

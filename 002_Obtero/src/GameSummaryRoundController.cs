@@ -1159,7 +1159,7 @@ public class GameSummaryRoundController : MonoBehaviour
     {
         // Attack music plays while the user's team bats, defence music otherwise. The same track
         // is not restarted.
-        BgmId nextBGM = (BgmId)((current.identityGameInningType == type)? BgmId.GameExplainAttack : BgmId.GameExplainDefence);
+        BgmId nextBGM = (BgmId)((current.identityGameInningType == type)? BgmId.GameMyTeam : BgmId.GameEnemyTeam);
         if (_currentBGM != nextBGM)
         {
             _currentBGM = nextBGM;

@@ -524,7 +524,7 @@ public class MissionTopScene : SceneRoot
                 {
                     var bgmId = nextScene.bgmId;
                     // Scenes without their own music fall back to the common track.
-                    if (bgmId == BgmId.Default)
+                    if (bgmId == BgmId.Same)
                         bgmId = BgmId.Common;
 
                     Singleton<SoundManager>.Instance.PlayBGM (bgmId);
@@ -557,7 +557,7 @@ public class MissionTopScene : SceneRoot
         do
         {
             randomBgmId = (BgmId)enums.GetValue (Random.Range (0, enums.Length));
-        } while (randomBgmId == BgmId.None || randomBgmId == BgmId.Default || (int)randomBgmId > 1000);
+        } while (randomBgmId == BgmId.None || randomBgmId == BgmId.Same || (int)randomBgmId > 1000);
 
         Singleton<SoundManager>.Instance.PlayBGM (randomBgmId);
     }

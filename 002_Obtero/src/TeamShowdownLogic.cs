@@ -23,7 +23,7 @@ public static class TeamShowdownLogic
 	public static void PlayBGM(bool isForce = false)
 	{
 		TeamShowdownState state = GetState();
-		BgmId value = ((!state.isNpcTeam) ? BgmId.teamBattle : BgmId.teamBattle2);
+		BgmId value = ((!state.isNpcTeam) ? BgmId.Showdown : BgmId.ShowdownExpImprovement);
 		if (isForce || !state.prevBGM.HasValue || state.prevBGM.Value != value)
 		{
 			state.prevBGM = value;
