@@ -554,7 +554,7 @@ public class ApplicationManager : Beltelio.Singleton<ApplicationManager>
         var userCutieProgress = MyUserData.Instance.userCutieGrowthItemProgress;
         if (userCutieProgress != null && userCutieProgress.cutieGrowthItemId != null)
         {
-            if (userCutieProgress.cutieConditionType != UserCutieGrowthItemProgressData.CutieConditionClass.NORMAL)
+            if (userCutieProgress.cutieConditionType != Obtero.Const.CutieConditionType.Fine)
             {
                 if (userCutieProgress.cutieConditionStartAt != null && userCutieProgress.cutieConditionStartAt > DateTimeUtil.Now)
                 {

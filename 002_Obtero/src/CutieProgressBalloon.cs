@@ -103,7 +103,7 @@ public class CutieProgressBalloon : PopObject
 		var badCondition = progressData.GetCurrentCondition();
 		// Any condition other than Normal counts as bad; each sprite name gets "_stop" appended,
 		// for example "present_progress_remain_time_bar_stop".
-		if (badCondition != UserCutieGrowthItemProgressData.Condition.Normal)
+		if (badCondition != Obtero.Const.CutieConditionType.Fine)
 		{
 			// 画像を変更.
 			icon += "_stop";
@@ -141,7 +141,7 @@ public class CutieProgressBalloon : PopObject
 			var nowSpan = progressData.endAt == null ? new TimeSpan() : ((DateTime)progressData.endAt - DateTimeUtil.Now); // 現在から終了までの時間
 			// While in a bad condition the remaining time is frozen at endAt minus the condition
 			// start, so the display stops counting down.
-			if (progressData.endAt != null && progressData.GetCurrentCondition() != UserCutieGrowthItemProgressData.Condition.Normal && progressData.cutieConditionStartAt != null)
+			if (progressData.endAt != null && progressData.GetCurrentCondition() != Obtero.Const.CutieConditionType.Fine && progressData.cutieConditionStartAt != null)
 			{   
 				// 不調状態に突入していたら、不調開始時間から終了までの時間が残り時間
 				nowSpan = ((DateTime)progressData.endAt - (DateTime)progressData.cutieConditionStartAt);
@@ -184,7 +184,7 @@ public class CutieProgressBalloon : PopObject
 			var badCondition = progressData.GetCurrentCondition();
 			// Clearing the callback after the first call makes it fire only once per SetUp, even
 			// though the condition stays bad on later ticks.
-			if (badCondition != UserCutieGrowthItemProgressData.Condition.Normal && this._onConditionChanged != null)
+			if (badCondition != Obtero.Const.CutieConditionType.Fine && this._onConditionChanged != null)
 			{
 				this.UpdateSprite(progressData);
 				this._onConditionChanged();

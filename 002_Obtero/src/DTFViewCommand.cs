@@ -104,7 +104,7 @@ public class DTFViewCommand : DTFooterViewBase {
     GameState.GameDetailData gameDetail = GameServiceGenerated.New().GetSelectedGameDetail();
     // The interleague panel is only visible for someone else's showcase while the footer sits at
     // Top or OverFull.
-    _interleagueCommand.gameObject.SetActive( gameDetail.isInterleagueShowcase && !gameDetail.IsMyGame() && ( _dtFooter.footerPosition == DTFooterPosition.Top || _dtFooter.footerPosition == DTFooterPosition.OverFull ) );
+    _interleagueCommand.gameObject.SetActive( gameDetail.isInterleagueShowcase && !gameDetail.IsMyGame() && ( _dtFooter.footerPosition == DTFooterPosition.Full || _dtFooter.footerPosition == DTFooterPosition.OverFull ) );
     _interleagueCommand.UpdateView( gameDetail );
   }
 

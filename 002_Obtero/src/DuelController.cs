@@ -259,7 +259,7 @@ public class DuelController : BaseScript
         int eventId = (int)_state.eventId;
         // PitchingDuel uses the WinsWipe explanation and every other type uses PointsDuel; each is
         // shown once per event id.
-        TutorialManager.Explanation explanation = _state.currentMinigameType == MinigameType.PitchingDuel ? TutorialManager.Explanation.WinsWipe : TutorialManager.Explanation.PointsDuel;
+        TutorialManager.Explanation explanation = _state.currentMinigameType == MinigameType.PitchingDuel ? TutorialManager.Explanation.MinigameDuelPitching : TutorialManager.Explanation.Duel;
         bool hadReadExplanation = TutorialManager.Instance.HasReadExplanation(eventId, explanation);
         if ( !hadReadExplanation )
         {

@@ -266,7 +266,7 @@ public class ExplanationBoardScene : SceneRoot
     {
         // パラメータに不備はないか。
         if (_sceneParam == null ||
-            _sceneParam.explanation == TutorialManager.Explanation.NONE ||
+            _sceneParam.explanation == TutorialManager.Explanation.None ||
             _data == null)
         {
             Debug.LogError("不正確的參數");

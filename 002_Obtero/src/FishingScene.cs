@@ -199,7 +199,7 @@ public class FishingScene : SceneRoot
     {
         var isWaiting = true;
         var state = FishingLogic.GetState();
-        var explanation = state.DoEnterBossTime() ? TutorialManager.Explanation.FishingBossStart : TutorialManager.Explanation.FishingStart;
+        var explanation = state.DoEnterBossTime() ? TutorialManager.Explanation.FishingBoss : TutorialManager.Explanation.FishingNormal;
         FishingLogic.PlayExplanationBoard(explanation, () =>
         {
             isWaiting = false;

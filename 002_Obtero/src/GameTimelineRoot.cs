@@ -240,7 +240,7 @@ public class GameTimelineRoot : GameMainContent
 			} );
 		}
 
-		if (this.dtFooter.footerPosition == GameTimelineFotter.Position.Default)
+		if (this.dtFooter.footerPosition == GameTimelineFotter.Position.Show)
 		{
 			if ( TouchScreenKeyboard.visible )
 			{
@@ -494,7 +494,7 @@ public class GameTimelineRoot : GameMainContent
 					ShowDefault();
 				}
 			}
-			else if (_sceneRoot.gameHeader.headerPosition == GameHeaderPosition.Default)
+			else if (_sceneRoot.gameHeader.headerPosition == GameHeaderPosition.Full)
 			{
 				if ( dtFooter.footerPosition == GameTimelineFotter.Position.Show && delta.y > 0 )
 				{
@@ -638,7 +638,7 @@ public class GameTimelineRoot : GameMainContent
 			return;
 		}
 		
-		if (this.dtFooter.footerPosition == GameTimelineFotter.Position.Default)
+		if (this.dtFooter.footerPosition == GameTimelineFotter.Position.Show)
 		{
 			this.ShowDefault();
 		}

@@ -29,9 +29,9 @@ public class InterleaguePanel : MonoBehaviour
 
     public void UpdatePositionView(DTFooterPosition footerPosition)
     {
-        // In the Top and OverFull footer positions the own-team gauge is hidden; every other
+        // In the Full and OverFull footer positions the own-team gauge is hidden; every other
         // position shows it.
-        if (footerPosition == DTFooterPosition.Top || footerPosition == DTFooterPosition.OverFull)
+        if (footerPosition == DTFooterPosition.Full || footerPosition == DTFooterPosition.OverFull)
             _myTeamStatus.gameObject.SetActive(false);
         else
             _myTeamStatus.gameObject.SetActive(true);

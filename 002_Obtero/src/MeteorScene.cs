@@ -104,7 +104,7 @@ public class MeteorScene : EventStageSceneBase
 	{
 		var state = MeteorLogic.GetState();
 		var eventId = state.eventId.Value;
-		var explanationType = state.meteorInfo.boss.userBoss != null ? TutorialManager.Explanation.EventMeteorBossStageExplain : TutorialManager.Explanation.EventMeteorStageExplain;
+		var explanationType = state.meteorInfo.boss.userBoss != null ? TutorialManager.Explanation.MeteorBoss : TutorialManager.Explanation.Meteor;
 
 		var isRead = Beltelio.Singleton<TutorialManager>.Instance.HasReadExplanation(eventId, explanationType);
 

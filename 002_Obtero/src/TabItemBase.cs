@@ -35,12 +35,12 @@ public abstract class TabItemBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Which handler reaches the controller depends on the trigger: OnClick for Auto, OnPress for
+	/// Which handler reaches the controller depends on the trigger: OnClick for OnClick, OnPress for
 	/// OnPress. A tab with no controller ignores both.
 	/// </summary>
 	protected virtual void OnClick()
 	{
-		if (_trigger == TabTrigger.Auto && _tabController != null)
+		if (_trigger == TabTrigger.OnClick && _tabController != null)
 		{
 			_tabController.OnClickTab(_tabIndex);
 		}

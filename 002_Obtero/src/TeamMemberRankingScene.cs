@@ -148,7 +148,7 @@ public class TeamMemberRankingScene : SceneRoot
         }
         // Moving to an equal or higher tab index slides left, a lower one slides right; the index
         // is saved afterwards so the next compare uses this tab.
-        SlideObject.slideDirection = (_currentTabIndex <= tabIndex) ? SlideObject.SlideDirection.ToLeft : SlideObject.SlideDirection.ToRight;
+        SlideObject.slideDirection = (_currentTabIndex <= tabIndex) ? SlideObject.SlideDirection.Left : SlideObject.SlideDirection.Right;
         _currentTabIndex = tabIndex;
 
         _listContainer.Set<TeamMemberRankingListItem>(itemParams);

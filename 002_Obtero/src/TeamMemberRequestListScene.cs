@@ -135,7 +135,7 @@ public class TeamMemberRequestListScene : SceneRoot
         _currentPosition = position;
 
         //スライドの方向(左から右はLeft→Right)
-        SlideObject.slideDirection = (tabIndex > _currentTabIndex) ? SlideObject.SlideDirection.ToLeft : SlideObject.SlideDirection.ToRight;
+        SlideObject.slideDirection = (tabIndex > _currentTabIndex) ? SlideObject.SlideDirection.Left : SlideObject.SlideDirection.Right;
         _currentTabIndex = tabIndex;
 
         // Every new filter starts at page 1; the old rows are cleared at once and the empty view

@@ -22,7 +22,7 @@ namespace Obtero.Common {
         private Queue<OnStartTaskDelegate> tasks;
         
         /// <summary>
-        /// ERROR stops at the first failure, LAST stops at the first success, and any other value
+        /// ERROR stops at the first failure, SUCCESS stops at the first success, and any other value
         /// runs every step.
         /// </summary>
         public FinishCondition finishCondition = FinishCondition.ERROR;
@@ -129,7 +129,7 @@ namespace Obtero.Common {
         }
 
         private bool IsNext(Metadata metadata) {
-            if (finishCondition == FinishCondition.LAST) {
+            if (finishCondition == FinishCondition.SUCCESS) {
                 return !metadata.isSuccess;
             } else if (finishCondition == FinishCondition.ERROR) {
                 return metadata.isSuccess;

@@ -18,6 +18,17 @@ namespace Obtero.Models.Data
         private int _id;
 
         /// <summary>
+        /// League ids by class, lowest first; they continue Const.LeagueId (Middle is 2) and follow
+        /// each league's next_league_id.
+        /// </summary>
+        public enum LeagueClass
+        {
+            MiddleLeague = Const.LeagueId.Middle,
+            ChallengeLeague = 3,
+            FirstLeague = 4,
+        }
+
+        /// <summary>
         /// リーグ名
         /// </summary>
         [JsonProperty("name")]
