@@ -6,6 +6,7 @@ using Obtero.Models.Data;
 using Obtero.Service;
 
 using Beltelio;
+using Obtero;
 
 /**
 * 能力値スクエア

@@ -389,7 +389,7 @@ public class CutieSpecialityDetailDialogWindow : WindowSceneRoot
 	// タブインデックスからポジションタイプを取得する
 	private FieldingPositionType GetFieldingPositionTypeByTabIndex(int index)
 	{
-		return index == 0 ? FieldingPositionType.Pitcher : FieldingPositionType.Batter;
+		return index == 0 ? FieldingPositionType.Pitcher : FieldingPositionType.Fielder;
 	}
 
 	// タブ選択

@@ -1180,7 +1180,7 @@ public class CutieTopScene : SceneRoot
                 return;
             }
             // Undefined means no position was chosen, so the stored value is kept.
-            if (selectPosition != FieldingPositionType.Undefined)
+            if (selectPosition != FieldingPositionType.None)
             {
                 MyUserData.Instance.cutieSkillBookPositionType = selectPosition;
                 SetPosition(selectPosition);

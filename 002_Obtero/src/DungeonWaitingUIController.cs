@@ -261,7 +261,7 @@ public class DungeonWaitingUIController : MonoBehaviour, IDungeonUIController
 
 		} else {
 			FieldingPositionType positionType = _state.player.fieldingPositionType;
-			AbilityType abilityType = positionType == FieldingPositionType.Fielder ? AbilityType.FIELD : AbilityType.BAT;
+			AbilityType abilityType = positionType == FieldingPositionType.Fielder ? AbilityType.Fielding : AbilityType.Power;
 			_selectedAbility.spriteName = SpriteNameUtil.GetAbilityIcon (abilityType);
 			_selectedAbility.MakePixelPerfect ();
 			_abilityMax.SetActive (false);

@@ -228,10 +228,10 @@ public class EventRewardAccessListItem : ListItemBase
         case (int)Obtero.Const.ProductType.Item:
             icon.SetItemData(id, 1);
         break;
-        case (int)Obtero.Const.ProductType.HeldGameItem:
+        case (int)Obtero.Const.ProductType.GameItem:
             icon.SetGameItemData(id);
         break;
-        case (int)Obtero.Const.ProductType.SpecialTicket:
+        case (int)Obtero.Const.ProductType.GachaVoucher:
             icon.SetGachaVoucherData(id);
         break;
         case (int)Obtero.Const.ProductType.Medal:
@@ -243,16 +243,16 @@ public class EventRewardAccessListItem : ListItemBase
         case (int)Obtero.Const.ProductType.Avatar:
             icon.SetAvatarData(id);
         break;
-        case (int)Obtero.Const.ProductType.CutieCureItem:
+        case (int)Obtero.Const.ProductType.CutieCure:
             icon.SetCutieCureItemData(id, 1);
         break;
-        case (int)Obtero.Const.ProductType.CutieCureItemAuto:
+        case (int)Obtero.Const.ProductType.CutieGrowth:
             icon.SetCutieGrowthItemData(id, 1);
         break;
-        case (int)Obtero.Const.ProductType.CutieApEnhancementItem:
+        case (int)Obtero.Const.ProductType.CutieUtility:
             icon.SetCutieUtilityItemData(id, 1);
         break;
-        case (int)Obtero.Const.ProductType.SkillBook:
+        case (int)Obtero.Const.ProductType.Skillbook:
             icon.SetSkillBookData(id, false);
         break;
         case (int)Obtero.Const.ProductType.Cutie:

@@ -43,7 +43,7 @@ public class GachaDrawPositionButton : BaseScript
 
                         // Unknown means nothing was chosen, so the saved position and sprite stay
                         // as they were.
-                        if (selectPosition != FieldingPositionType.Unknown)
+                        if (selectPosition != FieldingPositionType.None)
                         {
                             MyUserData.Instance.gachaDrawPositionType = selectPosition;
                             SetPosition(selectPosition);

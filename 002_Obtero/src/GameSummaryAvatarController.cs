@@ -232,7 +232,7 @@ public class GameSummaryAvatarController : MonoBehaviour {
     /// <param name="current">引数。</param>
     public void MoveOutAllParticipantPlayer( GameDetailData current ) {
         foreach( GameInningType type in System.Enum.GetValues( typeof( GameInningType ) ) ) {
-            if( type == GameInningType.All ) { continue; }
+            if( type == GameInningType.None ) { continue; }
             List<GamePlayerData> gamePlayerList = current.GetParticipantMember( type );
             foreach( GamePlayerData participant in gamePlayerList ) {
                 // Bench spot: last entry for the batting-first side, first entry otherwise; both
@@ -254,7 +254,7 @@ public class GameSummaryAvatarController : MonoBehaviour {
     /// </summary>
     public IEnumerator CoMoveAllInGamePlayer( GameDetailData current, GameInningType type, int inning, float attackerDuration, float defenderDuration ) {
         foreach( GameInningType tmp in System.Enum.GetValues( typeof( GameInningType ) ) ) {
-            if( tmp == GameInningType.All ) { continue; }
+            if( tmp == GameInningType.None ) { continue; }
             List<GamePlayerData> gamePlayerList = current.GetParticipantMember( tmp );
             foreach( GamePlayerData participant in gamePlayerList ) {
                 PlayerAvatarAnimation pa = _summaryRoot.GetAvatar( participant.playerId );
@@ -474,7 +474,7 @@ public class GameSummaryAvatarController : MonoBehaviour {
     /// <param name="callback">Rbhp[`.</param>
     public void MoveAttackerPlayer( GameDetailData current, GameInningType type, int inning, float duration, TweenDelegate.TweenCallback callback ) {
         bool isBattingFirst = ( type == GameInningType.BattingFirst );
-        List<GamePlayerData> attackerList = current.GetGameMember( isBattingFirst ? GameInningType.BattingFirst : GameInningType.BattingLast, inning );
+        List<GamePlayerData> attackerList = current.GetGameMember( isBattingFirst ? GameInningType.BattingFirst : GameInningType.FieldFirst, inning );
         // The callback fires once, when the last entry finishes; null entries count down at once.
         // With an empty list it never fires, and the waiting coroutine does not end.
         int cnt = attackerList.Count;
@@ -527,7 +527,7 @@ public class GameSummaryAvatarController : MonoBehaviour {
     /// <param name="current">引数。</param>
     public void MoveDefencePlayer( GameDetailData current, GameInningType type, int inning, float duration, TweenDelegate.TweenCallback callback ) {
         bool isBattingFirst = ( type == GameInningType.BattingFirst );
-        List<GamePlayerData> defenderList = current.GetGameMember( isBattingFirst ? GameInningType.BattingLast : GameInningType.BattingFirst, inning );
+        List<GamePlayerData> defenderList = current.GetGameMember( isBattingFirst ? GameInningType.FieldFirst : GameInningType.BattingFirst, inning );
         // Same countdown as the attackers. List order gives the position: entry 0 becomes
         // DefencePosition 1.
         int cnt = defenderList.Count;
@@ -580,10 +580,10 @@ public class GameSummaryAvatarController : MonoBehaviour {
                 } else if( defencePosition == DefencePosition.Catcher ) {
                     ap = _position[(int)defencePosition];
                     defenceMotion = PlayerAvatarAnimation.AnimationName.CrouchCatcher;
-                } else if( (int)DefencePosition.FirstBaseman <= (int)defencePosition && (int)defencePosition < (int)DefencePosition.LeftFielder ) {
+                } else if( (int)DefencePosition.First <= (int)defencePosition && (int)defencePosition < (int)DefencePosition.Left ) {
                     ap = _position[(int)defencePosition];
                     defenceMotion = _infieldDefenceMotion;
-                } else if( (int)DefencePosition.LeftFielder <= (int)defencePosition ) {
+                } else if( (int)DefencePosition.Left <= (int)defencePosition ) {
                     ap = _position[(int)defencePosition];
                     defenceMotion = _outfieldDefenceMotion;
                 }

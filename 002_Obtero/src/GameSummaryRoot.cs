@@ -216,7 +216,7 @@ public class GameSummaryRoot : GameMainViewBase
 
 		foreach(GameInningType type in Enum.GetValues(typeof(GameInningType)))
 		{
-			if(type == GameInningType.Undefined) continue;
+			if(type == GameInningType.None) continue;
 
 			bool isIdentity = (type == _current.identityGameInningType);
 

@@ -5,6 +5,7 @@ using static Obtero.Const;
 using Obtero.Models.Data;
 using Obtero.Models.State;
 using UnityEngine;
+using Obtero;
 
 public class MiniGameBattingAnimationController : MiniGameAnimationController
 {

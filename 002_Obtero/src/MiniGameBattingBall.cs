@@ -7,6 +7,7 @@ using static Obtero.Const;
 using Obtero.Service;
 using Obtero.Models.Data;
 using Obtero.Models.State;
+using Obtero;
 
 public class MiniGameBattingBall : BaseScript {
 

@@ -61,7 +61,7 @@ public class ThumbExtensionIcon : MonoBehaviour
 
     public void Setup(ElementalAttribute ea)
     {
-        if (ea == ElementalAttribute.Slot)
+        if (ea == ElementalAttribute.None)
         {
             _slotIcon.gameObject.SetActive(true);
             _extensionIcon.gameObject.SetActive(false);

@@ -213,7 +213,7 @@ namespace Obtero.Models.Data
         public bool isPitcherConvertToFielder()
         {
             // True when a pitcher by type is playing any position other than P.
-            return ((this.positionType == Const.FieldingPositionType.Pitcher) && (this.position != (int)Const.DefencePosition.P));
+            return ((this.positionType == Const.FieldingPositionType.Pitcher) && (this.position != (int)Const.DefencePosition.Pitcher));
         }
 
 		/// <summary>

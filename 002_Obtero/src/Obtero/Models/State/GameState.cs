@@ -445,7 +445,7 @@ namespace Obtero.Models.State {
                 }
                 // A null player, or one not on data.team, is treated as being on the side opposite
                 // identityGameInningType.
-                return identityGameInningType == Const.GameInningType.BattingFirst ? Const.GameInningType.BattingSecond : Const.GameInningType.BattingFirst;
+                return identityGameInningType == Const.GameInningType.BattingFirst ? Const.GameInningType.FieldFirst : Const.GameInningType.BattingFirst;
             }
 
             public GamePlayerData GetGamePlayerData(long playerId) {
