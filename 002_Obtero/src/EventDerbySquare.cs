@@ -186,7 +186,7 @@ public class EventDerbySquare : NpcSquare
 
     private void DefaultStartMiniGame()
     {
-        PracticeDerbyServiceGenerated service = PracticeDerbyServiceGenerated.New();
+        PracticeDerbyService service = PracticeDerbyServiceGenerated.New();
         PracticeState state = service.GetState();
 
         state.derbyInfo.actionCount = 0;

@@ -235,7 +235,7 @@ public class InterleagueGameListScene : SceneRoot
 				// the same state object.
 				GameState state = GameServiceGenerated.New().GetState();
 				GameState.GameDetailData detail = GameServiceGenerated.New().GetState().SelectGame(data);
-				GameServiceGenerated instance = GameServiceGenerated.New();
+				GameService instance = GameServiceGenerated.New();
 				instance.Detail(data.id, 0, delegate
 				{
 					Type resultScene = detail.GetResultScene();

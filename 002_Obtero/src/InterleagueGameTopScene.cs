@@ -200,7 +200,7 @@ public class InterleagueGameTopScene : TransitionSceneRoot
 		{
 			GameState state = GameServiceGenerated.New().GetState();
 			GameState.GameDetailData detail = state.SelectGame(data);
-			GameServiceGenerated instance = GameServiceGenerated.New();
+			GameService instance = GameServiceGenerated.New();
 			instance.Detail(data.id, 0, delegate
 			{
 				Type resultScene = detail.GetResultScene();

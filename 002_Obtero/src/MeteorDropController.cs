@@ -153,7 +153,7 @@ public class MeteorDropController : BaseScript, IMeteorSubController
         MeteorDrawnLotsData lotsData = item.GetLotsData(currentShotStatus.isInUserFever);
         CreateDropItems(item.meteorBrickData.mk, item.x, item.y, position, lotsData, item.GetMeteorSubType(currentShotStatus.isInUserFever));
 
-        if (isTrigger && item.meteorBrickData.bossTriggerType != MeteorData.BossTriggerType.None)
+        if (isTrigger && item.meteorBrickData.bossTriggerType != MeteorBrickData.BossTriggerType.None)
         {
             currentShotStatus.bossTriggerCount++;
         }

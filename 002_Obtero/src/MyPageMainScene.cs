@@ -670,7 +670,7 @@ public class MyPageMainScene : SceneRoot
         VipAndIAPSetting();
 
         //[Galletec] 購入ログ出力用のサーバID取得S,015-008-08-02,低(暫定版)
-        MarketServiceGenerated marketService = MarketServiceGenerated.New();
+        MarketService marketService = MarketServiceGenerated.New();
         MarketServiceGenerated.OnSuccessServerID onSuccessPurchaseID = OnSuccessServerID;
         AbstractService.OnFailure onFailPurchaseID = (Metadata meta) =>
         {

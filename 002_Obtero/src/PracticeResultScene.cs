@@ -38,7 +38,7 @@ public class PracticeResultScene : SceneRoot
 
 	private void InitResultAnimation()
 	{
-		PracticeServiceGenerated service = PracticeServiceGenerated.New();
+		PracticeService service = PracticeServiceGenerated.New();
 		PracticeState practiceState = service.GetState();
 
 		_playerData = practiceState.player;
@@ -114,7 +114,7 @@ public class PracticeResultScene : SceneRoot
 		// it isn't triggered twice.
 		OpenGiftPopup(() =>
 		{
-			PracticeServiceGenerated service = PracticeServiceGenerated.New();
+			PracticeService service = PracticeServiceGenerated.New();
 			PracticeState state = service.GetState();
 			if( !state.isRankup )
 			{
@@ -140,7 +140,7 @@ public class PracticeResultScene : SceneRoot
 
 	private void RequestFriend(OnComplete onComplete)
 	{
-		PracticeServiceGenerated service = PracticeServiceGenerated.New();
+		PracticeService service = PracticeServiceGenerated.New();
 		PracticeState state = service.GetState();
 		// The friend offer appears only when there was a partner and the server allows a request.
 		// Declining still continues to the next scene.
@@ -216,7 +216,7 @@ public class PracticeResultScene : SceneRoot
 
 	private void NextScene()
 	{
-		PracticeServiceGenerated service = PracticeServiceGenerated.New();
+		PracticeService service = PracticeServiceGenerated.New();
 		PracticeState state = service.GetState();
 
 		if ( state.isRankup )
@@ -250,7 +250,7 @@ public class PracticeResultScene : SceneRoot
 		_onGiftPopupComplete = onComplete;
 
 		//コインとその他アイテムの表示分けをする
-		PracticeServiceGenerated service = PracticeServiceGenerated.New();
+		PracticeService service = PracticeServiceGenerated.New();
 		PracticeState practiceState = service.GetState();
 		
 		// A null or empty overflow list skips the dialog but still calls the completion.
@@ -320,7 +320,7 @@ public class PracticeResultScene : SceneRoot
 	{
 		// A short pause between the panel hiding and the rank-up animation starting.
 		yield return new WaitForSeconds(0.15f);
-		PracticeServiceGenerated service = PracticeServiceGenerated.New();
+		PracticeService service = PracticeServiceGenerated.New();
 		PracticeState state = service.GetState();
 		rankupPanel.Setup(state.player, state.afterPlayer, _playerAvatar);
 		// These are cached for OnSuccessCheckCount, which runs after the state may already have
@@ -406,7 +406,7 @@ public class PracticeResultScene : SceneRoot
 
 	private void PlayCompleteStory()
 	{
-		PracticeServiceGenerated serviceGenerated = PracticeServiceGenerated.New();
+		PracticeService serviceGenerated = PracticeServiceGenerated.New();
 		PracticeState state = serviceGenerated.GetState();
 
 		if ( state.resultStory != null )
@@ -435,7 +435,7 @@ public class PracticeResultScene : SceneRoot
 
 	private void CompletePracticeState()
 	{
-		PracticeServiceGenerated service = PracticeServiceGenerated.New();
+		PracticeService service = PracticeServiceGenerated.New();
 		PracticeState state = service.GetState();
 
 		//messageBoxの処理とかがあるのではげる可能性無きにしも非ずなのでnewする
@@ -446,7 +446,7 @@ public class PracticeResultScene : SceneRoot
 
 	private void StartTransitionToPracticeList()
 	{
-		PracticeServiceGenerated service = PracticeServiceGenerated.New();
+		PracticeService service = PracticeServiceGenerated.New();
 		PracticeState state = service.GetState();
 
 		PracticeListScene.SceneParam param = new PracticeListScene.SceneParam();

@@ -6,6 +6,12 @@ using Beltelio.Logic.Backend;
 
 namespace Obtero.Service {
     public class AdService : AdServiceGenerated {
+        /// <summary>The ads whose rewards the server counts (sent as ad_id).</summary>
+        public enum AdType {
+            Movie = 1,
+            VipDialog = 2,
+        }
+
         /// <summary>
         /// On success, passes on the server message and the number of times still allowed today for
         /// this ad.

@@ -33,5 +33,11 @@ namespace Obtero.Models.Data
         public int eventId;
         [JsonProperty("terrain_number")]
         public int terrainNumber;
+
+        /// <summary>A terrain's place in UserCyclingData.cyclingTerrains (0 is the first terrain).</summary>
+        public enum CyclingTerrainId
+        {
+            Terrain5 = 4,
+        }
     }
 }
