@@ -52,7 +52,7 @@ public class AbilityUpSceneMeetResultAnimation : AbilityUpSceneBase
 		{
 			yield return new UnityEngine.WaitForEndOfFrame();
 		}
-		if (type == AbilityUpSceneBase.ResultType.BadResult)
+		if (type == AbilityUpSceneBase.ResultType.Bad)
 		{
 			animationContainerAnimation.Play("MeetResultBadAnimation");
 			this._airBurstEffect.Play();

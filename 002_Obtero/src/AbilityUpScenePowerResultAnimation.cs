@@ -41,7 +41,7 @@ public class AbilityUpScenePowerResultAnimation : AbilityUpSceneBase
 		this._airBurstEffect.transform.localScale = UnityEngine.Vector3.one * 3f;
 		this._airBurstEffect.transform.localPosition = new UnityEngine.Vector3(59f, -107f, 0f);
 		this._airBurstEffect.Play();
-		if (type == AbilityUpSceneBase.ResultType.BadResult)
+		if (type == AbilityUpSceneBase.ResultType.Bad)
 		{
 			Beltelio.Singleton<SoundManager>.Instance.PlaySE(SeId.GameBatterHomerun, 0);
 			// The shake container is reset to zero before Setup, so the shake starts from a

@@ -227,7 +227,7 @@ public class CabinetScene : SceneRoot
         }
 
         // フッターを初期化
-        SpriteNameUtil.ColorType footerColorType = _param.isPutIn ? SpriteNameUtil.ColorType.Window_Base : SpriteNameUtil.ColorType.Window_Elementary;
+        SpriteNameUtil.ColorType footerColorType = _param.isPutIn ? SpriteNameUtil.ColorType.Default : SpriteNameUtil.ColorType.Blue;
 
         // The tab controller still points at the first tab here, so the footer starts with the bat
         // sort setting.
@@ -610,7 +610,7 @@ public class CabinetScene : SceneRoot
             true,
             true
             );
-        gameItemWindowParam.colorType = _isPutIn ? SpriteNameUtil.ColorType.Window_Base : SpriteNameUtil.ColorType.Window_Elementary;
+        gameItemWindowParam.colorType = _isPutIn ? SpriteNameUtil.ColorType.Default : SpriteNameUtil.ColorType.Blue;
 
         // シーン遷移方式に変更
         SceneManager.Instance.AddScene<EquipItemDialogWindow>(parameter: gameItemWindowParam);
@@ -813,7 +813,7 @@ public class CabinetScene : SceneRoot
     private GameItemListSettingWindowBase.Param GetWindowParam()
     {
         List<UserGameItemLargeData> datas = GetCurrentTabTypeUserGameItemList();
-        SpriteNameUtil.ColorType colorType = _isPutIn ? SpriteNameUtil.ColorType.Window_Base : SpriteNameUtil.ColorType.Window_Elementary;
+        SpriteNameUtil.ColorType colorType = _isPutIn ? SpriteNameUtil.ColorType.Default : SpriteNameUtil.ColorType.Blue;
         return new GameItemListSettingWindowBase.Param(datas, _currentGameItemSorts[_currentTabItemType], _settingFooter.OnChangeSetting, colorType, null, true);
     }
 

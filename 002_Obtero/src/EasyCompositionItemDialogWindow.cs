@@ -67,7 +67,7 @@ public class EasyCompositionItemDialogWindow : WindowSceneRoot
 		if (this._param.extensionData != null)
 		{
 			this._ability.SetUpSubmitAbility(gameItem, this._param.extensionData);
-			this._resultItemIcon.SetGameItemData(gameItem, ItemIcon.LvType.NOT_SHOW_LV);
+			this._resultItemIcon.SetGameItemData(gameItem);
 			this._convertIcon.SetExtensionData(this._param.extensionData);
 			this._extensionIcon.gameObject.SetActive(false);
 		}
@@ -75,8 +75,8 @@ public class EasyCompositionItemDialogWindow : WindowSceneRoot
 		{
 			UserExtensionLargeData userExtensionLargeData = this._param.extensionGameItem.GetExtensionData();
 			this._ability.SetUpSubmitAbility(gameItem, userExtensionLargeData);
-			this._resultItemIcon.SetGameItemData(gameItem, ItemIcon.LvType.NOT_SHOW_LV);
-			this._convertIcon.SetGameItemData(this._param.extensionGameItem, ItemIcon.LvType.NOT_SHOW_LV);
+			this._resultItemIcon.SetGameItemData(gameItem);
+			this._convertIcon.SetGameItemData(this._param.extensionGameItem);
 			// An extension item below its max experience is tinted gray on the convert icon; a
 			// fully trained one stays white.
 			if (this._param.extensionGameItem.experiencePoint < this._param.extensionGameItem.gameItem.maxExperiencePoint)

@@ -60,15 +60,15 @@ public class EasyCompositionItemListItem : ListItemBase
 		// widgets keep their previous state.
 		if (this.listItemParam == null)
 		{
-			this._itemIcon.SetErrorData(ItemIcon.LvType.NOT_SHOW_LV);
-			this._extensionIcon.SetErrorData(ItemIcon.LvType.NOT_SHOW_LV);
+			this._itemIcon.SetErrorData();
+			this._extensionIcon.SetErrorData();
 			this._equipedSprite.gameObject.SetActive(false);
 			return;
 		}
 		this._param = (EasyCompositionItemListItem.Param)this.listItemParam;
 		UserGameItemLargeData gameItem = this._param.gameItem;
 		this._itemIcon.isDisplayLockIcon = true;
-		this._itemIcon.SetGameItemData(gameItem, ItemIcon.LvType.NOT_SHOW_LV);
+		this._itemIcon.SetGameItemData(gameItem);
 		Color white = Color.white;
 		// Starts as an empty extension so the skill checks below have a non-null value even when
 		// neither extension source is set.
@@ -76,7 +76,7 @@ public class EasyCompositionItemListItem : ListItemBase
 		// Unlike the dialog, the extension game item takes priority over raw extension data here.
 		if (this._param.extensionGameItem != null)
 		{
-			this._extensionIcon.SetGameItemData(this._param.extensionGameItem, ItemIcon.LvType.NOT_SHOW_LV);
+			this._extensionIcon.SetGameItemData(this._param.extensionGameItem);
 			// An under-trained extension item is tinted gray, matching the confirmation dialog.
 			if (this._param.extensionGameItem.experiencePoint < this._param.extensionGameItem.gameItem.maxExperiencePoint)
 			{

@@ -231,7 +231,7 @@ public class GameAnimeController : MonoBehaviour
         var detail = GameServiceGenerated.New().GetSelectedGameDetail();
 
         // 試合結果演出
-        if (isShowResult && buttonType == TouchButton.ButtonType.Next)
+        if (isShowResult && buttonType == TouchButton.ButtonType.TouchNext)
         {
             bool isPlaying = true;
             GameCutinScene.PlayGameSet(
@@ -272,7 +272,7 @@ public class GameAnimeController : MonoBehaviour
         _touchButton.Setup(buttonType);
         yield return 0;
 
-        if (isShowResult && buttonType == TouchButton.ButtonType.Next)
+        if (isShowResult && buttonType == TouchButton.ButtonType.TouchNext)
         {
             SoundManager.Instance.PlayBGM(BgmId.GameCommon);
             // 演出情報非表示

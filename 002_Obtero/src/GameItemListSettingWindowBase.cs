@@ -76,7 +76,7 @@ public class GameItemListSettingWindowBase : WindowSceneRoot
         {
             case SpriteNameUtil.ColorType.Blue:
                 return Beltelio.Util.ColorUtil.HexToColor("003377");
-            case SpriteNameUtil.ColorType.Red:
+            case SpriteNameUtil.ColorType.Pink:
             case SpriteNameUtil.ColorType.Default:
             default:
                 return Beltelio.Util.ColorUtil.HexToColor("994400");
@@ -89,7 +89,7 @@ public class GameItemListSettingWindowBase : WindowSceneRoot
         {
             case SpriteNameUtil.ColorType.Blue:
                 return Beltelio.Util.ColorUtil.HexToColor("80daff");
-            case SpriteNameUtil.ColorType.Red:
+            case SpriteNameUtil.ColorType.Pink:
             case SpriteNameUtil.ColorType.Default:
             default:
                 return Beltelio.Util.ColorUtil.HexToColor("f7c99c");

@@ -291,7 +291,7 @@ public class MeteorController : BaseScript
             // the event term is unavailable.
             _canShot = false ;
 
-            HandleError (Metadata.CreateError (ErrorData.ErrorId.EventTerm));
+            HandleError (Metadata.CreateError (ErrorData.ErrorId.EventOutOfDate));
 
             return ;
         }
@@ -305,7 +305,7 @@ public class MeteorController : BaseScript
             // The epilogue term ends shooting silently; any other non-open term, or a missing
             // term, shows the event term error.
             if( termData == null || termData.termType != EventTermLargeData.TermType.Epilogue )
-                HandleError (Metadata.CreateError (ErrorData.ErrorId.EventTerm));
+                HandleError (Metadata.CreateError (ErrorData.ErrorId.EventOutOfDate));
 
             return ;
         }

@@ -221,7 +221,7 @@ public class MissionTopScene : SceneRoot
             if (ApplicationLogic.IsEnableGameFunction (ApplicationLogic.GameFunction.Enable_Bulk_Mission_Complete))
             {
                 _isCumulateClear = MasterDataManager.IsCumulateMission (missionInfoData.mission.missionContentId);
-                state = _isCumulateClear ? MissionContent.State.ShowCompletedContent_Cumulate : MissionContent.State.ShowCompletedContent;
+                state = _isCumulateClear ? MissionContent.State.ShowCumulateCompletedContent : MissionContent.State.ShowCompletedContent;
             }
             else
             {
@@ -377,7 +377,7 @@ public class MissionTopScene : SceneRoot
     {
         // Blocks back navigation until FinishNeighborExp ends the sequence.
         _isInAwardSequence = true;
-        var nextState = _isCumulateClear ? MissionContent.State.HideContent_Cumulate : MissionContent.State.HideContent;
+        var nextState = _isCumulateClear ? MissionContent.State.HideCumulateContent : MissionContent.State.HideContent;
         _missionContent.SetState (completedMissionInfoData, nextState, () =>
         {
             _missionContent.SetState (completedMissionInfoData, MissionContent.State.ShowAward, OpenGiftPopup, StartNeighborExp);
@@ -598,7 +598,7 @@ public class MissionTopScene : SceneRoot
         // With the panel open, back closes only the panel; otherwise it leaves the scene.
         if (_missionContent.gameObject.activeSelf)
         {
-            var state = _isCumulateClear == true ? MissionContent.State.HideContent_Cumulate : MissionContent.State.HideContent;
+            var state = _isCumulateClear == true ? MissionContent.State.HideCumulateContent : MissionContent.State.HideContent;
             _missionContent.SetState (null, state, () =>
             {
                 _currentNaviType = CommonScene.NaviType.NaviWithBack;

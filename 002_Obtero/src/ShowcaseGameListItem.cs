@@ -248,7 +248,7 @@ public class ShowcaseGameListItem : ListItemBase {
 
 					// An unknown result hides the result sprite and icon but still shows the score
 					// below.
-					if (data.gameResultStatus != GameData.GameResultStatus.Unknow)
+					if (data.gameResultStatus != GameData.GameResultStatus.None)
 					{
 						_resultSprite.gameObject.SetActive(true);
 						_resultIconSprite.gameObject.SetActive(true);

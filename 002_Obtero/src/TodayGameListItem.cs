@@ -307,7 +307,7 @@ public class TodayGameListItem : ListItemBase {
 					_showGameDisactiveRoot.SetActive(false);
 					_showResultLargeButtonRoot.SetActive(false);
 
-					if (data.gameResultStatus != GameData.GameResultStatus.Unknow)
+					if (data.gameResultStatus != GameData.GameResultStatus.None)
 					{
 						_resultSprite.gameObject.SetActive(true);
 						_resultIconSprite.gameObject.SetActive(true);

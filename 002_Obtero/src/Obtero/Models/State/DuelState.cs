@@ -246,7 +246,7 @@ namespace Obtero.Models.State
             // Only actions that have not started and have not expired; actions already playing are
             // excluded, unlike the display-point filter below.
             return duelActions.FindAll((action) => {
-                return (action.playingStatus == UserDuelActionData.PlayingStatus.Yet) && !action.IsExpiredForPlaying();
+                return (action.playingStatus == UserDuelActionData.PlayingStatus.NotPlayed) && !action.IsExpiredForPlaying();
             });
         }
 
@@ -294,7 +294,7 @@ namespace Obtero.Models.State
                 // Playing actions count as well as Yet ones, so after a reload the points of an
                 // interrupted animation are still held back.
                 bool isPlaying = userAction.playingStatus == UserDuelActionData.PlayingStatus.Playing;
-                bool isNotPlaying = userAction.playingStatus == UserDuelActionData.PlayingStatus.Yet;
+                bool isNotPlaying = userAction.playingStatus == UserDuelActionData.PlayingStatus.NotPlayed;
                 // 期限切れでないかつ、再生開始前または再生中のアクション（再生中を含むことでリロード後も合わせて演出できる）
                 return(!userAction.IsExpiredForPlaying() && (isNotPlaying || isPlaying));
             });

@@ -356,7 +356,7 @@ namespace Obtero.Models.State
 		public List<UserFishingLargeData> GetPlayableUserFishings()
 		{
 			return userFishings.FindAll(userFishing => {
-				return userFishing.playingStatus == UserFishingLargeData.PlayingStatus.Completed && !userFishing.IsExpiredForPlaying();
+				return userFishing.playingStatus == UserFishingLargeData.PlayingStatus.NotPlayed && !userFishing.IsExpiredForPlaying();
 			});
 		}
 
@@ -443,7 +443,7 @@ namespace Obtero.Models.State
 				// Expired catches are excluded because they will not be played back and their
 				// points are already reflected in the total.
 				return !userFishing.IsExpiredForPlaying()
-					&& (userFishing.playingStatus == UserFishingLargeData.PlayingStatus.Completed || userFishing.playingStatus == UserFishingLargeData.PlayingStatus.Playing);
+					&& (userFishing.playingStatus == UserFishingLargeData.PlayingStatus.NotPlayed || userFishing.playingStatus == UserFishingLargeData.PlayingStatus.Playing);
 			});
 		}
 

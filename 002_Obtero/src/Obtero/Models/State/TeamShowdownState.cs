@@ -146,7 +146,7 @@ namespace Obtero.Models.State
         {
             // Unlike the display-point filter, actions already playing are left out, so each
             // action is handed out for playback only once.
-            return showdownActions.FindAll(showdownAction => showdownAction.playingStatus == UserShowdownActionData.PlayingStatus.None && !showdownAction.IsExpiredForPlaying());
+            return showdownActions.FindAll(showdownAction => showdownAction.playingStatus == UserShowdownActionData.PlayingStatus.NotPlayed && !showdownAction.IsExpiredForPlaying());
         }
 
         [JsonIgnore]
@@ -349,7 +349,7 @@ namespace Obtero.Models.State
 		{
 			if (showdownActions == null) { return new List<UserShowdownActionData>();}
 			return showdownActions.FindAll(showdownAction => !showdownAction.IsExpiredForPlaying() &&
-						 (showdownAction.playingStatus == UserShowdownActionData.PlayingStatus.None ||
+						 (showdownAction.playingStatus == UserShowdownActionData.PlayingStatus.NotPlayed ||
 						  showdownAction.playingStatus == UserShowdownActionData.PlayingStatus.Playing));
 		}
 		
