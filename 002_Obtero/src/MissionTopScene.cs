@@ -221,7 +221,7 @@ public class MissionTopScene : SceneRoot
             if (ApplicationLogic.IsEnableGameFunction (ApplicationLogic.GameFunction.Enable_Bulk_Mission_Complete))
             {
                 _isCumulateClear = MasterDataManager.IsCumulateMission (missionInfoData.mission.missionContentId);
-                state = _isCumulateClear ? MissionContent.State.ShowCompletedContent_Cumulate : MissionContent.State.ShowCompletedContent;
+                state = _isCumulateClear ? MissionContent.State.ShowCumulateCompletedContent : MissionContent.State.ShowCompletedContent;
             }
             else
             {
@@ -377,7 +377,7 @@ public class MissionTopScene : SceneRoot
     {
         // Blocks back navigation until FinishNeighborExp ends the sequence.
         _isInAwardSequence = true;
-        var nextState = _isCumulateClear ? MissionContent.State.HideContent_Cumulate : MissionContent.State.HideContent;
+        var nextState = _isCumulateClear ? MissionContent.State.HideCumulateContent : MissionContent.State.HideContent;
         _missionContent.SetState (completedMissionInfoData, nextState, () =>
         {
             _missionContent.SetState (completedMissionInfoData, MissionContent.State.ShowAward, OpenGiftPopup, StartNeighborExp);
@@ -524,7 +524,7 @@ public class MissionTopScene : SceneRoot
                 {
                     var bgmId = nextScene.bgmId;
                     // Scenes without their own music fall back to the common track.
-                    if (bgmId == BgmId.Default)
+                    if (bgmId == BgmId.Same)
                         bgmId = BgmId.Common;
 
                     Singleton<SoundManager>.Instance.PlayBGM (bgmId);
@@ -557,7 +557,7 @@ public class MissionTopScene : SceneRoot
         do
         {
             randomBgmId = (BgmId)enums.GetValue (Random.Range (0, enums.Length));
-        } while (randomBgmId == BgmId.None || randomBgmId == BgmId.Default || (int)randomBgmId > 1000);
+        } while (randomBgmId == BgmId.None || randomBgmId == BgmId.Same || (int)randomBgmId > 1000);
 
         Singleton<SoundManager>.Instance.PlayBGM (randomBgmId);
     }
@@ -598,7 +598,7 @@ public class MissionTopScene : SceneRoot
         // With the panel open, back closes only the panel; otherwise it leaves the scene.
         if (_missionContent.gameObject.activeSelf)
         {
-            var state = _isCumulateClear == true ? MissionContent.State.HideContent_Cumulate : MissionContent.State.HideContent;
+            var state = _isCumulateClear == true ? MissionContent.State.HideCumulateContent : MissionContent.State.HideContent;
             _missionContent.SetState (null, state, () =>
             {
                 _currentNaviType = CommonScene.NaviType.NaviWithBack;
