@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// The money the player holds, in gold or coins, at the foot of the shop window; after a purchase
+/// it shows the money before and after.
+/// </summary>
+public class ShopCommonBottomHavingMoney : MonoBehaviour
+{
+	[SerializeField]
+	private UISprite _moneyIcon;
+
+	[SerializeField]
+	private NumberImage _havingNumber;
+
+	[SerializeField]
+	private GameObject _resultRoot;
+
+	[SerializeField]
+	private NumberImage _resultNumber;
+
+	public void Setup(bool isGold, long having)
+	{
+		_moneyIcon.spriteName = ShopCommonBottomPrice.GetMoneySpriteName(isGold);
+		_havingNumber.SetNumber(having);
+		_resultRoot.SetActive(false);
+	}
+
+	public void SetupWithResult(bool isGold, long having, long result)
+	{
+		Setup(isGold, having);
+		_resultRoot.SetActive(true);
+		_resultNumber.SetNumber(result);
+	}
+}
