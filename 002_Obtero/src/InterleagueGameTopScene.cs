@@ -9,6 +9,7 @@ using Obtero.Assets;
 using Obtero.Models.Data.Response;
 using Obtero.Models.State;
 using UnityEngine;
+using static Obtero.Const;
 
 /// <summary>
 /// Interleague landing screen: a character greeting over a season and weather backdrop, the
@@ -199,7 +200,7 @@ public class InterleagueGameTopScene : TransitionSceneRoot
 		{
 			GameState state = GameServiceGenerated.New().GetState();
 			GameState.GameDetailData detail = state.SelectGame(data);
-			GameServiceGenerated instance = GameServiceGenerated.New();
+			GameService instance = GameServiceGenerated.New();
 			instance.Detail(data.id, 0, delegate
 			{
 				Type resultScene = detail.GetResultScene();

@@ -670,7 +670,7 @@ public class MyPageMainScene : SceneRoot
         VipAndIAPSetting();
 
         //[Galletec] 購入ログ出力用のサーバID取得S,015-008-08-02,低(暫定版)
-        MarketServiceGenerated marketService = MarketServiceGenerated.New();
+        MarketService marketService = MarketServiceGenerated.New();
         MarketServiceGenerated.OnSuccessServerID onSuccessPurchaseID = OnSuccessServerID;
         AbstractService.OnFailure onFailPurchaseID = (Metadata meta) =>
         {
@@ -729,7 +729,7 @@ public class MyPageMainScene : SceneRoot
             for (int i = Mathf.Max(games.Count - 1, 0); 0 <= i; i--)
             {
                 GameData game = games[i];
-                if (game.gameStatus > GAME_STAT_GROUP_PASS_OFF)
+                if (game.gameStatus > GameData.GameStatus.BeforeDecideStartingMember)
                 {
                     moreGame = game;
                     break;
@@ -743,7 +743,7 @@ public class MyPageMainScene : SceneRoot
             DateTime endDate = moreGame.GetEndAt();
             if (DateTimeUtil.Now < endDate)
             {
-                if (GAME_STAT_END > moreGame.gameStatus || !MyUserData.Instance.gameReadData.IsShownCompleteGame(moreGame))
+                if (GameData.GameStatus.EndGame > moreGame.gameStatus || !MyUserData.Instance.gameReadData.IsShownCompleteGame(moreGame))
                 {
                     gameType = moreGame.type;
                     isInGame = true;
@@ -831,7 +831,7 @@ public class MyPageMainScene : SceneRoot
 
     private void StartFirstTimeTutorial()
     {
-        CharacterStoryMaker storyMaker = new CharacterStoryMaker((int)CommonDataClass.PlayerId.Cutie, CharacterType.Cutie, CharacterStanding.Left);
+        CharacterStoryMaker storyMaker = new CharacterStoryMaker(201, CharacterType.Cutie, CharacterStanding.Left);
         Task<object> task = new Task<object>();
 
         task.Add((Task<object>.Callbacks callbacks, object lastResult) =>
@@ -1255,7 +1255,7 @@ public class MyPageMainScene : SceneRoot
 
         _rankNumber.SetNumber(myUserData.mainPlayer.rank);
         _charaName.text = myUserData.mainPlayer.name;
-        _charaPositionType.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName((int)SpriteNameUtil.PositionTypeIconSize.Big, myUserData.mainPlayer.fieldingPositionType);
+        _charaPositionType.spriteName = SpriteNameUtil.GetPositionTypeIconSpriteName(37, myUserData.mainPlayer.fieldingPositionType);
         _charaPositionType.MakePixelPerfect();
 
         if (myUserData.team != null)
@@ -1508,7 +1508,7 @@ public class MyPageMainScene : SceneRoot
 
         task.Add((Task<object>.Callbacks callbacks, object lastResult) =>
         {
-            CharacterStoryMaker storyMaker = new CharacterStoryMaker((int)CommonDataClass.PlayerId.Cutie, CharacterType.Cutie, CharacterStanding.Right);
+            CharacterStoryMaker storyMaker = new CharacterStoryMaker(201, CharacterType.Cutie, CharacterStanding.Right);
             storyMaker.AddSerif(Localization.instance.Get("tut_serif_complete_1"), CharacterExpression.Normal);
 
             TalkLargeScene.Open(storyMaker.GetStoryData(), null, () =>
