@@ -90,7 +90,7 @@ namespace Player
 			return true;
 		}
 
-		// The active labels' texts and the tappable objects (a collider or an input), with their paths.
+		// The active labels' texts and the tappable objects (a collider, a button or an input), with their paths.
 		static string Screen()
 		{
 			var sb = new StringBuilder();
@@ -99,9 +99,12 @@ namespace Player
 					sb.AppendLine("label " + PathOf(label.transform) + ": " + label.text);
 				}
 			}
-			foreach (Collider collider in UnityEngine.Object.FindObjectsOfType<Collider>()) {
-				if (collider.gameObject.activeInHierarchy && collider.enabled) {
-					sb.AppendLine((collider.GetComponent<UIInput>() != null ? "input " : "tap ") + PathOf(collider.transform));
+			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>()) {
+				if (!go.activeInHierarchy) continue;
+				if (go.GetComponent<UIInput>() != null) {
+					sb.AppendLine("input " + PathOf(go.transform));
+				} else if (go.GetComponent<Collider>() != null || go.GetComponent<UIButton>() != null || go.GetComponent<UIButtonMessage>() != null) {
+					sb.AppendLine("tap " + PathOf(go.transform));
 				}
 			}
 			return sb.ToString().TrimEnd();

@@ -89,12 +89,12 @@ public class GameMainContent : BaseScript
         }
     }
 
-	public void TweenToPosition(float duration, Vector3 targetPosition, System.Action onComplete, EaseType easeType = EaseType.EaseInOutSine)
+	public void TweenToPosition(float duration, Vector3 targetPosition, System.Action onComplete = null, EaseType easeType = EaseType.EaseInOutSine)
 	{
         TweenToPosition(this.gameObject.transform, duration, targetPosition, onComplete, easeType);
 	}
 
-    public void TweenToPosition(Transform target, float duration, Vector3 targetPosition, System.Action onComplete, EaseType easeType = EaseType.EaseInOutSine)
+    public void TweenToPosition(Transform target, float duration, Vector3 targetPosition, System.Action onComplete = null, EaseType easeType = EaseType.EaseInOutSine)
     {
         TweenTo("localPosition", target, duration, targetPosition, onComplete, easeType);
     }
