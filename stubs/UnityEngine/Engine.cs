@@ -215,15 +215,26 @@ namespace UnityEngine
 			return m;
 		}
 
-		// A method of that name taking no argument or one argument that the value fits.
+		static readonly Dictionary<(Type, string), MethodInfo[]> s_oneArg = new Dictionary<(Type, string), MethodInfo[]>();
+
+		// A method of that name taking one argument that the value fits (the most derived first), else one taking none.
 		internal static MethodInfo FindMethod(Type type, string name, object value)
 		{
-			MethodInfo one = FindMessage(type, name, 1), none = FindMessage(type, name, 0);
-			if (one != null)
+			MethodInfo none = FindMessage(type, name, 0);
+			if (value == null && none != null) return none;
+			if (!s_oneArg.TryGetValue((type, name), out MethodInfo[] ones))
 			{
-				Type pt = one.GetParameters()[0].ParameterType;
-				bool fits = value == null ? true : pt.IsInstanceOfType(value);
-				if (fits && (value != null || none == null)) return one;
+				List<MethodInfo> l = new List<MethodInfo>();
+				for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+					foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (mi.Name == name && mi.GetParameters().Length == 1 && !mi.IsGenericMethodDefinition) l.Add(mi);
+				ones = l.ToArray();
+				s_oneArg[(type, name)] = ones;
+			}
+			foreach (MethodInfo m in ones)
+			{
+				Type pt = m.GetParameters()[0].ParameterType;
+				if (value == null || pt.IsInstanceOfType(value)) return m;
 			}
 			return none;
 		}
