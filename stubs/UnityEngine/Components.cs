@@ -63,9 +63,9 @@ namespace UnityEngine
 				if (!m_playing) return false;
 				WrapMode w = wrapMode != WrapMode.Default ? wrapMode : m_owner.wrapMode;
 				if (w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever) return true;
-				float t = time;
-				if (t > length || t < 0f) { m_playing = false; return false; }
-				return m_speed != 0f || true;
+				// A negative time is a queued clip waiting for the ones before it.
+				if (time > length) { m_playing = false; return false; }
+				return true;
 			}
 		}
 	}
