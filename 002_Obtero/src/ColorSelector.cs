@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Beltelio.Util;
+using Beltelio.UI;
 using UnityEngine;
 using System;
 

@@ -5,6 +5,7 @@ using Obtero.Service;
 using Obtero.Models.Data;
 using Obtero.Logic;
 using Beltelio.Util;
+using Beltelio;
 
 public class GlobalExceptionHandler : MonoBehaviour
 {

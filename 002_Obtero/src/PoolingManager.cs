@@ -30,11 +30,12 @@ public class PoolingManager : Singleton<PoolingManager>
 	private Dictionary<Type, Pool> _pools = new Dictionary<Type, Pool>();
 
 	/// <summary>
-	/// Makes count copies of the prefab for the pool of T (a pool that exists gets count more).
+	/// Makes count copies of the prefab (one by default) for the pool of T (a pool that exists
+	/// gets count more).
 	/// dontDestroyOnLoad marks a pool meant to outlive the scene that made it; a pool without it is
 	/// removed by that scene with RemovePoolingObject.
 	/// </summary>
-	public void AddPoolingObject<T>(T prefab, int count, ShortageBehaviour shortageBehaviour = ShortageBehaviour.Fail, bool dontDestroyOnLoad = false) where T : Component
+	public void AddPoolingObject<T>(T prefab, int count = 1, ShortageBehaviour shortageBehaviour = ShortageBehaviour.Fail, bool dontDestroyOnLoad = false) where T : Component
 	{
 		if (prefab == null)
 		{

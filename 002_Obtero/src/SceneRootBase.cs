@@ -155,6 +155,12 @@ public class SceneRootBase : Beltelio.Scene.BaseScript, IContext
 		return this;
 	}
 
+	/// <summary>Button parameters for a button showing the given label sprite, as dialogs make them.</summary>
+	protected static Button.ButtonParams CreateSpriteButtonParams(string spriteName, SpriteNameUtil.ColorType colorType, Action onClicked = null)
+	{
+		return DialogBase.CreateSpriteButtonParams(spriteName, colorType, onClicked);
+	}
+
 	/// <summary>Opens the application's page in the store.</summary>
 	protected void OpenApplicationStore()
 	{

@@ -23,7 +23,7 @@ namespace Beltelio.Util
 		/// <summary>
 		/// GameObjecをクローンする
 		/// </summary>
-		public static GameObject CloneGameObject(GameObject prefab, Transform parent = null)
+		public static GameObject CloneGameObject(this GameObject prefab, Transform parent = null)
 		{
 			GameObject g = GameObject.Instantiate(prefab) as GameObject;
 			if (parent != null)
@@ -45,7 +45,7 @@ namespace Beltelio.Util
 		/// <summary>
 		/// Componentをクローンする
 		/// </summary>
-		public static T CloneGameObject<T>(T prefab, Transform parent = null) where T : Component
+		public static T CloneGameObject<T>(this T prefab, Transform parent = null) where T : Component
 		{
 			GameObject g = CloneGameObject(prefab.gameObject, parent);
 			return g.GetComponent<T>();

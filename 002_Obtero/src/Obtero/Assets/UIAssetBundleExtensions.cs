@@ -38,7 +38,7 @@ namespace Obtero.Assets
 		/// The script argument is ignored. The context always comes from whichever scene is
 		/// current, not from the scene that owns the script.
 		/// </summary>
-		public static Beltelio.Assets.IContext GetContext (this Scene.BaseScript script)
+		public static Beltelio.Assets.IContext GetContext (this Beltelio.Scene.BaseScript script)
 		{
 			return GetCurrentSceneContext();
 		}	//	GetContext
