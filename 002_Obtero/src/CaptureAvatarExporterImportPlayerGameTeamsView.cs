@@ -351,8 +351,8 @@ public class CaptureAvatarExporterImportPlayerGameTeamsView : CaptureAvatarExpor
         {
             // Any name other than the batting one gets the pitching animation.
             var anim = pauseName == NEWSPAPER_PHOTO_PICKUP_HERO_BATTING_PAUSE_NAME
-                ? PlayerAvatarAnimation.AnimationName.Hero_batting01_FrontRight
-                : PlayerAvatarAnimation.AnimationName.Hero_pitching01_FrontRight;
+                ? PlayerAvatarAnimation.AnimationName.BattingSummaryHitPose
+                : PlayerAvatarAnimation.AnimationName.PitchingSummary;
 
             capturePauseData = new CapturePauseData();
             capturePauseData.animationDirection = BaseAvatarAnimation.Direction.FrontRight;

@@ -50,10 +50,10 @@ public static class ComponentSetupper {
 				case ButtonSetting.ChangeSceneType.Link:
 					params1.onClicked = CreateLinkButtonAction( b );
 					break;
-				case ButtonSetting.ChangeSceneType.ZenvonoConnect:
+				case ButtonSetting.ChangeSceneType.MynetConnect:
 					params1.onClicked = CreateZenvonoConnectButtonAction( b );
 					break;
-				case ButtonSetting.ChangeSceneType.ZenvonoMission:
+				case ButtonSetting.ChangeSceneType.MynetMission:
 					params1.onClicked = CreateZenvonoMissionButtonAction( b );
 					break;
 			}

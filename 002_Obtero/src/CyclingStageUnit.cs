@@ -102,7 +102,7 @@ public class CyclingStageUnit : BaseScript
                 CyclingStageHeartData data = new CyclingStageHeartData();
                 data.position = heart.position;
                 data.type = heart.type;
-                if( heart.type == CyclingStageHeartData.HeartType.Silver )
+                if( heart.type == CyclingStageHeartData.HeartType.Normal )
                 {
                     data.type = CyclingStageHeartData.HeartType.Gold;
                 }

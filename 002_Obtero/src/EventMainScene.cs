@@ -181,7 +181,7 @@ public class EventMainScene : EventSceneBase
 	/// </summary>
 	private void ShowCutinAnimation(bool beforeStory){
 		EventAssetBundleBookData.AssetBundleType assetBundleType = 
-			beforeStory ? EventAssetBundleBookData.AssetBundleType.CutInStartEvent: EventAssetBundleBookData.AssetBundleType.CutInFinishEvent;
+			beforeStory ? EventAssetBundleBookData.AssetBundleType.EventPageCutInBeforeStory: EventAssetBundleBookData.AssetBundleType.EventPageCutInAfterStory;
 
 		EventAssetBundleBookData eventAssetBundleBookData = MasterDataManager.GetEventAssetBundleBook(_eventId,assetBundleType);
 

@@ -336,7 +336,7 @@ public class GachaGroupPageContent : BaseScript {
 		// before returning it to the pool.
 		pool.ignoreRepooing = true;
 
-		PlayerAvatarAnimationData.CostumeType costume = setting.isSchoolUniform ? PlayerAvatarAnimationData.CostumeType.School : PlayerAvatarAnimationData.CostumeType.Normal;
+		PlayerAvatarAnimationData.CostumeType costume = setting.isSchoolUniform ? PlayerAvatarAnimationData.CostumeType.SchoolUniform : PlayerAvatarAnimationData.CostumeType.Normal;
 
 		GameItemData bat = MasterDataManager.GetGameItem(setting.batId);
 		GameItemData glove = MasterDataManager.GetGameItem(setting.gloveId);

@@ -94,7 +94,7 @@ public class MeteorBoss : BaseScript
     public void Setup(UIAtlas atlas, UIAtlas additiveAtlas, Obtero.Models.Data.MeteorBossData.BossType type)
     {
         Setup(atlas, additiveAtlas, type == Obtero.Models.Data.MeteorBossData.BossType.Normal ?
-            Obtero.Models.Data.MeteorData.MeteorSubType.NormalBoss : Obtero.Models.Data.MeteorData.MeteorSubType.SpecialBoss);
+            Obtero.Models.Data.MeteorData.MeteorSubType.Boss : Obtero.Models.Data.MeteorData.MeteorSubType.SpecialBoss);
     }
 
     public void Setup(UIAtlas atlas, UIAtlas additiveAtlas, Obtero.Models.Data.MeteorData.MeteorSubType type)

@@ -204,7 +204,7 @@ public class MeteorScene : EventStageSceneBase
 		{
 			// A pending direct action resolves to waiting-for-collect during a boss and to the
 			// default state otherwise.
-			meteorInfo.meteorGameStatus = meteorInfo.boss.userBoss != null ? MeteorInfo.MeteorGameStatus.WaitingCollect : MeteorInfo.MeteorGameStatus.Default;
+			meteorInfo.meteorGameStatus = meteorInfo.boss.userBoss != null ? MeteorInfo.MeteorGameStatus.BossDefault : MeteorInfo.MeteorGameStatus.Default;
 		}
 
 		//収集画面を開く

@@ -240,7 +240,7 @@ public class MiniGameKnockController : MiniGameController
         }
 
         // 実打法以外の演出後は実打法演出を再生
-        if (resultType != MiniGameCutin.ResultType.Normal)
+        if (resultType != MiniGameCutin.ResultType.None)
         {
             _animationController.Reset();
         }

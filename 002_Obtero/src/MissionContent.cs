@@ -444,7 +444,7 @@ public class MissionContent : TalkBase
 
 	private void Speak(StorySerifLargeData data, bool isComplete)
 	{
-		var color = (data.characterType == CharacterType.Cutie) ? Fukidashi.FukidashiColor.White : Fukidashi.FukidashiColor.Pink;
+		var color = (data.characterType == CharacterType.Cutie) ? Fukidashi.FukidashiColor.Brown : Fukidashi.FukidashiColor.Pink;
 
 		_isSpeaking = true;
 		_neighbor.Speak(_missionInfoData.userNeighbor.neighbor.npcId, data.serif, data.characterName, data.expression, data.cheek, data.GetVoiceNumber(), ((isLast == false) || (_completeType != CompleteType.None)), () =>

@@ -211,7 +211,7 @@ public class PracticeAbilityViewer : MonoBehaviour
 		motion.PopUp( _popupScale, _popupTime, _popupEaseType, null );
         abilityValue ++;
 
-		Beltelio.Singleton<SoundManager>.Instance.PlaySE( SeId.GaugeUp, (int)EffectSESourceIndex.Index0 );
+		Beltelio.Singleton<SoundManager>.Instance.PlaySE( SeId.GaugeUp, 0 );
 
 		CheckMaxAbilty( abilityValue, true, true );
 

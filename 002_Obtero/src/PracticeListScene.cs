@@ -807,7 +807,7 @@ public class PracticeListScene : CanFadeSceneRoot
         var areaItemType = itemParam.areaItemType;
         switch (areaItemType)
         {
-            case PracticeListAreaItemBase.AreaItemType.Normal:
+            case PracticeListAreaItemBase.AreaItemType.PracticeArea:
                 OnSelectPracticeArea(toggleParam);
                 break;
 

@@ -665,7 +665,7 @@ public class ProfilePlayerScene : SceneRoot {
 
 	private void OnTapScoreHistoryButton() {
 		// Pitchers get pitching history, and every other position gets position-player history.
-		PersonalScoreHistoryScene.PersonalScoreType scoreType = (_currentPlayerData.fieldingPositionType == FieldingPositionType.Pitcher) ? PersonalScoreHistoryScene.PersonalScoreType.Pitcher : PersonalScoreHistoryScene.PersonalScoreType.PositionPlayer;
+		PersonalScoreHistoryScene.PersonalScoreType scoreType = (_currentPlayerData.fieldingPositionType == FieldingPositionType.Pitcher) ? PersonalScoreHistoryScene.PersonalScoreType.Pitcher : PersonalScoreHistoryScene.PersonalScoreType.Batter;
 		SceneManager.Instance.ChangeScene<PersonalScoreHistoryScene>(new PersonalScoreHistoryScene.Param(_currentPlayerData.id, scoreType), withFade: true);
 	}
 

@@ -205,9 +205,9 @@ public class ShopTopScene : SceneRoot
 	}
 	private void UpdateCharacterSerifBalloon()
 	{
-		// The spiked balloon is used only on Top, and only when there is a campaign or pickup line
+		// The yellow balloon is used only on Top, and only when there is a campaign or pickup line
 		// to call out.
-		CharacterSerifScene.BalloonColor balloonColor = ((this._state == ShopTopScene.State.Top && (isPocketGoldCampaign || hasShopPickupCharacterSerif)) ? CharacterSerifScene.BalloonColor.Spike : CharacterSerifScene.BalloonColor.Normal);
+		CharacterSerifScene.BalloonColor balloonColor = ((this._state == ShopTopScene.State.Top && (isPocketGoldCampaign || hasShopPickupCharacterSerif)) ? CharacterSerifScene.BalloonColor.Yellow : CharacterSerifScene.BalloonColor.Brown);
 		this._characterSerif.SetBalloonColor(balloonColor);
 	}
 	public override void Format()

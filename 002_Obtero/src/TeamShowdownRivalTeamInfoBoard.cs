@@ -189,7 +189,7 @@ public class TeamShowdownRivalTeamInfoBoard : BaseScript
 		}
 
 		var state = TeamShowdownLogic.GetState();
-		if (state.showdownState != TeamShowdownState.ShowdownState.BATTLE)
+		if (state.showdownState != TeamShowdownState.ShowdownState.Gaming)
 		{// バトル中でないなら終了
 			StopUpdateTime();
 			return;

@@ -107,8 +107,8 @@ public class UmpireJudgeAnimation : SpeedScaleAnimation
 		yield return new WaitForSeconds( 1.3f );
 
 		_umpireAvatar.Play(_isSafe
-								? MobAvatarAnimation.AnimationName.PlateUmpireCallFourBallCall
-								: MobAvatarAnimation.AnimationName.PlateUmpireCallStrikeOutCall);
+								? MobAvatarAnimation.AnimationName.PlateUmpireCallSafe
+								: MobAvatarAnimation.AnimationName.PlateUmpireCallOut);
 		
 		MoveScale(_bg.transform, 0.06f, new Vector3(1.2f, 1.2f, 1f), EaseType.EaseOutBack);
 		MoveScale(_umpireContainer.transform, 0.06f, new Vector3(2f, 2f, 1f), EaseType.EaseOutCubic);

@@ -239,7 +239,7 @@ public class UseSkillName : BaseScript
 
 			if (_type == Type.Bench)
 			{
-				if (side == BenchWipeAnimation.Side.Left)
+				if (side == BenchWipeAnimation.Side.MyTeam)
 				{
 					_sprite.spriteName = "benchskill_multi_left";
 				}

@@ -153,7 +153,7 @@ public class ViralScene : SceneRoot
     {
         List<ViralCampaignIncentiveLargeData> incentives = _campaign.GetIncentives();
         ViralCampaignIncentiveLargeData.TargetType targetType = _userCampaign.isFounder ?
-                ViralCampaignIncentiveLargeData.TargetType.Founder : ViralCampaignIncentiveLargeData.TargetType.Member;
+                ViralCampaignIncentiveLargeData.TargetType.Founder : ViralCampaignIncentiveLargeData.TargetType.TeamMember;
         // Find returns null when no incentive matches the player's role, and the callers use the
         // result without checking for null.
         return incentives.Find(m => m.type == targetType);

@@ -72,7 +72,7 @@ namespace Obtero.Service
 
                     //演出が終わるまではstateを書き換えない
                     //完了時に処理を差し込む
-                    onSuccess.Invoke(overwriteSkillId.HasValue ? PlayerSkillState.SkillNoteUseStatus.Overwrite : PlayerSkillState.SkillNoteUseStatus.Learn, oldPlayer, MyUserData.Instance.GetSkillBook(skillBookId), oldPlayerSkill, index,
+                    onSuccess.Invoke(overwriteSkillId.HasValue ? PlayerSkillState.SkillNoteUseStatus.Override : PlayerSkillState.SkillNoteUseStatus.New, oldPlayer, MyUserData.Instance.GetSkillBook(skillBookId), oldPlayerSkill, index,
                                 new PlayerSkillState.OnCompleteAnimation(() =>
                                 {
                                     // Local coin, player and skill book are only updated once the

@@ -808,7 +808,7 @@ namespace Obtero.Models.State {
                 /// 自分のチームか
                 bool isMyTeam = timelineData.teamId == identityId;
                 /// ログの背景色合わせ
-                TimelineListItem.Team teamId = isMyTeam ? TimelineListItem.Team.Own : TimelineListItem.Team.Enemy;
+                TimelineListItem.Team teamId = isMyTeam ? TimelineListItem.Team.Player : TimelineListItem.Team.Enemy;
 
                 /// アクションごとのParam
                 TimelineListItem.ActionParamBase actionParam = null;
@@ -1015,8 +1015,8 @@ namespace Obtero.Models.State {
                     case Const.GameActionType.WaveExecute:
                         param.effects = new List<TimelineListItem.OptionEffectIndex>() {
                             teamId == TimelineListItem.Team.Enemy ?
-                            TimelineListItem.OptionEffectIndex.EnemySideEffect :
-                            TimelineListItem.OptionEffectIndex.HomeSideEffect,
+                            TimelineListItem.OptionEffectIndex.EnemySkill :
+                            TimelineListItem.OptionEffectIndex.MyTeamSkill,
                         };
 
                         break;
