@@ -269,7 +269,7 @@ public class AvatarEquipScene : EquipSceneBase
 
 	private void PopupRemoveResultDialogWindow(ItemType type)
 	{
-		var itemTypeName = type.GetItemTypeNameForAvatarItemCategory();
+		var itemTypeName = ItemCategoryExt.GetItemTypeNameForAvatarItemCategory(type);
 		DialogWindow.Open(
 			Localization.instance.Get("locker_avatar_remove_success_title"),
 			string.Format(Localization.instance.Get("locker_avatar_remove_success_message"), itemTypeName),

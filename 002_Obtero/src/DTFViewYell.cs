@@ -678,7 +678,7 @@ public class DTFViewYell : DTFooterViewBase
             }
 
             _staminaSliderRoot.gameObject.SetActive(true);
-            var num = (int)_current.yellParam.data.stamina.GetStaminaIconNumber();
+            var num = (int)SpriteNameUtil.GetStaminaIconNumber(_current.yellParam.data.stamina);
             _staminaSlider.SetStamina(_current.yellParam.data.stamina, _current.yellParam.data.maxStamina, 0);
             _confirmRoot.SetActive(true);
             SetConfirmPosition(_current);
@@ -1005,7 +1005,7 @@ public class DTFViewYell : DTFooterViewBase
 
         if (_current != null)
         {
-            var num = (int)_current.yellParam.data.stamina.GetStaminaIconNumber();
+            var num = (int)SpriteNameUtil.GetStaminaIconNumber(_current.yellParam.data.stamina);
             animationB.Play(selectAnimationNames[num]);
             for (int i = 0, length2 = _yellAnimation.effect.Count; i < length2; i++)
             {

@@ -110,10 +110,10 @@ public class GameScheduleScene : SceneRoot {
             }
 
             _finalsNameLabel.text = Localization.instance.Get("game_schedule_finals_name");
-            _finalsDateLabel.text = currentSeason.koshienStartedAt.ParseToString();
+            _finalsDateLabel.text = DateTimeUtil.ParseToString(currentSeason.koshienStartedAt);
 
             _nextFinalsNameLabel.text = Localization.instance.Get("game_schedule_finals_name");
-            _nextFinalsDateLabel.text = nextSeason.koshienStartedAt.ParseToString();
+            _nextFinalsDateLabel.text = DateTimeUtil.ParseToString(nextSeason.koshienStartedAt);
 
             int num = MyUserData.Instance.koshienSpot != null ? MyUserData.Instance.koshienSpot.num : 0;
             _topRankTeamNum.SetNumber(num);
@@ -155,9 +155,9 @@ public class GameScheduleScene : SceneRoot {
         /// otherwise returns "start～end".
         /// </summary>
         private string GetDateFormatString(DateTime start, DateTime end) {
-            string str1 = start.ParseToString();
+            string str1 = DateTimeUtil.ParseToString(start);
             if (start < end) {
-                string str2 = end.ParseToString();
+                string str2 = DateTimeUtil.ParseToString(end);
                 if (str1 != str2) {
                     return str1 + "～" + str2;
                 }

@@ -18,6 +18,10 @@ namespace Obtero.Models.Data
 		[JsonProperty("syllable")]
 		public string syllable;
 
+		/// <summary>The reading of the team's name.</summary>
+		[JsonProperty("kana")]
+		public string kana;
+
 		[JsonProperty("prefecture")]
 		public int prefecture;
 
@@ -86,7 +90,7 @@ namespace Obtero.Models.Data
 			case SortType.NumberPitcher:
 				return SortUtil.CompareInt(a.pitcherNum, b.pitcherNum, sort.order);
 			case SortType.SchoolName:
-				return SortUtil.CompareString(a.syllable ?? a.name, b.syllable ?? b.name, sort.order);
+				return SortUtil.CompareString(a.kana ?? a.name, b.kana ?? b.name, sort.order);
 			}
 			return 0;
 		}
