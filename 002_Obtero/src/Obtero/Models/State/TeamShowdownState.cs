@@ -313,7 +313,7 @@ namespace Obtero.Models.State
 			}
 			// Pending actions can subtract more than the server total holds, so the display value
 			// is clamped at zero.
-			return Math.Max(0, point);
+			return System.Math.Max(0, point);
 		}
 		
 		public long GetTeamworkPointForDisplay()
@@ -330,7 +330,7 @@ namespace Obtero.Models.State
 				// Teamwork deducts rawPoint, while the battle point deducts point.
 				point -= showdownAction.rawPoint;
 			}
-			point = Math.Max(0, point);
+			point = System.Math.Max(0, point);
 			// The shown teamwork point never goes down: if the computed value falls below the last
 			// one shown, the last one is returned instead.
 			if (point < lastDisplayTeamworkPoint)
