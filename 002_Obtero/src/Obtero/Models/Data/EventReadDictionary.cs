@@ -26,18 +26,9 @@ namespace Obtero.Models.Data
 			return readItems.TryGetValue(id, out item) ? item : defaultItem;
 		}
 
-		/// <summary>Records the item for the id; saves only when it changes what is stored.</summary>
+		/// <summary>Records the item for the id and saves.</summary>
 		public void Read(int id, EventReadItem item)
 		{
-			EventReadItem current;
-			if (readItems.TryGetValue(id, out current) && current == item) {
-				// The stored item itself was changed by the caller.
-				Save();
-				return;
-			}
-			if (current != null && item != null && current.Equals(item)) {
-				return;
-			}
 			readItems[id] = item;
 			Save();
 		}
