@@ -6,16 +6,10 @@ namespace Obtero.Models.Data
 {
 	/// <summary>A team's place in an event ranking, with its points by kind and term.</summary>
 	[Serializable]
-	public class EventTeamRankingLargeData : AbstractEntity, SortOrderEntity
+	public class EventTeamRankingLargeData : RankingData
 	{
-		[JsonProperty("sort_order")]
-		public virtual int? sortOrder { get; set; }
-
 		[JsonProperty("team_id")]
 		public int teamId;
-
-		[JsonProperty("rank")]
-		public long rank;
 
 		[JsonProperty("point")]
 		public long point;

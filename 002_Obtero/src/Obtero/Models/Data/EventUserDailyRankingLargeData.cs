@@ -5,14 +5,8 @@ namespace Obtero.Models.Data
 {
 	/// <summary>A user's place in a day's event ranking.</summary>
 	[Serializable]
-	public class EventUserDailyRankingLargeData : AbstractEntity, SortOrderEntity
+	public class EventUserDailyRankingLargeData : RankingData
 	{
-		[JsonProperty("sort_order")]
-		public virtual int? sortOrder { get; set; }
-
-		[JsonProperty("rank")]
-		public long rank;
-
 		[JsonProperty("point")]
 		public long point;
 	}

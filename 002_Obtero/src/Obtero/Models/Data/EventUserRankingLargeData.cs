@@ -5,14 +5,8 @@ namespace Obtero.Models.Data
 {
 	/// <summary>A user's place in an event ranking.</summary>
 	[Serializable]
-	public class EventUserRankingLargeData : AbstractEntity, SortOrderEntity
+	public class EventUserRankingLargeData : RankingData
 	{
-		[JsonProperty("sort_order")]
-		public virtual int? sortOrder { get; set; }
-
-		[JsonProperty("rank")]
-		public long rank;
-
 		[JsonProperty("point")]
 		public long point;
 
