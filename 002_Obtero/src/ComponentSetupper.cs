@@ -620,7 +620,7 @@ public static class ComponentSetupper {
 			// An existing Button is reused, and its tap opens the product detail window.
 			var itemButton = itemIcon.GetComponent< Button >() ?? itemIcon.gameObject.AddComponent< Button >();
 			var param = new Button.ButtonParams();
-			param.playSound = SeId.Button;
+			param.playSound = (int)SeId.Button;
 			param.onClicked = () => {
 				ProductProcess.OpenProductDetailWindow( productEntity );
 			};

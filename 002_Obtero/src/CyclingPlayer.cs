@@ -465,7 +465,7 @@ public class CyclingPlayer : CyclingObject
         this._container.localRotation = Quaternion.Euler(0, 0, 0);
 
         // A damage animation still playing is left to finish.
-        if (_playerAvatar.lastAnimationName != PlayerAvatarAnimation.AnimationName.CyclingDamage)
+        if (_playerAvatar.lastAnimationName != PlayerAvatarAnimation.AnimationName.CyclingDamage.ToString())
         {
             _playerAvatar.Play(PlayerAvatarAnimation.AnimationName.CyclingStay);
             PlayCutieStayInBike();

@@ -48,7 +48,7 @@ public class MeteorRefillBallItem : MonoBehaviour
 		_blackMask.gameObject.SetActive(false);
 
 		// 応援チャレンジの場合
-		_cheerBonusRoot.SetActive(refillData.refillType == MeteorRefillBallData.RefillType.Cheer);
+		_cheerBonusRoot.SetActive(refillData.refillType == (int)MeteorRefillBallData.RefillType.Cheer);
 		// UpdateCheerBonus runs straight after and replaces the visibility set above with the
 		// event state.
 		_cheerBonusBallAmount.SetNumber(refillData.bonusCount);

@@ -86,7 +86,7 @@ public class MyPageScene : SceneRoot
 				    && 0 < content.bonuses [0].loginBonuses.Count) {//login bonuse
 				LoginCampaignLargeData campaignData = MasterDataManager.GetLoginCampaign (content.bonuses [0].userLogin.loginCampaignId);
 					// An unknown campaign id (null master data) is treated like a Simple campaign.
-					if (campaignData == null || campaignData.type == LoginCampaignLargeData.LoginCampaignType.Normal) {
+					if (campaignData == null || campaignData.type == (int)LoginCampaignLargeData.LoginCampaignType.Normal) {
 						if (content.cumulativeLoginBonus == null || content.cumulativeLoginBonus.cumulativeLoginBonus == null) {
 							SceneManager.Instance.AddScene<LoginBonusScene> (null, p: content);
 						} else {
@@ -183,7 +183,7 @@ public class MyPageScene : SceneRoot
 						if (content.bonuses != null && content.bonuses.Count > 0 
 						    && 0 < content.bonuses [0].loginBonuses.Count) {//login bonuse
 							LoginCampaignLargeData campaignData = MasterDataManager.GetLoginCampaign (content.bonuses [0].userLogin.loginCampaignId);
-							if (campaignData == null || campaignData.type == LoginCampaignLargeData.LoginCampaignType.Normal) {
+							if (campaignData == null || campaignData.type == (int)LoginCampaignLargeData.LoginCampaignType.Normal) {
 								if (content.cumulativeLoginBonus == null || content.cumulativeLoginBonus.cumulativeLoginBonus == null) {
 									SceneManager.Instance.AddScene<LoginBonusScene> (delegate {
 										LoadingManager.Instance.HideLoading ();

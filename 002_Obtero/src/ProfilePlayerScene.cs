@@ -393,7 +393,7 @@ public class ProfilePlayerScene : SceneRoot {
 		});
 		okParams.playSound = (int)SeId.OK;
 		var cancelButtonParams = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.No, GetSystemMessageDialogColor());
-		cancelButtonParams.playSound = SeId.Cancel;
+		cancelButtonParams.playSound = (int)SeId.Cancel;
 		DialogWindow.Open(
 			Localization.instance.Get("profile_change_main_player_league_sync_confirm_title")
 			, string.Format(Localization.instance.Get("profile_change_main_player_league_sync_confirm_message"), targetLeague.name, string.Join("、", betweenLeagues))
@@ -498,7 +498,7 @@ public class ProfilePlayerScene : SceneRoot {
 		var changeParams = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.Change, GetSystemMessageDialogColor());
 		changeParams.playSound = (int)SeId.OK;
 		var cancelParams = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.Close, GetSystemMessageDialogColor());
-		cancelParams.playSound = SeId.Cancel;
+		cancelParams.playSound = (int)SeId.Cancel;
 
 		bool isSuccess = false;
 		UserInputLimitWindow.Open(Localization.instance.Get("profile_change_player_syllable_title")
@@ -554,7 +554,7 @@ public class ProfilePlayerScene : SceneRoot {
 			});
 			okParams.playSound = (int)SeId.OK;
 			var cancelParams = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.No, GetSystemMessageDialogColor());
-			cancelParams.playSound = SeId.Cancel;
+			cancelParams.playSound = (int)SeId.Cancel;
 			DialogWindow.Open(
 				Localization.instance.Get("profile_ability_growth_unlock_title"),
 				string.Format(Localization.instance.Get("profile_ability_growth_unlock_message"), lockLeague.name, lockLeague.maxTotalAbility),
@@ -600,7 +600,7 @@ public class ProfilePlayerScene : SceneRoot {
 		});
 		okParams.playSound = (int)SeId.OK;
 		var cancelParams = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.No, GetSystemMessageDialogColor());
-		cancelParams.playSound = SeId.Cancel;
+		cancelParams.playSound = (int)SeId.Cancel;
 		DialogWindow.Open(
 			Localization.instance.Get("profile_ability_reset_ability_bonus_point_title"),
 			Localization.instance.Get("profile_ability_reset_ability_bonus_point_message"),

@@ -31,7 +31,7 @@ namespace Obtero.Models.Data
                     return record;
                 }
             }
-            return null;
+            return default(T);
         }
 
         public static T GetEquipmentSet<T>(this List<T> equipmentSetList, int setNumber) where T : UserEquipmentSetEntity
@@ -44,7 +44,7 @@ namespace Obtero.Models.Data
                     return record;
                 }
             }
-            return null;
+            return default(T);
         }
     }
 }
