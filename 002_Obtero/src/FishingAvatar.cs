@@ -137,10 +137,10 @@ public class FishingAvatar : Scene.BaseScript
             }
 
             switch (avatarPosition.pose) {
-            case FishingAvatarPosition.Pose.Stand:
+            case FishingAvatarPosition.IdlePose.Stand:
                 _playerAvatarAnimation.Play( PlayerAvatarAnimation.AnimationName.FishingStand );
                 break;
-            case FishingAvatarPosition.Pose.Sitting:
+            case FishingAvatarPosition.IdlePose.Sit:
             default:
                 _playerAvatarAnimation.Play( PlayerAvatarAnimation.AnimationName.FishingSit );
                 break;
