@@ -50,10 +50,10 @@ public static class ComponentSetupper {
 				case ButtonSetting.ChangeSceneType.Link:
 					params1.onClicked = CreateLinkButtonAction( b );
 					break;
-				case ButtonSetting.ChangeSceneType.ZenvonoConnect:
+				case ButtonSetting.ChangeSceneType.MynetConnect:
 					params1.onClicked = CreateZenvonoConnectButtonAction( b );
 					break;
-				case ButtonSetting.ChangeSceneType.ZenvonoMission:
+				case ButtonSetting.ChangeSceneType.MynetMission:
 					params1.onClicked = CreateZenvonoMissionButtonAction( b );
 					break;
 			}
@@ -620,7 +620,7 @@ public static class ComponentSetupper {
 			// An existing Button is reused, and its tap opens the product detail window.
 			var itemButton = itemIcon.GetComponent< Button >() ?? itemIcon.gameObject.AddComponent< Button >();
 			var param = new Button.ButtonParams();
-			param.playSound = SeId.Button;
+			param.playSound = (int)SeId.Button;
 			param.onClicked = () => {
 				ProductProcess.OpenProductDetailWindow( productEntity );
 			};
