@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Beltelio.Logic.Backend;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Request;
@@ -11,6 +12,17 @@ namespace Obtero.Service
 {
     public class CorpsService : CorpsServiceGenerated
     {
+        public CorpsState GetState()
+        {
+            CorpsState state = StateManager.Instance.GetState<CorpsState>();
+            if (state == null)
+            {
+                state = new CorpsState();
+                StateManager.Instance.SetState(state);
+            }
+            return state;
+        }
+
         public override void Enter(int eventId, long playerId, OnSuccessEnter onSuccess, OnFailure onFailure)
         {
             CorpsEnterRequest request = new CorpsEnterRequest();
@@ -90,6 +102,14 @@ namespace Obtero.Service
 
         public override void UpdateInfo(int eventId, OnSuccessUpdateInfo onSuccess, OnFailure onFailure)
         {
+            UpdateInfo(eventId, true, onSuccess, onFailure);
+        }
+
+        /// <summary>
+        /// Without the loading display when showLoading is false.
+        /// </summary>
+        public void UpdateInfo(int eventId, bool showLoading, OnSuccessUpdateInfo onSuccess, OnFailure onFailure)
+        {
             CorpsUpdateInfoRequest request = new CorpsUpdateInfoRequest();
             request.parameters.Add("event_id", eventId);
             ApplicationLogic.Instance.Execute(request, (metadata) =>
@@ -102,7 +122,7 @@ namespace Obtero.Service
                 {
                     onFailure(metadata);
                 }
-            });
+            }, showLoading ? new BackendOption[0] : new BackendOption[] { BackendOption.DontCallOnRequest });
         }
 
         public override void ConsumeItem(int eventId, int itemId, OnSuccessConsumeItem onSuccess, OnFailure onFailure)

@@ -1,34 +1,31 @@
-using System;
-using System.Collections.Generic;
-
-using Obtero.Logic;
 using Obtero.Models.Data;
-using Obtero.Models.Data.Request;
-using Obtero.Models.Data.Response;
-using Obtero.Models.State;
 
 namespace Obtero.Service
 {
+    /// <summary>
+    /// The debug game calls have no request in this build (the release server answers none), so
+    /// each one fails at once with a client error.
+    /// </summary>
     public class DebugService : DebugServiceGenerated
     {
         public override void GameDrawLots(OnSuccessGameDrawLots onSuccess, OnFailure onFailure)
         {
-            // TODO no request
+            onFailure(Metadata.CreateError());
         }
 
         public override void GameAnnounceStarter(long gameId, OnSuccessGameAnnounceStarter onSuccess, OnFailure onFailure)
         {
-            // TODO no request
+            onFailure(Metadata.CreateError());
         }
 
         public override void GameStartInning(long gameId, OnSuccessGameStartInning onSuccess, OnFailure onFailure)
         {
-            // TODO no request
+            onFailure(Metadata.CreateError());
         }
 
         public override void GamePostProcess(long gameId, OnSuccessGamePostProcess onSuccess, OnFailure onFailure)
         {
-            // TODO no request
+            onFailure(Metadata.CreateError());
         }
     }
 }

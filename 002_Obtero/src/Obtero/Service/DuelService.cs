@@ -11,6 +11,17 @@ namespace Obtero.Service
 {
     public class DuelService : DuelServiceGenerated
     {
+        public DuelState GetState()
+        {
+            DuelState state = StateManager.Instance.GetState<DuelState>();
+            if (state == null)
+            {
+                state = new DuelState();
+                StateManager.Instance.SetState(state);
+            }
+            return state;
+        }
+
         public override void Game(int eventId, int duelPhase, OnSuccessGame onSuccess, OnFailure onFailure)
         {
             DuelGameRequest request = new DuelGameRequest();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Beltelio.Logic.Backend;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Request;
@@ -12,6 +13,14 @@ namespace Obtero.Service
     public class MeteorBossService : MeteorBossServiceGenerated
     {
         public override void UpdateInfo(MeteorResultData meteorResult, string meteorToken, int remainLife, int eventId, OnSuccessUpdateInfo onSuccess, OnFailure onFailure)
+        {
+            UpdateInfo(meteorResult, meteorToken, remainLife, eventId, true, onSuccess, onFailure);
+        }
+
+        /// <summary>
+        /// Without the loading display when showLoading is false.
+        /// </summary>
+        public void UpdateInfo(MeteorResultData meteorResult, string meteorToken, int remainLife, int eventId, bool showLoading, OnSuccessUpdateInfo onSuccess, OnFailure onFailure)
         {
             MeteorBossUpdateInfoRequest request = new MeteorBossUpdateInfoRequest();
             request.parameters.Add("meteor_result", meteorResult);
@@ -28,7 +37,7 @@ namespace Obtero.Service
                 {
                     onFailure(metadata);
                 }
-            });
+            }, showLoading ? new BackendOption[0] : new BackendOption[] { BackendOption.DontCallOnRequest });
         }
 
         public override void RefillBall(MeteorResultData meteorResult, string meteorToken, int remainLife, int eventId, int meteorRefillBallId, OnSuccessRefillBall onSuccess, OnFailure onFailure)
@@ -44,7 +53,10 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     MeteorBossRefillBallResponse response = metadata.backendResult.responseObject.GetContent<MeteorBossRefillBallResponse>();
-                    onSuccess(/*TODO ballDiff*/default(int));
+                    MeteorInfo meteorInfo = StateManager.Instance.GetState<MeteorState>().meteorInfo;
+                    int beforeCount = (meteorInfo.userMeteorBall != null) ? meteorInfo.userMeteorBall.totalCount : 0;
+                    int afterCount = (response.userMeteorBall != null) ? response.userMeteorBall.totalCount : beforeCount;
+                    onSuccess(afterCount - beforeCount);
                 }
                 else
                 {
@@ -137,7 +149,7 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     MeteorBossLotResponse response = metadata.backendResult.responseObject.GetContent<MeteorBossLotResponse>();
-                    onSuccess(/*TODO bossType*/default(MeteorBossData.BossType));
+                    onSuccess(response.userMeteorBoss.meteorBossData.bossType);
                 }
                 else
                 {
@@ -166,6 +178,14 @@ namespace Obtero.Service
 
         public override void Collect(MeteorResultData meteorResult, string meteorToken, int remainLife, int eventId, OnSuccessCollect onSuccess, OnFailure onFailure)
         {
+            Collect(meteorResult, meteorToken, remainLife, eventId, true, onSuccess, onFailure);
+        }
+
+        /// <summary>
+        /// Without the loading display when showLoading is false.
+        /// </summary>
+        public override void Collect(MeteorResultData meteorResult, string meteorToken, int remainLife, int eventId, bool showLoading, OnSuccessCollect onSuccess, OnFailure onFailure)
+        {
             MeteorBossCollectRequest request = new MeteorBossCollectRequest();
             request.parameters.Add("meteor_result", meteorResult);
             request.parameters.Add("meteor_token", meteorToken);
@@ -176,13 +196,13 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     MeteorBossCollectResponse response = metadata.backendResult.responseObject.GetContent<MeteorBossCollectResponse>();
-                    onSuccess(/*TODO mks*/default(List<long>));
+                    onSuccess(meteorResult.destroyedMeteorBricks.ConvertAll(m => m.mk));
                 }
                 else
                 {
                     onFailure(metadata);
                 }
-            });
+            }, showLoading ? new BackendOption[0] : new BackendOption[] { BackendOption.DontCallOnRequest });
         }
 
         public override void Complete(MeteorResultData meteorResult, string meteorToken, int remainLife, int eventId, OnSuccessComplete onSuccess, OnFailure onFailure)

@@ -69,6 +69,11 @@ namespace Obtero.Service
 
 		public abstract void Collect(MeteorResultData meteorResult, string meteorToken, int remainLife, int eventId, OnSuccessCollect onSuccess, OnFailure onFailure);
 
+		/// <summary>
+		/// The same collect, without the loading display when showLoading is false.
+		/// </summary>
+		public abstract void Collect(MeteorResultData meteorResult, string meteorToken, int remainLife, int eventId, bool showLoading, OnSuccessCollect onSuccess, OnFailure onFailure);
+
 
 
 		public abstract void Complete(MeteorResultData meteorResult, string meteorToken, int remainLife, int eventId, OnSuccessComplete onSuccess, OnFailure onFailure);

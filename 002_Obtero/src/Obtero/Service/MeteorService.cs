@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Beltelio.Logic.Backend;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Request;
@@ -11,6 +12,14 @@ namespace Obtero.Service
 {
     public class MeteorService : MeteorServiceGenerated
     {
+
+        /// <summary>
+        /// A re-entry asks the server to lay the stage out again.
+        /// </summary>
+        public override void Enter(int eventId, long playerId, bool reentryRequired, bool withSync, OnSuccessEnter onSuccess, OnFailure onFailure)
+        {
+            Enter(eventId, playerId, reentryRequired || withSync, onSuccess, onFailure);
+        }
         public override void Enter(int eventId, long playerId, bool formatFlag, MeteorServiceGenerated.OnSuccessEnter onSuccess, OnFailure onFailure)
         {
             MeteorEnterRequest request = new MeteorEnterRequest();
@@ -32,6 +41,14 @@ namespace Obtero.Service
 
         public override void UpdateInfo(MeteorResultData meteorResult, int eventId, MeteorServiceGenerated.OnSuccessUpdateInfo onSuccess, OnFailure onFailure)
         {
+            UpdateInfo(meteorResult, eventId, true, onSuccess, onFailure);
+        }
+
+        /// <summary>
+        /// Without the loading display when showLoading is false.
+        /// </summary>
+        public void UpdateInfo(MeteorResultData meteorResult, int eventId, bool showLoading, MeteorServiceGenerated.OnSuccessUpdateInfo onSuccess, OnFailure onFailure)
+        {
             MeteorUpdateInfoRequest request = new MeteorUpdateInfoRequest();
             request.parameters.Add("meteor_result", meteorResult);
             request.parameters.Add("event_id", eventId);
@@ -45,10 +62,18 @@ namespace Obtero.Service
                 {
                     onFailure(metadata);
                 }
-            });
+            }, showLoading ? new BackendOption[0] : new BackendOption[] { BackendOption.DontCallOnRequest });
         }
 
         public override void Collect(MeteorResultData meteorResult, int eventId, MeteorServiceGenerated.OnSuccessCollect onSuccess, OnFailure onFailure)
+        {
+            Collect(meteorResult, eventId, true, onSuccess, onFailure);
+        }
+
+        /// <summary>
+        /// Without the loading display when showLoading is false.
+        /// </summary>
+        public override void Collect(MeteorResultData meteorResult, int eventId, bool showLoading, MeteorServiceGenerated.OnSuccessCollect onSuccess, OnFailure onFailure)
         {
             MeteorCollectRequest request = new MeteorCollectRequest();
             request.parameters.Add("meteor_result", meteorResult);
@@ -64,7 +89,7 @@ namespace Obtero.Service
                 {
                     onFailure(metadata);
                 }
-            });
+            }, showLoading ? new BackendOption[0] : new BackendOption[] { BackendOption.DontCallOnRequest });
         }
 
         public override void RefillBall(MeteorResultData meteorResult, int eventId, int meteorRefillBallId, MeteorServiceGenerated.OnSuccessRefillBall onSuccess, OnFailure onFailure)
@@ -78,7 +103,10 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     MeteorRefillBallResponse response = metadata.backendResult.responseObject.GetContent<MeteorRefillBallResponse>();
-                    onSuccess(/*TODO ballDiff*/default(int));
+                    MeteorInfo meteorInfo = StateManager.Instance.GetState<MeteorState>().meteorInfo;
+                    int beforeCount = (meteorInfo.userMeteorBall != null) ? meteorInfo.userMeteorBall.totalCount : 0;
+                    int afterCount = (response.userMeteorBall != null) ? response.userMeteorBall.totalCount : beforeCount;
+                    onSuccess(afterCount - beforeCount);
                 }
                 else
                 {

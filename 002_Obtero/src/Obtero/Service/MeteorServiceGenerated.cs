@@ -50,6 +50,18 @@ namespace Obtero.Service
 		);
 
 		/// <summary>
+		/// Entering again after an interruption (re-entry) or to resynchronise.
+		/// </summary>
+		public abstract void Enter(
+			int eventId,
+			long playerId,
+			bool reentryRequired,
+			bool withSync,
+			MeteorServiceGenerated.OnSuccessEnter onSuccess,
+			OnFailure onFailure
+		);
+
+		/// <summary>
 		/// The update, collect, refill, consume and drop-list calls all take the current meteor
 		/// result together with the event id.
 		/// </summary>
@@ -63,6 +75,17 @@ namespace Obtero.Service
 		public abstract void Collect(
 			MeteorResultData meteorResult,
 			int eventId,
+			MeteorServiceGenerated.OnSuccessCollect onSuccess,
+			OnFailure onFailure
+		);
+
+		/// <summary>
+		/// The same collect, without the loading display when showLoading is false.
+		/// </summary>
+		public abstract void Collect(
+			MeteorResultData meteorResult,
+			int eventId,
+			bool showLoading,
 			MeteorServiceGenerated.OnSuccessCollect onSuccess,
 			OnFailure onFailure
 		);

@@ -11,6 +11,27 @@ namespace Obtero.Service
 {
     public class PracticeRaidService : PracticeRaidServiceGenerated
     {
+        public PracticeState GetState()
+        {
+            PracticeState state = StateManager.Instance.GetState<PracticeState>();
+            if (state == null)
+            {
+                state = new PracticeState();
+                StateManager.Instance.SetState(state);
+            }
+            return state;
+        }
+
+        public void Detail(int eventId, Const.MinigameType minigameType, string practiceToken, bool isUseAmulet, OnSuccessDetail onSuccess, OnFailure onFailure)
+        {
+            Detail(eventId, minigameType, practiceToken, isUseAmulet ? 1 : 0, onSuccess, onFailure);
+        }
+
+        public void Attack(int? successCount, long userRaidId, Const.MinigameType minigameType, int damageDealt, int rawDamageDealt, bool isApplyBonusDamage, string practiceToken, bool isUseAmulet, OnSuccessAttack onSuccess, OnFailure onFailure)
+        {
+            Attack(successCount, userRaidId, minigameType, damageDealt, rawDamageDealt, isApplyBonusDamage, practiceToken, isUseAmulet ? 1 : 0, onSuccess, onFailure);
+        }
+
         public override void Detail(int eventId, Const.MinigameType minigameType, string practiceToken, int isUseAmulet, PracticeRaidServiceGenerated.OnSuccessDetail onSuccess, OnFailure onFailure)
         {
             PracticeRaidDetailRequest request = new PracticeRaidDetailRequest();

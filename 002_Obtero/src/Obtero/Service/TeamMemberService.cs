@@ -127,10 +127,10 @@ namespace Obtero.Service
             });
         }
 
-        public override void ChangeAdminUser(long targetUserId, OnSuccessChangeAdminUser onSuccess, OnFailure onFailure)
+        public override void ChangeAdminUser(long userId, OnSuccessChangeAdminUser onSuccess, OnFailure onFailure)
         {
             TeamMemberChangeAdminUserRequest request = new TeamMemberChangeAdminUserRequest();
-            request.parameters.Add("target_user_id", targetUserId);
+            request.parameters.Add("target_user_id", userId);
             ApplicationLogic.Instance.Execute(request, (metadata) =>
             {
                 if (metadata.isSuccess)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Beltelio.Logic.Backend;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Request;
@@ -28,6 +29,14 @@ namespace Obtero.Service
         public void PickupBoardListInfo(int? isPrivate, OnSuccessPickupBoardListInfo onSuccess, OnFailure onFailure)
         {
             PickupBoardListInfo(isPrivate, GetState().ignorePickupBoardIds, onSuccess, onFailure);
+        }
+
+        /// <summary>
+        /// Creates the chosen candidate team, with the syllable the candidates were searched by.
+        /// </summary>
+        public void Create(TeamCandidateInfo candidate, OnSuccessCreate onSuccess, OnFailure onFailure)
+        {
+            Create(candidate.teamId, candidate.teamNameId, candidate.teamNameNum, GetState().searchCandidateData.kana, candidate.blockId, onSuccess, onFailure);
         }
 
         public override void ChangeSyllable(string syllable, OnSuccessChangeSyllable onSuccess, OnFailure onFailure)

@@ -124,6 +124,11 @@ namespace Obtero.Service
         /// <param name="onSuccess">成功時のハンドラ</param>
         /// <param name="onFailure">失敗時のハンドラ</param>
         public abstract void TutorialGacha(int positionType, OnSuccessTutorialGacha onSuccess, OnFailure onFailure);
+
+        /// <summary>
+        /// The state of the first tutorial, kept while it runs.
+        /// </summary>
+        public abstract Obtero.Models.State.FirstTutorialState GetFirstTutorialState();
         #endregion
 
         /// <summary>

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using Beltelio.Logic.Backend;
+
+namespace Obtero.Models.Data.Request
+{
+	/// <summary>
+	/// Describes the GET call for the team's own farm appeal.
+	/// </summary>
+	public class TeamFarmAppealInfoRequest : AbstractRequest
+	{
+		public override string path
+		{
+			get
+			{
+				return "farm/appeal_board/appeal_info";
+			}
+		}
+		public override BackendRequest.RequestMethod requestMethod
+		{
+			get
+			{
+				return BackendRequest.RequestMethod.GET;
+			}
+		}
+		private Dictionary<string, AbstractRequest.Requirement> _parameterKeys;
+		public override Dictionary<string, AbstractRequest.Requirement> parameterKeys
+		{
+			get
+			{
+				if (this._parameterKeys != null)
+				{
+					return this._parameterKeys;
+				}
+				this._parameterKeys = new Dictionary<string, AbstractRequest.Requirement>();
+				this._parameterKeys.Add("session", AbstractRequest.Requirement.Required);
+				return this._parameterKeys;
+			}
+		}
+		public override bool isSignatureRequired
+		{
+			get
+			{
+				return false;
+			}
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using Beltelio.Logic.Backend;
+
+namespace Obtero.Models.Data.Request
+{
+	/// <summary>
+	/// Describes the POST call that transfers to the farm team given by team_id.
+	/// </summary>
+	public class TeamFarmTransferRequest : AbstractRequest
+	{
+		public override string path
+		{
+			get
+			{
+				return "farm/transfer";
+			}
+		}
+		public override BackendRequest.RequestMethod requestMethod
+		{
+			get
+			{
+				return BackendRequest.RequestMethod.POST;
+			}
+		}
+		private Dictionary<string, AbstractRequest.Requirement> _parameterKeys;
+		public override Dictionary<string, AbstractRequest.Requirement> parameterKeys
+		{
+			get
+			{
+				if (this._parameterKeys != null)
+				{
+					return this._parameterKeys;
+				}
+				this._parameterKeys = new Dictionary<string, AbstractRequest.Requirement>();
+				this._parameterKeys.Add("session", AbstractRequest.Requirement.Required);
+				this._parameterKeys.Add("team_id", AbstractRequest.Requirement.Required);
+				return this._parameterKeys;
+			}
+		}
+		public override bool isSignatureRequired
+		{
+			get
+			{
+				return false;
+			}
+		}
+	}
+}
