@@ -120,7 +120,7 @@ public class GachaSelectScene : SceneRoot
             // tutorial and moves to MyPageScene.
             if (gachaTutorialState.isDrawAfter)
             {
-                var charMaker = new Obtero.Models.Data.CharacterStoryMaker(generationId: 117, charType: Obtero.Const.CharacterType.Npc, standing: Obtero.Const.CharacterStanding.Left);
+                var charMaker = new Obtero.Models.Data.CharacterStoryMaker(characterId: 117, characterType: Obtero.Const.CharacterType.Npc, characterStanding: Obtero.Const.CharacterStanding.Left);
                 charMaker.AddSerif(serif: Localization.instance.Get("tut_serif_gacha_draw_after_1"), expression: Obtero.Const.CharacterExpression.Anger);
                 charMaker.AddSerif(serif: Localization.instance.Get("tut_serif_gacha_draw_after_2"), expression: Obtero.Const.CharacterExpression.Joy);
                 var storyData = charMaker.GetStoryData();

@@ -6,6 +6,7 @@ using Obtero.Service;
 using static Obtero.Const;
 using Obtero.Logic;
 using Obtero.Models.Data;
+using Obtero;
 
 public class PlayerRankingScene : SceneRoot
 {
