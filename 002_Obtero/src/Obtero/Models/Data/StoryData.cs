@@ -21,13 +21,13 @@ namespace Obtero.Models.Data
 		{
 		}
 
-		public static StoryData CreateStory(string serif, int characterId, Const.CharacterType characterType, Const.CharacterStanding standing = Const.CharacterStanding.Left, Const.CharacterExpression expression = Const.CharacterExpression.Normal)
+		public static StoryData CreateStory(string serif, int characterId, Const.CharacterType characterType = Const.CharacterType.Cutie, Const.CharacterStanding standing = Const.CharacterStanding.Left, Const.CharacterExpression expression = Const.CharacterExpression.Normal)
 		{
 			return CreateStory(new string[] { serif }, characterId, characterType, standing, expression);
 		}
 
 		/// <summary>One line per text, all spoken by the same character.</summary>
-		public static StoryData CreateStory(string[] serifs, int characterId, Const.CharacterType characterType, Const.CharacterStanding standing = Const.CharacterStanding.Left, Const.CharacterExpression expression = Const.CharacterExpression.Normal)
+		public static StoryData CreateStory(string[] serifs, int characterId, Const.CharacterType characterType = Const.CharacterType.Cutie, Const.CharacterStanding standing = Const.CharacterStanding.Left, Const.CharacterExpression expression = Const.CharacterExpression.Normal)
 		{
 			var story = new StoryData();
 			story.storySerifs = new List<StorySerifLargeData>();
