@@ -93,7 +93,7 @@ public class GachaDrawAnimation : Beltelio.Scene.BaseScript
     /// </summary>
     public int SortGameItem(Obtero.Models.Data.GachaGameItemData a, Obtero.Models.Data.GachaGameItemData b)
     {
-        var result = Obtero.Util.SortUtil.CompareInt(
+        var result = SortUtil.CompareInt(
             a.GetGameItemData().grade,
             b.GetGameItemData().grade,
             Obtero.Const.SortOrder.Descending);
@@ -104,7 +104,7 @@ public class GachaDrawAnimation : Beltelio.Scene.BaseScript
             return a.isFeatured ? 1 : -1;
         }
 
-        result = Obtero.Util.SortUtil.CompareInt(
+        result = SortUtil.CompareInt(
             a.gameItemId,
             b.gameItemId,
             Obtero.Const.SortOrder.Ascending);

@@ -54,7 +54,7 @@ public class MyPageScene : SceneRoot
 	private void CallMyPage (Action onComplete, bool isRetry = false)
 	{
 		MyPageServiceGenerated.New ().MyPage (
-			Config.osType, !MyUserData.Instance.shownTodayNews,
+			Obtero.Config.osType, !MyUserData.Instance.shownTodayNews,
 			(MyPageResponse content) => {//on success
 			// The duel check runs only on the first attempt; a retry accepts the response as is,
 			// so at most two requests are made.
@@ -171,7 +171,7 @@ public class MyPageScene : SceneRoot
 					return;
 				}
 				MyPageServiceGenerated.New ().MyPage (
-					Config.osType, !MyUserData.Instance.shownTodayNews,
+					Obtero.Config.osType, !MyUserData.Instance.shownTodayNews,
 					(MyPageResponse content) => {//on success
 						LoadingManager.Instance.DisplayLoading ();
 						mypageScene = SceneManager.Instance.GetActiveScene<MyPageMainScene> ();
