@@ -172,6 +172,7 @@ public enum ErrorId {
     CommonSerialCampaignOverMaxUsableCount  = 22013,
     CommonSerialCampaignUsedCode            = 22014,
     CollaboCampaignUsedCode             = 23002,
+    IncentiveAlreadyReceived            = 23003,  // the collaboration incentive was already received
     CollaboCampaignInvalidCode          = 23004,
     PositionWishAlreadySelect           = 24001,
     EventOutOfDate                      = 28001,
