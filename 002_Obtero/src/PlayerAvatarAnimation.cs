@@ -124,6 +124,16 @@ public class PlayerAvatarAnimation : BaseAvatarAnimation {
 	private const string _gameAtlasName = "PlayerAvatarGame";
 	private const string _protectorAtlasName = "PlayerAvatarProtector";
 
+	// A face fixed for the avatar, numbered as BaseAvatarAnimation.Face; NoneFace fixes none.
+	public enum FaceComponent {
+		NoneFace = 0,
+		Normal = 1,
+		ClosedEye,
+		Smiley,
+		Sad,
+		Angry
+	}
+
 	public enum AnimationName {
 		ActiveSkill,
 		ActiveSkillCharge,
