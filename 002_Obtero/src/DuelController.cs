@@ -259,7 +259,7 @@ public class DuelController : BaseScript
         int eventId = (int)_state.eventId;
         // PitchingDuel uses the WinsWipe explanation and every other type uses PointsDuel; each is
         // shown once per event id.
-        TutorialManager.Explanation explanation = _state.currentMinigameType == MinigameType.PitchingDuel ? TutorialManager.Explanation.WinsWipe : TutorialManager.Explanation.PointsDuel;
+        TutorialManager.Explanation explanation = _state.currentMinigameType == MinigameType.PitchingDuel ? TutorialManager.Explanation.MinigameDuelPitching : TutorialManager.Explanation.Duel;
         bool hadReadExplanation = TutorialManager.Instance.HasReadExplanation(eventId, explanation);
         if ( !hadReadExplanation )
         {
@@ -628,7 +628,7 @@ public class DuelController : BaseScript
 
     public void PlayBGM() {
         // Bgm307 while the bonus points are at max, Bgm306 otherwise.
-        BgmId bgmId = _state.IsBonusTimePointMax() ? BgmId.Bgm307 : BgmId.Bgm306;
+        BgmId bgmId = _state.IsBonusTimePointMax() ? BgmId.DuelBonusTime : BgmId.DuelStage;
         SoundManager.Instance.PlayBGM(bgmId);
     }
 

@@ -50,6 +50,25 @@ public class EventRewardAccessListItem : ListItemBase
         }
     }
 
+    /// <summary>The category of a row of the reward catalogue (1 is the title, 5 the pick-up marker).</summary>
+    private enum RewardListType
+    {
+        ITEM = 2,
+        NAME = 3,
+        DESCRIPTION = 4,
+    }
+
+    /// <summary>The background of a reward's icon.</summary>
+    private enum IconType
+    {
+        Normal = 1,
+        Gold = 2,
+        Blue = 3,
+        Green = 4,
+        Pink = 5,
+        Red = 6,
+    }
+
     private EventRewardAccessListItemParam _param;
 
     [SerializeField]
@@ -209,10 +228,10 @@ public class EventRewardAccessListItem : ListItemBase
         case (int)Obtero.Const.ProductType.Item:
             icon.SetItemData(id, 1);
         break;
-        case (int)Obtero.Const.ProductType.HeldGameItem:
+        case (int)Obtero.Const.ProductType.GameItem:
             icon.SetGameItemData(id);
         break;
-        case (int)Obtero.Const.ProductType.SpecialTicket:
+        case (int)Obtero.Const.ProductType.GachaVoucher:
             icon.SetGachaVoucherData(id);
         break;
         case (int)Obtero.Const.ProductType.Medal:
@@ -224,16 +243,16 @@ public class EventRewardAccessListItem : ListItemBase
         case (int)Obtero.Const.ProductType.Avatar:
             icon.SetAvatarData(id);
         break;
-        case (int)Obtero.Const.ProductType.CutieCureItem:
+        case (int)Obtero.Const.ProductType.CutieCure:
             icon.SetCutieCureItemData(id, 1);
         break;
-        case (int)Obtero.Const.ProductType.CutieCureItemAuto:
+        case (int)Obtero.Const.ProductType.CutieGrowth:
             icon.SetCutieGrowthItemData(id, 1);
         break;
-        case (int)Obtero.Const.ProductType.CutieApEnhancementItem:
+        case (int)Obtero.Const.ProductType.CutieUtility:
             icon.SetCutieUtilityItemData(id, 1);
         break;
-        case (int)Obtero.Const.ProductType.SkillBook:
+        case (int)Obtero.Const.ProductType.Skillbook:
             icon.SetSkillBookData(id, false);
         break;
         case (int)Obtero.Const.ProductType.Cutie:
