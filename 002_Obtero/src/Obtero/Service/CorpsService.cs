@@ -32,6 +32,10 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    CorpsEnterResponse response = metadata.backendResult.responseObject.GetContent<CorpsEnterResponse>();
+                    CorpsState state = GetState();
+                    state.stageBackgroundId = response.stageBackgroundId;
+                    state.corpsInfo.userEventPoints = response.userEventPoints;
                     onSuccess();
                 }
                 else
@@ -51,6 +55,18 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    CorpsPrepareStartResponse response = metadata.backendResult.responseObject.GetContent<CorpsPrepareStartResponse>();
+                    CorpsInfo corpsInfo = GetState().corpsInfo;
+                    corpsInfo.teamCorpsRaidEnemy = response.teamCorpsRaidEnemy;
+                    corpsInfo.beforeTeamCorpsRaidEnemy = response.teamCorpsRaidEnemy;
+                    corpsInfo.corpsToken = response.corpsToken;
+                    corpsInfo.startStory = response.startStory;
+                    corpsInfo.remainInvokeKillingBlowCount = response.remainInvokeKillingBlowCount;
+                    corpsInfo.invokeKillingBlowCount = 0;
+                    corpsInfo.rankingBefore = response.eventUserRanking;
+                    corpsInfo.teamRanking = response.eventTeamRanking;
+                    corpsInfo.userEventPoints = response.userEventPoints;
+                    corpsInfo.teamEventPoints = response.teamEventPoints;
                     onSuccess();
                 }
                 else
@@ -69,6 +85,9 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    CorpsStartResponse response = metadata.backendResult.responseObject.GetContent<CorpsStartResponse>();
+                    GetState().isStarted = true;
+                    MyUserData.Instance.UpdatePhysical(response.currentPhysical, response.physicalUpdatedAt);
                     onSuccess();
                 }
                 else
@@ -91,6 +110,27 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    CorpsCompleteResponse response = metadata.backendResult.responseObject.GetContent<CorpsCompleteResponse>();
+                    CorpsState state = GetState();
+                    CorpsInfo corpsInfo = state.corpsInfo;
+                    state.beforePlayer = state.player;
+                    if (response.player != null)
+                    {
+                        state.player = response.player;
+                        MyUserData.Instance.UpdatePlayer(response.player);
+                    }
+                    corpsInfo.afterTeamCorpsRaidEnemy = response.teamCorpsRaidEnemy;
+                    corpsInfo.isDestroyUser = response.isDestroy;
+                    corpsInfo.userGifts = response.userGifts;
+                    corpsInfo.rankingAfter = response.eventUserRanking;
+                    corpsInfo.teamRankingAfter = response.eventTeamRanking;
+                    corpsInfo.UpdateUserEventPoints(response.userEventPoints);
+                    corpsInfo.UpdateTeamEventPoints(response.teamEventPoints);
+                    corpsInfo.completeStory = response.finishStory;
+                    if (response.userItems != null)
+                    {
+                        MyUserData.Instance.UpdateUserItemData(response.userItems);
+                    }
                     onSuccess();
                 }
                 else

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Beltelio.Logic.Backend;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Request;
@@ -43,6 +44,17 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    PracticeRaidDetailResponse response = metadata.backendResult.responseObject.GetContent<PracticeRaidDetailResponse>();
+                    PracticeState state = GetState();
+                    PracticeRaidInfo raidInfo = state.raidInfo ?? new PracticeRaidInfo();
+                    raidInfo.eventId = eventId;
+                    raidInfo.userRaid = response.userRaid;
+                    raidInfo.bonusDamage = response.bonusDamage;
+                    raidInfo.adjustPercentage = response.adjustPercentage.HasValue ? response.adjustPercentage.Value : 0;
+                    raidInfo.userEventPoints = response.userEventPoints;
+                    raidInfo.rankingBefore = response.eventUserRanking;
+                    raidInfo.startStory = response.story;
+                    state.raidInfo = raidInfo;
                     onSuccess();
                 }
                 else
@@ -52,6 +64,10 @@ namespace Obtero.Service
             });
         }
 
+        /// <summary>
+        /// The request is kept in the raid state until the server has taken it, so an attack cut
+        /// off by an interruption is sent again as it was.
+        /// </summary>
         public override void Attack(int? successCount, long userRaidId, Const.MinigameType minigameType, int damageDealt, int rawDamageDealt, bool isApplyBonusDamage, string practiceToken, int isUseAmulet, PracticeRaidServiceGenerated.OnSuccessAttack onSuccess, OnFailure onFailure)
         {
             PracticeRaidAttackRequest request = new PracticeRaidAttackRequest();
@@ -66,10 +82,28 @@ namespace Obtero.Service
             request.parameters.Add("is_apply_bonus_damage", isApplyBonusDamage ? 1 : 0);
             request.parameters.Add("practice_token", practiceToken);
             request.parameters.Add("is_use_amulet", isUseAmulet);
+            GetState().raidInfo.raidAttackRequest = request;
+            Attack(request, onSuccess, onFailure);
+        }
+
+        public void Attack(PracticeRaidAttackRequest request, OnSuccessAttack onSuccess, OnFailure onFailure)
+        {
             ApplicationLogic.Instance.Execute(request, (metadata) =>
             {
                 if (metadata.isSuccess)
                 {
+                    PracticeRaidAttackResponse response = metadata.backendResult.responseObject.GetContent<PracticeRaidAttackResponse>();
+                    PracticeRaidInfo raidInfo = GetState().raidInfo;
+                    raidInfo.raidAttackRequest = null;
+                    raidInfo.userRaidAfter = response.userRaid;
+                    raidInfo.encountStory = response.encountStory;
+                    raidInfo.completeStory = response.story;
+                    raidInfo.rankingAfter = response.eventUserRanking;
+                    raidInfo.UpdateUserEventPoints(response.userEventPoints);
+                    if (response.userItems != null)
+                    {
+                        MyUserData.Instance.UpdateUserItemData(response.userItems);
+                    }
                     onSuccess();
                 }
                 else
