@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Beltelio.Logic.Backend;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Request;
@@ -19,6 +20,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    CutieChangeResponse response = metadata.backendResult.responseObject.GetContent<CutieChangeResponse>();
+                    MyUserData.Instance.UpdateCutieChangeInfo(response.cutieChangeInfo);
                     onSuccess();
                 }
                 else
@@ -36,6 +39,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    CutieGrowthItemConsumeResponse response = metadata.backendResult.responseObject.GetContent<CutieGrowthItemConsumeResponse>();
+                    MyUserData.Instance.UpdateUserCutieGrowthItemProgress(response.userCutieGrowthItemProgress);
                     onSuccess();
                 }
                 else
@@ -52,6 +57,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    CutieGrowthItemCancelResponse response = metadata.backendResult.responseObject.GetContent<CutieGrowthItemCancelResponse>();
+                    MyUserData.Instance.UpdateUserCutieGrowthItemProgress(response.userCutieGrowthItemProgress);
                     onSuccess();
                 }
                 else
@@ -112,6 +119,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    CutieCureItemConsumeResponse response = metadata.backendResult.responseObject.GetContent<CutieCureItemConsumeResponse>();
+                    MyUserData.Instance.UpdateUserCutieGrowthItemProgress(response.userCutieGrowthItemProgress);
                     onSuccess();
                 }
                 else

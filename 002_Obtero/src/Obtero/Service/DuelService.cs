@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Beltelio.Logic.Backend;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Request;
@@ -171,6 +172,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DuelStartResponse response = metadata.backendResult.responseObject.GetContent<DuelStartResponse>();
+                    MyUserData.Instance.UpdatePhysical(response.currentPhysical, response.physicalUpdatedAt);
                     onSuccess();
                 }
                 else

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Beltelio.Logic.Backend;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Request;
@@ -59,6 +60,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DungeonStartResponse response = metadata.backendResult.responseObject.GetContent<DungeonStartResponse>();
+                    MyUserData.Instance.UpdatePhysical(response.currentPhysical, response.physicalUpdatedAt);
                     onSuccess();
                 }
                 else
@@ -152,6 +155,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DungeonReviveResponse response = metadata.backendResult.responseObject.GetContent<DungeonReviveResponse>();
+                    MyUserData.Instance.UpdatePhysical(response.currentPhysical, response.physicalUpdatedAt);
                     onSuccess();
                 }
                 else

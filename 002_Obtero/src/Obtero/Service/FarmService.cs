@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Beltelio.Logic.Backend;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Request;
@@ -21,6 +22,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    FarmSearchByQuestionnaireResponse response = metadata.backendResult.responseObject.GetContent<FarmSearchByQuestionnaireResponse>();
+                    TeamAppealBoardServiceGenerated.New().GetState().farmTeamAppealBoards = response.teamAppealInfos;
                     onSuccess();
                 }
                 else

@@ -21,7 +21,7 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     TeamMemberRankingListResponse response = metadata.backendResult.responseObject.GetContent<TeamMemberRankingListResponse>();
-                    onSuccess(/*TODO positionType*/default(int), response.teamMemberRankings);
+                    onSuccess(positionType, response.teamMemberRankings);
                 }
                 else
                 {
