@@ -28,7 +28,11 @@ namespace UnityEngine
 		public static bool isMobilePlatform { get { return true; } }
 		public static string persistentDataPath { get { return EngineHost.PersistentDataPath; } }
 		public static string temporaryCachePath { get { return EngineHost.TemporaryCachePath; } }
-		public static string streamingAssetsPath { get { return EngineHost.StreamingAssetsPath; } }
+		// As on Android, a jar:file:// url (read it with WWW) of the folder the host names.
+		public static string streamingAssetsPath
+		{
+			get { return string.IsNullOrEmpty(EngineHost.StreamingAssetsPath) ? "" : "jar:file://" + EngineHost.StreamingAssetsPath.Replace('\\', '/'); }
+		}
 		public static string dataPath { get { return EngineHost.DataPath; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool runInBackground { get; set; }
@@ -63,7 +67,7 @@ namespace UnityEngine
 		void Log(LogType logType, object message);
 	}
 
-	public class Logger : ILogger
+	internal sealed class Logger : ILogger
 	{
 		public bool logEnabled { get; set; } = true;
 		public LogType filterLogType { get; set; } = LogType.Log;
@@ -84,6 +88,12 @@ namespace UnityEngine
 			string text = exception.GetType().FullName + ": " + exception.Message;
 			Write(LogType.Exception, text + Environment.NewLine + exception.StackTrace);
 			Application.RaiseLog(text, exception.StackTrace ?? "", LogType.Exception);
+		}
+		// The engine's own messages (as Unity's native log): shown and reported whether or not logging is enabled.
+		internal void Native(LogType t, string text, string stack)
+		{
+			Write(t, t == LogType.Exception && stack != "" ? text + Environment.NewLine + stack : text);
+			Application.RaiseLog(text, stack, t);
 		}
 		static void Write(LogType t, string text)
 		{
@@ -114,6 +124,8 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void Break() { }
+		internal static void EngineLog(LogType type, object message) { s_logger.Native(type, message == null ? "Null" : message.ToString(), ""); }
+		internal static void EngineException(Exception e) { s_logger.Native(LogType.Exception, e.GetType().FullName + ": " + e.Message, e.StackTrace ?? ""); }
 		internal static void ResetLogger() { s_logger.logEnabled = true; s_logger.filterLogType = LogType.Log; }
 	}
 
