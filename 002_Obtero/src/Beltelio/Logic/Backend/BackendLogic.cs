@@ -137,14 +137,30 @@ namespace Beltelio.Logic.Backend
 				}
 			}
 
+			// A callback that throws is logged, as Unity logs an exception out of Update, and the
+			// others still run.
 			foreach (var pending in finished)
 			{
-				pending.onSendComplete(pending.result);
+				try
+				{
+					pending.onSendComplete(pending.result);
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
 			}
 
 			foreach (var action in actions)
 			{
-				action();
+				try
+				{
+					action();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
 			}
 		}
 

@@ -129,18 +129,20 @@ namespace Beltelio.Logic.Backend
 				}
 			}
 			
+			// The status is read before Close, which disposes the response.
+			var statusCode = httpWebResponse.StatusCode;
 			requestStream.Close ();
 			httpWebResponse.Close();
 
 			// Bad response
-			if(httpWebResponse.StatusCode != HttpStatusCode.OK)
+			if(statusCode != HttpStatusCode.OK)
 			{
 				// Any status besides 200, such as 204, is also reported as ConnectionFailed.
-				onSendComplete(BackendResult.CreateError(BackendResult.Error.ConnectionFailed, (int)httpWebResponse.StatusCode, responseHeaders: responseHeaders));
+				onSendComplete(BackendResult.CreateError(BackendResult.Error.ConnectionFailed, (int)statusCode, responseHeaders: responseHeaders));
 				return;
 			}
 			
-			BackendResult backendResult = BackendResult.CreateSuccess((int)httpWebResponse.StatusCode, responseHeaders: responseHeaders);
+			BackendResult backendResult = BackendResult.CreateSuccess((int)statusCode, responseHeaders: responseHeaders);
 			
 			backendResult.responseText = responseData;
 			
@@ -163,7 +165,7 @@ namespace Beltelio.Logic.Backend
 				if(isParseFailed)
 				{
 					// The raw response text is not carried into this error result.
-					onSendComplete(BackendResult.CreateError(BackendResult.Error.InvalidJson, (int)httpWebResponse.StatusCode, responseHeaders: responseHeaders));
+					onSendComplete(BackendResult.CreateError(BackendResult.Error.InvalidJson, (int)statusCode, responseHeaders: responseHeaders));
 				}
 				else
 				{
