@@ -147,7 +147,7 @@ namespace Beltelio.Logic.Backend
 				}
 				catch (Exception e)
 				{
-					Debug.LogException(e);
+					UnityEngine.Debug.LogException(e);
 				}
 			}
 
@@ -159,7 +159,7 @@ namespace Beltelio.Logic.Backend
 				}
 				catch (Exception e)
 				{
-					Debug.LogException(e);
+					UnityEngine.Debug.LogException(e);
 				}
 			}
 		}
