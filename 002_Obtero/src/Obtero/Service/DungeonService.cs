@@ -12,6 +12,17 @@ namespace Obtero.Service
 {
     public class DungeonService : DungeonServiceGenerated
     {
+        public DungeonState GetState()
+        {
+            DungeonState state = StateManager.Instance.GetState<DungeonState>();
+            if (state == null)
+            {
+                state = new DungeonState();
+                StateManager.Instance.SetState(state);
+            }
+            return state;
+        }
+
         public override void Enter(int eventId, long playerId, OnSuccessEnter onSuccess, OnFailure onFailure)
         {
             DungeonEnterRequest request = new DungeonEnterRequest();
@@ -21,6 +32,19 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DungeonEnterResponse response = metadata.backendResult.responseObject.GetContent<DungeonEnterResponse>();
+                    DungeonState state = GetState();
+                    state.dungeonPlayer = response.dungeonPlayer;
+                    state.revivalNeedPhysical = response.revivalNeedPhysical;
+                    state.dungeonInfo.canEnterMaxFloor = response.maxFloorNum;
+                    state.hasBossInMaxFloor = response.isBossFloor;
+                    state.floorType = response.floorType;
+                    state.dungeonInfo.userEventPoints = response.userEventPoints;
+                    state.gameItemBpRatio = response.gameItemBpRatio;
+                    state.bpUpGameItemId = response.bpRatioGameItemID;
+                    state.gameItemComboRatio = response.gameItemComboRatio;
+                    state.comboGameItemId = response.comboRatioGameItemID;
+                    state.bpBreakRatio = response.breakGaugeBpRatio;
                     onSuccess();
                 }
                 else
@@ -42,6 +66,22 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DungeonPrepareStartResponse response = metadata.backendResult.responseObject.GetContent<DungeonPrepareStartResponse>();
+                    DungeonState state = GetState();
+                    DungeonInfo dungeonInfo = state.dungeonInfo;
+                    dungeonInfo.dungeonToken = response.token;
+                    dungeonInfo.floorBattleDatas = response.floorBattles;
+                    dungeonInfo.totalBattleNumber = response.battleNumber;
+                    dungeonInfo.bossBattleStory = response.bossBattleStory;
+                    dungeonInfo.rankingBefore = response.eventUserRanking;
+                    dungeonInfo.teamRanking = response.eventTeamRanking;
+                    dungeonInfo.beforeFloorRanking = response.dungeonFloorRanking;
+                    state.gameItemBpRatio = response.gameItemBpRatio;
+                    state.bpUpGameItemId = response.bpRatioGameItemID;
+                    state.gameItemComboRatio = response.gameItemComboRatio;
+                    state.comboGameItemId = response.comboRatioGameItemID;
+                    state.allyCheerRatio = response.allyPlayerBpRatio;
+                    state.bpBreakRatio = response.breakGaugeBpRatio;
                     onSuccess();
                 }
                 else
@@ -80,6 +120,26 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DungeonCompleteResponse response = metadata.backendResult.responseObject.GetContent<DungeonCompleteResponse>();
+                    DungeonState state = GetState();
+                    DungeonInfo dungeonInfo = state.dungeonInfo;
+                    state.dungeonPlayer = response.dungeonPlayer;
+                    state.dropItemList = response.dungeonDropItems;
+                    state.gameItemExperience = response.gameItemExperience;
+                    state.hasBossInMaxFloor = response.isBossFloor;
+                    dungeonInfo.canEnterMaxFloor = response.maxFloorNum;
+                    dungeonInfo.rankingAfter = response.eventUserRanking;
+                    dungeonInfo.teamRankingAfter = response.eventTeamRanking;
+                    dungeonInfo.afterFloorRanking = response.dungeonFloorRanking;
+                    dungeonInfo.UpdateUserEventPoints(response.userEventPoints);
+                    if (response.player != null)
+                    {
+                        MyUserData.Instance.UpdatePlayer(response.player);
+                    }
+                    if (response.userTutorialPhase != null)
+                    {
+                        MyUserData.Instance.userTutorialPhase = response.userTutorialPhase;
+                    }
                     onSuccess();
                 }
                 else
@@ -137,6 +197,10 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DungeonPrepareReviveResponse response = metadata.backendResult.responseObject.GetContent<DungeonPrepareReviveResponse>();
+                    DungeonInfo dungeonInfo = GetState().dungeonInfo;
+                    dungeonInfo.dungeonToken = response.token;
+                    dungeonInfo.floorBattleDatas = response.floorBattles;
                     onSuccess();
                 }
                 else
