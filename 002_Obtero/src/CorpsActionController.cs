@@ -15,7 +15,6 @@ public class CorpsActionController : BaseScript
 	[SerializeField]
 	private float _actionInterval = 0.3f;
 
-	private CorpsController _corpsController;
 	private CorpsEnemyController _enemyController;
 	private CorpsAllyController _allyController;
 	private readonly HashSet<long> _playedActionIds = new HashSet<long>();
@@ -26,7 +25,6 @@ public class CorpsActionController : BaseScript
 
 	public void Setup(CorpsController corpsController, CorpsEnemyController enemyController, CorpsAllyController allyController)
 	{
-		_corpsController = corpsController;
 		_enemyController = enemyController;
 		_allyController = allyController;
 		_playedActionIds.Clear();
