@@ -54,7 +54,7 @@ public class MyPageScene : SceneRoot
 	private void CallMyPage (Action onComplete, bool isRetry = false)
 	{
 		MyPageServiceGenerated.New ().MyPage (
-			Config.osType, !MyUserData.Instance.shownTodayNews,
+			Obtero.Config.osType, !MyUserData.Instance.shownTodayNews,
 			(MyPageResponse content) => {//on success
 			// The duel check runs only on the first attempt; a retry accepts the response as is,
 			// so at most two requests are made.
@@ -86,7 +86,7 @@ public class MyPageScene : SceneRoot
 				    && 0 < content.bonuses [0].loginBonuses.Count) {//login bonuse
 				LoginCampaignLargeData campaignData = MasterDataManager.GetLoginCampaign (content.bonuses [0].userLogin.loginCampaignId);
 					// An unknown campaign id (null master data) is treated like a Simple campaign.
-					if (campaignData == null || campaignData.type == LoginCampaignLargeData.LoginCampaignType.Simple) {
+					if (campaignData == null || campaignData.type == (int)LoginCampaignLargeData.LoginCampaignType.Normal) {
 						if (content.cumulativeLoginBonus == null || content.cumulativeLoginBonus.cumulativeLoginBonus == null) {
 							SceneManager.Instance.AddScene<LoginBonusScene> (null, p: content);
 						} else {
@@ -171,7 +171,7 @@ public class MyPageScene : SceneRoot
 					return;
 				}
 				MyPageServiceGenerated.New ().MyPage (
-					Config.osType, !MyUserData.Instance.shownTodayNews,
+					Obtero.Config.osType, !MyUserData.Instance.shownTodayNews,
 					(MyPageResponse content) => {//on success
 						LoadingManager.Instance.DisplayLoading ();
 						mypageScene = SceneManager.Instance.GetActiveScene<MyPageMainScene> ();
@@ -183,7 +183,7 @@ public class MyPageScene : SceneRoot
 						if (content.bonuses != null && content.bonuses.Count > 0 
 						    && 0 < content.bonuses [0].loginBonuses.Count) {//login bonuse
 							LoginCampaignLargeData campaignData = MasterDataManager.GetLoginCampaign (content.bonuses [0].userLogin.loginCampaignId);
-							if (campaignData == null || campaignData.type == LoginCampaignLargeData.LoginCampaignType.Simple) {
+							if (campaignData == null || campaignData.type == (int)LoginCampaignLargeData.LoginCampaignType.Normal) {
 								if (content.cumulativeLoginBonus == null || content.cumulativeLoginBonus.cumulativeLoginBonus == null) {
 									SceneManager.Instance.AddScene<LoginBonusScene> (delegate {
 										LoadingManager.Instance.HideLoading ();

@@ -1,7 +1,7 @@
 namespace Beltelio.Build
 {
     /// <summary>
-	/// Marks a build preference as one for the advertising id; it asks for no settings of its own.
+    /// Marks a build that includes the advertising id plugin; it has no settings of its own.
     /// </summary>
     public interface AdvertisingIdPreference : ISuitePreference
     {

@@ -1,7 +1,7 @@
 namespace Beltelio.Build
 {
     /// <summary>
-	/// Marks a build preference as one for Android push notifications (GCM); it asks for no settings of its own.
+    /// Marks a build that includes the Android push notification (GCM) plugin; it has no settings of its own.
     /// </summary>
     public interface AndroidGCMNotificationPreference : ISuitePreference
     {

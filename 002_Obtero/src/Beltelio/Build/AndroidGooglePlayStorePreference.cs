@@ -1,7 +1,7 @@
 namespace Beltelio.Build
 {
     /// <summary>
-	/// Marks a build preference as one for the Google Play store; it asks for no settings of its own.
+    /// Marks a build that includes the Google Play store billing plugin; it has no settings of its own.
     /// </summary>
     public interface AndroidGooglePlayStorePreference : ISuitePreference
     {

@@ -1,7 +1,7 @@
 namespace Beltelio.Build
 {
     /// <summary>
-	/// Marks a build preference as one for Android local notifications; it asks for no settings of its own.
+    /// Marks a build that includes the Android local notification plugin; it has no settings of its own.
     /// </summary>
     public interface AndroidLocalNotificationPreference : ISuitePreference
     {

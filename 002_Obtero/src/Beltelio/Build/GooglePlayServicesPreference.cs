@@ -1,7 +1,7 @@
 namespace Beltelio.Build
 {
     /// <summary>
-	/// Marks a build preference as one for Google Play services; it asks for no settings of its own.
+    /// Marks a build that includes the Google Play services plugin; it has no settings of its own.
     /// </summary>
     public interface GooglePlayServicesPreference : ISuitePreference
     {

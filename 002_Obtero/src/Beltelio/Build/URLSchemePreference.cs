@@ -1,7 +1,7 @@
 namespace Beltelio.Build
 {
     /// <summary>
-	/// Marks a build preference as one for the URL scheme the application opens with; it asks for no settings of its own.
+    /// Marks a build that includes the URL scheme plugin; it has no settings of its own.
     /// </summary>
     public interface URLSchemePreference : ISuitePreference
     {

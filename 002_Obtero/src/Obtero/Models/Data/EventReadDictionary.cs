@@ -3,70 +3,70 @@ using System.Collections.Generic;
 namespace Obtero.Models.Data
 {
 	/// <summary>
-	/// The event stories read, per event id, persisted under one key. Unlike ReadDataDictionary it
-	/// saves on every Read: callers change an item they got from here and hand the same item back.
+	/// The event stories read, by event id, persisted under one key; every change that alters the
+	/// set is saved at once (like ReadData, for items instead of ids).
 	/// </summary>
 	public class EventReadDictionary : IExportable
 	{
 		private string _key;
-		/// <summary>Public so the JSON exporter writes it.</summary>
-		public Dictionary<long, EventReadItem> dictReadId = new Dictionary<long, EventReadItem>();
+		/// <summary>
+		/// Public so the JSON exporter can serialize it; callers should use the methods so changes
+		/// get saved.
+		/// </summary>
+		public Dictionary<int, EventReadItem> readItems = new Dictionary<int, EventReadItem>();
 
 		public EventReadDictionary()
 		{
 		}
 
-		/// <summary>The item of the event, or notFound when the event has none.</summary>
-		public EventReadItem GetRead(int id, EventReadItem notFound)
+		/// <summary>The item recorded for the id, or defaultItem when there is none.</summary>
+		public EventReadItem GetRead(int id, EventReadItem defaultItem)
 		{
 			EventReadItem item;
-			return dictReadId.TryGetValue(id, out item) ? item : notFound;
+			return readItems.TryGetValue(id, out item) ? item : defaultItem;
 		}
 
+		/// <summary>Records the item for the id and saves.</summary>
 		public void Read(int id, EventReadItem item)
 		{
-			dictReadId[id] = item;
+			readItems[id] = item;
 			Save();
 		}
 
 		public void Unread(int id)
 		{
-			if (dictReadId.Remove(id))
-			{
+			if (readItems.Remove(id)) {
 				Save();
 			}
 		}
 
 		public void UnreadAll()
 		{
-			if (dictReadId.Count > 0)
-			{
-				dictReadId.Clear();
+			if (readItems.Count > 0) {
+				readItems.Clear();
 				Save();
 			}
 		}
 
 		/// <summary>
-		/// A missing or unreadable file gives an empty dictionary; the key is set after the import
-		/// so saves go back to the same file.
+		/// A missing or unreadable file yields an empty set; the key is set after import so Save
+		/// writes back to the same file.
 		/// </summary>
 		public static EventReadDictionary Load(string key)
 		{
 			EventReadDictionary data = null;
-			if (JsonExporter.ExistsRotateJsonFile(key))
-			{
-				try
-				{
+			if (JsonExporter.ExistsRotateJsonFile(key)) {
+				try {
 					data = JsonExporter.ImportJsonFileWithRotate<EventReadDictionary>(key);
-				}
-				catch
-				{
+				} catch {
 				}
 			}
 
-			if (data == null)
-			{
+			if (data == null) {
 				data = new EventReadDictionary();
+			}
+			if (data.readItems == null) {
+				data.readItems = new Dictionary<int, EventReadItem>();
 			}
 
 			data._key = key;
@@ -76,8 +76,7 @@ namespace Obtero.Models.Data
 
 		private void Save()
 		{
-			if (!string.IsNullOrEmpty(_key))
-			{
+			if (!string.IsNullOrEmpty(_key)) {
 				JsonExporter.ExportJsonFileWithRotate(_key, this);
 			}
 		}
