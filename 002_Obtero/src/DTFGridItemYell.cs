@@ -1,5 +1,6 @@
 using UnityEngine;
 using Beltelio;
+using Beltelio.Util;
 using Obtero.Models.Data;
 using Holoville.HOTween;
 using Obtero.Util;

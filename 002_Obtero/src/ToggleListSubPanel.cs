@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// 拡大縮小できるリストのアイテムの詳細を表示するパネル
 /// </summary>
-public class ToggleListSubPanel : BaseScript
+public class ToggleListSubPanel : Beltelio.Scene.BaseScript
 {
     public delegate void OnComplete();
     public event OnComplete onExpandComplete;

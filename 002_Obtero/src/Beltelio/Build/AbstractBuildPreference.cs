@@ -9,7 +9,7 @@ namespace Beltelio.Build
     {
         string _bundleVersion;
         string _buildSignature;
-        UnityEditor.ApiCompatibilityLevel _apiCompativilityLevel;
+        ApiCompatibilityLevel _apiCompativilityLevel;
         int _skipScenesCount;
 
         // android
@@ -23,7 +23,7 @@ namespace Beltelio.Build
 
         //ios
         string _iOSTargetOSVersionString;
-        UnityEditor.iOSSdkVersion _iOSSdkVersion;
+        iOSSdkVersion _iOSSdkVersion;
         
         public string bundleVersion
         {
@@ -37,7 +37,7 @@ namespace Beltelio.Build
             protected set { _buildSignature = value; }
         }
 
-        public UnityEditor.ApiCompatibilityLevel apiCompatibilityLevel {
+        public ApiCompatibilityLevel apiCompatibilityLevel {
             get { return _apiCompativilityLevel; }
             protected set { _apiCompativilityLevel = value; }
         }
@@ -78,7 +78,7 @@ namespace Beltelio.Build
             protected set { _iOSTargetOSVersionString = value; }
         }
 
-        public UnityEditor.iOSSdkVersion iOSSdkVersion {
+        public iOSSdkVersion iOSSdkVersion {
             get { return _iOSSdkVersion; }
             protected set { _iOSSdkVersion = value; }
         }
