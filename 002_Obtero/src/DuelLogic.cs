@@ -89,7 +89,8 @@ public static class DuelLogic
 	}
 
 	/// <summary>
-	/// 情報更新 (ポーリング)
+	/// 情報更新 (ポーリング); the duel service's update has no loading switch, so showLoading
+	/// changes nothing here.
 	/// </summary>
 	public static void UpdateInfo(bool showLoading, SuccessDelegate onSuccess, FailureDelegate onFailure)
 	{

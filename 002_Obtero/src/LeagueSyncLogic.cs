@@ -47,8 +47,9 @@ public class LeagueSyncLogic
 		{
 			return LeagueChangeStatus.ErrorSyncedUpperLeague;
 		}
-		// 異動先の上限を超える能力は統制される
-		if (player.GetTotalAbility() > league.GetPlayerMaxTotalAbility(player))
+		// 異動先の上限を超える能力は統制される (already synced to it: nothing changes)
+		bool isSyncedToLeague = syncedLeague != null && syncedLeague.id == league.id;
+		if (!isSyncedToLeague && player.GetTotalAbility() > league.GetPlayerMaxTotalAbility(player))
 		{
 			return LeagueChangeStatus.WarningSyncUpperLeague;
 		}
