@@ -28,17 +28,11 @@ public static class DuelLogic
 	static bool _isFirstOutAction;
 
 	/// <summary>
-	/// Creates and registers an empty state on first access, so callers never get null.
+	/// デュエルのサービス状態への参照 (never null)
 	/// </summary>
 	public static DuelState GetState()
 	{
-		DuelState state = StateManager.Instance.GetState<DuelState>();
-		if (state == null)
-		{
-			state = new DuelState();
-			StateManager.Instance.SetState(state);
-		}
-		return state;
+		return DuelServiceGenerated.New().GetState();
 	}
 
 	public static void Setup(int eventId, PlayerLargeData player)
