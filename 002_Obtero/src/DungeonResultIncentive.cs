@@ -481,7 +481,7 @@ public class DungeonResultIncentive : MonoBehaviour
     this._abilityMeter.Setup(abilityType, prevValue, value, maxValue, prevAnimValue, animAddValue);
   }
 
-  public void PlayAbilityUpAnimation(DungeonResultAbilityMeter.j onComplete = null)
+  public void PlayAbilityUpAnimation(DungeonResultAbilityMeter.OnComplete onComplete = null)
   {
     this._abilityMeter.PlayAbilityUp(onComplete);
   }

@@ -14,7 +14,7 @@ using Obtero.Service;
 
 using Metadata = Obtero.Models.Data.Metadata;
 
-public class MenuSubPushNotification : Scene.BaseScript {
+public class MenuSubPushNotification : Beltelio.Scene.BaseScript {
 	[SerializeField] private MenuSubPushNotificationItem[] _menuSubPushNotificationItems;
 
 	public static string ACTIVE_COLOR_NAME   = "txt_submenu_active";

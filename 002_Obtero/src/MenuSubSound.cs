@@ -2,7 +2,7 @@ using UnityEngine;
 
 using Beltelio;
 
-public class MenuSubSound : Scene.BaseScript {
+public class MenuSubSound : Beltelio.Scene.BaseScript {
 	[SerializeField] private UISlider _bgmSlider;
 	[SerializeField] private UISlider _seSlider;
 	[SerializeField] private UISlider _voiceSlider;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Button = DialogWindow.Button;
 
 using Beltelio;
 using Beltelio.Scene;
