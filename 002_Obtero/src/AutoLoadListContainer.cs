@@ -42,7 +42,7 @@ public class AutoLoadListContainer : ListContainerBase
             _panelTrans = panel.transform;
     }
 
-    public virtual void Set<T>(List<ListItemParam> listItemParams, bool reposition) where T : ListItemBase
+    public virtual void Set<T>(List<ListItemParam> listItemParams, bool reposition = true) where T : ListItemBase
     {
         var amount = Mathf.Min(listItemParams.Count, _oneTimeItems);
         _allItemParams.Clear();

@@ -15,7 +15,7 @@ public class ListContainer : ListContainerBase
 	/// <typeparam name="T">リストアイテムクラス</typeparam>
 	/// <param name="listItemParam">List item parameter.</param>
 	/// <param name="reposition">If set to <c>true</c> reposition.</param>
-	public T Add<T>(ListItemParam listItemParam, bool reposition) where T : ListItemBase
+	public T Add<T>(ListItemParam listItemParam, bool reposition = true) where T : ListItemBase
 	{
 		T item = CreateListItem<T>(reposition);
 		item.SetUp(listItemParam);
@@ -84,7 +84,7 @@ public class ListContainer : ListContainerBase
 	/// <param name="listItemParams">List item parameters.</param>
 	/// <param name="reposition">If set to <c>true</c> reposition.</param>
 	/// <typeparam name="T">The 1st type parameter.</typeparam>
-	public virtual void Set<T>(List<ListItemParam> listItemParams, bool reposition) where T : ListItemBase
+	public virtual void Set<T>(List<ListItemParam> listItemParams, bool reposition = true) where T : ListItemBase
 	{
 		// The base grows or shrinks the pool to the count and returns the items in order. A null
 		// list throws.
@@ -109,7 +109,7 @@ public class ListContainer : ListContainerBase
 	/// <param name="reposition">If set to <c>true</c> reposition.</param>
 	/// <typeparam name="I">The 1st type parameter.</typeparam>
 	/// <typeparam name="P">The 2nd type parameter.</typeparam>
-	public void Set<I, P>(List<P> listItemParams, bool reposition) where I : ListItemBase where P : ListItemParam
+	public void Set<I, P>(List<P> listItemParams, bool reposition = true) where I : ListItemBase where P : ListItemParam
 	{
 		List<ListItemBase> currentListItems = this.Set<I>(listItemParams.Count, reposition);
 		for (int i = 0; i < currentListItems.Count; i++)

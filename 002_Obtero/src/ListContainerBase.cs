@@ -954,7 +954,7 @@ public abstract class ListContainerBase : BaseScript
 		}
 	}
 
-	public void Reposition(bool updateEvacuation, bool isResetScrollView = true, int startIndex = 0)
+	public void Reposition(bool updateEvacuation = true, bool isResetScrollView = true, int startIndex = 0)
 	{
 		this.UpdateNoItemActive();
 		this.itemContainerTable.Reposition(startIndex);

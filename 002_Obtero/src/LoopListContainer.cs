@@ -33,7 +33,7 @@ public class LoopListContainer : ListContainerBase
     /// <typeparam name="T"></typeparam>
     /// <param name="listItemParams"></param>
     /// <param name="reposition"></param>
-    public virtual void Set<T>(List<ListItemParam> listItemParams, bool reposition) where T : ListItemBase
+    public virtual void Set<T>(List<ListItemParam> listItemParams, bool reposition = true) where T : ListItemBase
     {
         // Never more rows than data, e.g. 4 params with _oneTimeItems 15 create 4 rows.
         int oneTimeItems = Mathf.Min(listItemParams.Count, _oneTimeItems);

@@ -414,7 +414,7 @@ public class MiniGameCommonUIController : BaseScript
     }
 
     // タップボタンの横に表示するテキストを表示する
-    public void ShowTapText(MiniGameTap.TapText txt, Vector3 offset)
+    public void ShowTapText(MiniGameTap.TapText txt, Vector3 offset = default(Vector3))
     {
         _tap.ShowTapText(txt, offset);
     }
