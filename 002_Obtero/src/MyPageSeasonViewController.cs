@@ -148,7 +148,7 @@ public class MyPageSeasonViewController : MonoBehaviour
 					if (game != null) {
 						// A game still running, or finished but whose result has not been shown,
 						// keeps the "start" label until the result is seen.
-						if (game.gameStatus < GameStatus.GameEnd || !isShownCompleteGame) {
+						if (game.gameStatus < GameMinimumData.GameStatus.EndGame || !isShownCompleteGame) {
 							hasCandidateGame = true;
 						}
 					}
@@ -163,9 +163,9 @@ public class MyPageSeasonViewController : MonoBehaviour
 						int teamCount = KoshienData.GetEntryTeamCount (_seasonData.id, _blockData.leagueId);
 
 						// winCount indexes an 8-entry table, so it must stay within 0 to 7.
-						if (teamCount > Const.koshienRound6EntryNum) {// 128
+						if (teamCount > Obtero.Const.koshienRound6EntryNum) {// 128
 							_koshienResult.spriteName = koshienLabelName128 [_koshienTeamData.winCount];
-						} else if (teamCount > Const.koshienRound5EntryNum) {// 64
+						} else if (teamCount > Obtero.Const.koshienRound5EntryNum) {// 64
 							_koshienResult.spriteName = koshienLabelName64 [_koshienTeamData.winCount];
 						} else { // 32
 							_koshienResult.spriteName = koshienLabelName32 [_koshienTeamData.winCount];
@@ -202,11 +202,11 @@ public class MyPageSeasonViewController : MonoBehaviour
 		GameData candidateGame = null;
 
 		if (games != null && games.Count > 0) {
-			// Scans from newest to oldest and returns the latest game past Before, or null if none
+			// Scans from newest to oldest and returns the latest game past BeforeDecideStartingMember, or null if none
 			// has started.
 			for (int i = Mathf.Max (games.Count - 1, 0); 0 <= i; --i) {
 				var g = games [i];
-				if (g.gameStatus > GameStatus.Before) {
+				if (g.gameStatus > GameMinimumData.GameStatus.BeforeDecideStartingMember) {
 					candidateGame = g;
 					break;
 				}
