@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Beltelio.Logic.Backend;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Request;
@@ -11,6 +12,17 @@ namespace Obtero.Service
 {
     public class CorpsService : CorpsServiceGenerated
     {
+        public CorpsState GetState()
+        {
+            CorpsState state = StateManager.Instance.GetState<CorpsState>();
+            if (state == null)
+            {
+                state = new CorpsState();
+                StateManager.Instance.SetState(state);
+            }
+            return state;
+        }
+
         public override void Enter(int eventId, long playerId, OnSuccessEnter onSuccess, OnFailure onFailure)
         {
             CorpsEnterRequest request = new CorpsEnterRequest();
@@ -20,6 +32,10 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    CorpsEnterResponse response = metadata.backendResult.responseObject.GetContent<CorpsEnterResponse>();
+                    CorpsState state = GetState();
+                    state.stageBackgroundId = response.stageBackgroundId;
+                    state.corpsInfo.userEventPoints = response.userEventPoints;
                     onSuccess();
                 }
                 else
@@ -39,6 +55,18 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    CorpsPrepareStartResponse response = metadata.backendResult.responseObject.GetContent<CorpsPrepareStartResponse>();
+                    CorpsInfo corpsInfo = GetState().corpsInfo;
+                    corpsInfo.teamCorpsRaidEnemy = response.teamCorpsRaidEnemy;
+                    corpsInfo.beforeTeamCorpsRaidEnemy = response.teamCorpsRaidEnemy;
+                    corpsInfo.corpsToken = response.corpsToken;
+                    corpsInfo.startStory = response.startStory;
+                    corpsInfo.remainInvokeKillingBlowCount = response.remainInvokeKillingBlowCount;
+                    corpsInfo.invokeKillingBlowCount = 0;
+                    corpsInfo.rankingBefore = response.eventUserRanking;
+                    corpsInfo.teamRanking = response.eventTeamRanking;
+                    corpsInfo.userEventPoints = response.userEventPoints;
+                    corpsInfo.teamEventPoints = response.teamEventPoints;
                     onSuccess();
                 }
                 else
@@ -57,6 +85,9 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    CorpsStartResponse response = metadata.backendResult.responseObject.GetContent<CorpsStartResponse>();
+                    GetState().isStarted = true;
+                    MyUserData.Instance.UpdatePhysical(response.currentPhysical, response.physicalUpdatedAt);
                     onSuccess();
                 }
                 else
@@ -79,6 +110,27 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    CorpsCompleteResponse response = metadata.backendResult.responseObject.GetContent<CorpsCompleteResponse>();
+                    CorpsState state = GetState();
+                    CorpsInfo corpsInfo = state.corpsInfo;
+                    state.beforePlayer = state.player;
+                    if (response.player != null)
+                    {
+                        state.player = response.player;
+                        MyUserData.Instance.UpdatePlayer(response.player);
+                    }
+                    corpsInfo.afterTeamCorpsRaidEnemy = response.teamCorpsRaidEnemy;
+                    corpsInfo.isDestroyUser = response.isDestroy;
+                    corpsInfo.userGifts = response.userGifts;
+                    corpsInfo.rankingAfter = response.eventUserRanking;
+                    corpsInfo.teamRankingAfter = response.eventTeamRanking;
+                    corpsInfo.UpdateUserEventPoints(response.userEventPoints);
+                    corpsInfo.UpdateTeamEventPoints(response.teamEventPoints);
+                    corpsInfo.completeStory = response.finishStory;
+                    if (response.userItems != null)
+                    {
+                        MyUserData.Instance.UpdateUserItemData(response.userItems);
+                    }
                     onSuccess();
                 }
                 else
@@ -89,6 +141,14 @@ namespace Obtero.Service
         }
 
         public override void UpdateInfo(int eventId, OnSuccessUpdateInfo onSuccess, OnFailure onFailure)
+        {
+            UpdateInfo(eventId, true, onSuccess, onFailure);
+        }
+
+        /// <summary>
+        /// Without the loading display when showLoading is false.
+        /// </summary>
+        public void UpdateInfo(int eventId, bool showLoading, OnSuccessUpdateInfo onSuccess, OnFailure onFailure)
         {
             CorpsUpdateInfoRequest request = new CorpsUpdateInfoRequest();
             request.parameters.Add("event_id", eventId);
@@ -102,7 +162,7 @@ namespace Obtero.Service
                 {
                     onFailure(metadata);
                 }
-            });
+            }, showLoading ? new BackendOption[0] : new BackendOption[] { BackendOption.DontCallOnRequest });
         }
 
         public override void ConsumeItem(int eventId, int itemId, OnSuccessConsumeItem onSuccess, OnFailure onFailure)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Beltelio.Logic.Backend;
 using Obtero.Logic;
 using Obtero.Models.Data;
 using Obtero.Models.Data.Request;
@@ -11,6 +12,17 @@ namespace Obtero.Service
 {
     public class DuelService : DuelServiceGenerated
     {
+        public DuelState GetState()
+        {
+            DuelState state = StateManager.Instance.GetState<DuelState>();
+            if (state == null)
+            {
+                state = new DuelState();
+                StateManager.Instance.SetState(state);
+            }
+            return state;
+        }
+
         public override void Game(int eventId, int duelPhase, OnSuccessGame onSuccess, OnFailure onFailure)
         {
             DuelGameRequest request = new DuelGameRequest();
@@ -160,6 +172,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DuelStartResponse response = metadata.backendResult.responseObject.GetContent<DuelStartResponse>();
+                    MyUserData.Instance.UpdatePhysical(response.currentPhysical, response.physicalUpdatedAt);
                     onSuccess();
                 }
                 else
