@@ -229,6 +229,7 @@ namespace UnityEngine
 		public Texture GetTexture(string name) { return m_props.TryGetValue(name, out object v) ? v as Texture : null; }
 		public void SetVector(string name, Vector4 value) { m_props[name] = value; }
 		public bool HasProperty(string name) { return m_props.ContainsKey(name); }
+		public void CopyPropertiesFromMaterial(Material source) { foreach (KeyValuePair<string, object> kv in source.m_props) m_props[kv.Key] = kv.Value; }
 	}
 
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, RGBA4444 = 13, BGRA32 = 14 }
@@ -268,6 +269,7 @@ namespace UnityEngine
 			if (colors.Length != m_pixels.Length) throw new UnityException("SetPixels32 called with invalid number of pixels in the array");
 			Array.Copy(colors, m_pixels, colors.Length);
 		}
+		public void SetPixels32(int x, int y, int blockWidth, int blockHeight, Color32[] colors) { SetPixels(x, y, blockWidth, blockHeight, colors.Select(c => (Color)c).ToArray()); }
 		public Color[] GetPixels() { return m_pixels.Select(c => (Color)c).ToArray(); }
 		public void SetPixels(Color[] colors) { SetPixels(0, 0, m_width, m_height, colors); }
 		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
@@ -480,6 +482,8 @@ namespace UnityEngine
 		public Font(string name) { m_name = name; }
 		public Material material { get; set; }
 		public bool dynamic { get { return true; } }
+		// A dynamic font draws any character.
+		public bool HasCharacter(char c) { return true; }
 	}
 
 	// The bytes of a bundle are kept; the assets asked of it are blank placeholders of the asked type.
