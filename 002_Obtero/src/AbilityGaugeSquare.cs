@@ -87,7 +87,7 @@ public class AbilityGaugeSquare : AbilityGaugeSquareBase {
 			// 最初はサボり撃退前の会話を挿入する
 			if( tutorialState.timesStopOnAbilitySquare == 1 ){
 				var data = tutorialState.storyInfo.abilityGaugeBefore;
-				var onComplit = new TalkLargeScene.TalkCompleteDelegate( ShowAbilityRoulette );
+				var onComplit = new TalkBase.TalkCompleteDelegate( ShowAbilityRoulette );
 				var button = new Button.ButtonParamsForLabelText( Localization.instance.Get( "tut_button_ability_before" ));
 				TalkLargeScene.Open(data, onComplit, closeType:TalkLargeScene.CloseType.Auto, buttonParams:button);
 			}else{
@@ -171,12 +171,12 @@ public class AbilityGaugeSquare : AbilityGaugeSquareBase {
 				story = tutorialState.storyInfo.abilityGaugeRouletteAfter;
 				// The first roulette chains one more line before counting down; later ones count
 				// down straight from the button.
-				button = new Button.ButtonParamsForLabelText( Localization.instance.Get( "tut_button_ability_gauge_roulette_after" ), onClickEvent:ShowAbilityUpCompleteSerif );
+				button = new Button.ButtonParamsForLabelText( Localization.instance.Get( "tut_button_ability_gauge_roulette_after" ), onClicked:ShowAbilityUpCompleteSerif );
 			}
 			// 2回目以降
 			else{
 				story = tutorialState.storyInfo.abilityGaugeAgainAfter;
-				button = new Button.ButtonParamsForLabelText( Localization.instance.Get( "tut_button_ability_gauge_again_after" ), onClickEvent:CheckStopComplete );
+				button = new Button.ButtonParamsForLabelText( Localization.instance.Get( "tut_button_ability_gauge_again_after" ), onClicked:CheckStopComplete );
 			}
 			
 			TalkLargeScene.Open(story, closeType:TalkLargeScene.CloseType.Manual, buttonParams:button);

@@ -79,8 +79,7 @@ public class AbilityUpSceneFieldingAnimation : AbilityUpSceneBase
 
         _ball.gameObject.SetActive(false);
         _shakeMotionContainer.Setup();
-        // Named arguments; null direction is passed as the call's direction argument.
-        _shakeMotionContainer.Shake(shake:20f,direction:null,time:0.1f);
+        _shakeMotionContainer.Shake(value:20f,callback:null,duration:0.1f);
         _runDirtTime.Stop();
         _runDirtDistance.gameObject.SetActive(true);
         _runDirtDistance.Clear();

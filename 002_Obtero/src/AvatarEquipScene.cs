@@ -228,9 +228,7 @@ public class AvatarEquipScene : EquipSceneBase
 			actionButtonParams = new Button.ButtonParams(
 				"btn_txt_equip",
 				() => AvatarItemEquip(targetData),
-				SeId.Button,
-				isDeativeWindow: false,
-				atlasType: _mainAtlas),
+				SeId.Button),
 		};
 		param.closeButtonParams.playSound = (int)SeId.Cancel;
 
@@ -248,9 +246,7 @@ public class AvatarEquipScene : EquipSceneBase
 			actionButtonParams = new Button.ButtonParams(
 				"btn_txt_reject",
 				() => RemoveAvaterItem(master.type),
-				SeId.Button,
-				isDeativeWindow: false,
-				atlasType: _mainAtlas),
+				SeId.Button),
 		};
 		param.closeButtonParams.playSound = (int)SeId.Cancel;
 
@@ -295,7 +291,7 @@ public class AvatarEquipScene : EquipSceneBase
 			var equippedItem = _equippedData.GetEquip(type);
 			if (equippedItem != null && equippedItem.userItemData != null)
 			{
-				itemParams.Add(new EquippedItemIconListItemParam(ItemData.Category.AvatarItem, type, OnTapRemoveItemListItem));
+				itemParams.Add(new EquippedItemIconListItemParam(ItemData.Category.AvatarItem, type, OnTapRemoveItemListItem, null));
 			}
 		}
 		foreach (var item in userItems)

@@ -248,7 +248,7 @@ public class CoinGoldShortageWindow : DialogWindow
            windowMessage,
            new Button.ButtonParams(
                buttonSpriteName: Button.CommonButtonSpriteName.Ok,
-               userEvent: () =>
+               onClicked: () =>
                {
                    _adCount1.text = todayRemainingTimes.ToString();
                    if (todayRemainingTimes == 0)

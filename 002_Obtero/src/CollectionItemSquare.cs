@@ -66,7 +66,7 @@ public class CollectionItemSquare : FlippableSquare
                 StartGetCollectionItems,
                 null,
                 TalkSceneBase.CloseType.Auto,
-                button: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_collection_get_before"))
+                buttonParams: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_collection_get_before"))
                 );
             return;
         }
@@ -112,7 +112,7 @@ public class CollectionItemSquare : FlippableSquare
                 _practiceController.SpotlightDiceButton,
                 null,
                 TalkSceneBase.CloseType.Auto,
-                button: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_collection_get_after"))
+                buttonParams: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_collection_get_after"))
                 );
         }
 

@@ -1009,7 +1009,6 @@ public static class ComponentSetupper {
 				var seId = (SeId)id;
 				bt.SetUp( new Button.ButtonParams(
 									onClicked:null,
-									message:null,
 									playSound:seId ));
 			}
 		}

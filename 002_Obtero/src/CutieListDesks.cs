@@ -55,7 +55,7 @@ public class CutieListDesks : MonoBehaviour
             }
             else
             {
-                _cutieListItems[i].Setup(null);
+                _cutieListItems[i].Setup(controller, null, false);
             }
         }
     }

@@ -100,8 +100,8 @@ public class CutieListScene : SceneRoot
         {
             DialogWindow.Open(
                         title : Localization.instance.Get("cutie_change_fail_title")
-                    ,	message : Localization.instance.Get("cutie_change_fail_message_progressed_item")
-                    ,	negativeButton: new Button.ButtonParams(
+                    ,	body : Localization.instance.Get("cutie_change_fail_message_progressed_item")
+                    ,	buttonParams1: new Button.ButtonParams(
                             Button.CommonButtonSpriteName.OkPink,
                             null,
                             SeId.Button,
@@ -116,8 +116,8 @@ public class CutieListScene : SceneRoot
 
         DialogWindow.Open(
             title							: Localization.instance.Get("cutie_change_confirm_title")
-		,	message							: Localization.instance.Get("cutie_change_confirm_message")
-		,	negativeButton					: new Button.ButtonParams(
+		,	body							: Localization.instance.Get("cutie_change_confirm_message")
+		,	buttonParams1					: new Button.ButtonParams(
 													Button.CommonButtonSpriteName.NoPink
 												,	null
 												,   SeId.Cancel
@@ -126,7 +126,7 @@ public class CutieListScene : SceneRoot
                                                 ,   "btn_l_pink"
                                                 ,   this._dialogButtonAtlas
 											)
-		,	positiveButton					: new Button.ButtonParams(
+		,	buttonParams2					: new Button.ButtonParams(
 													Button.CommonButtonSpriteName.Yes
 												,	() =>
 													{
@@ -135,10 +135,8 @@ public class CutieListScene : SceneRoot
 														// view holds at that moment.
 														this.ExecuteChangeCutie(this._detailContoller.SelectedCutieId);
 													}
-												,	SeId.OK,
-                                                addonEffectHeart:true
+												,	SeId.OK
 											)
-        ,    isInterruptBgm: true
         );
     }
 
@@ -165,8 +163,8 @@ public class CutieListScene : SceneRoot
         {
             DialogWindow.Open(
                         title : Localization.instance.Get("cutie_change_fail_title")
-                    , message : Localization.instance.Get("cutie_change_fail_message_progressed_item")
-                    , negativeButton : new Button.ButtonParams(
+                    , body : Localization.instance.Get("cutie_change_fail_message_progressed_item")
+                    , buttonParams1 : new Button.ButtonParams(
                             Button.CommonButtonSpriteName.OkPink,
                             null,
                             SeId.Button,
@@ -189,9 +187,9 @@ public class CutieListScene : SceneRoot
             DialogWindow.Open(
                         title :
                         Localization.instance.Get("cutie_change_success_title")
-                    , message :
+                    , body :
                         Localization.instance.Get("cutie_change_success_message")
-                    , negativeButton : new Button.ButtonParams(
+                    , buttonParams1 : new Button.ButtonParams(
                                Button.CommonButtonSpriteName.OkPink,
                                null,
                                SeId.Button,
@@ -200,7 +198,7 @@ public class CutieListScene : SceneRoot
                                "btn_l_pink",
                                this._dialogButtonAtlas
                       )
-                    , closeCompleteCallback : new DialogWindowParamsBase.OnCloseComplete(() =>
+                    , onCloseComplete : new DialogWindowParamsBase.OnCloseComplete(() =>
 						{
 					    		// The history entry for this scene is removed first, so backing
 					    		// out of the top scene does not come back to this list.
@@ -260,10 +258,10 @@ public class CutieListScene : SceneRoot
         this._listContoller.isEnableFlick = false;
 
         this._detailContoller.SetUp(
-            unlockedCutie: cutiePrimeData.userUnlockedCutieData,
-            currentCutie : cutiePrimeData.userCutieData,
-            cutieData    : cutiePrimeData.cutieData,
-            request      : null);
+            unlockData: cutiePrimeData.userUnlockedCutieData,
+            userCutieData : cutiePrimeData.userCutieData,
+            cutie    : cutiePrimeData.cutieData,
+            onTapSpeciality      : null);
 
         this._detailContoller.Show(serifData);
 

@@ -64,7 +64,7 @@ public class CutieSpecialityLevelDownScene : SceneRoot {
   public override void InitWithParam(object sceneParam) {
     base.InitWithParam(sceneParam);
     _param = sceneParam as Param;
-    _selectEffect.Select(active: true);
+    _selectEffect.Select(isSelect: true);
     SetUp();
   }
 
@@ -167,7 +167,7 @@ public class CutieSpecialityLevelDownScene : SceneRoot {
     }
     // The button stays pressable when disabled as an option, so OnTapLevelDownButton still checks
     // _errorReason.
-    _levelDownButton.SetIsEnabledWithOption(isEnabled: _errorReason == ErrorReason.None);
+    _levelDownButton.SetIsEnabledWithOption(inIsEnable: _errorReason == ErrorReason.None, changeCollider: false);
 
     // 見出し
     string message;
@@ -190,7 +190,7 @@ public class CutieSpecialityLevelDownScene : SceneRoot {
   // スペシャリティの詳細ポップアップを開く
   private void OpenSpecialityDetail(UserCutieLargeData userCutieData, CutieData cutieData, int specialityId) {
     var param = new CutieSpecialityDetailDialogWindow.Param(userCutieData, cutieData, specialityId);
-    SceneManager.Instance.AddScene<CutieSpecialityDetailDialogWindow>(param: param);
+    SceneManager.Instance.AddScene<CutieSpecialityDetailDialogWindow>(sceneParam: param);
   }
 
   // 「降等する」ボタンが押された
@@ -217,9 +217,9 @@ public class CutieSpecialityLevelDownScene : SceneRoot {
       var title = Localization.instance.Get("cutie_level_down_error_title");
       DialogWindow.Open(title, message,
                         new Button.ButtonParams(Button.CommonButtonSpriteName.ClosePink, null,
-                                                SeId.Button, buttonAtlas: _dialogButtonAtlas,
-                                                fgSpriteName: "btn_l_pink",
-                                                fgSpriteAtlas: _dialogButtonAtlas),
+                                                SeId.Button, labelAtlas: _dialogButtonAtlas,
+                                                buttonSpriteName: "btn_l_pink",
+                                                buttonAtlas: _dialogButtonAtlas),
                         colorType: SpriteNameUtil.ColorType.Pink);
       return;
     }
@@ -235,13 +235,13 @@ public class CutieSpecialityLevelDownScene : SceneRoot {
       var title = Localization.instance.Get("cutie_level_down_error_title");
       DialogWindow.Open(title, message,
                         new Button.ButtonParams(Button.CommonButtonSpriteName.ClosePink, null,
-                                                SeId.Button, buttonAtlas: _dialogButtonAtlas,
-                                                fgSpriteName: "btn_l_pink",
-                                                fgSpriteAtlas: _dialogButtonAtlas),
+                                                SeId.Button, labelAtlas: _dialogButtonAtlas,
+                                                buttonSpriteName: "btn_l_pink",
+                                                buttonAtlas: _dialogButtonAtlas),
                         new Button.ButtonParams("btn_txt_shop_pink", () => {
                           ShopOtherScene.OpenOther(ItemListSceneBase.ListType.CutieItem);
-                        }, SeId.OK, buttonAtlas: _dialogButtonAtlas, fgSpriteName: "btn_l_pink",
-                                                fgSpriteAtlas: _dialogButtonAtlas),
+                        }, SeId.OK, labelAtlas: _dialogButtonAtlas, buttonSpriteName: "btn_l_pink",
+                                                buttonAtlas: _dialogButtonAtlas),
                         colorType: SpriteNameUtil.ColorType.Pink);
 
       return;
@@ -256,13 +256,13 @@ public class CutieSpecialityLevelDownScene : SceneRoot {
     var title1 = Localization.instance.Get("cutie_level_down_dialog_title");
     DialogWindow.Open(title1, message1,
                       new Button.ButtonParams("btn_sub_txt_speciality_level_down_cancel", null,
-                                              SeId.Cancel, buttonAtlas: _dialogButtonAtlas,
-                                              fgSpriteName: "btn_l_pink",
-                                              fgSpriteAtlas: _dialogButtonAtlas),
+                                              SeId.Cancel, labelAtlas: _dialogButtonAtlas,
+                                              buttonSpriteName: "btn_l_pink",
+                                              buttonAtlas: _dialogButtonAtlas),
                       new Button.ButtonParams("btn_sub_txt_speciality_level_down",
                                               LevelDownSpeciality, SeId.OK, true,
                                               buttonAtlas: _dialogButtonAtlas),
-                      noteMessage: Localization.instance.Get("cutie_level_down_confirm_note"),
+                      note: Localization.instance.Get("cutie_level_down_confirm_note"),
                       colorType: SpriteNameUtil.ColorType.Pink);
   }
 
@@ -288,9 +288,9 @@ public class CutieSpecialityLevelDownScene : SceneRoot {
     var title = Localization.instance.Get("cutie_level_down_dialog_title");
     DialogWindow.Open(title, message,
                       new Button.ButtonParams(Button.CommonButtonSpriteName.ClosePink, null,
-                                              SeId.Button, buttonAtlas: _dialogButtonAtlas,
-                                              fgSpriteName: "btn_l_pink",
-                                              fgSpriteAtlas: _dialogButtonAtlas),
+                                              SeId.Button, labelAtlas: _dialogButtonAtlas,
+                                              buttonSpriteName: "btn_l_pink",
+                                              buttonAtlas: _dialogButtonAtlas),
                       null, () => {
                         // 再セットアップ
                         _param.userCutieData = userCutie;

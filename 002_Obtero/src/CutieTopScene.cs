@@ -361,7 +361,7 @@ public class CutieTopScene : SceneRoot
             }
         }
 
-        float duration = _fukidashi.Play(string.Format(serif.serif, MyUserData.Instance.mainPlayer.name), _current.master.name);
+        float duration = _fukidashi.Play(string.Format(serif.serif, MyUserData.Instance.mainPlayer.name), _current.master.name, 0.02f);
         if (isUpdateAnimation)
         {
             // Both speech coroutines are started by name because StopSpeak can only stop them by
@@ -890,7 +890,7 @@ public class CutieTopScene : SceneRoot
                     {
                         ExecuteCancelGrowthCutie();
                     }, SeId.OK, true)
-                    , null, useCloseButton: true, message: Localization.instance.Get("cutie_growth_cancel_confirm_note")
+                    , null, note: Localization.instance.Get("cutie_growth_cancel_confirm_note")
                     , colorType: SpriteNameUtil.ColorType.Pink);
             }
             else if (progressData.GetCurrentCondition() != CutieConditionType.Fine)

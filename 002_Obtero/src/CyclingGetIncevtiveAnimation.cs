@@ -196,7 +196,7 @@ public class CyclingGetIncevtiveAnimation : BaseScript
 		yield return new WaitForSeconds( 0.2f );
 
 		// 加算音
-		SoundManager.Instance.PlayLoopSE( SeId.HeartLoop, loopPlayCount:1 );
+		SoundManager.Instance.PlayLoopSE( SeId.HeartLoop );
 
 		UpdateLoveMeter( maxPercent, heartTime );
 

@@ -451,7 +451,7 @@ public class DTFViewSkill : DTFooterViewBase
 
                     _cutieMessage.SetUp(cutieSerifData != null ? cutieSerifData.serif : string.Empty);
                     _cutieMessage.gameObject.SetActive(true);
-                    _cutieMessage.PopUp();
+                    _cutieMessage.PopUp(0.1f);
                 },
                 false,
                 _cutieAvatarInstance.transform,
@@ -1005,7 +1005,7 @@ public class DTFViewSkill : DTFooterViewBase
 
         myAnimation.gameObject.transform.localScale = originScale;
 
-        _dtFooter.listController.AddTimelines(newlyArrivedTimeline);
+        _dtFooter.listController.AddTimelines(newlyArrivedTimeline, true);
 
         DeselectItem();
 
@@ -1033,7 +1033,7 @@ public class DTFViewSkill : DTFooterViewBase
                     yield return 0;
                     _dtFooter.listController.AddTimelineTask(
                         param,
-                        1f);
+                        1f, true);
                     while (isPlaying)
                     {
                         yield return 0;

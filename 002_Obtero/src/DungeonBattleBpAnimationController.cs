@@ -84,7 +84,7 @@ public class DungeonBattleBpAnimationController : MonoBehaviour
 
 
         /*  equip num */
-        _equipNum.SetNumber(_gameItemBpRatio);
+        _equipNum.SetNumber(_gameItemBpRatio, null);
         // Item multiplier is shown only above 1.
         this._equipNum.gameObject.SetActive(_gameItemBpRatio > 1f);
         this._equipAnimationRoot.position = equipNumRef.transform.position;

@@ -229,7 +229,7 @@ public class DungeonScene : EventStageSceneBase {
     //////////////////////////////////////////////////////////////////////
     public void OnTapPauseButton()
     {
-        DungeonPauseWindow.Open(OnGiveUp);
+        DungeonPauseWindow.Open(OnGiveUp, null);
     }
     // =========================== UI ===========================
     public void OnTapStartDungeon()
@@ -365,7 +365,7 @@ public class DungeonScene : EventStageSceneBase {
             // The run is given up before returning to waiting, which deletes the resume data.
             DungeonLogic.GiveUp();
             OnTapReturnWaiting();
-        }, null);
+        }, null, true);
     }
 
     private void OpenExplanationBoard(ExplanationBoardScene.CompleteDelegate onComplete, bool forceShow = false)

@@ -289,11 +289,11 @@ public class EquipScene : EquipSceneBase
     {
         ShowCurrentAbility(true);
 
-        _equipView.ShowEquipment(priority: UserGameItemLargeData.mainEquipItemPriority, userId: _mainPlayer.userId, userEquippedItemsData: _userEquippedItemsDatas[UserGameItemLargeData.mainEquipItemPriority], fieldingPositionType: _mainPlayer.fieldingPositionType, player_stamina: _mainPlayer.stamina, playerLeagueSyncAbility: _mainPlayer.GetLeagueSyncAbility());
+        _equipView.ShowEquipment(isLocked: false, priority: UserGameItemLargeData.mainEquipItemPriority, userId: _mainPlayer.userId, data: _userEquippedItemsDatas[UserGameItemLargeData.mainEquipItemPriority], positionType: _mainPlayer.fieldingPositionType, stamina: _mainPlayer.stamina, abilityData: _mainPlayer.GetLeagueSyncAbility());
         // A sub slot shows as locked while the league's max item priority is below that slot's
         // priority.
-        _equipView.ShowEquipment(isLocked: MyUserData.Instance.league.maxGameItemPriority < UserGameItemLargeData.sub1EquipItemPriority, priority: UserGameItemLargeData.sub1EquipItemPriority, userId: _mainPlayer.userId, userEquippedItemsData: _userEquippedItemsDatas[UserGameItemLargeData.sub1EquipItemPriority], fieldingPositionType: _mainPlayer.fieldingPositionType, player_stamina: _mainPlayer.stamina, playerLeagueSyncAbility: _mainPlayer.GetLeagueSyncAbility());
-        _equipView.ShowEquipment(isLocked: MyUserData.Instance.league.maxGameItemPriority < UserGameItemLargeData.sub2EquipItemPriority, priority: UserGameItemLargeData.sub2EquipItemPriority, userId: _mainPlayer.userId, userEquippedItemsData: _userEquippedItemsDatas[UserGameItemLargeData.sub2EquipItemPriority], fieldingPositionType: _mainPlayer.fieldingPositionType, player_stamina: _mainPlayer.stamina, playerLeagueSyncAbility: _mainPlayer.GetLeagueSyncAbility());
+        _equipView.ShowEquipment(isLocked: MyUserData.Instance.league.maxGameItemPriority < UserGameItemLargeData.sub1EquipItemPriority, priority: UserGameItemLargeData.sub1EquipItemPriority, userId: _mainPlayer.userId, data: _userEquippedItemsDatas[UserGameItemLargeData.sub1EquipItemPriority], positionType: _mainPlayer.fieldingPositionType, stamina: _mainPlayer.stamina, abilityData: _mainPlayer.GetLeagueSyncAbility());
+        _equipView.ShowEquipment(isLocked: MyUserData.Instance.league.maxGameItemPriority < UserGameItemLargeData.sub2EquipItemPriority, priority: UserGameItemLargeData.sub2EquipItemPriority, userId: _mainPlayer.userId, data: _userEquippedItemsDatas[UserGameItemLargeData.sub2EquipItemPriority], positionType: _mainPlayer.fieldingPositionType, stamina: _mainPlayer.stamina, abilityData: _mainPlayer.GetLeagueSyncAbility());
 
         _viewType = ViewType.Info;
         _equipStatusView.PlayColumnClose();
@@ -385,7 +385,7 @@ public class EquipScene : EquipSceneBase
         List<ListItemParam> param = new List<ListItemParam>();
         foreach (var item in sortedList)
         {
-            param.Add(new EquippedItemIconListItemParam(userGameItem: item, onTapAction: OnTapEquippedItemListItem, onLongTapAction: OnLongTapEquippedItemListItem));
+            param.Add(new EquippedItemIconListItemParam(userItemData: item, onSelect: OnTapEquippedItemListItem, onLongSelect: OnLongTapEquippedItemListItem));
         }
 
         if (param.Count == 0)
@@ -538,7 +538,7 @@ public class EquipScene : EquipSceneBase
             });
         }
 
-        SceneManager.Instance.AddScene<EquipItemDialogWindow>(param: new EquipItemDialogWindow.GameItemWindowParams(fieldingPositionType: _mainPlayer.fieldingPositionType, leagueSyncAbility: _mainPlayer.GetLeagueSyncAbility(), userGameItem: targetData, user: _mainPlayer, closeButtonParams: closeButtonParams, actionButtonParams: actionButtonParams, showsNavi: true, showsTabMenu: true));
+        SceneManager.Instance.AddScene<EquipItemDialogWindow>(sceneParam: new EquipItemDialogWindow.GameItemWindowParams(positionType: _mainPlayer.fieldingPositionType, abiity: _mainPlayer.GetLeagueSyncAbility(), userGameItemData: targetData, player: _mainPlayer, closeButtonParams: closeButtonParams, actionButtonParams: actionButtonParams, isDisplayLockIcon: true, isCanChangeLock: true));
     }
 
     private System.Collections.IEnumerator CoPlayEquipAnimation(OnCompletePlayEquipAnimation onComplete, EquipAnimation.AnimationType animationType = EquipAnimation.AnimationType.None)
@@ -570,22 +570,22 @@ public class EquipScene : EquipSceneBase
         if (isCapped)
         {
             _equipStatusView.ShowCurrentParams(
-                current_label: currentAbility.GetSumData(types[0]).cappedValue + leagueSyncAbility.GetAbilityValue(types[0]),
-                current_power: currentAbility.GetSumData(types[1]).cappedValue + leagueSyncAbility.GetAbilityValue(types[1]),
-                current_run: currentAbility.GetSumData(types[2]).cappedValue + leagueSyncAbility.GetAbilityValue(types[2]),
-                current_throw: currentAbility.GetSumData(types[3]).cappedValue + leagueSyncAbility.GetAbilityValue(types[3]),
-                current_isLabelCapped: currentAbility.GetSumData(types[0]).isCapped,
-                current_isPowerCapped: currentAbility.GetSumData(types[1]).isCapped,
-                current_isRunCapped: currentAbility.GetSumData(types[2]).isCapped,
-                current_isThrowCapped: currentAbility.GetSumData(types[3]).isCapped);
+                param0: currentAbility.GetSumData(types[0]).cappedValue + leagueSyncAbility.GetAbilityValue(types[0]),
+                param1: currentAbility.GetSumData(types[1]).cappedValue + leagueSyncAbility.GetAbilityValue(types[1]),
+                param2: currentAbility.GetSumData(types[2]).cappedValue + leagueSyncAbility.GetAbilityValue(types[2]),
+                param3: currentAbility.GetSumData(types[3]).cappedValue + leagueSyncAbility.GetAbilityValue(types[3]),
+                isCappedParam0: currentAbility.GetSumData(types[0]).isCapped,
+                isCappedParam1: currentAbility.GetSumData(types[1]).isCapped,
+                isCappedParam2: currentAbility.GetSumData(types[2]).isCapped,
+                isCappedParam3: currentAbility.GetSumData(types[3]).isCapped);
         }
         else
         {
             _equipStatusView.ShowCurrentParams(
-                current_label: currentAbility.GetSumData(types[0]).value + leagueSyncAbility.GetAbilityValue(types[0]),
-                current_power: currentAbility.GetSumData(types[1]).value + leagueSyncAbility.GetAbilityValue(types[1]),
-                current_run: currentAbility.GetSumData(types[2]).value + leagueSyncAbility.GetAbilityValue(types[2]),
-                current_throw: currentAbility.GetSumData(types[3]).value + leagueSyncAbility.GetAbilityValue(types[3]));
+                param0: currentAbility.GetSumData(types[0]).value + leagueSyncAbility.GetAbilityValue(types[0]),
+                param1: currentAbility.GetSumData(types[1]).value + leagueSyncAbility.GetAbilityValue(types[1]),
+                param2: currentAbility.GetSumData(types[2]).value + leagueSyncAbility.GetAbilityValue(types[2]),
+                param3: currentAbility.GetSumData(types[3]).value + leagueSyncAbility.GetAbilityValue(types[3]));
         }
     }
 
@@ -626,7 +626,7 @@ public class EquipScene : EquipSceneBase
             diff[i] = changedValue - currentValue;
         }
 
-        _equipStatusView.ShowEquippedParams(label: diff[0], power: diff[1], run: diff[2], @throw: diff[3]);
+        _equipStatusView.ShowEquippedParams(param0: diff[0], param1: diff[1], param2: diff[2], param3: diff[3]);
     }
 
     private void PlayAvaterAnimation(ItemBase.ItemType type)
@@ -644,7 +644,7 @@ public class EquipScene : EquipSceneBase
         // so the write below does not throw.
         if (!_apiUserEquippedItemsDatas.ContainsKey(_equipView.GetPriority()))
         {
-            _apiUserEquippedItemsDatas[_equipView.GetPriority()] = new UserEquippedItemsData();
+            _apiUserEquippedItemsDatas[_equipView.GetPriority()] = new UserEquippedItemsData(null, null, null);
         }
 
         var userEquippedItemsData = _apiUserEquippedItemsDatas[_equipView.GetPriority()];
@@ -669,7 +669,7 @@ public class EquipScene : EquipSceneBase
     {
         if (!_apiUserEquippedItemsDatas.ContainsKey(_equipView.GetPriority()))
         {
-            _apiUserEquippedItemsDatas[_equipView.GetPriority()] = new UserEquippedItemsData();
+            _apiUserEquippedItemsDatas[_equipView.GetPriority()] = new UserEquippedItemsData(null, null, null);
         }
 
         var userEquippedItemsData = _apiUserEquippedItemsDatas[_equipView.GetPriority()];
@@ -978,13 +978,13 @@ public class EquipScene : EquipSceneBase
                 };
                 
                 //カスタマイズが必要なボタンテキストだが、多言語対応で汎用化してくれているので右側制御不可のためLabelにする
-                Button.ButtonParamsForLabelText buttonParam = new Button.ButtonParamsForLabelText(overrideLabelText: Localization.instance.Get("tut_button_locker_equipment_item_after"),onClicked: null, sceneParam: null, se: SeId.Button, isCloseButton: false);
+                Button.ButtonParamsForLabelText buttonParam = new Button.ButtonParamsForLabelText(labelText: Localization.instance.Get("tut_button_locker_equipment_item_after"),onClicked: null, playSound: SeId.Button);
 
-                TalkLargeScene.Open(talkData: story, onTalkFinish: TalkCompleteAction,onScenario:null, closeType: TalkLargeScene.CloseType.Auto, allowsSkip: true, buttonParamForLabelText: buttonParam);
+                TalkLargeScene.Open(story: story, onComplete: TalkCompleteAction,onTalkComplete:null, closeType: TalkLargeScene.CloseType.Auto, shield: true, buttonParams: buttonParam);
             }
         };
 
-        SceneManager.Instance.AddScene<ItemDialogWindow>(param: param);
+        SceneManager.Instance.AddScene<ItemDialogWindow>(sceneParam: param);
     }
 
     private void PopupEquipRecommendResultDialogWindow()
@@ -993,7 +993,7 @@ public class EquipScene : EquipSceneBase
             Localization.instance.Get("locker_equip_recommend_success_title"),
             Localization.instance.Get("locker_equip_recommend_success_message"),
             new Button.ButtonParams(Button.CommonButtonSpriteName.Ok),
-            onClosed: ()=>
+            onCloseComplete: ()=>
             {
                 ShowEquipmentInfo();
             });
@@ -1005,7 +1005,7 @@ public class EquipScene : EquipSceneBase
             Localization.instance.Get("locker_equip_reset_success_title"),
             Localization.instance.Get("locker_equip_reset_success_message"),
             new Button.ButtonParams(Button.CommonButtonSpriteName.Ok),
-            onClosed: ()=>
+            onCloseComplete: ()=>
             {
                 ShowEquipmentInfo();
             });
@@ -1120,8 +1120,7 @@ public class EquipScene : EquipSceneBase
                 {
                     GameItemEquipRecommend();
                 }, SeId.OK),
-            onClosed: null,
-            isOverlayClose: false);
+            onCloseComplete: null);
     }
 
     private void OnTapBack()
@@ -1151,7 +1150,7 @@ public class EquipScene : EquipSceneBase
         // The new sort is saved per item type before the list is rebuilt, so it is used again the
         // next time the scene opens.
         _currentGameItemSorts[_currentListType] = sortInfo;
-        GameItemListSettingInfo.SaveSetting(_currentListType, _currentGameItemSorts[_currentListType], sortSaveKey: _sortSaveKey);
+        GameItemListSettingInfo.SaveSetting(_currentListType, _currentGameItemSorts[_currentListType], sceneKey: _sortSaveKey);
         SetList(_currentListType);
     }
 
@@ -1196,7 +1195,7 @@ public class EquipScene : EquipSceneBase
                     Localization.instance.Get("locker_equip_equipment_set_success_title"),
                     message,
                     new Button.ButtonParams(Button.CommonButtonSpriteName.Ok),
-                    onClosed: () =>
+                    onCloseComplete: () =>
                     {
                         // The set data is reloaded only after the dialog closes, so the name shown
                         // changes at that point.

@@ -64,7 +64,7 @@ public class EventDungeonFloorRankingRewardScene : EventRaidTypeSceneBase
 	protected override SceneRoot.FooterParam GetFooterParam()
 	{
 		List<object> buttonParams = new List<object>();
-		buttonParams.Add(new Button.ButtonParams("btn_sub_txt_ranking_floor", OnTapRanking, SeId.Button, atlas: _buttonAtlas));
+		buttonParams.Add(new Button.ButtonParams("btn_sub_txt_ranking_floor", OnTapRanking, SeId.Button, labelAtlas: _buttonAtlas));
 
 		return new SceneRoot.FooterParam(CommonScene.FooterType.High, false, buttonParams.ToArray());
 	}

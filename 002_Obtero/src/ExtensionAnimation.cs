@@ -378,7 +378,7 @@ public class ExtensionAnimation : BaseScript
             }
         }
 		_soundManager.StopAllSE();
-		_changeItemLightEffect.Shade();
+		_changeItemLightEffect.Shade(0.8f, 0.5f);
 		// Reuses the white-out swap, then adds the resets that the flash normally covers.
 		OnWhiteOut();
 		transform.localScale = Vector3.one;

@@ -67,7 +67,7 @@ public class FishingResultBossWindow : WindowSceneRoot
         param.onCloseComplete = onCloseComplete;
 
         var sceneManager = Singleton<SceneManager>.Instance;
-        sceneManager.AddScene<FishingResultBossWindow>(param: param);
+        sceneManager.AddScene<FishingResultBossWindow>(sceneParam: param);
     }
 
     #endregion

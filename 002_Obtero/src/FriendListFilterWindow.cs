@@ -133,8 +133,8 @@ public class FriendListFilterWindow : WindowSceneRoot
 	public static void Open(Param param)
 	{
 		SceneManager.Instance.AddScene<FriendListFilterWindow>(
-				openedCallBack: null,
-				param: param);
+				onComplete: null,
+				sceneParam: param);
 	}
 
 	public override void InitWithParam(object sceneParam)

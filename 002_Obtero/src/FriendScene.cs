@@ -125,7 +125,7 @@ public class FriendScene : SceneRoot
     {
         // The tab is selected before base.InitAsync so the tab view matches _currentListType
         // before the scene starts and ShowList runs.
-        _tabController.ChangeTabView(GetTabIndex(_currentListType), isForce: true);
+        _tabController.ChangeTabView(GetTabIndex(_currentListType), isSet: true);
         base.InitAsync(onComplete);
     }
 
@@ -413,7 +413,7 @@ public class FriendScene : SceneRoot
         // Waits until the end of the frame before filling the list, which lets the clears done in
         // ShowList take effect first.
         yield return new WaitForEndOfFrame();
-        _friendList.Set<FriendListItem>(items, isReset: false);
+        _friendList.Set<FriendListItem>(items, reposition: false);
         // A first page slides in the rows; later pages only reposition so the current scroll spot
         // is kept.
         if (_currentPage == 1)
@@ -422,7 +422,7 @@ public class FriendScene : SceneRoot
         }
         else
         {
-            _friendList.Reposition(isReset: false);
+            _friendList.Reposition(isResetScrollView: false);
         }
     }
 
@@ -734,7 +734,7 @@ public class FriendScene : SceneRoot
         if (index != -1)
         {
             _paramList.RemoveAt(index);
-            _friendList.RemoveItemAt(index, true, isFrontPadding: true, isOnDragMomentumZero: false);
+            _friendList.RemoveItemAt(index, true, reposition: true, isResetScrollView: false);
             // After a row is removed the view is clamped back inside its bounds, then the drag
             // check runs again so a list shortened to the bottom can load its next page.
             _friendList.GetScrollView().RestrictWithinBounds(false);

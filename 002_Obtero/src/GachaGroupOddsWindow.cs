@@ -31,7 +31,7 @@ public class GachaGroupOddsWindow : WindowSceneRoot
 	{
 		base.InitWithParam(sceneParam);
 
-		_tabController.ChangeTabView();
+		_tabController.ChangeTabView((int)TabType.Bat);
 		_gachaGroupOddsList = sceneParam as List<GachaGroupOddsDetailData>;
 		if (_gachaGroupOddsList != null)
 		{
@@ -49,7 +49,7 @@ public class GachaGroupOddsWindow : WindowSceneRoot
 
 	public override void Format()
 	{
-		_tabController.ChangeTabView();
+		_tabController.ChangeTabView((int)TabType.Bat);
 		_listContainer.Clear();
 		_paramList.Clear();
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using Beltelio;
 using GalleTec;
+using GalleTec.ClientModelGateway;
 using Obtero.Service;
 using Obtero.Models.Data;
 
@@ -130,7 +131,7 @@ public class GalletecFBScene : SceneRoot
                 }
                 // Each request is deleted as it is read, so a later visit does not report the same
                 // sender again.
-                GalleTec.FBAPI.AppRequesetsDelete(fbRequestIDs.fbAppRequests[i].requestID);
+                GalleTec.FBAPI.AppRequesetsDelete(fbRequestIDs.fbAppRequests[i].requestID, null);
             }
             Debug.Log("OnFbRequestQueryRespone is Success: " + fromIDs);
             if (fromIDs != string.Empty)

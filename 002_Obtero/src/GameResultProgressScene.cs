@@ -252,7 +252,7 @@ public class GameResultProgressScene : SceneRoot {
 	//選手選択
 	private void ProfileDialogOpen(long playerId, GameData gameData) 
 	{
-        Singleton<SceneManager>.Instance.AddScene<ProfileDialogWindow>(null, new ProfileDialogWindow.ProfileDialogSetting(playerId: playerId, gameData: gameData));
+        Singleton<SceneManager>.Instance.AddScene<ProfileDialogWindow>(null, new ProfileDialogWindow.ProfileDialogSetting(targetPlayerId: playerId, gameData: gameData));
 	}
 
 	private void OnSelectPitcher(object obj)

@@ -28,7 +28,7 @@ public class GameYellBattleTimelineSpacerItem : ListItemBase
         /// <summary>
         /// valReturnWhenClick goes to the base ListItemParam.
         /// </summary>
-        public SpacerItemParam(string myTeamName, string enemyTeamName, int myTeamScore, int enemyTeamScore, object valReturnWhenClick):base(valReturnWhenClick)
+        public SpacerItemParam(string myTeamName, string enemyTeamName, int myTeamScore, int enemyTeamScore, object valReturnWhenClick):base(valReturnWhenClick, null)
         {
             this.myTeamName    = myTeamName;
             this.enemyTeamName = enemyTeamName;

@@ -41,7 +41,7 @@ public class GiftList : ListContainerBase {
 			base.Clear();
 			foreach( Obtero.Models.Data.UserGiftDetailData gift in gifts )
 			{
-				base.CreateListItem<GiftListItem>().SetUp(gift, OnSelectHook);
+				base.CreateListItem<GiftListItem>(true).SetUp(gift, OnSelectHook);
 			}
 		}
     }
@@ -52,7 +52,7 @@ public class GiftList : ListContainerBase {
 		yield return 0;
 		foreach( Obtero.Models.Data.UserGiftDetailData gift in gifts )
 		{
-			this.CreateListItem<GiftListItem>().SetUp(gift, OnSelectHook);
+			this.CreateListItem<GiftListItem>(false).SetUp(gift, OnSelectHook);
         }
         StartSlide(SlideObject.SlideDirection.Left, 10, false);
     }

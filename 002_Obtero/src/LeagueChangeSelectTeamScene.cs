@@ -185,7 +185,7 @@ public class LeagueChangeSelectTeamScene : LeagueChangeSceneBase
         }
         else
         {
-            _listContainer.Reposition(scrollToTop: false, hardReset: true);          
+            _listContainer.Reposition(updateEvacuation: true, isResetScrollView: false);          
         }
     }
 

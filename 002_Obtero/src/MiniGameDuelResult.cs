@@ -208,7 +208,7 @@ public class MiniGameDuelResult : MiniGameResultBase
 
         if (duelInfo.rankingBefore != null && duelInfo.rankingAfter != null)
         {
-            _userRank.Setup(duelInfo.rankingBefore.rank, duelInfo.rankingAfter.rank, false);
+            _userRank.Setup((int)duelInfo.rankingBefore.rank, (int)duelInfo.rankingAfter.rank, false);
 
             // A smaller rank number is better, so before > after means the user moved up.
             if (duelInfo.rankingBefore.rank > duelInfo.rankingAfter.rank)

@@ -178,7 +178,7 @@ public class MiniGameTeamBattleResult : MiniGameResultBase
         _getBattlePoint.Setup(_state.miniGame.gotUserPoint);
         _nextItem.centerPosition = centerPosition;
         _nextItem.Setup(_state.miniGame.GetNextIncentive(), _state.miniGame.GetIncentiveList());
-        _rank.Setup(_state.miniGame.rankingBefore.rank, _state.miniGame.rankingAfter.rank, false);
+        _rank.Setup((int)_state.miniGame.rankingBefore.rank, (int)_state.miniGame.rankingAfter.rank, false);
     }
 
     protected override IEnumerator CoShow(MiniGameResultController.OnCompleteDelegate onComplete)

@@ -1118,12 +1118,12 @@ public class MyPageMainScene : SceneRoot
         #endregion
 
         _seasonViewController.SetData(
-            season: content.currentSeason,
-            block: muData.GetBlockData(),
-            teamRank: content.teamRank,
+            seasonData: content.currentSeason,
+            blockData: muData.GetBlockData(),
+            currentRank: content.teamRank,
             games: content.games,
             koshienSpot: content.koshienSpot,
-            koshienEntryTeam: content.koshienEntryTeam);
+            koshienTeamData: content.koshienEntryTeam);
 
         if (content.footerInfo != null)
         {
@@ -1278,11 +1278,11 @@ public class MyPageMainScene : SceneRoot
         {
             AbilityType type = indexes[i];
             _abilityMeters[i].Setup(
-                current: player.GetAbilityGauge(type),
-                max: player.GetAbilityGaugeMaxScale(type),
+                abilityGauge: player.GetAbilityGauge(type),
+                abilityGaugeMax: player.GetAbilityGaugeMaxScale(type),
                 abilityType: type,
-                ability: player.GetAbilityValue(type),
-                upperAbility: player.GetUpperAbility(type) + upperAbilityBonus
+                abilityLevel: player.GetAbilityValue(type),
+                abilityUpper: player.GetUpperAbility(type) + upperAbilityBonus
                 );
         }
     }
@@ -1641,7 +1641,7 @@ public class MyPageMainScene : SceneRoot
             else
             {
                 GalleTec.Utilities.DebugLog("Show AdVideo failed");
-                LoadingManager.Instance.ShowAdMiss();
+                LoadingManager.Instance.ShowAdMiss(this);
             }
         }
     }

@@ -136,7 +136,7 @@ public class NpcAvatarAnimation : BaseAvatarAnimation
         // School-uniform costumes load from the "npc_school" folder, all others from "npc".
         string typeName = _data.costumeType == NpcAvatarAnimationData.CostumeType.SchoolUniform ? "npc_school" : "npc";
         // With npcId 12 and type npc this gives "{root}NpcAvatarAnimation/npc/npc_012".
-        string path = string.Format("{0}NpcAvatarAnimation/{1}/{1}_{2:000}", this.textureRootPath, typeName, this._data.npcId);
+        string path = string.Format("{0}NpcAvatarAnimation/{1}/{1}_{2:000}", BaseAvatarAnimation.textureRootPath, typeName, this._data.npcId);
         CommonLoadingItem<Texture2D> loadItem = Obtero.Assets.CommonLoadingItem<Texture2D>.FromResourcesPath(path);
         if (loadItem.Result == null)
         {

@@ -63,7 +63,7 @@ public class PersonalProfileParameter
 		if(_abilityAlertIcon != null) {
 			Button attentionButton = _abilityAlertIcon.GetComponent<Button>();
 			if(attentionButton != null) {
-				attentionButton.SetUp(new Button.ButtonParams(onClick: () => {
+				attentionButton.SetUp(new Button.ButtonParams(onClicked: () => {
 					OnTapAlert();
 				}));
 			}

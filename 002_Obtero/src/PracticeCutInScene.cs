@@ -82,7 +82,7 @@ public class PracticeCutInScene : SceneRoot
         var state = PracticeService.New().GetState();
         param.pairData = state.pairTrainingPlayer;
 
-        param.practiceController.PlayStageAnimation();
+        param.practiceController.PlayStageAnimation(false);
 
         Singleton<SceneManager>.Instance.AddScene<PracticeCutInScene>(null, param);
     }
@@ -109,7 +109,7 @@ public class PracticeCutInScene : SceneRoot
         var state = PracticeService.New().GetState();
         param.pairData = state.pairTrainingPlayer;
 
-        param.practiceController.PlayStageAnimation();
+        param.practiceController.PlayStageAnimation(false);
 
         Singleton<SceneManager>.Instance.AddScene<PracticeCutInScene>(null, param);
     }

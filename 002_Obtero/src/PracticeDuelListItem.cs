@@ -200,7 +200,7 @@ public class PracticeDuelListItem : PracticeListEventAreaItem
 		if (_uniqueCheer == null)
 		{
 			PracticeState state = PracticeServiceGenerated.New().GetState();
-			_uniqueCheer = state.GetEnableTeamEventCheer(TeamEventCheerLargeData.Type.CardEffectAndBattlePointUp, checkMaxHitpoint: false);
+			_uniqueCheer = state.GetEnableTeamEventCheer(TeamEventCheerLargeData.Type.CardEffectAndBattlePointUp, ignoreExpiredAt: false);
 		}
 		// An active cheer takes the place of the attacked-player count.
 		if (_uniqueCheer != null && _uniqueCheer.IsEnable())

@@ -216,7 +216,7 @@ public class PracticeMeteorListItem : PracticeListEventAreaItem
 
 		// Uses the default meteor atlas when the event's own bundle is not cached, so the image
 		// can show without a download.
-		if (!Beltelio.Assets.AssetBundleDatabase.IsCached (assetInfo.AssetBundleName)) {
+		if (!Beltelio.Assets.AssetBundleDatabase.IsCached (assetInfo.AssetBundleName, Beltelio.Assets.AssetBundleLoadOptions.Default)) {
 			assetInfo = AssetInfo.GetDefaultMeteorUniqueUiAtlas ();
 		}
 

@@ -345,7 +345,7 @@ public class ProfileDialogWindow : WindowSceneRoot
 				
 		if (this._isGotoProfile) {
 			this._isGotoProfile = false;
-			Singleton<SceneManager>.Instance.ChangeScene<ProfileScene>(new ProfileScene.Param(this._setting.targetUserId, gameData: this._setting.gameData, isNewAddFriend: false));
+			Singleton<SceneManager>.Instance.ChangeScene<ProfileScene>(new ProfileScene.Param(this._setting.targetUserId, gameData: this._setting.gameData));
 		}else if (this._isGotoTeam) {
 			this._isGotoTeam = false;
 			// _teamId comes from the last profile response; if no response arrived it is still 0.

@@ -146,7 +146,7 @@ public class RegisterBeginnerEnqueteScene : SceneRoot
             state.oldAnswers = choices;
             SlideToScene<RegisterFarmTeamRecommendScene>(SlideObject.SlideDirection.Left, null, true);
         }, null, TalkSceneBase.CloseType.Auto,
-        customButton: new Button.ButtonParamsForLabelText(Localization.instance.Get("team_kickout_team_transfer_button_text"),
+        buttonParams: new Button.ButtonParamsForLabelText(Localization.instance.Get("team_kickout_team_transfer_button_text"),
             null, null, SeId.Button, false));
     }
 

@@ -51,10 +51,10 @@ public class RegisterQuestionnaireScene : SceneRoot
         TalkLargeScene.Open( story,
                              onComplete: () =>
                              {
-                                 this.SlideToScene<RegisterFarmTeamRecommendScene>(SlideObject.SlideDirection.Left, keepMyList: true, isCancelLoading: true);
+                                 this.SlideToScene<RegisterFarmTeamRecommendScene>(SlideObject.SlideDirection.Left, null, true);
                              },
                              closeType: TalkSceneBase.CloseType.Auto,
-                             button: new Button.ButtonParamsForLabelText( Localization.instance.Get( "team_kickout_team_transfer_button_text" ), null, null, SeId.Button ) );
+                             buttonParams: new Button.ButtonParamsForLabelText( Localization.instance.Get( "team_kickout_team_transfer_button_text" ), null, null, SeId.Button ) );
     }
     
     private void OnTapBackButton()
@@ -62,7 +62,7 @@ public class RegisterQuestionnaireScene : SceneRoot
         // The history entry is removed so the farm selection scene is not reached again by back
         // navigation.
         Beltelio.Singleton<SceneManager>.Instance.RemoveLastHistory();
-        SlideToScene<RegisterFarmsSelectScene>( SlideObject.SlideDirection.Left, keepMyList : true, isCancelLoading : false );
+        SlideToScene<RegisterFarmsSelectScene>( SlideObject.SlideDirection.Left, null, true );
     }
     #endregion //Private Methods
 }

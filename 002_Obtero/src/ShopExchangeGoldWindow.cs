@@ -148,11 +148,11 @@ public class ShopExchangeGoldWindow : WindowSceneRoot
             ListItemParam param = new ListItemParam(item, Exchange);
 
 
-            _goldList.CreateListItem<ShopExchangeGoldListItem>().SetUp(param);
+            _goldList.CreateListItem<ShopExchangeGoldListItem>(false).SetUp(param);
         }
 
         //報酬の生成
-        _goldList.CreateExternalRewardListItems();
+        _goldList.CreateExternalRewardListItems(false);
 
         // The slide starts only after every item and reward row exists, so all rows animate
         // together.

@@ -187,7 +187,7 @@ public class ShopExtensionConfirmWindow : WindowSceneRoot
                                                                                                  null,
                                                                                                  WeatherAttribute.None,
                                                                                                  true);
-                    SceneManager.Instance.AddScene<SkillDetailDialogWindow>(param: skillParam);
+                    SceneManager.Instance.AddScene<SkillDetailDialogWindow>(sceneParam: skillParam);
 
                 });
             }

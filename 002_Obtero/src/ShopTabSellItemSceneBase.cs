@@ -107,7 +107,7 @@ public class ShopTabSellItemSceneBase : ShopSellSceneBase
 
     public override void InitAsync(System.Action onComplete)
     {
-        _tabController.ChangeTabView(0, needBoringAlpha: true);
+        _tabController.ChangeTabView(0, isSet: true);
         _itemList.onSelectSellItem += OnSelectSellItem;
         _itemList.onLongSelectSellItem += OnLongSelectSellItem;
         // Paired with RemoveCompleteEvent in Format, so the handler must be added and removed
@@ -297,7 +297,7 @@ public class ShopTabSellItemSceneBase : ShopSellSceneBase
         if (SceneManager.Instance.previousMainScene == typeof(ShopTopScene))
         {
             // 「売却」状態で抜けるよう指定する
-            SceneManager.Instance.BackScene(data: ShopTopScene.State.Sell);
+            SceneManager.Instance.BackScene(sceneParam: ShopTopScene.State.Sell);
         }
         else
         {
@@ -324,7 +324,7 @@ public class ShopTabSellItemSceneBase : ShopSellSceneBase
 
     private void OnTapSort()
     {
-        SceneManager.Instance.AddScene<SortMenuWindow>(param: new SortMenuWindow.Param(sortTypes, OnSelectSort, SpriteNameUtil.ColorType.Blue));
+        SceneManager.Instance.AddScene<SortMenuWindow>(sceneParam: new SortMenuWindow.Param(sortTypes, OnSelectSort, SpriteNameUtil.ColorType.Blue));
     }
 
     protected void OnSelectSort(SortUtil.SortInfo sortInfo)

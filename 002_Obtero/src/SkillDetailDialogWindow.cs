@@ -528,7 +528,7 @@ public class SkillDetailDialogWindow : WindowSceneRoot
 
                     //Buttonセットアップ
                     _executeButton.gameObject.SetActive(true);
-                    _executeButton.SetUp(new Button.ButtonParams(executeButtonText, null, SeId.Button, color: executeButtonColor));
+                    _executeButton.SetUp(new Button.ButtonParams(executeButtonText, null, SeId.Button, buttonSpriteName: executeButtonColor));
                     // The button stays visible but is disabled, so its text can show why the skill
                     // can't be used.
                     _executeButton.IsEnabled = isShowExecuteButton;

@@ -128,7 +128,7 @@ public class SkillNoteListSettingFilterWindow : SkillNoteListSettingWindowBase
                     var param = new SkillNoteListSettingWindowBase.Param(
                         _skillNoteList, _currentSetting, _onChangeSetting, _colorType);
 
-                    Beltelio.Singleton<SceneManager>.Instance.AddScene<SkillNoteListSettingFilterWindow>(param: param);
+                    Beltelio.Singleton<SceneManager>.Instance.AddScene<SkillNoteListSettingFilterWindow>(sceneParam: param);
                 });
         }
         else
@@ -150,7 +150,7 @@ public class SkillNoteListSettingFilterWindow : SkillNoteListSettingWindowBase
                     var param = new SkillNoteListSettingWindowBase.Param(
                         _skillNoteList, _currentSetting, _onChangeSetting, _colorType);
 
-                    Beltelio.Singleton<SceneManager>.Instance.AddScene<SkillNoteListSettingFilterWindow>(param: param);
+                    Beltelio.Singleton<SceneManager>.Instance.AddScene<SkillNoteListSettingFilterWindow>(sceneParam: param);
                 });
         }
     }

@@ -1,4 +1,5 @@
 using Beltelio;
+using Obtero.Assets;
 using Obtero.Models.Data;
 using Obtero.Service;
 using System;

@@ -70,7 +70,7 @@ public class TeamFarmAppealBoardListScene : TeamFarmSceneBase
 
         // Hides this team's appeal from later lists before moving to the player's own team top.
         teamAppealBoardState.ignoreTeamAppealBoardIds.Add(teamData.id);
-        profileState.ChangeSceneToTeamTop(MyUserData.Instance.team.id, isFromScout:false );
+        profileState.ChangeSceneToTeamTop(MyUserData.Instance.team.id);
     }
 
     private void OnRequest(int teamId)

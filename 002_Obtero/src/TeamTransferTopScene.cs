@@ -110,8 +110,7 @@ public class TeamTransferTopScene : SceneRoot
 				Localization.instance.Get("team_farm_promotion_apply_title"),
 				Localization.instance.Get("team_farm_promotion_apply_message"),
 				new Button.ButtonParams(Button.CommonButtonSpriteName.Cancel, null, SeId.Cancel),
-				new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, this.ApplyForPromotion, SeId.OK),
-				isCenter: true);
+				new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, this.ApplyForPromotion, SeId.OK));
 		}
 		else
 		{
@@ -119,8 +118,7 @@ public class TeamTransferTopScene : SceneRoot
 				Localization.instance.Get("team_farm_promotion_transfer_title"),
 				Localization.instance.Get("team_farm_promotion_transfer_message"),
 				new Button.ButtonParams(Button.CommonButtonSpriteName.Cancel, null, SeId.Cancel),
-				new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, this.TransferForPromotion, SeId.OK),
-				isCenter: true);
+				new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, this.TransferForPromotion, SeId.OK));
 		}
 	}
 

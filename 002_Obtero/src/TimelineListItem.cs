@@ -235,7 +235,7 @@ public class TimelineListItem : ListItemBase {
         /// </summary>
         TimelineListItemParam(long seqNumber, ActionParamBase actionParam,
                               DateTime dateTime, bool isLeft, Team team, object valReturnWhenClick) :
-                              base(valReturnWhenClick) {
+                              base(valReturnWhenClick, null) {
             this.seqNumber = seqNumber;
             this.dateTime = dateTime;
             this.isLeft = isLeft;

@@ -160,10 +160,9 @@ public class TrainingRoomItemSelectScene : SceneRoot {
 		_itemList.onLongSelectGameItem += OnLongSelectGameItem;
 
         _sortFooter.SetUp(_currentGameItemSorts[_currentTabItemType], SpriteNameUtil.ColorType.Default,
-            backCallback: OnTapBack,
-            onSelectCallback: OnSelectSort,
-            getGameItems: GetUserGameItems,
-            hasChangeExtensionTab: false
+            onTapBack: OnTapBack,
+            onChangeSort: OnSelectSort,
+            getUserGameItemList: GetUserGameItems
         );
 
 		SlideObject.slideDirection = SlideObject.SlideDirection.Left;
@@ -227,7 +226,7 @@ public class TrainingRoomItemSelectScene : SceneRoot {
 			var condition = gameItem.isMaxExperiencePoint && !gameItem.isEquipped && !gameItem.isRegisteredEquipmentSet && !gameItem.isLocked;
 			if (!condition) {
 				var player = MyUserData.Instance.mainPlayer;
-				var param = new EquipItemDialogWindow.GameItemWindowParams(player.fieldingPositionType, player.GetLeagueSyncAbility(), gameItem, player, abilityBlockEnableWhenVersus: true);
+				var param = new EquipItemDialogWindow.GameItemWindowParams(player.fieldingPositionType, player.GetLeagueSyncAbility(), gameItem, player);
 				Singleton<SceneManager>.Instance.AddScene<EquipItemDialogWindow>(null, param);
 			}
 			else {
@@ -252,7 +251,7 @@ public class TrainingRoomItemSelectScene : SceneRoot {
 	/// <param name="gameItem">Game item.</param>
 	private void ShowGameItemDetail(UserGameItemLargeData gameItem, CompleteDelegate onSelect) {
         var player = MyUserData.Instance.mainPlayer;
-        var param = new EquipItemDialogWindow.GameItemWindowParams(player.fieldingPositionType, player.GetLeagueSyncAbility(), gameItem, player, abilityBlockEnableWhenVersus: true);
+        var param = new EquipItemDialogWindow.GameItemWindowParams(player.fieldingPositionType, player.GetLeagueSyncAbility(), gameItem, player);
 
 		param.actionButtonParams = new Button.ButtonParams(
 			Button.CommonButtonSpriteName.Select,

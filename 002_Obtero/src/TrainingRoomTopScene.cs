@@ -133,23 +133,22 @@ public class TrainingRoomTopScene : SceneRoot
                 {
                     _showCharacter = false;
                     TalkLargeScene.Open(
-                        data: StoryData.CreateStory(
-                            scenarioId: Localization.instance.Get("prohibited_scene_training_room_serif"),
-                            talkId: 201,
+                        story: StoryData.CreateStory(
+                            serif: Localization.instance.Get("prohibited_scene_training_room_serif"),
+                            characterId: 201,
                             characterType: CharacterType.Cutie,
-                            characterStanding: CharacterStanding.Left,
-                            characterExpression: CharacterExpression.Joy
+                            standing: CharacterStanding.Left,
+                            expression: CharacterExpression.Joy
                         ),
                         onComplete: () =>
                         {
                             Singleton<SceneManager>.Instance.BackScene();
                         },
-                        onTapped: null,
+                        onTalkComplete: null,
                         closeType: TalkSceneBase.CloseType.Auto,
-                        isBackEnabled: true,
-                        button: null,
-                        priority: null,
-                        hasAlphaBack: false
+                        shield: true,
+                        buttonParams: null,
+                        panelDepth: null
                     );
                 }
                 else if (state.playedTutorial)
@@ -209,12 +208,12 @@ public class TrainingRoomTopScene : SceneRoot
 		Task<object> task = new Task<object> ();
 		task.Add ((callbacks, lastResult) => {
 			TalkLargeScene.Open(
-				data: tutState.storyInfo.extensionConvertWellcome,
+				story: tutState.storyInfo.extensionConvertWellcome,
 				onComplete: null,
-				onTapped: null,
+				onTalkComplete: null,
 				closeType: TalkSceneBase.CloseType.Manual,
-				isBackEnabled: true,
-				button: new Button.ButtonParamsForLabelText(
+				shield: true,
+				buttonParams: new Button.ButtonParamsForLabelText(
 					Localization.instance.Get("tut_button_extension_convert_wellcome"),
 					null,
 					() =>
@@ -226,12 +225,12 @@ public class TrainingRoomTopScene : SceneRoot
 		});
 		task.Add ((callbacks, lastResult) => {
 			TalkLargeScene.Open(
-				data: tutState.storyInfo.extensionConvertWellcomeAfter,
+				story: tutState.storyInfo.extensionConvertWellcomeAfter,
 				onComplete: () =>
 				{
 					callbacks.onFinish(Metadata.CreateSuccess());
 				},
-				onTapped: null
+				onTalkComplete: null
 			);
 		});
 		task.OnFinish (() => {
@@ -249,12 +248,12 @@ public class TrainingRoomTopScene : SceneRoot
 		Task<object> task = new Task<object> ();
 		task.Add ((callbacks, lastResult) => {
 			TalkLargeScene.Open(
-				data: tutState.storyInfo.extensionConvertResponse,
+				story: tutState.storyInfo.extensionConvertResponse,
 				onComplete: null,
-				onTapped: null,
+				onTalkComplete: null,
 				closeType: TalkSceneBase.CloseType.Manual,
-				isBackEnabled: true,
-				button: new Button.ButtonParamsForLabelText(
+				shield: true,
+				buttonParams: new Button.ButtonParamsForLabelText(
 					Localization.instance.Get("tut_button_extension_convertres"),
 					null,
 					() =>
@@ -266,12 +265,12 @@ public class TrainingRoomTopScene : SceneRoot
 		});
 		task.Add ((callbacks,lastResult) => {
 			TalkLargeScene.Open(
-				data: tutState.storyInfo.extensionConvertAfter,
+				story: tutState.storyInfo.extensionConvertAfter,
 				onComplete: () =>
 				{
 					callbacks.onFinish(Metadata.CreateSuccess());
 				},
-				onTapped: null
+				onTalkComplete: null
 			);
 		});
 		task.OnFinish (() => {
@@ -288,12 +287,12 @@ public class TrainingRoomTopScene : SceneRoot
 		task.Add ((callbacks, lastResult) => 
 		{
 			TalkLargeScene.Open(
-				data: tutState.storyInfo.extensionAttachResult,
+				story: tutState.storyInfo.extensionAttachResult,
 				onComplete: null,
-				onTapped: null,
+				onTalkComplete: null,
 				closeType: TalkSceneBase.CloseType.Manual,
-				isBackEnabled: true,
-				button: new Button.ButtonParamsForLabelText(
+				shield: true,
+				buttonParams: new Button.ButtonParamsForLabelText(
 					Localization.instance.Get("tut_button_extension_attach_result"),
 					null,
 					() =>
@@ -577,8 +576,8 @@ public class TrainingRoomTopScene : SceneRoot
         {
             DialogWindow.Open(
                 title: Localization.instance.Get("composition_error_title"),
-                message: Localization.instance.Get("composition_error_message"),
-                button1: new Button.ButtonParams("btn_txt_close", null, SeId.Button)
+                body: Localization.instance.Get("composition_error_message"),
+                buttonParams1: new Button.ButtonParams("btn_txt_close", null, SeId.Button)
             );
 
             return;

@@ -259,7 +259,7 @@ public class TrainingSkillAnimation : Beltelio.Scene.BaseScript
 		_changeLight.gameObject.SetActive(true);
 
 		_changeLight.Line();
-		_changeLight.WhiteOut();
+		_changeLight.WhiteOut(null, null);
 
 		yield return new WaitForSeconds(0.2f);
 
