@@ -613,7 +613,7 @@ public class CabinetScene : SceneRoot
         gameItemWindowParam.colorType = _isPutIn ? SpriteNameUtil.ColorType.Default : SpriteNameUtil.ColorType.Blue;
 
         // シーン遷移方式に変更
-        SceneManager.Instance.AddScene<EquipItemDialogWindow>(parameter: gameItemWindowParam);
+        SceneManager.Instance.AddScene<EquipItemDialogWindow>(sceneParam: gameItemWindowParam);
     }
 
     /// <summary>
@@ -1186,7 +1186,7 @@ public class CabinetScene : SceneRoot
             message: message,
             isPutIn: _isPutIn,
             batCabinet: batValue, gloveCabinet: gloveValue, spikeCabinet: spikeValue,
-            onClose: () =>
+            onCloseDelegate: () =>
             {
                 _selectedItemList.Clear();
 

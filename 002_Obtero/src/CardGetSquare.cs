@@ -52,7 +52,7 @@ public class CardGetSquare : RuntimeSquareBase
 			
 			var tutorialState = TutorialServiceGenerated.New().GetFirstTutorialState();
 			var storyData = tutorialState.storyInfo.cardGetBefore;
-			var onComplit = new TalkLargeScene.TalkCompleteDelegate( PlayGetCardAnimation );
+			var onComplit = new TalkBase.TalkCompleteDelegate( PlayGetCardAnimation );
 			var button = new Button.ButtonParamsForLabelText( Localization.instance.Get( "tut_button_card_get_before" ));
 			TalkLargeScene.Open(storyData, onComplit, closeType:TalkLargeScene.CloseType.Auto, buttonParams:button);
 			
@@ -150,7 +150,7 @@ public class CardGetSquare : RuntimeSquareBase
 			
 			var tutorialState = TutorialServiceGenerated.New().GetFirstTutorialState();
 			var storyData = tutorialState.storyInfo.cardGetRouletteAfter;
-			var onComplit = new TalkLargeScene.TalkCompleteDelegate( ()=>{
+			var onComplit = new TalkBase.TalkCompleteDelegate( ()=>{
 				// シャッター音再生、カード取得演出
 				_practiceController.cardGetAnimation.GetCard();
 				SoundManager.Instance.PlaySE(SeId.GetItem);
@@ -188,7 +188,7 @@ public class CardGetSquare : RuntimeSquareBase
 		{
 			var tutorialState = TutorialServiceGenerated.New().GetFirstTutorialState();
 			var storyData = tutorialState.storyInfo.cardGetAfter;
-			var onComplit = new TalkLargeScene.TalkCompleteDelegate( ()=>{
+			var onComplit = new TalkBase.TalkCompleteDelegate( ()=>{
 				
 				// Points at the square three ahead of this one, the target the tutorial next asks
 				// the player to reach.

@@ -44,7 +44,7 @@ public class CardTeamBand : CardBase
             // Opens the team band viewer, or refreshes it when it is already shown.
             if (!practiceControler.teamBandViewer.isShow)
             {
-                practiceControler.ShowTeamBand(isForce: false);
+                practiceControler.ShowTeamBand(isImmediate: false);
             }
             else
             {

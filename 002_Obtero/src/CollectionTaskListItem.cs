@@ -20,7 +20,7 @@ public class CollectionTaskListItem : ListItemBase
 		public Obtero.Models.Data.CollectionTaskIncentiveData taskIncentive { get; private set; }
 		
 		public Param (Obtero.Models.Data.CollectionTaskData task, Obtero.Models.Data.CollectionTaskIncentiveData taskIncentive, Action<object> onSelect)
-			: base(param: task, onSelect: onSelect)
+			: base(val: task, onSelect: onSelect)
 		{
 			this.task = task;
             this.taskIncentive = taskIncentive;

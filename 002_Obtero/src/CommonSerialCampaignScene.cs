@@ -65,7 +65,7 @@ public class CommonSerialCampaignScene : SceneRoot
 
     public void OnClickCommonSeriaCampaignInputButton()
     {
-        Beltelio.Singleton<SceneManager>.Instance.ChangeScene<CommonSerialCampaignCodeScene>(isAddStack: true);
+        Beltelio.Singleton<SceneManager>.Instance.ChangeScene<CommonSerialCampaignCodeScene>(isAddHistory: true);
     }
 
     /// <summary>
@@ -89,7 +89,7 @@ public class CommonSerialCampaignScene : SceneRoot
         }
 
         var id = serialData.id;
-        Beltelio.Singleton<SceneManager>.Instance.ChangeScene<CommonSerialCampaignAssetBundleViewScene>(id, isAddStack: true);
+        Beltelio.Singleton<SceneManager>.Instance.ChangeScene<CommonSerialCampaignAssetBundleViewScene>(id, isAddHistory: true);
     }
 
     /// <summary>

@@ -407,9 +407,7 @@ public class CorpsDropItemListDialogWindow : WindowSceneRoot
             _listContainer.RemoveRange(
                                         _listContainer.CountWithoutSpacer - removeCount,
                                         removeCount,
-                                        isRepositionImmediately: true,
-                                        isChangeFilter: true,
-                                        moveFont: true
+                                        repositionAtOnce: true
                                         );
         }
 
@@ -419,16 +417,16 @@ public class CorpsDropItemListDialogWindow : WindowSceneRoot
             UserCorpsDropItemData itemData = sumList[i];
             _listContainer.Insert<CorpsDropItemListItem>(
                                         i,
-                                        isRepositionImmediately: true,
-                                        isSelected: false,
-                                        param: new CorpsDropItemListItem.Param(itemData)
+                                        ignoreSpacer: true,
+                                        reposition: true,
+                                        listItemParam: new CorpsDropItemListItem.Param(itemData)
                                         );
         }
 
         // Updated only after the rows change, so the range always matches what is shown.
         _currentHeadPageNo = pageNo;
         _currentTailPageNo = showTail;
-        _listContainer.Reposition(isImmediately: true, isHorizontalMove: true);
+        _listContainer.Reposition();
 
         if (_keepScrollPositionOnUpdate)
         {
@@ -501,9 +499,7 @@ public class CorpsDropItemListDialogWindow : WindowSceneRoot
             _listContainer.RemoveRange(
                                         0,
                                         removeCount,
-                                        isRepositionImmediately: true,
-                                        isChangeFilter: true,
-                                        moveFont: true
+                                        repositionAtOnce: true
                                         );
         }
 
@@ -519,7 +515,7 @@ public class CorpsDropItemListDialogWindow : WindowSceneRoot
 
         _currentHeadPageNo = showHead;
         _currentTailPageNo = pageNo;
-        _listContainer.Reposition(isImmediately: true, isHorizontalMove: true);
+        _listContainer.Reposition();
 
         if (_keepScrollPositionOnUpdate)
         {
@@ -549,7 +545,7 @@ public class CorpsDropItemListDialogWindow : WindowSceneRoot
                                         );
         }
 
-        _listContainer.Reposition(isImmediately: true, isHorizontalMove: true);
+        _listContainer.Reposition();
 
         // The slide-in starts only when WaitForFPS calls back; OnSlideComplete depends on this
         // slide to hide the loading indicator.

@@ -63,7 +63,7 @@ public class CutieSortableContoller : CutieSlideComponentBase
     protected virtual void OnTapSort()
     {
         Singleton<SceneManager>.Instance.AddScene<SortMenuWindow>(
-            param: new SortMenuWindow.Param(this.GetSortTypes(), this.OnSelectSort));
+            sceneParam: new SortMenuWindow.Param(this.GetSortTypes(), this.OnSelectSort));
     }
     
     protected virtual void OnSelectSort(SortUtil.SortInfo sortInfo)

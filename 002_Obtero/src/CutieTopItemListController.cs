@@ -272,7 +272,7 @@ public class CutieTopItemListController : CutieSortableContoller
 			Present(item);
 		});
 
-		sceneManager.AddScene<CutieGrowthItemDialogWindow>(param: param);
+		sceneManager.AddScene<CutieGrowthItemDialogWindow>(sceneParam: param);
 	}
 
 	public void OnTapPresent()
@@ -333,7 +333,7 @@ public class CutieTopItemListController : CutieSortableContoller
 				DialogWindow.Open(
 							Localization.instance.Get("cutie_growth_not_enough_value_title"),
 							Localization.instance.Get("cutie_growth_not_enough_value_message"),
-							new Button.ButtonParams(Button.CommonButtonSpriteName.ClosePink, null, SeId.Cancel, false, _dialogButtonAtlas, plateName: "btn_l_pink", atlas: _dialogButtonAtlas),
+							new Button.ButtonParams(Button.CommonButtonSpriteName.ClosePink, null, SeId.Cancel, false, _dialogButtonAtlas, buttonSpriteName: "btn_l_pink", buttonAtlas: _dialogButtonAtlas),
 							null, null, false, null, SpriteNameUtil.ColorType.Pink
 							);
 				return;
@@ -342,7 +342,7 @@ public class CutieTopItemListController : CutieSortableContoller
 			DialogWindow.Open(
 					Localization.instance.Get("cutie_growth_minus_confirm_title"),
 					Localization.instance.Get("cutie_growth_minus_confirm_message"),
-					new Button.ButtonParams(Button.CommonButtonSpriteName.NoPink, null, SeId.Cancel, false, _dialogButtonAtlas, plateName: "btn_l_pink", atlas: _dialogButtonAtlas),
+					new Button.ButtonParams(Button.CommonButtonSpriteName.NoPink, null, SeId.Cancel, false, _dialogButtonAtlas, buttonSpriteName: "btn_l_pink", buttonAtlas: _dialogButtonAtlas),
 					new Button.ButtonParams(Button.CommonButtonSpriteName.Yes, delegate ()
 					{
 						// An item with a wait time starts a timed consumption. An item with zero
@@ -612,7 +612,7 @@ public class CutieTopItemListController : CutieSortableContoller
 		if (progress != null)
 		{
 			SceneManager sceneManager = Singleton<SceneManager>.Instance;
-			sceneManager.AddScene<CutieCureItemSelectDialogWindow>(param: new CutieCureItemSelectDialogWindow.Param(progress.GetCurrentCondition(), null, OnCureCondition));
+			sceneManager.AddScene<CutieCureItemSelectDialogWindow>(sceneParam: new CutieCureItemSelectDialogWindow.Param(progress.GetCurrentCondition(), null, OnCureCondition));
 		}
 	}
 }

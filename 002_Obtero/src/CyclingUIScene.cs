@@ -302,7 +302,7 @@ public class CyclingUIScene : EventStageSceneBase {
 
         PracticeMenu.Open(OnGiveUp, () => {
             _controller.Resume();
-        }, debugCommand: false);
+        }, false);
     }
 
 	public void OnFinishGame() {
@@ -499,8 +499,8 @@ public class CyclingUIScene : EventStageSceneBase {
 	    
         DialogWindow.Open(
                 title: title, 
-                message: message, 
-                okButton: buttons.ok, 
-                cancelButton: buttons.canceled);
+                body: message, 
+                buttonParams2: buttons.ok, 
+                buttonParams1: buttons.canceled);
     }
 }

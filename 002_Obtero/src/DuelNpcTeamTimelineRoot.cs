@@ -222,7 +222,7 @@ public class DuelNpcTeamTimelineRoot : Beltelio.Scene.BaseScript
 
 		service.DuelNpcTeamTimelineHistory(
 			eventId: state.eventId.Value,
-			updateSeqNumber: _firstGetSeqNumber,
+			sinceSeqNumber: _firstGetSeqNumber,
 			onSuccess: () => {
 
 				if(isDestroiedObject)

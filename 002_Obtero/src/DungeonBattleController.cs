@@ -246,12 +246,12 @@ public class DungeonBattleController : BaseScript
 		pollingTimer.Stop();
 		_cacheAllyCount = -1;
 		_battleState = DungeonSettings.BattleState.Start;
-		_uiController.SetAttackButton(visible: false);
+		_uiController.SetAttackButton(isActive: false);
 		_spawnRoot.localPosition = Vector3.zero;
 		_effectController.HideCrack();
 		_effectController.HideChangeAmulet();
-		_uiController.HideBossHpGauge(animation: true);
-		_uiController.SetPauseButton(visible: true);
+		_uiController.HideBossHpGauge(isInstantly: false);
+		_uiController.SetPauseButton(isEnable: true);
 		_allySpawner.ClearAllies(DungeonAllySpawner.AllyRootType.Cheer);
 		_allySpawner.ClearAllies(DungeonAllySpawner.AllyRootType.Encounter);
 		_runningCount = 0;
@@ -551,14 +551,14 @@ public class DungeonBattleController : BaseScript
 		{
 			_effectController.BossEncounter(_enemies[0].transform, _dungeonState.dungeonInfo.bossBattleStory, _dungeonState.isRevival, delegate
 			{
-				_uiController.SetAttackButton(visible: true);
+				_uiController.SetAttackButton(isActive: true);
 				WaitingClickButton();
 				_uiController.ShowBossHpGauge(_bossCurrentHp, _battleMonsterDatas[0].maxHitPoint, _battleMonsterDatas[0].monsterId);
 			});
 		}
 		else
 		{
-			_uiController.SetAttackButton(visible: true);
+			_uiController.SetAttackButton(isActive: true);
 			WaitingClickButton();
 			if (_battleType == BattleType.MiddleBoss && !_isAfterRevive)
 			{
@@ -691,7 +691,7 @@ public class DungeonBattleController : BaseScript
 				{
 					float waitTime = _enemies[monsterIndex].Die();
 					yield return new WaitForSeconds(waitTime);
-					_uiController.HideBossHpGauge(animation: true);
+					_uiController.HideBossHpGauge(isInstantly: false);
 					StartCoroutine(GetDropItem(monsterIndex));
 				}
 				else
@@ -707,7 +707,7 @@ public class DungeonBattleController : BaseScript
 				// BattleWin resets the counter and advances both battle indices.
 				if (_deadEnemyCounter >= _enemies.Count)
 				{
-					_uiController.SetAttackButton(visible: false);
+					_uiController.SetAttackButton(isActive: false);
 					StartCoroutine(BattleWin());
 				}
 				_uiController.PlayAddExpAnimation();
@@ -888,7 +888,7 @@ public class DungeonBattleController : BaseScript
 		{
 			_dungeonState.SaveResumeData();
 		}
-		_uiController.SetPauseButton(visible: false);
+		_uiController.SetPauseButton(isEnable: false);
 		_player.Victory();
 		Dictionary<long, DungeonAllyController> allies = _allySpawner.GetAllies(DungeonAllySpawner.AllyRootType.Cheer);
 		foreach (DungeonAllyController item in allies.Values)
@@ -918,7 +918,7 @@ public class DungeonBattleController : BaseScript
 		}
 		else
 		{
-			_uiController.SetPauseButton(visible: true);
+			_uiController.SetPauseButton(isEnable: true);
 			StartRunning();
 		}
 		Debug.Log("<color='green'>Battle finish!</color>");

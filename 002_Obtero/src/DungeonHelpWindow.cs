@@ -50,7 +50,7 @@ public class DungeonHelpWindow : WindowSceneRoot
             isShowButton = isShowButton,
             isOnlyShowFirst = isOnlyShowFirst,
         };
-        Singleton<SceneManager>.Instance.AddScene<DungeonHelpWindow>(param: param);
+        Singleton<SceneManager>.Instance.AddScene<DungeonHelpWindow>(sceneParam: param);
     }
 
     public override void Init()

@@ -54,8 +54,8 @@ public class EventDungeonFloorRankingScene : EventRankingSceneBase
 	{
 		// ボタン
 		List<object> buttons = new List<object>();
-		buttons.Add(new Button.ButtonParams("btn_sub_txt_ranking_jump", OnTapShowJumper, SeId.Button, atlas: _buttonAtlas));
-		buttons.Add(new Button.ButtonParams("label_reward_ranking_floor", OnTapReward, SeId.Button, atlas: _buttonAtlas));
+		buttons.Add(new Button.ButtonParams("btn_sub_txt_ranking_jump", OnTapShowJumper, SeId.Button, labelAtlas: _buttonAtlas));
+		buttons.Add(new Button.ButtonParams("label_reward_ranking_floor", OnTapReward, SeId.Button, labelAtlas: _buttonAtlas));
 
 		return new SceneRoot.FooterParam(CommonScene.FooterType.High, false, buttons.ToArray());
 	}
@@ -102,7 +102,7 @@ public class EventDungeonFloorRankingScene : EventRankingSceneBase
 		// Clears the cached ranking state so pages from an earlier visit are not merged in.
 		ClearList();
 
-		AddRanking(1);
+		AddRanking(1, 0);
 	}
 	#endregion
 

@@ -332,7 +332,7 @@ public class EventRankingScene : EventRankingSceneBase
 		if (itemData != null)
 		{
 			long playerId = itemData.player.id;
-			ProfileDialogWindow.ProfileDialogSetting setting = new ProfileDialogWindow.ProfileDialogSetting(playerId: playerId);
+			ProfileDialogWindow.ProfileDialogSetting setting = new ProfileDialogWindow.ProfileDialogSetting(targetPlayerId: playerId);
 			SceneManager.instance.AddScene<ProfileDialogWindow>(null, setting);
 		}
 	}

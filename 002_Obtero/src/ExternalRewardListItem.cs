@@ -24,7 +24,7 @@ public class ExternalRewardListItem : ListItemBase
         public RewardType rewardType;
 
         public Param(RewardType rewardType)
-            : base(null)
+            : base(null, null)
         {
             this.rewardType = rewardType;
         }
@@ -194,7 +194,7 @@ public class ExternalRewardListItem : ListItemBase
             windowMessage,
             new Button.ButtonParams(
                 buttonSpriteName: Button.CommonButtonSpriteName.Ok,
-                userEvent: () =>
+                onClicked: () =>
                 {
                     _countLabel.text = todayRemainingTimes.ToString();
                     if (todayRemainingTimes == 0)

@@ -231,7 +231,7 @@ public class FishingAnimationBossController : FishingAnimationController
 			bool waitPreFishedUp = true;
 			float fishedUpDuration = _fishingController.fishingPlayerAvatar.FishBoss (() => {
 				waitPreFishedUp = false;
-			});
+			}, null);
 			while (waitPreFishedUp) {
 				yield return null;
 			}

@@ -177,7 +177,7 @@ public class FishingUIFooter : FishingUIBase
 
 		//CheerBallが出てたら表示をずらさなきゃいけない
 		if (_chanceBallViewer.gameObject.activeSelf) {
-			_chanceBallViewer.FixPosition (isImmediate);
+			_chanceBallViewer.FixPosition (isImmediate, false);
 		}
 	}
 

@@ -176,7 +176,7 @@ public class GachaProcess
                 PurchaseLogic.Instance.OpenShortageDialog(Localization.instance.Get("gacha_confirm_dialog_title"), Localization.instance.Get("gacha_confirm_gold_purchase_dialog_message"), note, PurchaseLogic.CurrencyType.Gold, () =>
                 {
                     if (onGoldPurchaseComplete != null) onGoldPurchaseComplete();
-                });
+                }, SpriteNameUtil.ColorType.Default);
             }
             else
             {

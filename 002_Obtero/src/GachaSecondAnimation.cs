@@ -359,7 +359,7 @@ public class GachaSecondAnimation : BaseScript
 
 		// The scene is torn down only once the screen is white, so the swap is hidden. The
 		// callback is cleared after it runs, so it fires once per Play.
-		this._changeItemLightEffect.WhiteOut( onWhiteOutCallback:() =>
+		this._changeItemLightEffect.WhiteOut( onWhiteOut:() =>
 			{
 				this._timeObject.SetActive( true );
 				this._container.gameObject.SetActive( false );
@@ -373,7 +373,7 @@ public class GachaSecondAnimation : BaseScript
 					this._onCompleteCallback();
 					this._onCompleteCallback = null;
 				}
-			} );
+			}, null );
 	}
 
 	#endregion

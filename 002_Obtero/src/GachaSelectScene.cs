@@ -133,10 +133,10 @@ public class GachaSelectScene : SceneRoot
                     });
 
                 var param = new Button.ButtonParamsForLabelText(
-                    label: Localization.instance.Get("tut_button_gacha_draw_after")
+                    labelText: Localization.instance.Get("tut_button_gacha_draw_after")
                 );
 
-                TalkLargeScene.Open(storyData, onTap, decorateFromScene: null, closeType: TalkSceneBase.CloseType.Auto, isSkippable: true, buttonParam: param);
+                TalkLargeScene.Open(storyData, onTap, closeType: TalkSceneBase.CloseType.Auto, buttonParams: param);
             }
 
             // In the tutorial the list comes from the tutorial state and no server request is

@@ -1,5 +1,6 @@
 using static Obtero.Const;
 using Obtero.Models.Data;
+using Obtero.Assets;
 using UnityEngine;
 
 /// <summary>

@@ -203,7 +203,7 @@ public class GiftBoxScene : SceneRoot
 				Localization.instance.Get("gift_confirm_receiving_title"),
                 string.Format(Localization.instance.Get("gift_confirm_receiving_body"), Obtero.ProductExt.GetProductName(gift)),
 				new Button.ButtonParams(Button.CommonButtonSpriteName.Close, null, SeId.Cancel),
-				new Button.ButtonParams("btn_txt_receive", () => { this.ReceiveGift(gift); }, SeId.OK, atlas:_mainAtlas));
+				new Button.ButtonParams("btn_txt_receive", () => { this.ReceiveGift(gift); }, SeId.OK, labelAtlas:_mainAtlas));
 			break;
 		}
 	}
@@ -216,7 +216,7 @@ public class GiftBoxScene : SceneRoot
 
         var windowParams = new ItemDialogWindow.WindowParams(gift);
 		windowParams.windowTitle = Localization.instance.Get("gift_confirm_receiving_title");
-		windowParams.actionButtonParams = new Button.ButtonParams("btn_txt_receive", () => { this.ReceiveGift(gift); }, SeId.OK, atlas:_mainAtlas);
+		windowParams.actionButtonParams = new Button.ButtonParams("btn_txt_receive", () => { this.ReceiveGift(gift); }, SeId.OK, labelAtlas:_mainAtlas);
 		windowParams.closeButtonParams.playSound = (int)SeId.Cancel;
 		Beltelio.Singleton<SceneManager>.Instance.AddScene<ItemDialogWindow>(null, windowParams);
 	}
@@ -232,7 +232,7 @@ public class GiftBoxScene : SceneRoot
 			gift.productParameters.activeSkillId,
 			gift.productParameters.typeImageNumber
 		);
-		windowParams.actionButtonParams = new Button.ButtonParams("btn_txt_receive", () => { this.ReceiveGift(gift); }, SeId.OK, atlas:_mainAtlas);
+		windowParams.actionButtonParams = new Button.ButtonParams("btn_txt_receive", () => { this.ReceiveGift(gift); }, SeId.OK, labelAtlas:_mainAtlas);
 		windowParams.closeButtonParams.playSound = (int)SeId.Cancel;
 		Beltelio.Singleton<SceneManager>.Instance.AddScene<EquipItemDialogWindow>(null, windowParams);
 	}

@@ -154,7 +154,7 @@ public class InvitationScene : SceneRoot
 				if (!isEnableFunction) {
 						SystemMessageManager.Instance.OpenDialog(Localization.instance.Get("disable_function_access_title"),
 						                                         Localization.instance.Get("disable_function_access_message"),
-						                                         onClose: () => {
+						                                         onCloseComplete: () => {
 								// Init is completed and loading cancelled only after the dialog
 								// closes, so the scene is never shown.
 								base.InitAsync(onComplete);

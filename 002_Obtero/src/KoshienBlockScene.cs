@@ -63,8 +63,8 @@ public class KoshienBlockScene : TransitionSceneRoot
 					"btn_brown_other_block",
 					this.OnClickShowOtherBlock,
 					SeId.Button,
-					atlas: this._koshienAtlas,
-					blankName: "blank"
+					labelAtlas: this._koshienAtlas,
+					buttonSpriteName: "blank"
 				),
 			});
 	}
@@ -233,7 +233,7 @@ public class KoshienBlockScene : TransitionSceneRoot
 		Singleton<ShieldManager>.Instance.DisplayClearShield ();
 		
 		Singleton<SceneManager>.Instance.AddScene<KoshienBlockDialogWindow> (
-			onFinishLoading: () => {
+			onComplete: () => {
 				Singleton<ShieldManager>.Instance.HideClearShield ();
 			},
 			sceneParam: new KoshienBlockDialogWindow.Param (

@@ -264,7 +264,7 @@ public class LockerScene : SceneRoot
             Localization.instance.Get("locker_cabinet_help_window_checkbox_message"),
             SaveCabinetHelpWindowCheck,
             null,
-            new Button.ButtonParams("btn_txt_ok", null));
+            new Button.ButtonParams("btn_txt_ok", null), null);
         SceneManager.Instance.AddScene<CheckBoxWindow>(null, param);
     }
 
@@ -530,7 +530,7 @@ public class LockerScene : SceneRoot
                 Localization.instance.Get("locker_cabinet_confirm_gold_purchase_title"),
                 Localization.instance.Get("locker_cabinet_confirm_gold_purchase_message"),
                 message,
-                Obtero.Logic.PurchaseLogic.CurrencyType.Gold);
+                Obtero.Logic.PurchaseLogic.CurrencyType.Gold, null, SpriteNameUtil.ColorType.Default);
             return;
         }
 

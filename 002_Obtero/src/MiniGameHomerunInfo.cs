@@ -90,7 +90,7 @@ public class MiniGameHomerunInfo : BaseScript {
 
     private void SetValue(float number)
     {
-        _numberImage.SetNumber(number);
+        _numberImage.SetNumber((long)number);
     }
 
     /// <summary>

@@ -131,7 +131,7 @@ public class MiniGameHomerunResult : MiniGameResultBase
             string title = Localization.instance.Get("minigame_result_derby_ranking_bp");
             _rank.SetTitle(title, holdRank);
             _rank.SetCurrentRankColor(upRank);
-            _rank.Setup(_state.miniGame.rankingBefore.rank, _state.miniGame.rankingAfter.rank,false);
+            _rank.Setup((int)_state.miniGame.rankingBefore.rank, (int)_state.miniGame.rankingAfter.rank,false);
         }
         else
         {

@@ -96,7 +96,7 @@ public class MiniGameTeamMultiRaidResult : MiniGameResultBase {
 
         // 順位
         if (state.miniGame.rankingBefore != null && state.miniGame.rankingAfter != null) {
-            _rank.Setup(state.miniGame.rankingBefore.rank, state.miniGame.rankingAfter.rank, false);
+            _rank.Setup((int)state.miniGame.rankingBefore.rank, (int)state.miniGame.rankingAfter.rank, false);
         } else {
             _rank.SetupNoRank();
         }

@@ -73,7 +73,7 @@ public class OpinionBoxScene : SceneRoot
         SceneManager.Instance.ChangeScene<HelpDetailScene>
         (
             Obtero.Models.Data.HelpSectionLargeData.AnchorName.Support,
-            isPush: true
+            isAddHistory: true
         );
     }
 

@@ -133,20 +133,20 @@ public class PlayerRemoveSkillPanel : ListItemBase
 
         // ダイアログ（モーダル）
         Singleton<SceneManager>.Instance.AddScene<SkillDetailDialogWindow>(
-            overrideParam: new SkillDetailDialogWindow.Param(
-                posTarget: player.fieldingPositionType,
+            sceneParam: new SkillDetailDialogWindow.Param(
+                positionType: player.fieldingPositionType,
                 ability: player.GetLeagueSyncAbility(),
                 skillId: pskillId,
-                isOpponent: false,
-                stamina: player.stamina,
-                isEnd: () => { },
-                hideDescriptionBt: false,
-                cool: null,
-                leftCool: 0,
+                isShowParameter: false,
+                currentStamina: player.stamina,
+                onClose: () => { },
+                showExecuteButton: false,
+                onExecute: null,
+                phase: 0,
                 playingInfo: null,
-                playerData: null,
-                isVolcanoSpot: WeatherAttribute.None,
-                isUsingSecondFar: true
+                gamePlayerData: null,
+                weatherAttribute: WeatherAttribute.None,
+                isShowStaminaIcon: true
             )
         );
     }

@@ -90,7 +90,7 @@ public class PracticeListAreaListContainer : ToggleListContainer
 			break;
 		}
 		// The entry is handed to the container before SetUp fills it from the param.
-		CreateListItem( listItem);
+		CreateListItem( listItem, false);
 		listItem.SetUp(areaParam);
 	}
 

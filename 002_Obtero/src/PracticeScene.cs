@@ -375,7 +375,7 @@ public class PracticeScene : SceneRoot {
         // Yes sends the card again through OnUserCardButtonSelect. The expiry stamps now reflect
         // the adopted effect.
         var yesButton = new Button.ButtonParams(Button.CommonButtonSpriteName.Yes, () => OnUserCardButtonSelect(userCard), SeId.OK);
-        DialogWindow.Open(title, message, noButton, yesButton, modal:true);
+        DialogWindow.Open(title, message, noButton, yesButton);
     }
 
     private void OpenConfirmUseTeamBandCardWindow(UserItemLargeData userCard) {
@@ -386,7 +386,7 @@ public class PracticeScene : SceneRoot {
         message = string.Format(message, state.teamBand.player.name);
         var noButton = new Button.ButtonParams(Button.CommonButtonSpriteName.No, () => ResumeGame(), SeId.Cancel);
         var yesButton = new Button.ButtonParams(Button.CommonButtonSpriteName.Yes, () => OnUserCardButtonSelect(userCard), SeId.OK);
-        DialogWindow.Open(title, message, noButton, yesButton, modal: true);
+        DialogWindow.Open(title, message, noButton, yesButton);
     }
 
     private void OnConsumeCardSuccess(UserItemLargeData userCard, object cardResult) {

@@ -377,7 +377,7 @@ public class PracticeSelectScene : SceneRoot
 		PracticeListScene activeScene = Singleton<SceneManager>.Instance.GetActiveScene<PracticeListScene>();
 		if (activeScene != null)
 		{
-			activeScene.FadeOut(isUnload: false, delegate
+			activeScene.FadeOut(isChangeScene: false, delegate
 			{
 				Singleton<SceneManager>.Instance.AddScene<PracticePlayerScene>();
 			});

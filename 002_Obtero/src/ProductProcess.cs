@@ -28,7 +28,7 @@ public static class ProductProcess
                 // would otherwise use.
                 dialogWindowParams.windowTitle = product.GetProductName();
                 dialogWindowParams.actionButtonParams = actionButtonParams;
-                Singleton<SceneManager>.Instance.AddScene<ItemDialogWindow>(param: dialogWindowParams);
+                Singleton<SceneManager>.Instance.AddScene<ItemDialogWindow>(sceneParam: dialogWindowParams);
                 break;
 
 			//フルサイズ表示
@@ -60,7 +60,7 @@ public static class ProductProcess
                     null,
                     actionButtonParams);
 
-                Singleton<SceneManager>.Instance.AddScene<EquipItemDialogWindow>(param: param);
+                Singleton<SceneManager>.Instance.AddScene<EquipItemDialogWindow>(sceneParam: param);
                 break;
 
 
@@ -68,7 +68,7 @@ public static class ProductProcess
             // forwarded to them.
             case ProductType.CutieGrowth:
                 Singleton<SceneManager>.Instance.AddScene<CutieGrowthItemDialogWindow>(
-                    param: new CutieItemDialogWindowBase.Param(
+                    sceneParam: new CutieItemDialogWindowBase.Param(
                     product.productNumber,
                     null,
                     null
@@ -78,7 +78,7 @@ public static class ProductProcess
 
             case ProductType.CutieCure:
                 Singleton<SceneManager>.Instance.AddScene<CutieCureItemDialogWindow>(
-                    param: new CutieItemDialogWindowBase.Param(
+                    sceneParam: new CutieItemDialogWindowBase.Param(
                         product.productNumber,
                         null,
                         null
@@ -88,7 +88,7 @@ public static class ProductProcess
 
             case ProductType.CutieUtility:
                 Singleton<SceneManager>.Instance.AddScene<CutieUtilityItemDialogWindow>(
-                    param: new CutieItemDialogWindowBase.Param(
+                    sceneParam: new CutieItemDialogWindowBase.Param(
                         product.productNumber,
                         null,
                         null
@@ -98,7 +98,7 @@ public static class ProductProcess
 
             case ProductType.Skillbook:
                 // The skill book dialog receives the product itself rather than a params object.
-                Singleton<SceneManager>.Instance.AddScene<SkillBookDialogWindow>(param: product);
+                Singleton<SceneManager>.Instance.AddScene<SkillBookDialogWindow>(sceneParam: product);
                 break;
 
                 
@@ -109,7 +109,7 @@ public static class ProductProcess
                 // explanation and hides the header while the title falls back to the item name.
                 dialogWindowParams.message = product.GetProductName();
 				dialogWindowParams.actionButtonParams = actionButtonParams;
-				Singleton<SceneManager>.Instance.AddScene<ItemDialogWindow>(param: dialogWindowParams);
+				Singleton<SceneManager>.Instance.AddScene<ItemDialogWindow>(sceneParam: dialogWindowParams);
 				break;
 		}
     }

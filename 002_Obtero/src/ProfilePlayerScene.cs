@@ -334,7 +334,7 @@ public class ProfilePlayerScene : SceneRoot {
 			, buttonParams
 			, null
 			, onCloseComplete
-			, color: GetSystemMessageDialogColor());
+			, colorType: GetSystemMessageDialogColor());
 	}
 
 	private void OnSelectTab(int tabIndex) {
@@ -404,7 +404,7 @@ public class ProfilePlayerScene : SceneRoot {
 					ChangeMainPlayer();
 				}
 			}
-			, color: GetSystemMessageDialogColor()
+			, colorType: GetSystemMessageDialogColor()
 		);
 	}
 
@@ -425,7 +425,7 @@ public class ProfilePlayerScene : SceneRoot {
 				, () => {
 					// The view is refreshed only after the finish dialog closes, using the data
 					// merged in UpdateCurrentPlayerData.
-					_personalProfile.abilityInfo.SetData(_currentPlayerData);
+					_personalProfile.abilityInfo.SetData(_currentPlayerData, false);
 					_personalProfile.ChangeMainChara(_currentPlayerData.id);
 				}
 				, false
@@ -465,7 +465,7 @@ public class ProfilePlayerScene : SceneRoot {
 		// The cancel button uses the same sprite as Yes, with its own text and the cancel sound.
 		var returnParams = new Button.ButtonParams(
 			"btn_txt_cancel2",
-			atlas: _atlas,
+			labelAtlas: _atlas,
 			buttonSpriteName: okParams.buttonSpriteName,
 			playSound: SeId.Cancel
 		);
@@ -480,8 +480,8 @@ public class ProfilePlayerScene : SceneRoot {
 					PlayerServiceGenerated.New().Remove(playerId, rawVerificationCode, verificationCode, OpenPlayerDeleteSuccess, SystemMessageManager.Instance.HandleError);
 				}
 			}
-			, bottomNote: Localization.instance.Get("removeplayer_notice")
-			, color: GetSystemMessageDialogColor()
+			, note: Localization.instance.Get("removeplayer_notice")
+			, colorType: GetSystemMessageDialogColor()
 			);
 	}
 
@@ -560,7 +560,7 @@ public class ProfilePlayerScene : SceneRoot {
 				string.Format(Localization.instance.Get("profile_ability_growth_unlock_message"), lockLeague.name, lockLeague.maxTotalAbility),
 				cancelParams,
 				okParams
-				, color: GetSystemMessageDialogColor()
+				, colorType: GetSystemMessageDialogColor()
 			);
 		}
 		else {
@@ -606,7 +606,7 @@ public class ProfilePlayerScene : SceneRoot {
 			Localization.instance.Get("profile_ability_reset_ability_bonus_point_message"),
 			cancelParams,
 			okParams,
-			color: GetSystemMessageDialogColor()
+			colorType: GetSystemMessageDialogColor()
 		);
 	}
 
@@ -621,9 +621,9 @@ public class ProfilePlayerScene : SceneRoot {
 		// An empty param is passed only when this scene was opened with onlyBack. Otherwise null
 		// is passed.
 		if(_param.onlyBack) {
-			param = new EquipScene.Param();
+			param = new EquipScene.Param(null);
 		}
-		SceneManager.Instance.ChangeScene<EquipScene>(param, withFade: true);
+		SceneManager.Instance.ChangeScene<EquipScene>(param);
 	}
 
 	private void OnTapBatDetail(int priority) {
@@ -651,22 +651,20 @@ public class ProfilePlayerScene : SceneRoot {
 		SceneManager.Instance.AddScene<EquipItemDialogWindow>(
 			null,
 			new EquipItemDialogWindow.GameItemWindowParams(
-				fieldingPos: _currentPlayerData.fieldingPositionType,
-				ability: _currentPlayerData.GetLeagueSyncAbility(),
-				userGameItem: userGameItem,
-				player: _currentPlayerData,
-				isTestBat: false,
-				showToggleTestBat: false));
+				positionType: _currentPlayerData.fieldingPositionType,
+				abiity: _currentPlayerData.GetLeagueSyncAbility(),
+				userGameItemData: userGameItem,
+				player: _currentPlayerData));
 	}
 
 	private void OnTapTotalScoreButton() {
-		SceneManager.Instance.ChangeScene<PersonalTotalScoreScene>(_currentPlayerData.id, withFade: true);
+		SceneManager.Instance.ChangeScene<PersonalTotalScoreScene>(_currentPlayerData.id);
 	}
 
 	private void OnTapScoreHistoryButton() {
 		// Pitchers get pitching history, and every other position gets position-player history.
 		PersonalScoreHistoryScene.PersonalScoreType scoreType = (_currentPlayerData.fieldingPositionType == FieldingPositionType.Pitcher) ? PersonalScoreHistoryScene.PersonalScoreType.Pitcher : PersonalScoreHistoryScene.PersonalScoreType.Batter;
-		SceneManager.Instance.ChangeScene<PersonalScoreHistoryScene>(new PersonalScoreHistoryScene.Param(_currentPlayerData.id, scoreType), withFade: true);
+		SceneManager.Instance.ChangeScene<PersonalScoreHistoryScene>(new PersonalScoreHistoryScene.Param(_currentPlayerData.id, scoreType));
 	}
 
 	#endregion

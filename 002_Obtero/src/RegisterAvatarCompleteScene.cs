@@ -35,11 +35,10 @@ public class RegisterAvatarCompleteScene : SceneRoot
         var eventNames = new string[]{"0"};
 		GalleTec.API.EventLog("ROLE_CREATE", eventNames);
 
-		// This scene is removed only after the next scene has been added, so the fader covers the
-		// switch.
+		// This scene is removed only after the next scene has been added.
 		Singleton<SceneManager>.Instance.AddScene<RegisterFarmsSelectScene>(() =>
 		    {
 		        Remove(false);
-		    }, addFader:true);
+		    });
 	}
 }

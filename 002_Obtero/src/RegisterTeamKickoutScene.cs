@@ -88,24 +88,22 @@ public class RegisterTeamKickoutScene : SceneRoot
                                                     : Localization.instance.Get("team_kickout_back_button_text");
           TalkLargeScene.Open( story,
               onComplete: onComplete,
-              onAfter: null,
+              onTalkComplete: null,
               closeType: TalkSceneBase.CloseType.Auto,
-              isSkipButton: false, 
-              button: new Button.ButtonParamsForLabelText(buttonText, onClick:null),
-              canvasLayer: 9,
-              isOnSysLayer : false
+              buttonParams: new Button.ButtonParamsForLabelText(buttonText, onClicked:null),
+              panelDepth: 9
               );
       }
     
 
     private void GotoRegisterFarmTeamRecommendScene()
     {
-        SlideToScene<RegisterFarmTeamRecommendScene>( SlideObject.SlideDirection.Left, keepMyList:true );
+        SlideToScene<RegisterFarmTeamRecommendScene>( SlideObject.SlideDirection.Left );
     }
 
     private void GotoRegisterFarmSelectScene()
     {
-        SlideToScene<RegisterFarmsSelectScene>( SlideObject.SlideDirection.Left, keepMyList:true );
+        SlideToScene<RegisterFarmsSelectScene>( SlideObject.SlideDirection.Left );
     }
 
 

@@ -66,7 +66,7 @@ public class RegisterUserNameScene : SceneRoot {
 
 		RegisterScene registerScene = Singleton<SceneManager>.Instance.GetActiveScene<RegisterScene>();
 		registerScene.SetActiveContents(true);
-		registerScene.SetActiveButtons(false);
+		registerScene.SetActiveButtons(false, false);
 
 		string message = Localization.instance.Get("tut_serif_quest_username");
 		registerScene.AppearText(message);

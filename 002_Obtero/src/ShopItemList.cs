@@ -92,7 +92,7 @@ public class ShopItemList : AutoLoadListContainer
 
             foreach (var data in datas)
             {
-                CreateListItem<ShopItemListItem>().SetUp(data, OnSelectHook, OnLongSelectHook);
+                CreateListItem<ShopItemListItem>(true).SetUp(data, OnSelectHook, OnLongSelectHook);
             }
 
             _selectedItems = selectedItems;
@@ -137,7 +137,7 @@ public class ShopItemList : AutoLoadListContainer
             for (int i = 0; i < datas.Length && i < _oneTimeItems; i++)
             {
                 _currentIndex = i;
-                ShopItemListItem item = CreateListItem<ShopItemListItem>();
+                ShopItemListItem item = CreateListItem<ShopItemListItem>(false);
                 item.SetUp(datas[i], OnSelectHook, OnLongSelectHook);
                 if (i == 0)
                 {

@@ -148,7 +148,7 @@ public class ShopTryOnSceneBase : ShopTabItemSceneBase
 		if (selectItem != null)
 		{
 			// 選択したアイテムをアバターに試着させる
-			this._playerAvatar.SetUp(selectItem.GetItemMasterData());
+			this._playerAvatar.SetUp(selectItem.GetItemMasterData() as Obtero.Models.Data.ItemData);
 			if (this._itemNameLabel != null)
 			{
 				this._itemNameLabel.text = selectItem.GetName();

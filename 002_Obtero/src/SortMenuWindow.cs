@@ -101,8 +101,8 @@ public class SortMenuWindow : WindowSceneRoot
         var title = "btn_txt_close" + suffix;
         var btnL = "btn_l" + suffix;
         _closeButton.SetUp(
-            new Button.ButtonParams(title, seId: SeId.Button, mustShotLock: false,
-                                    bgSpriteName: btnL)
+            new Button.ButtonParams(title, playSound: SeId.Button,
+                                    buttonSpriteName: btnL)
         );
 
         // Buttons must be laid out before base.InitAsync, which signals that the window is ready.

@@ -280,14 +280,14 @@ public partial class SystemMessageManager : Singleton<SystemMessageManager>
 			buttonParams.Add(new Button.ButtonParams(GetSpriteNameButtonText(param.button1, colorType), () =>
 			{
 				CloseDialog(param.onClickedButton1);
-			}, param.seButton1, backSpriteName: backSpriteName));
+			}, param.seButton1, buttonSpriteName: backSpriteName));
 		}
 		if (param.button2 != DialogButtonType.None)
 		{
 			buttonParams.Add(new Button.ButtonParams(GetSpriteNameButtonText(param.button2, colorType), () =>
 			{
 				CloseDialog(param.onClickedButton2);
-			}, param.seButton2, backSpriteName: backSpriteName));
+			}, param.seButton2, buttonSpriteName: backSpriteName));
 		}
 		Singleton<ShieldManager>.Instance.DisplaySuperShield();
 		popObject.PopUp();

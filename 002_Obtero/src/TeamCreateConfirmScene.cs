@@ -26,7 +26,7 @@ public class TeamCreateConfirmScene : TeamCreateSceneBase
             //ファームリーグのidを0に
             MyUserData.Instance.farmLeagueId = 0;
 
-            SlideToScene<TeamCreateCompleteScene>(SlideObject.SlideDirection.Left, addToBackScenes: false, ignoreHistory: true);
+            SlideToScene<TeamCreateCompleteScene>(SlideObject.SlideDirection.Left, isAddHistory: false);
         }, (metadata) =>
         {
             //エラーメッセージからダイアログを開く

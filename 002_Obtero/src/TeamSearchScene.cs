@@ -214,8 +214,8 @@ public class TeamSearchScene : SceneRoot {
 	private void Dialog(string title, string message) {
 		DialogWindow.Open(
 			title: title,
-			message: message,
-			positiveButtonParam: new Button.ButtonParams(Button.CommonButtonSpriteName.Ok)
+			body: message,
+			buttonParams1: new Button.ButtonParams(Button.CommonButtonSpriteName.Ok)
 		);
 	}
 

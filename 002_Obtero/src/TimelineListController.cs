@@ -40,7 +40,7 @@ public class TimelineListController : GameMainContent {
 
     public void ListHide(float duration = 0.0f) {
         if (duration > 0.0f) {
-            base.TweenTo("alpha", _dragPanel, duration, 0.0f, null);
+            base.TweenTo("alpha", _dragPanel, duration, 0.0f, null, Holoville.HOTween.EaseType.EaseInOutSine);
         } else {
             _dragPanel.alpha = 0.0f;
         }
@@ -48,7 +48,7 @@ public class TimelineListController : GameMainContent {
 
     public void ListShow(float duration = 0.0f) {
         if (duration > 0.0f) {
-            base.TweenTo("alpha", _dragPanel, duration, 1.0f, null);
+            base.TweenTo("alpha", _dragPanel, duration, 1.0f, null, Holoville.HOTween.EaseType.EaseInOutSine);
         } else {
             _dragPanel.alpha = 1.0f;
         }
@@ -88,7 +88,7 @@ public class TimelineListController : GameMainContent {
     }
 
     public IEnumerator CoSetTimelines(List<TimelineListItem.TimelineListItemParam> list, TimelineCallback callback = null) {
-        yield return _timeline.SetAsync<TimelineListItem>(list.ConvertAll<ListItemParam>(source => source));
+        yield return _timeline.SetAsync<TimelineListItem>(list.ConvertAll<ListItemParam>(source => source), false);
         yield return new WaitForEndOfFrame();
         _timeline.Reposition(false, true);
 

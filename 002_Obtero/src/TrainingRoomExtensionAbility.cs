@@ -177,7 +177,7 @@ public class TrainingRoomExtensionAbility : Beltelio.Scene.BaseScript
 			return;
 		}
 
-		SceneManager.Instance.AddScene<SkillDetailDialogWindow> ( param: new SkillDetailDialogWindow.Param ( 
+		SceneManager.Instance.AddScene<SkillDetailDialogWindow> ( sceneParam: new SkillDetailDialogWindow.Param ( 
 			MyUserData.Instance.mainPlayer.fieldingPositionType,
 			MyUserData.Instance.mainPlayer.GetLeagueSyncAbility(), 
 			skillData.id, 
