@@ -87,7 +87,7 @@ public class RegisterPrefectureScene : SceneRoot
 		// cast to int matches it.
 		int prefectureId = (int)val;
 		RegisterServiceGenerated.New().SetPrefecture( MasterDataManager.GetPrefecture( prefectureId ) );
-		SlideToScene<RegisterTeamScene>( SlideObject.SlideDirection.Left, keepMyList: true, isCancelLoading: true );
+		SlideToScene<RegisterTeamScene>( SlideObject.SlideDirection.Left, null, true );
 	}
 
 	#endregion
@@ -109,7 +109,7 @@ public class RegisterPrefectureScene : SceneRoot
 		// The history entry is dropped before sliding back, so back navigation goes to
 		// RegisterFarmTeamRecommendScene rather than retracing history.
 		Beltelio.Singleton<SceneManager>.Instance.RemoveLastHistory();
-		SlideToScene<RegisterFarmTeamRecommendScene>( SlideObject.SlideDirection.Right, keepMyList: true, isCancelLoading: false );
+		SlideToScene<RegisterFarmTeamRecommendScene>( SlideObject.SlideDirection.Right, null, true );
 	}
 
 	#endregion

@@ -98,12 +98,12 @@ public class RegisterTeamKickoutScene : SceneRoot
 
     private void GotoRegisterFarmTeamRecommendScene()
     {
-        SlideToScene<RegisterFarmTeamRecommendScene>( SlideObject.SlideDirection.Left );
+        SlideToScene<RegisterFarmTeamRecommendScene>( SlideObject.SlideDirection.Left, null, true );
     }
 
     private void GotoRegisterFarmSelectScene()
     {
-        SlideToScene<RegisterFarmsSelectScene>( SlideObject.SlideDirection.Left );
+        SlideToScene<RegisterFarmsSelectScene>( SlideObject.SlideDirection.Left, null, true );
     }
 
 

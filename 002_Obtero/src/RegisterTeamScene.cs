@@ -96,7 +96,7 @@ public class RegisterTeamScene : SceneRoot
         TeamLargeData item = (TeamLargeData)val;
 
         RegisterServiceGenerated.New().SetTeam( item );
-        SlideToScene<RegisterTeamConfirmScene>( SlideObject.SlideDirection.Left );
+        SlideToScene<RegisterTeamConfirmScene>( SlideObject.SlideDirection.Left, null, true );
 	}
     [SerializeField]
     private ListItemBase _teamListItem;
@@ -109,7 +109,7 @@ public class RegisterTeamScene : SceneRoot
 		// The last history entry is removed so going back from prefecture selection doesn't loop
 		// back here.
 		Beltelio.Singleton<SceneManager>.Instance.RemoveLastHistory();
-		SlideToScene<RegisterPrefectureScene>( SlideObject.SlideDirection.Right );
+		SlideToScene<RegisterPrefectureScene>( SlideObject.SlideDirection.Right, null, true );
 	}
 
 	#endregion
