@@ -285,7 +285,7 @@ public class AbilityGaugeAnimationManager : Beltelio.Scene.BaseScript
         // sound state.
         Singleton<SoundManager>.Instance.CancelNextBGM();
         Singleton<SoundManager>.Instance.BreakCrossFade();
-        Singleton<SoundManager>.Instance.StopFade();
+        Singleton<SoundManager>.Instance.StopFade(0.3f);
         
         //UIアニメ開始
         StartCoroutine(CoLoopTap());

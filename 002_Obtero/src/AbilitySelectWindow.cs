@@ -33,7 +33,7 @@ public class AbilitySelectWindow : WindowSceneRoot {
 		param.onSelectedAbility = onSelectedAbility;
 		param.selectedAbility = selectedAbility;
 
-		SceneManager.Instance.AddScene<AbilitySelectWindow> (param: param);
+		SceneManager.Instance.AddScene<AbilitySelectWindow> (sceneParam: param);
 	}
 
 	public override void InitWithParam(object sceneParam) {
@@ -86,11 +86,11 @@ public class AbilitySelectWindow : WindowSceneRoot {
 		for (int i = 0; i < _abilityMeters.Length; i++) {
 			AbilityType type = abilitis [i];
 			_abilityMeters [i].Setup (
-				gauge: player.GetAbilityGauge (type), 
-				restrictScale: player.GetAbilityGaugeMaxScale (type), 
+				abilityGauge: player.GetAbilityGauge (type), 
+				abilityGaugeMax: player.GetAbilityGaugeMaxScale (type), 
 				abilityType: type,
-				normalValue: player.GetAbilityValue(type),
-				upperValue: player.GetUpperAbility(type) + upperAbilityBonus
+				abilityLevel: player.GetAbilityValue(type),
+				abilityUpper: player.GetUpperAbility(type) + upperAbilityBonus
 			);
 
 			bool isSelected = _selectedAbility.HasValue ? type == _selectedAbility.Value : false;

@@ -45,7 +45,7 @@ public class CardEventCheer : CardBase
             // place with the new state and remaining time.
             if (!practiceControler.eventCheerViewer.isShow)
             {
-                practiceControler.ShowEventCheer(isForce: false);
+                practiceControler.ShowEventCheer(isImmediate: false);
             }
             else
             {

@@ -67,7 +67,7 @@ public class CollectionExchangeAnimationScene : SceneRoot {
         sceneParam.onFadeOutComplete = onFadeOutComplete;
         sceneParam.onComplete = onComplete;
 
-        Beltelio.Singleton<SceneManager>.Instance.AddScene<CollectionExchangeAnimationScene>(param: sceneParam);
+        Beltelio.Singleton<SceneManager>.Instance.AddScene<CollectionExchangeAnimationScene>(sceneParam: sceneParam);
     }
 
     //メダル専用。アイテム情報を渡す場合は↑に追加
@@ -92,7 +92,7 @@ public class CollectionExchangeAnimationScene : SceneRoot {
         sceneParam.onComplete = onComplete;
         sceneParam.itemIsMedal = true;
 
-        Beltelio.Singleton<SceneManager>.Instance.AddScene<CollectionExchangeAnimationScene>(param: sceneParam);
+        Beltelio.Singleton<SceneManager>.Instance.AddScene<CollectionExchangeAnimationScene>(sceneParam: sceneParam);
     }
 
     public override void Init() {

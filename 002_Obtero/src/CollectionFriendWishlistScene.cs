@@ -171,7 +171,7 @@ public class CollectionFriendWishlistScene : SceneRoot
 				{
 					StartCoroutine(CoClose(selectedIndex, selectedData));
 				}
-			});
+			}, null);
 			list.Add(item);
 		}
 		// Rebuilds every row from the full state list, so after a page load the rows from earlier

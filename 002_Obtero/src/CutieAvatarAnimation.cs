@@ -192,7 +192,7 @@ public class CutieAvatarAnimation : BaseAvatarAnimation
     {
         // The id is padded to three digits, so cutieId 7 gives ".../cutieavatar/cutieavatar_007"
         // under textureRootPath.
-        string path = string.Format("{0}CutieAvatarAnimation/cutieavatar/cutieavatar_{1:000}", this.textureRootPath, this._data.cutieId);
+        string path = string.Format("{0}CutieAvatarAnimation/cutieavatar/cutieavatar_{1:000}", BaseAvatarAnimation.textureRootPath, this._data.cutieId);
         CommonLoadingItem<Texture2D> loadItem = Obtero.Assets.CommonLoadingItem<Texture2D>.FromResourcesPath(path);
         // Loads only when no result is present yet; either way the callback gets the result.
         if(loadItem.Result == null)

@@ -399,7 +399,7 @@ public class CutieSkillBookAnimationScene : SceneRoot
 		{
 			if (this._sceneParam.userSkillBookData != null && this._itemInfoDialog.gameObject.activeSelf == false)
 			{
-				this._itemInfoDialog.Show();
+				this._itemInfoDialog.Show(null);
 			}
 			this._isShowedRankup = true;
 			this._completeButton.SetActive(true);

@@ -45,7 +45,7 @@ public class DialogBase : BaseScript
         string colorSuffix = SpriteNameUtil.GetColorSuffix(colorType);
         string spName = spriteName + colorSuffix;
         string bgSpName = _buttonSpriteName + colorSuffix;
-        return new Button.ButtonParams(spName, onClicked, bgSpriteName:bgSpName);
+        return new Button.ButtonParams(spName, onClicked, buttonSpriteName:bgSpName);
     }
 
     //	本文以外の情報をセットします

@@ -104,7 +104,7 @@ public class DungeonBattleUIController : MonoBehaviour, IDungeonUIController
 		}
 		// The ratio is set even when no experience item is present; only the number format depends
 		// on that item.
-		_bpBurstNumber.SetNumber(state.gameItemBpRatio);
+		_bpBurstNumber.SetNumber((long)state.gameItemBpRatio);
 
 		var isBpUpActive = (state.bpUpGameItemId != null);
 		_bpBurstEquipRoot.SetActive(isBpUpActive);

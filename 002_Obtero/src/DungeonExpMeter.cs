@@ -29,7 +29,7 @@ public class DungeonExpMeter : Meter
 
 	public void Setup(int curExp, int maxExp, System.Action onLevelUp)
 	{
-		Setup((float)curExp, (float)maxExp);
+		Setup(curExp, maxExp);
 		UpdateExpGauge();
 		_maxExpLabel.text = "/" + max;
 		_onLevelUp = onLevelUp;

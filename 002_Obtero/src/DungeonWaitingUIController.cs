@@ -156,7 +156,7 @@ public class DungeonWaitingUIController : MonoBehaviour, IDungeonUIController
 			_bpGameItemIcon.gameObject.SetActive (false);
 			_noBpGameItemIcon.SetActive (true);
 		} else {
-			_bpRatioNumber.SetNumber (_state.gameItemBpRatio);
+			_bpRatioNumber.SetNumber ((long)_state.gameItemBpRatio);
 			_bpGameItemIcon.gameObject.SetActive (true);
 			_bpGameItemIcon.SetGameItemData ((int)_state.bpUpGameItemId);
 			_noBpGameItemIcon.SetActive (false);
@@ -310,7 +310,7 @@ public class DungeonWaitingUIController : MonoBehaviour, IDungeonUIController
 
 			var assetInfo = AssetInfo.FromEventUniqueUIAtlas (_state.eventId.Value);
 			// Falls back to the default dungeon atlas when the event's own bundle is not cached.
-			if (!Beltelio.Assets.AssetBundleDatabase.IsCached (assetInfo.AssetBundleName)) {
+			if (!Beltelio.Assets.AssetBundleDatabase.IsCached (assetInfo.AssetBundleName, Beltelio.Assets.AssetBundleLoadOptions.Default)) {
 				assetInfo = AssetInfo.GetDefaultDungeonUniqueUIAtlas ();
 			}
 
@@ -374,6 +374,6 @@ public class DungeonWaitingUIController : MonoBehaviour, IDungeonUIController
 
 	private void OnTapExplanationButton()
 	{
-		DungeonHelpWindow.Open();
+		DungeonHelpWindow.Open(true, false);
 	}
 }

@@ -389,7 +389,7 @@ public class ExtensionDialogWindow : WindowSceneRoot
                             skillId,
                             true,
                             MyUserData.Instance.mainPlayer.stamina,
-                            onCloseDelegate: () =>
+                            onClose: () =>
                             {
                                 if (popObject != null)
                                 {
@@ -397,8 +397,7 @@ public class ExtensionDialogWindow : WindowSceneRoot
                                     _isPopUp = true;
                                 }
                                 ButtonsSetting();
-                            }),
-                        withShield: false);
+                            }));
                 };
             }
             else

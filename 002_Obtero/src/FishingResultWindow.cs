@@ -98,7 +98,7 @@ public class FishingResultWindow : WindowSceneRoot
         param.onCloseComplete = onCloseComplete;
 
         var sceneManager = Singleton<SceneManager>.Instance;
-        sceneManager.AddScene<FishingResultWindow>(param: param);
+        sceneManager.AddScene<FishingResultWindow>(sceneParam: param);
     }
 
     #endregion

@@ -313,8 +313,8 @@ public class FishingScene : SceneRoot
         {
             var title = Localization.instance.Get("go_to_shop_to_buy_bp_up_card_title");
             var msg = Localization.instance.Get("go_to_shop_to_buy_bp_up_card_message");
-            var noButtonParams = new Button.ButtonParams(Button.CommonButtonSpriteName.No, seId: SeId.Button);
-            var yesButtonParams = new Button.ButtonParams(Button.CommonButtonSpriteName.Yes, GoToCardShop, seId: SeId.Button);
+            var noButtonParams = new Button.ButtonParams(Button.CommonButtonSpriteName.No, playSound: SeId.Button);
+            var yesButtonParams = new Button.ButtonParams(Button.CommonButtonSpriteName.Yes, GoToCardShop, playSound: SeId.Button);
             DialogWindow.Open(title, msg, noButtonParams, yesButtonParams);
         }
     }
@@ -559,7 +559,7 @@ public class FishingScene : SceneRoot
 
                 OnEnterGame();
             },
-            seId: cancelSeId);
+            playSound: cancelSeId);
         var yesButtonParams = new Button.ButtonParams(
             Button.CommonButtonSpriteName.Yes,
             () =>
@@ -568,7 +568,7 @@ public class FishingScene : SceneRoot
                 // expiry.
                 OnUserCardButtonSelect(userCard);
             },
-            seId: sureSeId);
+            playSound: sureSeId);
         DialogWindow.Open(title, msg, noButtonParams, yesButtonParams);
     }
 

@@ -184,7 +184,7 @@ public class FriendshipEpisodeScene : LoadXMLViewerSceneBase
 	{
 		if(_prevData != null)
 		{
-			ChangeSameScene(_prevData);
+			ChangeSameScene(_prevData, true);
 		}
 	}
 
@@ -192,7 +192,7 @@ public class FriendshipEpisodeScene : LoadXMLViewerSceneBase
 	{
 		if(_nextData != null)
 		{
-			ChangeSameScene(_nextData);
+			ChangeSameScene(_nextData, true);
 		}
 	}
 }

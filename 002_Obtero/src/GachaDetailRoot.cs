@@ -334,7 +334,7 @@ public class GachaDetailScene : SceneRoot
         // Slide direction comes from comparing the old and new tab index, so _currentTabIndex must
         // be updated only after this.
         SlideObject.slideDirection = ((_currentTabIndex <= newIndex) ? SlideObject.SlideDirection.Right : SlideObject.SlideDirection.Left);
-        StartCoroutine(UIAnimationUtil.CoListContainerItemSlideAnimation(_listContainer));
+        StartCoroutine(UIAnimationUtil.CoListContainerItemSlideAnimation(_listContainer, 12));
 
         _currentTabIndex = newIndex;
     }

@@ -249,7 +249,7 @@ public class GameMainScene : SceneRoot
                                         
                         var buttonParams_isGoNextTimeline   = new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_first_game_decide_member_after"), null, null, SeId.Button);
 
-                        TalkLargeScene.Open(storyData, talkCompleteDelegate, onOpenTalkScene    :   null, closeType :   TalkSceneBase.CloseType.Auto, buttonParams    :  buttonParams_isGoNextTimeline);
+                        TalkLargeScene.Open(storyData, talkCompleteDelegate, onTalkComplete    :   null, closeType :   TalkSceneBase.CloseType.Auto, buttonParams    :  buttonParams_isGoNextTimeline);
                         // Returns so the status-based routing below never runs during the
                         // first-match tutorial.
                         return;
@@ -523,9 +523,9 @@ public class GameMainScene : SceneRoot
                     }
                 }
                 
-                UIValueReplaceProcess.FindAndSetReplaceFunctionInChildren(_sky.gameObject, includeInactive: true, allowRetryLoadOnNullValue : null);
+                UIValueReplaceProcess.FindAndSetReplaceFunctionInChildren(_sky.gameObject);
                 ComponentSetupper.FindAndAddComponentInChildren(_sky.gameObject);
-                ActiveSwitcherConditionProcess.FindAndSetReplaceFunctionInChildren(_sky.gameObject, includeInactive: true, allowRetryLoadOnNullValue: null);
+                ActiveSwitcherConditionProcess.FindAndSetReplaceFunctionInChildren(_sky.gameObject);
             }
             else
             {

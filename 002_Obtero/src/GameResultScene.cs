@@ -229,7 +229,7 @@ public class GameResultScene : SceneRoot {
 						// pressed, which finishes this task step.
 						callbacks.onFinish(Metadata.CreateSuccess());
 					});
-					TalkLargeScene.Open(storyData, closeType:TalkSceneBase.CloseType.Manual, hasBackGround:true, positiveBtn:buttonParam);
+					TalkLargeScene.Open(storyData, closeType:TalkSceneBase.CloseType.Manual, shield:true, buttonParams:buttonParam);
 				});
 
 				task.Add((callbacks, lastResult) => {
@@ -245,7 +245,7 @@ public class GameResultScene : SceneRoot {
 					};
 					// Auto close: the second step finishes through onCompleted instead of a button
 					// handler.
-					TalkLargeScene.Open(storyData, onCompleted:onCompleted, closeType:TalkSceneBase.CloseType.Auto, hasBackGround:true, positiveBtn:buttonParam);
+					TalkLargeScene.Open(storyData, onComplete:onCompleted, closeType:TalkSceneBase.CloseType.Auto, shield:true, buttonParams:buttonParam);
 				});
 
 

@@ -61,13 +61,13 @@ public class GameResultSkillDialogWindow : WindowSceneRoot {
 		_isPopUp = false;
 		Singleton<SceneManager>.Instance.AddScene<SkillDetailDialogWindow>(null, new SkillDetailDialogWindow.Param(
 			positionType,
-			dialogClose: () => 
+			onClose: () => 
 			{
 				popObject.PopUp();
 				_isPopUp = true;
 			},
 			skillId: skillId,
-			ignoreGamePlayerData: true));
+			ability: null, isShowParameter: false, gamePlayerData: null));
 	}
 
 	private void OnTapCloseButton()

@@ -815,7 +815,7 @@ public class MeteorItemController : BaseScript, IMeteorSubController {
 				if(item != null) {
 					_items[x, y] = null;
 					//ステート側の状態も消す
-					state.meteorInfo.RemoveMeteor(item.meteorBrickData);
+					state.meteorInfo.RemoveMeteor(item.meteorBrickData, null);
 
 					//かわら枡の削除
 					_dropController.DestroyItem(item, false);

@@ -949,7 +949,7 @@ public class MeteorLogic
         // the new one.
         long beforePoint = state.meteorInfo.GetTotalPoint(EventPointType.BP);
         MeteorServiceGenerated meteorServiceGenerated = MeteorServiceGenerated.New();
-        meteorServiceGenerated.Collect(state.eventId.Value, sendData, showLoading, delegate(List<long> mks, bool reinitRequired)
+        meteorServiceGenerated.Collect(sendData, state.eventId.Value, showLoading, delegate(List<long> mks, bool reinitRequired)
         {
             info.lastCollectMetadata = null;
             StringBuilder stringBuilder = new StringBuilder();

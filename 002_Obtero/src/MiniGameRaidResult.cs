@@ -148,7 +148,7 @@ public class MiniGameRaidResult : MiniGameResultBase {
 		_nextItem.Setup(_state.miniGame.GetNextIncentive(), _state.miniGame.GetIncentiveList ());
 		
 		if (_state.miniGame.rankingBefore != null && _state.miniGame.rankingAfter != null) {
-			_rank.Setup(_state.miniGame.rankingBefore.rank, _state.miniGame.rankingAfter.rank, false);
+			_rank.Setup((int)_state.miniGame.rankingBefore.rank, (int)_state.miniGame.rankingAfter.rank, false);
 		} else {
 			_rank.SetupNoRank();
 		}

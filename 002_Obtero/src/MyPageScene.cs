@@ -34,7 +34,7 @@ public class MyPageScene : SceneRoot
 		if (MyUserData.Instance.IsInGameTutorial ()) {
 			// During the in-game tutorial the main page is built from an empty response instead of
 			// a server call, so the tutorial resumes where it left off.
-			SceneManager.Instance.AddScene<MyPageMainScene> (null, p: new MyPageResponse ());
+			SceneManager.Instance.AddScene<MyPageMainScene> (null, sceneParam: new MyPageResponse ());
 			base.InitAsync (onComplete);
 			return;
 		}
@@ -88,12 +88,12 @@ public class MyPageScene : SceneRoot
 					// An unknown campaign id (null master data) is treated like a Simple campaign.
 					if (campaignData == null || campaignData.type == (int)LoginCampaignLargeData.LoginCampaignType.Normal) {
 						if (content.cumulativeLoginBonus == null || content.cumulativeLoginBonus.cumulativeLoginBonus == null) {
-							SceneManager.Instance.AddScene<LoginBonusScene> (null, p: content);
+							SceneManager.Instance.AddScene<LoginBonusScene> (null, sceneParam: content);
 						} else {
-							SceneManager.Instance.AddScene<CumulativeLoginBonusScene> (null, p: content);
+							SceneManager.Instance.AddScene<CumulativeLoginBonusScene> (null, sceneParam: content);
 						}
 					} else {
-						SceneManager.Instance.AddScene<BeginnerLoginBonusScene> (null, p: content);
+						SceneManager.Instance.AddScene<BeginnerLoginBonusScene> (null, sceneParam: content);
 					}
 				} else  if (MyUserData.Instance.headIncentiveId > 0) {
 					// The extra incentive scene gets no response; its callback removes this root
@@ -102,7 +102,7 @@ public class MyPageScene : SceneRoot
 						Remove (false);
 					});
 				} else {
-					SceneManager.Instance.AddScene<MyPageMainScene> (null, p: content);
+					SceneManager.Instance.AddScene<MyPageMainScene> (null, sceneParam: content);
 				}
 
 				// Local notifications are scheduled on every successful fetch, whichever child
@@ -187,16 +187,16 @@ public class MyPageScene : SceneRoot
 								if (content.cumulativeLoginBonus == null || content.cumulativeLoginBonus.cumulativeLoginBonus == null) {
 									SceneManager.Instance.AddScene<LoginBonusScene> (delegate {
 										LoadingManager.Instance.HideLoading ();
-									}, p: content);
+									}, sceneParam: content);
 								} else {
 									SceneManager.Instance.AddScene<CumulativeLoginBonusScene> (delegate {
 										LoadingManager.Instance.HideLoading ();
-									}, p: content);
+									}, sceneParam: content);
 								}
 							} else {
 								SceneManager.Instance.AddScene<BeginnerLoginBonusScene> (delegate {
 									LoadingManager.Instance.HideLoading ();
-								}, p: content);
+								}, sceneParam: content);
 							}
 							callback.onFinish (Metadata.CreateSuccess ());
 							ApplicationManager.Instance.onPause += OnPause;
@@ -220,7 +220,7 @@ public class MyPageScene : SceneRoot
 						}
 							SceneManager.Instance.AddScene<MyPageMainScene> (delegate {
 								LoadingManager.Instance.HideLoading ();
-							}, p: content);
+							}, sceneParam: content);
 							callback.onFinish (Metadata.CreateSuccess ());
 							ApplicationManager.Instance.onPause += OnPause;
 						}

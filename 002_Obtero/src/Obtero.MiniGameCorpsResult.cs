@@ -155,7 +155,7 @@ public class MiniGameCorpsResult : MiniGameResultBase
 
 		_userRank.SetTitle(title);
 		if (corpsInfo.rankingBefore != null && corpsInfo.rankingAfter != null) {
-			_userRank.Setup (corpsInfo.rankingBefore.rank, corpsInfo.rankingAfter.rank, false);
+			_userRank.Setup ((int)corpsInfo.rankingBefore.rank, (int)corpsInfo.rankingAfter.rank, false);
 			// A lower rank number is better, so a drop from before to after counts as an
 			// improvement.
 			if(corpsInfo.rankingBefore.rank > corpsInfo.rankingAfter.rank ){
@@ -273,7 +273,7 @@ public class MiniGameCorpsResult : MiniGameResultBase
 			_teamKnockDownPointRanking.SetTitle(rankingTitle);
 			
 			if (corpsInfo.teamRanking != null && corpsInfo.teamRankingAfter != null) {
-				_teamKnockDownPointRanking.Setup (corpsInfo.teamRanking.rank, corpsInfo.teamRankingAfter.rank, false);
+				_teamKnockDownPointRanking.Setup ((int)corpsInfo.teamRanking.rank, (int)corpsInfo.teamRankingAfter.rank, false);
 				// This uses the same rule as the personal ranking: a smaller number after means
 				// the team moved up.
 				if (corpsInfo.teamRanking.rank > corpsInfo.teamRankingAfter.rank) {
@@ -612,9 +612,9 @@ public class MiniGameCorpsResult : MiniGameResultBase
 
 		_userRank.PlayComplete();
 		if (_remainLife <= 0) {
-			_currentKnockDownPoint.PlayComplete ();
+			_currentKnockDownPoint.PlayComplete (0);
 			_teamKnockDownPointRanking.PlayComplete();
-			_teamTeamKnockDownPoint.PlayComplete();
+			_teamTeamKnockDownPoint.PlayComplete(0);
 		}
 
 		// The callback is cleared after the call so it fires at most once per show.

@@ -197,21 +197,21 @@ public class OpinionBoxFormScene : SceneRoot
             SystemMessageManager.Instance.OpenDialog(
                 Localization.instance.Get("opinion_box_resume_from_cache_title"),
                 Localization.instance.Get("opinion_box_resume_from_cache_body"),
-                dialogButtonTypeLeft: SystemMessageManager.DialogButtonType.No,
-                onPressLeft: () =>
+                button1: SystemMessageManager.DialogButtonType.No,
+                onClickedButton1: () =>
                     {
                         _cacheManager.TryRemove();
                         waitFrame = false;
                         shouldResume = false;
                     },
-                tapSoundTypeLeft: SeId.Button,
-                dialogButtonTypeRight: SystemMessageManager.DialogButtonType.Yes,
-                onPressRight: () =>
+                seButton1: SeId.Button,
+                button2: SystemMessageManager.DialogButtonType.Yes,
+                onClickedButton2: () =>
                     {
                         waitFrame = false;
                         shouldResume = true;
                     },
-                tapSoundTypeRight: SeId.Button
+                seButton2: SeId.Button
                 );
 
             // Waits for the dialog answer before touching the checkboxes, so the draft is not
@@ -428,7 +428,7 @@ public class OpinionBoxFormScene : SceneRoot
         SceneManager.Instance.ChangeScene<HelpDetailScene>
         (
             HelpSectionLargeData.AnchorName.Support,
-            isPush : true
+            isAddHistory : true
         );
     }
 

@@ -136,7 +136,7 @@ public class PracticeGameItemViewer : MonoBehaviour
 		_tweener = HOTween.To(this, _gaugeUpDuration, new TweenParms()
 				.Prop("experienceGauge", _newExperienceGaugeValue)
 				.Ease(EaseType.Linear)
-				.OnComplete(new TweenDelegate.TweenCallback(Completed))
+				.OnComplete(new Holoville.HOTween.Core.TweenDelegate.TweenCallback(Completed))
 		);
 	}
 	

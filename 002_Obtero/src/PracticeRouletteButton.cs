@@ -68,7 +68,7 @@ public class PracticeRouletteButton : BaseScript {
         // In the first tutorial the button moves to the tutorial layer, and Hide moves it back.
         if (MyUserData.Instance.IsInFirstTutorial())
         {
-            TutorialManager.Instance.ChangeLayer(gameObject, isForce: true);
+            TutorialManager.Instance.ChangeLayer(gameObject, revertOther: true);
         }
         _icon.spriteName = GetIconSpriteName(buttonType);
         _icon.MakePixelPerfect();

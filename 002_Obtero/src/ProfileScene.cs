@@ -207,7 +207,7 @@ public class ProfileScene : SceneRoot {
 	public override void InitAsync(System.Action onComplete)
 	{
 		LoadAssetBundleAtlas(
-			onCompleteLoadAssetBundleAtlas: (success) => {
+			onComplete: (success) => {
 				if (success) {
 					InitAfterLoadAtlas(onComplete);
 				}
@@ -350,8 +350,8 @@ public class ProfileScene : SceneRoot {
 		_playerAvatarInstance.renderQueueAdjuster.ignoreFormat = true;
 		_playerAvatarInstance.direction = BaseAvatarAnimation.Direction.FrontRight;
 		_playerAvatarInstance.SetUp (
-			animationData: animationData,
-			onUpdateAtlas: () => {
+			data: animationData,
+			callback: () => {
 				// The atlas callback can arrive after ReleaseAvatar has cleared the field, so it
 				// is checked before use.
 				if (_playerAvatarInstance != null) {
@@ -439,17 +439,15 @@ public class ProfileScene : SceneRoot {
 	private void OpenDialogWindow(string title, string body, string buttonSpriteName, DialogWindowParamsBase.OnCloseComplete onCloseComplete = null)
 	{
 		var buttonParams = DialogBase.CreateSpriteButtonParams(
-			buttonSpriteName: buttonSpriteName,
+			spriteName: buttonSpriteName,
 			colorType: GetSystemMessageDialogColor()
 		);
 
 		DialogWindow.Open(
 			title: title,
 			body: body,
-			buttonParamsLeft: buttonParams,
+			buttonParams1: buttonParams,
 			onCloseComplete: onCloseComplete,
-			isHideCloseButton: false,
-			close: null,
 			colorType: GetSystemMessageDialogColor()
 		);
 	}
@@ -479,12 +477,12 @@ public class ProfileScene : SceneRoot {
 	private void OnTapNameEditButton()
 	{
 		var buttonLeft = DialogBase.CreateSpriteButtonParams (
-			buttonSpriteName: Button.CommonButtonSpriteName.Close,
+			spriteName: Button.CommonButtonSpriteName.Close,
 			colorType: GetSystemMessageDialogColor());
 		buttonLeft.playSound = (int)SeId.Cancel;
 
 		var buttonRight = DialogBase.CreateSpriteButtonParams (
-			buttonSpriteName: Button.CommonButtonSpriteName.Change,
+			spriteName: Button.CommonButtonSpriteName.Change,
 			colorType: GetSystemMessageDialogColor());
 		buttonRight.playSound = (int)SeId.OK;
 
@@ -493,11 +491,10 @@ public class ProfileScene : SceneRoot {
 		var isSuccess = false;
 		UserInputLimitWindow.Open(
 			title: Localization.instance.Get("profile_change_user_name_title"),
-			text: _userData.name,
-			textLimit: 12,
-			onClose: null,
-			buttonLeft: buttonLeft,
-			buttonRight: buttonRight,
+			initText: _userData.name,
+			characterLimit: 12,
+			closeButtonParams: buttonLeft,
+			submitButtonParams: buttonRight,
 			onSubmitText: (text) => {
 				// An unchanged name skips the server call but still counts as success.
 				if ( text != _userData.name ) {
@@ -536,12 +533,12 @@ public class ProfileScene : SceneRoot {
 	private void OnTapMessageEditButton()
 	{
 		var buttonLeft = DialogBase.CreateSpriteButtonParams (
-			buttonSpriteName: Button.CommonButtonSpriteName.Close,
+			spriteName: Button.CommonButtonSpriteName.Close,
 			colorType: GetSystemMessageDialogColor());
 		buttonLeft.playSound = (int)SeId.Cancel;
 
 		var buttonRight = DialogBase.CreateSpriteButtonParams (
-			buttonSpriteName: Button.CommonButtonSpriteName.Change,
+			spriteName: Button.CommonButtonSpriteName.Change,
 			colorType: GetSystemMessageDialogColor());
 		buttonRight.playSound = (int)SeId.OK;
 
@@ -550,12 +547,12 @@ public class ProfileScene : SceneRoot {
 		var isSuccess = false;
 		UserInputLimitMultilineWindow.Open(
 			title: Localization.instance.Get("profile_change_user_message_title"),
-			text: _currentMessage,
-			textLimit: 150,
-			notification: Localization.instance.Get("profile_change_user_message_notice"),
-			isEnableReturnCode: true,
-			buttonLeft: buttonLeft,
-			buttonRight: buttonRight,
+			initText: _currentMessage,
+			characterLimit: 150,
+			note: Localization.instance.Get("profile_change_user_message_notice"),
+			useRetern: true,
+			closeButtonParams: buttonLeft,
+			submitButtonParams: buttonRight,
 			onSubmitText: (text) => {
 				if ( text != _currentMessage ) {
 					ProfileServiceGenerated.New().UserChangeMessage(
@@ -591,23 +588,22 @@ public class ProfileScene : SceneRoot {
 	private void OnTapFriendRequestButton()
 	{
 		var buttonLeft = DialogBase.CreateSpriteButtonParams (
-			buttonSpriteName: Button.CommonButtonSpriteName.No,
+			spriteName: Button.CommonButtonSpriteName.No,
 			colorType: GetSystemMessageDialogColor());
 		buttonLeft.playSound = (int)SeId.Cancel;
 
 		var buttonRight = new Button.ButtonParams(
 			spriteName: "btn_blue_txt_decide",
-			onClick: RequestFriend,
-			seId: SeId.OK,
-			atlas: _atlas,
+			onClicked: RequestFriend,
+			playSound: SeId.OK,
+			labelAtlas: _atlas,
 			buttonSpriteName: buttonLeft.buttonSpriteName);
 		
 		DialogWindow.Open(
 			title: Localization.instance.Get("friend_apply_confirm_title"), 
 			body: Localization.instance.Get("friend_apply_confirm_message"), 
-			buttonParamsLeft: buttonLeft,
-			buttonParamsRight: buttonRight, 
-			isHideCloseButton: true,
+			buttonParams1: buttonLeft,
+			buttonParams2: buttonRight, 
 			colorType: GetSystemMessageDialogColor());
 	}
 
@@ -656,8 +652,8 @@ public class ProfileScene : SceneRoot {
 		}
 
 		FriendServiceGenerated.New ().ChangeFavoriteStatus(
-			userId: _userData.id,
-			value: !_isFavoriteFriend,
+			targetId: _userData.id,
+			status: !_isFavoriteFriend,
 			onSuccess: () => {
 				// The local flag flips only once the server accepts, and the button re-enables
 				// after a short delay.

@@ -37,7 +37,7 @@ public class RankingAwardListItem : ListItemBase
 	public class Param : ListItemParam
 	{
 		public Param(SeasonTeamRankingAwardLargeData data)
-			: base(data)
+			: base(data, null)
 		{
 		}
 

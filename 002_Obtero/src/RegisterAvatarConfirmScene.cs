@@ -163,9 +163,9 @@ public class RegisterAvatarConfirmScene : SceneRoot
                 {
                     // 端末で新規登録可能にしたらログインでトップに戻してエラー表示
                     DialogWindow.Open(
-                        titleMessage   : Localization.instance.Get("signup_error_title_registered"),
-                        mainMessage    : Localization.instance.Get("signup_error_message_registered"),
-                        buttonParams   : new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, ()=> { Singleton<SceneManager>.Instance.ChangeScene<TopScene>(); })
+                        title          : Localization.instance.Get("signup_error_title_registered"),
+                        body           : Localization.instance.Get("signup_error_message_registered"),
+                        buttonParams1  : new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, ()=> { Singleton<SceneManager>.Instance.ChangeScene<TopScene>(); })
                     );
                 }
             },
@@ -192,17 +192,17 @@ public class RegisterAvatarConfirmScene : SceneRoot
                     else 
                     {
                         DialogWindow.Open(
-                            titleMessage : Localization.instance.Get("confirm"),
-                            mainMessage  : message,
-                            buttonParams : new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, ()=> { onSuccessCheckRegister(); }));
+                            title        : Localization.instance.Get("confirm"),
+                            body         : message,
+                            buttonParams1: new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, ()=> { onSuccessCheckRegister(); }));
                     }
                 }
                 else {
 
                     DialogWindow.Open(
-                        titleMessage : Localization.instance.Get("signup_error_title"),
-                        mainMessage  : string.IsNullOrEmpty(message) ? Localization.instance.Get("signup_error_message_other") : message,
-                        buttonParams : new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, ()=> {}));
+                        title        : Localization.instance.Get("signup_error_title"),
+                        body         : string.IsNullOrEmpty(message) ? Localization.instance.Get("signup_error_message_other") : message,
+                        buttonParams1: new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, ()=> {}));
                 }
             },
             (metadata) => { Singleton<SystemMessageManager>.Instance.HandleError(metadata); }

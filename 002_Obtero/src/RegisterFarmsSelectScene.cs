@@ -181,7 +181,7 @@ public class RegisterFarmsSelectScene : SceneRoot
 		var text = Localization.instance.Get ("team_tutorial_farm_header_text");
 		// Clearing first makes the typing animation start from an empty label.
 		_typingText.text = string.Empty;
-		_typingText.ChangeText (text);
+		_typingText.ChangeText (text, 0.5f);
 	}
 
 	/// <summary>

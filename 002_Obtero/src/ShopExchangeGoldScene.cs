@@ -149,7 +149,7 @@ public class ShopExchangeGoldScene : SceneRoot, IDisplayCoinAndGoldScene
         Button.ButtonParams buttonParams2 = new Button.ButtonParams("btn_txt_yes_yellow", delegate
         {
             this.DoExchangeGold();
-        }, SeId.OK, bgName: "btn_l_yellow");
+        }, SeId.OK, buttonSpriteName: "btn_l_yellow");
         // The chosen offer is stored in a field because the Yes handler and the result dialog read
         // it later.
         ShopExchangeGoldConfirmWindow.Open(ShopExchangeGoldConfirmWindow.ShowType.ExchangeGoldConfirm, this._goldExchangeData, buttonParams, buttonParams2, null, true);
@@ -163,7 +163,7 @@ public class ShopExchangeGoldScene : SceneRoot, IDisplayCoinAndGoldScene
         Button.ButtonParams buttonParams2 = new Button.ButtonParams("btn_txt_yes_yellow", delegate
         {
             this.DoExchangeGachaPoint();
-        }, SeId.OK, bgName: "btn_l_yellow");
+        }, SeId.OK, buttonSpriteName: "btn_l_yellow");
         // No balance check here, since SetList only lists gacha-point offers the player can
         // afford.
         ShopExchangeGoldConfirmWindow.Open(ShopExchangeGoldConfirmWindow.ShowType.ExchangeGoldConfirm, this._gachaPointExchangeData, buttonParams, buttonParams2, null, true);

@@ -144,9 +144,8 @@ public class ShopSellProcess
 		param.isCancel = isCancel;
 		param.isLocked = isLocked;
 		SceneManager.Instance.AddScene<ShopConfirmWindow>(
-			onFinishLoading: null,
-			p: param,
-			loadOnce: false);
+			onComplete: null,
+			sceneParam: param);
 	}
 
 	/// <summary>
@@ -160,9 +159,8 @@ public class ShopSellProcess
 		param.onCancel = onCancel;
 		param.onDecide = OnDecideMultiSellGameItem;
 		SceneManager.Instance.AddScene<ShopMultiSellConfirmWindow>(
-			onFinishLoading: null,
-			p: param,
-			loadOnce: false);
+			onComplete: null,
+			sceneParam: param);
 	}
 
 	/// <summary>
@@ -181,9 +179,8 @@ public class ShopSellProcess
 		param.onDecided = onDecide;
 		param.isCancel = isCancel;
 		SceneManager.Instance.AddScene<ShopExtensionConfirmWindow>(
-			onFinishLoading: null,
-			p: param,
-			loadOnce: false);
+			onComplete: null,
+			sceneParam: param);
 	}
 
 	/// <summary>
@@ -208,9 +205,8 @@ public class ShopSellProcess
 			param.currentAmount = ((UserCutieUtilityItemData)cutieItem).havingAmount;
 		}
 		SceneManager.Instance.AddScene<ShopCutieItemConfirmWindow>(
-			onFinishLoading: null,
-			p: param,
-			loadOnce: false);
+			onComplete: null,
+			sceneParam: param);
 	}
 
 	/// <summary>
@@ -221,9 +217,8 @@ public class ShopSellProcess
 	{
 		ShopSkillBookConfirmWindow.Param param = new ShopSkillBookConfirmWindow.Param(skillBook, true, OnDecideSkillBook);
 		SceneManager.Instance.AddScene<ShopSkillBookConfirmWindow>(
-			onFinishLoading: null,
-			p: param,
-			loadOnce: false);
+			onComplete: null,
+			sceneParam: param);
 	}
 
 	/// <summary>
@@ -237,9 +232,8 @@ public class ShopSellProcess
 		param.onCancel = onCancel;
 		param.onDecide = OnDecideMultiSellExtension;
 		SceneManager.Instance.AddScene<ShopMultiSellConfirmWindow>(
-			onFinishLoading: null,
-			p: param,
-			loadOnce: false);
+			onComplete: null,
+			sceneParam: param);
 	}
 
     /// <summary>
@@ -328,9 +322,8 @@ public class ShopSellProcess
 		param.overflowMessage = overflowMessage;
 
 		SceneManager.Instance.AddScene<ShopMultiSellResultWindow>(
-			onFinishLoading: null,
-			p: param,
-			loadOnce: false);
+			onComplete: null,
+			sceneParam: param);
 	}
 
 	/// <summary>

@@ -111,7 +111,7 @@ public class ShopSkillBookConfirmWindow : SkillBookDialogWindowBase
         }
 
         _currentAmount.SetNumber(max);
-        _requestAmounts.SetUpControlValues(1L, max);
+        _requestAmounts.SetUpControlValues(1L, max, 1L);
         _decideButton.SetUp(
             new Button.ButtonParams(
                 userSkillBook.isLocked ? "btn_sub_yellow_txt_error_sell_lock" : "window-shop_btn_txt_sell",

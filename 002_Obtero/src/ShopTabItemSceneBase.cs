@@ -64,7 +64,7 @@ public abstract class ShopTabItemSceneBase : ShopBuyingSceneBase
     {
         // The first tab is shown at start, which matches the TabIndexToItemType(0) refresh in
         // StartScene.
-        _tabController.ChangeTabView(0, needBoringAlpha: true);
+        _tabController.ChangeTabView(0, true);
         // Subscribed here and removed in Format, so each Init and Format pair must stay balanced
         // or selections will fire twice.
         _itemList.onSelectItem += onSelectItem;
@@ -167,7 +167,7 @@ public abstract class ShopTabItemSceneBase : ShopBuyingSceneBase
 
     private void OnTapSort()
     {
-        SceneManager.Instance.AddScene<SortMenuWindow>(param: new SortMenuWindow.Param(sortTypes, OnSelectSort, SpriteNameUtil.ColorType.Blue));
+        SceneManager.Instance.AddScene<SortMenuWindow>(sceneParam: new SortMenuWindow.Param(sortTypes, OnSelectSort, SpriteNameUtil.ColorType.Blue));
     }
 
     protected virtual void OnSelectSort(SortUtil.SortInfo sortInfo)

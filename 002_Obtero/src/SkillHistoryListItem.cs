@@ -26,7 +26,7 @@ public class SkillHistoryListItem : ListItemBase
 
 	public void SetUp(int skillId, Obtero.Const.WeatherAttribute weatherAttribute)
 	{
-		_skillIcon.SetData(skillId, isEffect: true, isMe: false, weatherAttribute);
+		_skillIcon.SetData(skillId, true, false, weatherAttribute);
 		// Lets drags that start on the icon scroll the list. The check avoids adding a second
 		// component when the prefab already has one.
 		UIDragScrollView uIDragScrollView = _skillIcon.gameObject.GetComponent<UIDragScrollView>();

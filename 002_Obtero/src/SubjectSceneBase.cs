@@ -197,13 +197,13 @@ public abstract class SubjectSceneBase : SceneRoot
 
 		if(effect == ListEffectType.Slide)
 		{
-			_listContainer.Set(_allList, false);
+			_listContainer.Set<SubjectListItem, SubjectListItem.SubjectListItemParam>(_allList, false);
 			SlideObject.slideDirection = slideDirection;
-			_listContainer.StartSlide(count: 10, illuminateFirstItem: false);
+			_listContainer.StartSlide(maxItemSlide: 10);
 		}
 		else
 		{
-			yield return _listContainer.SetAsync(_allList, false);
+			yield return _listContainer.SetAsync<SubjectListItem, SubjectListItem.SubjectListItemParam>(_allList, false);
 			_listContainer.Reposition(true, false, 0);
 			yield return new WaitForEndOfFrame();
 		}

@@ -36,7 +36,7 @@ public class TapEffect : MonoBehaviour
 		{
 			// With no targets set, child widgets are collected; inactive ones only when
 			// _includeInactive is set.
-			targets = (_includeInactive) ? this.gameObject.GetComponentsInChildren<UIWidget>( true ) : this.gameObject.GetActiveComponentsInChildren<UIWidget>();
+			targets = (_includeInactive) ? this.gameObject.GetComponentsInChildren<UIWidget>( true ) : Beltelio.Util.ObjectUtil.GetActiveComponentsInChildren<UIWidget>(this.gameObject);
 		}
 		_targetsInitialAlpha = new float[targets.Length];
 		for (int i = 0; i < targets.Length; i++)

@@ -51,7 +51,7 @@ public class TeamAdminChangeMemberListScene : SceneRoot {
 		// Stored because the success path finishes init only after the member list coroutine ends.
 		_onCompleteInitAsync = onComplete;
 		var service = ProfileServiceGenerated.New();
-		service.Team(
+		service.Team(null,
 			onSuccess: OnSuccessGetTeamProfile,
 			onFailure: OnFailedGetTeamProfile );
 	}
@@ -76,7 +76,7 @@ public class TeamAdminChangeMemberListScene : SceneRoot {
 		_teamMemberListContainer.Clear ();
 		_teamMemberListContainer.NoItemRootSetActive ( false );
 		var service = ProfileServiceGenerated.New();
-		service.Team(
+		service.Team(null,
 			onSuccess: (TeamLargeData teamData, TeamRankingMinimumData teamRanking, List<TeamPlayerMinimumData> players, ProfileService.TeamMemberRequestStatus teamMemberRequestStatus, int backgroundImageNumber, int? hasTeamQuestionnaire) => {
 				SetUpMemberList(players);
 			},
@@ -251,7 +251,7 @@ public class TeamAdminChangeMemberListScene : SceneRoot {
         {
             // The profile dialog opens first; the confirm dialog appears only after its
             // admin-change button is pressed.
-            Beltelio.Singleton<SceneManager>.Instance.AddScene<ProfileDialogWindow>(args: new ProfileDialogWindow.ProfileDialogSetting(targetUserId: param.playerID, buttonType: ProfileDialogWindow.ProfileDialogButtonSet.AdminChange, onSuccessButton: (targetId) => {
+            Beltelio.Singleton<SceneManager>.Instance.AddScene<ProfileDialogWindow>(sceneParam: new ProfileDialogWindow.ProfileDialogSetting(targetUserId: param.playerID, buttonSet: ProfileDialogWindow.ProfileDialogButtonSet.AdminChange, onAdminChange: (targetId) => {
                 OpenAdminChangeComfirmDialog(param);
             }));   
         }
@@ -268,7 +268,6 @@ public class TeamAdminChangeMemberListScene : SceneRoot {
 			}, 
 			SeId.OK, 
 			true),
-			useLongButton: true,
 			note: Localization.instance.Get ("team_admin_change_confirm_note"));
 	}
 
@@ -290,7 +289,7 @@ public class TeamAdminChangeMemberListScene : SceneRoot {
 				if (metadata.error.errorId == ErrorData.ErrorId.MemberNotBelongInTeam) {
 					DialogWindow.Open (
 						title: Localization.instance.Get ("error_title"),
-						message: metadata.message,
+						body: metadata.message,
 						onCloseComplete: ReSetUpMemberList);
 				}	else {
 					Beltelio.Singleton<SystemMessageManager>.Instance.HandleError (metadata);

@@ -54,7 +54,7 @@ public class TeamCreateCompleteScene : TeamCreateSceneBase
         {
             SceneManager.Instance.RemoveLastHistory();
         }
-        SceneManager.Instance.ChangeScene(_nextSceneType, ignoreHistory: true);
+        SceneManager.Instance.ChangeScene(_nextSceneType, isAddHistory: false);
     }
 
     protected override void OnTapBackButton()
@@ -65,7 +65,7 @@ public class TeamCreateCompleteScene : TeamCreateSceneBase
         }
         // Going back also drops that history entry when the destination is the leader top, then
         // adds the guide scene to history.
-        SceneManager.Instance.ChangeScene<SchoolGuideScene>(ignoreHistory: false);
+        SceneManager.Instance.ChangeScene<SchoolGuideScene>(isAddHistory: true);
     }
 
 }

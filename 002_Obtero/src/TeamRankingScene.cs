@@ -1068,7 +1068,7 @@ public class TeamRankingScene : SceneRoot {
             blockId: _blockId.HasValue ? _blockId.Value : -1,
             leagueId : _leagueId.HasValue ? _leagueId.Value : (MyUserData.Instance.team != null ? MyUserData.Instance.team.GetLeagueId() : 1),
             rankingType : _rankingType,
-            callback : (int? leagueId, int? blockId, RankingType rankingType) => {
+            onClose : (int? leagueId, int? blockId, RankingType rankingType) => {
                 // 選択されたブロックが今表示しているブロックと違う場合のみリフレッシュ
                 if (blockId.HasValue && blockId.Value >= 0) {
                     // The callback reloads only when a block of 0 or more was chosen and the block

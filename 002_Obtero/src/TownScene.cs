@@ -290,7 +290,7 @@ public class TownScene : TransitionSceneRoot {
 
         // Initialization continues only after the atlas has loaded. The success flag is ignored,
         // so it continues on failure too.
-        LoadAssetBundleAtlas((bool success) => { InitAfterLoadAtlas(onComplete); }, seasonKoshienDesignAtlasSetting);
+        LoadAssetBundleAtlas((bool success) => { InitAfterLoadAtlas(onComplete); }, new AssetBundleAtlasSetting[] { seasonKoshienDesignAtlasSetting });
     }
 
     /// <summary>

@@ -29,12 +29,12 @@ public class TrophyList : ListContainerBase
 
 		foreach ( var playerTrophy in playerTrophies )
 		{
-			CreateListItem<TrophyListItem>( isMask:false )
+			CreateListItem<TrophyListItem>( reposition:false )
 				.SetUp( playerTrophy, OnSelectHook );
 		}
 
 		// Runs once, after every item exists, so the layout covers the whole list.
-		Reposition( force:false, isImmediately:true );
+		Reposition( false, true );
 	}
 
 	public void SetUp( List<TeamTrophyLargeData> teamTrophies )
@@ -50,11 +50,11 @@ public class TrophyList : ListContainerBase
 
 		foreach ( var teamTrophy in teamTrophies )
 		{
-			CreateListItem<TrophyListItem>( isMask:false )
+			CreateListItem<TrophyListItem>( reposition:false )
 				.SetUp( teamTrophy, OnSelectHook );
 		}
 
-		Reposition( force:false, isImmediately:true );
+		Reposition( false, true );
 	}
 
 	/// <summary>

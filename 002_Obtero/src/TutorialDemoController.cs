@@ -434,7 +434,7 @@ if(isOut)
 						_avatarController.ReleaseAvatarEffect(effects[batterPlayerId]);
 
 						// アウトなら消えていく
-						_avatarController.MoveOutPosition(true, batterAnimation, PlayerAvatarAnimation.AnimationName.StandGlove);
+						_avatarController.MoveOutPosition(true, batterAnimation, PlayerAvatarAnimation.AnimationName.StandGlove, 0.2f * _timeScaleController.timeScale);
 					}
 
 					_lineworkController.Hide();

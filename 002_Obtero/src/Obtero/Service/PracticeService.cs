@@ -488,9 +488,9 @@ namespace Obtero.Service
 			{
 				userData.coin = content.coin.Value;
 			}
-			// The returned items are passed with add: true, unlike the other calls to
+			// The returned items are passed with updateCollection: true, unlike the other calls to
 			// AddOrUpdateUserItem here.
-			MyUserData.Instance.AddOrUpdateUserItem(content.userItems, add: true);
+			MyUserData.Instance.AddOrUpdateUserItem(content.userItems, updateCollection: true);
 			state.overflowUserGifts = content.overflowUserGifts;
 			MyUserData.Instance.AddOrUpdateUserGameItems(content.userGameItems);
 			MyUserData.Instance.AddOrUpdateUserCutieGrowthItem(content.userCutieGrowthItems);
