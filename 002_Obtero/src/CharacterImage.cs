@@ -67,7 +67,7 @@ public class CharacterImage : BaseScript
 	{
 		if (_characterPicture != null)
 		{
-			_characterPicture.Speak();
+			_characterPicture.Speak(-1);
 		}
 	}
 

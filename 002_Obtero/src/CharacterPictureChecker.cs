@@ -304,7 +304,7 @@ public class CharacterPictureChecker : SceneRoot
 		{
 	        if (isStart)
 	        {
-	            _characterPicture.Speak();
+	            _characterPicture.Speak(-1);
 				_speakButtonLabel.text = "会話終了";
 	        }
 	        else

@@ -78,7 +78,7 @@ public class CoinGetSquare : RuntimeSquareBase
                 ShowRoulette,
                 null,
                 TalkSceneBase.CloseType.Auto,
-                button: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_coin_get_before"))
+                buttonParams: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_coin_get_before"))
                 );
             return;
         }
@@ -176,7 +176,7 @@ public class CoinGetSquare : RuntimeSquareBase
                 null,
                 null,
                 TalkSceneBase.CloseType.Manual,
-                button: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_coin_get_roulette_after"), null, CheckTutorialComplete)
+                buttonParams: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_coin_get_roulette_after"), null, CheckTutorialComplete)
                 );
         }
     }
@@ -246,7 +246,7 @@ public class CoinGetSquare : RuntimeSquareBase
                 },
                 null,
                 TalkSceneBase.CloseType.Auto,
-                button: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_coin_get_after"))
+                buttonParams: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_coin_get_after"))
                 );
         }
     }

@@ -127,7 +127,7 @@ public class CollectionMyItemScene : SceneRoot
 			var tutorialManager = TutorialManager.Instance;
             tutorialManager.spotlight.Show(button.transform,
 						() => tutorialManager.ChangeLayer(button.gameObject, false),
-						delay: 0f, showDelayTime: 1.2f);
+						delay: 0f, sizeRate: 1.2f);
 		}
 	}
 
@@ -145,7 +145,7 @@ public class CollectionMyItemScene : SceneRoot
 		var message = Localization.instance.Get ("collection_expired_message");
 		var closeButtonParam = new Button.ButtonParams (
 			Button.CommonButtonSpriteName.Ok,
-			seId: SeId.Button
+			playSound: SeId.Button
 		);
 		DialogWindow.Open (title, message, closeButtonParam, null, () => {
 			this._collectionView.SetListThenSlide ();
@@ -308,7 +308,7 @@ public class CollectionMyItemScene : SceneRoot
 		message = string.Format (message, productName);
 		var cancelButtonParam = new Button.ButtonParams (
 			Button.CommonButtonSpriteName.No,
-			seId: SeId.Cancel
+			playSound: SeId.Cancel
 		);
 		var okButtonParam = new Button.ButtonParams (
 			Button.CommonButtonSpriteName.Yes,
@@ -356,7 +356,7 @@ public class CollectionMyItemScene : SceneRoot
 			seId,
 			isPriority,
 			atlas,
-			isNeedFade: isNeedFade 
+			colorEnable: isNeedFade 
 		);
 		OpenProductDetailWindow (i, buttonParam);
 	}
@@ -375,7 +375,7 @@ public class CollectionMyItemScene : SceneRoot
 		var tutorialManager = TutorialManager.Instance;
         tutorialManager.spotlight.Show(button.transform,
 					() => tutorialManager.ChangeLayer(button.gameObject, false),
-					delay: 0f, showDelayTime: 1.2f);
+					delay: 0f, sizeRate: 1.2f);
 	}	
 
 	private void OnCollectionItemClick (CollectionItemData collectionItem)
@@ -386,17 +386,17 @@ public class CollectionMyItemScene : SceneRoot
 		var closeButtonParam = new Button.ButtonParams (
 			Button.CommonButtonSpriteName.Close,
 			onClicked: this.DontRequestCollectionItem,
-			seId: SeId.Button
+			playSound: SeId.Button
 			);
-		var requestButtonParam = new Button.ButtonParams (null, seId: SeId.Button);
+		var requestButtonParam = new Button.ButtonParams (null, playSound: SeId.Button);
 		// Untradable items get an info popup only, with no request button.
 		if (collectionItem.isUntradable) {
-			CollectionWishlistConfirmWindow.Open (CollectionWishlistConfirmWindow.PopupType.WishlistUntradable, collectionItem.itemId, closeButtonParam: closeButtonParam);
+			CollectionWishlistConfirmWindow.Open (CollectionWishlistConfirmWindow.PopupType.WishlistUntradable, collectionItem.itemId, buttonParams1: closeButtonParam);
 			return;
 		} else if (CollectionServiceGenerated.New ().GetState ().IsWishlist (collectionItem.itemId)) {
 			requestButtonParam.spriteName = "btn_txt_cancel_offer";
 			requestButtonParam.onClicked = CancelCollectionItemRequest;
-			CollectionWishlistConfirmWindow.Open (CollectionWishlistConfirmWindow.PopupType.WishlistCancelConfirm, collectionItem.itemId, 0, closeButtonParam, requestButtonParam, isAlignment:true);
+			CollectionWishlistConfirmWindow.Open (CollectionWishlistConfirmWindow.PopupType.WishlistCancelConfirm, collectionItem.itemId, 0, closeButtonParam, requestButtonParam, isDelayButtonEvent:true);
 		} else {
 			var wishlistCount = CollectionServiceGenerated.New ().GetState ().userCollectionWishlists.Count;
 			// At most 3 wishlist entries; a 4th add shows the "max" dialog instead.
@@ -489,9 +489,9 @@ public class CollectionMyItemScene : SceneRoot
 				// Assumes the detail task list has at least one item when the talk ends.
 				var listItem = (CollectionTaskListItem)this._detailView.taskListContainer.items [0];
 				var tutorialManager = TutorialManager.Instance;
-				tutorialManager.spotlight.Show (transform: listItem.transform,
-					done: () => tutorialManager.ChangeLayer(listItem.gameObject, false),
-					delay: 0f, showDelayTime: 1.2f);
+				tutorialManager.spotlight.Show (target: listItem.transform,
+					onComplete: () => tutorialManager.ChangeLayer(listItem.gameObject, false),
+					delay: 0f, sizeRate: 1.2f);
 			};
 			var buttonParam = new Button.ButtonParamsForLabelText (Localization.instance.Get ("tut_button_collection_exchange_before"));
 			TalkLargeScene.Open (story, onComplete, null, TalkSceneBase.CloseType.Auto, true, buttonParam);

@@ -40,8 +40,8 @@ public class CollectionTopScene : SceneRoot
 			TalkBase.TalkCompleteDelegate onCompleteTalk = () => {			
 				var tutorialManager = TutorialManager.Instance;
 				tutorialManager.spotlight.Show(this._myCollectionButton.transform, 
-				done: () => tutorialManager.ChangeLayer(this._myCollectionButton.gameObject, false),
-				delay: 0.3f, showDelayTime: 1.2f);
+				onComplete: () => tutorialManager.ChangeLayer(this._myCollectionButton.gameObject, false),
+				delay: 0.3f, sizeRate: 1.2f);
 			};
 			// The talk opens before the checkpoint request and does not wait for it.
 			TalkLargeScene.Open (story, onCompleteTalk);

@@ -38,7 +38,7 @@ public class CutieGrowthItemSortWindow : WindowSceneRoot
 
     public static void Open(Param param)
     {
-        Singleton<SceneManager>.Instance.AddScene<CutieGrowthItemSortWindow>(param:param);
+        Singleton<SceneManager>.Instance.AddScene<CutieGrowthItemSortWindow>(sceneParam:param);
     }
 
     public override void InitWithParam(object sceneParam)

@@ -148,7 +148,7 @@ public class CutieLoveLevelGaugeMaxPanel : Beltelio.Scene.BaseScript
         yield return new WaitForSeconds(0.1f);
 
         // SE
-        Beltelio.Singleton<SoundManager>.Instance.PlaySE(SeId.LoveGaugeMax, delayTime: 0);
+        Beltelio.Singleton<SoundManager>.Instance.PlaySE(SeId.LoveGaugeMax, seIdSub: 0);
 
         this._typo.Play();
 
@@ -184,7 +184,7 @@ public class CutieLoveLevelGaugeMaxPanel : Beltelio.Scene.BaseScript
                 var time = this._fukidashi.Play(
                     string.Format(cutieMessage.serif, MyUserData.Instance.mainPlayer.name),
                     this._cutie.master.name,
-                    delayTime: 0.02f);
+                    secondsPerCharacter: 0.02f);
                 this._cutiePicture.Speak(time);
                 this._cutiePicture.expressionType = cutieMessage.expression;
                 this._cutiePicture.activeCheek = cutieMessage.cheek;

@@ -113,6 +113,6 @@ public class CyclingCutieRankingListItem : ListItemBase {
     }
 
     public void ShowImage() {
-        _faceIcon.Setup(_cutieId);
+        _faceIcon.Setup(_cutieId, CutieFaceIcon.Face.Normal);
     }
 }

@@ -151,7 +151,7 @@ public class CyclingCutieRankingTopScene : SceneRoot
 			if (flag)
 			{
 				CyclingCutieRankingListItem.CutieListShowItemParam cutieListShowItemParam = new CyclingCutieRankingListItem.CutieListShowItemParam(cutie, userUnlockedCutieData, userCutieData, rankData);
-				_listContainer.Add<CyclingCutieRankingListItem>(new ListItemParam(cutieListShowItemParam, OnTapListItem), flag: false);
+				_listContainer.Add<CyclingCutieRankingListItem>(new ListItemParam(cutieListShowItemParam, OnTapListItem), reposition: false);
 			}
 			// Checked even for hidden cuties, so the own rank panel is filled whether or not the
 			// player's cutie is listed.
@@ -166,7 +166,7 @@ public class CyclingCutieRankingTopScene : SceneRoot
 		{
 			item.ShowImage();
 		}
-		_listContainer.Reposition(reset: true, checkCount: true);
+		_listContainer.Reposition(isResetScrollView: true, updateEvacuation: true);
 	}
 
 	private void SetupRankInfo(EventCutieUserRankingEmblemData rankData)
@@ -230,8 +230,8 @@ public class CyclingCutieRankingTopScene : SceneRoot
 	protected override SceneRoot.FooterParam GetFooterParam()
 	{
         List<object> list = new List<object>();
-        list.Add(new Button.ButtonParams("btn_brown_txt_list_mane", OnTapCutieList, SeId.Button, isDimming: false, footerBtnAtlas));
-        list.Add(new Button.ButtonParams("btn_brown_txt_reward_mane", OnTapReward, SeId.Button, isDimming: false, footerBtnAtlas));
+        list.Add(new Button.ButtonParams("btn_brown_txt_list_mane", OnTapCutieList, SeId.Button, isPriority: false, footerBtnAtlas));
+        list.Add(new Button.ButtonParams("btn_brown_txt_reward_mane", OnTapReward, SeId.Button, isPriority: false, footerBtnAtlas));
         return new SceneRoot.FooterParam(CommonScene.FooterType.High, false, list.ToArray());
     }
 

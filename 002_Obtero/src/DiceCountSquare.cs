@@ -74,7 +74,7 @@ public class DiceCountSquare : FlippableSquare
                 OnTutGuideComplete,
                 null,
                 TalkSceneBase.CloseType.Auto,
-                button: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_card_use_after"))
+                buttonParams: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_card_use_after"))
                 );
             return;
         }
@@ -128,7 +128,7 @@ public class DiceCountSquare : FlippableSquare
                 _practiceController.SpotlightDiceButton,
                 null,
                 TalkSceneBase.CloseType.Auto,
-                button: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_dice_count_after"))
+                buttonParams: new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_button_dice_count_after"))
                 );
         }
 

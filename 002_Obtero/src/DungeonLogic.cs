@@ -406,7 +406,7 @@ public class DungeonLogic
             Singleton<ShieldManager>.Instance.DisplayAlphaShield(1f, 0f);
             
             // シーン遷移
-            LoadingSceneParam param = new LoadingSceneParam(typeof(TownScene), null);
+            LoadingSceneParam param = new LoadingSceneParam(typeof(TownScene), null, true);
             param.onChangeSceneFinished = delegate
             {
                 Singleton<ShieldManager>.Instance.HideClearShield();

@@ -19,7 +19,7 @@ public class EventRewardAccessListItem : ListItemBase
         public List<EventRewardListData> dataLists = new List<EventRewardListData>();
 
         public EventRewardAccessListItemParam(List<EventRewardListData> dataLists)
-            : base(null)
+            : base(null, null)
         {
             this.dataLists = dataLists;
         }

@@ -128,14 +128,14 @@ public class FishingAnimationController : BaseScript
                 Destroy(_gotBpObjectForTeam);
                 _gotBpObjectForTeam = null;
             }
-            _fishingController.header.UpdateTeamBattlePoint(isAnimation : true);
+            _fishingController.header.UpdateTeamBattlePoint(animate : true);
 
             if(_gotBpObjectForFever != null)
             {
                 Destroy(_gotBpObjectForFever);
                 _gotBpObjectForFever = null;
             }
-            _fishingController.header.UpdateTeamFeverPoint(isAnimation : true);
+            _fishingController.header.UpdateTeamFeverPoint(animate : true);
 
             yield return new WaitForSeconds(0.2f);
         }

@@ -51,10 +51,10 @@ public class FishingAnimationNormalController : FishingAnimationController {
 				// With the footer hidden, targetTransform is null; otherwise the amulet animation
 				// aims at the footer's chance-ball viewer.
 				_fishingController.chanceAmuletAnimation.Play( 
-					num: chanceAmuletAmount,
-					isFloatText: false,
-					targetTransform: ( _fishingController.footer.isShowing ? _fishingController.footer.chanceBallViewerTransform : null ), 
-					complete: ()=>{
+					amount: chanceAmuletAmount,
+					isBoss: false,
+					startPosition: ( _fishingController.footer.isShowing ? _fishingController.footer.chanceBallViewerTransform : null ), 
+					onComplete: ()=>{
 						isPlayingChanceAmulet = false;
                     } );
 

@@ -318,8 +318,8 @@ public static class FishingLogic
 				var errorData = MasterDataManager.GetErrorData(errorDataId);
 				Singleton<SystemMessageManager>.Instance.OpenDialog(
 					title: Localization.instance.Get("error_title"),
-					message: errorData.message,
-					onComplete: () =>
+					body: errorData.message,
+					onCloseComplete: () =>
 					{
 						if (onErrorCloseComplete != null)
 						{
@@ -340,8 +340,8 @@ public static class FishingLogic
 			// 期限切れによるメッセージ表示
 			Singleton<SystemMessageManager>.Instance.OpenDialog(
 				title: Localization.instance.Get("practice_list_fishing_boss_expired_title"),
-				message: Localization.instance.Get("practice_list_fishing_boss_expired_message"),
-				onComplete: () =>
+				body: Localization.instance.Get("practice_list_fishing_boss_expired_message"),
+				onCloseComplete: () =>
 				{
 					if (onErrorCloseComplete != null)
 					{
@@ -383,7 +383,7 @@ public static class FishingLogic
 
 			Singleton<ShieldManager>.Instance.DisplayAlphaShield(1f);
 
-			var param = new LoadingSceneParam(typeof(TownScene), isMinigameLoad: true);
+			var param = new LoadingSceneParam(typeof(TownScene), null, true);
 
 			param.onChangeSceneFinished = () =>
 			{

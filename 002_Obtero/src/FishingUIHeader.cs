@@ -136,7 +136,7 @@ public class FishingUIHeader : FishingUIBase
 		float percent = state.GetTeamEventFeverPointPercentForDisplay ();
 		TeamEventFeverPointDetailData.Level feverLevel = state.GetTeamEventFeverPointLevelForDisplay ();
 		if (skipPoint > 0) {
-			StartCoroutine (_feverGauge.CoUpdateGaugeWithSkippedPoint (percent, feverLevel, animate, time: 0.3f, skipPoint: skipPoint));
+			StartCoroutine (_feverGauge.CoUpdateGaugeWithSkippedPoint (percent, feverLevel, animate, time: 0.3f, point: skipPoint));
 		} else {
 			_feverGauge.UpdateGauge (percent, feverLevel, animate, time: 0.3f);
 		}

@@ -529,17 +529,17 @@ public class GachaTopScene : SceneRoot
 	{
 		DialogWindow.Open(
 			title: Localization.instance.Get("confirm"),
-			message: Localization.instance.Get("transition_to_out_of_app_confirm_message"),
-			negativeParams: new Button.ButtonParams(
-				buttonSpriteName: Button.CommonButtonSpriteName.No,
-				callback: null),
-			positiveParams: new Button.ButtonParams(
-				buttonSpriteName: Button.CommonButtonSpriteName.Yes,
-				callback: () =>
+			body: Localization.instance.Get("transition_to_out_of_app_confirm_message"),
+			buttonParams1: new Button.ButtonParams(
+				spriteName: Button.CommonButtonSpriteName.No,
+				onClicked: null),
+			buttonParams2: new Button.ButtonParams(
+				spriteName: Button.CommonButtonSpriteName.Yes,
+				onClicked: () =>
 				{
 					OpenLink(string.Empty);
 				},
-				seId: SeId.None));
+				playSound: SeId.None));
 	}
 
 	private void GetGachaGroupInfoList(GachaGroupData.GachaType gachaType)

@@ -434,9 +434,8 @@ public class GameItemSelectWindow : WindowSceneRoot
                         Close();
                         _onConfirm(gameItem);
                     },
-                    actionAtlas: _itemDialogAtlas,
-                    actionSpriteName: "btn_l_priority", 
-                    isLongPressRepeated: false);
+                    labelAtlas: _itemDialogAtlas,
+                    buttonSpriteName: "btn_l_priority");
                 equipItemDialogParam.closeButtonParams.labelAtlas = _itemDialogAtlas;
                 equipItemDialogParam.closeButtonParams.onClicked = () =>
                 {

@@ -108,7 +108,7 @@ public class GameStartingMemberScene : SceneRoot
             _battingOrder.SetRuiName(isMyTeam, inning);
 		}
 		_battingOrder.gameObject.SetActive(true);
-		yield return StartCoroutine(_battingOrder.CoShowBattingOrder());
+		yield return StartCoroutine(_battingOrder.CoShowBattingOrder(null));
 	}
 
     private void LoadAvatars(Action onComplete)

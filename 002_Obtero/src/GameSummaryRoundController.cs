@@ -138,7 +138,7 @@ public class GameSummaryRoundController : MonoBehaviour
             
             // 選手全員を移動させる
             if (inning >= current.playStartInning) {
-                yield return StartCoroutine(_avatarController.CoMoveAllInGamePlayer(current, (GameInningType)type, inning));
+                yield return StartCoroutine(_avatarController.CoMoveAllInGamePlayer(current, (GameInningType)type, inning, 0f, 4f * _timeScaleController.timeScale));
             }
             
             // The team-change cut-in is skipped for the top half of the first played inning. Every
@@ -283,7 +283,7 @@ public class GameSummaryRoundController : MonoBehaviour
                         }
                     }
                     // Players are moved again, so substitutes take their new positions.
-                    yield return StartCoroutine(_avatarController.CoMoveAllInGamePlayer(current, (GameInningType)type, inning));
+                    yield return StartCoroutine(_avatarController.CoMoveAllInGamePlayer(current, (GameInningType)type, inning, 0f, 4f * _timeScaleController.timeScale));
                 }
             }
 
@@ -356,7 +356,7 @@ public class GameSummaryRoundController : MonoBehaviour
                     // 自選手のスキップを解除
                     if (!_summaryRoot.isFullSkip && _summaryRoot.isSkip && inning >= current.playStartInning) {
                         Debug.Log ("skip解除");
-                        yield return StartCoroutine(_avatarController.CoMoveAllInGamePlayer(current, (GameInningType)type, inning));
+                        yield return StartCoroutine(_avatarController.CoMoveAllInGamePlayer(current, (GameInningType)type, inning, 0f, 4f * _timeScaleController.timeScale));
 
                         if (lastScorebook != null) {
                             for (int j = 0; j < 3; j++) {
@@ -847,7 +847,7 @@ public class GameSummaryRoundController : MonoBehaviour
                                     yield return 0;
                                 }
                             
-                                _avatarController.MoveOutPosition(isBattingFirst, base2Avatar, PlayerAvatarAnimation.AnimationName.StandGlove);
+                                _avatarController.MoveOutPosition(isBattingFirst, base2Avatar, PlayerAvatarAnimation.AnimationName.StandGlove, 0.2f * _timeScaleController.timeScale);
                             }
                         }
                     }
@@ -952,7 +952,7 @@ public class GameSummaryRoundController : MonoBehaviour
                                     yield return 0;
                                 }
 
-                                _avatarController.MoveOutPosition(isBattingFirst, base3Avatar, PlayerAvatarAnimation.AnimationName.StandGlove);
+                                _avatarController.MoveOutPosition(isBattingFirst, base3Avatar, PlayerAvatarAnimation.AnimationName.StandGlove, 0.2f * _timeScaleController.timeScale);
                             }
                         }
                     }
@@ -977,7 +977,7 @@ public class GameSummaryRoundController : MonoBehaviour
 
                 // UI表示の変更
                 if (result == ScoreBookResult.Error) { // エラー
-                    uiController.AddErrorCount(((GameInningType)type).Reverse());
+                    uiController.AddErrorCount(((GameInningType)type).Reverse(), 1);
                 } else if (result == ScoreBookResult.Hit_single ||            // ヒット
                            result == ScoreBookResult.Hit_double ||
                            result == ScoreBookResult.Hit_triple ||
@@ -988,7 +988,7 @@ public class GameSummaryRoundController : MonoBehaviour
                            result == ScoreBookResult.Back_home_success ||
                            result == ScoreBookResult.Back_home_fail)
                 {
-                    uiController.AddHitCount((GameInningType)type);
+                    uiController.AddHitCount((GameInningType)type, 1);
                 }
 
                 // ストライク、ボールを増やす
@@ -1032,7 +1032,7 @@ public class GameSummaryRoundController : MonoBehaviour
                 if (result == ScoreBookResult.Strike_out) {
                     yield return new WaitForSeconds(0.5f * _timeScaleController.timeScale);
                     _avatarController.ReleaseAvatarEffect(effects[batter.playerId]);
-                    _avatarController.MoveOutPosition(isBattingFirst, batterAnimation, PlayerAvatarAnimation.AnimationName.StandGlove);
+                    _avatarController.MoveOutPosition(isBattingFirst, batterAnimation, PlayerAvatarAnimation.AnimationName.StandGlove, 0.2f * _timeScaleController.timeScale);
                 }
                 
                 _lineWork.Hide();

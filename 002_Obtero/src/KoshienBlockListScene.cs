@@ -165,7 +165,7 @@ public class KoshienBlockListScene : SceneRoot
 		Singleton<ShieldManager>.Instance.DisplayClearShield ();
 		
 		Singleton<SceneManager>.Instance.AddScene<KoshienLeagueSelectDialogWindow> (
-			onFinishLoading: () => {
+			onComplete: () => {
 				Singleton<ShieldManager>.Instance.HideClearShield ();
 			},
 			sceneParam: new KoshienLeagueSelectDialogWindow.Param (

@@ -146,7 +146,7 @@ public class KoshienWinningTeamFriendshipEpisodeScene : LoadXMLViewerSceneBase
     {
         if (this._prevData != null)
         {
-            this.ChangeSameScene(this._prevData);
+            this.ChangeSameScene(this._prevData, false);
         }
     }
 
@@ -154,7 +154,7 @@ public class KoshienWinningTeamFriendshipEpisodeScene : LoadXMLViewerSceneBase
     {
         if (this._nextData != null)
         {
-            this.ChangeSameScene(this._nextData);
+            this.ChangeSameScene(this._nextData, false);
         }
     }
 }

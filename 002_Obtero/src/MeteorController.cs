@@ -396,7 +396,7 @@ public class MeteorController : BaseScript
         MeteorLogic.RefillChance(_state.eventId.Value,
             () =>
             {
-                _gameController.PlayCollectAnimation(beforePoint, false, _state.meteorInfo.destroyedMks);
+                _gameController.PlayCollectAnimation(beforePoint, false, _state.meteorInfo.destroyedMks, false);
                 StartCoroutine(CoChanceUse(tapDirection, isCritical));
             },
             (meta) =>
@@ -592,7 +592,7 @@ public class MeteorController : BaseScript
 
     private void OnSuccessRefillBall(Int32 diff, Int64 beforePoint, Int32 refillBallId)
     {
-        _gameController.PlayCollectAnimation(beforePoint, false, MeteorLogic.GetState().meteorInfo.destroyedMks);
+        _gameController.PlayCollectAnimation(beforePoint, false, MeteorLogic.GetState().meteorInfo.destroyedMks, false);
         _uiController.ballCount.HitValue(diff);
         _uiController.UpdatePhysical();
         MeteorRefillBallWindow window = SceneManager.Instance.GetScene<MeteorRefillBallWindow>();
@@ -796,7 +796,7 @@ public class MeteorController : BaseScript
         MeteorLogic.UpdateInfo(showLoading,
             () =>
             {
-                _gameController.PlayCollectAnimation(beforePoint, false, _state.meteorInfo.destroyedMks);
+                _gameController.PlayCollectAnimation(beforePoint, false, _state.meteorInfo.destroyedMks, false);
                 UpdateInfoSuccess(onComplete);
             },
             (meta) => { UpdateInfoFailure(meta); });

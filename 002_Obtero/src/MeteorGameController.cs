@@ -944,11 +944,11 @@ public class MeteorGameController : BaseScript
                 yield return null;
             }
             MeteorLogic.BossComplete(
-                success: () =>
+                onSuccess: () =>
                 {
                     isComplete = false;
                 } ,
-                failure: ( meta ) =>
+                onFailure: ( meta ) =>
                 {
                     isError = true;
                     MeteorLogic.HandleError( meta );
@@ -1013,11 +1013,11 @@ public class MeteorGameController : BaseScript
             yield return null;
         }
         MeteorLogic.BossComplete(
-            success: () =>
+            onSuccess: () =>
             {
                 isComplete = false;
             } ,
-            failure: ( meta ) =>
+            onFailure: ( meta ) =>
             {
                 isError = true;
                 MeteorLogic.HandleError( meta );
@@ -1480,13 +1480,13 @@ public class MeteorGameController : BaseScript
             }
             isWaiting = true;
             MeteorLogic.BossStart(
-                success: () =>
+                onSuccess: () =>
                 {
                     isWaiting       = false;
                     isError         = false;
                     _info.isBossStarted = true;
                 } ,
-                failure: ( meta ) =>
+                onFailure: ( meta ) =>
                 {
                     isError = true;
                     MeteorLogic.HandleError( meta );
@@ -1721,12 +1721,12 @@ public class MeteorGameController : BaseScript
             }
             isWaiting = true;
             MeteorLogic.BossStart(
-                success: () =>
+                onSuccess: () =>
                 {
                     isWaiting       = false;
                     _info.isBossStarted = true;
                 } ,
-                failure: ( meta ) =>
+                onFailure: ( meta ) =>
                 {
                     isError = true;
                     MeteorLogic.HandleError(meta);

@@ -168,14 +168,14 @@ public class MiniGamePitchingDuelController : MiniGameController
 
         // The result is computed before the throw animation, but shown only after it finishes.
         this.CalcResult(this._resultType, this._actionType,
-            Mathf.CeilToInt(this._getPoint));
+            Mathf.CeilToInt(this._getPoint), false);
 
         yield return this._pitchingAnimationController.Throw(isChanceTimeRun, this._resultType, this._actionType);
 
         this._pitchingAnimationController.SetBsoCount();
 
         Result(this._resultType, this._actionType,
-            Mathf.CeilToInt(this._getPoint));
+            Mathf.CeilToInt(this._getPoint), false);
         this._pitchingAnimationController.ResetResultType();
     }
 

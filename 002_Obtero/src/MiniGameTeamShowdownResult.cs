@@ -151,7 +151,7 @@ public class MiniGameTeamShowdownResult : MiniGameResultBase {
         _userRank.SetTitle(userRankLabel);
         if (after.userRanking != null) {
             if (before.userRanking != null) {
-                _userRank.Setup(before.userRanking.rank, after.userRanking.rank ,false);
+                _userRank.Setup((int)before.userRanking.rank, (int)after.userRanking.rank ,false);
                 // A smaller rank number is better, so before > after is a rank up and is drawn in
                 // the highlight color.
                 if (before.userRanking.rank > after.userRanking.rank) {
@@ -162,7 +162,7 @@ public class MiniGameTeamShowdownResult : MiniGameResultBase {
             } else {
                 // A first-time entry into the ranking has no previous rank, so it starts from 0
                 // and is shown as a rank up.
-                _userRank.Setup(0, after.userRanking.rank ,true);
+                _userRank.Setup(0, (int)after.userRanking.rank ,true);
                 _userRank.SetCurrentRankColor(rankUpColor);
             }
         } else {
@@ -174,14 +174,14 @@ public class MiniGameTeamShowdownResult : MiniGameResultBase {
         _teamRank.SetTitle(teamRankLabel);
         if (after.teamDailyRanking != null) {
             if (before.teamDailyRanking != null) {
-                _teamRank.Setup(before.teamDailyRanking.rank, after.teamDailyRanking.rank, false);
+                _teamRank.Setup((int)before.teamDailyRanking.rank, (int)after.teamDailyRanking.rank, false);
                 if (before.teamDailyRanking.rank > after.teamDailyRanking.rank) {
                     _teamRank.SetCurrentRankColor(rankUpColor);
                 } else {
                     _teamRank.SetCurrentRankColor(normalColor);
                 }
             } else {
-                _teamRank.Setup(0, after.teamDailyRanking.rank, true);
+                _teamRank.Setup(0, (int)after.teamDailyRanking.rank, true);
                 _teamRank.SetCurrentRankColor(rankUpColor);
             }
         } else {

@@ -470,7 +470,7 @@ public class MissionContent : TalkBase
 			}
 		}
 
-		var param = new CheckBoxWindow.WindowParam(Localization.instance.Get("confirm"), Localization.instance.Get("mission_bulk_receive_help_window_message"), Localization.instance.Get("mission_bulk_receive_help_window_checkbox_message"), SaveBulkMissionHelpWindowCheck, null, new Button.ButtonParams(title: "btn_txt_ok", se: SeId.OK));
+		var param = new CheckBoxWindow.WindowParam(Localization.instance.Get("confirm"), Localization.instance.Get("mission_bulk_receive_help_window_message"), Localization.instance.Get("mission_bulk_receive_help_window_checkbox_message"), SaveBulkMissionHelpWindowCheck, null, new Button.ButtonParams(spriteName: "btn_txt_ok", playSound: SeId.OK), null);
 		Singleton<SceneManager>.Instance.AddScene<CheckBoxWindow>(null, param, false);
 	}
 

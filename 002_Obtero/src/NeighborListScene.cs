@@ -18,7 +18,7 @@ public class NeighborListScene : WindowSceneRoot
 			{
 				continue;
 			}
-			ListItemParam param = new ListItemParam(neighborData);
+			ListItemParam param = new ListItemParam(neighborData, null);
 			neighborList.Add(param);
 		}
 

@@ -288,7 +288,7 @@ public class PersonalProfileAbilityInfo : Beltelio.Scene.BaseScript
 		var params1 = DialogBase.CreateSpriteButtonParams(Button.CommonButtonSpriteName.Close, currentScene.GetSystemMessageDialogColor());
 		var params2 = DialogBase.CreateSpriteButtonParams("btn_txt_read_help", currentScene.GetSystemMessageDialogColor(), GoToSyncedLeagueAlertHelp);
 
-		DialogWindow.Open(Localization.instance.Get("profile_ability_league_sync_limit_title"), _currentAlertLeagueMessage, params1, params2, isColseButtonVisible:false, messageDialogColorType: currentScene.GetSystemMessageDialogColor());
+		DialogWindow.Open(Localization.instance.Get("profile_ability_league_sync_limit_title"), _currentAlertLeagueMessage, params1, params2, colorType: currentScene.GetSystemMessageDialogColor());
 	}
 
 	/// <summary>

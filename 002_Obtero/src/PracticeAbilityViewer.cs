@@ -1,4 +1,5 @@
 using Holoville.HOTween;
+using Holoville.HOTween.Core;
 using UnityEngine;
 using Obtero;
 using static Obtero.Const;

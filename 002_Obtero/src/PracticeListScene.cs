@@ -785,7 +785,7 @@ public class PracticeListScene : CanFadeSceneRoot
         }
 
         RenderManager.instance.RenderAvatarFaces(
-            onComplete: (faceAtlas)=>
+            callback: (faceAtlas)=>
             {
                 _faceAtlas = faceAtlas;
 
@@ -794,7 +794,7 @@ public class PracticeListScene : CanFadeSceneRoot
                     onComplete();
                 }
             },
-            animationDatas: animationDatas
+            dataList: animationDatas
         );
     }
 

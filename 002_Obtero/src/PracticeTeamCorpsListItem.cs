@@ -161,7 +161,7 @@ public class PracticeTeamCorpsListItem : PracticeListEventAreaItem
 			PracticeState state = PracticeServiceGenerated.New().GetState();
 			// Looked up once and cached until it stops being enabled; then it is cleared so the
 			// next tick looks it up again.
-			_bossHuntTimeData = state.GetEnableTeamEventCheer(TeamEventCheerLargeData.Type.BossHuntingTime, checkMaxHitpoint: false);
+			_bossHuntTimeData = state.GetEnableTeamEventCheer(TeamEventCheerLargeData.Type.BossHuntingTime);
 		}
 		if (_bossHuntTimeData != null && _bossHuntTimeData.IsEnable())
 		{

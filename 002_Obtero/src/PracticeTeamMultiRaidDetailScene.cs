@@ -371,7 +371,7 @@ public class PracticeTeamMultiRaidDetailScene : CanFadeSceneRoot {
 
 			for (int i = 0; i < players.Count && i < NUM_DISPLAY_PLAYER_MAX; ++i) {
 				TeamMultiRaidAttackedPlayerData playersData = players[i];
-				var param = new PracticeTeamMultiRaidAttackedPlayerAvatarListItem.Param(playersData);
+				var param = new PracticeTeamMultiRaidAttackedPlayerAvatarListItem.Param(playersData, null);
 				listItemParams.Add(param);
 			}
 
@@ -570,7 +570,7 @@ public class PracticeTeamMultiRaidDetailScene : CanFadeSceneRoot {
 
 		var npcData = MasterDataManager.GetNpc(multiRaid.GetAttrsData().characterId);
 		var npc = new NpcAvatarAnimationData(npcData);
-		_practiceSelectScene.ChangeCutieAvatar(npc);
+		_practiceSelectScene.ChangeCutieAvatar(npc, null);
 
 		// 残り時間表示を1秒毎に更新
 		InvokeRepeating("UpdateRemainTime", 0.1f, 1.0f);

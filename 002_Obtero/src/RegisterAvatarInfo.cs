@@ -41,7 +41,7 @@ public class RegisterAvatarInfo : BaseScript {
             // make another material.
             _characterShadowAtlas.spriteMaterial = _dictCharacterShadowMaterial[avatar.id];
 
-            _selectCharacter.SetUp(avatar.id, CharacterPicture.Size.Large, characterSizeDummy: false);
+            _selectCharacter.SetUp(avatar.id, CharacterPicture.Size.Large);
             StartCoroutine("CoWaitSetUpCharacter");
         }
     }

@@ -43,8 +43,8 @@ public class RegisterTeamConfirmScene : SceneRoot
             // selectedFarm chooses whether the join goes through the farm-specific service or the
             // regular one.
             okButton = state.selectedFarm
-                     ? new Button.ButtonParamsForLabelText(Localization.instance.Get("team_kickout_team_confirm_button_text"), onClick: JoinNewTeamInFarm)
-                     : new Button.ButtonParamsForLabelText(Localization.instance.Get("team_kickout_team_confirm_button_text"), onClick: JoinNewTeam);
+                     ? new Button.ButtonParamsForLabelText(Localization.instance.Get("team_kickout_team_confirm_button_text"), onClicked: JoinNewTeamInFarm)
+                     : new Button.ButtonParamsForLabelText(Localization.instance.Get("team_kickout_team_confirm_button_text"), onClicked: JoinNewTeam);
         }
         else
         {
@@ -53,19 +53,17 @@ public class RegisterTeamConfirmScene : SceneRoot
 			    201, CharacterType.Cutie, CharacterStanding.Left, CharacterExpression.Normal);
 
             okButton = state.selectedFarm 
-                     ? new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_tutton_confirm_join_team"), onClick: JoinFirstTeamInFarm )
-                     : new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_tutton_confirm_join_team"), onClick: JoinFirstTeam);
+                     ? new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_tutton_confirm_join_team"), onClicked: JoinFirstTeamInFarm )
+                     : new Button.ButtonParamsForLabelText(Localization.instance.Get("tut_tutton_confirm_join_team"), onClicked: JoinFirstTeam);
         }
 
 		// The talk closes manually; the OK button starts the join and the success handler then
 		// plays the follow-up in this same talk scene.
 		TalkLargeScene.Open( story,
 				onComplete: null,
-				onAfter: null,
+				onTalkComplete: null,
 				closeType: TalkSceneBase.CloseType.Manual,
-				isSkipButton: false,
-				button: okButton,
-				canvasLayer: 9 );
+				buttonParams: okButton );
 	}
 
 	private void JoinFirstTeam()
@@ -121,10 +119,9 @@ public class RegisterTeamConfirmScene : SceneRoot
                 StartCoroutine(CoToTutorialDemoGameScene());
             }
         },
-			onAfter: null,
-			talkCloseType: TalkSceneBase.CloseType.Auto,
-			isSkipButton: false,          
-			button: new Button.ButtonParamsForLabelText(resultText, onClick: null) );
+			onTalkComplete: null,
+			closeType: TalkSceneBase.CloseType.Auto,
+			buttonParams: new Button.ButtonParamsForLabelText(resultText, onClicked: null) );
 	}
 
     private void ChangeToTownScene()
@@ -134,7 +131,7 @@ public class RegisterTeamConfirmScene : SceneRoot
                 TutorialServiceGenerated.New().TutorialGameAltJson(
                     MyUserData.Instance.mainPlayer.fieldingPositionType,
                     onSuccess: () => {
-                        ChangeWithLoadingScene(typeof(TownScene));
+                        ChangeWithLoadingScene(typeof(TownScene), true);
                     },
                     onFailure: ( Obtero.Models.Data.Metadata meta ) => {
                         Beltelio.Singleton<SystemMessageManager>.Instance.HandleError( meta );
@@ -161,10 +158,9 @@ public class RegisterTeamConfirmScene : SceneRoot
 		var talkScene = Beltelio.Singleton<SceneManager>.Instance.GetActiveScene<TalkLargeScene>();
 		talkScene.Play( story,
 				onComplete : ChangeSceneByKickout,
-				onAfter: null,
-				talkCloseType : TalkSceneBase.CloseType.Auto,
-				isSkipButton :  false,
-				button : new Button.ButtonParamsForLabelText( Localization.instance.Get( "team_kickout_team_transfer_button_text" ), onClick: null) );
+				onTalkComplete: null,
+				closeType : TalkSceneBase.CloseType.Auto,
+				buttonParams : new Button.ButtonParamsForLabelText( Localization.instance.Get( "team_kickout_team_transfer_button_text" ), onClicked: null) );
 	}
 
 	private void JoinNewTeamInFarmSuccess ( TeamLargeData team, TeamRankingMinimumData teamRanking, List<TeamPlayerMinimumData> players, 
@@ -179,10 +175,9 @@ public class RegisterTeamConfirmScene : SceneRoot
         var talkScene = Beltelio.Singleton<SceneManager>.Instance.GetActiveScene<TalkLargeScene>();
         talkScene.Play( story,
                 onComplete : ChangeSceneByKickout,
-                onAfter: null,
-				talkCloseType : TalkSceneBase.CloseType.Auto,
-                isSkipButton :  false,
-                button : new Button.ButtonParamsForLabelText( Localization.instance.Get( "team_kickout_team_transfer_button_text" ), onClick: null) );
+                onTalkComplete: null,
+				closeType : TalkSceneBase.CloseType.Auto,
+                buttonParams : new Button.ButtonParamsForLabelText( Localization.instance.Get( "team_kickout_team_transfer_button_text" ), onClicked: null) );
     }
 
 	/// <summary>
@@ -202,7 +197,7 @@ public class RegisterTeamConfirmScene : SceneRoot
 
 	private void ChangeToTopScene()
 	{
-		ChangeWithLoadingScene( typeof( TopScene ) );
+		ChangeWithLoadingScene( typeof( TopScene ), true );
 	}
 	#endregion //Private Methods
 

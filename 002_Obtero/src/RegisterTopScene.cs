@@ -34,7 +34,7 @@ public class RegisterTopScene : SceneRoot {
 			story,
 			GotoRegisterAvatarScene,
 			closeType: TalkSceneBase.CloseType.Auto,
-			isOpaque: false,
+			shield: false,
 			buttonParams: new Button.ButtonParamsForLabelText(buttonLabel)
 			);
 
@@ -65,7 +65,7 @@ public class RegisterTopScene : SceneRoot {
 	void GotoRegisterAvatarScene () {
 
 		// Guard against the scene having been destroyed while the talk was still open.
-		if (registerScene.IsDestroiedObject()) {
+		if (IsDestroiedObject(registerScene)) {
 			return;
 		}
 

@@ -165,9 +165,8 @@ public class ScoutAppealListScene : SceneRoot
 				Localization.instance.Get( "scout_appeal_list_default_scout_message" ),
 				500,
 				text,
-				effectDisable: true,
-				leftButtonParams:  new Button.ButtonParams( Button.CommonButtonSpriteName.No,  null, SeId.Cancel,      false ),
-				rightButtonParams: new Button.ButtonParams( Button.CommonButtonSpriteName.Yes, null, SeId.OK,          true ),
+				closeButtonParams:  new Button.ButtonParams( Button.CommonButtonSpriteName.No,  null, SeId.Cancel,      false ),
+				submitButtonParams: new Button.ButtonParams( Button.CommonButtonSpriteName.Yes, null, SeId.OK,          true ),
 				onSubmitText: (t) =>
 				{
 					// The scout is sent from onCloseComplete and not here, so the request starts
@@ -315,8 +314,8 @@ public class ScoutAppealListScene : SceneRoot
 		(
 			CommonScene.FooterType.Footer2Button,
 			true,
-			new Button.ButtonParams( "btn_sub_txt_team_reload", OnTapShuffle, SeId.Button, atlas: _buttonAtlas ),
-			new Button.ButtonParams( "btn_sub_txt_input_condition", OnTapCondition, SeId.Button, atlas: _buttonAtlas )
+			new Button.ButtonParams( "btn_sub_txt_team_reload", OnTapShuffle, SeId.Button, labelAtlas: _buttonAtlas ),
+			new Button.ButtonParams( "btn_sub_txt_input_condition", OnTapCondition, SeId.Button, labelAtlas: _buttonAtlas )
 		);
 	}
 }

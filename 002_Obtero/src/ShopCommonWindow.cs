@@ -800,7 +800,7 @@ public class ShopCommonWindow : WindowSceneRoot
             return;
         }
         var text = _viewParam.onSerif();
-        _character.Speak();
+        _character.Speak(-1);
         if (_step == Step.Result)
         {
             //結果表示の吹き出しを変える（use_tag）

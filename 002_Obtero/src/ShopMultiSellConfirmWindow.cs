@@ -124,7 +124,7 @@ public class ShopMultiSellConfirmWindow : WindowSceneRoot
 
             foreach (var item in itemParam.userItems)
             {
-                var listItem = _selectedItemList.CreateListItem<ShopMultiSellListItem>(violateDepth: false);
+                var listItem = _selectedItemList.CreateListItem<ShopMultiSellListItem>(reposition: false);
                 if (listItem != null)
                 {
                     listItem.SetUp(item, OnSelectListItem);
@@ -144,7 +144,7 @@ public class ShopMultiSellConfirmWindow : WindowSceneRoot
 
             foreach (var extension in extensionParam.userExtensions)
             {
-                var listItem = _selectedItemList.CreateListItem<ShopMultiSellListItem>(violateDepth: false);
+                var listItem = _selectedItemList.CreateListItem<ShopMultiSellListItem>(reposition: false);
                 if (listItem != null)
                 {
                     listItem.SetUp(extension, OnSelectListItem);
@@ -168,8 +168,8 @@ public class ShopMultiSellConfirmWindow : WindowSceneRoot
     {
         base.OnPopupCompleted();
         
-        _character.Speak();
-        _characterSerif.ChangeText(Localization.instance.Get("shop_confirm_multi_sell_serif"));
+        _character.Speak(0.5f);
+        _characterSerif.ChangeText(Localization.instance.Get("shop_confirm_multi_sell_serif"), 0.5f);
     }
 
     private void OnSelectListItem(object obj)
@@ -210,8 +210,8 @@ public class ShopMultiSellConfirmWindow : WindowSceneRoot
             var extensionItem = obj as UserExtensionLargeData;
 
             var param = new ExtensionDialogWindow.WindowParam(SpriteNameUtil.ColorType.Blue,
-                                                              validatePlayerLevel: false,
-                                                              isDisplaySwitchButton: false);
+                                                              isDisplayProtectIcon: false,
+                                                              isCanChangeLock: false);
 
             param.userExtension = extensionItem;
             param.positionType = MyUserData.Instance.mainPlayer.fieldingPositionType;

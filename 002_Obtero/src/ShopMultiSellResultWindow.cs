@@ -81,8 +81,8 @@ public class ShopMultiSellResultWindow : WindowSceneRoot
     {
         base.OnPopupCompleted();
 
-        _character.Speak();
-        _characterSerif.ChangeText(_characterSerifMessage);
+        _character.Speak(0.5f);
+        _characterSerif.ChangeText(_characterSerifMessage, 0.5f);
     }
 
     #endregion

@@ -213,7 +213,7 @@ public class SkillBookDialogWindowBase : WindowSceneRoot
                         _isPopUp = true;
                     }
                 });
-            Beltelio.Singleton<SceneManager>.Instance.AddScene<SkillDetailDialogWindow>(param: param);
+            Beltelio.Singleton<SceneManager>.Instance.AddScene<SkillDetailDialogWindow>(sceneParam: param);
         };
 	}
 

@@ -105,9 +105,8 @@ public class SortSettingMenuWindow : WindowSceneRoot
 
         _closeButton.SetUp(
             new Button.ButtonParams("btn_txt_close" + suffix,
-                                    seId: SeId.Button,
-                                    mustShotLock: false,
-                                    bgSpriteName: "btn_l" + suffix)
+                                    playSound: SeId.Button,
+                                    buttonSpriteName: "btn_l" + suffix)
         );
 
 

@@ -185,6 +185,6 @@ public class TeamAppealBoardListScene : SceneRoot {
 	}
 
 	protected override SceneRoot.FooterParam GetFooterParam() {
-		return new SceneRoot.FooterParam(CommonScene.FooterType.Middle, true, new Button.ButtonParams( "btn_sub_txt_team_reload", OnTapShuffle, SeId.Button, atlas: _buttonAtlas ), new Button.ButtonParams( "btn_sub_txt_input_condition", OnTapCondition, SeId.Button, atlas: _buttonAtlas ));
+		return new SceneRoot.FooterParam(CommonScene.FooterType.Middle, true, new Button.ButtonParams( "btn_sub_txt_team_reload", OnTapShuffle, SeId.Button, labelAtlas: _buttonAtlas ), new Button.ButtonParams( "btn_sub_txt_input_condition", OnTapCondition, SeId.Button, labelAtlas: _buttonAtlas ));
 	}
 }

@@ -55,7 +55,7 @@ public class TeamFarmAppealBoardListItem : PlayerAvatarListItemBase
         private ButtonDelegate _onExecute;
 
         public Param(FarmTeamAppealNormalData teamAppeal, ButtonDelegate onDetail, ButtonDelegate onExecute)
-            : base(null)
+            : base(null, null)
         {
             this.teamAppeal = teamAppeal;
 

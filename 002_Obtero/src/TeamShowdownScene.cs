@@ -418,16 +418,16 @@ public class TeamShowdownScene : SceneRoot
 		TeamShowdownState state = TeamShowdownLogic.GetState ();
 		TeamShowdownCardWindow.Open (
 			state.eventId.Value,
-			useCard: (UserItemLargeData data) => {
+			onUseCardButtonClick: (UserItemLargeData data) => {
 				// Back actions reopen the card window, keeping the battle paused until the player
 				// cancels.
 				CardConfirmWindow.Open (data, OnUserCardButtonSelect, UseCard, OpenCardWindow);
 			},
-			noneItem: (ItemData data) => {
+			onNoneCardButtonClick: (ItemData data) => {
 				CardConfirmWindow.Open (data, GoToCardShop, OpenCardWindow);
 			},
-			onMoveToShop: GoToCardShop,
-			onCloseComplete: OnCardCancel
+			onShop: GoToCardShop,
+			onCancel: OnCardCancel
 		);
 	}
 

@@ -191,7 +191,7 @@ public class TrainingRoomChangeExtensionController : Beltelio.Scene.BaseScript {
 
 			// ダイアログを表示させる
 			SceneManager.Instance.AddScene<EquipItemDialogWindow> (
-				param: new EquipItemDialogWindow.GameItemWindowParams (player.fieldingPositionType, player.GetLeagueSyncAbility (), state.selectedGameItem, player)
+				sceneParam: new EquipItemDialogWindow.GameItemWindowParams (player.fieldingPositionType, player.GetLeagueSyncAbility (), state.selectedGameItem, player)
 			);
 		}
 	}
@@ -247,7 +247,7 @@ public class TrainingRoomChangeExtensionController : Beltelio.Scene.BaseScript {
 				SeId.OK,
 				true
 			),
-			spriteColorType: SpriteNameUtil.ColorType.Default,
+			colorType: SpriteNameUtil.ColorType.Default,
 			note: Localization.instance.Get("training_room_convert_confirm_note")
 
 		);

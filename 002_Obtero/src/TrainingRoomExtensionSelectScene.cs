@@ -95,8 +95,8 @@ public class TrainingRoomExtensionSelectScene : SceneRoot {
                     null,
                     null,
                     userId,
-                    OnSuccessReport: () => { },
-                    OnFailure: (metadata) => { });
+                    onSuccess: () => { },
+                    onFailure: (metadata) => { });
             } else {
                 ErrorServiceGenerated.New().Report(
                     "null_reference_gameItem",
@@ -105,14 +105,14 @@ public class TrainingRoomExtensionSelectScene : SceneRoot {
                     null,
                     null,
                     userId,
-                    OnSuccessReport: () => { },
-                    OnFailure: (metadata) => { });
+                    onSuccess: () => { },
+                    onFailure: (metadata) => { });
                 // Outside the tutorial the player is sent back to the previous scene after
                 // confirming the error.
                 DialogWindow.Open(
                     title: Localization.instance.Get("error_title"),
-                    message: Localization.instance.Get("unexpected_error_message_prev_scene"),
-                    actionButtonParams: new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, () => {
+                    body: Localization.instance.Get("unexpected_error_message_prev_scene"),
+                    buttonParams1: new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, () => {
                         Singleton<SceneManager>.Instance.BackScene();
                     }, SeId.Button));
             }

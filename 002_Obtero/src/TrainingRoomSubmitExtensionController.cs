@@ -275,7 +275,7 @@ public class TrainingRoomSubmitExtensionController : BaseScript
 			new Button.ButtonParams (Button.CommonButtonSpriteName.Yes, delegate {
 				Attach();
 			}, SeId.OK, true),
-			notePath: Localization.instance.Get("training_room_attach_confirm_note")
+			note: Localization.instance.Get("training_room_attach_confirm_note")
 		);
 	}
 
