@@ -159,6 +159,12 @@ public class EventMainScene : EventSceneBase
 		}
 	}
 
+	// Back from this scene then closes the view that was added over it.
+	private void OnAddSceneComplete<T>() where T : SceneRootBase
+	{
+		_onBack = () => Beltelio.Singleton<SceneManager>.Instance.RemoveScene<T>();
+	}
+
 	public override void OnGlobalNaviBack()
 	{
 		if (_onBack != null)
