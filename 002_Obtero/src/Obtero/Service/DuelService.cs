@@ -73,6 +73,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DuelNpcTeamTimelineHistoryResponse response = metadata.backendResult.responseObject.GetContent<DuelNpcTeamTimelineHistoryResponse>();
+                    GetState().timelineData.MergeTimelineData(response.npcTeamTimelines);
                     onSuccess();
                 }
                 else
@@ -95,6 +97,11 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DuelNpcTeamTimelineResponse response = metadata.backendResult.responseObject.GetContent<DuelNpcTeamTimelineResponse>();
+                    DuelState state = GetState();
+                    state.npcTeamData = response.npcTeam;
+                    state.timelineData.MergeTimelineData(response.npcTeamTimelines);
+                    state.hasUnreadTimeline = response.isUnreadTeamTimeline;
                     onSuccess();
                 }
                 else
@@ -113,6 +120,21 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DuelEnterResponse response = metadata.backendResult.responseObject.GetContent<DuelEnterResponse>();
+                    DuelState state = GetState();
+                    state.canViewNpcTeamBoard = response.canViewNpcTeamBoard;
+                    state.npcTeamData = response.npcTeam;
+                    state.duelNpcs = response.npcIds ?? new List<int>();
+                    state.cheerNpcId = response.cheerNpcId;
+                    state.lastUserActionId = response.lastUserDuelActionId;
+                    state.duelInfo.userEventPoints = response.userEventPoints;
+                    state.reentryRequired = response.reentryRequired;
+                    state.hasUnreadTimeline = response.hasUnreadTimeline;
+                    state.duelPlayers = response.duelPlayers ?? new List<DuelPlayerData>();
+                    state.duelActions = response.userDuelActions ?? new List<UserDuelActionData>();
+                    state.duelInfo.teamEventDuelPoint = response.teamEventDuelPoint;
+                    state.previousGameData = response.previousDuelGame;
+                    state.nextGameData = response.nextDuelGame;
                     onSuccess();
                 }
                 else
@@ -130,6 +152,15 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DuelUpdateInfoResponse response = metadata.backendResult.responseObject.GetContent<DuelUpdateInfoResponse>();
+                    DuelState state = GetState();
+                    state.reentryRequired = response.reentryRequired;
+                    state.hasUnreadTimeline = response.hasUnreadTimeline;
+                    state.duelPlayers = response.duelPlayers ?? new List<DuelPlayerData>();
+                    state.duelActions = response.userDuelActions ?? new List<UserDuelActionData>();
+                    state.duelInfo.teamEventDuelPoint = response.teamEventDuelPoint;
+                    state.previousGameData = response.previousDuelGame;
+                    state.nextGameData = response.nextDuelGame;
                     onSuccess();
                 }
                 else
@@ -154,6 +185,15 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DuelPrepareStartResponse response = metadata.backendResult.responseObject.GetContent<DuelPrepareStartResponse>();
+                    DuelInfo duelInfo = GetState().duelInfo;
+                    duelInfo.duelToken = response.duelToken;
+                    duelInfo.userRival = response.userRival;
+                    duelInfo.beforeUserRival = response.userRival;
+                    duelInfo.userEventPoints = response.userEventPoints;
+                    duelInfo.rankingBefore = response.eventUserRanking;
+                    duelInfo.startStory = response.story;
+                    duelInfo.bonusDamage = response.bonusDamage;
                     onSuccess();
                 }
                 else
@@ -198,6 +238,25 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    DuelCompleteResponse response = metadata.backendResult.responseObject.GetContent<DuelCompleteResponse>();
+                    DuelState state = GetState();
+                    DuelInfo duelInfo = state.duelInfo;
+                    duelInfo.afterUserRival = response.userRival;
+                    duelInfo.additionalBattingPoint = response.additionalBattingPoint;
+                    duelInfo.additionalPitchingPoint = response.additionalPitchingPoint;
+                    duelInfo.teamEventDuelPoint = response.teamEventDuelPoint;
+                    duelInfo.rankingAfter = response.eventUserRanking;
+                    duelInfo.UpdateUserEventPoints(response.userEventPoints);
+                    duelInfo.completeStory = response.finishStory;
+                    state.lastUserActionId = response.lastUserDuelActionId;
+                    if (response.player != null)
+                    {
+                        MyUserData.Instance.UpdatePlayer(response.player);
+                    }
+                    if (response.userTutorialPhase != null)
+                    {
+                        MyUserData.Instance.userTutorialPhase = response.userTutorialPhase;
+                    }
                     onSuccess();
                 }
                 else
