@@ -117,7 +117,7 @@ namespace Obtero.Service
         /// </summary>
         public void SetUserName(string userName, Action onSuccess, OnFailure onFailure)
         {
-            RootServiceGenerated.New().CheckNgword(userName, () =>
+            PlayerServiceGenerated.New().CheckName(userName, () =>
             {
                 FirstTutorialState state = GetFirstTutorialState();
                 state.userName = userName;
