@@ -30,6 +30,22 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    MeteorEnterResponse response = metadata.backendResult.responseObject.GetContent<MeteorEnterResponse>();
+                    MeteorInfo meteorInfo = MeteorLogic.GetState().meteorInfo;
+                    meteorInfo.meteorInitialConsts = response.meteorInitialConsts;
+                    meteorInfo.backgroundId = response.stageBackgroundId;
+                    meteorInfo.userEventPoints = response.userEventPoints;
+                    if (response.userEventFeverPoint != null)
+                    {
+                        meteorInfo.userEventFeverPoint = response.userEventFeverPoint;
+                    }
+                    meteorInfo.userMeteorBall = response.userMeteorBall;
+                    meteorInfo.UpdateUserBricks(response.meteorBricks);
+                    meteorInfo.rankingBefore = response.eventUserRanking;
+                    meteorInfo.boss.userBoss = response.userMeteorBoss;
+                    meteorInfo.boss.token = response.meteorToken;
+                    meteorInfo.rankingTeamId = response.teamId;
+                    meteorInfo.shotStatus.friendNum = response.friendNum;
                     onSuccess();
                 }
                 else
