@@ -31,6 +31,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    MeteorBossUpdateInfoResponse response = metadata.backendResult.responseObject.GetContent<MeteorBossUpdateInfoResponse>();
+                    MeteorService.SetCollectData(response);
                     onSuccess();
                 }
                 else
@@ -56,6 +58,7 @@ namespace Obtero.Service
                     MeteorInfo meteorInfo = StateManager.Instance.GetState<MeteorState>().meteorInfo;
                     int beforeCount = (meteorInfo.userMeteorBall != null) ? meteorInfo.userMeteorBall.totalCount : 0;
                     int afterCount = (response.userMeteorBall != null) ? response.userMeteorBall.totalCount : beforeCount;
+                    MeteorService.SetCollectData(response);
                     onSuccess(afterCount - beforeCount);
                 }
                 else
@@ -78,6 +81,7 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     MeteorBossConsumeItemResponse response = metadata.backendResult.responseObject.GetContent<MeteorBossConsumeItemResponse>();
+                    MeteorService.SetCollectData(response);
                     onSuccess(response.cardResult);
                 }
                 else
@@ -98,6 +102,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    MeteorBossRefillChanceBallResponse response = metadata.backendResult.responseObject.GetContent<MeteorBossRefillChanceBallResponse>();
+                    MeteorService.SetCollectData(response);
                     onSuccess();
                 }
                 else
@@ -149,6 +155,8 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     MeteorBossLotResponse response = metadata.backendResult.responseObject.GetContent<MeteorBossLotResponse>();
+                    MeteorService.SetCollectData(response);
+                    MeteorLogic.GetState().meteorInfo.boss.token = response.meteorToken;
                     onSuccess(response.userMeteorBoss.meteorBossData.bossType);
                 }
                 else
@@ -196,6 +204,7 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     MeteorBossCollectResponse response = metadata.backendResult.responseObject.GetContent<MeteorBossCollectResponse>();
+                    MeteorService.SetCollectData(response);
                     onSuccess(meteorResult.destroyedMeteorBricks.ConvertAll(m => m.mk));
                 }
                 else
@@ -216,6 +225,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    MeteorBossCompleteResponse response = metadata.backendResult.responseObject.GetContent<MeteorBossCompleteResponse>();
+                    MeteorService.SetCollectData(response);
                     onSuccess();
                 }
                 else

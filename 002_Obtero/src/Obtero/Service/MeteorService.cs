@@ -12,6 +12,61 @@ namespace Obtero.Service
 {
     public class MeteorService : MeteorServiceGenerated
     {
+        /// <summary>
+        /// What every meteor reply carries: balls, fever, points, rankings and the stage's bricks go
+        /// to the meteor state, the player and items to MyUserData.
+        /// </summary>
+        public static void SetCollectData(MeteorCollectBaseData data)
+        {
+            MeteorInfo meteorInfo = MeteorLogic.GetState().meteorInfo;
+            if (data.userEventFeverPoint != null)
+            {
+                meteorInfo.userEventFeverPoint = data.userEventFeverPoint;
+            }
+            if (data.userMeteorBall != null)
+            {
+                meteorInfo.userMeteorBall = data.userMeteorBall;
+            }
+            meteorInfo.UpdateUserEventPoints(data.userEventPoints);
+            if (data.eventUserRanking != null)
+            {
+                meteorInfo.rankingAfter = data.eventUserRanking;
+            }
+            if (data.eventTeamRanking != null)
+            {
+                meteorInfo.teamRankingAfter = data.eventTeamRanking;
+            }
+            meteorInfo.collectSleepTime = data.sleepTime;
+            meteorInfo.rankingTeamId = data.teamId;
+            meteorInfo.rankingTermNumber = data.termNumber;
+            meteorInfo.shotStatus.friendNum = data.friendNum;
+
+            MeteorCollectData collectData = data as MeteorCollectData;
+            if (collectData != null && collectData.meteorBricks != null)
+            {
+                meteorInfo.UpdateUserBricks(collectData.meteorBricks);
+            }
+            MeteorBossCollectData bossCollectData = data as MeteorBossCollectData;
+            if (bossCollectData != null)
+            {
+                meteorInfo.boss.userBoss = bossCollectData.userMeteorBoss;
+            }
+
+            MyUserData userData = MyUserData.Instance;
+            if (data.player != null)
+            {
+                userData.UpdatePlayer(data.player);
+            }
+            if (data.userItems != null)
+            {
+                userData.UpdateUserItemData(data.userItems);
+            }
+            if (data.userGameItems != null)
+            {
+                userData.UpdateUserGameItemData(data.userGameItems);
+            }
+        }
+
 
         /// <summary>
         /// A re-entry asks the server to lay the stage out again.
@@ -72,6 +127,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    MeteorUpdateInfoResponse response = metadata.backendResult.responseObject.GetContent<MeteorUpdateInfoResponse>();
+                    SetCollectData(response);
                     onSuccess();
                 }
                 else
@@ -99,6 +156,7 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     MeteorCollectResponse response = metadata.backendResult.responseObject.GetContent<MeteorCollectResponse>();
+                    SetCollectData(response);
                     onSuccess(response.destroyedMks, response.reinitRequired);
                 }
                 else
@@ -122,6 +180,7 @@ namespace Obtero.Service
                     MeteorInfo meteorInfo = StateManager.Instance.GetState<MeteorState>().meteorInfo;
                     int beforeCount = (meteorInfo.userMeteorBall != null) ? meteorInfo.userMeteorBall.totalCount : 0;
                     int afterCount = (response.userMeteorBall != null) ? response.userMeteorBall.totalCount : beforeCount;
+                    SetCollectData(response);
                     onSuccess(afterCount - beforeCount);
                 }
                 else
@@ -142,6 +201,7 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     MeteorConsumeItemResponse response = metadata.backendResult.responseObject.GetContent<MeteorConsumeItemResponse>();
+                    SetCollectData(response);
                     onSuccess(response.cardResult);
                 }
                 else
@@ -160,6 +220,8 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    MeteorRefillChanceBallResponse response = metadata.backendResult.responseObject.GetContent<MeteorRefillChanceBallResponse>();
+                    SetCollectData(response);
                     onSuccess();
                 }
                 else
