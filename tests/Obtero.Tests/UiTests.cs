@@ -1,0 +1,83 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Obtero.Tests
+{
+	[Collection("engine")]
+	public class UiTests
+	{
+		public UiTests()
+		{
+			TestEngine.Start();
+		}
+
+		[Fact]
+		public void DialogWindowShowsTitleBodyAndButtonAndTheButtonCallsBack()
+		{
+			bool clicked = false;
+			DialogWindow.Open("Title", "Body text", new Button.ButtonParams("ok", () => clicked = true));
+
+			Assert.True(TestEngine.StepUntil(() => Object.FindObjectOfType<DialogWindow>() != null && Object.FindObjectsOfType<Button>().Length > 0));
+			for (int i = 0; i < 10; i++) EngineHost.Step();
+			var dialog = Object.FindObjectOfType<DialogWindow>();
+			var texts = dialog.GetComponentsInChildren<UILabel>(true).Select(l => l.text).ToList();
+			Assert.Contains("Title", texts);
+			Assert.Contains(texts, t => t != null && t.Contains("Body text"));
+
+			var button = Assert.Single(dialog.GetComponentsInChildren<Button>(true));
+			EngineHost.Tap(button.gameObject);
+			Assert.True(TestEngine.StepUntil(() => clicked));
+		}
+	}
+}
+
+namespace Obtero.Tests
+{
+	[Collection("engine")]
+	public class MiniGameResultTests
+	{
+		public MiniGameResultTests()
+		{
+			TestEngine.Start();
+		}
+
+		static MiniGameResultRank NewRank()
+		{
+			var rank = Object.Instantiate(Resources.Load<GameObject>("MiniGame/MiniGameResultRank")).GetComponent<MiniGameResultRank>();
+			EngineHost.Step();
+			return rank;
+		}
+
+		[Fact]
+		public void RankCountsFromTheOldPlaceToTheNewAndMarksARise()
+		{
+			var rank = NewRank();
+			rank.Setup(12, 3, false);
+			Assert.Equal("12", rank.currentRankText);
+
+			rank.Play();
+			Assert.True(TestEngine.StepUntil(() => !rank.isPlaying, 120));
+
+			Assert.Equal("3", rank.currentRankText);
+			Assert.True(rank.transform.Find("_rankUpMark").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void FallingOrFirstRankingDecidesTheMark()
+		{
+			var fall = NewRank();
+			fall.Setup(3, 1200, false);
+			fall.PlayComplete();
+			Assert.Equal("1,200", fall.currentRankText);
+			Assert.False(fall.isRankUp);
+			Assert.False(fall.transform.Find("_rankUpMark").gameObject.activeSelf);
+
+			var first = NewRank();
+			first.Setup(0, 40, true);
+			Assert.Equal("40", first.currentRankText);
+			Assert.False(first.transform.Find("_beforeRankLabel").gameObject.activeSelf);
+			Assert.True(first.isRankUp);
+		}
+	}
+}
