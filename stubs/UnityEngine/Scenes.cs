@@ -129,6 +129,9 @@ namespace UnityEngine.SceneManagement
 			Type type = Engine.FindType(name, typeof(Component));
 			if (type == null) Debug.EngineLog(LogType.Warning, "Scene '" + name + "': no component type of that name; the scene holds a bare root.");
 			GameObject root = Engine.BuildFromType(name, type);
+			// The game's scenes that are added to others keep their root inactive until the game's own
+			// scene manager activates it; the first scene, loaded alone, starts active.
+			if (mode == LoadSceneMode.Additive) root.m_activeSelf = false;
 			d.isLoaded = true;
 			if (mode == LoadSceneMode.Single) Time.LevelLoaded();
 			Engine.MakeLive(root, d);

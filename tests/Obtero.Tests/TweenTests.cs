@@ -16,6 +16,8 @@ namespace Obtero.Tests
 		{
 			var score = Object.Instantiate(Resources.Load<GameObject>("MiniGame/MiniGameKnockScore")).GetComponent<MiniGameKnockScore>();
 			EngineHost.Step();
+			// The prefab's digit sprite, which its data would hold.
+			score.GetComponentInChildren<NumberImage>(true).numberSpritePrefab.AddComponent<UISprite>();
 			var container = score.transform.Find("_containerTransform");
 			bool done = false;
 

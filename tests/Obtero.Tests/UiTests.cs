@@ -25,7 +25,8 @@ namespace Obtero.Tests
 			Assert.Contains("Title", texts);
 			Assert.Contains(texts, t => t != null && t.Contains("Body text"));
 
-			var button = Assert.Single(dialog.GetComponentsInChildren<Button>(true));
+			// The button made from the window's button prefab, not the prefab itself.
+			var button = Assert.Single(dialog.GetComponentsInChildren<Button>(true), b => b.name != "buttonPrefab");
 			EngineHost.Tap(button.gameObject);
 			Assert.True(TestEngine.StepUntil(() => clicked));
 		}
