@@ -30,6 +30,8 @@ namespace Player
 
 			EngineHost.RunInitializeOnLoadMethods(System.Reflection.Assembly.Load("Obtero"));
 			EngineHost.LoadScene("TopScene");
+			// The first scene also holds the game's ApplicationManager, awake before any Start runs.
+			UnityEngine.Object.Instantiate(Resources.Load("ApplicationManager"));
 
 			var commands = new BlockingCollection<string>();
 			new Thread(() => {

@@ -4,7 +4,7 @@ namespace Beltelio
 {
     /// <summary>
     /// Base of the managers that exist once. The first touch of Instance (or instance) finds the
-    /// one already in a loaded scene, or makes a GameObject named after the type carrying it, and
+    /// one already in a loaded scene, or makes one from the prefab named after the type, and
     /// keeps that object across scene changes. Init runs once, when the one instance is taken.
     /// </summary>
     public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
@@ -23,8 +23,8 @@ namespace Beltelio
                     T found = (T)FindObjectOfType(typeof(T));
                     if (found == null)
                     {
-                        // AddComponent runs Awake at once, which already takes the new component.
-                        found = new GameObject(typeof(T).Name).AddComponent<T>();
+                        // Instantiate runs Awake at once, which already takes the new component.
+                        found = (T)Instantiate(Resources.Load(typeof(T).Name, typeof(T)));
                     }
                     Take(found);
                 }
