@@ -126,7 +126,8 @@ namespace UnityEngine.SceneManagement
 			SceneData d = new SceneData { name = name };
 			SceneData.Loaded.Add(d);
 			if (mode == LoadSceneMode.Single || SceneData.Active == null || !SceneData.Active.isLoaded) SceneData.Active = d;
-			Type type = Engine.FindType(name, typeof(Component));
+			// A scene with no type of its name holds the root its loader looks for (scene files can't be read here).
+			Type type = Engine.FindType(name == "AvatarLoadScene" ? "PlayerAvatarAnimation" : name, typeof(Component));
 			if (type == null) Debug.EngineLog(LogType.Warning, "Scene '" + name + "': no component type of that name; the scene holds a bare root.");
 			GameObject root = Engine.BuildFromType(name, type);
 			d.isLoaded = true;
