@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.IO;
 using Beltelio.Logic.Backend;
@@ -106,18 +107,27 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
-		public void Http500IsRetriedOnceThenEndsAsAConnectionError()
+		public void Http500IsRetriedOnceThenAsksAndEndsAsAConnectionErrorWhenClosed()
 		{
-			// Master data without the connection error's entry: the error then returns to the top
-			// instead of asking the player to retry.
-			bool loaded = false;
-			ApplicationLogic.Instance.PrepareBootstrap("{\"version\":1,\"errors\":[]}", () => { }, status => loaded = true);
-			Assert.True(TestEngine.StepUntil(() => loaded));
 			_server.Status = 500;
 			var request = new NewsListRequest();
 			request.parameters["platform_type"] = 1;
+			Metadata metadata = null;
+			ApplicationLogic.Instance.Execute(request, m => metadata = m, BackendOption.CanCancelRetrying);
 
-			var metadata = Execute(request);
+			// After the one automatic retry the player is asked; Close ends the call with the error.
+			Button close = null;
+			Assert.True(TestEngine.StepUntil(() => (close = UnityEngine.Object.FindObjectsOfType<Button>()
+				.FirstOrDefault(b => b.GetComponentsInChildren<UISprite>(true).Any(s => s.spriteName == "btn_txt_close"))) != null));
+			Assert.Equal(2, _server.Requests.Count);
+			Assert.Null(metadata);
+			// The dialog's buttons carry the colliders their prefab would hold.
+			foreach (var button in UnityEngine.Object.FindObjectsOfType<Button>())
+			{
+				if (button.GetComponent<UnityEngine.Collider>() == null) button.gameObject.AddComponent<UnityEngine.BoxCollider>();
+			}
+			UnityEngine.EngineHost.Tap(close.gameObject);
+			Assert.True(TestEngine.StepUntil(() => metadata != null));
 
 			Assert.Equal(2, _server.Requests.Count);
 			Assert.Equal(ErrorData.ErrorId.ClientConnectionFailed, (ErrorData.ErrorId)metadata.error.id);

@@ -22,7 +22,15 @@ namespace Obtero.Tests
 
 		public static string Start()
 		{
+			// A request an earlier test left in flight finishes before the engine is reset.
+			StepUntil(() => !Obtero.Logic.ApplicationLogic.Instance.isDuringExecution);
 			EngineHost.Reset();
+			// The game starts once; between tests the request hooks of the managers the reset destroyed go too.
+			foreach (var name in new[] { "_onStartRequests", "_onFinishRequests" })
+			{
+				var hooks = typeof(Obtero.Logic.ApplicationLogic).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+				((System.Collections.IList)hooks.GetValue(Obtero.Logic.ApplicationLogic.Instance)).Clear();
+			}
 			var data = Path.Combine(Path.GetTempPath(), "obtero-tests-" + Guid.NewGuid().ToString("N"));
 			EngineHost.PersistentDataPath = Path.Combine(data, "persistent");
 			EngineHost.TemporaryCachePath = Path.Combine(data, "cache");
