@@ -82,3 +82,40 @@ namespace Obtero.Tests
 		}
 	}
 }
+
+namespace Obtero.Tests
+{
+	[Collection("engine")]
+	public class ListContainerTests
+	{
+		public ListContainerTests()
+		{
+			TestEngine.Start();
+		}
+
+		[Fact]
+		public void ItemsAreLaidOutInLinesAndClearedOnesAreUsedAgain()
+		{
+			var prefab = new GameObject("item");
+			var widget = prefab.AddComponent<UIWidget>();
+			widget.width = 100;
+			widget.height = 40;
+			var prefabItem = prefab.AddComponent<ScrollViewListContainerItem>();
+			var container = new GameObject("list").AddComponent<ScrollViewListContainer>();
+
+			var items = Enumerable.Range(0, 3).Select(i => container.GetListItemObject(prefabItem)).ToList();
+			container.Set(items);
+			container.Reposition();
+
+			var positions = items.Select(i => i.cachedGameObject.transform.localPosition).ToList();
+			Assert.Equal(3, container.listItems.Count);
+			Assert.All(positions, p => Assert.Equal(positions[0].x, p.x));
+			Assert.Equal(40f, Mathf.Abs(positions[1].y - positions[0].y), 3);
+			Assert.Equal(40f, Mathf.Abs(positions[2].y - positions[1].y), 3);
+
+			container.Clear();
+			Assert.Empty(container.listItems);
+			Assert.Contains(items, i => ReferenceEquals(i, container.GetListItemObject(prefabItem)));
+		}
+	}
+}

@@ -18,7 +18,7 @@ public class UILabel : UIWidget
 		Outline,
 	}
 
-	string mText = "";
+	[SerializeField] string mText = "";
 	int mFontSize = 16;
 	int mSpacingX = 0;
 	int mSpacingY = 0;

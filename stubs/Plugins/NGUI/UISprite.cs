@@ -13,7 +13,7 @@ public class UISprite : UIWidget
 	}
 
 	UIAtlas mAtlas;
-	string mSpriteName;
+	[SerializeField] string mSpriteName;
 	float mFillAmount = 1f;
 
 	public FillDirection fillDirection = FillDirection.Radial360;
