@@ -51,6 +51,29 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void TotalBattlePointsCountFromBeforeToAfterAndEndOnAfterPlusLaterPoints()
+		{
+			var total = Object.Instantiate(Resources.Load<GameObject>("MiniGame/MiniGameResultTotalBattlePoint")).GetComponent<MiniGameResultTotalBattlePoint>();
+			// The prefab's digit sprite, which its data would hold.
+			total.GetComponentInChildren<NumberImage>(true).numberSpritePrefab.AddComponent<UISprite>();
+			EngineHost.Step();
+			total.Setup(100, 250);
+			Assert.Equal(100, total.currentPoint);
+
+			total.Play();
+			EngineHost.Step();
+			Assert.True(total.isPlaying);
+			Assert.True(TestEngine.StepUntil(() => !total.isPlaying, 120));
+			Assert.Equal(250, total.currentPoint);
+
+			total.Setup(250, 400);
+			total.Play();
+			total.PlayComplete(30);
+			Assert.False(total.isPlaying);
+			Assert.Equal(430, total.currentPoint);
+		}
+
+		[Fact]
 		public void RankCountsFromTheOldPlaceToTheNewAndMarksARise()
 		{
 			var rank = NewRank();
