@@ -1,3 +1,4 @@
+using System.Linq;
 using System.IO;
 using Obtero.Common;
 using Obtero.Logic;
@@ -62,6 +63,26 @@ namespace Obtero.Tests
 			Assert.Equal(ErrorData.ActionType.Retry, client.actionType);
 			Assert.Equal("offline", client.message);
 			Assert.Null(MasterDataManager.GetErrorData(4242));
+		}
+
+		[Fact]
+		public void SkillsItemsAndEventTermsByTypeAreLookedUpAndTheStartupGivesTheCurrentSeason()
+		{
+			Prepare("{\"version\":2," +
+				"\"skills\":[{\"id\":11,\"name\":\"S11\"}]," +
+				"\"items\":[{\"id\":21,\"name\":\"I21\"}]," +
+				"\"event_terms\":[{\"id\":1,\"event_id\":8,\"term_number\":2,\"term_type\":2}," +
+				"{\"id\":2,\"event_id\":8,\"term_number\":1,\"term_type\":1},{\"id\":3,\"event_id\":9,\"term_number\":1,\"term_type\":1}]}");
+
+			Assert.Equal("S11", MasterDataManager.GetSkillData(11).name);
+			Assert.Null(MasterDataManager.GetSkillData(12));
+			Assert.Equal("I21", MasterDataManager.GetItem(21).name);
+			Assert.Null(MasterDataManager.GetItem(22));
+			Assert.Equal(new long[] { 2, 1 }, MasterDataManager.GetEventTerms(8).Select(t => (long)t.id).ToArray());
+			Assert.Equal(2, (long)Assert.Single(MasterDataManager.GetEventTerms(8, EventTermLargeData.TermType.Open)).id);
+
+			MasterDataManager.LoadStartupJson(Newtonsoft.Json.JsonConvert.DeserializeObject<Obtero.Models.Data.Response.StartupJsonResponse>("{\"current_season\":{\"id\":5,\"number\":3}}"));
+			Assert.Equal(3, MasterDataManager.currentSeason.number);
 		}
 	}
 }
