@@ -429,9 +429,3 @@ namespace UnityEngine.Serialization
 namespace UnityEngine.UI { internal static class NamespaceHolder { } }
 namespace UnityEngine.EventSystems { internal static class NamespaceHolder { } }
 namespace UnityEngine.Assertions { internal static class NamespaceHolder { } }
-
-namespace UnityEditor
-{
-	public enum ApiCompatibilityLevel { NET_2_0 = 1, NET_2_0_Subset = 2 }
-	public enum iOSSdkVersion { DeviceSDK = 988, SimulatorSDK = 989 }
-}
