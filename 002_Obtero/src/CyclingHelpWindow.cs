@@ -8,7 +8,7 @@ public class CyclingHelpWindow : BaseHelpWindow
 	/// <summary>
 	/// Carries the close callback and whether to show buttons or the blinking "tap" text.
 	/// </summary>
-	private class Param
+	protected class Param
 	{
 		public BaseHelpWindow.CompleteDelegate onClose;
 
