@@ -41,8 +41,13 @@ namespace Player
 			}) { IsBackground = true }.Start();
 
 			int wait = 0;
+			var clock = System.Diagnostics.Stopwatch.StartNew();
 			while (!EngineHost.QuitRequested) {
 				EngineHost.Step(FrameTime);
+				// Frames keep the real pace, so the server's replies arrive in the frames they would.
+				int late = (int)(FrameTime * 1000 - clock.ElapsedMilliseconds);
+				if (late > 0) Thread.Sleep(late);
+				clock.Restart();
 				if (wait > 0) { wait--; continue; }
 				string command;
 				if (commands.IsCompleted) break;

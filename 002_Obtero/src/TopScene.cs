@@ -94,6 +94,11 @@ public class TopScene : SceneRoot
 		API.EventLog("INIT", null);
         GalletecFb.Create();
 
+		// The tap to start goes to GoNext, as the project wires buttons by UIButtonMessage.
+		UIButtonMessage tapMessage = _tapToStart.AddComponent<UIButtonMessage>();
+		tapMessage.target = gameObject;
+		tapMessage.functionName = "GoNext";
+
 
         isAccSwitched = false;
 	}

@@ -43,12 +43,13 @@ namespace GameServer
 			string path = Uri.UnescapeDataString(request.Url.AbsolutePath).TrimStart('/');
 			Console.WriteLine(request.HttpMethod + " /" + path + " " + request.Url.Query.TrimStart('?') + " " + body);
 
-			string file = Path.GetFullPath(Path.Combine(data, path));
+			bool api = path.StartsWith("api/");
+			string file = Path.GetFullPath(Path.Combine(data, api ? path.Substring(4) + ".json" : path));
 			bool inside = file.StartsWith(Path.GetFullPath(data) + Path.DirectorySeparatorChar);
 			byte[] answer = null;
-			if (inside && path.StartsWith("api/") && File.Exists(file + ".json")) {
+			if (inside && api && File.Exists(file)) {
 				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-				string envelope = "{\"status\":200,\"error\":0,\"timestamp\":" + now + ",\"result\":" + File.ReadAllText(file + ".json") + "}";
+				string envelope = "{\"status\":200,\"error\":0,\"timestamp\":" + now + ",\"result\":" + File.ReadAllText(file) + "}";
 				answer = Encoding.UTF8.GetBytes(envelope);
 				context.Response.ContentType = "application/json; charset=utf-8";
 			} else if (inside && File.Exists(file)) {
