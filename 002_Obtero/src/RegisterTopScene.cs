@@ -8,6 +8,12 @@ public class RegisterTopScene : SceneRoot {
 
 	RegisterScene registerScene;
 
+	public override void Awake() {
+		// The scene file named RegisterScene as its parent scene.
+		relativeScenes = new string[] { "RegisterScene" };
+		base.Awake();
+	}
+
 	public override BgmId bgmId { 
 		get {
 			return BgmId.Common;
