@@ -138,13 +138,15 @@ namespace UnityEngine
 			return null;
 		}
 
-		// Null serialized fields of a GameObject or Component type get a blank child named after the field carrying that component.
+		// Null serialized fields of a GameObject or Component type get a blank child named after the field carrying that component; of a ScriptableObject type, a blank asset.
 		internal static void FillPlaceholders(Component holder, int levels)
 		{
 			if (levels <= 0) return;
 			foreach (FieldInfo f in Fields(holder.GetType()))
 			{
 				Type t = f.FieldType;
+				// Missing art or data assets (a ScriptableObject the prefab named) are blank ones of that type.
+				if (typeof(ScriptableObject).IsAssignableFrom(t) && !t.IsAbstract && f.GetValue(holder) == null) { f.SetValue(holder, Engine.CreateAsset(t, f.Name)); continue; }
 				if (!(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))) continue;
 				object cur = f.GetValue(holder);
 				if (cur != null) continue;

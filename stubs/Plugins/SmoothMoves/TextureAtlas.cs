@@ -7,7 +7,8 @@ namespace SmoothMoves
 	/// <summary>The atlas material and, per texture, its name, source path and UV rect (same order).</summary>
 	public class TextureAtlas : ScriptableObject
 	{
-		public Material material;
+		// A blank atlas (missing art) draws on a blank material holding a blank texture.
+		public Material material = new Material((Shader)null) { mainTexture = new Texture2D(2, 2) };
 		public List<string> textureNames = new List<string>();
 		public List<string> texturePaths = new List<string>();
 		public List<Rect> uvs = new List<Rect>();
