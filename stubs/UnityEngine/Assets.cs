@@ -74,7 +74,12 @@ namespace UnityEngine
 			if (type == typeof(Texture)) type = typeof(Texture2D);
 			if (type.IsAbstract || type.ContainsGenericParameters) return null;
 			if (type == typeof(TextAsset)) return new TextAsset(new byte[0]) { m_name = name };
-			return Engine.CreateAsset(type, name);
+			Object asset = Engine.CreateAsset(type, name);
+			// A blank data asset's own prefab references (an atlas, ...) are blank prefabs too.
+			if (asset is ScriptableObject)
+				foreach (FieldInfo f in Serializer.Fields(type))
+					if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(asset) == null) f.SetValue(asset, Placeholder(f.Name, f.FieldType));
+			return asset;
 		}
 
 		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
