@@ -2,6 +2,8 @@ using UnityEngine;
 using Beltelio.Scene;
 using Obtero.Models.Data;
 
+// The item prefab carried a BoxCollider that receives the taps.
+[RequireComponent(typeof(BoxCollider))]
 public class AvatarSelectorItem : BaseScript {
     public delegate void OnSelect(int index);
 

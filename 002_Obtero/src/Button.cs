@@ -6,6 +6,8 @@ using Beltelio.Scene;
 using Beltelio;
 using System;
 
+// The button prefabs carried a BoxCollider that receives the taps and that IsEnabled switches.
+[RequireComponent(typeof(BoxCollider))]
 public class Button : BaseScript
 {
 	public class CommonButtonSpriteName

@@ -80,6 +80,10 @@ public class RegisterScene : SceneRoot
 	{
 		base.Awake();
 
+		// The scene file wired the OK and back buttons to these handlers.
+		_okButton.button.onClicked = OnOkButtonClick;
+		_backButton.onClicked = OnBackButtonClick;
+
 		// デフォルトで隠す
 		SetActiveContents( false );
 	}
