@@ -37,6 +37,22 @@ public class RegisterAvatarConfirmScene : SceneRoot
 
     public RegisterAvatarConfirmScene() { }
 
+    public override void Awake() {
+        // The scene file held two layouts (0 with a world, 1 without): a root each with an avatar
+        // display, a position icon, the position name and the user name.
+        if (_roots.Length == 0) {
+            _roots = new GameObject[2]; _avatarDisplays = new AvatarDisplay[2]; _positionIcons = new UISprite[2]; _positionNames = new UILabel[2]; _userNames = new UILabel[2];
+            for (int i = 0; i < 2; i++) {
+                _roots[i] = new GameObject("_root" + i); _roots[i].transform.parent = transform;
+                _avatarDisplays[i] = Instantiate(Resources.Load<AvatarDisplay>("AvatarDisplay"), _roots[i].transform);
+                _positionIcons[i] = NGUITools.AddChild<UISprite>(_roots[i]);
+                _positionNames[i] = NGUITools.AddChild<UILabel>(_roots[i]); _positionNames[i].name = "_positionName";
+                _userNames[i] = NGUITools.AddChild<UILabel>(_roots[i]); _userNames[i].name = "_userName";
+            }
+        }
+        base.Awake();
+    }
+
     public override void Init() {
         base.Init();
 

@@ -19,6 +19,13 @@ public class RegisterNameScene : SceneRoot
 
 	private InputValidator _inputValidator;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file's name input carried an InputValidator.
+		if (_nameInput.GetComponent<InputValidator>() == null) _nameInput.gameObject.AddComponent<InputValidator>();
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -40,6 +40,14 @@ public class RegisterPositionScene : SceneRoot
 
 	private FieldingPositionType _currentPosition;
 
+	public override void Awake ()
+	{
+		base.Awake();
+		// The scene file wired the two position buttons to these handlers.
+		_pitcherButton.onClicked = OnPitcherButtonClick;
+		_fielderButton.onClicked = OnFielderButtonClick;
+	}
+
 	public override void InitAsync (Action onComplete)
 	{
 		FirstTutorialState state = TutorialServiceGenerated.New().GetFirstTutorialState();
