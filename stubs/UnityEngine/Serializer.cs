@@ -139,7 +139,9 @@ namespace UnityEngine
 		}
 
 		// Null serialized fields of a GameObject or Component type get a blank child named after the field carrying that component; of a ScriptableObject type, a blank asset.
-		internal static void FillPlaceholders(Component holder, int levels)
+		internal static void FillPlaceholders(Component holder, int levels) { FillPlaceholders(holder, holder.m_gameObject, levels); }
+
+		static void FillPlaceholders(object holder, GameObject go, int levels)
 		{
 			if (levels <= 0) return;
 			foreach (FieldInfo f in Fields(holder.GetType()))
@@ -147,14 +149,23 @@ namespace UnityEngine
 				Type t = f.FieldType;
 				// Missing art or data assets (a ScriptableObject the prefab named) are blank ones of that type.
 				if (typeof(ScriptableObject).IsAssignableFrom(t) && !t.IsAbstract && f.GetValue(holder) == null) { f.SetValue(holder, Engine.CreateAsset(t, f.Name)); continue; }
-				if (!(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))) continue;
 				object cur = f.GetValue(holder);
+				// A serialized plain class's own object fields: blank children under one named after it.
+				if (IsPlainClass(t) && cur != null)
+				{
+					GameObject sub = new GameObject(f.Name, true);
+					sub.m_transform.SetParent(go.m_transform, false);
+					FillPlaceholders(cur, sub, levels - 1);
+					if (sub.m_transform.childCount == 0) Engine.DestroyImmediate(sub);
+					continue;
+				}
+				if (!(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))) continue;
 				if (cur != null) continue;
 				Type make = t;
 				if (t.IsAbstract) make = t == typeof(Collider) ? typeof(BoxCollider) : t == typeof(Renderer) ? typeof(MeshRenderer) : null;
 				if (make == null || make.ContainsGenericParameters) continue;
 				GameObject child = new GameObject(f.Name, true);
-				child.m_transform.SetParent(holder.m_gameObject.m_transform, false);
+				child.m_transform.SetParent(go.m_transform, false);
 				if (t == typeof(GameObject)) { f.SetValue(holder, child); continue; }
 				Component c = make == typeof(Transform) ? child.m_transform : Engine.AddComponent(child, make, false);
 				if (c == null) continue;
