@@ -39,7 +39,7 @@ public class RegisterAvatarConfirmScene : SceneRoot
 
     public override void Awake() {
         // The scene file held two layouts (0 with a world, 1 without): a root each with an avatar
-        // display, a position icon, the position name and the user name.
+        // display, a position icon, the position name and the user name; the roots slide.
         if (_roots.Length == 0) {
             _roots = new GameObject[2]; _avatarDisplays = new AvatarDisplay[2]; _positionIcons = new UISprite[2]; _positionNames = new UILabel[2]; _userNames = new UILabel[2];
             for (int i = 0; i < 2; i++) {
@@ -49,6 +49,7 @@ public class RegisterAvatarConfirmScene : SceneRoot
                 _positionNames[i] = NGUITools.AddChild<UILabel>(_roots[i]); _positionNames[i].name = "_positionName";
                 _userNames[i] = NGUITools.AddChild<UILabel>(_roots[i]); _userNames[i].name = "_userName";
             }
+            slideObjects = new SlideObject[] { _roots[0].AddComponent<SlideObject>(), _roots[1].AddComponent<SlideObject>() };
         }
         base.Awake();
     }

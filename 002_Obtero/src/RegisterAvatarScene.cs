@@ -20,6 +20,12 @@ public class RegisterAvatarScene : SceneRoot
 
     public RegisterAvatarScene() { }
 
+    public override void Awake() {
+        // The scene file listed the avatar view as the scene's slide object.
+        if (slideObjects.Length == 0) slideObjects = new SlideObject[] { avatarInfoMain.gameObject.AddComponent<SlideObject>() };
+        base.Awake();
+    }
+
     public override void InitAsync(System.Action onComplete) {
         TutorialService tutorial = TutorialServiceGenerated.New();
         List<AvatarData>    masterAvatars   = tutorial.GetAvatars();

@@ -21,6 +21,8 @@ public class RegisterNameScene : SceneRoot
 
 	public override void Awake()
 	{
+		// The scene file listed the avatar view as the scene's slide object.
+		if (slideObjects.Length == 0) slideObjects = new SlideObject[] { nameInfoMain.gameObject.AddComponent<SlideObject>() };
 		base.Awake();
 		// The scene file's name input carried an InputValidator.
 		if (_nameInput.GetComponent<InputValidator>() == null) _nameInput.gameObject.AddComponent<InputValidator>();

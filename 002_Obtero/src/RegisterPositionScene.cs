@@ -42,6 +42,8 @@ public class RegisterPositionScene : SceneRoot
 
 	public override void Awake ()
 	{
+		// The scene file listed the avatar view as the scene's slide object.
+		if (slideObjects.Length == 0) slideObjects = new SlideObject[] { _avatarDisplay.gameObject.AddComponent<SlideObject>() };
 		base.Awake();
 		// The scene file wired the two position buttons to these handlers.
 		_pitcherButton.onClicked = OnPitcherButtonClick;
