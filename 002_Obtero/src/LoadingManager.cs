@@ -109,6 +109,8 @@ public class LoadingManager : Singleton<LoadingManager>
 
         SceneManager.Instance.AddOnStartReloadScene(DisplayShortTransitionLoading);
         SceneManager.Instance.AddOnFinishReloadScene(HideShortTransitionLoading);
+        // The scene file kept the short transition's background hidden until a reload shows it.
+        _shortTransitionLoadingBackground.SetActive(false);
 
         // Saves the depth so callers may raise it during a transition; it is put back when the
         // shield finishes hiding.
