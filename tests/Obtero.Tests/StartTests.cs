@@ -1,0 +1,111 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace Obtero.Tests
+{
+	/// <summary>The start as the README runs it: the server stand-in and the player, driven by the player's commands.</summary>
+	public sealed class StartTests : IDisposable
+	{
+		static readonly string Build = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+		readonly string _data = Path.Combine(Path.GetTempPath(), "obtero-start-" + Guid.NewGuid().ToString("N"));
+		readonly StringBuilder _serverLog = new StringBuilder();
+		readonly StringBuilder _screen = new StringBuilder();
+		Process _server;
+		Process _player;
+
+		/// <summary>Starts the server stand-in on a free port (its worlds pointed there) and the player with Redirect.csv naming it.</summary>
+		void Launch()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			string serverData = Path.Combine(_data, "server");
+			foreach (string file in Directory.GetFiles(Path.Combine(TestEngine.RepoRoot, "stubs", "GameServer", "data"), "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(serverData, Path.GetRelativePath(Path.Combine(TestEngine.RepoRoot, "stubs", "GameServer", "data"), file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.WriteAllText(copy, File.ReadAllText(file).Replace("127.0.0.1:8080", "127.0.0.1:" + port));
+			}
+			Directory.CreateDirectory(Path.Combine(_data, "persistent"));
+			File.WriteAllText(Path.Combine(_data, "persistent", "Redirect.csv"), "platform,bundleVersion,bundleCheck,host\nAndriod,1.0.0,0,http://127.0.0.1:" + port + "/\n");
+
+			_server = Run("stubs/GameServer/bin/" + Build + "/net10.0/GameServer.dll", "--port " + port + " --data \"" + serverData + "\"", _serverLog);
+			Assert.True(WaitFor(_serverLog, "listening", 100));
+			_player = Run("player/bin/" + Build + "/net10.0/player.dll", "--data \"" + _data + "\"", _screen);
+		}
+
+		Process Run(string dll, string arguments, StringBuilder output)
+		{
+			var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(TestEngine.RepoRoot, dll) + "\" " + arguments)
+			{
+				RedirectStandardInput = true,
+				RedirectStandardOutput = true,
+				UseShellExecute = false,
+			};
+			var process = new Process { StartInfo = info };
+			process.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+			process.Start();
+			process.BeginOutputReadLine();
+			return process;
+		}
+
+		void Send(string command)
+		{
+			_player.StandardInput.WriteLine(command);
+			_player.StandardInput.Flush();
+		}
+
+		/// <summary>Asks for the screen every half second until it shows the text.</summary>
+		bool ScreenShows(string text, int seconds = 60)
+		{
+			for (int i = 0; i < seconds * 2; i++)
+			{
+				lock (_screen) _screen.Clear();
+				Send("screen");
+				if (WaitFor(_screen, text, 5))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		static bool WaitFor(StringBuilder output, string text, int tenths)
+		{
+			for (int i = 0; i < tenths; i++)
+			{
+				lock (output)
+				{
+					if (output.ToString().Contains(text)) return true;
+				}
+				Thread.Sleep(100);
+			}
+			return false;
+		}
+
+		public void Dispose()
+		{
+			foreach (Process process in new[] { _player, _server })
+			{
+				if (process != null && !process.HasExited) process.Kill(true);
+			}
+		}
+
+		[Fact]
+		public void NewUserTapsTheTitleAndRegisters()
+		{
+			Launch();
+			Assert.True(ScreenShows("tap /TopScene/_tapToStart"));
+			Send("tap /TopScene/_tapToStart");
+			Assert.True(WaitFor(_serverLog, "POST /api/pre_signup", 300));
+			Assert.Contains("\"uuid\":\"10000001\"", _serverLog.ToString());
+		}
+	}
+}
