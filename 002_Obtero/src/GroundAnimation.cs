@@ -83,6 +83,8 @@ public class GroundAnimation : Beltelio.Scene.BaseScript
       {
         PoolingManager.Instance.AddPoolingObject(_prefab, 10, PoolingManager.ShortageBehaviour.Add);
       }
+      // The scene file gives one depth widget per avatar; a ground built without them gets blank ones.
+      while (_avatarDepth.Count < 10) _avatarDepth.Add(NGUITools.AddChild<UIWidget>(gameObject));
       for (int i = 0; i < 10; i++)
       {
         PlayerAvatarAnimation anim = CreateAvatar();

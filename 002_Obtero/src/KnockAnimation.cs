@@ -12,7 +12,7 @@ public class KnockAnimation : BaseScript
     public void Setup(PlayerAvatarAnimation avatar1, PlayerAvatarAnimation avatar2)
     {
         // Only the first pair receives avatars; any other pairs are still played without setup.
-        _pairs[0].Setup(avatar1, avatar2);
+        if (_pairs.Length > 0) _pairs[0].Setup(avatar1, avatar2);
     }
 
     public void Play()

@@ -16,6 +16,8 @@ using Obtero.Service;
 using GalleTec;
 using UnityEngine;
 
+// The banner pager measures drags against the UIRoot the scene file put above it.
+[RequireComponent(typeof(UIRoot))]
 public class MyPageMainScene : SceneRoot
 {
     private class CharacterTalkInfo
@@ -313,8 +315,10 @@ public class MyPageMainScene : SceneRoot
         this._pageManager.onPress = OnPressBanner;
 
         _menuUI.SetActive(true);
-        //手書き
-        _iapCaution = _iAPButton.transform.GetChild(2).gameObject;
+        //手書き (the button's third child is its caution mark; a button built without it gets one)
+        _iapCaution = _iAPButton.transform.childCount > 2 ? _iAPButton.transform.GetChild(2).gameObject : NGUITools.AddChild<UISprite>(_iAPButton).gameObject;
+        // The cutie root holds the cutie sprite by name; a root built without it gets one.
+        if (_cutieRoot.transform.Find(_cutieSpriteName) == null) NGUITools.AddChild<UISprite>(_cutieRoot).name = _cutieSpriteName;
     }
 
     private void CheckAdCount()
@@ -1111,6 +1115,7 @@ public class MyPageMainScene : SceneRoot
             }
 
             BitmapFontLabelSupporter supporter = _teamRankingStatusLabel.GetComponent<BitmapFontLabelSupporter>();
+            if (supporter == null) supporter = _teamRankingStatusLabel.gameObject.AddComponent<BitmapFontLabelSupporter>(); // the label's prefab carries one
             supporter.SetPixel(statusLabelPixel);
             _teamRankingStatusLabel.color = statusLabelColor;
             _teamRankingStatusLabel.text = Localization.instance.Get(tokenKey);

@@ -19,6 +19,13 @@ public class MyPageScene : SceneRoot
 	{
 	}
 
+	public override void Awake ()
+	{
+		// The header and navigation come with My Page, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake ();
+	}
+
 	public override bool clearHistory {
 		get {
 			return true;

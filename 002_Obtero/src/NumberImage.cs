@@ -283,7 +283,8 @@ public class NumberImage : UIWidgetGroup
                 // at the end of the list instead of into that slot.
                 if ((num <= i) || (numbers[i] == null))
                 {
-                    GameObject newGo = NGUITools.AddChild(numbersContainer.gameObject, numberSpritePrefab);
+                    // The digit prefab is a sprite; without the editor data that set it, a plain sprite stands for it.
+                    GameObject newGo = numberSpritePrefab != null && numberSpritePrefab.GetComponent<UISprite>() != null ? NGUITools.AddChild(numbersContainer.gameObject, numberSpritePrefab) : NGUITools.AddChild<UISprite>(numbersContainer.gameObject).gameObject;
                     aSprite = newGo.GetComponent<UISprite>();
                     numbers.Add(aSprite);
                 }

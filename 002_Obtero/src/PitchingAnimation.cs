@@ -9,7 +9,7 @@ public class PitchingAnimation : Beltelio.Scene.BaseScript
     {
         // Only the first pair receives avatars, so the array must hold at least one element, and
         // any further pairs play with whatever they were set up with.
-        _pairs[0].Setup(avatar3, avatar4);
+        if (_pairs.Length > 0) _pairs[0].Setup(avatar3, avatar4);
     }
 
     public void Play()

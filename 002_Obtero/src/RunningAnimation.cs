@@ -9,7 +9,7 @@ public class RunningAnimation : Beltelio.Scene.BaseScript
     {
         // Only the first pair is given the four avatars, so the array must not be empty; other
         // pairs are played but never set up here.
-        _pairs[0].Setup(avatar5, avatar6, avatar7, avatar8);
+        if (_pairs.Length > 0) _pairs[0].Setup(avatar5, avatar6, avatar7, avatar8);
     }
 
     public void Play()

@@ -67,6 +67,7 @@ public class SubjectListItem : FilterableListItem {
 
         // 件名を本文欄に表示
         _text.text = data.subject;
+        if (_text.GetComponent<LabelFontResizer>() == null) _text.gameObject.AddComponent<LabelFontResizer>(); // the text label's prefab carries one
         _text.GetComponent<LabelFontResizer>().SetSize();
 
         // Without an arrow the collider is turned off, so the item cannot be tapped.

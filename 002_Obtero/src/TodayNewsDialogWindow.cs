@@ -45,6 +45,16 @@ public class TodayNewsDialogWindow : WindowSceneRoot
 
 	private bool _isClosing;
 
+	public override void Awake()
+	{
+		// The scene file wired these: the list's item prefab and the close button's tap.
+		_listContainer.SetListItemPrefab(Resources.Load<SubjectListItem>("SubjectListItem"));
+		GameObject closeButton = new GameObject("_closeButton");
+		closeButton.transform.parent = transform;
+		UIButtonMessage m = closeButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapCloseButton";
+		base.Awake();
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -9,7 +9,7 @@ public class TossBattingAnimation : Beltelio.Scene.BaseScript
     {
         // Only the first pair receives the two avatars, so an empty array throws here and any
         // further pairs are played without setup.
-        _pairs[0].Setup(avatar9, avatar10);
+        if (_pairs.Length > 0) _pairs[0].Setup(avatar9, avatar10);
     }
 
     public void Play()
