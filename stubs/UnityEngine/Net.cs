@@ -179,7 +179,7 @@ namespace UnityEngine
 			try { Directory.CreateDirectory(Path.GetDirectoryName(file)); File.WriteAllBytes(file, data); }
 			catch (IOException) { }
 		}
-		public static bool IsVersionCached(string url, int version) { return File.Exists(FileFor(url, version)); }
+		public static bool IsVersionCached(string url, int version) { return url != null && File.Exists(FileFor(url, version)); }
 		public static bool CleanCache()
 		{
 			try { if (Directory.Exists(Root)) Directory.Delete(Root, true); return true; }
