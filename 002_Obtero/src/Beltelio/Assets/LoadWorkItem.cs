@@ -5,6 +5,9 @@ using Beltelio;
 using Beltelio.Collections;
 using Beltelio.Util;
 
+// The pool of load jobs is set up by its activator, which ObjectPool finds through this attribute.
+[assembly: PoolActivator(typeof(Beltelio.Assets.LoadWorkItem.PoolActivator), typeof(Beltelio.Assets.LoadWorkItem))]
+
 namespace Beltelio.Assets {
     /// <summary>
     /// A pooled job that loads one asset bundle and optionally one asset from it, then reports the
