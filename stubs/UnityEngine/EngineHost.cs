@@ -48,14 +48,22 @@ namespace UnityEngine
 		// One frame: native messages, pending scene loads, Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, destroys, end of frame.
 		public static void Step(float deltaTime = 1f / 30f) { Engine.Step(deltaTime); }
 
+		// The object a tap is being delivered to (null between taps), for the UI plug-in's current touch.
+		public static GameObject Tapped { get; private set; }
+
 		// A tap: OnPress(true), OnPress(false) and OnClick sent to the object as messages.
 		public static void Tap(GameObject go)
 		{
 			if (go == null) throw new ArgumentNullException(nameof(go));
 			if (!go.activeInHierarchy) throw new InvalidOperationException("Tap on an inactive object: " + go.name);
-			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-			if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-			if (go) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			Tapped = go;
+			try
+			{
+				go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				if (go) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			}
+			finally { Tapped = null; }
 		}
 
 		// The Android back key: Input.GetKeyDown(KeyCode.Escape) is true during the next frame only.

@@ -1,4 +1,4 @@
-// Stand-in for NGUI (outside code that can't be had here): the cameras that take UI input and the touch being handled (none while no touch is being processed).
+// Stand-in for NGUI (outside code that can't be had here): the cameras that take UI input and the touch of the tap being delivered (none between taps).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,7 +20,20 @@ public class UICamera : MonoBehaviour
 
 	static readonly List<UICamera> list = new List<UICamera>();
 
-	public static MouseOrTouch currentTouch;
+	static MouseOrTouch s_touch;
+	static GameObject s_touched;
+
+	// The touch of the tap being delivered, at the last touch position on the first UI camera; null between taps.
+	public static MouseOrTouch currentTouch
+	{
+		get
+		{
+			if (EngineHost.Tapped == null) return null;
+			if (s_touched != EngineHost.Tapped) s_touch = new MouseOrTouch { pos = lastTouchPosition, pressedCam = mainCamera };
+			s_touched = EngineHost.Tapped;
+			return s_touch;
+		}
+	}
 	public static Camera currentCamera;
 	public static Vector2 lastTouchPosition = Vector2.zero;
 
