@@ -21,7 +21,7 @@ public class RegisterAvatarScene : SceneRoot
     public RegisterAvatarScene() { }
 
     public override void Awake() {
-        // The scene file listed the avatar view as the scene's slide object.
+        // The scene file listed its content as slide objects; the avatar view slides here.
         if (slideObjects.Length == 0) slideObjects = new SlideObject[] { avatarInfoMain.gameObject.AddComponent<SlideObject>() };
         base.Awake();
     }

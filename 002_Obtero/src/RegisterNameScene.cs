@@ -21,7 +21,7 @@ public class RegisterNameScene : SceneRoot
 
 	public override void Awake()
 	{
-		// The scene file listed the avatar view as the scene's slide object.
+		// The scene file listed its content as slide objects; the avatar view slides here.
 		if (slideObjects.Length == 0) slideObjects = new SlideObject[] { nameInfoMain.gameObject.AddComponent<SlideObject>() };
 		base.Awake();
 		// The scene file's name input carried an InputValidator.

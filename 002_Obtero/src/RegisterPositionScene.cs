@@ -42,7 +42,7 @@ public class RegisterPositionScene : SceneRoot
 
 	public override void Awake ()
 	{
-		// The scene file listed the avatar view as the scene's slide object.
+		// The scene file listed its content as slide objects; the avatar view slides here.
 		if (slideObjects.Length == 0) slideObjects = new SlideObject[] { _avatarDisplay.gameObject.AddComponent<SlideObject>() };
 		base.Awake();
 		// The scene file wired the two position buttons to these handlers.
