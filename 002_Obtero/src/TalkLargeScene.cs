@@ -116,11 +116,15 @@ public class TalkLargeScene : TalkSceneBase
 
     public override void Awake()
     {
+        // The scene file's talk object was a Talk (with its characters), not the field's bare TalkBase.
+        if (!(_talk is Talk)) { Talk talk = Instantiate(Resources.Load<Talk>("Talk"), _talk.transform.parent); talk.name = _talk.name; Destroy(_talk.gameObject); _talk = talk; }
         base.Awake();
 
         // Records the depth set in the scene, used whenever a Param gives no panelDepth.
         _originPanelDepth = _panel.depth;
 
+        // The scene file's button carried a ColorObject.
+        if (_button.GetComponent<ColorObject>() == null) _button.gameObject.AddComponent<ColorObject>();
         _buttonColorObject = _button.GetComponent<ColorObject>();
     }
 
