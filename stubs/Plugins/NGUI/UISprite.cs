@@ -42,15 +42,16 @@ public class UISprite : UIWidget
 
 	public Texture mainTexture { get { return mAtlas != null ? mAtlas.texture : null; } }
 
+	// Missing art: a sprite the atlas doesn't hold (or no atlas) is a blank one of that name.
 	public UISpriteData GetAtlasSprite()
 	{
-		return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
+		return (mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null) ?? new UISpriteData { name = mSpriteName };
 	}
 
 	// Takes the size the sprite has in its atlas, padding included.
 	public override void MakePixelPerfect()
 	{
-		UISpriteData sp = GetAtlasSprite();
+		UISpriteData sp = mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
 		if (sp == null) return;
 		width = sp.width + sp.paddingLeft + sp.paddingRight;
 		height = sp.height + sp.paddingTop + sp.paddingBottom;
