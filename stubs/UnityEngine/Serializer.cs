@@ -139,20 +139,29 @@ namespace UnityEngine
 		}
 
 		// Null serialized fields of a GameObject or Component type get a blank child named after the field carrying that component.
-		internal static void FillPlaceholders(Component holder, int levels)
+		internal static void FillPlaceholders(Component holder, int levels) { FillPlaceholders(holder, holder.m_gameObject, levels); }
+
+		// A [Serializable] class held in a field gets its placeholders under a blank child named after the field.
+		static void FillPlaceholders(object holder, GameObject host, int levels)
 		{
 			if (levels <= 0) return;
 			foreach (FieldInfo f in Fields(holder.GetType()))
 			{
 				Type t = f.FieldType;
-				if (!(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))) continue;
 				object cur = f.GetValue(holder);
+				if (cur != null && IsPlainClass(t) && levels > 1)
+				{
+					GameObject group = new GameObject(f.Name, true);
+					group.m_transform.SetParent(host.m_transform, false);
+					FillPlaceholders(cur, group, levels - 1);
+				}
+				if (!(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))) continue;
 				if (cur != null) continue;
 				Type make = t;
 				if (t.IsAbstract) make = t == typeof(Collider) ? typeof(BoxCollider) : t == typeof(Renderer) ? typeof(MeshRenderer) : null;
 				if (make == null || make.ContainsGenericParameters) continue;
 				GameObject child = new GameObject(f.Name, true);
-				child.m_transform.SetParent(holder.m_gameObject.m_transform, false);
+				child.m_transform.SetParent(host.m_transform, false);
 				if (t == typeof(GameObject)) { f.SetValue(holder, child); continue; }
 				Component c = make == typeof(Transform) ? child.m_transform : Engine.AddComponent(child, make, false);
 				if (c == null) continue;
