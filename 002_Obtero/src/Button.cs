@@ -6,6 +6,8 @@ using Beltelio.Scene;
 using Beltelio;
 using System;
 
+// The button prefabs carried the BoxCollider that takes the taps.
+[RequireComponent(typeof(BoxCollider))]
 public class Button : BaseScript
 {
 	public class CommonButtonSpriteName
