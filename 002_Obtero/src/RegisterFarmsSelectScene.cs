@@ -38,6 +38,18 @@ public class RegisterFarmsSelectScene : SceneRoot
 		return CommonScene.NaviType.Empty;
 	}
 
+	public override void Awake ()
+	{
+		base.Awake ();
+		// The scene file wired these taps; its decide button sat in the selection.
+		_farmButton.button.onClicked = OnTapFarmButton;
+		_commonButton.button.onClicked = OnTapCommonButton;
+		GameObject decide = new GameObject ("_decideButton");
+		decide.transform.parent = _selectionRoot.transform;
+		UIButtonMessage m = decide.AddComponent<UIButtonMessage> (); m.target = gameObject; m.functionName = "OnTapDecideButton";
+		m = _backButton.AddComponent<UIButtonMessage> (); m.target = gameObject; m.functionName = "OnTapBackButton";
+	}
+
 	public override void StartScene ()
 	{
 		base.StartScene ();
