@@ -29,6 +29,13 @@ public class RegisterBeginnerEnqueteItem : ListItemBase
 
     private RegisterBeginnerEnqueteItemParam _itemParam;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab wired its tap to OnClickButton.
+        UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnClickButton";
+    }
+
     public override void SetUp(ListItemParam listItemParam)
     {
         base.SetUp(listItemParam);

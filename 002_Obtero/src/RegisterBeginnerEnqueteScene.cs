@@ -32,6 +32,13 @@ public class RegisterBeginnerEnqueteScene : SceneRoot
     {
     }
 
+    public override void Awake()
+    {
+        // The scene file's list held a RegisterBeginnerEnqueteItem prefab.
+        _enqueteList.SetListItemPrefab(Resources.Load<RegisterBeginnerEnqueteItem>("RegisterBeginnerEnqueteItem"));
+        base.Awake();
+    }
+
     public override void Init()
     {
         _questionData = MasterDataManager.GetFarmQuestions(1);
