@@ -3,6 +3,8 @@ using UnityEngine;
 /// <summary>
 /// ListContainerに渡すアイテムの基本クラス
 /// </summary>
+// The list item prefabs carried the BoxCollider that takes the taps.
+[RequireComponent(typeof(BoxCollider))]
 public abstract class ListItemBase : SlideObject
 {
     /// <summary>
