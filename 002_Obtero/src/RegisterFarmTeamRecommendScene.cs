@@ -23,6 +23,13 @@ public class RegisterFarmTeamRecommendScene : SceneRoot
 		return CommonScene.NaviType.Empty;
 	}
 
+	public override void Awake ()
+	{
+		// The scene file's list held a TeamFarmListItem prefab.
+		_teamListContent.SetListItemPrefab (Resources.Load<TeamFarmListItem> ("TeamFarmListItem"));
+		base.Awake ();
+	}
+
 	public override void Init ()
 	{
 		base.Init ();
