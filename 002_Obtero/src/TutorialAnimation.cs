@@ -79,6 +79,18 @@ public class TutorialAnimation : BaseScript
 	public override void Awake()
 	{
 		base.Awake();
+		// The scene file held a text for each line and two closing texts, each with its colour.
+		if (_txtColors.Length == 0)
+		{
+			_txts = new TutorialTextAnimation[_txtList.Length];
+			_txtColors = new ColorObject[_txtList.Length + 2];
+			for (int i = 0; i < _txtColors.Length; i++)
+			{
+				TutorialTextAnimation txt = Instantiate(Resources.Load<TutorialTextAnimation>("TutorialTextAnimation"), transform);
+				_txtColors[i] = txt.gameObject.AddComponent<ColorObject>();
+				if (i < _txts.Length) _txts[i] = txt;
+			}
+		}
 		Setup();
 	}
 
