@@ -138,22 +138,26 @@ namespace UnityEngine
 			return null;
 		}
 
-		// Null serialized fields of a GameObject or Component type get a blank child named after the field carrying that component.
+		// Null serialized fields of a GameObject or Component type get a blank child named after the field carrying that component; of a ScriptableObject type, a blank asset.
 		internal static void FillPlaceholders(Component holder, int levels) { FillPlaceholders(holder, holder.m_gameObject, levels); }
 
-		// A [Serializable] class held in a field gets its placeholders under a blank child named after the field.
-		static void FillPlaceholders(object holder, GameObject host, int levels)
+		static void FillPlaceholders(object holder, GameObject go, int levels)
 		{
 			if (levels <= 0) return;
 			foreach (FieldInfo f in Fields(holder.GetType()))
 			{
 				Type t = f.FieldType;
+				// Missing art or data assets (a ScriptableObject the prefab named) are blank ones of that type.
+				if (typeof(ScriptableObject).IsAssignableFrom(t) && !t.IsAbstract && f.GetValue(holder) == null) { f.SetValue(holder, Engine.CreateAsset(t, f.Name)); continue; }
 				object cur = f.GetValue(holder);
-				if (cur != null && IsPlainClass(t) && levels > 1)
+				// A serialized plain class's own object fields: blank children under one named after it.
+				if (IsPlainClass(t) && cur != null)
 				{
-					GameObject group = new GameObject(f.Name, true);
-					group.m_transform.SetParent(host.m_transform, false);
-					FillPlaceholders(cur, group, levels - 1);
+					GameObject sub = new GameObject(f.Name, true);
+					sub.m_transform.SetParent(go.m_transform, false);
+					FillPlaceholders(cur, sub, levels - 1);
+					if (sub.m_transform.childCount == 0) Engine.DestroyImmediate(sub);
+					continue;
 				}
 				if (!(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))) continue;
 				if (cur != null) continue;
@@ -161,7 +165,7 @@ namespace UnityEngine
 				if (t.IsAbstract) make = t == typeof(Collider) ? typeof(BoxCollider) : t == typeof(Renderer) ? typeof(MeshRenderer) : null;
 				if (make == null || make.ContainsGenericParameters) continue;
 				GameObject child = new GameObject(f.Name, true);
-				child.m_transform.SetParent(host.m_transform, false);
+				child.m_transform.SetParent(go.m_transform, false);
 				if (t == typeof(GameObject)) { f.SetValue(holder, child); continue; }
 				Component c = make == typeof(Transform) ? child.m_transform : Engine.AddComponent(child, make, false);
 				if (c == null) continue;
