@@ -6,7 +6,7 @@ using Beltelio.Scene;
 using Beltelio;
 using System;
 
-// The button prefabs carried the BoxCollider that takes the taps.
+// The button prefabs carried a BoxCollider that receives the taps and that IsEnabled switches.
 [RequireComponent(typeof(BoxCollider))]
 public class Button : BaseScript
 {

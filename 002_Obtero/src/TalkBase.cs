@@ -7,8 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-// The talk prefabs carried a BoxCollider that isTalking switches.
-[RequireComponent(typeof(BoxCollider))]
 public class TalkBase : BaseScript {
 	public delegate void TalkStartDelegate();
 	public delegate void TalkCompleteDelegate();
