@@ -79,7 +79,9 @@ namespace Player
 				if (target == null || !target.activeInHierarchy) {
 					Console.WriteLine("no active object at " + (parts.Length > 1 ? parts[1] : ""));
 				} else if (parts[0] == "tap") {
-					EngineHost.Tap(target);
+					// A switched-off collider takes no taps.
+					if (target.GetComponent<Collider>() != null && !target.GetComponent<Collider>().enabled) Console.WriteLine("not tappable now: " + parts[1]);
+					else EngineHost.Tap(target);
 				} else {
 					UIInput input = target.GetComponent<UIInput>();
 					if (input == null) {
@@ -97,7 +99,7 @@ namespace Player
 			return true;
 		}
 
-		// The active labels' texts and the tappable objects (a collider, a button or an input), with their paths.
+		// The active labels' texts and the tappable objects (an enabled collider, a button or an input), with their paths.
 		static string Screen()
 		{
 			var sb = new StringBuilder();
@@ -110,7 +112,7 @@ namespace Player
 				if (!go.activeInHierarchy) continue;
 				if (go.GetComponent<UIInput>() != null) {
 					sb.AppendLine("input " + PathOf(go.transform));
-				} else if (go.GetComponent<Collider>() != null || go.GetComponent<UIButton>() != null || go.GetComponent<UIButtonMessage>() != null) {
+				} else if ((go.GetComponent<Collider>() != null && go.GetComponent<Collider>().enabled) || go.GetComponent<UIButton>() != null || go.GetComponent<UIButtonMessage>() != null) {
 					sb.AppendLine("tap " + PathOf(go.transform));
 				}
 			}
