@@ -98,14 +98,55 @@ namespace Obtero.Tests
 			}
 		}
 
+		/// <summary>Waits until the screen offers the tap, lets it settle a second, then taps it.</summary>
+		void TapWhenShown(string path, int seconds = 60)
+		{
+			Assert.True(ScreenShows("tap " + path, seconds), "never tappable: " + path);
+			Send("frames 30");
+			Send("tap " + path);
+		}
+
 		[Fact]
-		public void NewUserTapsTheTitleAndRegisters()
+		public void NewUserRegistersChoosesATeamAndReachesMyPage()
 		{
 			Launch();
-			Assert.True(ScreenShows("tap /TopScene/_tapToStart"));
-			Send("tap /TopScene/_tapToStart");
+			TapWhenShown("/TopScene/_tapToStart");
 			Assert.True(WaitFor(_serverLog, "POST /api/pre_signup", 300));
-			Assert.Contains("\"uuid\":\"10000001\"", _serverLog.ToString());
+
+			TapWhenShown("/TalkLargeScene/_button/button");
+			TapWhenShown("/RegisterAvatarScene/avatarSelector/_avatarContainer/_avatarSelectorPrefab(Clone)1");
+			TapWhenShown("/RegisterScene/_okButton/button");
+			TapWhenShown("/RegisterPositionScene/_pitcherButton");
+			TapWhenShown("/RegisterScene/_okButton/button");
+
+			// The name screen refuses OK while the name is empty.
+			Assert.True(ScreenShows("input /RegisterNameScene/_nameInput"));
+			Send("frames 30");
+			Send("tap /RegisterScene/_okButton/button");
+			Assert.True(WaitFor(_screen, "not tappable now: /RegisterScene/_okButton/button", 50));
+			Send("type /RegisterNameScene/_nameInput 山田太郎");
+			TapWhenShown("/RegisterScene/_okButton/button");
+			Assert.True(ScreenShows("/RegisterAvatarConfirmScene/"));
+			TapWhenShown("/RegisterScene/_okButton/button");
+			Assert.True(WaitFor(_serverLog, "POST /api/signup", 300));
+			Assert.Contains("\"user_name\":\"山田太郎\"", _serverLog.ToString());
+
+			TapWhenShown("/TalkLargeScene/_talk");
+			TapWhenShown("/RegisterFarmsSelectScene/_selectionRoot/_decideButton");
+			TapWhenShown("/TalkLargeScene/_button/button");
+			TapWhenShown("/RegisterBeginnerEnqueteScene/_enqueteList/itemContainerTable/RegisterBeginnerEnqueteItem00000000");
+			Send("frames 60");
+			TapWhenShown("/RegisterBeginnerEnqueteScene/_enqueteList/itemContainerTable/RegisterBeginnerEnqueteItem00000000");
+			TapWhenShown("/TalkLargeScene/_button/button");
+			TapWhenShown("/RegisterFarmTeamRecommendScene/_teamListContent/itemContainerTable/TeamFarmListItem00000000");
+			TapWhenShown("/TalkLargeScene/_button/button");
+			Assert.True(WaitFor(_serverLog, "POST /api/join_first_team_as_farm", 300));
+			TapWhenShown("/TalkLargeScene/_button/button");
+
+			// After the first tutorial's demo game the title sends the user to My Page, which shows the mypage reply.
+			string team = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(TestEngine.RepoRoot, "stubs", "GameServer", "data", "mypage.json")))["team"]["name"].ToString();
+			Assert.True(ScreenShows("label /MyPageMainScene/_teamName: " + team, 180));
+			Assert.Contains("GET /api/mypage", _serverLog.ToString());
 		}
 	}
 }
