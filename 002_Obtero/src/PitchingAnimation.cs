@@ -7,8 +7,8 @@ public class PitchingAnimation : Beltelio.Scene.BaseScript
 
     public void Setup(PlayerAvatarAnimation avatar3, PlayerAvatarAnimation avatar4)
     {
-        // Only the first pair receives avatars, so the array must hold at least one element, and
-        // any further pairs play with whatever they were set up with.
+        // Only the first pair, when there is one, receives avatars, and any further pairs play with
+        // whatever they were set up with.
         if (_pairs.Length > 0) _pairs[0].Setup(avatar3, avatar4);
     }
 

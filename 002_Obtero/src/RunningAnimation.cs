@@ -7,8 +7,8 @@ public class RunningAnimation : Beltelio.Scene.BaseScript
 
     public void Setup(PlayerAvatarAnimation avatar5, PlayerAvatarAnimation avatar6, PlayerAvatarAnimation avatar7, PlayerAvatarAnimation avatar8)
     {
-        // Only the first pair is given the four avatars, so the array must not be empty; other
-        // pairs are played but never set up here.
+        // Only the first pair, when there is one, is given the four avatars; other pairs are played
+        // but never set up here.
         if (_pairs.Length > 0) _pairs[0].Setup(avatar5, avatar6, avatar7, avatar8);
     }
 

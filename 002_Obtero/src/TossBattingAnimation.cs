@@ -7,8 +7,8 @@ public class TossBattingAnimation : Beltelio.Scene.BaseScript
 
     public void Setup(PlayerAvatarAnimation avatar9, PlayerAvatarAnimation avatar10)
     {
-        // Only the first pair receives the two avatars, so an empty array throws here and any
-        // further pairs are played without setup.
+        // Only the first pair, when there is one, receives the two avatars, and any further pairs
+        // are played without setup.
         if (_pairs.Length > 0) _pairs[0].Setup(avatar9, avatar10);
     }
 
