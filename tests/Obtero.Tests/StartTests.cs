@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -22,10 +20,7 @@ namespace Obtero.Tests
 		/// <summary>Starts the server stand-in on a free port (its worlds pointed there) and the player with Redirect.csv naming it.</summary>
 		void Launch()
 		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
+			int port = TestEngine.FreePort();
 			string serverData = Path.Combine(_data, "server");
 			foreach (string file in Directory.GetFiles(Path.Combine(TestEngine.RepoRoot, "stubs", "GameServer", "data"), "*", SearchOption.AllDirectories))
 			{

@@ -56,6 +56,16 @@ namespace Obtero.Tests
 			return condition();
 		}
 
+		/// <summary>A loopback port that nothing listens on.</summary>
+		public static int FreePort()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return port;
+		}
+
 		static string FindRepoRoot()
 		{
 			var dir = new DirectoryInfo(AppContext.BaseDirectory);
@@ -87,11 +97,7 @@ namespace Obtero.Tests
 
 		public TestServer()
 		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			Url = "http://127.0.0.1:" + port + "/";
+			Url = "http://127.0.0.1:" + TestEngine.FreePort() + "/";
 			_listener.Prefixes.Add(Url);
 			_listener.Start();
 			new Thread(Serve) { IsBackground = true }.Start();
