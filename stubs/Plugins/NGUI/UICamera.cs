@@ -22,15 +22,17 @@ public class UICamera : MonoBehaviour
 
 	static MouseOrTouch s_touch;
 	static GameObject s_touched;
+	static int s_touchFrame;
 
-	// The touch of the tap being delivered, at the last touch position on the first UI camera; null between taps.
+	// The touch of the tap being delivered (a new one each tap), at the last touch position on the first UI camera; null between taps.
 	public static MouseOrTouch currentTouch
 	{
 		get
 		{
 			if (EngineHost.Tapped == null) return null;
-			if (s_touched != EngineHost.Tapped) s_touch = new MouseOrTouch { pos = lastTouchPosition, pressedCam = mainCamera };
+			if (s_touched != EngineHost.Tapped || s_touchFrame != Time.frameCount) s_touch = new MouseOrTouch { pos = lastTouchPosition, pressedCam = mainCamera };
 			s_touched = EngineHost.Tapped;
+			s_touchFrame = Time.frameCount;
 			return s_touch;
 		}
 	}
