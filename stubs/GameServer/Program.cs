@@ -1,5 +1,7 @@
 // Stand-in for the game's server (can't be had here): answers /api/<path> with data/<path>.json in the
 // envelope the client parses, serves the other files under data/ as they are, 404 otherwise; 127.0.0.1 only.
+// While the member's story is on (--member, or from a join_first_team* reply until a signup), data/member/<path>.json
+// answers instead of data/<path>.json where it exists.
 using System;
 using System.IO;
 using System.Net;
@@ -9,8 +11,11 @@ namespace GameServer
 {
 	public static class Program
 	{
+		static bool member;
+
 		public static int Main(string[] args)
 		{
+			member = Array.IndexOf(args, "--member") >= 0;
 			int port = 8080;
 			string data = Path.Combine(AppContext.BaseDirectory, "data");
 			for (int i = 0; i + 1 < args.Length; i++) {
@@ -44,7 +49,11 @@ namespace GameServer
 			Console.WriteLine(request.HttpMethod + " /" + path + " " + request.Url.Query.TrimStart('?') + " " + body);
 
 			bool api = path.StartsWith("api/");
+			if (path == "api/signup") member = false;
 			string file = Path.GetFullPath(Path.Combine(data, api ? path.Substring(4) + ".json" : path));
+			string memberFile = Path.GetFullPath(Path.Combine(data, "member", path.Length > 4 ? path.Substring(4) + ".json" : ""));
+			if (api && member && File.Exists(memberFile)) file = memberFile;
+			if (path.StartsWith("api/join_first_team")) member = true;
 			bool inside = file.StartsWith(Path.GetFullPath(data) + Path.DirectorySeparatorChar);
 			byte[] answer = null;
 			if (inside && api && File.Exists(file)) {

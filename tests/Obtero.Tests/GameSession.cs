@@ -1,0 +1,118 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace Obtero.Tests
+{
+	/// <summary>The start as the README runs it: the server stand-in and the player, driven by the player's commands.</summary>
+	public sealed class GameSession : IDisposable
+	{
+		static readonly string Build = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+		static readonly string DataRoot = Path.Combine(TestEngine.RepoRoot, "stubs", "GameServer", "data");
+		readonly string _data = Path.Combine(Path.GetTempPath(), "obtero-start-" + Guid.NewGuid().ToString("N"));
+		public readonly StringBuilder ServerLog = new StringBuilder();
+		public readonly StringBuilder Output = new StringBuilder();
+		Process _server;
+		Process _player;
+
+		/// <summary>The server data file at data/path, as the server stand-in serves it.</summary>
+		public static Newtonsoft.Json.Linq.JObject Data(string path)
+		{
+			return Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(DataRoot, path)));
+		}
+
+		/// <summary>Starts the server stand-in on a free port (its worlds pointed there) and the player with Redirect.csv naming it.
+		/// A member starts logged in (the token that signup gave is saved) on the server's member story; edit may change the copied data files.</summary>
+		public void Launch(bool member = false, Action<string> edit = null)
+		{
+			int port = TestEngine.FreePort();
+			string serverData = Path.Combine(_data, "server");
+			foreach (string file in Directory.GetFiles(DataRoot, "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(serverData, Path.GetRelativePath(DataRoot, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.WriteAllText(copy, File.ReadAllText(file).Replace("127.0.0.1:8080", "127.0.0.1:" + port));
+			}
+			edit?.Invoke(serverData);
+			Directory.CreateDirectory(Path.Combine(_data, "persistent"));
+			File.WriteAllText(Path.Combine(_data, "persistent", "Redirect.csv"), "platform,bundleVersion,bundleCheck,host\nAndriod,1.0.0,0,http://127.0.0.1:" + port + "/\n");
+			if (member)
+			{
+				File.WriteAllText(Path.Combine(_data, "persistent", "PlayerPrefs.txt"), "s\tkwt_token\t" + Data("signup.json")["token"] + "\n");
+			}
+
+			_server = Run("stubs/GameServer/bin/" + Build + "/net10.0/GameServer.dll", "--port " + port + " --data \"" + serverData + "\"" + (member ? " --member" : ""), ServerLog);
+			Assert.True(WaitFor(ServerLog, "listening", 100));
+			_player = Run("player/bin/" + Build + "/net10.0/player.dll", "--data \"" + _data + "\"", Output);
+		}
+
+		Process Run(string dll, string arguments, StringBuilder output)
+		{
+			var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(TestEngine.RepoRoot, dll) + "\" " + arguments)
+			{
+				RedirectStandardInput = true,
+				RedirectStandardOutput = true,
+				UseShellExecute = false,
+			};
+			var process = new Process { StartInfo = info };
+			process.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+			process.Start();
+			process.BeginOutputReadLine();
+			return process;
+		}
+
+		public void Send(string command)
+		{
+			_player.StandardInput.WriteLine(command);
+			_player.StandardInput.Flush();
+		}
+
+		/// <summary>Asks for the screen every half second until it shows the text.</summary>
+		public bool ScreenShows(string text, int seconds = 60)
+		{
+			for (int i = 0; i < seconds * 2; i++)
+			{
+				lock (Output) Output.Clear();
+				Send("screen");
+				if (WaitFor(Output, text, 5))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>Waits up to the tenths of a second until the output holds the text.</summary>
+		public static bool WaitFor(StringBuilder output, string text, int tenths = 300)
+		{
+			for (int i = 0; i < tenths; i++)
+			{
+				lock (output)
+				{
+					if (output.ToString().Contains(text)) return true;
+				}
+				Thread.Sleep(100);
+			}
+			return false;
+		}
+
+		/// <summary>Waits until the screen offers the tap, lets it settle a second, then taps it.</summary>
+		public void TapWhenShown(string path, int seconds = 60)
+		{
+			Assert.True(ScreenShows("tap " + path, seconds), "never tappable: " + path);
+			Send("frames 30");
+			Send("tap " + path);
+		}
+
+		public void Dispose()
+		{
+			foreach (Process process in new[] { _player, _server })
+			{
+				if (process != null && !process.HasExited) process.Kill(true);
+			}
+		}
+	}
+}
