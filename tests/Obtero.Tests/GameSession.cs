@@ -15,6 +15,8 @@ namespace Obtero.Tests
 		readonly string _data = Path.Combine(Path.GetTempPath(), "obtero-start-" + Guid.NewGuid().ToString("N"));
 		public readonly StringBuilder ServerLog = new StringBuilder();
 		public readonly StringBuilder Output = new StringBuilder();
+		/// <summary>All the player printed, never cleared: a path's exceptions show here.</summary>
+		public readonly StringBuilder Log = new StringBuilder();
 		Process _server;
 		Process _player;
 
@@ -58,7 +60,10 @@ namespace Obtero.Tests
 				UseShellExecute = false,
 			};
 			var process = new Process { StartInfo = info };
-			process.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+			process.OutputDataReceived += (sender, e) => {
+				lock (output) output.AppendLine(e.Data);
+				if (output == Output) lock (Log) Log.AppendLine(e.Data);
+			};
 			process.Start();
 			process.BeginOutputReadLine();
 			return process;
