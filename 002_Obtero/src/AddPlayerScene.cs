@@ -30,6 +30,8 @@ public class AddPlayerScene : SceneRoot
 
 	public override void Awake()
 	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
 		
 		_akaneMessage.text = Localization.instance.Get("add_player_select_position_message");

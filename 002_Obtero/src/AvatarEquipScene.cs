@@ -98,6 +98,8 @@ public class AvatarEquipScene : EquipSceneBase
 
 	public override void Awake()
 	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
 	}
 

@@ -11,6 +11,13 @@ public class BonusListScene : SceneRoot
 {
     #region 内部クラス
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     /// <summary>
     /// 閉じられた時のコールバック
     /// </summary>

@@ -202,6 +202,8 @@ public class CabinetScene : SceneRoot
     /// </summary>
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         base.Awake();
 
         // The sort settings are loaded per item type, and later code indexes this dictionary by

@@ -70,6 +70,13 @@ public class CharaListScene : SceneRoot
         get { return BgmId.Common; }
     }
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override SpriteNameUtil.ColorType GetSystemMessageDialogColor()
     {
         return SpriteNameUtil.ColorType.Blue;

@@ -73,6 +73,13 @@ public class CollectionFriendWishlistScene : SceneRoot
 
 	private bool _isFromGrantMail;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override string GetHeader()
 	{
 		return Localization.instance.Get("header_collection_friend_wishlist");

@@ -15,6 +15,13 @@ using Obtero.Service;
 /// </summary>
 public class CollectionMedalExchangeScene : SceneRoot
 {
+    public override void Awake()
+    {
+        // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+        base.Awake();
+    }
+
     private delegate void OnComplete();
 
     [SerializeField]

@@ -11,6 +11,13 @@ using Obtero.Models.State;
 using Obtero.Service;
 public class CollectionMyItemScene : SceneRoot
 {
+	public override void Awake ()
+	{
+		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+		base.Awake ();
+	}
+
 	private delegate void OnComplete();
 	private const float _requestGuideShowProbability = 0.5f;
 

@@ -18,6 +18,13 @@ public class CollectionTopScene : SceneRoot
 	private CharacterSerifScene _characterSerif;
 	public Action onGlobalBack;
 	
+	public override void Awake ()
+	{
+		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+		base.Awake ();
+	}
+
 	public override string GetHeader()
 	{
 		return Localization.instance.Get("header_collection_top");

@@ -13,6 +13,13 @@ public class CommonSerialCampaignAssetBundleViewScene : SceneRoot
 	private GameObject _view;
 	private int _commonSerialCampaignId;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);

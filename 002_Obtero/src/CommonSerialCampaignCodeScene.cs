@@ -15,6 +15,13 @@ public class CommonSerialCampaignCodeScene : SceneRoot
     private const int _placeHolderFontSize = 24;
     private const int _inputTextFontSize = 30;
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override void Init()
     {
         base.Init();

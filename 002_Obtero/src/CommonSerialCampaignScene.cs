@@ -11,6 +11,13 @@ public class CommonSerialCampaignScene : SceneRoot
     [SerializeField]
     private ListContainer _commonSerialCampaignList;
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override void InitAsync(System.Action onComplete)
     {
 

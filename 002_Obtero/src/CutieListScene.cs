@@ -46,6 +46,13 @@ public class CutieListScene : SceneRoot
     public static readonly int tap_story_id = 40000;
     public static readonly int select_story_id = 41000;
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     /// <summary>
     /// Scene setup finishes only after the atlas bundle loads; on failure the error is reported and
     /// base init still runs so the scene transition completes.

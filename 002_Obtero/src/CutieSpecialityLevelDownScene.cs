@@ -54,6 +54,13 @@ public class CutieSpecialityLevelDownScene : SceneRoot {
   private static readonly string explanationTitle = "explanation_board_cutie_speciality_level_down_title";
   private static readonly string explanationName = "speciality_level_down";
 
+  public override void Awake()
+  {
+    // The header, navigation and footer come with this scene, as its scene file named them.
+    relativeScenes = new string[] { "CommonScene" };
+    base.Awake();
+  }
+
   public override void Init() {
     base.Init();
     // ヘルプ

@@ -107,6 +107,13 @@ public class CutieTopScene : SceneRoot
         set { _isInTutorial = value; }
     }
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override void Init()
     {
         base.Init();

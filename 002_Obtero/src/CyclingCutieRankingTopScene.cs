@@ -48,6 +48,13 @@ public class CyclingCutieRankingTopScene : SceneRoot
 
 	private EventCutieUserRankingEmblemData _ownRank;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);

@@ -14,6 +14,13 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class EasyCompositionItemSelectScene : SceneRoot
 {
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     private delegate void CompleteDelegate();
 
 	private static readonly Vector3 _filterPosition = new Vector3(0,0,0);

@@ -124,6 +124,8 @@ public class EquipScene : EquipSceneBase
 
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         base.Awake();
         _listScrollView = _itemListContainer.GetComponent<UIScrollView>();
         _currentGameItemSorts = GameItemListSettingInfo.LoadSettingDict(_sortSaveKey, MyUserData.Instance.mainPlayer.fieldingPositionType);

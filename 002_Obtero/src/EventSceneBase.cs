@@ -21,6 +21,13 @@ public abstract class EventSceneBase : SceneRoot {
         }
     }
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     protected EventLargeData GetEventData()
     {
         return MasterDataManager.GetEvent(_eventId);

@@ -82,6 +82,13 @@ public class FriendScene : SceneRoot
     private int _currentFriendNum;              // 今いる友達数
     private int _friendLimit;                   // 友達リストの上限数
     
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override void Init()
     {
         base.Init();

@@ -12,6 +12,13 @@ public class FriendshipEpisodeListScene : SceneRoot
 
 	private string _theme;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	/// <summary>
 	/// Accepts either the theme object itself or a theme id; anything else, or an unknown id, logs
 	/// an error and cancels loading.

@@ -17,6 +17,13 @@ public class FriendshipEpisodeScene : LoadXMLViewerSceneBase
 	private FriendshipEpisodeData _prevData;
 	private FriendshipEpisodeData _nextData;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	/// <summary>
 	/// Fetches the story body by episode id. On failure, error handling is deferred into _onError
 	/// and the task still finishes, with an error status and an empty body.

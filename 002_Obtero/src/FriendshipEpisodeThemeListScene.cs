@@ -10,6 +10,13 @@ public class FriendshipEpisodeThemeListScene : SceneRoot
 
 	[SerializeField] private ListContainer _listContainer;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override void Init()
 	{
 		base.Init();

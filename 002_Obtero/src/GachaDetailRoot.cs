@@ -162,6 +162,13 @@ public class GachaDetailScene : SceneRoot
 
 	private Obtero.Const.FieldingPositionType _fieldingPositionType;
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override void InitWithParam(object sceneParam)
     {
         base.InitWithParam(sceneParam);

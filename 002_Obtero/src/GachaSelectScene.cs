@@ -71,6 +71,13 @@ public class GachaSelectScene : SceneRoot
         public Transform[] positions;
     }
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public delegate void OnWaitLoadComplete();
 
     public override BgmId bgmId

@@ -82,6 +82,13 @@ public class GachaTopScene : SceneRoot
 		get { return BgmId.Common; }
 	}
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override string GetHeader()
 	{
 		return _headerTitle;

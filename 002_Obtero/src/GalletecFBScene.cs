@@ -45,6 +45,8 @@ public class GalletecFBScene : SceneRoot
 
 	public override void Awake()
 	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
 		GalletecFb.Instance.ISFblogin = false;
 		base.Awake();
 	}

@@ -15,6 +15,13 @@ public class GameArchiveScene : SceneRoot
 
 	#region override CommonScene
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override string GetHeader()
 	{
 		return Localization.instance.Get("header_game_archive");

@@ -34,6 +34,13 @@ public class GameHistoryScene : SceneRoot
 	private DateTime _selectDate = DateTime.Now;
 	private bool _isTransition;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override CommonScene.HeaderType GetHeaderType()
 	{
 		return CommonScene.HeaderType.Title;

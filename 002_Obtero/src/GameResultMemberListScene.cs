@@ -42,6 +42,13 @@ public class GameResultMemberListScene : SceneRoot
 
     private string[] _teamNames = new string[2];
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override CommonScene.HeaderType GetHeaderType()
     {
         return CommonScene.HeaderType.Title;

@@ -66,6 +66,8 @@ public class GameResultProgressScene : SceneRoot {
 	}
 
 	public override void Awake() {
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
 	}
 

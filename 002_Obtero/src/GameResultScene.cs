@@ -150,6 +150,8 @@ public class GameResultScene : SceneRoot {
 
 	public override void Awake ()
 	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
 		base.Awake ();
 	}
 

@@ -175,6 +175,13 @@ public class GameScheduleScene : SceneRoot {
     }
 
     #region Events
+    public override void Awake()
+    {
+        // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+        base.Awake();
+    }
+
     /// <summary>
     /// base.InitAsync runs on both success and error so the scene never stalls. On error the
     /// schedule UI is left as it was set up in the editor.

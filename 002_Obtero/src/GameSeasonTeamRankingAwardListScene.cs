@@ -44,6 +44,13 @@ public class GameSeasonTeamRankingAwardListScene : SceneRoot {
 	#endregion
 
 	#region Event
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override CommonScene.HeaderType GetHeaderType()
 	{
 		return CommonScene.HeaderType.Title;

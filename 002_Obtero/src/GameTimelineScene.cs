@@ -51,6 +51,13 @@ public class GameTimelineScene : SceneRoot
         private set;
     }
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     /// <summary>
     /// True while the game header is still tweening.
     /// </summary>

@@ -31,6 +31,13 @@ public class GameWaveBattleResultScene : SceneRoot
 
 	private GameState.GameDetailData _current;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	protected override CommonScene.NaviType GetNaviType()
 	{
 		return CommonScene.NaviType.OnlyBack;

@@ -82,6 +82,8 @@ public class GameYellBattleResultScene : SceneRoot
 
 	public override void Awake()
 	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
 		_avatarDictionary = new Dictionary<long, PlayerAvatarAnimationData>();
 	}

@@ -13,6 +13,13 @@ public class GiftBoxScene : SceneRoot
 	 * 型定義
 	 *******************************************************************/
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	// プレゼントリストを取得した結果を受け取るコールバック
 	private delegate void OnCompleteGetList(bool success);
 	

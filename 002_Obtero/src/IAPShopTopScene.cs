@@ -17,6 +17,13 @@ public class IAPShopTopScene : SceneRoot
 	[SerializeField]
 	private ListContainer _shopList;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override void InitAsync(System.Action onComplete)
 	{
 		// The list and the statuses are fetched afresh; either failing still opens the scene.

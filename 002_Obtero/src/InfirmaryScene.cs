@@ -113,6 +113,8 @@ public class InfirmaryScene : SceneRoot
 
 		public override void Awake()
 		{
+				// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+				relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
 				base.Awake();
 				_motion = gameObject.GetComponent<MotionObject>();
 		}

@@ -11,6 +11,13 @@ using static Obtero.Const;
 
 public class InterleagueGameHistoryScene : SceneRoot
 {
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public delegate void UpdateListCallback();
 
 	[SerializeField]

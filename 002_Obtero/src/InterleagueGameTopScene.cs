@@ -57,6 +57,13 @@ public class InterleagueGameTopScene : TransitionSceneRoot
 		}
 	}
 
+	public override void Awake()
+	{
+		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+		base.Awake();
+	}
+
 	public override CommonScene.HeaderType GetHeaderType()
 	{
 		return CommonScene.HeaderType.Title;

@@ -102,6 +102,8 @@ public class InvitationScene : SceneRoot
 		/// </summary>
 		public override void Awake()
 		{
+				// The header, navigation and footer come with this scene, as its scene file named them.
+				relativeScenes = new string[] { "CommonScene" };
 				base.Awake();
 
 				_reviewButtonRoot.gameObject.SetActive(true);

@@ -143,6 +143,8 @@ public class ItemListSceneBase : SceneRoot, IDisplayCoinAndGoldScene {
 	private delegate int SortDelegate(OtherItemListItem.Param a, OtherItemListItem.Param b, Const.SortOrder order);
 
 	public override void Awake() {
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
 		// A clone, so changes made through OnSelectSort never alter _defaultSort.
 		_currentSort = _defaultSort.Clone();

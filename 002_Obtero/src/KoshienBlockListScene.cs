@@ -21,6 +21,13 @@ public class KoshienBlockListScene : SceneRoot
 
 	private KoshienData _koshienData;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	protected override CommonScene.NaviType GetNaviType ()
 	{
 		return CommonScene.NaviType.Empty;

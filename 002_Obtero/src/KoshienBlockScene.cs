@@ -43,6 +43,13 @@ public class KoshienBlockScene : TransitionSceneRoot
 	private int _currentLeague;
 	private int _currentSection;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	protected override CommonScene.NaviType GetNaviType ()
 	{
 		return CommonScene.NaviType.NaviWithBack;

@@ -36,6 +36,13 @@ public class KoshienHistoryScene : SceneRoot
 
 	KoshienData _historyData;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	/// <summary>
 	/// An int param starts a new KoshienData for that season in the user's own league; a string
 	/// param fills it through InitWithString. Any other param leaves _historyData as it was, and

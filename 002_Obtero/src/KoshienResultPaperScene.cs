@@ -24,6 +24,13 @@ public class KoshienResultPaperScene : SceneRoot
 	private	bool _isShowBackButton = false;
 	string		newspaperName = string.Empty;
 	
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override List<Type> GetLinkedScenes()
 	{
 		List<Type> returns =  base.GetLinkedScenes();

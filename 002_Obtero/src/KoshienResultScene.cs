@@ -32,6 +32,13 @@ public class KoshienResultScene : SceneRoot
     // display timeline button
     bool isShowTimeline = true;
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     protected override CommonScene.NaviType GetNaviType() {
         return CommonScene.NaviType.NaviWithBack;
     }

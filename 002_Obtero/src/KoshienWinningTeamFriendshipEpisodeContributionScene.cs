@@ -9,6 +9,13 @@ using Obtero.Service;
 /// </summary>
 public class KoshienWinningTeamFriendshipEpisodeContributionScene : SceneRoot 
 {
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override string GetHeader() {
         return Localization.instance.Get("header_koshien_winning_team_friendship_episode_contribution");
     }

@@ -27,6 +27,13 @@ public class KoshienWinningTeamFriendshipEpisodeListScene : SceneRoot
     private List<List<KoshienWinningTeamFriendshipEpisodeData>> _pageData =
         new List<List<KoshienWinningTeamFriendshipEpisodeData>>();
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override void Init()
     {
         // Subscribed here and unsubscribed in Format, so a reused scene never holds two handlers.

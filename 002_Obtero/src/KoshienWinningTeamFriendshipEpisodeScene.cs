@@ -20,6 +20,13 @@ public class KoshienWinningTeamFriendshipEpisodeScene : LoadXMLViewerSceneBase
     private KoshienWinningTeamFriendshipEpisodeData _prevData;
     private KoshienWinningTeamFriendshipEpisodeData _nextData;
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     protected override Task<string>.OnStartTaskDelegate FetchXmlBody()
     {
         return (callbacks, lastResult) =>

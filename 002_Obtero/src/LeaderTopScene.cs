@@ -35,6 +35,8 @@ public class LeaderTopScene : SceneRoot
     }
     public override void Awake()
     {
+        // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
 
         // Keeps the editor position so an admin view can put the button back after a non-admin

@@ -30,6 +30,13 @@ public class LeagueChangeScene : SceneRoot
         }
     }
 
+    public override void Awake()
+    {
+        // The character's speech bar comes with this scene, as its scene file named it.
+        relativeScenes = new string[] { "CharacterSerifScene" };
+        base.Awake();
+    }
+
     public override void InitAsync(Action onComplete)
     {
         base.InitAsync(onComplete);

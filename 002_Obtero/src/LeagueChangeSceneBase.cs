@@ -10,6 +10,13 @@ public abstract class LeagueChangeSceneBase : SceneRoot
         }
     }
 
+    public override void Awake()
+    {
+        // The header, navigation and the steps' parent scene (with its speech bar) come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene", "LeagueChangeScene" };
+        base.Awake();
+    }
+
     protected override CommonScene.NaviType GetNaviType()
     {
         return CommonScene.NaviType.NaviWithBack;

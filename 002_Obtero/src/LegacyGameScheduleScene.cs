@@ -56,6 +56,13 @@ public class LegacyGameScheduleScene : SceneRoot
 	/// </summary>
 	public override BgmId bgmId { get { return BgmId.Common; } }
 
+	public override void Awake()
+	{
+		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+		base.Awake();
+	}
+
 	/// <summary>
 	///　ヘッダーの種類を返す.
 	/// </summary>

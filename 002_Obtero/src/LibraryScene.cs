@@ -28,6 +28,13 @@ public class LibraryScene : SceneRoot
         }
     }
 
+    public override void Awake()
+    {
+        // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+        base.Awake();
+    }
+
     public override string GetHeader()
     {
 		if(Obtero.Logic.ApplicationLogic.Instance.isAppleGuard){

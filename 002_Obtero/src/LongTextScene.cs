@@ -49,6 +49,13 @@ public class LongTextScene : SceneRoot
 
     Param _param;
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override SpriteNameUtil.ColorType GetSystemMessageDialogColor()
     {
         return ( _param != null ) ? _param.colorType : base.GetSystemMessageDialogColor();

@@ -17,6 +17,13 @@ public class MenuGoldInformationScene : SceneRoot
     [SerializeField]
     UILabel            _totalGoldLabel;
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override void InitAsync(System.Action onComplete)
     {
         MarketServiceGenerated.New().GoldInformation(true, (havingAmount, free, paid) =>

@@ -15,6 +15,13 @@ public class MenuPushSettingScene : SceneRoot
 
 	private MenuSubListScene				_menuSubScene;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override CommonScene.HeaderType			GetHeaderType ()
 	{
 		return CommonScene.HeaderType.Title;

@@ -132,6 +132,8 @@ public class MenuSubListScene : SceneRoot
     /// </summary>
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         _transferManager = new MenuSubListTransferManager(
             _transferButtonsTable,
             _passwordPublishWarning,

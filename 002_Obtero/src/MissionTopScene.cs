@@ -42,6 +42,13 @@ public class MissionTopScene : SceneRoot
 
     private CommonScene.NaviType _currentNaviType = CommonScene.NaviType.NaviWithBack;
 
+    public override void Awake ()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake ();
+    }
+
     public override void Init ()
     {
         base.Init ();

@@ -20,6 +20,13 @@ public class MonthlyWeatherReportScene : SceneRoot
 	private TweenPosition _chara;
 	private bool _charaTweened;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override void InitAsync(Action onComplete)
 	{
 		WeatherReportServiceGenerated.New().List(()=>{

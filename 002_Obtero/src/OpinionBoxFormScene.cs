@@ -90,6 +90,13 @@ public class OpinionBoxFormScene : SceneRoot
     private CacheData _cacheData;
     private bool _cacheEnabled;
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public static string CategoryToLabelText(Category category)
     {
         // The label key is built from the lower-cased enum name, e.g. Cutie gives

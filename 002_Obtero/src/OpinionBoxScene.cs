@@ -43,6 +43,8 @@ public class OpinionBoxScene : SceneRoot
 
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         base.Awake();
         // Starts unchecked each time, and Init then syncs the button state before listening for
         // changes.

@@ -72,6 +72,13 @@ public class OrderWishScene : SceneRoot {
 		get { return BgmId.Common; }
 	}
 
+	public override void Awake()
+	{
+		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+		base.Awake();
+	}
+
 	public override string GetHeader() {
 		return Localization.instance.Get("header_order_wish");
 	}

@@ -4,6 +4,13 @@ using Models = Obtero.Models.Data;
 
 public class OtherTeamScene : SceneRoot
 {
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);

@@ -43,6 +43,13 @@ public class PersonalScoreHistoryScene : SceneRoot {
 
     #region Override BaseScript
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override string GetHeader() {
         return Localization.instance.Get("header_personal_score_history");
     }

@@ -18,6 +18,13 @@ using UnityEngine;
     private long _playerId;
 
     #region Override BaseScript
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     protected override NaviType GetNaviType() {
         return NaviType.NaviWithBack;
     }

@@ -61,6 +61,8 @@ public class PlayerRankingScene : SceneRoot
     private bool _isJumperEnabled = false;
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         base.Awake();
         _ownRank.gameObject.SetActive(false);
         _ownRankUnit.text = _lastUpdateDate.text = _ownLeague.text = _ownBlock.text = string.Empty;

@@ -145,6 +145,8 @@ public class PracticeListScene : CanFadeSceneRoot
 
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         base.Awake();
         // Saved once so Remove can restore the cache type, and so CoExpandArea can return the
         // panel from its off-screen spot.

@@ -18,6 +18,13 @@ public class PracticeSelectScene : SceneRoot
 		Cutie
 	}
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public delegate void OnBackButtonClick();
 
 	public delegate void OnComplete();

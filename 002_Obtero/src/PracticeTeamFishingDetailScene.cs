@@ -88,6 +88,13 @@ public class PracticeTeamFishingDetailScene : CanFadeSceneRoot
 
     private FishingPracticeData _fishingPracticeData;
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     protected override CommonScene.NaviType GetNaviType()
     {
         return CommonScene.NaviType.NaviWithBack;

@@ -225,6 +225,13 @@ public class PracticeTeamMultiRaidDetailScene : CanFadeSceneRoot {
 	// MARK: ======================== 基本メソッド ========================
 	#region 基本メソッド
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	protected override CommonScene.NaviType GetNaviType() {
 		return CommonScene.NaviType.NaviWithBack;
 	}

@@ -42,6 +42,13 @@ public class ProfilePlayerScene : SceneRoot {
 
 	#region Update currentPlayer etc
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	/// <summary>
 	/// PlayerNormalData から、ProfilePlayerDetailPlayerData へのコンバートは必要な情報が足りていないため、
 	/// このコンバートはやめて、MyUserData 上にあるプレイヤーデータをマージする方法を取ることにしました。

@@ -46,6 +46,8 @@ public class SchoolGuideScene : SceneRoot
 
     public override void Awake()
     {
+        // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
 
         // The expel button's starting position is saved once, because the facilitator button is

@@ -60,6 +60,13 @@ public class SchoolScene : SceneRoot
 	パブリック関数
 	================================================================================*/
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override void InitAsync( System.Action onComplete )
 	{
 		// base.InitAsync is called on every path, success or failure, so onComplete always fires

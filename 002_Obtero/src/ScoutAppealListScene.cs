@@ -28,6 +28,13 @@ public class ScoutAppealListScene : SceneRoot
 #endregion
 
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override void InitAsync( System.Action onComplete )
 	{
 		var state = ScoutService.New().GetState();

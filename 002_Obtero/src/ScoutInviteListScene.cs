@@ -42,6 +42,8 @@ public class ScoutInviteListScene : SceneRoot
 
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         base.Awake();
         _currentSort = _defaultSort.Clone();
     }

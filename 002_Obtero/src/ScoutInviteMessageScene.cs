@@ -39,6 +39,13 @@ public class ScoutInviteMessageScene : SceneRoot
 
     public override BgmId bgmId { get { return BgmId.Common; } }
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     /// <summary>
     /// ヘッダータイトルを取得する。
     /// </summary>

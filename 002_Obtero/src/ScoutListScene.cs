@@ -61,6 +61,8 @@ public class ScoutListScene : SceneRoot
     /// </summary>
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         base.Awake();
         // Works on a copy so that changing the sort in the footer never alters the default used as
         // the tiebreak in SortSouctList.

@@ -24,6 +24,13 @@ public class ScoutProfileScene : SceneRoot
 		get { return _userAppealBoard; }
 	}
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override void InitAsync(System.Action onComplete)
 	{
 		// The scene opens either way; without an appeal the fields start empty.

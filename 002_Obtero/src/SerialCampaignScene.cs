@@ -27,6 +27,13 @@ public class SerialCampaignScene : SceneRoot
 		get { return _campaign; }
 	}
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override void InitAsync(System.Action onComplete)
 	{
 		// base.InitAsync runs either way, so the scene always finishes loading; on error the

@@ -22,6 +22,13 @@ public abstract class ShopBuyingSceneBase : SceneRoot, IDisplayCoinAndGoldScene
 		get { return false; }
 	}
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	/// <summary>
 	/// Refreshes the balance from the server before finishing init. base.InitAsync runs on both
 	/// success and failure, so the screen always opens, possibly with a stale balance.

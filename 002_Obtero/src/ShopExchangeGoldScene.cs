@@ -40,6 +40,13 @@ public class ShopExchangeGoldScene : SceneRoot, IDisplayCoinAndGoldScene
         }
     }
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public void UpdateGoldDisplay()
     {
         if (this.currentGoldNumber != null)

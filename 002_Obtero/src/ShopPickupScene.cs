@@ -60,6 +60,8 @@ public class ShopPickupScene : SceneRoot, IDisplayCoinAndGoldScene
 
     public override void Awake ()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         base.Awake ();
         // Cloned so that OnSelectSort can change _currentSort in place without altering
         // _defaultSort.

@@ -25,6 +25,13 @@ public class ShopPurchaseGoldScene : SceneRoot, IDisplayCoinAndGoldScene
 
     [SerializeField] private PurchaseGoldList _goldList;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public void UpdateGoldDisplay ()
 	{
         // The number fields may be unassigned in the inspector, so they are null-checked.

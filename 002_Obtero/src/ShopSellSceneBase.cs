@@ -22,6 +22,13 @@ public class ShopSellSceneBase : SceneRoot, IDisplayCoinAndGoldScene
 	[SerializeField]
 	protected NumberImage currentCoinNumber;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	/// <summary>
 	/// 初期化。
 	/// </summary>

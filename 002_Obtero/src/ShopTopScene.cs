@@ -51,6 +51,13 @@ public class ShopTopScene : SceneRoot
 	private bool hasShopPickupCharacterSerif { get { return _shopPickupData != null && !string.IsNullOrEmpty(_shopPickupData.characterSerif); } }
 	private ShopTopScene.State _state;
 	private bool _isSliding;
+	public override void Awake()
+	{
+		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+		base.Awake();
+	}
+
 	private bool isEvent { get { return MasterDataManager.GetAllShopItems(true).Count > 0; } }
 
 	public override BgmId bgmId

@@ -45,6 +45,13 @@ public abstract class SubjectSceneBase : SceneRoot
 	
 	private bool _inLoading = false;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	protected Obtero.Models.Data.SubjectItemDataBase GetTailItemData() {
 		return _allList.Count > 0 ? _allList[_allList.Count - 1].listItemData : null;
 	}

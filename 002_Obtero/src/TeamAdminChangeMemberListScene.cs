@@ -35,6 +35,8 @@ public class TeamAdminChangeMemberListScene : SceneRoot {
 
 	public override void Awake()
 	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
 		base.Awake ();
 		// Clone keeps user sort changes from mutating the default, which still breaks ties on
 		// every sort.

@@ -18,6 +18,8 @@ public class TeamAppealBoardScene : AppealBoardSceneBase
 
     public override void Awake()
     {
+        // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
         // Each state maps to the view it shows, the serif text it plays and the back action; only
         // Update goes back to the Default info view instead of leaving the scene.

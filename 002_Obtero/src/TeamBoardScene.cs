@@ -22,6 +22,8 @@ public class TeamBoardScene : SceneRoot
 
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         base.Awake();
     }
 

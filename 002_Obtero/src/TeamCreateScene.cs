@@ -28,6 +28,13 @@ public class TeamCreateScene : SceneRoot
         set { _onTapBack = value; }
     }
 
+    public override void Awake()
+    {
+        // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+        base.Awake();
+    }
+
     public override CommonScene.HeaderType GetHeaderType()
     {
         return CommonScene.HeaderType.Title;

@@ -11,6 +11,13 @@ public abstract class TeamCreateSceneBase : SceneRoot
         get { return BgmId.Common; }
     }
 
+    public override void Awake()
+    {
+        // The header, navigation and the steps' parent scene (with its speech bar) come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene", "TeamCreateScene" };
+        base.Awake();
+    }
+
     protected override CommonScene.NaviType GetNaviType()
     {
         return CommonScene.NaviType.NaviWithBack;

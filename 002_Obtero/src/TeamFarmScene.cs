@@ -17,6 +17,13 @@ public class TeamFarmScene : SceneRoot
     private CharacterSerifScene _characterSerif;
     private bool _isFirstSerif;
 
+    public override void Awake()
+    {
+        // The character's speech bar comes with this scene, as its scene file named it.
+        relativeScenes = new string[] { "CharacterSerifScene" };
+        base.Awake();
+    }
+
     public override void Init()
     {
         base.Init();

@@ -8,6 +8,13 @@ using UnityEngine;
 /// </summary>
 public class TeamFarmSceneBase : SceneRoot
 {
+    public override void Awake()
+    {
+        // The header, navigation and the steps' parent scene (with its speech bar) come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene", "TeamFarmScene" };
+        base.Awake();
+    }
+
     protected override CommonScene.NaviType GetNaviType()
     {
         return CommonScene.NaviType.NaviWithBack;

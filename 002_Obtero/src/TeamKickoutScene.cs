@@ -69,6 +69,13 @@ public class TeamKickoutScene : SceneRoot
         ,8027
     };
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override string GetHeader()
     {
         return Localization.instance.Get("header_team_kickout");

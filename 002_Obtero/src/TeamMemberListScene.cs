@@ -33,6 +33,13 @@ public class TeamMemberListScene : SceneRoot
     private List<TeamPlayerMinimumData> _memberDatas = new List<TeamPlayerMinimumData>();
 
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override void Init()
     {
         base.Init();

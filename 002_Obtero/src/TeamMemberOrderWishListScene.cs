@@ -23,6 +23,13 @@ public class TeamMemberOrderWishListScene : SceneRoot
     private List<TeamMemberOrderWishData> _memberList;
     private int _currentTabIndex;
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override CommonScene.HeaderType GetHeaderType()
     {
         return CommonScene.HeaderType.Title;

@@ -36,6 +36,8 @@ public class TeamMemberRankingScene : SceneRoot
 
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         base.Awake();
 
         _noticeLabel.text = Localization.instance.Get("team_member_ranking_notice");

@@ -63,6 +63,8 @@ public class TeamMemberRequestListScene : SceneRoot
 
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         base.Awake();
 
         _currentSort = _defaultSort.Clone();

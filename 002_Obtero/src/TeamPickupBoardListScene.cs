@@ -26,6 +26,13 @@ public class TeamPickupBoardListScene : SceneRoot {
 
 	public override BgmId bgmId { get { return BgmId.Common; } }
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override void Init() {
 		base.Init();
 	}

@@ -66,6 +66,8 @@ public class TeamRankingScene : SceneRoot {
 
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         base.Awake();
         // 最終更新日時欄を初期化
         _lastUpdateDate.text = string.Empty;

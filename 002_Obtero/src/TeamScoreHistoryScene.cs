@@ -28,6 +28,13 @@ public class TeamScoreHistoryScene : SceneRoot
 	private System.Action _onComplete;
 	private List<ListItemParam> _scoreHistoryList = new List<ListItemParam>();
 
+	public override void Awake ()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake ();
+	}
+
 //-----------------------------------------------------------------
 // NAVIGATION BOTTOM
 //-----------------------------------------------------------------

@@ -30,6 +30,13 @@ public class TeamScoreScene : SceneRoot
     [SerializeField]
     private PersonalScoreTitles _titles;
 
+	public override void Awake ()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake ();
+	}
+
 //-----------------------------------------------------------------
 // NAVIGATION BOTTOM
 //-----------------------------------------------------------------

@@ -39,6 +39,13 @@ public class TeamSearchResultScene : SceneRoot
 		}
 	}
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 //-----------------------------------------------------------------
 // NAVIGATION BOTTOM
 //-----------------------------------------------------------------

@@ -92,6 +92,13 @@ public class TeamStrategyBoardScene : SceneRoot
         get { return BgmId.Common; }
     }
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     // ヘッダータイプの取得処理
     public override CommonScene.HeaderType GetHeaderType()
     {

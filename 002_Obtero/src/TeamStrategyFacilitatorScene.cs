@@ -36,6 +36,13 @@ public class TeamStrategyFacilitatorScene : SceneRoot {
 	
 	PlayerAvatarAnimation _playerAvatar = null;
 
+	public override void Awake ()
+	{
+		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+		base.Awake ();
+	}
+
 	public override void InitAsync (Action onComplete)
 	{
 		// 作戦ボード責任者を取得

@@ -126,6 +126,13 @@ public class TeamTopScene : SceneRoot {
     [SerializeField]
     private UIAtlas _buttonAtlas;
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     private delegate void OnCompleteSetupBackground();
 
     private System.Action _onCompleteAtInitAsync;

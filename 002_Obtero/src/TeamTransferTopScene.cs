@@ -30,6 +30,13 @@ public class TeamTransferTopScene : SceneRoot
 	//================
 
 	public override BgmId bgmId { get { return BgmId.Common; } }
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override void StartScene()
 	{
 		// When the promote button is hidden, the applying-team button moves to the centre slot so

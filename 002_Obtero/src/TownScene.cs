@@ -257,6 +257,13 @@ public class TownScene : TransitionSceneRoot {
         get { return BgmId.Common; }
     }
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public override CommonScene.NaviTab GetNaviTab()
     {
         return CommonScene.NaviTab.Town;

@@ -20,6 +20,13 @@ public class TrainingBaseScene : SceneRoot
 	/// </summary>
 	protected CharacterSerifScene _characterSerif = null;
 
+	public override void Awake()
+	{
+		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+		base.Awake();
+	}
+
 	/// <summary>
 	/// セットアップ
 	/// </summary>

@@ -28,6 +28,13 @@ public class TrainingRoomExtensionSelectScene : SceneRoot {
     private ElementalAttribute _elementalAttribute;
     private UserExtensionLargeData _selectedExtension;
 
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     /// <summary>
     /// Sort is kept in the shared extension state, so it survives leaving and re-entering this
     /// scene.

@@ -128,6 +128,8 @@ public class TrainingRoomItemSelectScene : SceneRoot {
 	}
 
 	public override void Awake() {
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
 
 		_gameItemAmount.Setup(ProductType.GameItem);

@@ -69,6 +69,13 @@ public class TrainingRoomTopScene : SceneRoot
     /// <inheritdoc />
     public override BgmId bgmId { get { return BgmId.Common; } }
 
+    public override void Awake()
+    {
+        // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+        base.Awake();
+    }
+
     /// <inheritdoc />
     public override CommonScene.HeaderType GetHeaderType()
     {

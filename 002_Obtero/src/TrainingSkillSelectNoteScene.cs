@@ -47,6 +47,13 @@ public class TrainingSkillSelectNoteScene : SceneRoot
     
     private readonly SortUtil.SortInfo _defaultSort = new SortUtil.SortInfo(SortType.Name, SortOrder.Descending);
     
+    public override void Awake()
+    {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
+        base.Awake();
+    }
+
     public static void SetupSkillNoteListSettingInfo()
     {
         if (_currentSetting == null)

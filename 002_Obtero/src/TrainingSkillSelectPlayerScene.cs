@@ -25,6 +25,13 @@ public class TrainingSkillSelectPlayerScene : SceneRoot
 	PlayerLargeData _selectedPlayer;
 	Action _onCompleteAtInitAsync;
 
+	public override void Awake()
+	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
+		base.Awake();
+	}
+
 	public override void Init()
 	{
 		_currentSort = _defaultSort.Clone();

@@ -24,6 +24,13 @@ public class WeeklyWeatherReportScene : SceneRoot
 	private BarWithTitle.Param _barWithTitleParam;
 	private CharacterSerifScene _characterSerif;
 
+	public override void Awake()
+	{
+		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+		base.Awake();
+	}
+
 	public override void InitAsync(Action onComplete)
 	{
 		WeatherReportServiceGenerated.New().List(()=>{
