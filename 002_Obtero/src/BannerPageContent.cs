@@ -4,6 +4,8 @@ using Beltelio.Scene;
 using Obtero.Models.Data;
 using UnityEngine;
 
+// The banner page prefab carried a BoxCollider that receives the taps and drags.
+[RequireComponent(typeof(BoxCollider))]
 public class BannerPageContent : PageContent
 {
     [SerializeField] private string _loadingSpriteName;

@@ -51,6 +51,19 @@ public class CommonFooter : Beltelio.Scene.BaseScript
 	private SortParam _sortParam;
 	private SortUtil.SortInfo _currentSort;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file filled the button lists (a large and a small button for each place in the
+		// table) and kept the buttons hidden until a scene sets the footer up.
+		for (int i = _largeButtons.Count; i < MAX_BUTTON; i++)
+		{
+			_largeButtons.Add(NGUITools.AddChild(_table.gameObject, Resources.Load<GameObject>("ColorEnableButton")).GetComponent<ColorEnableButton>());
+			_smallButtons.Add(NGUITools.AddChild(_table.gameObject, Resources.Load<GameObject>("ColorEnableButton")).GetComponent<ColorEnableButton>());
+		}
+		FormatButtons();
+	}
+
 	public void FormatButtons()
 	{
 		foreach (ColorEnableButton button in _largeButtons)

@@ -97,6 +97,10 @@ public class CommonScene : SceneRoot
 	{
 		_instance = this;
 		base.Awake();
+		// The scene file wired the three tabs and the back button to these handlers.
+		GameObject[] buttons = { _myPageTab.gameObject, _townTab.gameObject, _practiceTab.gameObject, _backButton };
+		string[] handlers = { "OnTapMyPage", "OnTapTown", "OnTapPractice", "OnTapBack" };
+		for (int i = 0; i < buttons.Length; i++) { UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i]; }
 	}
 
 	public override void OnDestroy()
@@ -170,7 +174,13 @@ public class CommonScene : SceneRoot
 	/// </summary>
 	public void SetupNavi(NaviType naviType)
 	{
-		_naviType = naviType;
+		// None, every scene's default (the windows' and the tab scenes'), keeps the navigation as
+		// it is, as an empty header and a null footer keep theirs.
+		if (naviType != NaviType.None)
+		{
+			_naviType = naviType;
+		}
+		naviType = _naviType;
 		SetActive(_naviRoot, naviType != NaviType.None && naviType != NaviType.NoneBackGold);
 		SetActive(_backButton, IsBackShown(naviType));
 

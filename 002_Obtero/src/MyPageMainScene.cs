@@ -305,6 +305,27 @@ public class MyPageMainScene : SceneRoot
         return CommonScene.NaviType.Navi;
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file wired these taps (the locker's Button, a UIButtonMessage on each other
+        // button, made here where no field names it) and gave the banner pager its page prefab.
+        _lockerButton.onClicked = OnLockerButtonClick;
+        _pageManager.pagePrefab = Resources.Load<GameObject>("BannerPageContent");
+        object[] taps = { "_presentButton", "OnPresentButtonClick", _teamDoorSprite.gameObject, "OnTeamClick",
+            "_newsButton", "OnNewsButtonClick", "_mailButton", "OnShowAllMailClick", "_profileButton", "OnTapGotoProfile",
+            "_teamRankingButton", "OnTapGotoTeamPlayerRanking", _cutieButtonSprite.gameObject, "OnTapCutie",
+            "_interleaguePairButton", "OnTapInterleaguePair", _playerWeatherDisplay.signboard.gameObject, "OnTapWeatherBoard",
+            "_sweepingGirlButton", "OnTapSweepingGirl", _fbInviteButton, "OnFBRequestButtonClick", _iAPButton, "OnTapIAPShop",
+            _advertiseButton, "OnTapAdClick", _menuButton.gameObject, "OnTapMenu" };
+        for (int i = 0; i < taps.Length; i += 2)
+        {
+            GameObject button = taps[i] as GameObject;
+            if (button == null) { button = new GameObject((string)taps[i]); button.transform.parent = transform; }
+            UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = (string)taps[i + 1];
+        }
+    }
+
     public override void Init()
     {
         base.Init();

@@ -21,6 +21,13 @@ public class OwnerButtonController : Beltelio.Scene.BaseScript
 	[SerializeField]
 	private GameObject _cumulativeCompleteMission;
 
+	public override void Awake ()
+	{
+		base.Awake ();
+		// The scene file wired the owner's tap to OnTapOwner.
+		UIButtonMessage m = gameObject.AddComponent<UIButtonMessage> (); m.target = gameObject; m.functionName = "OnTapOwner";
+	}
+
 	/// <summary>
 	/// The mission button is hidden when the status is None; at most one of the four badges is
 	/// active.

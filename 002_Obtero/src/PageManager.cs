@@ -18,8 +18,7 @@ public class PageManager : BaseScript
     /// </summary>
     protected const float MIN_SPEED_FOR_FAST_DRAG_MODE = 10f;
     protected const float MIN_DISTANCE_FOR_DRAG = 0.03f;
-    [SerializeField]
-    private GameObject pagePrefab;
+    public GameObject pagePrefab;
 
     public System.Action<int> onPageChange;
     public System.Action<bool> onPress;

@@ -226,6 +226,26 @@ public class TownScene : TransitionSceneRoot {
         public NumberImage stadiumTimer {
             get { return this._stadiumTimer; }
         }
+
+        // The scene file held a board's objects: an info object for each StadiumInfoIndex up to
+        // GameEnd, and the timer with its number.
+        public static StadiumBoard Build(Transform parent) {
+            StadiumBoard board = new StadiumBoard();
+            board._root = NewChild(parent, "_root");
+            board._stadiumInfoObjects = new GameObject[(int)StadiumInfoIndex.Null];
+            for (int i = 0; i < board._stadiumInfoObjects.Length; i++) {
+                board._stadiumInfoObjects[i] = NewChild(board._root.transform, ((StadiumInfoIndex)i).ToString());
+            }
+            board._timerRoot = NewChild(board._root.transform, "_timerRoot");
+            board._stadiumTimer = NGUITools.AddChild(board._timerRoot, Resources.Load<GameObject>("NumberImage")).GetComponent<NumberImage>();
+            return board;
+        }
+    }
+
+    private static GameObject NewChild(Transform parent, string name) {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent;
+        return child;
     }
 
     private StadiumBoard stadiumBoard {
@@ -262,6 +282,20 @@ public class TownScene : TransitionSceneRoot {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file wired the buildings' taps: the buttons', and a UIButtonMessage on the
+        // tournament panels and on the setting and wiki buttons, made here as no field names them.
+        _gameButton.onClicked = OnTapGame; _gachaButton.onClicked = OnTapGacha; _extensionButton.onClicked = OnTapExtension; _shopButton.onClicked = OnTapShop;
+        _cafeButton.onClicked = OnTapCafe; _collectionButton.onClicked = OnTapCollection; _schoolButton.onClicked = OnTapSchool;
+        GameObject[] buttons = { _koshienRoot, _practiceRoot, NewChild(transform, "_settingButton"), NewChild(transform, "_wikiLinkButton") };
+        string[] handlers = { "OnTapPractice", "OnTapPractice", "OnTapSetting", "OnWikiLinkButtonClick" };
+        for (int i = 0; i < buttons.Length; i++) {
+            UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i];
+        }
+        // It held the stadium's two boards (regular, interleague), its two onomatopes, and the
+        // game button's sprite.
+        if (_stadiumBoards.Length == 0) _stadiumBoards = new StadiumBoard[] { StadiumBoard.Build(transform), StadiumBoard.Build(transform) };
+        if (_stadiumOnomatopes.Length == 0) _stadiumOnomatopes = new GameObject[] { NewChild(transform, "_decideMember"), NewChild(transform, "_startGame") };
+        if (_gameButton.GetComponent<UISprite>() == null) _gameButton.gameObject.AddComponent<UISprite>();
     }
 
     public override CommonScene.NaviTab GetNaviTab()
