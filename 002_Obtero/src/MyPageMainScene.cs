@@ -309,9 +309,11 @@ public class MyPageMainScene : SceneRoot
     {
         base.Awake();
         // The scene file wired these taps (the locker's Button, a UIButtonMessage on each other
-        // button, made here where no field names it) and gave the banner pager its page prefab.
+        // button, made here where no field names it), gave the banner pager its page prefab and
+        // held the ad and invite buttons in the menu panel that OnTapMenu slides.
         _lockerButton.onClicked = OnLockerButtonClick;
         _pageManager.pagePrefab = Resources.Load<GameObject>("BannerPageContent");
+        _advertiseButton.transform.parent = _fbInviteButton.transform.parent = _menuPanel;
         object[] taps = { "_presentButton", "OnPresentButtonClick", _teamDoorSprite.gameObject, "OnTeamClick",
             "_newsButton", "OnNewsButtonClick", "_mailButton", "OnShowAllMailClick", "_profileButton", "OnTapGotoProfile",
             "_teamRankingButton", "OnTapGotoTeamPlayerRanking", _cutieButtonSprite.gameObject, "OnTapCutie",
