@@ -90,6 +90,7 @@ public class CommonScene : SceneRoot
 	private GameObject _backgroundBorder;
 
 	private NaviType _naviType = NaviType.None;
+	private NaviTab _naviTab = NaviTab.None;
 	private float _footerInfoElapsed;
 	private bool _isRequestingFooterInfo;
 
@@ -170,30 +171,33 @@ public class CommonScene : SceneRoot
 	#region navi
 
 	/// <summary>
-	/// Shows the navigation the current main scene asks for, with its tab selected.
+	/// Shows the navigation a starting scene asks for, with its tab selected.
 	/// </summary>
-	public void SetupNavi(NaviType naviType)
+	public void SetupNavi(NaviType naviType, NaviTab naviTab = NaviTab.None)
 	{
-		// None, every scene's default (the windows' and the tab scenes'), keeps the navigation as
-		// it is, as an empty header and a null footer keep theirs.
+		// A tab scene (My Page, Town, the practice select) shows the tabs; None from any other
+		// scene (a window's default) keeps the navigation and the selected tab as they are, as an
+		// empty header and a null footer keep theirs.
+		if (naviType == NaviType.None && naviTab != NaviTab.None)
+		{
+			naviType = NaviType.Navi;
+		}
 		if (naviType != NaviType.None)
 		{
 			_naviType = naviType;
+		}
+		if (naviTab != NaviTab.None)
+		{
+			_naviTab = naviTab;
 		}
 		naviType = _naviType;
 		SetActive(_naviRoot, naviType != NaviType.None && naviType != NaviType.NoneBackGold);
 		SetActive(_backButton, IsBackShown(naviType));
 
 		bool showTabs = IsNaviShown(naviType);
-		NaviTab tab = NaviTab.None;
-		SceneRoot mainScene = GetMainScene();
-		if (mainScene != null)
-		{
-			tab = mainScene.GetNaviTab();
-		}
-		SelectTab(_myPageTab, showTabs, tab == NaviTab.MyPage);
-		SelectTab(_townTab, showTabs, tab == NaviTab.Town);
-		SelectTab(_practiceTab, showTabs, tab == NaviTab.Practice);
+		SelectTab(_myPageTab, showTabs, _naviTab == NaviTab.MyPage);
+		SelectTab(_townTab, showTabs, _naviTab == NaviTab.Town);
+		SelectTab(_practiceTab, showTabs, _naviTab == NaviTab.Practice);
 
 		if (showTabs)
 		{

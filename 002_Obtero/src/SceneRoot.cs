@@ -625,7 +625,7 @@ public class SceneRoot : SceneRootBase
 	{
 		if (CommonScene.Instance != null)
 		{
-			CommonScene.Instance.SetupNavi(GetNaviType());
+			CommonScene.Instance.SetupNavi(GetNaviType(), GetNaviTab());
 		}
 	}
 

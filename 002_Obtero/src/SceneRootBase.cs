@@ -28,7 +28,7 @@ public class SceneRootBase : Beltelio.Scene.BaseScript, IContext
 	/// <summary>The global navigation a scene shows (CommonScene.SetupNavi).</summary>
 	public enum NaviType
 	{
-		/// <summary>The default: keeps the navigation as it is (CommonScene.SetupNavi).</summary>
+		/// <summary>The default: a tab scene shows the tabs, any other keeps the navigation as it is (CommonScene.SetupNavi).</summary>
 		None,
 		/// <summary>The navigation area without tabs or back button.</summary>
 		Empty,
