@@ -30,7 +30,7 @@ namespace Holoville.HOTween.Core
 				|| p_value is Color || p_value is Quaternion || p_value is Rect;
 		}
 
-		/// <summary>The value as the member's type: numbers convert (whole types round), vectors widen or narrow.</summary>
+		/// <summary>The value as the member's type: numbers convert (whole types round), vectors widen or narrow, euler angles turn.</summary>
 		public static object ConvertTo(object p_value, Type p_type)
 		{
 			if (p_value == null || p_type == null || p_type.IsInstanceOfType(p_value)) return p_value;
@@ -45,6 +45,8 @@ namespace Holoville.HOTween.Core
 				Vector2 v = (Vector2)p_value;
 				return new Vector3(v.x, v.y, 0f);
 			}
+			// A rotation's end given as a Vector3 is its euler angles, as HOTween's quaternion plugin takes it.
+			if (p_value is Vector3 && p_type == typeof(Quaternion)) return Quaternion.Euler((Vector3)p_value);
 			if (p_value is Vector3 && p_type == typeof(Vector2)) {
 				Vector3 v = (Vector3)p_value;
 				return new Vector2(v.x, v.y);
