@@ -25,6 +25,13 @@ public class MonologueScene : TalkSceneBase
         SceneManager.Instance.AddScene<MonologueScene>(null, sceneParam);
     }
 
+    public override void Awake()
+    {
+        // The scene file's talk object was a Monologue (with its balloon), not the field's bare TalkBase.
+        if (!(_talk is Monologue)) { Monologue talk = Instantiate(Resources.Load<Monologue>("Monologue"), _talk.transform.parent); talk.name = _talk.name; Destroy(_talk.gameObject); _talk = talk; }
+        base.Awake();
+    }
+
     public override void InitAsync(Action onComplete)
     {
         LoadAssetBundleAtlas(success =>

@@ -53,6 +53,8 @@ public class TalkScene : TalkSceneBase
 
     public override void Awake()
     {
+        // The scene file's talk object was a Talk (with its characters), not the field's bare TalkBase.
+        if (!(_talk is Talk)) { Talk talk = Instantiate(Resources.Load<Talk>("Talk"), _talk.transform.parent); talk.name = _talk.name; Destroy(_talk.gameObject); _talk = talk; }
         base.Awake();
         
         // The cut-in starts hidden and is shown only when the talk plays.
