@@ -182,6 +182,13 @@ public class ExplanationBoardScene : SceneRoot
         Singleton<SceneManager>.Instance.AddScene<ExplanationBoardScene>(sceneParam: sceneParam);
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file wired the button under the button root to OnTapComplete.
+        UIButtonMessage m = _buttonRoot.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapComplete";
+    }
+
     public override void Init()
     {
         base.Init();
