@@ -1,0 +1,63 @@
+using System.IO;
+using Obtero.Logic;
+using Obtero.Models.Data;
+using UnityEngine;
+using Xunit;
+
+namespace Obtero.Tests
+{
+	/// <summary>The screens others open: an explanation board and a talk, through the game's own code.</summary>
+	[Collection("engine")]
+	public class SharedScreenTests
+	{
+		public SharedScreenTests()
+		{
+			TestEngine.Start();
+			bool loaded = false;
+			ApplicationLogic.Instance.PrepareBootstrap(File.ReadAllText(Path.Combine(TestEngine.RepoRoot, "002_Obtero", "StreamingAssets", "master_data_json.txt")), () => loaded = true, s => { });
+			Assert.True(TestEngine.StepUntil(() => loaded));
+		}
+
+		static bool Shows(string path, string text)
+		{
+			return TestEngine.StepUntil(() => { var go = GameObject.Find(path); return go != null && go.activeInHierarchy && go.GetComponent<UILabel>().text == text; });
+		}
+
+		static void TapWhenShown(string path)
+		{
+			Assert.True(TestEngine.StepUntil(() => { var go = GameObject.Find(path); return go != null && go.activeInHierarchy; }));
+			EngineHost.Tap(GameObject.Find(path));
+		}
+
+		[Fact]
+		public void ABoardPagesThroughItsLinesOnTapsAndClosesForTheScreenUnderIt()
+		{
+			bool closed = false;
+			ExplanationBoardScene.Open(new ExplanationBoardScene.SceneParam(TutorialManager.Explanation.Friend, () => closed = true));
+			Assert.True(Shows("/ExplanationBoardScene/_character/_text", "explanation_board_friend_0"));
+			for (int page = 1; page <= 2; page++)
+			{
+				TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+				Assert.True(Shows("/ExplanationBoardScene/_character/_text", "explanation_board_friend_" + page));
+			}
+			Assert.False(closed);
+			TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			Assert.True(TestEngine.StepUntil(() => closed));
+			Assert.True(TutorialManager.Instance.HasReadExplanation(TutorialManager.Explanation.Friend));
+		}
+
+		[Fact]
+		public void ATalkPlaysItsLinesOnTapsAndThenItsCallerGoesOn()
+		{
+			bool completed = false;
+			TalkScene.Open(StoryData.CreateStory(new[] { "one", "two" }, 101, Const.CharacterType.Npc), () => completed = true, TalkBase.CompleteType.Tap);
+			Assert.True(Shows("/TalkScene/_talk/left/_fukidashi/serifText/label", "one"));
+			Assert.True(Shows("/TalkScene/_talk/left/_fukidashi/nameLabel", "教練"));
+			TapWhenShown("/TalkScene/_talk");
+			Assert.True(Shows("/TalkScene/_talk/left/_fukidashi/serifText/label", "two"));
+			Assert.False(completed);
+			TapWhenShown("/TalkScene/_talk");
+			Assert.True(TestEngine.StepUntil(() => completed));
+		}
+	}
+}
