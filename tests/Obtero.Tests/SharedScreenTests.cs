@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Obtero.Logic;
 using Obtero.Models.Data;
@@ -6,11 +7,38 @@ using Xunit;
 
 namespace Obtero.Tests
 {
+	/// <summary>The character's speech bar that screens speak through, in the player.</summary>
+	public sealed class SharedScreenTests : IDisposable
+	{
+		readonly GameSession _game = new GameSession();
+
+		public void Dispose()
+		{
+			_game.Dispose();
+		}
+
+		/// <summary>The collection top asks the server nothing; its line comes from the speech bar, its parent scene.</summary>
+		[Fact]
+		public void TownsCollectionSpeaksThroughTheCharactersSpeechBar()
+		{
+			_game.Launch(member: true);
+			_game.TapWhenShown("/TopScene/_tapToStart");
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_collectionButton");
+			Assert.True(_game.ScreenShows("label /CharacterSerifScene/_character/_text: collection_top_serif_"));
+			Assert.True(_game.ScreenShows("label /CharacterSerifScene/_character/_name: 教練"));
+			_game.Send("back");
+			Assert.True(_game.ScreenShows("tap /TownScene/_collectionButton"));
+			Assert.DoesNotContain("Exception:", _game.Output.ToString());
+		}
+	}
+
 	/// <summary>The screens others open: an explanation board and a talk, through the game's own code.</summary>
 	[Collection("engine")]
-	public class SharedScreenTests
+	public class SharedScreenRuleTests
 	{
-		public SharedScreenTests()
+		public SharedScreenRuleTests()
 		{
 			TestEngine.Start();
 			bool loaded = false;
