@@ -27,6 +27,8 @@ public class AvatarEffectBase : BaseScript
     {
         base.Awake();
         _cachedTransform = transform;
+        // The prefab's effect root was its child.
+        if (_effectRoot == null) { _effectRoot = new GameObject("_effectRoot").transform; _effectRoot.SetParent(transform, false); }
         Reset();
     }
 

@@ -142,6 +142,10 @@ public class GameSummaryAvatarController : MonoBehaviour {
     /// <summary>AEtFNg̕\۔w</summary>
     public Transform _avatarEffectRoot;
 
+    void Awake() {
+        // The scene file pointed the summary root at the game view this controller sits in.
+        if( _summaryRoot.GetType() == typeof( GameMainViewBase ) ) _summaryRoot = GetComponentInParent<GameMainViewBase>();
+    }
 
     #region Public
 

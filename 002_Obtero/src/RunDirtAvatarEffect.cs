@@ -5,6 +5,12 @@ public class RunDirtAvatarEffect : AvatarEffectBase
     [SerializeField] private ParticleSystem _particle;
     public ParticleSystem particle{ get{ return _particle; } }
 
+    public override void Awake() {
+        // The prefab's particle system was its child.
+        if( _particle == null ) { _particle = new GameObject( "_particle" ).AddComponent<ParticleSystem>(); _particle.transform.SetParent( transform, false ); }
+        base.Awake();
+    }
+
     /// <summary>
     /// Clearing drops particles left from a previous avatar before showing again.
     /// </summary>
