@@ -91,6 +91,8 @@ public class TutorialAnimation : BaseScript
 				if (i < _txts.Length) _txts[i] = txt;
 			}
 		}
+		// The scene file wired the skip button to the scene's SkipTutorialDemo.
+		UIButtonMessage skip = _skipButton.AddComponent<UIButtonMessage>(); skip.target = transform.parent.gameObject; skip.functionName = "SkipTutorialDemo";
 		Setup();
 	}
 
