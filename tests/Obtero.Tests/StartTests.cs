@@ -49,6 +49,8 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/TalkLargeScene/_button/button");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/join_first_team_as_farm", 300));
 			_game.TapWhenShown("/TalkLargeScene/_button/button");
+			// The first tutorial's demo game plays its innings with no exception printed.
+			Assert.False(GameSession.WaitFor(_game.Output, "Exception: ", 300), "the demo game printed an exception");
 
 			// After the first tutorial's demo game the title sends the user to My Page, which shows the mypage reply.
 			string team = GameSession.Data("mypage.json")["team"]["name"].ToString();
