@@ -46,6 +46,14 @@ public class MonthlyWeatherItem : ListItemBase
         {6,1065},
     };
 
+    public override void Awake()
+    {
+        // The prefab's day list held a DailyWeatherItem prefab in a table of seven columns, a week a row.
+        _dailyWeatherListContainer.SetListItemPrefab(Resources.Load<DailyWeatherItem>("DailyWeatherItem"));
+        _dailyWeatherListContainer.table.columns = 7;
+        base.Awake();
+    }
+
     /// <summary>
     /// 初期設定
     /// </summary> 

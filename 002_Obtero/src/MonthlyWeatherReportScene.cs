@@ -24,6 +24,8 @@ public class MonthlyWeatherReportScene : SceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// The scene file's list held a MonthlyWeatherItem prefab.
+		_monthWeatherListContainer.SetListItemPrefab(Resources.Load<MonthlyWeatherItem>("MonthlyWeatherItem"));
 		base.Awake();
 	}
 
