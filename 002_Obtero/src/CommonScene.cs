@@ -97,6 +97,8 @@ public class CommonScene : SceneRoot
 	public override void Awake()
 	{
 		_instance = this;
+		// The speech bar is loaded behind the header, so a screen finds it in Init on its first visit, as the scene file linked it.
+		linkedScenes = new string[] { "CharacterSerifScene" };
 		base.Awake();
 		// The scene file wired the three tabs and the back button to these handlers.
 		GameObject[] buttons = { _myPageTab.gameObject, _townTab.gameObject, _practiceTab.gameObject, _backButton };
