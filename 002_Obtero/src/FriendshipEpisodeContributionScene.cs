@@ -10,6 +10,13 @@ public class FriendshipEpisodeContributionScene : SceneRoot
 {
 	[SerializeField] private ListContainer _listContainer;
 
+	public override void Awake()
+	{
+		// The scene file's list held a FriendshipEpisodeContributionListItem prefab.
+		_listContainer.SetListItemPrefab(Resources.Load<FriendshipEpisodeContributionListItem>("FriendshipEpisodeContributionListItem"));
+		base.Awake();
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -12,6 +12,13 @@ public class FriendshipEpisodeListScene : SceneRoot
 
 	private string _theme;
 
+	public override void Awake()
+	{
+		// The scene file's list held a TextListItem prefab.
+		_listContainer.SetListItemPrefab(Resources.Load<TextListItem>("TextListItem"));
+		base.Awake();
+	}
+
 	/// <summary>
 	/// Accepts either the theme object itself or a theme id; anything else, or an unknown id, logs
 	/// an error and cancels loading.

@@ -17,6 +17,14 @@ public class FriendshipEpisodeScene : LoadXMLViewerSceneBase
 	private FriendshipEpisodeData _prevData;
 	private FriendshipEpisodeData _nextData;
 
+	public override void Awake()
+	{
+		// The scene file wired the previous and next buttons to these handlers.
+		_prevButton.onClicked = OnTapPrev;
+		_nextButton.onClicked = OnTapNext;
+		base.Awake();
+	}
+
 	/// <summary>
 	/// Fetches the story body by episode id. On failure, error handling is deferred into _onError
 	/// and the task still finishes, with an error status and an empty body.

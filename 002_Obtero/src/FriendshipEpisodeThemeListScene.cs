@@ -10,6 +10,14 @@ public class FriendshipEpisodeThemeListScene : SceneRoot
 
 	[SerializeField] private ListContainer _listContainer;
 
+	public override void Awake()
+	{
+		// The scene file's list held a TextListItem prefab, and it wired the contribution button.
+		_listContainer.SetListItemPrefab(Resources.Load<TextListItem>("TextListItem"));
+		UIButtonMessage m = new GameObject("_contributionButton").AddComponent<UIButtonMessage>(); m.transform.parent = transform; m.target = gameObject; m.functionName = "OnTapContribution";
+		base.Awake();
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -27,6 +27,14 @@ public class KoshienWinningTeamFriendshipEpisodeListScene : SceneRoot
     private List<List<KoshienWinningTeamFriendshipEpisodeData>> _pageData =
         new List<List<KoshienWinningTeamFriendshipEpisodeData>>();
 
+    public override void Awake()
+    {
+        // The scene file's list held a TextListItem prefab, and it wired the contribution button.
+        this._listContainer.SetListItemPrefab(Resources.Load<TextListItem>("TextListItem"));
+        UIButtonMessage m = new GameObject("_contributionButton").AddComponent<UIButtonMessage>(); m.transform.parent = this.transform; m.target = this.gameObject; m.functionName = "OnTapContribution";
+        base.Awake();
+    }
+
     public override void Init()
     {
         // Subscribed here and unsubscribed in Format, so a reused scene never holds two handlers.

@@ -20,6 +20,14 @@ public class KoshienWinningTeamFriendshipEpisodeScene : LoadXMLViewerSceneBase
     private KoshienWinningTeamFriendshipEpisodeData _prevData;
     private KoshienWinningTeamFriendshipEpisodeData _nextData;
 
+    public override void Awake()
+    {
+        // The scene file wired the previous and next buttons to these handlers.
+        this._prevButton.onClicked = this.OnTapPrev;
+        this._nextButton.onClicked = this.OnTapNext;
+        base.Awake();
+    }
+
     protected override Task<string>.OnStartTaskDelegate FetchXmlBody()
     {
         return (callbacks, lastResult) =>

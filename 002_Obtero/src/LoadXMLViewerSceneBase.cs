@@ -25,6 +25,12 @@ public abstract class LoadXMLViewerSceneBase : SceneRoot
 
 	public override void InitAsync (Action onComplete)
 	{
+		// A scene whose InitWithParam found no episode has cancelled its load: there is no body to fetch.
+		if (Singleton<SceneManager>.Instance.isCanceledLoading)
+		{
+			base.InitAsync(onComplete);
+			return;
+		}
 		Task<string> task = new Task<string>();
 
 		// Steps run in order, and each one gets the previous step's result as lastResult.
