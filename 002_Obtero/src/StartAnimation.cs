@@ -25,6 +25,14 @@ public class StartAnimation : BaseScript
 	private StartAnimationBase _currentAnimation;
 	private AnimationType _animationType;
 
+	public override void Awake()
+	{
+		// The scene file pointed these at the normal and the tutorial start animation, not the fields' bare StartAnimationBase.
+		if (!(_startNormalAnimation is StartNormalAnimation)) _startNormalAnimation = Instantiate(Resources.Load<StartNormalAnimation>("StartNormalAnimation"), transform);
+		if (!(_startTutorialAnimation is StartTutorialAnimation)) _startTutorialAnimation = Instantiate(Resources.Load<StartTutorialAnimation>("StartTutorialAnimation"), transform);
+		base.Awake();
+	}
+
 	public void Setup(AnimationType animationType, OnCompleteDelegate callback)
 	{
 		this._animationType = animationType;

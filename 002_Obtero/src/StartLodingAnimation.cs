@@ -28,6 +28,8 @@ public class StartLodingAnimation : BaseScript
 	public override void Awake()
 	{
 		base.Awake();
+		// The scene file's loading mark carried its Animation.
+		if (this._loading.GetComponent<Animation>() == null) this._loading.gameObject.AddComponent<Animation>();
 		// Hidden at start; Show fades both in over 0.3 s.
 		this._description.gameObject.SetActive(false);
 		this._loading.gameObject.SetActive(false);

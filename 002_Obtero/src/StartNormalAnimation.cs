@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Holoville.HOTween;
 using Beltelio.Scene;
 using Obtero.Models.Data;
@@ -46,6 +47,14 @@ public class StartNormalAnimation : StartAnimationBase
     private bool _isInited;
     private Vector3 _originNpcAvatarPosition;
     private Vector3[] _originPlayerAvatarPositions = new Vector3[4];
+
+    public override void Awake()
+    {
+        // The scene file held the four runners, the first of them the one that runs along the loading bar.
+        if (_playerAvatarControllers.Length == 0) _playerAvatarControllers = new[] { 0, 1, 2, 3 }.Select(i => Instantiate(Resources.Load<StartPlayerAvatarController>("StartPlayerAvatarController"), _avatarContainer.transform)).ToArray();
+        _mainAvatarController = _playerAvatarControllers[0];
+        base.Awake();
+    }
 
     public override void Setup(StartAnimation.OnCompleteDelegate callback)
     {

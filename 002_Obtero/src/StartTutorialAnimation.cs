@@ -50,6 +50,13 @@ public class StartTutorialAnimation : StartAnimationBase
 	[SerializeField]
 	private GameObject _tips;
 
+	public override void Awake()
+	{
+		// The scene file's runner along the loading bar was the player's own avatar.
+		_mainAvatarController = _playerAvatarController;
+		base.Awake();
+	}
+
 	public override void Setup(StartAnimation.OnCompleteDelegate callback)
 	{
 		base.Setup(callback);

@@ -496,6 +496,7 @@ namespace UnityEngine
 	{
 		internal byte[] m_data;
 		bool m_unloaded;
+		List<GameObject> m_listed;
 		internal AssetBundle() { }
 
 		public static AssetBundle LoadFromFile(string path)
@@ -504,6 +505,26 @@ namespace UnityEngine
 			return new AssetBundle { m_data = File.ReadAllBytes(path), m_name = Path.GetFileName(path) };
 		}
 		public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle { m_data = binary }; }
+
+		// A placeholder bundle file lists the prefabs it holds, one a line: the name, then the component the prefab carries
+		// (else the one named like it, as a prefab loaded by path). Any other asset asked by name is a blank one of the asked type.
+		List<GameObject> Listed()
+		{
+			if (m_listed != null) return m_listed;
+			m_listed = new List<GameObject>();
+			foreach (string line in Encoding.UTF8.GetString(m_data ?? new byte[0]).Split('\n'))
+			{
+				string[] parts = line.Split(new[] { ' ', '\t', '\r' }, StringSplitOptions.RemoveEmptyEntries);
+				if (parts.Length == 0) continue;
+				Type carry = parts.Length > 1 ? Engine.FindType(parts[1], typeof(Component)) : null;
+				m_listed.Add(carry != null ? ((Component)Resources.Placeholder(parts[0], carry)).gameObject : (GameObject)Resources.Placeholder(parts[0], typeof(GameObject)));
+			}
+			return m_listed;
+		}
+		static Object As(GameObject go, Type type)
+		{
+			return type == typeof(Object) || type == typeof(GameObject) ? go : typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : Resources.Placeholder(go.name, type);
+		}
 
 		public Object mainAsset { get { return null; } }
 		public bool Contains(string name) { return !m_unloaded; }
@@ -514,7 +535,8 @@ namespace UnityEngine
 			if (m_unloaded) return null;
 			string last = name.Replace('\\', '/').Split('/').Last();
 			if (last.Contains(".")) last = last.Substring(0, last.LastIndexOf('.'));
-			return Resources.Placeholder(last, type ?? typeof(Object));
+			GameObject listed = Listed().FirstOrDefault(go => go.name == last);
+			return listed != null ? As(listed, type ?? typeof(Object)) : Resources.Placeholder(last, type ?? typeof(Object));
 		}
 		public AssetBundleRequest LoadAssetAsync(string name, Type type)
 		{
@@ -525,12 +547,12 @@ namespace UnityEngine
 			return r;
 		}
 		public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }
-		public Object[] LoadAllAssets() { return new Object[0]; }
-		public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
-		public Object[] LoadAllAssets(Type type) { return new Object[0]; }
-		public AssetBundleRequest LoadAllAssetsAsync(Type type) { AssetBundleRequest r = new AssetBundleRequest(); r.Complete(); return r; }
+		public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
+		public T[] LoadAllAssets<T>() where T : Object { return LoadAllAssets(typeof(T)).Cast<T>().ToArray(); }
+		public Object[] LoadAllAssets(Type type) { return m_unloaded ? new Object[0] : Listed().Select(go => As(go, type)).Where(o => o != null).ToArray(); }
+		public AssetBundleRequest LoadAllAssetsAsync(Type type) { AssetBundleRequest r = new AssetBundleRequest(); r.m_assets = LoadAllAssets(type); r.Complete(); return r; }
 		public AssetBundleRequest LoadAllAssetsAsync() { return LoadAllAssetsAsync(typeof(Object)); }
-		public string[] GetAllAssetNames() { return new string[0]; }
+		public string[] GetAllAssetNames() { return Listed().Select(go => go.name).ToArray(); }
 		public void Unload(bool unloadAllLoadedObjects) { m_unloaded = true; m_destroyed = true; }
 	}
 }
