@@ -14,6 +14,8 @@ public class FriendshipEpisodeListScene : SceneRoot
 
 	public override void Awake()
 	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
 		// The scene file's list held a TextListItem prefab.
 		_listContainer.SetListItemPrefab(Resources.Load<TextListItem>("TextListItem"));
 		base.Awake();

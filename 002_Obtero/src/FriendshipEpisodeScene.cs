@@ -19,6 +19,8 @@ public class FriendshipEpisodeScene : LoadXMLViewerSceneBase
 
 	public override void Awake()
 	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
 		// The scene file wired the previous and next buttons to these handlers.
 		_prevButton.onClicked = OnTapPrev;
 		_nextButton.onClicked = OnTapNext;

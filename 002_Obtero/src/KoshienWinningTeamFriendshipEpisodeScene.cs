@@ -22,6 +22,8 @@ public class KoshienWinningTeamFriendshipEpisodeScene : LoadXMLViewerSceneBase
 
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         // The scene file wired the previous and next buttons to these handlers.
         this._prevButton.onClicked = this.OnTapPrev;
         this._nextButton.onClicked = this.OnTapNext;
