@@ -21,6 +21,9 @@ public class FriendshipEpisodeScene : LoadXMLViewerSceneBase
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// The scene file wired the previous and next buttons to these handlers.
+		_prevButton.onClicked = OnTapPrev;
+		_nextButton.onClicked = OnTapNext;
 		base.Awake();
 	}
 
