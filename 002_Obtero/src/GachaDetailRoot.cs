@@ -443,6 +443,14 @@ public class GachaDrawConfirmWindow : WindowSceneRoot
 
     private bool _isTapYes = false;
 
+    public override void Awake()
+    {
+        // The scene file wired the Yes and No buttons to these.
+        UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_yesButton"; m.target = gameObject; m.functionName = "OnTapYesButton";
+        m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_noButton"; m.target = gameObject; m.functionName = "OnTapNoButton";
+        base.Awake();
+    }
+
     public override void InitWithParam(object sceneParam)
     {
         base.InitWithParam(sceneParam);

@@ -37,6 +37,13 @@ public class GachaDrawAnimation : Beltelio.Scene.BaseScript
         ShowNextItem,
     }
 
+    public override void Awake()
+    {
+        // The scene file wired a tap anywhere on the screen to OnTapScreen.
+        UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_screen"; m.target = gameObject; m.functionName = "OnTapScreen";
+        base.Awake();
+    }
+
     public void Setup(OnCompleteDelegate onCompleteCallback, GachaDrawScene.Param param)
     {
         _gachaResult = Beltelio.Singleton<SceneManager>.Instance.GetActiveScene<GachaResultScene>();

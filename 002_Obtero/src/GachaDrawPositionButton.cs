@@ -9,6 +9,8 @@ using static Obtero.Const;
 /// <summary>
 /// Button that shows the saved draw position and opens a dialog to change it.
 /// </summary>
+// The button carried a collider for its tap.
+[RequireComponent(typeof(BoxCollider))]
 public class GachaDrawPositionButton : BaseScript
 {
     [SerializeField]

@@ -122,6 +122,16 @@ public class GachaDrawScene : SceneRoot
     [SerializeField] private Button _FbButtons_Again;
     #endregion
 
+    public override void Awake()
+    {
+        // The scene file named GachaResultScene as its parent scene, kept the end and draw-again buttons in the end panel and wired them.
+        relativeScenes = new string[] { "GachaResultScene" };
+        _endRoot.parent = _drawRoot.transform.parent = _endPanel.transform;
+        UIButtonMessage m = _endRoot.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapEnd";
+        m = _drawRoot.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapDraw";
+        base.Awake();
+    }
+
     //--------------------------------------------------------------------------
     public override void InitWithParam(object sceneParam)
     {

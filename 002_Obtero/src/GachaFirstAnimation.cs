@@ -69,6 +69,8 @@ public class GachaFirstAnimation : Beltelio.Scene.BaseScript
     public override void Awake()
     {
         base.Awake();
+        // The scene file's avatar container carried a legacy Animation.
+        if (_avatarContainer.GetComponent<Animation>() == null) _avatarContainer.AddComponent<Animation>();
         // Caches the default position in Awake so each Setup can put the container back after the
         // tween moved it.
         _avatarContainerTransform = _avatarContainer.transform;

@@ -63,6 +63,16 @@ public class GachaGroupPageContent : BaseScript {
 		return _decideButtonActiveSwitcher.gameObject;
 	}
 
+	public override void Awake() {
+		// The prefab wired its decide, odds and detail buttons to these; a clone has them already.
+		if (_oddsButton.GetComponent<UIButtonMessage>() == null) {
+			UIButtonMessage m = _decideButtonActiveSwitcher.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapDecide";
+			m = _oddsButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapOdds";
+			m = NGUITools.AddChild<UIButtonMessage>(_buttonsRoot.gameObject); m.name = "_detailButton"; m.target = gameObject; m.functionName = "OnTapDetail";
+		}
+		base.Awake();
+	}
+
 	public override void Init() {
 		base.Init();
 
@@ -88,7 +98,8 @@ public class GachaGroupPageContent : BaseScript {
 			animation.transform.localScale = Vector3.one;
 		}
 
-		_oddsButton.SetActive(false);
+		// The group says whether its odds button shows.
+		_oddsButton.SetActive(!gachaGroup.hideOddsButton);
 
 		// The Apple guard flag hides the ad button whatever the count is. Otherwise it shows only
 		// for gold groups while ads remain today.

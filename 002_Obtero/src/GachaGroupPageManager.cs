@@ -51,6 +51,14 @@ public class GachaGroupPageManager : Beltelio.Scene.BaseScript {
     private OnSlideStartDelegate _onSlideStart;
     private OnSlideEndDelegate _onSlideEnd;
 
+    public override void Awake() {
+        // The scene file wired the page buttons to these; its page prefab was an asset, not a live page.
+        _pageContentPrefab.gameObject.SetActive(false);
+        UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(_moveButtonsRoot); m.name = "_nextButton"; m.target = gameObject; m.functionName = "OnNextButtonClick";
+        m = NGUITools.AddChild<UIButtonMessage>(_moveButtonsRoot); m.name = "_prevButton"; m.target = gameObject; m.functionName = "OnPrevButtonClick";
+        base.Awake();
+    }
+
     //------------------------------------------------------------------
     /// <summary>
     /// 一番上のページのデシィションボタン用のオブジェクトを取得する

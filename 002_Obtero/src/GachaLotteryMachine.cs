@@ -3,6 +3,8 @@ using UnityEngine;
 //==============================================================================
 //
 //==============================================================================
+// The machine prefab carried a collider for its tap.
+[RequireComponent(typeof(BoxCollider))]
 public class GachaLotteryMachine : Beltelio.Scene.BaseScript {
     //==============================================================================
     //

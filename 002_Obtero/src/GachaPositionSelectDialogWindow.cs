@@ -29,6 +29,14 @@ public class GachaPositionSelectDialogWindow : WindowSceneRoot {
 	private OnClosePositionSelectDelegate _onClose;
 
 
+    public override void Awake() {
+        // The scene file wired the pitcher, fielder and close buttons to these.
+        foreach (string tap in new string[] { "OnSelectPitcher", "OnSelectFielder", "OnTapCloseButton" }) {
+            UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_" + tap; m.target = gameObject; m.functionName = tap;
+        }
+        base.Awake();
+    }
+
     public override void Init() {
         base.Init();
         // None stays the result if the dialog closes without a pick, and that value is what the

@@ -7,6 +7,12 @@ using static Obtero.Const;
 /// ガチャリザルトの星出現アニメ 基底
 /// </summary>
 public abstract class GachaResultGradeStarAnimationBase : MonoBehaviour {
+	protected virtual void Awake()
+	{
+		// The prefab's stars each carried their legacy Animation.
+		foreach (Transform t in GetComponentsInChildren<Transform>(true)) if (t.name.StartsWith("_star") && t.GetComponent<Animation>() == null) t.gameObject.AddComponent<Animation>();
+	}
+
 	/// <summary>
 	/// アニメ再生
 	/// </summary>

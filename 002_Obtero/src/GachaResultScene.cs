@@ -25,6 +25,17 @@ public class GachaResultScene : SceneRoot {
 
     private int _currentGradeIndex = 0;
 
+    public override void Awake()
+    {
+        // The scene file held a star animation for each grade, 1 to 6.
+        if (_gradeAnimations.Length == 0)
+        {
+            _gradeAnimations = new GachaResultGradeStarAnimationBase[6];
+            for (int i = 0; i < 6; i++) _gradeAnimations[i] = Instantiate(Resources.Load<GachaResultGradeStarAnimationBase>("GachaResultGradeStarAnimation_" + (i + 1)), _animObj.transform);
+        }
+        base.Awake();
+    }
+
     public void Prepare()
     {
         _animObj.SetActive(false);

@@ -71,6 +71,21 @@ public class GachaSelectScene : SceneRoot
         public Transform[] positions;
     }
 
+    public override void Awake()
+    {
+        // The scene file held a layout for one and for two machines (the machine prefab, where each stands) and wired the buy-gold and detail buttons.
+        if (_machineSettingList.Length == 0)
+        {
+            Transform[] positions = { new GameObject("_machine0").transform, new GameObject("_machine1").transform };
+            positions[0].parent = positions[1].parent = transform;
+            GachaLotteryMachine prefab = Resources.Load<GachaLotteryMachine>("GachaLotteryMachine");
+            _machineSettingList = new MachineSettingData[] { new MachineSettingData { prefab = prefab, positions = new Transform[] { positions[0] } }, new MachineSettingData { prefab = prefab, positions = positions } };
+        }
+        UIButtonMessage m = _purchaseGoldButtonRoot.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapPurchaseGold";
+        m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_detailButton"; m.target = gameObject; m.functionName = "OnTapDetail";
+        base.Awake();
+    }
+
     public delegate void OnWaitLoadComplete();
 
     public override BgmId bgmId

@@ -97,6 +97,23 @@ public class GachaTopScene : SceneRoot
 		return NaviType.OnlyBack;
 	}
 
+	public override void Awake()
+	{
+		// The scene file held each tab bar's three tabs, each wired to OnMenuItemClick with its index, and the buy-gold button.
+		foreach (TabController tabs in new TabController[] { _menuTabControllerOld, _menuTabControllerNew })
+		{
+			for (int i = tabs.tabsCount; i < 3; i++)
+			{
+				int index = i;
+				GameObject tab = new GameObject("_tab" + (NaviTab)i); tab.transform.parent = tabs.transform;
+				EventDelegate.Add(tab.AddComponent<UIButton>().onClick, () => OnMenuItemClick(index));
+				tabs.Add(tab.AddComponent<TabItemLabel>());
+			}
+		}
+		UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_purchaseGoldButton"; m.target = gameObject; m.functionName = "OnTapPurchaseGold";
+		base.Awake();
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -9,6 +9,8 @@ using Obtero.Models.Data;
 /// Drag-driven wheel of odds balls. Touches add clamped spin speed, Update turns the container, and
 /// passing the completion speed schedules one rotation callback.
 /// </summary>
+// The wheel carried a collider for its drag.
+[RequireComponent(typeof(BoxCollider))]
 public class GachaWheelAnimation : BaseScript
 {
 	// タッチして回すところのタッチ受け取り

@@ -239,11 +239,23 @@ namespace UnityEngine
 					string first = path.Split('/')[0];
 					if (g.m_transform.m_parent == null && g.m_name == first)
 					{
-						Transform t = path == first ? g.m_transform : g.m_transform.Find(path.Substring(first.Length + 1));
-						if (t != null && t.m_gameObject.ActiveInHierarchy) return t.m_gameObject;
+						Transform t = FindActive(g.m_transform, path.Split('/'), 1);
+						if (t != null) return t.m_gameObject;
 					}
 				}
 				else if (g.m_name == name) return g;
+			}
+			return null;
+		}
+
+		// The path's steps go through active objects only, so of two like-named siblings the active one is found.
+		static Transform FindActive(Transform t, string[] parts, int i)
+		{
+			if (i == parts.Length) return t;
+			foreach (Transform c in t.m_children)
+			{
+				Transform r = c.m_gameObject.m_name == parts[i] && c.m_gameObject.ActiveInHierarchy ? FindActive(c, parts, i + 1) : null;
+				if (r != null) return r;
 			}
 			return null;
 		}
