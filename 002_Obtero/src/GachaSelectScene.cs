@@ -73,6 +73,8 @@ public class GachaSelectScene : SceneRoot
 
     public override void Awake()
     {
+        // The header, navigation and footer come with this scene, as its scene file named them.
+        relativeScenes = new string[] { "CommonScene" };
         // The scene file held a layout for one and for two machines (the machine prefab, where each stands) and wired the buy-gold and detail buttons.
         if (_machineSettingList.Length == 0)
         {

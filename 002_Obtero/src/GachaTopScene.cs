@@ -82,23 +82,10 @@ public class GachaTopScene : SceneRoot
 		get { return BgmId.Common; }
 	}
 
-	public override string GetHeader()
-	{
-		return _headerTitle;
-	}
-
-	public override HeaderType GetHeaderType()
-	{
-		return HeaderType.Title;
-	}
-
-	protected override NaviType GetNaviType()
-	{
-		return NaviType.OnlyBack;
-	}
-
 	public override void Awake()
 	{
+		// The header, navigation and footer come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene" };
 		// The scene file held each tab bar's three tabs, each wired to OnMenuItemClick with its index, and the buy-gold button.
 		foreach (TabController tabs in new TabController[] { _menuTabControllerOld, _menuTabControllerNew })
 		{
@@ -112,6 +99,21 @@ public class GachaTopScene : SceneRoot
 		}
 		UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_purchaseGoldButton"; m.target = gameObject; m.functionName = "OnTapPurchaseGold";
 		base.Awake();
+	}
+
+	public override string GetHeader()
+	{
+		return _headerTitle;
+	}
+
+	public override HeaderType GetHeaderType()
+	{
+		return HeaderType.Title;
+	}
+
+	protected override NaviType GetNaviType()
+	{
+		return NaviType.OnlyBack;
 	}
 
 	public override void Init()
