@@ -25,6 +25,13 @@ public class GachaResultItemIcon : BaseScript
 
 	#endregion
 
+	public override void Awake()
+	{
+		// The prefab's item icon was a whole ItemIcon prefab, with its sprites.
+		if (_itemIcon.iconSprite == null) { DestroyImmediate(_itemIcon.gameObject); _itemIcon = Instantiate(Resources.Load<ItemIcon>("ItemIcon"), transform); }
+		base.Awake();
+	}
+
 	#region Properties
 
 	/// <summary>

@@ -68,6 +68,13 @@ public class GachaThirdAnimation : BaseScript
 	// 女の子の初期スケール
 	Vector3 _defaultGirlScale;
 
+	public override void Awake()
+	{
+		// The scene file held a grade layer for each grade, 1 to 6.
+		if (_gradeAnimations.Length == 0) { _gradeAnimations = new GameObject[6]; for (int i = 0; i < 6; i++) { _gradeAnimations[i] = new GameObject("_grade" + (i + 1)); _gradeAnimations[i].transform.parent = transform; } }
+		base.Awake();
+	}
+
 
 	// コルーチンの参照
 	Coroutine _coroutine;

@@ -40,6 +40,8 @@ public class SweatObject : BaseScript
 	#region Public
 	public override void Awake()
 	{
+		// The prefab held the two drops' Animations.
+		if (_animations.Length == 0) _animations = new Animation[] { NGUITools.AddChild<Animation>(gameObject), NGUITools.AddChild<Animation>(gameObject) };
 		base.Awake();
 
 		// Needs at least two Animation entries, each with a clip named "AvatarSweatAnimation".

@@ -161,6 +161,10 @@ namespace UnityEngine
 				}
 				if (!(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))) continue;
 				if (cur != null) continue;
+				// A field of the type that a holder above carries points back at it (a prefab can't hold itself again).
+				Component up = null;
+				for (Transform a = go.m_transform; a != null && up == null && typeof(MonoBehaviour).IsAssignableFrom(t); a = a.m_parent) up = a.m_gameObject.GetComponent(t);
+				if (up != null && up.GetType() == t) { f.SetValue(holder, up); continue; }
 				Type make = t;
 				if (t.IsAbstract) make = t == typeof(Collider) ? typeof(BoxCollider) : t == typeof(Renderer) ? typeof(MeshRenderer) : null;
 				if (make == null || make.ContainsGenericParameters) continue;
