@@ -1,0 +1,40 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Obtero.Tests
+{
+	/// <summary>Gacha: a member draws from a machine and sees the drawn item.</summary>
+	public sealed class GachaTests : IDisposable
+	{
+		readonly GameSession _game = new GameSession();
+
+		public void Dispose()
+		{
+			_game.Dispose();
+		}
+
+		[Fact]
+		public void MemberDrawsFromTheChosenMachineAndSeesTheItem()
+		{
+			_game.Launch(member: true);
+			_game.TapWhenShown("/TopScene/_tapToStart");
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_gachaButton");
+			_game.TapWhenShown("/GachaTopScene/_gachaGroupPageManager/_pageContentsRoot/_pageContentPrefab(Clone)/_decideButtonActiveSwitcher");
+			_game.TapWhenShown("/GachaSelectScene/_machine1/GachaLotteryMachine(Clone)");
+			_game.TapWhenShown("/GachaDrawConfirmWindow/_yesButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/gacha/draw", 300));
+			// The second machine is the glove gacha (the stage reply lists the bat's first).
+			Assert.Contains("\"gacha_id\":12", _game.ServerLog.ToString());
+
+			// The first visit's board, then a tap on the screen skips the wheel to the result.
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			_game.TapWhenShown("/GachaDrawScene/_gachaDrawAnimation/_screen");
+			int drawn = (int)GameSession.Data("gacha/draw.json")["user_game_items"][0]["game_item_id"];
+			string name = GameSession.Data("client_data.json")["game_items"].First(item => (int)item["id"] == drawn)["name"].ToString();
+			Assert.True(_game.ScreenShows("label /GachaResultScene/_nameLabel: " + name));
+		}
+	}
+}
