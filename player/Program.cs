@@ -2,6 +2,7 @@
 // scene, frames of 1/30 s) and reads the commands frames N, screen, tap PATH, type PATH TEXT, back, quit.
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -74,14 +75,19 @@ namespace Player
 				Console.WriteLine(Screen());
 				break;
 			case "tap":
+			case "drag":
 			case "type":
 				GameObject target = parts.Length > 1 ? GameObject.Find(parts[1]) : null;
 				if (target == null || !target.activeInHierarchy) {
 					Console.WriteLine("no active object at " + (parts.Length > 1 ? parts[1] : ""));
-				} else if (parts[0] == "tap") {
-					// A switched-off collider takes no taps.
+				} else if (parts[0] == "tap" || parts[0] == "drag") {
+					// A switched-off collider takes no taps or drags.
 					if (target.GetComponent<Collider>() != null && !target.GetComponent<Collider>().enabled) Console.WriteLine("not tappable now: " + parts[1]);
-					else EngineHost.Tap(target);
+					else if (parts[0] == "tap") EngineHost.Tap(target);
+					else {
+						string[] by = (parts.Length > 2 ? parts[2] : "0 0").Split(' ');
+						EngineHost.Drag(target, new Vector2(float.Parse(by[0], CultureInfo.InvariantCulture), float.Parse(by[1], CultureInfo.InvariantCulture)));
+					}
 				} else {
 					UIInput input = target.GetComponent<UIInput>();
 					if (input == null) {
@@ -93,7 +99,7 @@ namespace Player
 				}
 				break;
 			default:
-				Console.WriteLine("commands: frames N, screen, tap PATH, type PATH TEXT, back, quit");
+				Console.WriteLine("commands: frames N, screen, tap PATH, drag PATH DX DY, type PATH TEXT, back, quit");
 				break;
 			}
 			return true;

@@ -140,6 +140,13 @@ public class GachaSecondAnimation : BaseScript
 	/// Resets the scene to its opening pose; call it before each Play. It clears and hides the
 	/// effects a previous run left switched on.
 	/// </summary>
+	public override void Awake()
+	{
+		// The scene file's avatar rotation, ball and catch each carried a legacy Animation.
+		foreach (GameObject animated in new GameObject[] { _avatarRotation, _ball, _catch }) if (animated.GetComponent<Animation>() == null) animated.AddComponent<Animation>();
+		base.Awake();
+	}
+
 	public void Prepare()
 	{
 		this.Initialize();

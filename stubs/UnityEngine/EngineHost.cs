@@ -66,6 +66,33 @@ namespace UnityEngine
 			finally { Tapped = null; }
 		}
 
+		// The drag being delivered: how far the touch has moved since it was pressed, and its last step.
+		public static Vector2 DragMoved { get; private set; }
+		public static Vector2 DragDelta { get; private set; }
+
+		// A drag by (x, y) pixels as NGUI sends it: press, drag start, a drag message for each step of at most 10 pixels, drag end, release.
+		public static void Drag(GameObject go, Vector2 by)
+		{
+			if (go == null) throw new ArgumentNullException(nameof(go));
+			if (!go.activeInHierarchy) throw new InvalidOperationException("Drag on an inactive object: " + go.name);
+			Tapped = go;
+			try
+			{
+				go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				if (go) go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
+				int steps = Math.Max(1, (int)Math.Ceiling(by.magnitude / 10f));
+				for (int i = 0; i < steps && go; i++)
+				{
+					DragDelta = by / steps;
+					DragMoved += DragDelta;
+					go.SendMessage("OnDrag", DragDelta, SendMessageOptions.DontRequireReceiver);
+				}
+				if (go) go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+				if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			}
+			finally { Tapped = null; DragMoved = DragDelta = Vector2.zero; }
+		}
+
 		// The Android back key: Input.GetKeyDown(KeyCode.Escape) is true during the next frame only.
 		public static void Back() { Input.s_pending.Add(KeyCode.Escape); }
 

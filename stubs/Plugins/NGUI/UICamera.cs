@@ -14,6 +14,7 @@ public class UICamera : MonoBehaviour
 	public class MouseOrTouch
 	{
 		public Vector2 pos;
+		public Vector2 delta;
 		public Camera pressedCam;
 		public ClickNotification clickNotification = ClickNotification.Always;
 	}
@@ -24,18 +25,34 @@ public class UICamera : MonoBehaviour
 	static GameObject s_touched;
 	static int s_touchFrame;
 
-	// The touch of the tap being delivered (a new one each tap), at the last touch position on the first UI camera; null between taps.
+	// The touch of the tap or drag being delivered (a new one each tap), at the last touch position on the first UI camera; null between taps.
 	public static MouseOrTouch currentTouch
 	{
 		get
 		{
 			if (EngineHost.Tapped == null) return null;
-			if (s_touched != EngineHost.Tapped || s_touchFrame != Time.frameCount) s_touch = new MouseOrTouch { pos = lastTouchPosition, pressedCam = mainCamera };
+			if (s_touched != EngineHost.Tapped || s_touchFrame != Time.frameCount) s_touch = new MouseOrTouch { pos = lastTouchPosition, pressedCam = mainCamera ?? BlankCamera() };
 			s_touched = EngineHost.Tapped;
 			s_touchFrame = Time.frameCount;
+			// During a drag the touch moves with it.
+			s_touch.pos = lastTouchPosition + EngineHost.DragMoved;
+			s_touch.delta = EngineHost.DragDelta;
 			return s_touch;
 		}
 	}
+	// Every NGUI scene file held a UI camera; with none built from the code, a touch is taken by a blank orthographic one.
+	static Camera s_blank;
+	static Camera BlankCamera()
+	{
+		if (s_blank == null)
+		{
+			s_blank = new GameObject("UICamera").AddComponent<Camera>();
+			s_blank.orthographic = true;
+			Object.DontDestroyOnLoad(s_blank.gameObject);
+		}
+		return s_blank;
+	}
+
 	public static Camera currentCamera;
 	public static Vector2 lastTouchPosition = Vector2.zero;
 
