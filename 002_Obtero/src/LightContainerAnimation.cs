@@ -8,6 +8,13 @@ public class LightContainerAnimation : Beltelio.Scene.BaseScript
     [SerializeField]
     private Animation[] _lightAnimations;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab held the row of lights, each with its Animation.
+        if (_lightAnimations.Length == 0) { GameObject light = new GameObject("light"); light.transform.parent = transform; _lightAnimations = new Animation[] { light.AddComponent<Animation>() }; }
+    }
+
     public override void Init()
     {
         base.Init();

@@ -10,6 +10,8 @@ using Holoville.HOTween;
 /// Shows today's login reward: the icon drops in, effects play, and then either a tap-to-start
 /// prompt with the next reward or a skippable wait before onShowBonus fires.
 /// </summary>
+// The prefab carried the SlideObject that slides the detail in and out.
+[RequireComponent(typeof(SlideObject))]
 public class LoginBonusDetail : Beltelio.Scene.BaseScript
 {
     public delegate void LoginBonusDetailDelegate();

@@ -9,6 +9,8 @@ using Holoville.HOTween;
 /// <summary>
 /// Second page of the login reward, which previews the next reward and waits for a tap to continue.
 /// </summary>
+// The prefab carried the SlideObject that slides the trailer in.
+[RequireComponent(typeof(SlideObject))]
 public class LoginBonusTrailer : BaseScript
 {
     [SerializeField]
@@ -30,6 +32,8 @@ public class LoginBonusTrailer : BaseScript
     {
         base.Awake();
         _slider = GetComponent<SlideObject>();
+        // The scene file wired the start prompt's tap to this handler.
+        UIButtonMessage m = _startSprite.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapStart";
     }
 
     public override void Init()
