@@ -24,6 +24,13 @@ public class BeginnerLoginBonusList : BaseScript
 
     public delegate void OnComplete();
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file filled the grid with a slot for each day.
+        while (_bonusList.Count < BONUS_DAY_COUNT) _bonusList.Add(Instantiate(Resources.Load<BeginnerLoginBonusListItem>("BeginnerLoginBonusListItem"), transform));
+    }
+
     public void Setup(UserLoginLargeData userLoginData)
     {
         List<LoginBonusLargeData> loginBonusDataList = userLoginData.GetLoginBonusList();

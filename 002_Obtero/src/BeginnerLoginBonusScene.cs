@@ -117,6 +117,14 @@ public class BeginnerLoginBonusScene : SceneRoot
 
     #region 実装
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file wired the screen's tap and the next button to these handlers.
+        UIButtonMessage m = _tapButtonObj.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapButton";
+        _nextButtonMessage.target = gameObject; _nextButtonMessage.functionName = "OnNextButton";
+    }
+
     public override BgmId bgmId
     {
         get { return BgmId.Cutie; }

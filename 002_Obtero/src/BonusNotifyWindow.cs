@@ -79,6 +79,14 @@ public class BonusNotifyWindow : WindowSceneRoot
 
     #region 初期化処理関数
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file wired the next button to this handler.
+        GameObject next = new GameObject("_nextButton"); next.transform.parent = transform;
+        UIButtonMessage m = next.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapNextButton";
+    }
+
     /// <summary>
     /// 共通引数で初期化処理を呼んだ後に呼ばれる
     /// </summary>

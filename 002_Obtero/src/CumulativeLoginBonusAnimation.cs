@@ -46,6 +46,13 @@ public class CumulativeLoginBonusAnimation : Beltelio.Scene.BaseScript
 
   private Tweener _buttonTweener;
 
+  public override void Awake()
+  {
+    base.Awake();
+    // The scene file wired the next button to the scene's handler.
+    UIButtonMessage m = _nextButtonObject.AddComponent<UIButtonMessage>(); m.target = GetComponentInParent<CumulativeLoginBonusScene>().gameObject; m.functionName = "OpenNextBonusWindow";
+  }
+
   /// <summary>
   /// Kills the blink loop. Each tween starts the next one on completion, so the loop would never
   /// end by itself.
