@@ -23,6 +23,13 @@ public partial class SystemMessageManager : Singleton<SystemMessageManager>
 	private DialogParam _currentDialogParam;
 	private bool quitDialogOpened;
 
+	protected override void Awake()
+	{
+		base.Awake();
+		// The prefab's dialog carried the PopObject that pops it up and hides it when it closes.
+		if (dialog.GetComponent<PopObject>() == null) popObject = dialog.gameObject.AddComponent<PopObject>();
+	}
+
 	void Update()
 	{
 		if (quitDialogOpened && Input.GetKeyDown(KeyCode.Escape))

@@ -98,6 +98,8 @@ public class TopScene : SceneRoot
 		UIButtonMessage tapMessage = _tapToStart.AddComponent<UIButtonMessage>();
 		tapMessage.target = gameObject;
 		tapMessage.functionName = "GoNext";
+		// The scene file wired the transfer button to its handler.
+		_transferButton.onClicked = OnTransferButtonClick;
 
 
         isAccSwitched = false;

@@ -654,9 +654,11 @@ namespace UnityEngine
 			}
 		}
 
+		// As in the engine, the behaviour added last gets its Update (FixedUpdate, LateUpdate) first: a manager made on
+		// first touch sees a key press before the earlier ones that react to it in the same frame.
 		static void CallAll(string message)
 		{
-			foreach (MonoBehaviour mb in s_behaviours.ToArray())
+			foreach (MonoBehaviour mb in s_behaviours.ToArray().Reverse())
 			{
 				if (mb.m_destroyed || !mb.m_started || !mb.m_enabled || !mb.m_gameObject.ActiveInHierarchy) continue;
 				MethodInfo m = FindMessage(mb.GetType(), message, 0);
