@@ -99,7 +99,7 @@ namespace Player
 			return true;
 		}
 
-		// The active labels' texts and the tappable objects (an enabled collider, a button or an input), with their paths.
+		// The active labels' texts and the tappable objects (an enabled collider or button message, a button or an input), with their paths.
 		static string Screen()
 		{
 			var sb = new StringBuilder();
@@ -112,7 +112,7 @@ namespace Player
 				if (!go.activeInHierarchy) continue;
 				if (go.GetComponent<UIInput>() != null) {
 					sb.AppendLine("input " + PathOf(go.transform));
-				} else if ((go.GetComponent<Collider>() != null && go.GetComponent<Collider>().enabled) || go.GetComponent<UIButton>() != null || go.GetComponent<UIButtonMessage>() != null) {
+				} else if ((go.GetComponent<Collider>() != null && go.GetComponent<Collider>().enabled) || go.GetComponent<UIButton>() != null || (go.GetComponent<UIButtonMessage>() != null && go.GetComponent<UIButtonMessage>().enabled)) {
 					sb.AppendLine("tap " + PathOf(go.transform));
 				}
 			}

@@ -18,7 +18,8 @@ namespace Obtero.Tests
 		{
 			_game.Launch(member: true);
 			_game.TapWhenShown("/TopScene/_tapToStart");
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite", 120);
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
 
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_collectionButton");
