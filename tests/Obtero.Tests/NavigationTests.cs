@@ -28,12 +28,14 @@ namespace Obtero.Tests
 			// The My Page tab fetches My Page again, this time without today's news.
 			_game.TapWhenShown("/CommonScene/_myPageTab");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/mypage os_type=2&is_today_news_pop_up=0", 300));
+			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite");
 			string team = GameSession.Data("mypage.json")["team"]["name"].ToString();
 			Assert.True(_game.ScreenShows("label /MyPageMainScene/_teamName: " + team));
 
 			_game.TapWhenShown("/MyPageMainScene/_mailButton");
 			Assert.True(_game.ScreenShows("label /RecentMailScene/_noticeMessage"));
 			_game.TapWhenShown("/CommonScene/_backButton");
+			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite");
 			Assert.True(_game.ScreenShows("tap /MyPageMainScene/_mailButton"));
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace Obtero.Tests
@@ -83,11 +84,8 @@ namespace Obtero.Tests
 			_game.Send("frames 60");
 			_game.Send("back");
 			_game.TapWhenShown("/SystemMessageManager(Clone)/dialog/buttonContainerTable/buttonPrefab00");
-			_game.Send("frames 30");
-			// The first look may read a screen asked before the tap; the second reads one after it.
-			Assert.True(_game.ScreenShows(team));
-			Assert.True(_game.ScreenShows(team));
-			Assert.DoesNotContain("結束遊戲", _game.Output.ToString());
+			// Screens asked before the tap may still come in: look until one shows My Page without the dialog.
+			Assert.Contains(Enumerable.Range(0, 10), i => _game.ScreenShows("tap /MyPageMainScene/_lockerButton") && !_game.Output.ToString().Contains("結束遊戲"));
 			_game.Send("back");
 			Assert.True(_game.ScreenShows("label /SystemMessageManager(Clone)/dialog/titleLabel: 結束遊戲"));
 			_game.TapWhenShown("/SystemMessageManager(Clone)/dialog/buttonContainerTable/buttonPrefab01");
