@@ -17,7 +17,7 @@ namespace Obtero.Tests
 
 		void OpenTheArticle()
 		{
-			_game.TapWhenShown("/TopScene/_tapToStart");
+			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_listContainer/itemContainerTable/SubjectListItem00000000", 120);
 		}
 

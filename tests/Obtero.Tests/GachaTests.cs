@@ -18,7 +18,7 @@ namespace Obtero.Tests
 		public void MemberDrawsFromTheChosenMachineAndSeesTheItem()
 		{
 			_game.Launch(member: true);
-			_game.TapWhenShown("/TopScene/_tapToStart");
+			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_gachaButton");

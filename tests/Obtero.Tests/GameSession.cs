@@ -112,6 +112,13 @@ namespace Obtero.Tests
 			Send("tap " + path);
 		}
 
+		/// <summary>The member taps the title and past the login bonus (the static mypage reply carries one) to My Page and today's news.</summary>
+		public void LogIn()
+		{
+			TapWhenShown("/TopScene/_tapToStart");
+			TapWhenShown("/LoginBonusScene/_trailer/_startSprite", 120);
+		}
+
 		public void Dispose()
 		{
 			foreach (Process process in new[] { _player, _server })

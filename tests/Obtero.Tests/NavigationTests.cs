@@ -17,8 +17,7 @@ namespace Obtero.Tests
 		public void MemberGoesToTownAndABuildingThenBackToMyPageAndItsMail()
 		{
 			_game.Launch(member: true);
-			_game.TapWhenShown("/TopScene/_tapToStart");
-			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite", 120);
+			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
 
 			_game.TapWhenShown("/CommonScene/_townTab");

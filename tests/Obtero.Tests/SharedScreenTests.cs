@@ -22,7 +22,7 @@ namespace Obtero.Tests
 		public void TownsCollectionSpeaksThroughTheCharactersSpeechBar()
 		{
 			_game.Launch(member: true);
-			_game.TapWhenShown("/TopScene/_tapToStart");
+			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_collectionButton");

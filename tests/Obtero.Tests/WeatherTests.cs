@@ -25,7 +25,7 @@ namespace Obtero.Tests
 				string file = Path.Combine(dir, "weather_report", "list.json");
 				File.WriteAllText(file, File.ReadAllText(file).Replace("2026-11-01", start.ToString("yyyy-MM-dd")));
 			});
-			_game.TapWhenShown("/TopScene/_tapToStart");
+			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/MyPageMainScene/_playerWeatherDisplay/signboard");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/weather_report/list league_id=1&year=" + today.Year + "&month=" + today.Month + "&"));
