@@ -104,12 +104,21 @@ namespace Obtero.Tests
 			return false;
 		}
 
-		/// <summary>Waits until the screen offers the tap, lets it settle a second, then taps it.</summary>
+		/// <summary>Waits until the screen offers the tap, lets it settle a second, then taps it; again where the object was
+		/// gone by then (a scene lists its children for a frame before its Init hides them).</summary>
 		public void TapWhenShown(string path, int seconds = 60)
 		{
-			Assert.True(ScreenShows("tap " + path, seconds), "never tappable: " + path);
-			Send("frames 30");
-			Send("tap " + path);
+			for (int i = 0; i < 3; i++)
+			{
+				Assert.True(ScreenShows("tap " + path, seconds), "never tappable: " + path);
+				lock (Output) Output.Clear();
+				Send("frames 30");
+				Send("tap " + path);
+				Send("screen");
+				// The screen printed after the tap tells that it was taken.
+				WaitFor(Output, "\n", 50);
+				lock (Output) if (!Output.ToString().Contains("no active object at " + path + "\n")) return;
+			}
 		}
 
 		/// <summary>The member taps the title and past the login bonus (the static mypage reply carries one) to My Page and today's news.</summary>
