@@ -48,6 +48,14 @@ public class CollectionDetailView : Beltelio.Scene.BaseScript
 
 	//---------------------------------------------------
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file gave the task list its item prefab and held a cell for each of the collection's three items.
+		_taskListContainer.SetListItemPrefab(Resources.Load<CollectionTaskListItem>("CollectionTaskListItem"));
+		CollectionItemCell.Fill(_itemCellList, _itemTable);
+	}
+
 	#region SETUP
 
 	public void Setup(Obtero.Models.Data.CollectionData collection, TaskDelegate onIncentiveDetail)

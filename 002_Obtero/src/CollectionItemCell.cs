@@ -7,6 +7,8 @@ using Obtero.Models.State;
 using Obtero.Service;
 using UnityEngine;
 
+// The cell prefab carried a BoxCollider that receives the taps.
+[RequireComponent(typeof(BoxCollider))]
 public class CollectionItemCell : BaseScript
 {
 	public delegate void OnClickItem(int index);
@@ -30,6 +32,17 @@ public class CollectionItemCell : BaseScript
 	private UserItemLargeData _userItem;
 
 	private string _iconDisableColorName = "icon_disable_collection";
+
+	/// <summary>A cell for each of a collection's three items under the table, where the prefab held none.</summary>
+	public static void Fill(System.Collections.Generic.List<CollectionItemCell> cells, UITable table)
+	{
+		for (int i = cells.Count; i < 3; i++)
+		{
+			GameObject cell = NGUITools.AddChild(table.gameObject, Resources.Load<GameObject>("CollectionItemCell"));
+			cell.name = "_itemCell" + i;
+			cells.Add(cell.GetComponent<CollectionItemCell>());
+		}
+	}
 
 	public void SetIconDisableColorName(string colorName)
 	{

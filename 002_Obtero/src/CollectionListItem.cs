@@ -64,6 +64,14 @@ public class CollectionListItem : ListItemBase
 
     protected Param _param;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab wired the detail button's tap and held a cell for each of a collection's three items.
+        detailButton.onClicked = OnTapDetail;
+        CollectionItemCell.Fill(_itemCellList, _itemTable);
+    }
+
     public override void SetUp(ListItemParam listItemParam)
     {
         base.SetUp(listItemParam);

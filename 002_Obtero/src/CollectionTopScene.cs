@@ -20,9 +20,18 @@ public class CollectionTopScene : SceneRoot
 	
 	public override void Awake ()
 	{
-		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
-		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+		// The header, navigation, the character's speech bar and the collection's parent scene come with this scene, as its scene file named them.
+		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene", "CollectionScene" };
 		base.Awake ();
+		// The scene file wired the taps: the collection's Button, and a UIButtonMessage on the
+		// friends' wishlist and medal exchange buttons, made here as no field names them.
+		_myCollectionButton.onClicked = ShowMyCollection;
+		string[] taps = { "_friendWishListButton", "ShowFriendWishList", "_medalExchangeButton", "ShowMedalExchange" };
+		for (int i = 0; i < taps.Length; i += 2) {
+			GameObject button = new GameObject (taps[i]);
+			button.transform.parent = transform;
+			UIButtonMessage m = button.AddComponent<UIButtonMessage> (); m.target = gameObject; m.functionName = taps[i + 1];
+		}
 	}
 
 	public override string GetHeader()

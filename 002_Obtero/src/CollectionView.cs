@@ -44,6 +44,14 @@ public class CollectionView : Beltelio.Scene.BaseScript
 
 	private ShowMode _showMode;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file wired these: the list's item prefab and the filter button's tap.
+		_collectionListContainer.SetListItemPrefab(Resources.Load<CollectionListItem>("CollectionListItem"));
+		_filterButton.onClicked = OnFilterButtonClick;
+	}
+
 
 	public void SetActive(bool isActive)
 	{
