@@ -64,6 +64,11 @@ public class AnimationPrefab : BaseScript
         }
     }
 
+    public void SetAnimationPrefab(BaseGameAnimation prefab)
+    {
+        animationPrefab = prefab;
+    }
+
     public BaseGameAnimation GetAnimationPrefab()
     {
         return animationPrefab;

@@ -149,6 +149,8 @@ public class CollectionExchangeAnimation : BaseGameAnimation {
         base.Awake();
         _soundManager = Beltelio.Singleton<SoundManager>.Instance;
         _tweenerList = new List<Tweener>();
+        // The prefab's goods icons carried their animation.
+        if (_iconsAnim.GetComponent<Animation>() == null) _iconsAnim.AddComponent<Animation>();
     }
 
     public override void Format() {

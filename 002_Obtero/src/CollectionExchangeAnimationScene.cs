@@ -95,6 +95,16 @@ public class CollectionExchangeAnimationScene : SceneRoot {
         Beltelio.Singleton<SceneManager>.Instance.AddScene<CollectionExchangeAnimationScene>(sceneParam: sceneParam);
     }
 
+    public override void Awake() {
+        base.Awake();
+        // The scene file pointed the animation holder at the exchange animation's prefab and wired
+        // the background's tap.
+        _exchaneAnimationPrefab.SetAnimationPrefab(Resources.Load<CollectionExchangeAnimation>("CollectionExchangeAnimation"));
+        GameObject background = new GameObject("_background");
+        background.transform.parent = transform;
+        UIButtonMessage m = background.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnBackgroundClick";
+    }
+
     public override void Init() {
         base.Init();
 
