@@ -20,6 +20,8 @@ public class CollectionMedalExchangeScene : SceneRoot
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
+        // The scene file gave the list its item prefab.
+        _listContainer.SetListItemPrefab(Resources.Load<CollectionMedalExchangeListItem>("CollectionMedalExchangeListItem"));
     }
 
     private delegate void OnComplete();
