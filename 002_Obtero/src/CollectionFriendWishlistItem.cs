@@ -122,6 +122,15 @@ public class CollectionFriendWishlistItem : PlayerFaceListItemBase {
 			_param.onCloseWishlistButtonClick(_param.index, _param.userWishlistData);
 	}
 	
+	public override void Awake() {
+		base.Awake();
+		// The prefab wired the give button's tap and a UIButtonMessage on the hide button, made here as no field names it.
+		_grantButton.onClicked = OnGrantButtonClick;
+		GameObject closeButton = new GameObject("_closeButton");
+		closeButton.transform.parent = transform;
+		UIButtonMessage m = closeButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnCloseWishlistButtonClick";
+	}
+
 	//params
 	public void UpdateIndex(int newIndex){
 		_param.index = newIndex;

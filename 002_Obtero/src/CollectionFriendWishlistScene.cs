@@ -78,6 +78,9 @@ public class CollectionFriendWishlistScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file gave the list its item prefab and held the grant's two stamps.
+		_listContainer.SetListItemPrefab(Resources.Load<CollectionFriendWishlistItem>("CollectionFriendWishlistItem"));
+		if (_grantStamps.Length == 0) _grantStamps = new UISprite[] { NGUITools.AddChild<UISprite>(gameObject), NGUITools.AddChild<UISprite>(gameObject) };
 	}
 
 	public override string GetHeader()
