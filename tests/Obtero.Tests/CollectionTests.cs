@@ -18,7 +18,7 @@ namespace Obtero.Tests
 		{
 			const string list = "/CollectionMyItemScene/_collectionView/_collectionListContainer/itemContainerTable/CollectionListItem00000000";
 			_game.Launch(member: true);
-			_game.TapWhenShown("/TopScene/_tapToStart");
+			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_collectionButton");
