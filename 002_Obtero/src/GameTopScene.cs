@@ -254,6 +254,12 @@ public class GameTopScene : TransitionSceneRoot
     /// </summary>
     public override void InitAsync(System.Action onComplete)
     {
+        // InitUI speaks through the speech bar, a parent scene loaded with this one as the scene file named it: wait until it is there.
+        if (SceneManager.Instance.GetScene<CharacterSerifScene>() == null)
+        {
+            StartCoroutine(CoWaitCharacterSerif(() => InitAsync(onComplete)));
+            return;
+        }
         _avatarDisplay.LAvatarSetUp(MyUserData.Instance.mainPlayer, PlayerAvatarAnimation.AnimationName.Stand);
 
         GameService.New().List(() =>
@@ -282,6 +288,15 @@ public class GameTopScene : TransitionSceneRoot
             base.InitAsync(onComplete);
             SystemMessageManager.Instance.HandleError(meta);
         });
+    }
+
+    private IEnumerator CoWaitCharacterSerif(System.Action onLoaded)
+    {
+        while (SceneManager.Instance.GetScene<CharacterSerifScene>() == null)
+        {
+            yield return null;
+        }
+        onLoaded();
     }
 
     /// <summary>
