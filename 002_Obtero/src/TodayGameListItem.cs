@@ -112,6 +112,17 @@ public class TodayGameListItem : ListItemBase {
 
 	#endregion
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The prefab wired the buttons under the member, game, result and result detail roots to these handlers.
+		GameObject[] roots = { _startingMemberRoot, _showGameRoot, _showResultRoot, _showResultLargeButtonRoot };
+		string[] handlers = { "OnClickShowMemberButton", "OnClickShowGameButton", "OnClickResultButton", "OnClickResultDetailButton" };
+		for (int i = 0; i < roots.Length; i++) {
+			UIButtonMessage m = roots[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i];
+		}
+	}
+
 	bool _isRequireUpdate;
 	public bool isRequireUpdate
 	{
