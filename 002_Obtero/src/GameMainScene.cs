@@ -817,6 +817,10 @@ public class GameMainScene : SceneRoot
         var detail          = GameServiceGenerated.New().GetSelectedGameDetail();
 
         yield return 0;
+        // The members below come from game/teams, which nothing fetched before the announcement read them.
+        bool teamsLoaded = detail.gameTeams.Count > 0;
+        if (!teamsLoaded) GameService.New().Teams(detail.data.id, () => teamsLoaded = true, (meta) => SystemMessageManager.Instance.HandleError(meta));
+        while (!teamsLoaded) yield return null;
         
         var allPlayer	=	new List<PlayerAvatarAnimationData>();
         List<GamePlayerData> myTeam = detail.GetMember(detail.identityGameInningType);
