@@ -4,7 +4,8 @@ using UnityEngine;
 
 public class UIAtlas : MonoBehaviour
 {
-	Material mMaterial;
+	// The atlas prefab's material is art the tree lacks: a blank one stands in, as for other missing art.
+	Material mMaterial = new Material((Shader)null);
 	List<UISpriteData> mSprites = new List<UISpriteData>();
 	UIAtlas mReplacement;
 
