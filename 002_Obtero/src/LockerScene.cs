@@ -62,6 +62,14 @@ public class LockerScene : SceneRoot
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
+        // The scene file wired the locker top's buttons (under the slid root) to these handlers.
+        string[] taps = { "_equipButton", "OnTapEquip", "_avatarEquipButton", "OnTapAvaterEquip", "_otherButton", "OnTapOther",
+            "_extensionAndSkillBookButton", "OnTapExtensionAndSkillBook", "_cabinetButton", "OnTapCabinet" };
+        for (int i = 0; i < taps.Length; i += 2)
+        {
+            GameObject button = new GameObject(taps[i]); button.transform.parent = _slideRoot;
+            UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = taps[i + 1];
+        }
     }
 
     public override void Init()
@@ -70,8 +78,6 @@ public class LockerScene : SceneRoot
         // Hidden list rows must not take up table space, so the table lays out only active items.
         _cabinetList.table.hideInactive = true;
         _leagueLimit.SetActive(isLowerMiddle);
-        _characterSerif = SceneManager.Instance.GetScene<CharacterSerifScene>();
-        _characterSerif.Setup(_characterSerifParam, null);
         _gameItemAmount.Setup(Obtero.Const.ProductType.GameItem, true);
     }
 
@@ -167,6 +173,9 @@ public class LockerScene : SceneRoot
     public override void StartScene()
     {
         base.StartScene();
+        // The speech bar, a parent scene, is loaded after this scene's Init: it is set up once all have started.
+        _characterSerif = SceneManager.Instance.GetScene<CharacterSerifScene>();
+        _characterSerif.Setup(_characterSerifParam, null);
         if (Obtero.Models.Data.MyUserData.Instance.IsInFirstTutorial())
         {
         }
