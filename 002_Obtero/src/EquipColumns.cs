@@ -41,6 +41,14 @@ public class EquipColumns : MonoBehaviour
 	private UserGameItemLargeData _glove;
 	private UserGameItemLargeData _spike;
 
+	private void Awake()
+	{
+		// The scene file wired each column's icon to its tap.
+		Column[] columns = { _batColumn, _gloveColumn, _spikeColumn };
+		string[] taps = { "OnTapBat", "OnTapGlove", "OnTapSpike" };
+		for (int i = 0; i < 3; i++) { UIButtonMessage m = columns[i].icon.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = taps[i]; }
+	}
+
 	public void ShowEquipment(bool isLocked, long userId, UserEquippedItemsData data, FieldingPositionType positionType, int stamina, AbilityEntity abilityData = null)
 	{
 		ShowEquipment(isLocked, data != null ? data.bat : null, data != null ? data.glove : null, data != null ? data.spike : null);

@@ -127,6 +127,8 @@ public class EquipScene : EquipSceneBase
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file gave the item list its row prefab.
+        _itemListContainer.SetListItemPrefab(Resources.Load<EquippedItemIconListItem>("EquippedItemIconListItem"));
         _listScrollView = _itemListContainer.GetComponent<UIScrollView>();
         _currentGameItemSorts = GameItemListSettingInfo.LoadSettingDict(_sortSaveKey, MyUserData.Instance.mainPlayer.fieldingPositionType);
 

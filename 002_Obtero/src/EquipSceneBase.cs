@@ -42,6 +42,12 @@ public class EquipSceneBase : SceneRoot
 	public override void Awake()
 	{
 		base.Awake();
+		// The scene file held the menu's left (detail) and right (equip, remove) buttons in the menu root, and wired each button's tap.
+		_leftButtonRoot.parent = _rightButtonRoot.parent = _menuRoot.transform;
+		_equipButtonObj.transform.parent = _removeButtonObj.transform.parent = _rightButtonRoot;
+		GameObject detail = new GameObject("_detailButton"); detail.transform.parent = _leftButtonRoot;
+		detail.AddComponent<Button>().onClicked = OnTapDetail; _changeSetButtonObj.AddComponent<Button>().onClicked = OnTapChangeSet;
+		_equipButtonObj.AddComponent<Button>().onClicked = OnTapEquip; _removeButtonObj.AddComponent<Button>().onClicked = OnTapRemove;
 		if (_leftButtonRoot != null)
 		{
 			_leftButtonBasePosition = _leftButtonRoot.transform.localPosition;

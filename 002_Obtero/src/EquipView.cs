@@ -85,6 +85,12 @@ public class EquipView : BaseScript
 	public override void Awake()
 	{
 		base.Awake();
+		// The scene file held a column set and a tab for each equipment set (main, sub 1, sub 2).
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject c = (GameObject)Instantiate(Resources.Load<GameObject>("EquipColumns"), _slideObject.transform); c.name = "_equipColumns" + i; _equipColumns.Add(c.GetComponent<EquipColumns>());
+			GameObject tab = new GameObject("_tab" + i); tab.transform.parent = _tabController.transform; _tabController.Add(tab.AddComponent<TabItemLabel>());
+		}
 		if (_tabController != null)
 		{
 			// The tab controller reports selections by message name, so OnSelectTab must keep its

@@ -18,9 +18,10 @@ public class UISprite : UIWidget
 
 	public FillDirection fillDirection = FillDirection.Radial360;
 
+	// Missing art: a sprite whose prefab named an atlas that isn't here has a blank one.
 	public UIAtlas atlas
 	{
-		get { return mAtlas; }
+		get { return mAtlas != null ? mAtlas : Resources.Load<UIAtlas>("UIAtlas"); }
 		set { if (mAtlas != value) { mAtlas = value; mChanged = true; } }
 	}
 
