@@ -101,6 +101,13 @@ public class AvatarEquipScene : EquipSceneBase
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file gave the item list its row prefab and wired each slot column's tap.
+		_itemListContainer.SetListItemPrefab(Resources.Load<EquippedItemIconListItem>("EquippedItemIconListItem"));
+		object[] taps = { _capColumn, "OnTapCap", _faceColumn, "OnTapFace", _beltColumn, "OnTapBelt", _uniformColumn, "OnTapUniform", _emblemColumn, "OnTapEmblem" };
+		for (int i = 0; i < taps.Length; i += 2)
+		{
+			UIButtonMessage m = ((Component)taps[i]).gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = (string)taps[i + 1];
+		}
 	}
 
 	public override void Init()
