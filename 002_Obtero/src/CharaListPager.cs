@@ -24,6 +24,15 @@ public class CharaListPager : DTFGridPager
 
     public ShowCondition showPagerIcon = ShowCondition.OnlyIfNeeded;
 
+    // The scene file's pager showed six characters a page, each a CharaListPagerItem.
+    protected override DTFGridItemBase prefab { get { return Resources.Load<CharaListPagerItem>("CharaListPagerItem"); } }
+
+    public override void Awake()
+    {
+        _showCount = 6;
+        base.Awake();
+    }
+
     protected override void UpdatePagerButton()
     {
         base.UpdatePagerButton();

@@ -75,6 +75,14 @@ public class CharaListScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file wired the profile and sort buttons and the new character's create button (on its view) to these handlers.
+        object[] taps = { "_profileButton", "OnTapProfile", _sortMenuButton.gameObject, "OnTapSort", "_createButton", "OnTapCreateNewCharacter" };
+        for (int i = 0; i < taps.Length; i += 2)
+        {
+            GameObject button = taps[i] as GameObject;
+            if (button == null) { button = new GameObject((string)taps[i]); button.transform.parent = i < 4 ? transform : _avatarProfileCard.transform; }
+            UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = (string)taps[i + 1];
+        }
     }
 
     public override SpriteNameUtil.ColorType GetSystemMessageDialogColor()
