@@ -141,6 +141,13 @@ public class ProfileScene : SceneRoot {
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file wired the name and message edit buttons to these handlers.
+		string[] taps = { "_nameEditButton", "OnTapNameEditButton", "_messageEditButton", "OnTapMessageEditButton" };
+		for (int i = 0; i < taps.Length; i += 2)
+		{
+			GameObject button = new GameObject(taps[i]); button.transform.parent = transform;
+			UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = taps[i + 1];
+		}
 	}
 
 	public override SpriteNameUtil.ColorType GetSystemMessageDialogColor()

@@ -75,6 +75,13 @@ public class UserInputLimitWindow : WindowSceneRoot
         }
     }
 
+    public override void Awake()
+    {
+        // The window's input carried an InputValidator, as the scene file held it.
+        _input.gameObject.AddComponent<InputValidator>();
+        base.Awake();
+    }
+
     public override void Init()
     {
         base.Init();
