@@ -17,7 +17,7 @@ namespace Obtero.Tests
 		public void MemberEquipsAChosenBat()
 		{
 			_game.Launch(member: true);
-			_game.TapWhenShown("/TopScene/_tapToStart");
+			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/MyPageMainScene/_lockerButton");
 			_game.TapWhenShown("/LockerScene/_slideRoot/_equipButton");
