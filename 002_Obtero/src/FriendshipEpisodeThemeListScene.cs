@@ -14,6 +14,9 @@ public class FriendshipEpisodeThemeListScene : SceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// The scene file's list held a TextListItem prefab, and it wired the contribution button.
+		_listContainer.SetListItemPrefab(Resources.Load<TextListItem>("TextListItem"));
+		UIButtonMessage m = new GameObject("_contributionButton").AddComponent<UIButtonMessage>(); m.transform.parent = transform; m.target = gameObject; m.functionName = "OnTapContribution";
 		base.Awake();
 	}
 

@@ -31,6 +31,9 @@ public class KoshienWinningTeamFriendshipEpisodeListScene : SceneRoot
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // The scene file's list held a TextListItem prefab, and it wired the contribution button.
+        this._listContainer.SetListItemPrefab(Resources.Load<TextListItem>("TextListItem"));
+        UIButtonMessage m = new GameObject("_contributionButton").AddComponent<UIButtonMessage>(); m.transform.parent = this.transform; m.target = this.gameObject; m.functionName = "OnTapContribution";
         base.Awake();
     }
 

@@ -24,6 +24,9 @@ public class KoshienWinningTeamFriendshipEpisodeScene : LoadXMLViewerSceneBase
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // The scene file wired the previous and next buttons to these handlers.
+        this._prevButton.onClicked = this.OnTapPrev;
+        this._nextButton.onClicked = this.OnTapNext;
         base.Awake();
     }
 
