@@ -47,6 +47,13 @@ public class PracticeFacilityListItem : ListItemBase
 
 	private readonly Color _selectColor = ColorSelector.GetColorByName("bg_practice_facility_list_item_select");
 
+	public override void Awake()
+	{
+		// The prefab's facility icon carried its Animation.
+		_facilityIcon.gameObject.AddComponent<Animation>();
+		base.Awake();
+	}
+
 	public override void SetUp(ListItemParam listItemParam)
 	{
 		base.SetUp(listItemParam);

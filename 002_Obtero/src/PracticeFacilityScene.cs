@@ -56,6 +56,9 @@ public class PracticeFacilityScene : CanFadeSceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// The scene file held four facility slots and wired the next button.
+		if (_facilityItems.Length == 0) { _facilityItems = new PracticeFacilityListItem[4]; for (int i = 0; i < 4; i++) { _facilityItems[i] = Instantiate(Resources.Load<PracticeFacilityListItem>("PracticeFacilityListItem"), transform); _facilityItems[i].name = "_facilityItem" + i; } }
+		UIButtonMessage next = _nextButton.AddComponent<UIButtonMessage>(); next.target = gameObject; next.functionName = "OnNextButtonClick";
 		base.Awake();
 	}
 

@@ -17,6 +17,25 @@ public class PracticeListAreaListContainer : ToggleListContainer
 	[SerializeField] private PracticeDungeonListItem _dungeonListItemPrefab;
 	[SerializeField] protected int _preloadAvatarNumber;
 
+	public override void Awake()
+	{
+		// The scene file pointed these at prefabs, not at live children of the list.
+		_teamMultiRaidListItemPrefab = Prefab(_teamMultiRaidListItemPrefab);
+		_teamFishingListItemPrefab = Prefab(_teamFishingListItemPrefab);
+		_teamShowdownListItemPrefab = Prefab(_teamShowdownListItemPrefab);
+		_teamCorpsListItemPrefab = Prefab(_teamCorpsListItemPrefab);
+		_duelListItemPrefab = Prefab(_duelListItemPrefab);
+		_meteorListItemPrefab = Prefab(_meteorListItemPrefab);
+		_dungeonListItemPrefab = Prefab(_dungeonListItemPrefab);
+		base.Awake();
+	}
+
+	static T Prefab<T>(T placeholder) where T : ListItemBase
+	{
+		Object.DestroyImmediate(placeholder.gameObject);
+		return Resources.Load<T>(typeof(T).Name);
+	}
+
     /// <summary>
     /// Face loading runs after the base drag-finished handling, so it sees the final scroll
     /// position.

@@ -147,11 +147,14 @@ public class PracticeListScene : CanFadeSceneRoot
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // The scene file's lists held an area item and a stage item prefab.
+        _practiceAreaList.SetListItemPrefab(Resources.Load<PracticeListAreaItem>("PracticeListAreaItem"));
+        _practiceStageList.SetListItemPrefab(Resources.Load<PracticeListStageItem>("PracticeListStageItem"));
         base.Awake();
         // Saved once so Remove can restore the cache type, and so CoExpandArea can return the
         // panel from its off-screen spot.
         _originCacheType = cacheType;
-        _togglePanelOriginPosition = _togglePanel.localPosition;
+        _togglePanelOriginPosition = _togglePanel.transform.localPosition; // the panel's own Awake may come later
     }
 
     public override void Init()

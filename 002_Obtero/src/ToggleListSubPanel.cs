@@ -34,6 +34,8 @@ public class ToggleListSubPanel : Beltelio.Scene.BaseScript
         base.Awake();
 
         _cacheTransform = transform;
+        // The scene file pointed the panel at the list beside it, which its scene expands itself.
+        _listContainer = transform.parent.GetComponentInChildren<ToggleListContainer>(); _autoExpand = false;
 
         // The detail contents stay hidden until SetActive(true) is called.
         _disableRoot.SetActive(false);
