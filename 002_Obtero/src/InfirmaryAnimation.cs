@@ -62,6 +62,13 @@ public class InfirmaryAnimation : BaseGameAnimation
 		private ParticleSystem _yellHealShineGaugeEffect;
 		[SerializeField]
 		private List<GameObject> _text;
+
+		public override void Awake()
+		{
+				// The scene file held the seven letters of the healing text.
+				if (_text.Count == 0) for (int i = 0; i < 7; i++) { GameObject letter = new GameObject("_text" + i); letter.transform.parent = _textAnimAll.transform; _text.Add(letter); }
+				base.Awake();
+		}
 		[SerializeField]
 		private GameObject _animationRoot;
 		[SerializeField]

@@ -115,6 +115,8 @@ public class InfirmaryScene : SceneRoot
 		{
 				// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
 				relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+				// The scene file wired the recover button.
+				_recoverButton.onClicked = OnTapRecover;
 				base.Awake();
 				_motion = gameObject.GetComponent<MotionObject>();
 		}
