@@ -30,18 +30,17 @@ public class TrainingBaseScene : SceneRoot
 	/// <summary>
 	/// セットアップ
 	/// </summary>
-	public override void Init()
+	public override void StartScene()
 	{
-		base.Init();
-
 		// Cached so PlayCharacterMessage can reach it; it stays null when no CharacterSerifScene
-		// is loaded.
+		// is loaded. Looked up at the start, not in Init, which runs before the parent scenes load.
 		_characterSerif = SceneManager.Instance.GetScene<CharacterSerifScene>();
 
 		if (_characterSerif != null)
 		{
 			_characterSerif.Setup(_characterSerifParam, _barWithTitleParam);
 		}
+		base.StartScene();
 	}
 
 	//演出見出しの再生

@@ -47,6 +47,13 @@ public class TrainingTopScene : TrainingBaseScene
 
     private bool _showCharacter = true;
 
+    public override void Awake()
+    {
+        // The scene file wired the three buttons.
+        _extensionButton.onClicked = OnTapExtention; _trainingSkillButton.onClicked = OnTapTrainingSkill; _trainingSkillRemoveButton.onClicked = OnTapTrainingRemoveSkill;
+        base.Awake();
+    }
+
     public override string GetHeader()
     {
         return Localization.instance.Get("header_training_top");
