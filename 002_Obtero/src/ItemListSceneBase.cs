@@ -146,6 +146,8 @@ public class ItemListSceneBase : SceneRoot, IDisplayCoinAndGoldScene {
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file gave the list its item prefab.
+		_listContainer.SetListItemPrefab(Resources.Load<OtherItemListItem>("OtherItemListItem"));
 		// A clone, so changes made through OnSelectSort never alter _defaultSort.
 		_currentSort = _defaultSort.Clone();
 	}

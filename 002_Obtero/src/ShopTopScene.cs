@@ -56,6 +56,16 @@ public class ShopTopScene : SceneRoot
 		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
 		base.Awake();
+		// The scene file wired each menu's buttons to these handlers (a button per handler, named after it).
+		object[] taps = { _topMenuRoot, "BuyItem", _topMenuRoot, "BuyGold", _topMenuRoot, "SellItem", _topMenuRoot, "ExchangeGold", _eventRoot, "Event",
+			_chooseBuyItemMenu, "AvatarItem", _chooseBuyItemMenu, "Other", _chooseSellItemMenu, "GameItem", _chooseSellItemMenu, "AvatarItem",
+			_chooseSellItemMenu, "Other", _chooseSellItemMenu, "ExtensionAndSkillBook" };
+		for (int i = 0; i < taps.Length; i += 2)
+		{
+			GameObject button = new GameObject("_" + taps[i + 1]);
+			button.transform.parent = ((GameObject)taps[i]).transform;
+			UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTap" + taps[i + 1];
+		}
 	}
 
 	private bool isEvent { get { return MasterDataManager.GetAllShopItems(true).Count > 0; } }
@@ -86,8 +96,6 @@ public class ShopTopScene : SceneRoot
 			_bannerData = MasterDataManager.GetGoldCampaignBanner();
 		}
 		_shopPickupData = MasterDataManager.GetCurrentShopPickupData();
-		_characterSerif = Beltelio.Singleton<SceneManager>.Instance.GetScene<CharacterSerifScene>();
-		_characterSerif.Setup(_characterSerifParam, _barWithTitleParam);
 		// When the event shop has items, the event root takes the place of the top menu. It is the
 		// panel that slides in and out during every state change.
 		_mainRoot = (isEvent ? _eventRoot : _topMenuRoot);
@@ -190,6 +198,9 @@ public class ShopTopScene : SceneRoot
 
 	public override void StartScene()
 	{
+		// The speech bar is a parent scene, loaded after this scene's Init: it is set up here.
+		_characterSerif = Beltelio.Singleton<SceneManager>.Instance.GetScene<CharacterSerifScene>();
+		_characterSerif.Setup(_characterSerifParam, _barWithTitleParam);
 		switch (_state)
 		{
 			case ShopTopScene.State.Top:
