@@ -67,6 +67,19 @@ public class ShopConfirmWindow : WindowSceneRoot
 
 	#endregion
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The prefab wired the decide button and the close button to these handlers.
+		object[] taps = { _decideButton.gameObject, "OnTapDecide", new GameObject("_closeButton"), "OnTapClose" };
+		for (int i = 0; i < taps.Length; i += 2)
+		{
+			GameObject button = (GameObject)taps[i];
+			if (button.transform.parent == null) button.transform.parent = transform;
+			UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = (string)taps[i + 1];
+		}
+	}
+
 	#region Properties
 
 	/// <summary>
