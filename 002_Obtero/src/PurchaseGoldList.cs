@@ -61,6 +61,13 @@ public class PurchaseGoldList : ExternalRewardListContainer
 
     private int AdCount;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file gave the list its item prefab.
+        SetListItemPrefab(Resources.Load<PurchaseGoldListItem>("PurchaseGoldListItem"));
+    }
+
     #region Public methods(Setups)
 
     #region campaignBanner

@@ -45,6 +45,15 @@ public class PurchaseGoldListItem : ListItemBase
 
     #endregion
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab wired its buy button to OnTapBuy.
+        GameObject buyButton = new GameObject("_buyButton");
+        buyButton.transform.parent = transform;
+        UIButtonMessage m = buyButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapBuy";
+    }
+
     /// <summary>
     /// Wraps the market data in a ListItemParam so that UpdateDisplay reads it from listItemParam.
     /// The buy callback is stored after the display is built.
