@@ -191,6 +191,8 @@ public abstract class ListContainerBase : BaseScript
 			this.defaultPanelClippingRange = this.panel.clipRange;
 			this.prevPanelClippingRange = this.panel.clipRange;
 		}
+		// A list nested deep in a scene held its rows' table as a child, as the scene file built it.
+		if (this.itemContainerTable == null) { this.itemContainerTable = new GameObject("itemContainerTable").AddComponent<UITable>(); this.itemContainerTable.transform.parent = base.transform; }
 		if (this.itemContainerTable != null)
 		{
 			this.itemContainerTable.onReposition += this.OnReposition;

@@ -59,6 +59,8 @@ public class RenderManager : Beltelio.Singleton<RenderManager>
     public override void Init()
     {
         base.Init();
+        // The prefab's face atlas carried its material, as the prefab file set it.
+        if (_avatarFaceAtlas.spriteMaterial == null) _avatarFaceAtlas.spriteMaterial = new Material((Shader)null);
 
         if (SystemInfo.SupportsRenderTextureFormat(RenderTextureFormat.ARGB4444))
         {

@@ -91,6 +91,10 @@ public class TeamTimelineFooter : GameMainContent
 	/// </summary>
 	public override void Awake()
 	{
+		// The scene file wired the input's submit to the talk and the two panel buttons to theirs.
+		EventDelegate.Add(_input.onSubmit, OnClickTalk);
+		_setPhrasesButton.onClicked = OnClickSetPhrases;
+		_stampButton.onClicked = OnClickStamp;
 		base.Awake();
 		transform.localPosition = footerPosition.Position();
 		listController.ChangeHeight(footerPosition.TimelineHeight());

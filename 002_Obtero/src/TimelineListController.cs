@@ -55,6 +55,8 @@ public class TimelineListController : GameMainContent {
     }
 
     public override void Awake() {
+        // The scene file's timeline list held a TimelineListItem prefab.
+        _timeline.SetListItemPrefab(Resources.Load<TimelineListItem>("TimelineListItem"));
         timelineComplete = null;
     }
 

@@ -267,6 +267,14 @@ public class TimelineListItem : ListItemBase {
     TimelineListItemParam _param;
     TimelineListItemPartsContainer _current = null;
 
+    public override void Awake() {
+        // The scene file's item held, on both sides, a container prefab a kind (comment, stamp, real condition, wave execute) with its parts.
+        if (_containersLeft.Length == 0) _containersLeft = _containersRight = Array.ConvertAll(new[] { "Message", "Stamp", "RealCondition", "WaveExecute" }, kind => {
+            UnityEngine.GameObject parts = UnityEngine.Resources.Load<UnityEngine.GameObject>("TimelineListItemParts" + kind);
+            return parts.GetComponent<TimelineListItemPartsContainer>() != null ? parts.GetComponent<TimelineListItemPartsContainer>() : parts.AddComponent<TimelineListItemPartsContainer>(); });
+        base.Awake();
+    }
+
     public TimelineListItemParam param {
         get { return this._param; }
     }

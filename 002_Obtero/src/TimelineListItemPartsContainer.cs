@@ -4,6 +4,7 @@ using Beltelio.Scene;
 #if Debug
 #endif
 
+[RequireComponent(typeof(UIWidget))]
 public class TimelineListItemPartsContainer : BaseScript {
     const int OFFSET_HEIGHT = 5;
 
@@ -14,6 +15,13 @@ public class TimelineListItemPartsContainer : BaseScript {
     TimelineListItemPartsBase[] _options = new TimelineListItemPartsBase[0];
     SeekAnimation _seekAnimation = null;
     UIWidget _widget = null;
+
+    public override void Awake() {
+        // The prefab's container carried its collider and its parts, as the prefab file set them.
+        if (_collider == null) _collider = gameObject.AddComponent<BoxCollider>();
+        if (_parts.Length == 0) _parts = GetComponentsInChildren<TimelineListItemPartsBase>(true);
+        base.Awake();
+    }
 
     public UnityEngine.Collider collider {
         get { return this._collider; }
