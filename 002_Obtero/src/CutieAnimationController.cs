@@ -66,6 +66,13 @@ public class CutieAnimationController : CutieSlideComponentBase
 	[SerializeField]
 	private ItemIcon _cureItemIcon = null;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file's item move container carried the Animation that flies the item.
+		if (_itemIconMoveContainer.GetComponent<Animation>() == null) _itemIconMoveContainer.gameObject.AddComponent<Animation>();
+	}
+
 	public CutieBackground background
 	{
 		get { return _background; }

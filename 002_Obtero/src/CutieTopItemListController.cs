@@ -59,6 +59,14 @@ public class CutieTopItemListController : CutieSortableContoller
 	CutieItemEntity _selectedItem = null;
 	CutieItemListItem _selectedListItem = null;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file gave the list its item prefab and wired the present button.
+		_itemListContainer.SetListItemPrefab(Resources.Load<CutieItemListItem>("CutieItemListItem"));
+		UIButtonMessage present = _executeButtonSprite.gameObject.AddComponent<UIButtonMessage>(); present.target = gameObject; present.functionName = "OnTapPresent";
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -112,6 +112,11 @@ public class CutieTopScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file wired these taps, listed the position button's pitcher and batter marks and gave the present button its Animation.
+        _presentButton.onClicked = OnTapPresentButton; _completeButton.onClicked = OnTapComplete; _changeButton.onClicked = OnTapListButton;
+        UIButtonMessage position = _positionButtonRoot.AddComponent<UIButtonMessage>(); position.target = gameObject; position.functionName = "OnTapPositionButton";
+        if (_positionColorObjectList.Count == 0) _positionColorObjectList = new List<ColorObject> { NGUITools.AddChild<ColorObject>(_positionButtonRoot), NGUITools.AddChild<ColorObject>(_positionButtonRoot) };
+        if (_presentButton.GetComponent<Animation>() == null) _presentButton.gameObject.AddComponent<Animation>();
     }
 
     public override void Init()

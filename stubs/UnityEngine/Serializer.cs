@@ -76,6 +76,14 @@ namespace UnityEngine
 			}
 		}
 
+		static bool Requires(Type type, Type holder)
+		{
+			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+					if (req != null && req.IsAssignableFrom(holder)) return true;
+			return false;
+		}
+
 		static bool Recursive(Type field, Type holder) { return field == holder || field.IsAssignableFrom(holder); }
 
 		// Copies the serialized fields of src into dst (same type), pointing references inside the copied tree at their copies.
@@ -164,6 +172,14 @@ namespace UnityEngine
 				Type make = t;
 				if (t.IsAbstract) make = t == typeof(Collider) ? typeof(BoxCollider) : t == typeof(Renderer) ? typeof(MeshRenderer) : null;
 				if (make == null || make.ContainsGenericParameters) continue;
+				// A component that requires its holder's type sat on the holder's own object, not on a child with a second holder.
+				if (holder is Component && go.GetComponent(make) == null && Requires(make, holder.GetType()))
+				{
+					Component own = Engine.AddComponent(go, make, false);
+					f.SetValue(holder, own);
+					if (own != null) FillPlaceholders(own, levels - 1);
+					continue;
+				}
 				GameObject child = new GameObject(f.Name, true);
 				child.m_transform.SetParent(go.m_transform, false);
 				if (t == typeof(GameObject)) { f.SetValue(holder, child); continue; }

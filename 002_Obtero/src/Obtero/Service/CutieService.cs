@@ -40,6 +40,7 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     CutieGrowthItemConsumeResponse response = metadata.backendResult.responseObject.GetContent<CutieGrowthItemConsumeResponse>();
+                    MyUserData.Instance.AddOrUpdateUserCutieGrowthItem(response.userCutieGrowthItem);
                     MyUserData.Instance.UpdateUserCutieGrowthItemProgress(response.userCutieGrowthItemProgress);
                     onSuccess();
                 }
@@ -80,6 +81,10 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     CutieGrowthItemCompleteResponse response = metadata.backendResult.responseObject.GetContent<CutieGrowthItemCompleteResponse>();
+                    // The grown cutie, the ended progress and the skill book it gave are kept, as the top scene reads them back.
+                    MyUserData.Instance.AddOrUpdateUserCutie(response.userCutie);
+                    MyUserData.Instance.UpdateUserCutieGrowthItemProgress(response.userCutieGrowthItemProgress);
+                    MyUserData.Instance.AddOrUpdateUserSkillBook(response.userSkillBook);
                     onSuccess(response.specialityUpdateListInfo, response.userSkillBook, response.tutorialStory);
                 }
                 else
