@@ -47,6 +47,14 @@ public class CutieGrowthCompleteDialogWindow : WindowSceneRoot
 
 	private Param _param;
 
+	public override void Awake()
+	{
+		// The scene file wired the close button, made here as no field names it.
+		GameObject close = new GameObject("_closeButton"); close.transform.parent = transform;
+		UIButtonMessage m = close.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapClose";
+		base.Awake();
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);
