@@ -79,6 +79,8 @@ public class CutieSpecialitiesLearnPanel : MonoBehaviour
 
 	private void Awake()
 	{
+		// The scene file wired the next button (kept when it is hidden).
+		UIButtonMessage next = _nextButton.gameObject.AddComponent<UIButtonMessage>(); next.target = gameObject; next.functionName = "OnTapToNext";
 		_root.gameObject.SetActive(false);
 	}
 
