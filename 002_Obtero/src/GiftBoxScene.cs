@@ -49,6 +49,14 @@ public class GiftBoxScene : SceneRoot
 	// プレゼントあり
 	private bool _hasGift = false;
 
+	public override void Awake()
+	{
+		// The scene file wired these: the list's item prefab and the receive-all button's tap.
+		_giftList.SetListItemPrefab(Resources.Load<GiftListItem>("GiftListItem"));
+		_receiveAllButton.onClicked = OnTapReceiveAll;
+		base.Awake();
+	}
+
 	// 初期化処理
 	public override void Init ()
 	{

@@ -34,6 +34,13 @@ public class GiftResultWindow : WindowSceneRoot
 		get { return _icons.Count; }
 	}
 
+	public override void Awake()
+	{
+		// The scene file wired the close button's tap.
+		UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_closeButton"; m.target = gameObject; m.functionName = "OnTapClose";
+		base.Awake();
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);
