@@ -39,6 +39,13 @@ public class NewsScene : SubjectSceneBase
 		return NaviTab.MyPage;
 	}
 
+	public override void Awake()
+	{
+		// The scene file's list held a NewsSubjectListItem prefab.
+		listContainer.SetListItemPrefab(Resources.Load<NewsSubjectListItem>("NewsSubjectListItem"));
+		base.Awake();
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -9,6 +9,8 @@ using Beltelio.Util;
 /// One row of content: a text label, an image, or a cloned prefab, plus an optional button that
 /// passes its stored value on tap.
 /// </summary>
+// The item prefab carried a UIDragScrollView, which XMLBody hooks to its scroll view.
+[RequireComponent(typeof(UIDragScrollView))]
 public class XMLItem : MonoBehaviour {
 
 	public delegate void OnClicked(object val);
