@@ -17,6 +17,9 @@ public class GiftBoxScene : SceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// The scene file wired these: the list's item prefab and the receive-all button's tap.
+		_giftList.SetListItemPrefab(Resources.Load<GiftListItem>("GiftListItem"));
+		_receiveAllButton.onClicked = OnTapReceiveAll;
 		base.Awake();
 	}
 
@@ -55,14 +58,6 @@ public class GiftBoxScene : SceneRoot
 	private System.Collections.Generic.List<UserGiftDetailData> _userGifts;
 	// プレゼントあり
 	private bool _hasGift = false;
-
-	public override void Awake()
-	{
-		// The scene file wired these: the list's item prefab and the receive-all button's tap.
-		_giftList.SetListItemPrefab(Resources.Load<GiftListItem>("GiftListItem"));
-		_receiveAllButton.onClicked = OnTapReceiveAll;
-		base.Awake();
-	}
 
 	// 初期化処理
 	public override void Init ()
