@@ -77,6 +77,14 @@ public class RecentMailScene : SubjectSceneBase
     return CommonScene.NaviTab.MyPage;
   }
 
+  public override void Awake()
+  {
+    // The scene file's list held a SubjectListItem prefab, and it wired the send button's tap.
+    listContainer.SetListItemPrefab(Resources.Load<SubjectListItem>("SubjectListItem"));
+    UIButtonMessage m = _sendMailButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapSendMail";
+    base.Awake();
+  }
+
   public override void Init()
   {
     base.Init();

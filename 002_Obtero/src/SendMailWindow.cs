@@ -141,6 +141,13 @@ public class SendMailWindow : WindowSceneRoot {
         Beltelio.Singleton<SystemMessageManager>.Instance.HandleError(metadata);
     }
 
+    public override void Awake() {
+        // The scene file's input carried an InputValidator, and it wired the send button's tap.
+        if (_input.GetComponent<InputValidator>() == null) _input.gameObject.AddComponent<InputValidator>();
+        _sendButton.onClicked = OnTapSendMail;
+        base.Awake();
+    }
+
     public override void Init() {
         base.Init();
 

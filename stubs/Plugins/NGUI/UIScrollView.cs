@@ -1,6 +1,8 @@
 // Stand-in for NGUI (outside code that can't be had here): moves its content against its panel's clipping rectangle and keeps its scroll bars in step.
 using UnityEngine;
 
+// As NGUI's own, a scroll view requires the panel it clips with.
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
 	public enum Movement

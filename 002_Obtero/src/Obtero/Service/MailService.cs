@@ -49,10 +49,10 @@ namespace Obtero.Service
             // MAX_MAIL_COUNT (20) ids.
             var mails = GetMailsFromCache(categoryType, ids);
             //キャッシュが全部あれば通信処理スルー
-            if (mails.Count == ids.Count)
+            if (ids.Count > 0 && mails.Count == ids.Count)
             {
-                // Reaching here needs every id to be cached. An empty id list also counts as a
-                // full match (0 == 0), so onSuccess gets an empty list and no request is made.
+                // Reaching here needs every id to be cached. An empty id list (no range known yet,
+                // as on the first visit) goes to the server, whose reply sets the ranges.
                 onSuccess(CreateMailItemDataList(mails));
             }
             else
