@@ -19,6 +19,9 @@ public class CommonSerialCampaignCodeScene : SceneRoot
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // The scene file wired the send button's tap.
+        GameObject sendButton = new GameObject("_sendButton"); sendButton.transform.parent = transform;
+        UIButtonMessage m = sendButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnClickSendSerialCodeButton";
         base.Awake();
     }
 

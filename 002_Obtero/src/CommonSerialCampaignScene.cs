@@ -15,6 +15,10 @@ public class CommonSerialCampaignScene : SceneRoot
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // The scene file wired these: the list's item prefab and the code input button's tap.
+        _commonSerialCampaignList.SetListItemPrefab(Resources.Load<CommonSerialCampaignListItem>("CommonSerialCampaignListItem"));
+        GameObject inputButton = new GameObject("_inputButton"); inputButton.transform.parent = transform;
+        UIButtonMessage m = inputButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnClickCommonSeriaCampaignInputButton";
         base.Awake();
     }
 

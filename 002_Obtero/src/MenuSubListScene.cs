@@ -145,6 +145,13 @@ public class MenuSubListScene : SceneRoot
             _lineTransferWithBrowserWarning,
             _removeTransferSnsTokenButton
         );
+        // The scene file wired these taps; the serial code's went to the MenuSubOther its other menu held.
+        GameObject pushSettingButton = new GameObject("_pushSettingButton"); pushSettingButton.transform.parent = transform;
+        object[] taps = { pushSettingButton, gameObject, "OnTapPushSettingButton", _transferButton, gameObject, "OnTapTransfer", _serialCodeButton, _otherMenuListItemTable.gameObject.AddComponent<MenuSubOther>().gameObject, "OnTapSerialCode" };
+        for (int i = 0; i < taps.Length; i += 3)
+        {
+            UIButtonMessage m = ((GameObject)taps[i]).AddComponent<UIButtonMessage>(); m.target = (GameObject)taps[i + 1]; m.functionName = (string)taps[i + 2];
+        }
     }
 
     public override void Init()
