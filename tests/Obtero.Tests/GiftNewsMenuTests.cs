@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Obtero.Tests
 {
-	/// <summary>Gift box and mail from My Page: the member receives the chosen gift, is refused receive-all on the emptied box, and answers a mail.</summary>
+	/// <summary>Gift box and mail from My Page, the menu from Town: the member receives the chosen gift, is refused receive-all on the emptied box, answers a mail, sees the transfer password and sends a serial code.</summary>
 	public sealed class GiftNewsMenuTests : IDisposable
 	{
 		readonly GameSession _game = new GameSession();
@@ -15,12 +15,13 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
-		public void MemberReceivesTheChosenGiftIsRefusedReceiveAllOnAnEmptyBoxAndAnswersAMail()
+		public void MemberReceivesAGiftAnswersAMailSeesTheTransferPasswordAndSendsASerialCode()
 		{
 			string data = null;
 			_game.Launch(member: true, edit: dir => data = dir);
 			_game.TapWhenShown("/TopScene/_tapToStart");
-			_game.TapWhenShown("/MyPageMainScene/_presentButton", 120);
+			Assert.True(_game.ScreenShows("tap /TodayNewsDialogWindow/_closeButton", 120));
+			_game.TapWhenShown("/MyPageMainScene/_presentButton");
 			_game.TapWhenShown("/GiftBoxScene/_giftList/itemContainerTable/GiftListItem00000001");
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/gift/receive  {\"user_gift_id\":102,", 100));
@@ -46,6 +47,23 @@ namespace Obtero.Tests
 			_game.Send("type /SendMailWindow/_input 好啊，明天見！");
 			_game.TapWhenShown("/SendMailWindow/_sendButton");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/mail/send  {\"target_user_id\":2,\"message\":\"好啊，明天見！\"", 100));
+
+			// The menu: the transfer password is shown, an empty serial code is refused and the typed one is sent.
+			_game.Send("back");
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_settingButton");
+			_game.TapWhenShown("/MenuSubListScene/_transferButton");
+			Assert.True(_game.ScreenShows("label /MenuTransferScene/_code: " + GameSession.Data("publish_password.json")["password"]));
+			_game.Send("back");
+			_game.TapWhenShown("/MenuSubListScene/_serialCodeButton");
+			_game.TapWhenShown("/CommonSerialCampaignScene/_inputButton");
+			_game.TapWhenShown("/CommonSerialCampaignCodeScene/_sendButton");
+			Assert.True(_game.ScreenShows("common_serial_campaign_error_message"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			_game.Send("type /CommonSerialCampaignCodeScene/_serialCodeInput OBT2017SPRING");
+			_game.TapWhenShown("/CommonSerialCampaignCodeScene/_sendButton");
+			Assert.True(_game.ScreenShows("common_serial_campaign_code_input_success_title"));
+			Assert.Contains("POST /api/common_serial_campaign/use_serial  {\"code\":\"OBT2017SPRING\"", _game.ServerLog.ToString());
 		}
 	}
 }
