@@ -14,6 +14,8 @@ public class FriendshipEpisodeContributionScene : SceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// The scene file's list held a FriendshipEpisodeContributionListItem prefab.
+		_listContainer.SetListItemPrefab(Resources.Load<FriendshipEpisodeContributionListItem>("FriendshipEpisodeContributionListItem"));
 		base.Awake();
 	}
 

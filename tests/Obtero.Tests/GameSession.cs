@@ -15,6 +15,8 @@ namespace Obtero.Tests
 		readonly string _data = Path.Combine(Path.GetTempPath(), "obtero-start-" + Guid.NewGuid().ToString("N"));
 		public readonly StringBuilder ServerLog = new StringBuilder();
 		public readonly StringBuilder Output = new StringBuilder();
+		/// <summary>All the player printed, never cleared: a path's exceptions show here.</summary>
+		public readonly StringBuilder Log = new StringBuilder();
 		Process _server;
 		Process _player;
 
@@ -58,7 +60,10 @@ namespace Obtero.Tests
 				UseShellExecute = false,
 			};
 			var process = new Process { StartInfo = info };
-			process.OutputDataReceived += (sender, e) => { lock (output) output.AppendLine(e.Data); };
+			process.OutputDataReceived += (sender, e) => {
+				lock (output) output.AppendLine(e.Data);
+				if (output == Output) lock (Log) Log.AppendLine(e.Data);
+			};
 			process.Start();
 			process.BeginOutputReadLine();
 			return process;
@@ -105,6 +110,13 @@ namespace Obtero.Tests
 			Assert.True(ScreenShows("tap " + path, seconds), "never tappable: " + path);
 			Send("frames 30");
 			Send("tap " + path);
+		}
+
+		/// <summary>The member taps the title and past the login bonus (the static mypage reply carries one) to My Page and today's news.</summary>
+		public void LogIn()
+		{
+			TapWhenShown("/TopScene/_tapToStart");
+			TapWhenShown("/LoginBonusScene/_trailer/_startSprite", 120);
 		}
 
 		public void Dispose()

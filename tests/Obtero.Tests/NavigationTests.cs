@@ -17,8 +17,8 @@ namespace Obtero.Tests
 		public void MemberGoesToTownAndABuildingThenBackToMyPageAndItsMail()
 		{
 			_game.Launch(member: true);
-			_game.TapWhenShown("/TopScene/_tapToStart");
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
 
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_collectionButton");
@@ -27,12 +27,14 @@ namespace Obtero.Tests
 			// The My Page tab fetches My Page again, this time without today's news.
 			_game.TapWhenShown("/CommonScene/_myPageTab");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/mypage os_type=2&is_today_news_pop_up=0", 300));
+			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite");
 			string team = GameSession.Data("mypage.json")["team"]["name"].ToString();
 			Assert.True(_game.ScreenShows("label /MyPageMainScene/_teamName: " + team));
 
 			_game.TapWhenShown("/MyPageMainScene/_mailButton");
 			Assert.True(_game.ScreenShows("label /RecentMailScene/_noticeMessage"));
 			_game.TapWhenShown("/CommonScene/_backButton");
+			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite");
 			Assert.True(_game.ScreenShows("tap /MyPageMainScene/_mailButton"));
 		}
 	}
