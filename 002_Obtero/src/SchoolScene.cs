@@ -65,6 +65,13 @@ public class SchoolScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file wired each building's tap to its handler.
+		SchoolButtonObject[] buttons = { _friendButton, _managerButton, _helpButton, _schoolGuideButton, _positionButton, _infirmaryButton, _lobiCommunityButton };
+		string[] handlers = { "OnTapFriend", "OnTapManager", "OnTapHelp", "OnTapSchoolGuide", "OnTapPosition", "OnTapInfirmary", "OnTapLobiCommunity" };
+		for( int i = 0; i < buttons.Length; i++ )
+		{
+			UIButtonMessage m = buttons[i].gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i];
+		}
 	}
 
 	public override void InitAsync( System.Action onComplete )
