@@ -86,6 +86,8 @@ public class FriendScene : SceneRoot
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // The scene file's list held a FriendListItem prefab.
+        _friendList.SetListItemPrefab(Resources.Load<FriendListItem>("FriendListItem"));
         base.Awake();
     }
 
