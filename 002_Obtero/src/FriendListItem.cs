@@ -52,6 +52,18 @@ public class FriendListItem : PlayerAvatarListItemBase
 
 	private static int _friendLastAccessdLimitDays = 14;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The prefab held each button group's buttons, wired to their handlers.
+		object[] taps = { _friendButtons, "_mailButton", "OnTapMailButton", _friendButtons, "_removeButton", "OnTapRemoveFriendButton", _recieveRequestButtons, "_acceptButton", "OnTapAcceptRequestButton",
+			_recieveRequestButtons, "_rejectButton", "OnTapRejectRequestButton", _sendRequestButtons, "_cancelButton", "OnTapCancelSendRequestButton" };
+		for (int i = 0; i < taps.Length; i += 3)
+		{
+			UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>((GameObject)taps[i]); m.name = (string)taps[i + 1]; m.target = gameObject; m.functionName = (string)taps[i + 2];
+		}
+	}
+
 	public override void SetUp(ListItemParam listItemParam)
 	{
 		base.SetUp(listItemParam);

@@ -88,6 +88,13 @@ public class FriendScene : SceneRoot
         relativeScenes = new string[] { "CommonScene" };
         // The scene file's list held a FriendListItem prefab.
         _friendList.SetListItemPrefab(Resources.Load<FriendListItem>("FriendListItem"));
+        // It held the three tabs (friends, received and sent requests), wired to OnSelectTab.
+        for (int i = _tabController.tabsCount; i < 3; i++)
+        {
+            GameObject tab = new GameObject("_tab" + GetTabListType(i)); tab.transform.parent = _tabController.transform;
+            _tabController.Add(tab.AddComponent<TabItemLabel>());
+        }
+        _tabController.SetReceiver(gameObject, "OnSelectTab");
         base.Awake();
     }
 
