@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Obtero.Tests
 {
-	/// <summary>Gift box and mail from My Page, the menu from Town: the member receives the chosen gift, is refused receive-all on the emptied box, answers a mail, sees the transfer password and sends a serial code.</summary>
+	/// <summary>Gift box and mail from My Page, the menu from Town: the member receives the chosen gift, is refused receive-all on the emptied box, answers a mail, accepts a friend request, sees the transfer password and sends a serial code.</summary>
 	public sealed class GiftNewsMenuTests : IDisposable
 	{
 		readonly GameSession _game = new GameSession();
@@ -19,7 +19,7 @@ namespace Obtero.Tests
 		{
 			string data = null;
 			_game.Launch(member: true, edit: dir => data = dir);
-			_game.TapWhenShown("/TopScene/_tapToStart");
+			_game.LogIn();
 			Assert.True(_game.ScreenShows("tap /TodayNewsDialogWindow/_closeButton", 120));
 			_game.TapWhenShown("/MyPageMainScene/_presentButton");
 			_game.TapWhenShown("/GiftBoxScene/_giftList/itemContainerTable/GiftListItem00000001");
@@ -31,8 +31,10 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/GiftResultWindow/_closeButton");
 			Assert.True(_game.ScreenShows("gift_all_received_title"));
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite", 120);
 			_game.TapWhenShown("/MyPageMainScene/_presentButton");
 			Assert.True(_game.ScreenShows("tap /GiftBoxScene/_receiveAllButton"));
+			_game.Send("frames 60");
 			_game.Send("tap /GiftBoxScene/_receiveAllButton");
 			Assert.True(GameSession.WaitFor(_game.Output, "not tappable now: /GiftBoxScene/_receiveAllButton", 50));
 			Assert.DoesNotContain("receive_multi", _game.ServerLog.ToString());
@@ -48,8 +50,21 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/SendMailWindow/_sendButton");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/mail/send  {\"target_user_id\":2,\"message\":\"好啊，明天見！\"", 100));
 
-			// The menu: the transfer password is shown, an empty serial code is refused and the typed one is sent.
+			// School's friend button: a received friend request is accepted.
 			_game.Send("back");
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_schoolButton");
+			_game.TapWhenShown("/SchoolScene/_friendButton");
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			Assert.True(_game.ScreenShows("_userNameLabel: 鈴木一郎"));
+			_game.Send("tap /FriendScene/_tabController/_tabOtherRequest");
+			_game.TapWhenShown("/FriendScene/_friendList/itemContainerTable/FriendListItem00000000/_recieveRequestButtons/_acceptButton");
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(_game.ScreenShows("friend_accept_success_title"));
+			Assert.Contains("POST /api/friend/accept  {\"target_id\":3,", _game.ServerLog.ToString());
+
+			// The menu: the transfer password is shown, an empty serial code is refused and the typed one is sent.
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_settingButton");
 			_game.TapWhenShown("/MenuSubListScene/_transferButton");
