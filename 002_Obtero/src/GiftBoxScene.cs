@@ -17,6 +17,9 @@ public class GiftBoxScene : SceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// The scene file wired these: the list's item prefab and the receive-all button's tap.
+		_giftList.SetListItemPrefab(Resources.Load<GiftListItem>("GiftListItem"));
+		_receiveAllButton.onClicked = OnTapReceiveAll;
 		base.Awake();
 	}
 
