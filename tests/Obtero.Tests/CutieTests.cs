@@ -17,7 +17,7 @@ namespace Obtero.Tests
 		public void MemberGivesAGrowthItemAndCompletesIt()
 		{
 			_game.Launch(member: true);
-			_game.TapWhenShown("/TopScene/_tapToStart");
+			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/MyPageMainScene/_cutieButtonSprite");
 			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");

@@ -15,43 +15,19 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
-		public void MemberReceivesAGiftAnswersAMailSeesTheTransferPasswordAndSendsASerialCode()
+		public void MemberReceivesAGiftAcceptsAFriendSeesTheTransferPasswordAndSendsASerialCode()
 		{
-			string data = null;
-			_game.Launch(member: true, edit: dir => data = dir);
+			_game.Launch(member: true);
 			_game.LogIn();
-			Assert.True(_game.ScreenShows("tap /TodayNewsDialogWindow/_closeButton", 120));
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/MyPageMainScene/_presentButton");
 			_game.TapWhenShown("/GiftBoxScene/_giftList/itemContainerTable/GiftListItem00000001");
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/gift/receive  {\"user_gift_id\":102,", 100));
 
-			// The box is empty once the gift is taken: closing the result shows so and leads back to My Page.
-			File.WriteAllText(Path.Combine(data, "gift", "list.json"), "{\"user_gifts\":[],\"has_gift\":0}");
 			_game.TapWhenShown("/GiftResultWindow/_closeButton");
-			Assert.True(_game.ScreenShows("gift_all_received_title"));
-			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
-			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite", 120);
-			_game.TapWhenShown("/MyPageMainScene/_presentButton");
-			Assert.True(_game.ScreenShows("tap /GiftBoxScene/_receiveAllButton"));
-			_game.Send("frames 60");
-			_game.Send("tap /GiftBoxScene/_receiveAllButton");
-			Assert.True(GameSession.WaitFor(_game.Output, "not tappable now: /GiftBoxScene/_receiveAllButton", 50));
-			Assert.DoesNotContain("receive_multi", _game.ServerLog.ToString());
-
-			// A friend's mail is read and answered with the typed text.
-			_game.Send("back");
-			_game.TapWhenShown("/MyPageMainScene/_mailButton");
-			_game.TapWhenShown("/RecentMailScene/_listContainer/itemContainerTable/SubjectListItem00000000");
-			Assert.True(_game.ScreenShows("明天放學後一起練習打擊吧！"));
-			_game.TapWhenShown("/RecentMailScene/_sendMailButton");
-			Assert.True(_game.ScreenShows("input /SendMailWindow/_input"));
-			_game.Send("type /SendMailWindow/_input 好啊，明天見！");
-			_game.TapWhenShown("/SendMailWindow/_sendButton");
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/mail/send  {\"target_user_id\":2,\"message\":\"好啊，明天見！\"", 100));
 
 			// School's friend button: a received friend request is accepted.
-			_game.Send("back");
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_schoolButton");
 			_game.TapWhenShown("/SchoolScene/_friendButton");

@@ -18,7 +18,7 @@ namespace Obtero.Tests
 		{
 			const string list = "/PracticeListScene/_practiceStageList/itemContainerTable/PracticeListStageItem0000000";
 			_game.Launch(member: true);
-			_game.TapWhenShown("/TopScene/_tapToStart");
+			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/CommonScene/_practiceTab");
 			_game.TapWhenShown("/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000");
