@@ -4,15 +4,8 @@ using Xunit;
 namespace Obtero.Tests
 {
 	/// <summary>Town's collection: the member requests an item for the wishlist and exchanges a completed task for its reward.</summary>
-	public sealed class CollectionTests : IDisposable
+	public sealed class CollectionTests : GameTest
 	{
-		readonly GameSession _game = new GameSession();
-
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
-
 		[Fact]
 		public void MemberRequestsAnItemAndExchangesACollection()
 		{

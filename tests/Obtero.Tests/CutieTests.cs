@@ -4,15 +4,8 @@ using Xunit;
 namespace Obtero.Tests
 {
 	/// <summary>The cuties: a member opens the cutie top from My Page, gives a growth item and completes it, learning a speciality.</summary>
-	public sealed class CutieTests : IDisposable
+	public sealed class CutieTests : GameTest
 	{
-		readonly GameSession _game = new GameSession();
-
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
-
 		[Fact]
 		public void MemberGivesAGrowthItemAndCompletesIt()
 		{

@@ -5,15 +5,8 @@ using Xunit;
 namespace Obtero.Tests
 {
 	/// <summary>Gacha: a member draws from a machine and sees the drawn item.</summary>
-	public sealed class GachaTests : IDisposable
+	public sealed class GachaTests : GameTest
 	{
-		readonly GameSession _game = new GameSession();
-
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
-
 		[Fact]
 		public void MemberDrawsFromTheChosenMachineAndSeesTheItem()
 		{

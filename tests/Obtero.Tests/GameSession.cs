@@ -136,4 +136,15 @@ namespace Obtero.Tests
 			}
 		}
 	}
+
+	/// <summary>A test that plays the game through its own server stand-in and player, stopped after the test.</summary>
+	public abstract class GameTest : IDisposable
+	{
+		protected readonly GameSession _game = new GameSession();
+
+		public void Dispose()
+		{
+			_game.Dispose();
+		}
+	}
 }

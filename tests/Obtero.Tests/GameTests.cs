@@ -4,15 +4,8 @@ using Xunit;
 namespace Obtero.Tests
 {
 	/// <summary>League games: a member opens the game top from Town, sees today's game and opens it, which fetches its teams.</summary>
-	public sealed class GameTests : IDisposable
+	public sealed class GameTests : GameTest
 	{
-		readonly GameSession _game = new GameSession();
-
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
-
 		[Fact]
 		public void MemberOpensTodaysGameFromTheGameTop()
 		{

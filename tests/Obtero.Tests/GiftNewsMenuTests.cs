@@ -5,15 +5,8 @@ using Xunit;
 namespace Obtero.Tests
 {
 	/// <summary>Gift box and mail from My Page, the menu from Town: the member receives the chosen gift, is refused receive-all on the emptied box, answers a mail, accepts a friend request, sees the transfer password and sends a serial code.</summary>
-	public sealed class GiftNewsMenuTests : IDisposable
+	public sealed class GiftNewsMenuTests : GameTest
 	{
-		readonly GameSession _game = new GameSession();
-
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
-
 		[Fact]
 		public void MemberReceivesAGiftAcceptsAFriendSeesTheTransferPasswordAndSendsASerialCode()
 		{

@@ -4,15 +4,8 @@ using Xunit;
 namespace Obtero.Tests
 {
 	/// <summary>The locker: a member opens the equipment from My Page's locker and equips another bat.</summary>
-	public sealed class LockerTests : IDisposable
+	public sealed class LockerTests : GameTest
 	{
-		readonly GameSession _game = new GameSession();
-
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
-
 		[Fact]
 		public void MemberEquipsAChosenBat()
 		{

@@ -4,15 +4,8 @@ using Xunit;
 namespace Obtero.Tests
 {
 	/// <summary>The navigation: a member goes to Town by its tab, into a building, back to My Page by its tab, and taps on My Page.</summary>
-	public sealed class NavigationTests : IDisposable
+	public sealed class NavigationTests : GameTest
 	{
-		readonly GameSession _game = new GameSession();
-
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
-
 		[Fact]
 		public void MemberGoesToTownAndABuildingThenBackToMyPageAndItsMail()
 		{

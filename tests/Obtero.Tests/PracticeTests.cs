@@ -4,15 +4,8 @@ using Xunit;
 namespace Obtero.Tests
 {
 	/// <summary>Practice: the member opens the Practice tab, is refused a locked stage, picks a stage and a facility and starts it.</summary>
-	public sealed class PracticeTests : IDisposable
+	public sealed class PracticeTests : GameTest
 	{
-		readonly GameSession _game = new GameSession();
-
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
-
 		[Fact]
 		public void MemberPicksAStageAndAFacilityAndStartsThePractice()
 		{

@@ -8,15 +8,8 @@ using Xunit;
 namespace Obtero.Tests
 {
 	/// <summary>The character's speech bar that screens speak through, in the player.</summary>
-	public sealed class SharedScreenTests : IDisposable
+	public sealed class SharedScreenTests : GameTest
 	{
-		readonly GameSession _game = new GameSession();
-
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
-
 		/// <summary>The collection top asks the server nothing; its line comes from the speech bar, its parent scene.</summary>
 		[Fact]
 		public void TownsCollectionSpeaksThroughTheCharactersSpeechBar()

@@ -5,15 +5,8 @@ using Xunit;
 namespace Obtero.Tests
 {
 	/// <summary>The start: a new user registers, and a member logs in.</summary>
-	public sealed class StartTests : IDisposable
+	public sealed class StartTests : GameTest
 	{
-		readonly GameSession _game = new GameSession();
-
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
-
 		[Fact]
 		public void NewUserRegistersChoosesATeamAndReachesMyPage()
 		{

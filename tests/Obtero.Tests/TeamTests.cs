@@ -4,15 +4,8 @@ using Xunit;
 namespace Obtero.Tests
 {
 	/// <summary>Team: a member opens the team board from My Page and posts a typed message to the timeline.</summary>
-	public sealed class TeamTests : IDisposable
+	public sealed class TeamTests : GameTest
 	{
-		readonly GameSession _game = new GameSession();
-
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
-
 		[Fact]
 		public void MemberPostsATypedMessageToTheTeamBoard()
 		{

@@ -5,15 +5,8 @@ using Xunit;
 namespace Obtero.Tests
 {
 	/// <summary>Weather reports: My Page's weather board opens the weekly report, and from there the monthly one.</summary>
-	public sealed class WeatherTests : IDisposable
+	public sealed class WeatherTests : GameTest
 	{
-		readonly GameSession _game = new GameSession();
-
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
-
 		[Fact]
 		public void MemberReadsTheWeeklyAndMonthlyWeatherReports()
 		{
