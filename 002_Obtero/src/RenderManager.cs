@@ -59,8 +59,6 @@ public class RenderManager : Beltelio.Singleton<RenderManager>
     public override void Init()
     {
         base.Init();
-        // The face atlas asset the prefab held came with its material.
-        if (_avatarFaceAtlas.spriteMaterial == null) _avatarFaceAtlas.spriteMaterial = new Material(Shader.Find("Unlit/Transparent Colored"));
 
         if (SystemInfo.SupportsRenderTextureFormat(RenderTextureFormat.ARGB4444))
         {

@@ -92,8 +92,6 @@ public class SpriteAnimationObject : BaseScript
 	public override void Awake()
 	{
 		base.Awake();
-		// The prefab's sprite carried its atlas, as the prefab file set it.
-		if (_sprite.atlas == null) _sprite.atlas = NGUITools.AddChild<UIAtlas>(gameObject);
 
 		_spriteNames = new List<string>();
 		GetPrefixSprites();
