@@ -31,6 +31,15 @@ public class ShopExchangeGoldListItem : ListItemBase
 
     private readonly string goldSpriteName = "icon_gold_medium";
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab wired its exchange button to OnExchangeButtonTap.
+        GameObject exchangeButton = new GameObject("_exchangeButton");
+        exchangeButton.transform.parent = transform;
+        UIButtonMessage m = exchangeButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnExchangeButtonTap";
+    }
+
     public override void SetUp(ListItemParam listItemParam)
     {
         base.SetUp(listItemParam);

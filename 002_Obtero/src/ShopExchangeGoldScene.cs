@@ -44,6 +44,8 @@ public class ShopExchangeGoldScene : SceneRoot, IDisplayCoinAndGoldScene
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // The scene file's list held a ShopExchangeGoldListItem prefab.
+        _goldList.SetListItemPrefab(Resources.Load<ShopExchangeGoldListItem>("ShopExchangeGoldListItem"));
         base.Awake();
     }
 
