@@ -21,6 +21,8 @@ public class IAPShopTopScene : SceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// The scene file's list held a TextListItem prefab.
+		_shopList.SetListItemPrefab(Resources.Load<TextListItem>("TextListItem"));
 		base.Awake();
 	}
 

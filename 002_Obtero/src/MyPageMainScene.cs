@@ -476,6 +476,13 @@ public class MyPageMainScene : SceneRoot
         int.TryParse(DateTimeUtil.Now.ToString("HHmm"), out tmpTime);
         MyUserData.getIAPTime = tmpTime;
         MasterDataManager.iapShop = shopData;
+        ShowIAPButton();
+    }
+
+    // The button shows while the shop has offers.
+    private void ShowIAPButton()
+    {
+        _iAPButton.SetActive(MasterDataManager.iapShop != null && MasterDataManager.iapShop.Count > 0);
     }
 
     private void GetIAPStatus()
@@ -724,6 +731,7 @@ public class MyPageMainScene : SceneRoot
         }
         else
         {
+            ShowIAPButton();
             CheckHasRecieve();
         }
         GetIAPStatus();
