@@ -3,26 +3,26 @@ using Xunit;
 
 namespace Obtero.Tests
 {
-	/// <summary>The shop: a member buys a chosen drink with coins, and a gold-priced one is refused for too little gold.</summary>
-	public sealed class ShopTests : IDisposable
+	/// <summary>The shop: a member buys a chosen drink with coins, exchanges gold for coins, receives the IAP shop's gift; too little gold opens the shortage window.</summary>
+	public sealed class ShopTests : GameTest
 	{
 		const string Rows = "/ShopOtherScene/_listContainer/itemContainerTable/OtherItemListItem0000000";
 		const string Buttons = "/ShopCommonWindow/_buttonTable/_button";
-		readonly GameSession _game = new GameSession();
+		const string Exchanges = "/ShopExchangeGoldScene/_goldList/itemContainerTable/ShopExchangeGoldListItem0000000";
 
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
-
-		[Fact]
-		public void MemberBuysADrinkAndTooLittleGoldOpensTheShortageWindow()
+		void OpenTownShop()
 		{
 			_game.Launch(member: true);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_shopButton");
+		}
+
+		[Fact]
+		public void MemberBuysADrinkAndTooLittleGoldOpensTheShortageWindow()
+		{
+			OpenTownShop();
 			_game.TapWhenShown("/ShopTopScene/_topMenuRoot/_BuyItem");
 			_game.TapWhenShown("/ShopTopScene/_chooseBuyItemMenu/_Other");
 
@@ -42,6 +42,46 @@ namespace Obtero.Tests
 			_game.TapWhenShown(Buttons + "1");
 			Assert.True(_game.ScreenShows("label /CoinGoldShortageWindow/_dialog/titleLabel: purchase_fail_shortage_dialog_title"));
 			Assert.DoesNotContain("\"shop_item_id\":2", _game.ServerLog.ToString());
+		}
+
+		[Fact]
+		public void MemberExchangesGoldAndTooLittleGoldLeadsToAGoldPurchaseThatBillingLeavesUnpaid()
+		{
+			OpenTownShop();
+			_game.TapWhenShown("/ShopTopScene/_topMenuRoot/_ExchangeGold");
+
+			// 10 gold for 1000 coins: confirmed, exchanged, the result.
+			_game.TapWhenShown(Exchanges + "0/_exchangeButton");
+			Assert.True(_game.ScreenShows("label /ShopExchangeGoldConfirmWindow/_dialog/titleLabel: shop_exchange_gold_confirm_title"));
+			_game.TapWhenShown("/ShopExchangeGoldConfirmWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/exchange/gold  {\"gold_exchange_id\":1,"));
+			Assert.True(_game.ScreenShows("label /ShopExchangeGoldConfirmWindow/_dialog/titleLabel: shop_exchange_gold_result_title"));
+			_game.TapWhenShown("/ShopExchangeGoldConfirmWindow/_dialog/buttonContainerTable/buttonPrefab00");
+
+			// 100 gold is more than the 40 left: the shortage window, whose Yes opens the gold packs.
+			_game.TapWhenShown(Exchanges + "1/_exchangeButton");
+			Assert.True(_game.ScreenShows("label /CoinGoldShortageWindow/_dialog/titleLabel: purchase_fail_shortage_dialog_title"));
+			_game.TapWhenShown("/CoinGoldShortageWindow/_dialog/buttonContainerTable/buttonPrefab01");
+
+			// The pack's billing answers cancelled: nothing goes to the server, the packs stay.
+			_game.TapWhenShown("/ShopPurchaseGoldWindow/_goldList/itemContainerTable/PurchaseGoldListItem00000000/_buyButton");
+			Assert.True(_game.ScreenShows("tap /ShopPurchaseGoldWindow/_goldList/itemContainerTable/PurchaseGoldListItem00000000/_buyButton"));
+			string log = _game.ServerLog.ToString();
+			Assert.DoesNotContain("\"gold_exchange_id\":2", log);
+			Assert.DoesNotContain("/api/market/purchase", log);
+		}
+
+		[Fact]
+		public void MemberReceivesTheIAPShopsWaitingGift()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/MyPageMainScene/_iAPButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/usi_list"));
+			_game.TapWhenShown("/IAPShopTopScene/_shopList/itemContainerTable/TextListItem00000000");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/receive_iap_gift  {\"uid\":1,\"shop_iap_id\":\"1\",\"grant_day\":\"1\","));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/bodyLabel: [440000]" + GameSession.Data("iapshop/list.json")["iap"][0]["short_explanation"]));
 		}
 	}
 }
