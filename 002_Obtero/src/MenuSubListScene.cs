@@ -145,9 +145,13 @@ public class MenuSubListScene : SceneRoot
             _lineTransferWithBrowserWarning,
             _removeTransferSnsTokenButton
         );
-        // The scene file wired these taps; the serial code's went to the MenuSubOther its other menu held.
+        // The scene file wired these taps; the serial code's and the gold and coin information's went to the MenuSubOther its other menu held.
         GameObject pushSettingButton = new GameObject("_pushSettingButton"); pushSettingButton.transform.parent = transform;
-        object[] taps = { pushSettingButton, gameObject, "OnTapPushSettingButton", _transferButton, gameObject, "OnTapTransfer", _serialCodeButton, _otherMenuListItemTable.gameObject.AddComponent<MenuSubOther>().gameObject, "OnTapSerialCode" };
+        GameObject other = _otherMenuListItemTable.gameObject.AddComponent<MenuSubOther>().gameObject;
+        GameObject goldInformationButton = new GameObject("_goldInformationButton"); goldInformationButton.transform.parent = other.transform;
+        GameObject coinInformationButton = new GameObject("_coinInformationButton"); coinInformationButton.transform.parent = other.transform;
+        object[] taps = { pushSettingButton, gameObject, "OnTapPushSettingButton", _transferButton, gameObject, "OnTapTransfer", _serialCodeButton, other, "OnTapSerialCode",
+            goldInformationButton, other, "OnTapGoldInformation", coinInformationButton, other, "OnTapCoinInformation" };
         for (int i = 0; i < taps.Length; i += 3)
         {
             UIButtonMessage m = ((GameObject)taps[i]).AddComponent<UIButtonMessage>(); m.target = (GameObject)taps[i + 1]; m.functionName = (string)taps[i + 2];
