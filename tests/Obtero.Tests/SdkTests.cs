@@ -22,7 +22,7 @@ namespace Obtero.Tests
 			_server.Dispose();
 		}
 
-		static void SignIn()
+		internal static void SignIn()
 		{
 			bool? signedIn = null;
 			API.GalleTecAuth("zh-TW", (ok, data) => signedIn = ok);

@@ -1,4 +1,5 @@
 using System;
+using Obtero.Models.Data;
 using Xunit;
 
 namespace Obtero.Tests
@@ -82,6 +83,50 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/IAPShopTopScene/_shopList/itemContainerTable/TextListItem00000000");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/receive_iap_gift  {\"uid\":1,\"shop_iap_id\":\"1\",\"grant_day\":\"1\","));
 			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/bodyLabel: [440000]" + GameSession.Data("iapshop/list.json")["iap"][0]["short_explanation"]));
+		}
+	}
+
+	/// <summary>A gold pack paid by the billing stand-in, on the test's own call: the order and its query go to the server and the gold it answers is credited.</summary>
+	[Collection("engine")]
+	public sealed class ShopBillingTests : IDisposable
+	{
+		readonly TestServer _server = new TestServer();
+
+		public ShopBillingTests()
+		{
+			TestEngine.Start();
+			Config.SetHost(_server.Url);
+			MyUserData.Instance.session = "S1";
+		}
+
+		public void Dispose()
+		{
+			AndroidDevice.Billing.PayNext = false;
+			_server.Dispose();
+		}
+
+		[Fact]
+		public void APaidGoldPackIsOrderedQueriedAndCredited()
+		{
+			SdkTests.SignIn();
+			MarketManager.Initialize();
+			int? credited = null;
+			MarketManager.onPurchased += (gold, message) => credited = gold;
+			MyUserData.Instance.gold = 50;
+			// The member's reply to the order's query, which also names the trade the order answers with.
+			_server.ReplyResult(GameSession.Data("member/market/query_order_galletec.json").ToString());
+
+			AndroidDevice.Billing.PayNext = true;
+			MarketManager.RequestPurchase("obtero_gold_100");
+
+			Assert.True(TestEngine.StepUntil(() => credited != null, 600));
+			Assert.Equal(150, credited);
+			Assert.Equal(150, MyUserData.Instance.gold);
+			var requests = _server.Requests;
+			Assert.EndsWith("market/purchase_galletec", requests[0].Path);
+			Assert.Contains("obtero_gold_100", requests[0].Body + requests[0].Query);
+			Assert.EndsWith("market/query_order_galletec", requests[1].Path);
+			Assert.Contains("T0001", requests[1].Body + requests[1].Query);
 		}
 	}
 }
