@@ -30,6 +30,13 @@ public class ShopItemList : AutoLoadListContainer
     /// </summary>
     public int _slideItemCount = 16;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene files gave the list its item prefab.
+		SetListItemPrefab(Resources.Load<ShopItemListItem>("ShopItemListItem"));
+	}
+
 	public void HideList()
 	{
 		this.table.gameObject.SetActive (false);

@@ -32,6 +32,13 @@ public class ShopTryOnSceneBase : ShopTabItemSceneBase
 	private ShopItemListItem _selectedListItem;
 	private List<UserItemLargeData> _afterItems;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file wired the buy button to OnTapBuy.
+		UIButtonMessage m = _buyButton.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapBuy";
+	}
+
 	public override void Init()
 	{
 		base.Init();

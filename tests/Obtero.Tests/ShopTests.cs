@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Obtero.Tests
 {
-	/// <summary>The shop: a member buys a chosen drink with coins, exchanges gold for coins, receives the IAP shop's gift; too little gold opens the shortage window.</summary>
+	/// <summary>The shop: a member buys a chosen drink with coins, buys and sells a cap, exchanges gold for coins, receives the IAP shop's gift; too little gold opens the shortage window.</summary>
 	public sealed class ShopTests : GameTest
 	{
 		const string Rows = "/ShopOtherScene/_listContainer/itemContainerTable/OtherItemListItem0000000";
@@ -43,6 +43,33 @@ namespace Obtero.Tests
 			_game.TapWhenShown(Buttons + "1");
 			Assert.True(_game.ScreenShows("label /CoinGoldShortageWindow/_dialog/titleLabel: purchase_fail_shortage_dialog_title"));
 			Assert.DoesNotContain("\"shop_item_id\":2", _game.ServerLog.ToString());
+		}
+
+		[Fact]
+		public void MemberBuysAndSellsTheChosenCap()
+		{
+			OpenTownShop();
+			_game.TapWhenShown("/ShopTopScene/_topMenuRoot/_BuyItem");
+			_game.TapWhenShown("/ShopTopScene/_chooseBuyItemMenu/_AvatarItem");
+			_game.TapWhenShown("/ShopAvatarItemScene/_itemList/itemContainerTable/ShopItemListItem00000000");
+			Assert.True(_game.ScreenShows("label /ShopAvatarItemScene/_itemNameLabel: 黃色球帽"));
+			_game.TapWhenShown("/ShopAvatarItemScene/_buyButton");
+			_game.TapWhenShown(Buttons + "1");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/purchase  {\"shop_item_id\":3,\"amount\":1,"));
+			Assert.True(_game.ScreenShows("shop_common_purchase_result_serif_avatar_item"));
+			_game.TapWhenShown(Buttons + "0");
+			_game.Send("frames 150");
+			_game.Send("back");
+
+			// The sell list holds the equipped red cap, which is not for sale, and the yellow one.
+			_game.TapWhenShown("/ShopTopScene/_topMenuRoot/_SellItem");
+			_game.TapWhenShown("/ShopTopScene/_chooseSellItemMenu/_AvatarItem");
+			_game.TapWhenShown("/ShopSellAvatarItemScene/_itemList/itemContainerTable/ShopItemListItem00000001");
+			Assert.True(_game.ScreenShows("label /ShopConfirmWindow/_itemName: 黃色球帽"));
+			_game.TapWhenShown("/ShopConfirmWindow/_decideButton");
+			_game.TapWhenShown(Buttons + "1");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/sale  {\"user_item_id\":210,\"amount\":1,"));
+			Assert.True(_game.ScreenShows("shop_common_sell_result_serif"));
 		}
 
 		[Fact]
