@@ -20,12 +20,18 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/TownScene/_shopButton");
 		}
 
+		/// <summary>The shop top's Buy or Sell menu, then its entry.</summary>
+		void Choose(string menu, string entry)
+		{
+			_game.TapWhenShown("/ShopTopScene/_topMenuRoot/_" + menu + "Item");
+			_game.TapWhenShown("/ShopTopScene/_choose" + menu + "ItemMenu/_" + entry);
+		}
+
 		[Fact]
 		public void MemberBuysADrinkAndTooLittleGoldOpensTheShortageWindow()
 		{
 			OpenTownShop();
-			_game.TapWhenShown("/ShopTopScene/_topMenuRoot/_BuyItem");
-			_game.TapWhenShown("/ShopTopScene/_chooseBuyItemMenu/_Other");
+			Choose("Buy", "Other");
 
 			// The first row (100 coins) is chosen, confirmed and bought.
 			_game.TapWhenShown(Rows + "0");
@@ -49,8 +55,7 @@ namespace Obtero.Tests
 		public void MemberBuysAndSellsTheChosenCap()
 		{
 			OpenTownShop();
-			_game.TapWhenShown("/ShopTopScene/_topMenuRoot/_BuyItem");
-			_game.TapWhenShown("/ShopTopScene/_chooseBuyItemMenu/_AvatarItem");
+			Choose("Buy", "AvatarItem");
 			_game.TapWhenShown("/ShopAvatarItemScene/_itemList/itemContainerTable/ShopItemListItem00000000");
 			Assert.True(_game.ScreenShows("label /ShopAvatarItemScene/_itemNameLabel: 黃色球帽"));
 			_game.TapWhenShown("/ShopAvatarItemScene/_buyButton");
@@ -62,8 +67,7 @@ namespace Obtero.Tests
 			_game.Send("back");
 
 			// The sell list holds the equipped red cap, which is not for sale, and the yellow one.
-			_game.TapWhenShown("/ShopTopScene/_topMenuRoot/_SellItem");
-			_game.TapWhenShown("/ShopTopScene/_chooseSellItemMenu/_AvatarItem");
+			Choose("Sell", "AvatarItem");
 			_game.TapWhenShown("/ShopSellAvatarItemScene/_itemList/itemContainerTable/ShopItemListItem00000001");
 			Assert.True(_game.ScreenShows("label /ShopConfirmWindow/_itemName: 黃色球帽"));
 			_game.TapWhenShown("/ShopConfirmWindow/_decideButton");
