@@ -57,6 +57,8 @@ public abstract class ShopTabItemSceneBase : ShopBuyingSceneBase
         // Clone keeps OnSelectSort's Set calls from changing _defaultSort.
         _currentSort = _defaultSort.Clone();
         _sortButton.SetSprite(_currentSort, false);
+        // The scene file wired the sort button to OnTapSort.
+        UIButtonMessage m = _sortButton.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapSort";
     }
 
     #region MonoBehaviour

@@ -86,6 +86,8 @@ public class ShopTabSellItemSceneBase : ShopSellSceneBase
         if (_sortButton != null)
         {
             _sortButton.SetSprite(_currentSort, false);
+            // The scene file wired the sort button to OnTapSort.
+            UIButtonMessage m = _sortButton.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapSort";
         }
 
         _isMultiSellMode = false;

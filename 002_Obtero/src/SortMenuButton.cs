@@ -14,6 +14,13 @@ public class SortMenuButton : MonoBehaviour
     // 背景画像の初期設定.
 	private string _defaultBackgroundName;
 	private SortUtil.SortInfo _sortInfo = new SortUtil.SortInfo(SortType.Name, SortOrder.Descending);
+
+	void Awake()
+	{
+		// The prefab wired its tap to OnTap.
+		UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTap";
+	}
+
 	public void Setup(Param param)
 	{
 		Setup(param.sortInfo, param.onSelect);
