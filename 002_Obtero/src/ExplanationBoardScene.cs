@@ -187,6 +187,8 @@ public class ExplanationBoardScene : SceneRoot
         base.Awake();
         // The scene file wired the button under the button root to OnTapComplete.
         UIButtonMessage m = _buttonRoot.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapComplete";
+        // The scene file put the tap hint's sprite under the next text; a board without a character shows it.
+        NGUITools.AddChild<UISprite>(_nextText.gameObject);
     }
 
     public override void Init()
@@ -340,7 +342,7 @@ public class ExplanationBoardScene : SceneRoot
         if (!IsShowingCharacter())
         {
             // 「てさぐり ボタン」テキストの表示
-            var sprite = _nextText.GetComponentInChildren<UISprite>();
+            var sprite = _nextText.GetComponentInChildren<UISprite>(true);
             // The sprite name is built from the board's texture name, so every board with
             // CharacterType.None needs a matching "btn_txt_touch_" sprite in the atlas.
             sprite.spriteName = "btn_txt_touch_" + _data.textureName;

@@ -68,6 +68,16 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void ABoardWithoutACharacterShowsItsTapHintAndClosesOnTheFirstTap()
+		{
+			bool closed = false;
+			ExplanationBoardScene.Open(new ExplanationBoardScene.SceneParam(TutorialManager.Explanation.FishingBoss, () => closed = true));
+			Assert.True(TestEngine.StepUntil(() => { var go = GameObject.Find("/ExplanationBoardScene/_nextText/UISprite"); return go != null && go.GetComponent<UISprite>().spriteName == "btn_txt_touch_fishing_boss"; }));
+			TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			Assert.True(TestEngine.StepUntil(() => closed));
+		}
+
+		[Fact]
 		public void ATalkPlaysItsLinesOnTapsAndThenItsCallerGoesOn()
 		{
 			bool completed = false;
