@@ -1,19 +1,12 @@
-using System;
 using System.IO;
 using Xunit;
 
 namespace Obtero.Tests
 {
 	/// <summary>Friendship episodes, reached through the link in today's news article.</summary>
-	public sealed class EpisodeTests : IDisposable
+	public sealed class EpisodeTests : GameTest
 	{
 		const string Article = "/TodayNewsDialogWindow/_detail/_xmlTextPanel/body/";
-		readonly GameSession _game = new GameSession();
-
-		public void Dispose()
-		{
-			_game.Dispose();
-		}
 
 		void OpenTheArticle()
 		{

@@ -10,9 +10,9 @@ namespace Obtero.Tests
 	/// <summary>The character's speech bar that screens speak through, in the player.</summary>
 	public sealed class SharedScreenTests : GameTest
 	{
-		/// <summary>The collection top asks the server nothing; its line comes from the speech bar, its parent scene.</summary>
+		/// <summary>The collection top asks the server nothing; its line comes from the speech bar, its parent scene; back in Town, the game top speaks through the same bar.</summary>
 		[Fact]
-		public void TownsCollectionSpeaksThroughTheCharactersSpeechBar()
+		public void TownsScreensSpeakThroughTheCharactersSpeechBar()
 		{
 			_game.Launch(member: true);
 			_game.LogIn();
@@ -22,7 +22,11 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /CharacterSerifScene/_character/_text: collection_top_serif_"));
 			Assert.True(_game.ScreenShows("label /CharacterSerifScene/_character/_name: 教練"));
 			_game.Send("back");
-			Assert.True(_game.ScreenShows("tap /TownScene/_collectionButton"));
+
+			// The game top's line is the member's cutie's, from the lines userinfo carries.
+			_game.TapWhenShown("/TownScene/_gameButton");
+			string line = GameSession.Data("member/userinfo.json")["cutie_serifs"][0]["serif"].ToString();
+			Assert.True(_game.ScreenShows("label /CharacterSerifScene/_character/_text: " + line));
 			Assert.DoesNotContain("Exception:", _game.Output.ToString());
 		}
 	}
