@@ -21,6 +21,17 @@ public class MenuSubPushNotification : Beltelio.Scene.BaseScript {
 	public static string DISACTIVE_COLOR_NAME = "txt_submenu_disactive";
 
 	public MenuSubPushNotification() { }
+
+	public override void Awake() {
+		// The scene file held an item per push category, each with its off and on tabs.
+		var categories = (UserPushNotificationSwitchDetailData.PushCategory[])Enum.GetValues( typeof(UserPushNotificationSwitchDetailData.PushCategory) );
+		_menuSubPushNotificationItems = new MenuSubPushNotificationItem[categories.Length];
+		for( int i = 0; i < categories.Length; i++ ) {
+			GameObject item = new GameObject( "_push" + categories[i] ); item.transform.parent = transform;
+			_menuSubPushNotificationItems[i] = item.AddComponent<MenuSubPushNotificationItem>().Setup( categories[i] );
+		}
+		base.Awake();
+	}
 	
 	public override void Init() {
 		base.Init();

@@ -18,4 +18,15 @@ public class MenuSubPushNotificationItem : MonoBehaviour {
 	public PushCategory category {
 		get { return _category; }
 	}
+
+	// The scene file filled the category and the tab controller with its off and on tabs.
+	public MenuSubPushNotificationItem Setup( PushCategory category ) {
+		_category = category;
+		_tabController = gameObject.AddComponent<TabController>();
+		foreach( string name in new[] { "_off", "_on" } ) {
+			GameObject tab = new GameObject( name ); tab.transform.parent = transform;
+			_tabController.Add( tab.AddComponent<TabItemLabel>() );
+		}
+		return this;
+	}
 }
