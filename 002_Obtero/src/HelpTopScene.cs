@@ -15,6 +15,8 @@ public class HelpTopScene : SceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// The scene file's list held a TextListItem prefab.
+		_helpList.SetListItemPrefab(Resources.Load<TextListItem>("TextListItem"));
 		base.Awake();
 	}
 

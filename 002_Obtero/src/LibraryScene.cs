@@ -32,6 +32,13 @@ public class LibraryScene : SceneRoot
     {
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+        // The scene file held four buttons for the entries Init lists.
+        _buttons = new Button[4];
+        for (int i = 0; i < _buttons.Length; i++)
+        {
+            GameObject button = new GameObject("_button" + i); button.transform.parent = transform;
+            _buttons[i] = button.AddComponent<Button>();
+        }
         base.Awake();
     }
 
