@@ -40,6 +40,8 @@ public class OrderWishBattingNumberChoiceView : BaseScript {
         // at least one item even when no conditions exist.
         foreach( var data in battingNumberConditionDataList ) {
             var item = (OrderWishBattingNumberChoiceViewListItem)_listContainer.GetListItemObject( _itemPrefab );
+            // Each row is named by its batting number (0: unselected), so that a tap can name it.
+            item.name = "_battingNumber" + ( data != null ? data.battingNumber : 0 );
             item.SetUp( data, position, ability,
                 (item2)=>{ OnTapItem( item2 ); } );
             itemList.Add( item );

@@ -48,6 +48,12 @@ public class OrderWishBattingNumberChoiceViewListItem : BaseScript, IScrollViewL
     /// ポジション条件やアビリティ条件が未達成ならアイテムをグレーアウトさせる.
     /// 空の場合はグレーアウトしない.
     /// </summary>
+    public override void Awake() {
+        base.Awake();
+        // as the prefab file wired
+        UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnClickItem";
+    }
+
     public void SetUp( BattingNumberConditionData condition, FieldingPositionType position, AbilityEntity ability, ChoiceDelegate onChoice ) {  
         // A null condition means the "unselected" row, which shows fixed text and is never greyed
         // out.

@@ -9,6 +9,16 @@ public class OrderWishPositionChoiceViewPitcher : OrderWishPositionChoiceViewBas
     // ======================================.
     #region [public method]; 
     // ======================================.
+    public override void Awake() {
+        base.Awake();
+        // The scene file held a cell for each of a pitcher's positions.
+        WishPosition[] positions = { WishPosition.Starter, WishPosition.Relief, WishPosition.Closer };
+        _cells = new OrderWishPositionChoiceViewPitcherCell[positions.Length];
+        for( int i = 0; i < positions.Length; i++ ) {
+            _cells[i] = OrderWishPositionChoiceViewPitcherCell.Create( transform, positions[i] );
+        }
+    }
+
     public override void Init() {
         base.Init();
         // コールバックを設定.

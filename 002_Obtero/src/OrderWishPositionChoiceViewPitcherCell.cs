@@ -21,6 +21,14 @@ public class OrderWishPositionChoiceViewPitcherCell : BaseScript {
     // ======================================.
     #region [public method].
     // ======================================.
+    // The scene file filled each cell's position and wired its tap.
+    public static OrderWishPositionChoiceViewPitcherCell Create( Transform parent, WishPosition position ) {
+        var cell = Instantiate( Resources.Load<OrderWishPositionChoiceViewPitcherCell>( "OrderWishPositionChoiceViewPitcherCell" ), parent );
+        cell.name = "_cell" + position; cell._position = position;
+        UIButtonMessage m = cell.gameObject.AddComponent<UIButtonMessage>(); m.target = cell.gameObject; m.functionName = "OnTapCell";
+        return cell;
+    }
+
     public override void Init() {
         base.Init();
         ShowWishPosition();

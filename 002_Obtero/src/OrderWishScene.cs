@@ -76,6 +76,15 @@ public class OrderWishScene : SceneRoot {
 	{
 		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+		// The scene file wired the wish change and bench taps, and each view carried a SlideObject.
+		string[] taps = { "_wishChangeButton", "OnTapWishChange", "_wishBenchButton", "OnTapWishBench", "_cancelWishBenchButton", "OnTapCancelWishBench" };
+		for (int i = 0; i < taps.Length; i += 2) {
+			GameObject button = new GameObject(taps[i]); button.transform.parent = (i < 4 ? _summaryView.gameObject : _summaryBenchView).transform;
+			UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = taps[i + 1];
+		}
+		foreach (GameObject view in new GameObject[] { _summaryView.gameObject, _summaryBenchView, _battingNumberChoiceView.gameObject, _pitcherChoiceView.gameObject, _fielderChoiceView.gameObject }) {
+			view.AddComponent<SlideObject>();
+		}
 		base.Awake();
 	}
 
