@@ -55,6 +55,19 @@ public class AppReviewPopUpWindow : WindowSceneRoot
   /// </summary>
   private float _originalShieldMaxAlpha = 0.5f;
 
+  public override void Awake()
+  {
+    // The scene file held the five star buttons and wired them and the decide button.
+    for (int i = 1; i <= 5; i++)
+    {
+      GameObject star = new GameObject("_star" + i); star.transform.parent = _beforeReviewRoot.transform;
+      int starCount = i;
+      _starButtons.Add(star.AddComponent<Button>()); _starButtons[i - 1].onClicked = () => OnTapStar(starCount);
+    }
+    _decideButton.onClicked = OnTapDecideButton;
+    base.Awake();
+  }
+
   /// <summary>
   /// パラメータでウィンドウを初期化する時のメソッド。
   /// </summary>

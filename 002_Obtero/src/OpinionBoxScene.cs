@@ -45,6 +45,8 @@ public class OpinionBoxScene : SceneRoot
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // as the scene file wired
+        _demandButton.onClicked = OnTapDemandButton;
         base.Awake();
         // Starts unchecked each time, and Init then syncs the button state before listening for
         // changes.
