@@ -4,23 +4,77 @@ using Xunit;
 
 namespace Obtero.Tests
 {
-	/// <summary>Gift box and mail from My Page, the menu from Town: the member receives the chosen gift, is refused receive-all on the emptied box, answers a mail, accepts a friend request, sees the transfer password and sends a serial code.</summary>
+	/// <summary>Gift box, news and mail from My Page; friends, the order wish and help from School; the menu from Town; the review pop-up's way to the opinion box.</summary>
 	public sealed class GiftNewsMenuTests : GameTest
 	{
-		[Fact]
-		public void MemberReceivesAGiftAcceptsAFriendSeesTheTransferPasswordAndSendsASerialCode()
+		/// <summary>The member logs in and closes today's news on My Page; edit may change the copied data files.</summary>
+		void ToMyPage(Action<string> edit = null)
 		{
-			_game.Launch(member: true);
+			_game.Launch(member: true, edit);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+		}
+
+		/// <summary>A tap the screen refuses: the button is disabled.</summary>
+		void AssertRefused(string path)
+		{
+			_game.Send("frames 60");
+			_game.Send("tap " + path);
+			Assert.True(GameSession.WaitFor(_game.Output, "not tappable now: " + path, 50));
+		}
+
+		[Fact]
+		public void MemberReceivesTheChosenGiftAndIsRefusedReceiveAllOnTheEmptiedBox()
+		{
+			string data = null;
+			ToMyPage(dir => data = dir);
 			_game.TapWhenShown("/MyPageMainScene/_presentButton");
 			_game.TapWhenShown("/GiftBoxScene/_giftList/itemContainerTable/GiftListItem00000001");
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/gift/receive  {\"user_gift_id\":102,", 100));
 
+			// The box is empty once the gift is taken: closing the result shows so and leads back to My Page.
+			File.WriteAllText(Path.Combine(data, "gift", "list.json"), "{\"user_gifts\":[],\"has_gift\":0}");
 			_game.TapWhenShown("/GiftResultWindow/_closeButton");
+			Assert.True(_game.ScreenShows("gift_all_received_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite", 120);
+			_game.TapWhenShown("/MyPageMainScene/_presentButton");
+			Assert.True(_game.ScreenShows("label /CommonScene/_titleLabel: header_gift_box"));
+			AssertRefused("/GiftBoxScene/_receiveAllButton");
+			Assert.DoesNotContain("receive_multi", _game.ServerLog.ToString());
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
 
-			// School's friend button: a received friend request is accepted.
+		[Fact]
+		public void MemberOpensANewsItemAndAnswersAMailWithTheTypedText()
+		{
+			ToMyPage();
+			_game.TapWhenShown("/MyPageMainScene/_newsButton");
+			_game.TapWhenShown("/NewsScene/_listContainer/itemContainerTable/NewsSubjectListItem00000000");
+			Assert.True(_game.ScreenShows("大家與隊友的回憶都收在這裡"));
+			Assert.Contains("GET /api/news/detail news_id=1&", _game.ServerLog.ToString());
+			// The article's link to the gift box runs.
+			_game.TapWhenShown("/NewsScene/_secondaryDetail/_xmlTextPanel/body/XMLItem0003");
+			Assert.True(_game.ScreenShows("label /CommonScene/_titleLabel: header_gift_box"));
+
+			_game.TapWhenShown("/CommonScene/_myPageTab");
+			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite", 120);
+			_game.TapWhenShown("/MyPageMainScene/_mailButton");
+			_game.TapWhenShown("/RecentMailScene/_listContainer/itemContainerTable/SubjectListItem00000000");
+			Assert.True(_game.ScreenShows("明天放學後一起練習打擊吧！"));
+			_game.TapWhenShown("/RecentMailScene/_sendMailButton");
+			Assert.True(_game.ScreenShows("input /SendMailWindow/_input"));
+			_game.Send("type /SendMailWindow/_input 好啊，明天見！");
+			_game.TapWhenShown("/SendMailWindow/_sendButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/mail/send  {\"target_user_id\":2,\"message\":\"好啊，明天見！\"", 100));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void MemberAcceptsAFriendRequestSendsAnOrderWishAndReadsAHelpPage()
+		{
+			ToMyPage();
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_schoolButton");
 			_game.TapWhenShown("/SchoolScene/_friendButton");
@@ -32,22 +86,81 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("friend_accept_success_title"));
 			Assert.Contains("POST /api/friend/accept  {\"target_id\":3,", _game.ServerLog.ToString());
 
-			// The menu: the transfer password is shown, an empty serial code is refused and the typed one is sent.
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
 			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_schoolButton");
+			// The order wish: the fourth batter's row wants a fielder with power 50 and is refused; the first batter and relief are sent.
+			_game.TapWhenShown("/SchoolScene/_positionButton");
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			_game.TapWhenShown("/OrderWishScene/_summaryView/_wishChangeButton");
+			_game.TapWhenShown("/OrderWishScene/_battingNumberChoiceView/_listContainer/_battingNumber4");
+			Assert.True(_game.ScreenShows("order_wish_batting_number_error_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			_game.TapWhenShown("/OrderWishScene/_battingNumberChoiceView/_listContainer/_battingNumber1");
+			_game.TapWhenShown("/OrderWishScene/_pitcherChoiceView/_cellRelief");
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/order_wish/submit  {\"position\":12,\"batting_number\":1,", 100));
+			Assert.True(_game.ScreenShows("label /OrderWishScene/_summaryView/_positionWishCell/_label: position_name_jpn_relief"));
+
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_schoolButton");
+			_game.TapWhenShown("/SchoolScene/_helpButton");
+			_game.TapWhenShown("/LibraryScene/_button2");
+			_game.TapWhenShown("/HelpTopScene/_helpList/itemContainerTable/TextListItem00000000");
+			Assert.True(_game.ScreenShows("label /HelpDetailScene/_bodyLabel: " + GameSession.Data("help/section_body.json")["body"]));
+			Assert.Contains("GET /api/help/section_body help_section_data_id=1", _game.ServerLog.ToString());
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void MemberSwitchesAPushSettingSeesTheTransferPasswordAndSendsASerialCode()
+		{
+			ToMyPage();
+			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_settingButton");
+			_game.TapWhenShown("/MenuSubListScene/_pushSettingButton");
+			Assert.True(_game.ScreenShows("header_menu_push_setting"));
+			_game.Send("frames 60");
+			_game.Send("tap /MenuPushSettingScene/_pushNotificationRoot/_pushGame/_off");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/push_notification/switch  {\"category\":1,\"is_enable\":0,", 100));
+
+			_game.Send("back");
 			_game.TapWhenShown("/MenuSubListScene/_transferButton");
 			Assert.True(_game.ScreenShows("label /MenuTransferScene/_code: " + GameSession.Data("publish_password.json")["password"]));
 			_game.Send("back");
 			_game.TapWhenShown("/MenuSubListScene/_serialCodeButton");
 			_game.TapWhenShown("/CommonSerialCampaignScene/_inputButton");
+			// An empty code is refused before anything is sent.
 			_game.TapWhenShown("/CommonSerialCampaignCodeScene/_sendButton");
 			Assert.True(_game.ScreenShows("common_serial_campaign_error_message"));
+			Assert.DoesNotContain("use_serial", _game.ServerLog.ToString());
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
 			_game.Send("type /CommonSerialCampaignCodeScene/_serialCodeInput OBT2017SPRING");
 			_game.TapWhenShown("/CommonSerialCampaignCodeScene/_sendButton");
 			Assert.True(_game.ScreenShows("common_serial_campaign_code_input_success_title"));
 			Assert.Contains("POST /api/common_serial_campaign/use_serial  {\"code\":\"OBT2017SPRING\"", _game.ServerLog.ToString());
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheReviewPopUpSendsTheStarsAndLeadsToTheOpinionBox()
+		{
+			ToMyPage(dir => File.WriteAllText(Path.Combine(dir, "member", "mypage.json"), File.ReadAllText(Path.Combine(dir, "member", "mypage.json")).Replace("\"is_pop_up_review\": 0", "\"is_pop_up_review\": 1")));
+			// Today's news came first; My Page shown again brings the review pop-up.
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/CommonScene/_myPageTab");
+			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite", 120);
+			_game.TapWhenShown("/AppReviewPopUpWindow/_beforeReviewRoot/_star3");
+			_game.TapWhenShown("/AppReviewPopUpWindow/_decideButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/mypage/review point=3&", 100));
+			Assert.True(_game.ScreenShows("app_review_pop_up_opinion_box"));
+			_game.TapWhenShown("/AppReviewPopUpWindow/_decideButton");
+			Assert.True(_game.ScreenShows("label /CommonScene/_titleLabel: header_opinion_box"));
+			// The demand button waits for the agreement's check.
+			AssertRefused("/OpinionBoxScene/_demandButton");
+			_game.Send("tap /OpinionBoxScene/_demandCheck");
+			Assert.True(_game.ScreenShows("tap /OpinionBoxScene/_demandButton"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 	}
 }
