@@ -33,6 +33,9 @@ public class HelpDetailScene : SceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// as the scene file wired
+		UIButtonMessage prev = _prevButton.AddComponent<UIButtonMessage>(); prev.target = gameObject; prev.functionName = "OnClickPrevButton";
+		UIButtonMessage next = _nextButton.AddComponent<UIButtonMessage>(); next.target = gameObject; next.functionName = "OnClickNextButton";
 		base.Awake();
 	}
 
