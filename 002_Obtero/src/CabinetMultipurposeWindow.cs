@@ -217,6 +217,18 @@ public class CabinetMultipurposeWindow : WindowSceneRoot
     private readonly Vector3 UnlockConfirmPokeGPosition = new Vector3(132, 0, 0);
 
     #endregion
+    public override void Awake()
+    {
+        // The scene file wired the OK button and, under the unlock buttons' root, the decide and cancel buttons.
+        UIButtonMessage m = _okButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapResult";
+        string[] taps = { "_decideButton", "OnTapDecide", "_cancelButton", "OnTapCancel" };
+        for (int i = 0; i < taps.Length; i += 2)
+        {
+            m = NGUITools.AddChild<UIButtonMessage>(_unlockButtonsRoot); m.name = taps[i]; m.target = gameObject; m.functionName = taps[i + 1];
+        }
+        base.Awake();
+    }
+
     #region パブリック関数
     /// <summary>
     /// ウィンドウを開く.

@@ -205,6 +205,16 @@ public class CabinetScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file gave the list its row prefab, held the bat, glove and spike tabs wired to OnSelectTab,
+        // and wired the mode change button (its label's object) to OnTapChangeCabinetType.
+        _cabinetItemList.SetListItemPrefab(Resources.Load<CabinetItemListItem>("CabinetItemListItem"));
+        for (int i = _tabController.tabsCount; i < 3; i++)
+        {
+            GameObject tab = new GameObject("_tab" + TabIndexToItemType(i)); tab.transform.parent = _tabController.transform;
+            _tabController.Add(tab.AddComponent<TabItemLabel>());
+        }
+        _tabController.SetReceiver(gameObject, "OnSelectTab");
+        UIButtonMessage modeChange = _cabinetModeChangeButtonLabel.gameObject.AddComponent<UIButtonMessage>(); modeChange.target = gameObject; modeChange.functionName = "OnTapChangeCabinetType";
 
         // The sort settings are loaded per item type, and later code indexes this dictionary by
         // the current tab's type with no check. So it must contain Bat, Glove and Spike.

@@ -35,6 +35,12 @@ public class GameItemListSettingFooter : MonoBehaviour
     private UserGameItemListDelegate _getUserGameItemList;
     private SortChangeDelegate _onChangeSort;
 
+    void Awake()
+    {
+        // The prefab wired the back button to OnTapBack.
+        _backButton.onClicked = OnTapBack;
+    }
+
     /// <summary>
     /// 初期化
     /// </summary>

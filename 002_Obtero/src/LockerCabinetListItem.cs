@@ -128,6 +128,18 @@ public class LockerCabinetListItem : ListItemBase
 
     private Param _param;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab wired the deposit, remove and rename buttons under the cabinet root and the unlock button under the unlock root.
+        string[] taps = { "_depositButton", "OnTapDeposit", "_removeButton", "OnTapRemove", "_renameButton", "OnTapRename", "_unlockButton", "OnTapUnlock" };
+        for (int i = 0; i < taps.Length; i += 2)
+        {
+            GameObject button = new GameObject(taps[i]); button.transform.parent = (i < 6 ? _cabinetRoot : _unlockRoot).transform;
+            UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = taps[i + 1];
+        }
+    }
+
     /// <summary>
     /// Before SetUp, or after SetUp with a null param, these properties return 0, an empty string
     /// and false.

@@ -70,6 +70,8 @@ public class LockerScene : SceneRoot
             GameObject button = new GameObject(taps[i]); button.transform.parent = _slideRoot;
             UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = taps[i + 1];
         }
+        // The scene file gave the cabinet list its row prefab.
+        _cabinetList.SetListItemPrefab(Resources.Load<LockerCabinetListItem>("LockerCabinetListItem"));
     }
 
     public override void Init()
