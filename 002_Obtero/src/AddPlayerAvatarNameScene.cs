@@ -12,6 +12,15 @@ using Obtero.Service;
 
 public class AddPlayerAvatarNameScene : SceneRoot 
 {
+	public override void Awake()
+	{
+		// The page slides inside the add-player frame, which its scene file named as a parent scene.
+		relativeScenes = new string[] { "AddPlayerScene" };
+		base.Awake();
+		// The scene file's name input carried an InputValidator.
+		_nameInput.gameObject.AddComponent<InputValidator>();
+	}
+
     [SerializeField] private AvatarDisplay			_avatarDisplay;
     [SerializeField] private UIInput				_nameInput;
 

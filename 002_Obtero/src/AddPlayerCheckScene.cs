@@ -13,6 +13,13 @@ using Obtero.Service;
 
 public class AddPlayerCheckScene : SceneRoot 
 {
+	public override void Awake()
+	{
+		// The page slides inside the add-player frame, which its scene file named as a parent scene.
+		relativeScenes = new string[] { "AddPlayerScene" };
+		base.Awake();
+	}
+
 	[SerializeField] private AvatarDisplay			_avatarDisplay;
 	[SerializeField] private UISprite				_positionIcon;
 	[SerializeField] private UILabel				_positionName;

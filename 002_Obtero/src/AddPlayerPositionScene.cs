@@ -14,6 +14,19 @@ using Obtero.Service;
 
 public class AddPlayerPositionScene : SceneRoot
 {
+	public override void Awake()
+	{
+		// The page slides inside the add-player frame, which its scene file named as a parent scene.
+		relativeScenes = new string[] { "AddPlayerScene" };
+		base.Awake();
+		// The scene file wired the two position buttons to these handlers.
+		string[] taps = { "_pitcherButton", "OnPitcherButtonClick", "_fielderButton", "OnFielderButtonClick" };
+		for (int i = 0; i < taps.Length; i += 2)
+		{
+			UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = taps[i]; m.target = gameObject; m.functionName = taps[i + 1];
+		}
+	}
+
 	/// <summary>
 	/// The array order must follow the enum, so Pitcher is slot 0 and Fielder is slot 1.
 	/// </summary>

@@ -33,6 +33,9 @@ public class AddPlayerScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file wired the OK and back buttons.
+		_okButton.onClicked = OnOkButtonClick;
+		_backButton.onClicked = OnBackButtonClick;
 		
 		_akaneMessage.text = Localization.instance.Get("add_player_select_position_message");
 

@@ -11,6 +11,8 @@ using Const = Obtero.Const;
 /// List cell for a created character (Player), a greyed one (AddPlayer) or an uncreated slot
 /// (Slot), holding a pooled animated figure that Format or Release returns.
 /// </summary>
+// The prefab carried the created cell's Animation.
+[RequireComponent(typeof(Animation))]
 public class CharaListPagerItem : DTFGridItemBase
 {
     public delegate void OnAnimationComplete();

@@ -72,6 +72,24 @@ public class PersonalProfileAbilityInfo : Beltelio.Scene.BaseScript
 	/// Cells call back here when their alert icon is tapped; Format removes the callbacks before
 	/// base cleanup.
 	/// </summary>
+	/// <summary>The scene file held, under the root, a cell for each of the four abilities a position practises.</summary>
+	static T[] SceneCells<T>(GameObject root) where T : Component
+	{
+		var cells = new T[4];
+		for(int i = 0; i < cells.Length; i++) {
+			cells[i] = NGUITools.AddChild(root, Resources.Load<GameObject>(typeof(T).Name)).GetComponent<T>();
+		}
+		return cells;
+	}
+
+	public override void Awake()
+	{
+		base.Awake();
+		_abilityTableCells = SceneCells<PersonalProfileAbilityTableCell>(gameObject);
+		_defaultTips.FillCells();
+		_syncedLeagueTips.FillCells();
+	}
+
 	public override void Init()
 	{
 		base.Init();
@@ -320,6 +338,8 @@ public class PersonalProfileAbilityInfo : Beltelio.Scene.BaseScript
 		public abstract HelpSectionLargeData.AnchorName GetHelpAnchorName();
 		public virtual void SetUp(ProfilePlayerDetailPlayerData playerData) { }
 		public void SetActive(bool value) { _contentsRoot.SetActive(value); }
+		public virtual void FillCells() { }
+		protected GameObject contentsRoot { get { return _contentsRoot; } }
 	}
 
 	[System.Serializable]
@@ -334,6 +354,12 @@ public class PersonalProfileAbilityInfo : Beltelio.Scene.BaseScript
 		private AbilityTableCell[] _abilityTableCells;
 
 		#endregion Serialized Fields
+
+		public override void FillCells()
+		{
+			_abilityTableCells = SceneCells<AbilityTableCell>(contentsRoot);
+			_abilityTypeIcons = System.Array.ConvertAll(_abilityTableCells, cell => NGUITools.AddChild<UISprite>(cell.gameObject));
+		}
 
 		/// <summary>
 		/// ハイライト時用の上限能力値情報表示
@@ -374,6 +400,11 @@ public class PersonalProfileAbilityInfo : Beltelio.Scene.BaseScript
 
 		[SerializeField]
 		private AbilityTableCell[] _abilityTableCells;
+
+		public override void FillCells()
+		{
+			_abilityTableCells = SceneCells<AbilityTableCell>(contentsRoot);
+		}
 
 		public override void SetUp(ProfilePlayerDetailPlayerData playerData)
 		{

@@ -19,6 +19,16 @@ public class PersonalScore : BaseScript {
 
     private long _playerId = 0;
 
+    public override void Awake() {
+        // The scene file held a ranking item for each of the longest position's ranking types (a fielder's four).
+        _rankingItems = new PersonalScoreRankingItem[FieldingPositionType.Fielder.GetPlayerRankingTypeList().Length];
+        for (int i = 0; i < _rankingItems.Length; i++) {
+            _rankingItems[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("PersonalScoreRankingItem")).GetComponent<PersonalScoreRankingItem>();
+            _rankingItems[i].name = "_rankingItem" + i;
+        }
+        base.Awake();
+    }
+
     public override void Init() {
         base.Init();
         foreach (var row in _rankingItems) {

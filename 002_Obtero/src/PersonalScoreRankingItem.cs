@@ -3,6 +3,8 @@ using static Obtero.Const;
 using UnityEngine;
 
 /// <summary>選手個人成績の選手ランキング用アイテム</summary>
+// The prefab carried the BoxCollider that SetupCommon switches.
+[RequireComponent(typeof(BoxCollider))]
 public class PersonalScoreRankingItem : MonoBehaviour {
 
     /// <summary>ランキングボタンがタップされた時の処理</summary>

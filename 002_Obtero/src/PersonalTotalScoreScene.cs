@@ -23,6 +23,8 @@ using UnityEngine;
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file wired the title list button.
+        UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_titleListButton"; m.target = gameObject; m.functionName = "OnTapTitleListButton";
     }
 
     protected override NaviType GetNaviType() {

@@ -64,6 +64,8 @@ public class PlayerRankingScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file gave the ranking list its row prefab.
+        _rankList.SetListItemPrefab(Resources.Load<PlayerRankingListItem>("PlayerRankingListItem"));
         _ownRank.gameObject.SetActive(false);
         _ownRankUnit.text = _lastUpdateDate.text = _ownLeague.text = _ownBlock.text = string.Empty;
     }

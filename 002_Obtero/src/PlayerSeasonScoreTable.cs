@@ -24,6 +24,16 @@ public class PlayerSeasonScoreTable : MonoBehaviour {
         [SerializeField] private UILabel _title;
         [SerializeField] private NumberImage _value;
 
+        public ScoreItem() { }
+
+        /// <summary>The scene file held the cell's icon, title and value under it.</summary>
+        public ScoreItem(GameObject cell)
+        {
+            _icon = NGUITools.AddChild<UISprite>(cell);
+            _title = NGUITools.AddChild<UILabel>(cell);
+            _value = NGUITools.AddChild(cell, Resources.Load<GameObject>("NumberImage")).GetComponent<NumberImage>();
+        }
+
         /// <summary>
         /// Used for values that arrive already formatted as text, such as averages.
         /// </summary>
@@ -50,6 +60,15 @@ public class PlayerSeasonScoreTable : MonoBehaviour {
         }
     }
     
+
+    void Awake()
+    {
+        // The scene file held the eight score cells.
+        _scoreItems = new ScoreItem[8];
+        for (int i = 0; i < _scoreItems.Length; i++) {
+            _scoreItems[i] = new ScoreItem(NGUITools.AddChild<UIWidget>(gameObject).gameObject);
+        }
+    }
 
     public void SetPitchingScore(SeasonPitchingScoreMinimumData pitchingScore)
     {

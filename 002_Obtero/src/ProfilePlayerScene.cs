@@ -47,6 +47,18 @@ public class ProfilePlayerScene : SceneRoot {
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file held the status, equipment and score tabs wired to OnSelectTab, and wired the equipment change
+		// button and the score's total and history buttons.
+		for (int i = _tabController.tabsCount; i < 3; i++) {
+			GameObject tab = new GameObject("_tab" + (ContentsType)i); tab.transform.parent = _tabController.transform;
+			_tabController.Add(tab.AddComponent<TabItemLabel>());
+		}
+		_tabController.SetReceiver(gameObject, "OnSelectTab");
+		UIButtonMessage m = _changeEquipement.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapEquip";
+		string[] taps = { "_totalScoreButton", "OnTapTotalScoreButton", "_scoreHistoryButton", "OnTapScoreHistoryButton" };
+		for (int i = 0; i < taps.Length; i += 2) {
+			m = NGUITools.AddChild<UIButtonMessage>(_personalScore.gameObject); m.name = taps[i]; m.target = gameObject; m.functionName = taps[i + 1];
+		}
 	}
 
 	/// <summary>

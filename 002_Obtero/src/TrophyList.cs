@@ -13,6 +13,13 @@ public class TrophyList : ListContainerBase
 	public delegate void OnSelectTeamTrophy( TeamTrophyLargeData teamTrophy );
 	public event OnSelectTeamTrophy onSelectTeamTrophy;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file gave the list its item prefab.
+		SetListItemPrefab( Resources.Load<TrophyListItem>( "TrophyListItem" ) );
+	}
+
 	public void SetUp( List<PlayerTrophyLargeData> playerTrophies )
 	{
 		// Each call starts a separate rebuild coroutine, so overlapping calls can interleave their
