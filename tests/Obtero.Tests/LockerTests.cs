@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 
 namespace Obtero.Tests
@@ -25,6 +26,84 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/EquipScene/_sortFooter/_backButton");
 			Assert.True(_game.ScreenShows("label /EquipScene/_equipView/_slideObject/_equipColumns0/_batColumn/nameLabel: 木製球棒"));
 			Assert.DoesNotContain("Exception", _game.Output.ToString());
+		}
+
+		/// <summary>A member of the middle league (block 2) changes the cap, then puts the wooden bat into the cabinet and takes the golden one out.</summary>
+		[Fact]
+		public void MemberChangesTheCapAndMovesBatsThroughTheCabinet()
+		{
+			_game.Launch(member: true, edit: dir => MoveToBlock2(dir));
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/MyPageMainScene/_lockerButton");
+			_game.TapWhenShown("/LockerScene/_slideRoot/_avatarEquipButton");
+			_game.TapWhenShown("/AvatarEquipScene/_capColumn");
+			_game.TapWhenShown("/AvatarEquipScene/_itemListContainer/itemContainerTable/EquippedItemIconListItem00000002");
+			_game.TapWhenShown("/AvatarEquipScene/_menuRoot/_rightButtonRoot/_equipButtonObj");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "\"cap_id\":70002", 300));
+			_game.TapWhenShown("/ItemDialogWindow/_closeActionButton");
+			Assert.True(_game.ScreenShows("label /AvatarEquipScene/_capColumn/_nameLabel: 藍色球帽"));
+
+			_game.TapWhenShown("/CommonScene/_backButton");
+			_game.TapWhenShown("/LockerScene/_slideRoot/_cabinetButton");
+			_game.TapWhenShown("/CheckBoxWindow/_buttonYes");
+			_game.TapWhenShown("/LockerScene/_cabinetList/itemContainerTable/LockerCabinetListItem00000000/_cabinetRoot/_depositButton");
+			_game.TapWhenShown("/CabinetScene/_cabinetItemList/itemContainerTable/CabinetItemListItem00000000");
+			_game.TapWhenShown("/EquipItemDialogWindow/_anotherActionButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cabinet/put_in  {\"user_cabinet_id\":1,\"user_game_item_ids\":[104]", 300));
+			_game.TapWhenShown("/CabinetMultipurposeWindow/_okButton");
+
+			_game.TapWhenShown("/CabinetScene/_cabinetModeChangeButtonLabel");
+			Assert.True(_game.ScreenShows("label /CabinetScene/_cabinetModeChangeButtonLabel: 存放"));
+			_game.TapWhenShown("/CabinetScene/_cabinetItemList/itemContainerTable/CabinetItemListItem00000000");
+			Assert.True(_game.ScreenShows("label /EquipItemDialogWindow/_nameLabel: 黃金球棒"));
+			_game.TapWhenShown("/EquipItemDialogWindow/_anotherActionButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cabinet/pull_out  {\"user_cabinet_id\":1,\"user_game_item_ids\":[105]", 300));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		/// <summary>The cabinet is refused in the beginners' league, before any request.</summary>
+		[Fact]
+		public void TheCabinetIsRefusedInTheBeginnersLeague()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/MyPageMainScene/_lockerButton");
+			_game.TapWhenShown("/LockerScene/_slideRoot/_cabinetButton");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: locker_cabinet_can_not_use_error_title"));
+			Assert.DoesNotContain("cabinet/list", _game.ServerLog.ToString());
+		}
+
+		/// <summary>A cabinet whose bats fill it refuses one more bat, and nothing is sent.</summary>
+		[Fact]
+		public void AFullCabinetRefusesADeposit()
+		{
+			_game.Launch(member: true, edit: dir => {
+				MoveToBlock2(dir);
+				string cabinets = Path.Combine(dir, "member", "cabinet", "list.json");
+				File.WriteAllText(cabinets, File.ReadAllText(cabinets).Replace("\"content_amount_bat\": 1,", "\"content_amount_bat\": 2,"));
+			});
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/MyPageMainScene/_lockerButton");
+			_game.TapWhenShown("/LockerScene/_slideRoot/_cabinetButton");
+			_game.TapWhenShown("/CheckBoxWindow/_buttonYes");
+			_game.TapWhenShown("/LockerScene/_cabinetList/itemContainerTable/LockerCabinetListItem00000000/_cabinetRoot/_depositButton");
+			_game.TapWhenShown("/CabinetScene/_cabinetItemList/itemContainerTable/CabinetItemListItem00000000");
+			_game.TapWhenShown("/EquipItemDialogWindow/_anotherActionButton");
+			Assert.True(_game.ScreenShows("cabinet_capacity_error_message"));
+			Assert.DoesNotContain("cabinet/put_in", _game.ServerLog.ToString());
+		}
+
+		/// <summary>The member's team moves to block 2, of the middle league, whose members may use the cabinet.</summary>
+		static void MoveToBlock2(string dir)
+		{
+			foreach (string file in new[] { "userinfo.json", "mypage.json" })
+			{
+				string path = Path.Combine(dir, "member", file);
+				File.WriteAllText(path, File.ReadAllText(path).Replace("\"block_id\": 1,", "\"block_id\": 2,"));
+			}
 		}
 	}
 }

@@ -1,0 +1,67 @@
+using System;
+using Xunit;
+
+namespace Obtero.Tests
+{
+	/// <summary>The profile and the players: a member renames the user, opens a player's ranking and trophies, and adds a player.</summary>
+	public sealed class ProfileTests : GameTest
+	{
+		[Fact]
+		public void MemberRenamesAndOpensAPlayersRankingAndTrophies()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/MyPageMainScene/_profileButton");
+			_game.TapWhenShown("/CharaListScene/_profileButton");
+			_game.TapWhenShown("/ProfileScene/_nameEditButton");
+			Assert.True(_game.ScreenShows("input /UserInputLimitWindow/_input"));
+			_game.Send("type /UserInputLimitWindow/_input 青空太郎");
+			_game.TapWhenShown("/UserInputLimitWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/profile/user/change_name  {\"name\":\"青空太郎\"", 300));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			_game.TapWhenShown("/CommonScene/_backButton");
+			_game.TapWhenShown("/CharaListScene/_charaListPager/_grid/Item_0");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/player/detail player_id=10", 300));
+			Assert.True(_game.ScreenShows("label /ProfilePlayerScene/_personalProfile/_playerName: 山田太郎"));
+			// The tabs carry no collider of their own; a tap still reaches them.
+			_game.Send("tap /ProfilePlayerScene/_tabController/_tabScore");
+			_game.TapWhenShown("/ProfilePlayerScene/_personalScore/_rankingItem0");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/ranking page=1&player_id=10&rows=30&type=1", 300));
+			Assert.True(_game.ScreenShows("label /PlayerRankingScene/_rankList/itemContainerTable/PlayerRankingListItem00000001/_score: 3勝"));
+
+			_game.TapWhenShown("/CommonScene/_backButton");
+			_game.TapWhenShown("/ProfilePlayerScene/_personalScore/_totalScoreButton");
+			Assert.True(_game.ScreenShows("label /PersonalTotalScoreScene/_trophy/_trophyName: 勝利王 第2名"));
+			_game.TapWhenShown("/PersonalTotalScoreScene/_titleListButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/player_trophy/list page=1&player_id=10", 300));
+			Assert.True(_game.ScreenShows("tap /PlayerTrophyScene/_trophyList/itemContainerTable/TrophyListItem00000000"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void MemberAddsAFielderWithATypedNameAndAnEmptyNameIsRefused()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/MyPageMainScene/_profileButton");
+			_game.TapWhenShown("/CharaListScene/_charaListPager/_grid/Item_1");
+			_game.TapWhenShown("/CharaListScene/_avatarProfileCard/_createButton");
+			_game.TapWhenShown("/AddPlayerPositionScene/_fielderButton");
+			_game.TapWhenShown("/AddPlayerScene/_okButton");
+			Assert.True(_game.ScreenShows("input /AddPlayerAvatarNameScene/_nameInput"));
+			_game.Send("tap /AddPlayerScene/_okButton");
+			Assert.True(GameSession.WaitFor(_game.Output, "not tappable now: /AddPlayerScene/_okButton", 50));
+
+			_game.Send("type /AddPlayerAvatarNameScene/_nameInput 次郎");
+			_game.TapWhenShown("/AddPlayerScene/_okButton");
+			Assert.True(_game.ScreenShows("label /AddPlayerCheckScene/_playerName: 次郎"));
+			_game.TapWhenShown("/AddPlayerScene/_okButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/avatar/receive  {\"user_unlocked_avatar_id\":2,\"player_name\":\"次郎\",\"position_type\":2", 300));
+			_game.TapWhenShown("/SystemMessageManager(Clone)/dialog/buttonContainerTable/buttonPrefab00");
+			Assert.True(_game.ScreenShows("label /CharaListScene/_charaListPager/_grid/Item_1/_playerName: 次郎"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+	}
+}
