@@ -133,6 +133,15 @@ public class SceneRoot : SceneRootBase
 		base.Awake();
 	}
 
+	/// <summary>Where a scene file wired a button that no field names to a handler: the button, named after its handler, taps it.</summary>
+	protected void WireTaps(params string[] handlers)
+	{
+		foreach (string handler in handlers)
+		{
+			UIButtonMessage m = new GameObject(handler).AddComponent<UIButtonMessage>(); m.transform.parent = transform; m.target = gameObject; m.functionName = handler;
+		}
+	}
+
 	public override void Init()
 	{
 		isRemoving = false;

@@ -49,6 +49,13 @@ public class SchoolGuideScene : SceneRoot
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
+        // The scene file wired each button's tap to its handler.
+        WireTaps("OnTapTeamTransfer", "OnTapTeamCreate");
+        object[] taps = { _leaderTopButtonObj, "OnTapLeaderTop", _changeTeamAdminButtonObj, "OnTapTeamAdminChange", _facilitatorPlayerButtonObj, "OnTapTeamStrategyFacilitator", _expelPlayerButtonObj, "OnTapExpelPlayerButton" };
+        for (int i = 0; i < taps.Length; i += 2)
+        {
+            UIButtonMessage m = ((GameObject)taps[i]).AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = (string)taps[i + 1];
+        }
 
         // The expel button's starting position is saved once, because the facilitator button is
         // later moved into that slot.

@@ -12,6 +12,13 @@ public class TeamCreateCompleteScene : TeamCreateSceneBase
 
     private Type _nextSceneType;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file wired the next button's tap.
+        WireTaps("OnTapNext");
+    }
+
     public override void Init()
     {
         base.Init();

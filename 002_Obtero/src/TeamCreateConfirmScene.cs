@@ -9,6 +9,13 @@ public class TeamCreateConfirmScene : TeamCreateSceneBase
     [SerializeField]
     private TeamCandidateListItem _listItem;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file wired the create button's tap.
+        WireTaps("OnTapCreate");
+    }
+
     public override void StartScene()
     {
         base.StartScene();

@@ -35,6 +35,14 @@ public class TeamCreateSelectScene : TeamCreateSceneBase
 
     private List<string> _blockNames = new List<string>();
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file wired these: the list's row prefab and the search button's tap.
+        _teamList.SetListItemPrefab(Resources.Load<TeamCandidateListItem>("TeamCandidateListItem"));
+        WireTaps("OnTapSearchTeamButton");
+    }
+
     public override void Init()
     {
         base.Init();
