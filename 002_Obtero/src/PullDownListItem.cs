@@ -2,6 +2,8 @@ using System;
 
 using UnityEngine;
 
+// The prefab carried the drag that scrolls the window's list.
+[RequireComponent(typeof(UIDragScrollView))]
 public class PullDownListItem : MonoBehaviour {
   public UILabel label;
 

@@ -27,6 +27,13 @@ public class PullDownListWindow : WindowSceneRoot
     SceneManager.Instance.AddScene<PullDownListWindow>();
   }
 
+  public override void Awake ()
+  {
+    // The scene file filled the row prefab.
+    itemPrefab = Resources.Load<GameObject>("PullDownListItem");
+    base.Awake ();
+  }
+
   public override void Init ()
   {
     base.Init ();

@@ -44,6 +44,8 @@ public class TeamSearchResultScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file filled the list's row prefab.
+		_teamList.SetListItemPrefab(Resources.Load<TeamSearchResultTeamItem>("TeamSearchResultTeamItem"));
 	}
 
 //-----------------------------------------------------------------

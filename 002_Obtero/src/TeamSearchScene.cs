@@ -59,6 +59,8 @@ public class TeamSearchScene : SceneRoot {
 		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
 		base.Awake();
+		// The scene file wired the search button's tap.
+		WireTaps("OnSearchButtonClick");
 	}
 
 	public override CommonScene.HeaderType GetHeaderType() {

@@ -35,6 +35,10 @@ public class TeamTransferTopScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file wired its seven taps to their handlers.
+		WireTaps("OnTapTeamSearch", "OnTapScoutProfile", "OnTapScoutInviteList", "OnTapRecommendList", "OnTapSearchTeamAppeal");
+		UIButtonMessage m = _promoteToNormalButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapPromoteToNormal";
+		m = _applyingSchoolButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapApplyingSchool";
 	}
 
 	public override void StartScene()

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Obtero.Tests
@@ -27,9 +29,9 @@ namespace Obtero.Tests
 		}
 
 		/// <summary>Town, School, the school guide: the member opens the guide past its board.</summary>
-		void OpenSchoolGuide()
+		void OpenSchoolGuide(Action<string> edit = null)
 		{
-			_game.Launch(member: true);
+			_game.Launch(member: true, edit);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
 			_game.TapWhenShown("/CommonScene/_townTab");
@@ -56,6 +58,76 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/TeamCreateCompleteScene/OnTapNext");
 			Assert.True(_game.ScreenShows("leader_top_serif_default"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		/// <summary>The team the search answers, as profile/team shows it to a member of another team: the static reply is the member's own team,
+		/// so the run shows the found team's profile with the status given (2: may transfer, 5: refused when full).</summary>
+		static Action<string> FoundTeamProfile(int status, int userNum)
+		{
+			return server => {
+				JObject profile = GameSession.Data("profile/team.json");
+				JObject team = (JObject)GameSession.Data("team/search_team.json")["teams"][0];
+				team["user_num"] = userNum;
+				profile["team"] = team;
+				profile["team_member_request_status"] = status;
+				File.WriteAllText(Path.Combine(server, "profile", "team.json"), profile.ToString());
+			};
+		}
+
+		/// <summary>From the school guide to the team search, with a prefecture chosen (大阪府, the pull-down's fourth row) and a school name typed.</summary>
+		void SearchTeam(Action<string> edit)
+		{
+			OpenSchoolGuide(edit);
+			_game.TapWhenShown("/SchoolGuideScene/OnTapTeamTransfer");
+			_game.TapWhenShown("/TeamTransferTopScene/OnTapTeamSearch");
+			Assert.True(_game.ScreenShows("tap /TeamSearchScene/OnSearchButtonClick"));
+			_game.Send("tap /TeamSearchScene/_prefecturesPullDownList");
+			Assert.True(_game.ScreenShows("label /PullDownListWindow/itemContainerTable/PullDownListItem(Clone)0003/label: 大阪府"));
+			_game.Send("tap /PullDownListWindow/itemContainerTable/PullDownListItem(Clone)0003");
+			Assert.True(_game.ScreenShows("/TeamSearchScene/_prefecturesPullDownList/label: 大阪府"));
+			_game.Send("type /TeamSearchScene/_schoolNameInput 海風");
+			_game.TapWhenShown("/TeamSearchScene/OnSearchButtonClick");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/search_team page=1&kana=%E6%B5%B7%E9%A2%A8&prefecture=27&league_id=1", 300));
+		}
+
+		[Fact]
+		public void MemberSearchesATeamAndTransfersToIt()
+		{
+			SearchTeam(FoundTeamProfile(2, 12));
+			_game.TapWhenShown("/TeamSearchResultScene/_teamList/itemContainerTable/TeamSearchResultTeamItem00000000");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/team team_id=2", 300));
+			Assert.True(_game.ScreenShows("label /CommonScene/_titleLabel: 海風"));
+			// The footer's third button: transfer.
+			_game.TapWhenShown("/CommonScene/_footer/_table/2.Button");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/member/status_for_request", 300));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/transfer  {\"team_id\":2,", 300));
+			Assert.True(_game.ScreenShows("team_transfer_title_complete"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			// The member is now one of the team's thirteen.
+			Assert.True(_game.ScreenShows("/TeamTopScene/_noFarmNumTeamMebers: 13/20"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AnEmptySearchIsRefusedOnTheSearch()
+		{
+			SearchTeam(server => File.WriteAllText(Path.Combine(server, "team", "search_team.json"), "{\"teams\": []}"));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_search_not_found_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			Assert.True(_game.ScreenShows("tap /TeamSearchScene/OnSearchButtonClick"));
+			Assert.DoesNotContain("TeamSearchResultScene", _game.Output.ToString());
+		}
+
+		[Fact]
+		public void AFullTeamRefusesTheTransfer()
+		{
+			SearchTeam(FoundTeamProfile(5, 20));
+			_game.TapWhenShown("/TeamSearchResultScene/_teamList/itemContainerTable/TeamSearchResultTeamItem00000000");
+			Assert.True(_game.ScreenShows("/TeamTopScene/_noFarmNumTeamMebers: 20/20"));
+			_game.TapWhenShown("/CommonScene/_footer/_table/2.Button");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_transfer_prohibit_title"));
+			Assert.DoesNotContain("status_for_request", _game.ServerLog.ToString());
 		}
 	}
 }
