@@ -38,6 +38,13 @@ public class LeaderTopScene : SceneRoot
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
+        // The scene file wired each button's tap to its handler.
+        WireTaps("OnTapScout", "OnTapScoutList", "OnTapFarmInvitationButton");
+        object[] taps = { _transferWishListButtonObj, "OnTapTransferWishList", _scoutBoardButtonObj, "OnTapScoutBoard", _expelPlayerButtonObj, "OnTapExpelPlayerButton" };
+        for (int i = 0; i < taps.Length; i += 2)
+        {
+            UIButtonMessage m = ((GameObject)taps[i]).AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = (string)taps[i + 1];
+        }
 
         // Keeps the editor position so an admin view can put the button back after a non-admin
         // layout moved it.

@@ -28,6 +28,16 @@ public class TeamMemberRequestListItem : PlayerAvatarListItemBase
 
     private TeamMemberRequestListItemParam _param;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab wired its three buttons to the row's handlers (each button named after its handler).
+        foreach (string handler in new string[] { "OnDetailClicked", "OnRejectClicked", "OnAcceptClicked" })
+        {
+            UIButtonMessage m = new GameObject(handler).AddComponent<UIButtonMessage>(); m.transform.parent = transform; m.target = gameObject; m.functionName = handler;
+        }
+    }
+
     public override void SetUp(ListItemParam listItemParam)
     {
         base.SetUp(listItemParam);

@@ -66,6 +66,8 @@ public class TeamMemberRequestListScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file filled the list's row prefab.
+        _requestListContainer.SetListItemPrefab(Resources.Load<TeamMemberRequestListItem>("TeamMemberRequestListItem"));
 
         _currentSort = _defaultSort.Clone();
     }

@@ -43,20 +43,41 @@ namespace Obtero.Tests
 			}
 		}
 
-		[Fact]
-		public void MemberCreatesTheChosenSchoolsTeamAndLeadsIt()
+		/// <summary>From the school guide the member creates the second candidate school's team and goes on to the leader's top.</summary>
+		void CreateTeam()
 		{
 			OpenSchoolGuide();
 			_game.TapWhenShown("/SchoolGuideScene/OnTapTeamCreate");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/list_candidate_info", 300));
-			// The second school of the candidates.
 			_game.TapWhenShown("/TeamCreateSelectScene/_teamList/itemContainerTable/TeamCandidateListItem00000001");
 			Assert.True(_game.ScreenShows("/TeamCreateConfirmScene/_listItem/_teamNameLabel: 白鷺"));
 			_game.TapWhenShown("/TeamCreateConfirmScene/OnTapCreate");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/create", 300));
-			Assert.Contains("\"team_name_id\":12,\"team_name_num\":1,\"block_id\":1", _game.ServerLog.ToString());
 			_game.TapWhenShown("/TeamCreateCompleteScene/OnTapNext");
 			Assert.True(_game.ScreenShows("leader_top_serif_default"));
+		}
+
+		[Fact]
+		public void MemberCreatesTheChosenSchoolsTeamAndLeadsIt()
+		{
+			CreateTeam();
+			Assert.Contains("\"team_name_id\":12,\"team_name_num\":1,\"block_id\":1", _game.ServerLog.ToString());
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheNewTeamsLeaderAcceptsAJoinRequest()
+		{
+			CreateTeam();
+			// The created team is private and the member its admin: the leader's top offers the request list.
+			_game.TapWhenShown("/LeaderTopScene/_transferWishListButtonObj");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/member/list_request", 300));
+			string row = "/TeamMemberRequestListScene/_requestListContainer/itemContainerTable/TeamMemberRequestListItem00000000";
+			Assert.True(_game.ScreenShows(row + "/_playerNameLabel: 佐藤健太"));
+			_game.TapWhenShown(row + "/OnAcceptClicked");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_member_request_accept_confirm_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/member/accept_request  {\"request_id\":7,", 300));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
