@@ -39,6 +39,8 @@ public class TeamMemberRankingScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file filled the list's row prefab.
+        _listContainer.SetListItemPrefab(Resources.Load<TeamMemberRankingListItem>("TeamMemberRankingListItem"));
 
         _noticeLabel.text = Localization.instance.Get("team_member_ranking_notice");
     }

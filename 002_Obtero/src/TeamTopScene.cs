@@ -131,6 +131,8 @@ public class TeamTopScene : SceneRoot {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file wired the syllable tap.
+        WireTaps("OnTapTeamSyllable");
     }
 
     private delegate void OnCompleteSetupBackground();

@@ -82,6 +82,16 @@ public class UserInputLimitMultilineWindow : WindowSceneRoot
     UserInputWindowParam _windowParam;
     float _lastScrollBarSize = 1.0f; // UIScrollViewの反映タイミングにバラつきがあるので毎回チェックする
 
+    public override void Awake()
+    {
+        // The window's input carried an InputValidator, as the scene file held it.
+        _input.gameObject.AddComponent<InputValidator>();
+        // The scene file pointed the input's scroll view at its scroll bar, whose foreground is a sprite.
+        _inputScrollView.verticalScrollBar = NGUITools.AddChild<UIScrollBar>(_inputScrollView.gameObject);
+        _inputScrollView.verticalScrollBar.foregroundWidget = NGUITools.AddChild<UISprite>(_inputScrollView.verticalScrollBar.gameObject);
+        base.Awake();
+    }
+
     public override void Init()
     {
         base.Init();

@@ -150,5 +150,35 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_transfer_prohibit_title"));
 			Assert.DoesNotContain("status_for_request", _game.ServerLog.ToString());
 		}
+
+		[Fact]
+		public void MemberChangesTheTeamsMottoOnTheTeamTop()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			_game.TapWhenShown("/TeamTopScene/OnTapTeamSyllable");
+			Assert.True(_game.ScreenShows("input /UserInputLimitMultilineWindow/_input"));
+			_game.Send("type /UserInputLimitMultilineWindow/_input 全力以赴");
+			_game.TapWhenShown("/UserInputLimitMultilineWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/change_syllable  {\"syllable\":\"全力以赴\",", 300));
+			Assert.True(_game.ScreenShows("label /TeamTopScene/_animatingText/_textBody: 全力以赴"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheMemberRankingListsTheTeamsPitchers()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/MyPageMainScene/_teamRankingButton");
+			// The member is a pitcher: the ranking opens on that position.
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/member_ranking/list team_id=1&position_type=1", 300));
+			Assert.True(_game.ScreenShows("TeamMemberRankingListItem00000000/_playerDetail/playerNameLabel: 山田太郎"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
 	}
 }
