@@ -8,12 +8,18 @@ namespace Obtero.Tests
 	/// <summary>Team: a member opens the team board from My Page and posts a typed message to the timeline.</summary>
 	public sealed class TeamTests : GameTest
 	{
+		/// <summary>The member logs in to My Page and closes today's news.</summary>
+		void OpenMyPage(Action<string> edit = null)
+		{
+			_game.Launch(member: true, edit);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+		}
+
 		[Fact]
 		public void MemberPostsATypedMessageToTheTeamBoard()
 		{
-			_game.Launch(member: true);
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			OpenMyPage();
 			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/timeline/update_info", 300));
 			// The reply's first post shows on the board.
@@ -31,9 +37,7 @@ namespace Obtero.Tests
 		/// <summary>Town, School, the school guide: the member opens the guide past its board.</summary>
 		void OpenSchoolGuide(Action<string> edit = null)
 		{
-			_game.Launch(member: true, edit);
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			OpenMyPage(edit);
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_schoolButton");
 			_game.TapWhenShown("/SchoolScene/_schoolGuideButton");
@@ -154,9 +158,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void MemberChangesTheTeamsMottoOnTheTeamTop()
 		{
-			_game.Launch(member: true);
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			OpenMyPage();
 			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
 			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
 			_game.TapWhenShown("/TeamTopScene/OnTapTeamSyllable");
@@ -171,9 +173,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void TheMemberRankingListsTheTeamsPitchers()
 		{
-			_game.Launch(member: true);
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			OpenMyPage();
 			_game.TapWhenShown("/MyPageMainScene/_teamRankingButton");
 			// The member is a pitcher: the ranking opens on that position.
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/member_ranking/list team_id=1&position_type=1", 300));
