@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Obtero.Tests
@@ -6,12 +8,18 @@ namespace Obtero.Tests
 	/// <summary>Team: a member opens the team board from My Page and posts a typed message to the timeline.</summary>
 	public sealed class TeamTests : GameTest
 	{
+		/// <summary>The member logs in to My Page and closes today's news.</summary>
+		void OpenMyPage(Action<string> edit = null)
+		{
+			_game.Launch(member: true, edit);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+		}
+
 		[Fact]
 		public void MemberPostsATypedMessageToTheTeamBoard()
 		{
-			_game.Launch(member: true);
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			OpenMyPage();
 			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/timeline/update_info", 300));
 			// The reply's first post shows on the board.
@@ -24,6 +32,153 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/timeline/submit", 300));
 			Assert.Contains("\"message\":\"" + message + "\"", _game.ServerLog.ToString());
 			Assert.True(_game.ScreenShows(message));
+		}
+
+		/// <summary>Town, School, the school guide: the member opens the guide past its board.</summary>
+		void OpenSchoolGuide(Action<string> edit = null)
+		{
+			OpenMyPage(edit);
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_schoolButton");
+			_game.TapWhenShown("/SchoolScene/_schoolGuideButton");
+			while (_game.ScreenShows("tap /ExplanationBoardScene/_buttonRoot", 5))
+			{
+				_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			}
+		}
+
+		/// <summary>From the school guide the member creates the second candidate school's team and goes on to the leader's top.</summary>
+		void CreateTeam()
+		{
+			OpenSchoolGuide();
+			_game.TapWhenShown("/SchoolGuideScene/OnTapTeamCreate");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/list_candidate_info", 300));
+			_game.TapWhenShown("/TeamCreateSelectScene/_teamList/itemContainerTable/TeamCandidateListItem00000001");
+			Assert.True(_game.ScreenShows("/TeamCreateConfirmScene/_listItem/_teamNameLabel: 白鷺"));
+			_game.TapWhenShown("/TeamCreateConfirmScene/OnTapCreate");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/create", 300));
+			_game.TapWhenShown("/TeamCreateCompleteScene/OnTapNext");
+			Assert.True(_game.ScreenShows("leader_top_serif_default"));
+		}
+
+		[Fact]
+		public void MemberCreatesTheChosenSchoolsTeamAndLeadsIt()
+		{
+			CreateTeam();
+			Assert.Contains("\"team_name_id\":12,\"team_name_num\":1,\"block_id\":1", _game.ServerLog.ToString());
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheNewTeamsLeaderAcceptsAJoinRequest()
+		{
+			CreateTeam();
+			// The created team is private and the member its admin: the leader's top offers the request list.
+			_game.TapWhenShown("/LeaderTopScene/_transferWishListButtonObj");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/member/list_request", 300));
+			string row = "/TeamMemberRequestListScene/_requestListContainer/itemContainerTable/TeamMemberRequestListItem00000000";
+			Assert.True(_game.ScreenShows(row + "/_playerNameLabel: 佐藤健太"));
+			_game.TapWhenShown(row + "/OnAcceptClicked");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_member_request_accept_confirm_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/member/accept_request  {\"request_id\":7,", 300));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		/// <summary>The team the search answers, as profile/team shows it to a member of another team: the static reply is the member's own team,
+		/// so the run shows the found team's profile with the status given (2: may transfer, 5: refused when full).</summary>
+		static Action<string> FoundTeamProfile(int status, int userNum)
+		{
+			return server => {
+				JObject profile = GameSession.Data("profile/team.json");
+				JObject team = (JObject)GameSession.Data("team/search_team.json")["teams"][0];
+				team["user_num"] = userNum;
+				profile["team"] = team;
+				profile["team_member_request_status"] = status;
+				File.WriteAllText(Path.Combine(server, "profile", "team.json"), profile.ToString());
+			};
+		}
+
+		/// <summary>From the school guide to the team search, with a prefecture chosen (大阪府, the pull-down's fourth row) and a school name typed.</summary>
+		void SearchTeam(Action<string> edit)
+		{
+			OpenSchoolGuide(edit);
+			_game.TapWhenShown("/SchoolGuideScene/OnTapTeamTransfer");
+			_game.TapWhenShown("/TeamTransferTopScene/OnTapTeamSearch");
+			Assert.True(_game.ScreenShows("tap /TeamSearchScene/OnSearchButtonClick"));
+			_game.Send("tap /TeamSearchScene/_prefecturesPullDownList");
+			Assert.True(_game.ScreenShows("label /PullDownListWindow/itemContainerTable/PullDownListItem(Clone)0003/label: 大阪府"));
+			_game.Send("tap /PullDownListWindow/itemContainerTable/PullDownListItem(Clone)0003");
+			Assert.True(_game.ScreenShows("/TeamSearchScene/_prefecturesPullDownList/label: 大阪府"));
+			_game.Send("type /TeamSearchScene/_schoolNameInput 海風");
+			_game.TapWhenShown("/TeamSearchScene/OnSearchButtonClick");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/search_team page=1&kana=%E6%B5%B7%E9%A2%A8&prefecture=27&league_id=1", 300));
+		}
+
+		[Fact]
+		public void MemberSearchesATeamAndTransfersToIt()
+		{
+			SearchTeam(FoundTeamProfile(2, 12));
+			_game.TapWhenShown("/TeamSearchResultScene/_teamList/itemContainerTable/TeamSearchResultTeamItem00000000");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/team team_id=2", 300));
+			Assert.True(_game.ScreenShows("label /CommonScene/_titleLabel: 海風"));
+			// The footer's third button: transfer.
+			_game.TapWhenShown("/CommonScene/_footer/_table/2.Button");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/member/status_for_request", 300));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/transfer  {\"team_id\":2,", 300));
+			Assert.True(_game.ScreenShows("team_transfer_title_complete"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			// The member is now one of the team's thirteen.
+			Assert.True(_game.ScreenShows("/TeamTopScene/_noFarmNumTeamMebers: 13/20"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AnEmptySearchIsRefusedOnTheSearch()
+		{
+			SearchTeam(server => File.WriteAllText(Path.Combine(server, "team", "search_team.json"), "{\"teams\": []}"));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_search_not_found_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			Assert.True(_game.ScreenShows("tap /TeamSearchScene/OnSearchButtonClick"));
+			Assert.DoesNotContain("TeamSearchResultScene", _game.Output.ToString());
+		}
+
+		[Fact]
+		public void AFullTeamRefusesTheTransfer()
+		{
+			SearchTeam(FoundTeamProfile(5, 20));
+			_game.TapWhenShown("/TeamSearchResultScene/_teamList/itemContainerTable/TeamSearchResultTeamItem00000000");
+			Assert.True(_game.ScreenShows("/TeamTopScene/_noFarmNumTeamMebers: 20/20"));
+			_game.TapWhenShown("/CommonScene/_footer/_table/2.Button");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_transfer_prohibit_title"));
+			Assert.DoesNotContain("status_for_request", _game.ServerLog.ToString());
+		}
+
+		[Fact]
+		public void MemberChangesTheTeamsMottoOnTheTeamTop()
+		{
+			OpenMyPage();
+			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			_game.TapWhenShown("/TeamTopScene/OnTapTeamSyllable");
+			Assert.True(_game.ScreenShows("input /UserInputLimitMultilineWindow/_input"));
+			_game.Send("type /UserInputLimitMultilineWindow/_input 全力以赴");
+			_game.TapWhenShown("/UserInputLimitMultilineWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/change_syllable  {\"syllable\":\"全力以赴\",", 300));
+			Assert.True(_game.ScreenShows("label /TeamTopScene/_animatingText/_textBody: 全力以赴"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheMemberRankingListsTheTeamsPitchers()
+		{
+			OpenMyPage();
+			_game.TapWhenShown("/MyPageMainScene/_teamRankingButton");
+			// The member is a pitcher: the ranking opens on that position.
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/member_ranking/list team_id=1&position_type=1", 300));
+			Assert.True(_game.ScreenShows("TeamMemberRankingListItem00000000/_playerDetail/playerNameLabel: 山田太郎"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 	}
 }
