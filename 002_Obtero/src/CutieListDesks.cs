@@ -11,6 +11,17 @@ public class CutieListDesks : MonoBehaviour
 
     private int _headIndex;
 
+    private void Awake()
+    {
+        // The scene file filled each desk with its rows.
+        for (int i = _cutieListItems.Count; i < 6; i++)
+        {
+            CutieListItem item = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("CutieListItem")).GetComponent<CutieListItem>();
+            item.name = "CutieListItem" + i;
+            _cutieListItems.Add(item);
+        }
+    }
+
     public SlideObject slideObject
     {
         get

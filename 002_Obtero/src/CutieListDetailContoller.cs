@@ -40,6 +40,14 @@ public class CutieListDetailContoller : MonoBehaviour
 
 	public CutieSpecialityItem[] specialityItems{ get{ return _specialityItems; } }
 
+	void Awake()
+	{
+		// The scene file wired the change button to the list scene (where it is in one) and the level down button here.
+		CutieListScene list = GetComponentInParent<CutieListScene>();
+		if( list != null ){ UIButtonMessage change = _changeButton.gameObject.AddComponent<UIButtonMessage>(); change.target = list.gameObject; change.functionName = "OnTapChangeCutie"; }
+		UIButtonMessage levelDown = _levelDownButton.gameObject.AddComponent<UIButtonMessage>(); levelDown.target = gameObject; levelDown.functionName = "OnTapSpecialityLevelDown";
+	}
+
 	/// <summary>
 	/// Prefers the owned record's id, then the unlocked one; 0 means neither is set, as after Hide.
 	/// </summary>

@@ -41,6 +41,8 @@ public class CutieListItem : BaseScript
 	public override void Awake()
 	{
 		base.Awake();
+		// The prefab file wired the row's tap.
+		UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTap";
 
 		// Stacks the widgets from _depth upward in array order, so their draw order follows the
 		// array.

@@ -144,6 +144,8 @@ public class CutieListScene : SceneRoot
 													}
 												,	SeId.OK
 											)
+		// The change runs once this dialog has closed, so the result dialog it opens is not the closing one.
+		,	isDelayButtonEvent				: true
         );
     }
 

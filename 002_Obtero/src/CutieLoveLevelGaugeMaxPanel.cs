@@ -75,6 +75,8 @@ public class CutieLoveLevelGaugeMaxPanel : Beltelio.Scene.BaseScript
 
     public override void Awake()
     {
+        // The scene file wired the next button (kept when it is hidden).
+        UIButtonMessage next = this._nextButton.AddComponent<UIButtonMessage>(); next.target = this.gameObject; next.functionName = "OnTapToNext";
         this._root.gameObject.SetActive(false);
         this.Init();
     }

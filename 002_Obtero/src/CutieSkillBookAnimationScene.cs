@@ -145,6 +145,17 @@ public class CutieSkillBookAnimationScene : SceneRoot
 		this.OnTapComplete ();
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file wired the next and complete buttons and the background's tap.
+		GameObject background = new GameObject("_background");
+		background.transform.parent = this.transform;
+		GameObject[] buttons = { this._nextButton, this._completeButton, background };
+		string[] handlers = { "OnTapNext", "OnTapComplete", "OnBackgroundClick" };
+		for (int i = 0; i < buttons.Length; i++) { UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = this.gameObject; m.functionName = handlers[i]; }
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -29,6 +29,8 @@ public class CutieSpecialityLevelDownRequireParam : MonoBehaviour {
   private DynamicCollider _dynamicColliderMinRoot;
   private DynamicCollider _dynamicColliderMaxRoot;
 
+  public Obtero.Const.CutieAbilityType abilityType { set { _abilityType = value; } }
+
   /// <summary>
   /// True when the stat lies outside the speciality's min..max range, which is the state that
   /// allows a level down; the name reads inverted, so go by the code.

@@ -59,6 +59,13 @@ public class CutieSpecialityLevelDownScene : SceneRoot {
     // The header, navigation and footer come with this scene, as its scene file named them.
     relativeScenes = new string[] { "CommonScene" };
     base.Awake();
+    // The scene file wired the level down button and filled a require panel for each ability.
+    UIButtonMessage m = _levelDownButton.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapLevelDownButton";
+    _requireValues = new CutieSpecialityLevelDownRequireParam[3];
+    for (int i = 0; i < _requireValues.Length; i++) {
+      _requireValues[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("CutieSpecialityLevelDownRequireParam")).GetComponent<CutieSpecialityLevelDownRequireParam>();
+      _requireValues[i].abilityType = (CutieAbilityType)(i + 1);
+    }
   }
 
   public override void Init() {
@@ -269,6 +276,7 @@ public class CutieSpecialityLevelDownScene : SceneRoot {
                       new Button.ButtonParams("btn_sub_txt_speciality_level_down",
                                               LevelDownSpeciality, SeId.OK, true,
                                               buttonAtlas: _dialogButtonAtlas),
+                      isDelayButtonEvent: true, // the level down runs once this dialog has closed, so its result dialog is not the closing one
                       note: Localization.instance.Get("cutie_level_down_confirm_note"),
                       colorType: SpriteNameUtil.ColorType.Pink);
   }

@@ -109,6 +109,15 @@ public class ExplanationBoardHelpWindow : WindowSceneRoot
         Singleton<SceneManager>.Instance.AddScene<ExplanationBoardHelpWindow>(null, new Param(title, explanationName, ancherName));
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab file wired the close button.
+        GameObject close = new GameObject("_closeButton");
+        close.transform.parent = transform;
+        UIButtonMessage m = close.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapCloseButton";
+    }
+
     public override void InitWithParam(object sceneParam)
     {
         base.InitWithParam(sceneParam);

@@ -44,6 +44,18 @@ public class ItemInfoDialog : BaseScript
     }
   }
 
+  public override void Awake()
+  {
+    base.Awake();
+    // The prefab file pointed the dialog at its own object (shown and scaled as a whole) and held a star animation for each grade, 1 to 6.
+    _itemInfoDialog = gameObject;
+    if ( _gradeAnimations.Length == 0 )
+    {
+      _gradeAnimations = new GachaResultGradeStarAnimationBase[6];
+      for ( int i = 0; i < 6; i++ ) _gradeAnimations[i] = Instantiate(Resources.Load<GachaResultGradeStarAnimationBase>("GachaResultGradeStarAnimation_" + (i + 1)), transform);
+    }
+  }
+
   public override void Format()
   {
     // Stop a running open tween so its OnComplete cannot fire after the dialog is reset.

@@ -163,6 +163,9 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     CutieUtilityItemConsumeResponse response = metadata.backendResult.responseObject.GetContent<CutieUtilityItemConsumeResponse>();
+                    // The used item and the lowered cutie are kept, as the scene's item count and the list read them back.
+                    MyUserData.Instance.AddOrUpdateUserCutieUtilityItem(response.userCutieUtilityItem);
+                    MyUserData.Instance.AddOrUpdateUserCutie(response.userCutie);
                     onSuccess(response.specialityUpdateListInfo, response.userCutie);
                 }
                 else
