@@ -43,6 +43,15 @@ public class EasyCompositionFilterPanel : Beltelio.Scene.BaseScript
 
     private EasyCompositionFilter _currentFilter;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file wired each toggle's button to its handler.
+        ToggleSelectButton[] toggles = { _redButton, _blueButton, _greenButton, _skillPlayerNoneButton, _skillPlayerPitcherButton, _skillPlayerBatterButton, _skillPlayerFieldingButton, _skillPlayerBenchButton, _fullMatchButton, _activeMatchButton, _normalMatchButton };
+        string[] handlers = { "OnTapAttributeRed", "OnTapAttributeBlue", "OnTapAttributeGreen", "OnTapPositionNone", "OnTapPositionPitcher", "OnTapPositionBatter", "OnTapPositionFielding", "OnTapPositionBench", "OnTapFullMatch", "OnTapActiveMatch", "OnTapNormalMatch" };
+        for (int i = 0; i < toggles.Length; i++) { UIButtonMessage m = toggles[i].button.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i]; }
+    }
+
     /// <summary>
     /// The shared filter is kept, not copied, so the caller sees every change made here.
     /// </summary>

@@ -49,6 +49,18 @@ public class EasyCompositionItemDialogWindow : WindowSceneRoot
 	/// The param must be an EasyCompositionItemDialogWindow.Param; any other type leaves _param
 	/// null and StartScene then throws.
 	/// </summary>
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file wired the close and decide buttons (each named after its handler).
+		foreach (string handler in new string[] { "OnTapCloseButton", "OnTapDecideButton" })
+		{
+			GameObject button = new GameObject(handler);
+			button.transform.parent = this.transform;
+			UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = this.gameObject; m.functionName = handler;
+		}
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);

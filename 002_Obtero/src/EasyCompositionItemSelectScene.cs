@@ -19,6 +19,9 @@ public class EasyCompositionItemSelectScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file gave the list its item prefab and wired the list button.
+        _itemList.SetListItemPrefab(Resources.Load<EasyCompositionItemListItem>("EasyCompositionItemListItem"));
+        UIButtonMessage m = _listButton.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapFilterButton";
     }
 
     private delegate void CompleteDelegate();

@@ -41,8 +41,8 @@ public class MasterAvatarAnimation : BaseScript
 		_boneAnimation.transform.parent = base.transform;
 		_boneAnimation.transform.localScale = UnityEngine.Vector3.one;
 		_boneAnimation.transform.localPosition = UnityEngine.Vector3.zero;
-		// The prefab must carry a RenderQueueAdjuster; without one, the next line fails with a
-		// null reference.
+		// The prefab carried a RenderQueueAdjuster.
+		if (_boneAnimation.GetComponent<RenderQueueAdjuster>() == null) _boneAnimation.gameObject.AddComponent<RenderQueueAdjuster>();
 		_renderQueueAdjuster = _boneAnimation.GetComponent<RenderQueueAdjuster>();
 		_renderQueueAdjuster.targetWidget = _targetWidget;
 	}

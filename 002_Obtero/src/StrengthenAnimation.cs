@@ -188,6 +188,15 @@ public class StrengthenAnimation : BaseScript
         // the offsets and scale-up from the previous run.
         this._defaultAvatarPosition = this._avatarContainer.transform.localPosition;
         this._tweenerList = new List<Holoville.HOTween.Tweener>();
+        // The prefab file held the ten level-up letters, each with its Animation, and wired the OK, retry and skip taps.
+        if (this._skillLevelUptext.Length == 0)
+        {
+            this._skillLevelUptext = new GameObject[10];
+            for (int i = 0; i < 10; i++) { this._skillLevelUptext[i] = new GameObject("_skillLevelUptext" + i); this._skillLevelUptext[i].transform.parent = transform; this._skillLevelUptext[i].AddComponent<Animation>(); }
+        }
+        GameObject[] buttons = { this._okButton.gameObject, this._retryButton.gameObject, this._skipCollider };
+        string[] handlers = { "OnOkClick", "OnRetryClick", "SkipAnimation" };
+        for (int i = 0; i < buttons.Length; i++) { UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i]; }
     }
 
     /// <summary>

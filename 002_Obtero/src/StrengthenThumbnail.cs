@@ -44,6 +44,8 @@ public class StrengthenThumbnail : Beltelio.Scene.BaseScript
     public override void Awake()
     {
         base.Awake();
+        // The prefab's motions, its item container and this object each carried their Animation.
+        foreach (GameObject go in new GameObject[] { gameObject, _itemMotion.gameObject, _extensionMotion.gameObject, _itemThumbnailContainer }) if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>();
 
         // Captured before any animation runs, so ItemSetting can restore the layout on each reuse.
         _defaultItemPosition = _itemThumbnailContainer.transform.localPosition;

@@ -10,6 +10,14 @@ public class TrainingRoomAbility : Beltelio.Scene.BaseScript
     [SerializeField] private UILabel _normalSkillName;
     [SerializeField] private UILabel _activeSkillName;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab file held three ability icons and four values (the last for fielding).
+        if (_icons.Length == 0) { _icons = new UISprite[3]; for (int i = 0; i < _icons.Length; i++) _icons[i] = NGUITools.AddChild<UISprite>(gameObject); }
+        if (_values.Length == 0) { _values = new NumberImage[4]; for (int i = 0; i < _values.Length; i++) _values[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("NumberImage")).GetComponent<NumberImage>(); }
+    }
+
     /// <summary>
     /// セットアップ
     /// </summary>

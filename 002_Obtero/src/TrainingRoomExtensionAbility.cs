@@ -27,6 +27,17 @@ public class TrainingRoomExtensionAbility : Beltelio.Scene.BaseScript
 	public delegate void OpenSkillDetailDialog(SkillData skillData);
 	public OpenSkillDetailDialog openSkillDetailDialog { get; set; }
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The prefab file held a row for each of the four practice abilities.
+		if (_abilityContents.Length == 0)
+		{
+			_abilityContents = new ExtensionAbilityContents[4];
+			for (int i = 0; i < 4; i++) _abilityContents[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("ExtensionAbilityContents")).GetComponent<ExtensionAbilityContents>();
+		}
+	}
+
 	/// <summary>
 	/// エクステンションを付けた場合の能力表示を生成
 	/// </summary>

@@ -74,6 +74,10 @@ public class TrainingRoomTopScene : SceneRoot
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
+        // The scene file wired the easy composition button.
+        GameObject easyComposition = new GameObject("_easyCompositionButton");
+        easyComposition.transform.parent = transform;
+        UIButtonMessage m = easyComposition.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapEasyCompositionButton";
     }
 
     /// <inheritdoc />
