@@ -63,7 +63,8 @@ public class DTAvatarController : GameMainContent
 	public override void Awake()
 	{
 		base.Awake();
-
+		// The scene file pointed the scene root at the game view this controller sits in.
+		_sceneRoot = GameMainViewBase.Around(_sceneRoot, this);
 
 		_dtFooter = gameObject.GetComponent<DTFooter>();
 	}

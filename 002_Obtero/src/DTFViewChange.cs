@@ -46,6 +46,13 @@ public class DTFViewChange : DTFooterViewBase
         _avatarDictionary = avatarDictionary;
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The member change animation, as the scene file filled it.
+        _memberChangeAnimationPrefab.SetAnimationPrefab(Resources.Load<MemberChangeAnimation>("MemberChangeAnimation"));
+    }
+
     /// <summary>
     /// 初期化
     /// </summary>

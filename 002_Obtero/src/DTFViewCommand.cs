@@ -47,6 +47,13 @@ public class DTFViewCommand : DTFooterViewBase {
     get { return _equipButton; }
   }
 
+  public override void Awake() {
+    base.Awake();
+    // The interleague panel, as the scene file held it.
+    DestroyImmediate( _interleagueCommand.gameObject );
+    _interleagueCommand = Instantiate( Resources.Load<InterleagueCommandPanel>( "InterleagueCommandPanel" ), transform );
+  }
+
   /// <summary>
   /// Init this instance.
   /// </summary>

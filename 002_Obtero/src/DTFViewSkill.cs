@@ -188,6 +188,13 @@ public class DTFViewSkill : DTFooterViewBase
 
     // 処理
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The skill animation, as the scene file filled it.
+        _gameDTSkillAnimationPrefab.SetAnimationPrefab(Resources.Load<GameDTSkillAnimation>("GameDTSkillAnimation"));
+    }
+
     public override void Format()
     {
         base.Format();

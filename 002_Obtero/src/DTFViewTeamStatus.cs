@@ -283,6 +283,9 @@ public class DTFViewTeamStatus : DTFooterViewBase
     public override void Awake()
     {
         base.Awake();
+        // The player's parameters, as the scene file held them.
+        DestroyImmediate(_parameters.gameObject);
+        _parameters = Instantiate(Resources.Load<PersonalEquipedParameters>("PersonalEquipedParameters"), transform);
         _listContainer.gameObject.SetActive(false);
         _listLabelRoot.gameObject.SetActive(false);
         _yellCountListContainer.gameObject.SetActive(false);

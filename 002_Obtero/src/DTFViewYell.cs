@@ -177,6 +177,10 @@ public class DTFViewYell : DTFooterViewBase
     public override void Awake()
     {
         base.Awake();
+        // The yell and its background animations, and each battle root's voices large and small, as the scene file filled them.
+        _yellAnimationPrefab.SetAnimationPrefab(Resources.Load<YellAnimation>("YellAnimation"));
+        _yellBackgroundAnimationPrefab.SetAnimationPrefab(Resources.Load<YellBackgroundAnimation>("YellBackgroundAnimation"));
+        foreach (_yellBattleVoice voice in new[] { _myTeamVoice, _enemyVoice, _myTeamVoiceNew, _enemyVoiceNew }) { voice.sizeL = NGUITools.AddChild<Transform>(gameObject).gameObject; voice.sizeS = NGUITools.AddChild<Transform>(gameObject).gameObject; }
 
         //----
         //2つのGridPagerを非表示にし、使用する方のみ表示する

@@ -249,6 +249,11 @@ public class DTFooter : GameMainContent
     public override void Awake()
     {
         base.Awake();
+        // The scene file pointed the scene root at the game view this footer sits in, and left the UI controller for GameMainScene to set.
+        _sceneRoot = GameMainViewBase.Around(_sceneRoot, this);
+        _uiController = null;
+        // The scene file wired the input's submit to the talk.
+        EventDelegate.Add(_input.onSubmit, OnClickTalk);
         _podium.transform.localPosition = DTFooterPosition.Hide.PodiumPosition();
         _avatarContainer.transform.localPosition = DTFooterPosition.Hide.AvatarPosition();
         transform.localPosition = DTFooterPosition.Hide.Position();

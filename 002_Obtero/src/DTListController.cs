@@ -134,6 +134,10 @@ public class DTListController : GameMainContent
 
 	public override void Awake()
 	{
+		// The scene file pointed the scene root at the game view this list sits in.
+		_sceneRoot = GameMainViewBase.Around(_sceneRoot, this);
+		// The scene file's list held a TimelineListItem prefab.
+		_timeline.SetListItemPrefab(Resources.Load<TimelineListItem>("TimelineListItem"));
 		this.timelineComplete = null;
 	}
 

@@ -14,15 +14,12 @@ using static Obtero.Const;
 /// to the footer's list (each avatar entry with the sender's avatar and face), and sends what the
 /// player writes. isCountTimer counts holders: the timer runs only while none holds it.
 /// </summary>
-public class GameDTRoot : GameMainContent
+public class GameDTRoot : GameMainViewBase
 {
 	[SerializeField] private DTFooter _dtFooter;
 	[SerializeField] private UIInputCustom _inputCustom;
 
 	public DTFooter dtFooter { get { return _dtFooter; } }
-
-	/// <summary>The game main scene this timeline is shown in (set by Initialize).</summary>
-	public GameMainScene mainScene { get; private set; }
 
 	public Button backButton { get; set; }
 
@@ -103,9 +100,9 @@ public class GameDTRoot : GameMainContent
 		}
 	}
 
-	public void Initialize(GameMainScene scene, Action onComplete)
+	public override void Initialize(GameMainScene scene, Action onComplete)
 	{
-		mainScene = scene;
+		base.Initialize(scene, null);
 		// Holds the timer until Startup has loaded the timeline.
 		isCountTimer = false;
 		inTimelineUpdating = false;
@@ -116,7 +113,7 @@ public class GameDTRoot : GameMainContent
 		}
 	}
 
-	public void Startup(Action onComplete)
+	public override void Startup(Action onComplete)
 	{
 		StartCoroutine(CoStartup(onComplete));
 	}

@@ -40,6 +40,12 @@ public class GameMainViewBase : GameMainContent
         }
     }
 
+    /// <summary>The scene root a part of the view holds: the game view it sits in, where the scene file pointed it there.</summary>
+    public static GameMainViewBase Around(GameMainViewBase sceneRoot, Component part)
+    {
+        return sceneRoot.GetType() == typeof(GameMainViewBase) ? part.GetComponentInParent<GameMainViewBase>() : sceneRoot;
+    }
+
     /// <summary>
     /// onComplete is never invoked here; overriding classes decide when setup is finished.
     /// </summary>

@@ -56,6 +56,20 @@ public class Scoreboard : MonoBehaviour
 
         #region public functions
 
+        /// <summary>A row as the scene file filled it: the name, a cell for each of the nine innings and the totals.</summary>
+        public _scoreboardTeam(Transform parent)
+        {
+            _name = NGUITools.AddChild<SpacingLabel>(parent.gameObject);
+            _scores = new List<ScoreboardTextPart>();
+            for (int i = 0; i < 9; i++) _scores.Add(Part(parent));
+            _scoreTotal = Part(parent); _hitTotal = Part(parent); _errorTotal = Part(parent);
+        }
+
+        static ScoreboardTextPart Part(Transform parent)
+        {
+            return Instantiate(Resources.Load<ScoreboardTextPart>("ScoreboardTextPart"), parent);
+        }
+
         public void Reset()
         {
             if(_background != null) {
@@ -122,6 +136,12 @@ public class Scoreboard : MonoBehaviour
     #endregion
 
     #region public functions
+
+    void Awake()
+    {
+        // A row for each team, batting first then fielding first, as the scene file filled the board.
+        for (int i = _teamScores.Count; i < 2; i++) _teamScores.Add(new _scoreboardTeam(transform));
+    }
 
     public void Reset()
     {

@@ -3,11 +3,11 @@ using Xunit;
 
 namespace Obtero.Tests
 {
-	/// <summary>League games: a member opens the game top from Town, sees today's game and opens it, which fetches its teams.</summary>
+	/// <summary>League games: a member opens the game top from Town, sees today's game and opens it, which fetches its teams, and cheers in its timeline.</summary>
 	public sealed class GameTests : GameTest
 	{
 		[Fact]
-		public void MemberOpensTodaysGameFromTheGameTop()
+		public void MemberOpensTodaysGameAndCheersInItsTimeline()
 		{
 			_game.Launch(member: true);
 			_game.LogIn();
@@ -21,7 +21,13 @@ namespace Obtero.Tests
 
 			_game.TapWhenShown("/GameTopScene/_gameListItem/_showGameRoot");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/teams game_id=1001", 300));
-			Assert.True(_game.ScreenShows("tap /GameMainScene/_gameSummaryUIController/_pauseButton"));
+			// The game has begun: its members are announced and the timeline opens, where the member cheers in a message.
+			Assert.True(_game.ScreenShows("input /GameMainTimelineScene/_dtRoot/_dtFooter/_input"));
+			_game.Send("frames 90");
+			_game.Send("type /GameMainTimelineScene/_dtRoot/_dtFooter/_input 加油！青空！");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/game/timeline/submit  {\"action_type\":2,\"action_id\":0,\"message\":\"加油！青空！\"", 300));
+			Assert.True(_game.ScreenShows("/TimelineListItemPartsMessage(Clone)/_text: [000000]加油！青空！[-]"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 	}
 }
