@@ -25,6 +25,14 @@ public class GameCalenderItem : ListItemBase
     }
 
     public DateTime date { get;set; }
+
+    public override void Awake()
+    {
+        // The prefab carried the day's tab, an image tab on the item itself.
+        if (_tabItem == null) _tabItem = gameObject.AddComponent<TabItemImage>();
+        base.Awake();
+    }
+
     /// <summary>
     /// リストアイテムの設定
     /// </summary>

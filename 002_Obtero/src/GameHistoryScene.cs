@@ -38,6 +38,10 @@ public class GameHistoryScene : SceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// The scene file's lists held a GameListItem and a GameCalenderItem prefab, and the calendar's tabs reported to OnSelectDay.
+		_listContainer.SetListItemPrefab(Resources.Load<GameListItem>("GameListItem"));
+		_calendarContainr.SetListItemPrefab(Resources.Load<GameCalenderItem>("GameCalenderItem"));
+		_calenderTabController.SetReceiver(gameObject, "OnSelectDay");
 		base.Awake();
 	}
 

@@ -49,6 +49,8 @@ public class GameListScene : SceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// The scene file's list held a TodayGameListItem prefab.
+		_listContainer.SetListItemPrefab(Resources.Load<TodayGameListItem>("TodayGameListItem"));
 		base.Awake();
 	}
 

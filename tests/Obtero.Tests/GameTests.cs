@@ -29,5 +29,22 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("/TimelineListItemPartsMessage(Clone)/_text: [000000]加油！青空！[-]"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
+
+		[Fact]
+		public void TodaysGamesLeadToPastGamesOfTheDayBefore()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_gameButton");
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			Assert.True(_game.ScreenShows("label /GameListScene/_listContainer/itemContainerTable/TodayGameListItem00000000/_teamNameLabel: 若葉"));
+
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/history date=", 300));
+			Assert.True(_game.ScreenShows("label /GameHistoryScene/_listContainer/itemContainerTable/GameListItem00000000/_teamNameLabel: 若葉"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
 	}
 }
