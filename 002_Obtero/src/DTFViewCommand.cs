@@ -50,8 +50,7 @@ public class DTFViewCommand : DTFooterViewBase {
   public override void Awake() {
     base.Awake();
     // The interleague panel, as the scene file held it.
-    DestroyImmediate( _interleagueCommand.gameObject );
-    _interleagueCommand = Instantiate( Resources.Load<InterleagueCommandPanel>( "InterleagueCommandPanel" ), transform );
+    _interleagueCommand = Held( _interleagueCommand );
   }
 
   /// <summary>

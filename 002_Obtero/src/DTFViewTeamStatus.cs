@@ -284,8 +284,7 @@ public class DTFViewTeamStatus : DTFooterViewBase
     {
         base.Awake();
         // The player's parameters, as the scene file held them.
-        DestroyImmediate(_parameters.gameObject);
-        _parameters = Instantiate(Resources.Load<PersonalEquipedParameters>("PersonalEquipedParameters"), transform);
+        _parameters = Held(_parameters);
         _listContainer.gameObject.SetActive(false);
         _listLabelRoot.gameObject.SetActive(false);
         _yellCountListContainer.gameObject.SetActive(false);

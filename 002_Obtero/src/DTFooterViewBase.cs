@@ -8,6 +8,13 @@ using UnityEngine;
 /// </summary>
 public class DTFooterViewBase : BaseScript
 {
+	/// <summary>The part the scene file held where the blank one stands: a prefab of its type, in this view.</summary>
+	protected T Held<T>(T blank) where T : Component
+	{
+		DestroyImmediate(blank.gameObject);
+		return Instantiate(Resources.Load<T>(typeof(T).Name), transform);
+	}
+
 	public delegate void DTFooterViewSetupCallback();
 
 	protected DTFooter _dtFooter;

@@ -6,14 +6,20 @@ namespace Obtero.Tests
 	/// <summary>League games: a member opens the game top from Town, sees today's game and opens it, which fetches its teams, and cheers in its timeline.</summary>
 	public sealed class GameTests : GameTest
 	{
-		[Fact]
-		public void MemberOpensTodaysGameAndCheersInItsTimeline()
+		/// <summary>The member logs in and goes from Town to the game top.</summary>
+		void OpenGameTop()
 		{
 			_game.Launch(member: true);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_gameButton");
+		}
+
+		[Fact]
+		public void MemberOpensTodaysGameAndCheersInItsTimeline()
+		{
+			OpenGameTop();
 
 			// Today's game from the member's game/list: the other team's name on the game top.
 			string other = GameSession.Data("member/game/list.json")["games"][0]["other_team"]["name"].ToString();
@@ -33,11 +39,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void TodaysGamesLeadToPastGamesOfTheDayBefore()
 		{
-			_game.Launch(member: true);
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
-			_game.TapWhenShown("/CommonScene/_townTab");
-			_game.TapWhenShown("/TownScene/_gameButton");
+			OpenGameTop();
 			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
 			Assert.True(_game.ScreenShows("label /GameListScene/_listContainer/itemContainerTable/TodayGameListItem00000000/_teamNameLabel: 若葉"));
 
