@@ -26,6 +26,8 @@ public class GameArchiveListScene : SceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// The scene file's list held a TextListItem prefab.
+		_listContainer.SetListItemPrefab(Resources.Load<TextListItem>("TextListItem"));
 		base.Awake();
 	}
 

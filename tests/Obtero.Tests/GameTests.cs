@@ -6,20 +6,20 @@ namespace Obtero.Tests
 	/// <summary>League games: a member opens the game top from Town, sees today's game and opens it, which fetches its teams, and cheers in its timeline.</summary>
 	public sealed class GameTests : GameTest
 	{
-		/// <summary>The member logs in and goes from Town to the game top.</summary>
-		void OpenGameTop()
+		/// <summary>The member logs in and goes from Town to the building given.</summary>
+		void OpenFromTown(string building)
 		{
 			_game.Launch(member: true);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/CommonScene/_townTab");
-			_game.TapWhenShown("/TownScene/_gameButton");
+			_game.TapWhenShown("/TownScene/" + building);
 		}
 
 		[Fact]
 		public void MemberOpensTodaysGameAndCheersInItsTimeline()
 		{
-			OpenGameTop();
+			OpenFromTown("_gameButton");
 
 			// Today's game from the member's game/list: the other team's name on the game top.
 			string other = GameSession.Data("member/game/list.json")["games"][0]["other_team"]["name"].ToString();
@@ -39,13 +39,24 @@ namespace Obtero.Tests
 		[Fact]
 		public void TodaysGamesLeadToPastGamesOfTheDayBefore()
 		{
-			OpenGameTop();
+			OpenFromTown("_gameButton");
 			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
 			Assert.True(_game.ScreenShows("label /GameListScene/_listContainer/itemContainerTable/TodayGameListItem00000000/_teamNameLabel: 若葉"));
 
 			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/history date=", 300));
 			Assert.True(_game.ScreenShows("label /GameHistoryScene/_listContainer/itemContainerTable/GameListItem00000000/_teamNameLabel: 若葉"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheLibrarysNewspapersListTheSeasonsArchive()
+		{
+			OpenFromTown("_schoolButton");
+			_game.TapWhenShown("/SchoolScene/_helpButton");
+			_game.TapWhenShown("/LibraryScene/_button3");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/archive/list", 300));
+			Assert.True(_game.ScreenShows("tap /GameArchiveListScene/_listContainer/itemContainerTable/TextListItem00000000"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 	}
