@@ -47,6 +47,12 @@ public class DTFViewCommand : DTFooterViewBase {
     get { return _equipButton; }
   }
 
+  public override void Awake() {
+    base.Awake();
+    // The interleague panel, as the scene file held it.
+    _interleagueCommand = Held( _interleagueCommand );
+  }
+
   /// <summary>
   /// Init this instance.
   /// </summary>

@@ -283,6 +283,8 @@ public class DTFViewTeamStatus : DTFooterViewBase
     public override void Awake()
     {
         base.Awake();
+        // The player's parameters, as the scene file held them.
+        _parameters = Held(_parameters);
         _listContainer.gameObject.SetActive(false);
         _listLabelRoot.gameObject.SetActive(false);
         _yellCountListContainer.gameObject.SetActive(false);
