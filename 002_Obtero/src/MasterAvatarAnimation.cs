@@ -37,12 +37,12 @@ public class MasterAvatarAnimation : BaseScript
 	public override void Awake()
 	{
 		base.Awake();
+		// The avatar prefab carried a RenderQueueAdjuster.
+		if (_avatarPrefab.GetComponent<RenderQueueAdjuster>() == null) _avatarPrefab.gameObject.AddComponent<RenderQueueAdjuster>();
 		_boneAnimation = ObjectUtil.CloneGameObject(_avatarPrefab);
 		_boneAnimation.transform.parent = base.transform;
 		_boneAnimation.transform.localScale = UnityEngine.Vector3.one;
 		_boneAnimation.transform.localPosition = UnityEngine.Vector3.zero;
-		// The prefab must carry a RenderQueueAdjuster; without one, the next line fails with a
-		// null reference.
 		_renderQueueAdjuster = _boneAnimation.GetComponent<RenderQueueAdjuster>();
 		_renderQueueAdjuster.targetWidget = _targetWidget;
 	}

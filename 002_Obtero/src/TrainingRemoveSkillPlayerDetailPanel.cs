@@ -44,6 +44,7 @@ public class TrainingRemoveSkillPlayerDetailPanel : MonoBehaviour
 	public void Setup(PlayerLargeData playerData)
     {
         // 配置されているコマの数が違う場合は作成する
+        _skillPanelRoots = TrainingSkillPlayerDetailPanel.SkillPanelRoots(transform, _skillPanelRoots); // as the scene file filled
         if(_skillPanels.Count < _skillPanelRoots.Length)
         {
             for (int i = _skillPanels.Count; i < _skillPanelRoots.Length; ++i)

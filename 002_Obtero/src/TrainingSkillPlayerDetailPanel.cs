@@ -47,6 +47,7 @@ public class TrainingSkillPlayerDetailPanel : MonoBehaviour
     /// </summary>
     private void Awake()
     {
+        _skillPanelRoots = SkillPanelRoots(transform, _skillPanelRoots); // as the scene file filled
         if (_skillPanels.Count < _skillPanelRoots.Length)
         {
             for (int i = _skillPanels.Count; i < _skillPanelRoots.Length; i++)
@@ -62,8 +63,24 @@ public class TrainingSkillPlayerDetailPanel : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The player's three skill slots' roots, which the scene file held; made under the panel where none came.
+    /// </summary>
+    public static Transform[] SkillPanelRoots(Transform panel, Transform[] roots)
+    {
+        if (roots.Length > 0) return roots;
+        roots = new Transform[3];
+        for (int i = 0; i < roots.Length; i++)
+        {
+            roots[i] = new GameObject("_skillPanelRoot" + i).transform;
+            roots[i].parent = panel;
+        }
+        return roots;
+    }
+
     public void Setup(PlayerLargeData playerData)
     {
+        _skillPanelRoots = SkillPanelRoots(transform, _skillPanelRoots); // as the scene file filled
         if (_skillPanels.Count < _skillPanelRoots.Length)
         {
             for (int i = _skillPanels.Count; i < _skillPanelRoots.Length; i++)

@@ -78,6 +78,13 @@ public class TrainingSkillRemoveScene : TrainingBaseScene
     /// </summary>
     int _skillRemoveCoin = 0;
 
+    public override void Awake()
+    {
+        // The scene file wired the decide button.
+        _decideButton.onClicked = OnTapDecide;
+        base.Awake();
+    }
+
     public override string GetHeader()
     {
         return Localization.instance.Get(TextData.ID.header_training_remove_skill);

@@ -65,6 +65,18 @@ public class TrainingSkillScene : TrainingBaseScene
 
     private bool _isFirstTime;
 
+    public override void Awake()
+    {
+        // The scene file wired the decide button, and the player's and the note's frames to their handlers (each named after it).
+        _decideButton.onClicked = OnTapDecide;
+        foreach (string handler in new string[] { "OnTapPlayerSelect", "OnTapNoteSelect" })
+        {
+            UIButtonMessage m = new GameObject(handler).AddComponent<UIButtonMessage>();
+            m.transform.parent = transform; m.target = gameObject; m.functionName = handler;
+        }
+        base.Awake();
+    }
+
     public override string GetHeader()
     {
         return Localization.instance.Get("header_training_skill_top");

@@ -51,6 +51,9 @@ public class TrainingSkillSelectNoteScene : SceneRoot
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // The scene file's list held a note item prefab, and it wired the decide button.
+        _list.SetListItemPrefab(Resources.Load<TrainingSkillNoteListItem>("TrainingSkillNoteListItem"));
+        _decideButton.onClicked = OnTapDecide;
         base.Awake();
     }
 
