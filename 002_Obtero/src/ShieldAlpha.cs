@@ -5,6 +5,8 @@ using UnityEngine;
 /// Alpha shield whose maxAlpha and duration can be set per call and return to their inspector
 /// values once fully hidden.
 /// </summary>
+// The alpha shield prefab carried the sprite it fades, so its fades take their time and call back after it.
+[RequireComponent(typeof(UISprite))]
 public class ShieldAlpha : ShieldColor {
 
 	private float originMaxAlpha;

@@ -69,6 +69,9 @@ public class TrainingSkillAnimation : Beltelio.Scene.BaseScript
 
 		_soundManager = SoundManager.Instance;
 		_tweenerList = new List<Tweener>();
+		// The scene file's item icon carried a ColorObject and the player's container a MotionObject.
+		_itemIcon.gameObject.AddComponent<ColorObject>();
+		_playerContainer.gameObject.AddComponent<MotionObject>();
 		// The scene file wired the OK button and the skip collider.
 		UIButtonMessage ok = _okButton.gameObject.AddComponent<UIButtonMessage>(); ok.target = gameObject; ok.functionName = "OnOkClick";
 		UIButtonMessage skip = _skipCollider.AddComponent<UIButtonMessage>(); skip.target = gameObject; skip.functionName = "SkipAnimation";

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 
 namespace Obtero.Tests
@@ -6,27 +7,58 @@ namespace Obtero.Tests
 	/// <summary>Practice: the member opens the Practice tab, is refused a locked stage, picks a stage and a facility and starts it.</summary>
 	public sealed class PracticeTests : GameTest
 	{
-		[Fact]
-		public void MemberPicksAStageAndAFacilityAndStartsThePractice()
+		const string Stages = "/PracticeListScene/_practiceStageList/itemContainerTable/PracticeListStageItem0000000";
+
+		/// <summary>From the member's login to the first area's stage list.</summary>
+		void OpenStages(Action<string> edit = null)
 		{
-			const string list = "/PracticeListScene/_practiceStageList/itemContainerTable/PracticeListStageItem0000000";
-			_game.Launch(member: true);
+			_game.Launch(member: true, edit);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/CommonScene/_practiceTab");
 			_game.TapWhenShown("/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000");
+		}
+
+		[Fact]
+		public void MemberPicksAStageAndAFacilityAndStartsThePractice()
+		{
+			OpenStages();
 
 			// The locked second stage tells why instead of opening.
-			_game.TapWhenShown(list + "1");
+			_game.TapWhenShown(Stages + "1");
 			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: practice_lock_title"));
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
 
-			_game.TapWhenShown(list + "0");
+			_game.TapWhenShown(Stages + "0");
 			Assert.True(_game.ScreenShows("label /PracticeFacilityScene/_facilityItem0/_facilityName: 打擊練習機"));
 			_game.TapWhenShown("/PracticeFacilityScene/_facilityItem0");
 			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
 			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/prepare_start  {\"practice_id\":1,\"player_id\":10,\"user_facility_ids\":[11]"));
+		}
+
+		[Fact]
+		public void AFacilityDearerThanTheMembersCoinsOpensTheShortageWindow()
+		{
+			OpenStages();
+			_game.TapWhenShown(Stages + "0");
+			// The indoor ground costs 5000 coins; the member has 1000.
+			_game.TapWhenShown("/PracticeFacilityScene/_facilityItem2");
+			Assert.True(_game.ScreenShows("label /CoinGoldShortageWindow/_dialog/titleLabel: purchase_fail_shortage_dialog_title"));
+		}
+
+		[Fact]
+		public void AStageNeedingMoreStaminaThanTheMemberHasOpensTheRecoveryInsteadOfStarting()
+		{
+			OpenStages(data => {
+				string list = Path.Combine(data, "practice", "list.json");
+				File.WriteAllText(list, File.ReadAllText(list).Replace("\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
+			});
+			_game.TapWhenShown(Stages + "0");
+			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
+			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
+			Assert.True(_game.ScreenShows("/RecoveryPhysicalWindow/_dialog/titleLabel: recovery_physical_window_title"));
+			Assert.DoesNotContain("practice/prepare_start", _game.ServerLog.ToString());
 		}
 	}
 }
