@@ -80,8 +80,8 @@ public class TrainingSkillRemoveScene : TrainingBaseScene
 
     public override void Awake()
     {
-        // The scene file wired the decide button.
-        _decideButton.onClicked = OnTapDecide;
+        // The scene file wired the decide button with a message to this root (its onClicked goes when it is hidden).
+        UIButtonMessage m = _decideButton.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapDecide";
         base.Awake();
     }
 
