@@ -37,6 +37,14 @@ public class LeaderTopScene : SceneRoot
     {
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+        // The scene file wired each button's tap to its handler; those no field names are made here, each named after it.
+        GameObject[] buttons = { _transferWishListButtonObj, _scoutBoardButtonObj, _expelPlayerButtonObj, null, null, null };
+        string[] handlers = { "OnTapTransferWishList", "OnTapScoutBoard", "OnTapExpelPlayerButton", "OnTapScout", "OnTapScoutList", "OnTapFarmInvitationButton" };
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            if (buttons[i] == null) { buttons[i] = new GameObject(handlers[i]); buttons[i].transform.parent = transform; }
+            UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i];
+        }
         base.Awake();
 
         // Keeps the editor position so an admin view can put the button back after a non-admin

@@ -32,6 +32,8 @@ public class LibraryScene : SceneRoot
     {
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+        // The scene file held four button slots.
+        if (_buttons.Length == 0) { _buttons = new Button[4]; for (int i = 0; i < 4; i++) { _buttons[i] = NGUITools.AddChild<Button>(gameObject); _buttons[i].name = "_button" + i; } }
         base.Awake();
     }
 

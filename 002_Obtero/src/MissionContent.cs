@@ -8,7 +8,8 @@ using static Obtero.Const;
 using Obtero.Common;
 using Obtero.Logic;
 
-[RequireComponent(typeof(BoxCollider))]
+// The panel carried its Animation (its clips), as the scene file held it.
+[RequireComponent(typeof(BoxCollider), typeof(Animation))]
 public class MissionContent : TalkBase
 {
 	public override bool isTalking
@@ -86,6 +87,19 @@ public class MissionContent : TalkBase
 		public Task<int> afterAnimationTask { get; set; }
 		public string animationName { get; set; }
 		public Vector3 fukidashiPosition { get; set; }
+	}
+
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file's neighbour was the TalkCharacter prefab, with its speech bubble.
+		TalkCharacter neighbor = Instantiate(Resources.Load<TalkCharacter>("TalkCharacter"), _neighbor.transform.parent); neighbor.name = _neighbor.name; Destroy(_neighbor.gameObject); _neighbor = neighbor;
+		// The scene file wired the button under the button label, the award and the tap to go back.
+		GameObject[] buttons = { _buttonLabel.gameObject, _awardItem.gameObject, _tapToBack };
+		string[] handlers = { "OnTapReceiveButton", "OnTapAward", "OnTapToBack" };
+		for (int i = 0; i < buttons.Length; i++) {
+			UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i];
+		}
 	}
 
 	public override void Init()

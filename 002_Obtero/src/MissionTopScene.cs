@@ -46,6 +46,22 @@ public class MissionTopScene : SceneRoot
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // The scene file held a neighbour at each seat the neighbours take.
+        foreach (NeighborLargeData neighbor in MasterDataManager.neighbors)
+        {
+            var controller = Instantiate (Resources.Load<NeighborController> ("NeighborController"), transform);
+            controller.name = "_neighbor" + neighbor.position;
+            controller.neighborPosition = neighbor.position;
+            _neighborControllerList.Add (controller);
+        }
+        // The scene file held the mission panel hidden until a neighbour is tapped, and wired each button's tap to its handler (the button named after it).
+        _missionContent.gameObject.SetActive (false);
+        foreach (string handler in new string[] { "OnTapNeighborListButton", "OnTapExplanationBoardButton", "OnTapRecordPlayerButton" })
+        {
+            GameObject button = new GameObject (handler);
+            button.transform.parent = transform;
+            UIButtonMessage m = button.AddComponent<UIButtonMessage> (); m.target = gameObject; m.functionName = handler;
+        }
         base.Awake ();
     }
 

@@ -63,6 +63,13 @@ public class NeighborController : MonoBehaviour
     public int neighborPosition
     {
         get { return _neighborPosition; }
+        set { _neighborPosition = value; }
+    }
+
+    private void Awake()
+    {
+        // The prefab wired its tap to OnTap, as the scene file wired it.
+        UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTap";
     }
 
     /// <summary>

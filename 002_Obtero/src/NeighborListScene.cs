@@ -8,6 +8,14 @@ public class NeighborListScene : WindowSceneRoot
 	[UnityEngine.SerializeField]
 	private ListContainer _listContainer;
 
+	public override void Awake()
+	{
+		// The scene file's list held a NeighborListItem prefab, and it wired the close button.
+		_listContainer.SetListItemPrefab(UnityEngine.Resources.Load<NeighborListItem>("NeighborListItem"));
+		UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_closeButton"; m.target = gameObject; m.functionName = "OnTapCloseButton";
+		base.Awake();
+	}
+
 	public override void StartScene()
 	{
 		List<ListItemParam> neighborList = new List<ListItemParam>();

@@ -19,6 +19,7 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     MissionListResponse response = metadata.backendResult.responseObject.GetContent<MissionListResponse>();
+                    MyUserData.Instance.UpdateMissionNeighbors(response.userNeighbors);
                     onSuccess(response.missionListInfo);
                 }
                 else
@@ -37,6 +38,7 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     MissionCompleteResponse response = metadata.backendResult.responseObject.GetContent<MissionCompleteResponse>();
+                    MyUserData.Instance.UpdateMissionNeighbor(response.missionInfo.userNeighbor);
                     onSuccess(response.missionInfo, response.tutorialStory, response.overflowUserGifts, response.isMissionListRefetch);
                 }
                 else

@@ -1,0 +1,43 @@
+using System;
+using Xunit;
+
+namespace Obtero.Tests
+{
+	/// <summary>Town's cafe: the member claims a neighbour's cleared mission and sees its reward and the neighbour's thanks.</summary>
+	public sealed class MissionTests : GameTest
+	{
+		const string Panel = "/MissionTopScene/_missionContent";
+
+		void OpenCafe()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_cafeButton");
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+		}
+
+		[Fact]
+		public void MemberClaimsAMissionAndSeesItsReward()
+		{
+			OpenCafe();
+			_game.TapWhenShown("/MissionTopScene/_neighbor1");
+			Assert.True(_game.ScreenShows("label " + Panel + "/_neighbor/_fukidashi/serifText/label: 收藏完成了呢！這是謝禮。"));
+			_game.TapWhenShown(Panel + "/_buttonLabel");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/mission/complete  {\"mission_id\":1,"));
+			Assert.True(_game.ScreenShows("label " + Panel + "/_awardItemName: 300金幣"));
+			Assert.DoesNotContain("Exception:", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AMissionNotYetClearedLeadsToItsLinkInsteadOfAClaim()
+		{
+			OpenCafe();
+			_game.TapWhenShown("/MissionTopScene/_neighbor2");
+			_game.TapWhenShown(Panel + "/_buttonLabel");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/gacha/list"));
+			Assert.DoesNotContain("mission/complete", _game.ServerLog.ToString());
+		}
+	}
+}

@@ -1,0 +1,35 @@
+using System;
+using Xunit;
+
+namespace Obtero.Tests
+{
+	/// <summary>Town's school: its badges' requests, the library's buttons, and the school guide's way to the leader's top and its screens.</summary>
+	public sealed class SchoolTests : GameTest
+	{
+		[Fact]
+		public void MemberOpensTheLibraryAndTheLeadersTop()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_schoolButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/friend/requests_count_info"));
+
+			// The library's fourth button is the game newspaper.
+			_game.TapWhenShown("/SchoolScene/_helpButton");
+			_game.TapWhenShown("/LibraryScene/_button3");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/archive/list"));
+			Assert.True(_game.ScreenShows("label /CommonScene/_titleLabel: header_game_archive"));
+			_game.TapWhenShown("/CommonScene/_backButton");
+			_game.TapWhenShown("/CommonScene/_backButton");
+
+			_game.TapWhenShown("/SchoolScene/_schoolGuideButton");
+			_game.TapWhenShown("/SchoolGuideScene/_leaderTopButtonObj");
+			Assert.True(_game.ScreenShows("label /CharacterSerifScene/_character/_text: leader_top_serif_default"));
+			_game.TapWhenShown("/LeaderTopScene/OnTapScoutList");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/scout/scouted_list_info"));
+			Assert.DoesNotContain("Exception:", _game.Log.ToString());
+		}
+	}
+}
