@@ -14,6 +14,8 @@ namespace Obtero.Tests
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/CommonScene/_townTab");
+			// A claim drops the mission from the member's progress, which the footer's first poll brings.
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/footer_info", 900));
 			_game.TapWhenShown("/TownScene/_cafeButton");
 			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
 		}
@@ -27,6 +29,9 @@ namespace Obtero.Tests
 			_game.TapWhenShown(Panel + "/_buttonLabel");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/mission/complete  {\"mission_id\":1,"));
 			Assert.True(_game.ScreenShows("label " + Panel + "/_awardItemName: 300金幣"));
+			// The award takes the tap once the reply's reward is up: the neighbour's level and thanks follow.
+			for (int i = 0; i < 5 && !_game.ScreenShows(Panel + "/_neighborLevel/_name", 5); i++) _game.TapWhenShown(Panel + "/_awardItem");
+			Assert.True(_game.ScreenShows("label " + Panel + "/_neighbor/_fukidashi/serifText/label: 謝謝你！下次也拜託了。"));
 			Assert.DoesNotContain("Exception:", _game.Log.ToString());
 		}
 
