@@ -34,5 +34,23 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /CollectionExchangeAnimationScene/_itemDescription: collection_exchange_result_sunfix"));
 			Assert.DoesNotContain("Exception:", _game.Output.ToString());
 		}
+
+		[Fact]
+		public void AMedalExchangeWithTooFewMedalsIsRefused()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_collectionButton");
+			_game.TapWhenShown("/CollectionTopScene/_medalExchangeButton");
+
+			// The second row costs 50 medals, more than the member holds.
+			_game.TapWhenShown("/CollectionMedalExchangeScene/_listContainer/itemContainerTable/CollectionMedalExchangeListItem00000001");
+			Assert.True(_game.ScreenShows("label /ItemDialogWindow/_titleLabel: 2000金幣"));
+			_game.TapWhenShown("/ItemDialogWindow/_anotherActionButton");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: collection_cant_medal_exchange_title"));
+			Assert.DoesNotContain("collection/medal/exchange", _game.ServerLog.ToString());
+		}
 	}
 }
