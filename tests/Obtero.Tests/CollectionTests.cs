@@ -6,15 +6,20 @@ namespace Obtero.Tests
 	/// <summary>Town's collection: the member requests an item for the wishlist and exchanges a completed task for its reward.</summary>
 	public sealed class CollectionTests : GameTest
 	{
-		[Fact]
-		public void MemberRequestsAnItemAndExchangesACollection()
+		void OpenCollection(Action<string> edit = null)
 		{
-			const string list = "/CollectionMyItemScene/_collectionView/_collectionListContainer/itemContainerTable/CollectionListItem00000000";
-			_game.Launch(member: true);
+			_game.Launch(member: true, edit);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_collectionButton");
+		}
+
+		[Fact]
+		public void MemberRequestsAnItemAndExchangesACollection()
+		{
+			const string list = "/CollectionMyItemScene/_collectionView/_collectionListContainer/itemContainerTable/CollectionListItem00000000";
+			OpenCollection();
 			_game.TapWhenShown("/CollectionTopScene/_myCollectionButton");
 
 			// The third card, which the member lacks, goes on the wishlist.
@@ -41,11 +46,7 @@ namespace Obtero.Tests
 			// The member has three entries on the wishlist already.
 			const string entry = "{ \"id\": {0}, \"user_id\": 1, \"item_id\": {1}, \"request_amount\": 1, \"rest_amount\": 1, \"is_deleted\": 0, \"expired_at\": \"2030-12-31 23:59:59\", \"created_at\": \"2017-01-01 00:00:00\", \"updated_at\": \"2017-01-01 00:00:00\" }";
 			string wishlists = "{ \"user_collection_wishlists\": [ " + entry.Replace("{0}", "1").Replace("{1}", "9001") + ", " + entry.Replace("{0}", "2").Replace("{1}", "9002") + ", " + entry.Replace("{0}", "3").Replace("{1}", "70001") + " ] }";
-			_game.Launch(member: true, edit: data => System.IO.File.WriteAllText(System.IO.Path.Combine(data, "member", "collection", "wishlist", "list_info.json"), wishlists));
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
-			_game.TapWhenShown("/CommonScene/_townTab");
-			_game.TapWhenShown("/TownScene/_collectionButton");
+			OpenCollection(data => System.IO.File.WriteAllText(System.IO.Path.Combine(data, "member", "collection", "wishlist", "list_info.json"), wishlists));
 			_game.TapWhenShown("/CollectionTopScene/_myCollectionButton");
 			_game.TapWhenShown("/CollectionMyItemScene/_collectionView/_collectionListContainer/itemContainerTable/CollectionListItem00000000/_itemTable/_itemCell2");
 			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: collection_wishlist_max_title"));
@@ -55,11 +56,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void AMedalExchangeWithTooFewMedalsIsRefused()
 		{
-			_game.Launch(member: true);
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
-			_game.TapWhenShown("/CommonScene/_townTab");
-			_game.TapWhenShown("/TownScene/_collectionButton");
+			OpenCollection();
 			_game.TapWhenShown("/CollectionTopScene/_medalExchangeButton");
 
 			// The second row costs 50 medals, more than the member holds.
