@@ -51,8 +51,10 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/AddPlayerPositionScene/_fielderButton");
 			_game.TapWhenShown("/AddPlayerScene/_okButton");
 			Assert.True(_game.ScreenShows("input /AddPlayerAvatarNameScene/_nameInput"));
+			// The page turns its OK button off for the empty name once it has started.
+			_game.Send("frames 30");
 			_game.Send("tap /AddPlayerScene/_okButton");
-			Assert.True(GameSession.WaitFor(_game.Output, "not tappable now: /AddPlayerScene/_okButton", 50));
+			Assert.True(GameSession.WaitFor(_game.Output, "not tappable now: /AddPlayerScene/_okButton", 100));
 
 			_game.Send("type /AddPlayerAvatarNameScene/_nameInput 次郎");
 			_game.TapWhenShown("/AddPlayerScene/_okButton");
