@@ -46,13 +46,6 @@ public class LeaderTopScene : SceneRoot
             UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i];
         }
         base.Awake();
-        // The scene file wired each button's tap to its handler.
-        WireTaps("OnTapScout", "OnTapScoutList", "OnTapFarmInvitationButton");
-        object[] taps = { _transferWishListButtonObj, "OnTapTransferWishList", _scoutBoardButtonObj, "OnTapScoutBoard", _expelPlayerButtonObj, "OnTapExpelPlayerButton" };
-        for (int i = 0; i < taps.Length; i += 2)
-        {
-            UIButtonMessage m = ((GameObject)taps[i]).AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = (string)taps[i + 1];
-        }
 
         // Keeps the editor position so an admin view can put the button back after a non-admin
         // layout moved it.

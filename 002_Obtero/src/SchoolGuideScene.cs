@@ -57,13 +57,6 @@ public class SchoolGuideScene : SceneRoot
             UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i];
         }
         base.Awake();
-        // The scene file wired each button's tap to its handler.
-        WireTaps("OnTapTeamTransfer", "OnTapTeamCreate");
-        object[] taps = { _leaderTopButtonObj, "OnTapLeaderTop", _changeTeamAdminButtonObj, "OnTapTeamAdminChange", _facilitatorPlayerButtonObj, "OnTapTeamStrategyFacilitator", _expelPlayerButtonObj, "OnTapExpelPlayerButton" };
-        for (int i = 0; i < taps.Length; i += 2)
-        {
-            UIButtonMessage m = ((GameObject)taps[i]).AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = (string)taps[i + 1];
-        }
 
         // The expel button's starting position is saved once, because the facilitator button is
         // later moved into that slot.

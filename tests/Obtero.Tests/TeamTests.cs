@@ -51,7 +51,7 @@ namespace Obtero.Tests
 		void CreateTeam()
 		{
 			OpenSchoolGuide();
-			_game.TapWhenShown("/SchoolGuideScene/OnTapTeamCreate");
+			_game.TapWhenShown("/SchoolGuideScene/_grid/OnTapTeamCreate");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/list_candidate_info", 300));
 			_game.TapWhenShown("/TeamCreateSelectScene/_teamList/itemContainerTable/TeamCandidateListItem00000001");
 			Assert.True(_game.ScreenShows("/TeamCreateConfirmScene/_listItem/_teamNameLabel: 白鷺"));
@@ -103,7 +103,7 @@ namespace Obtero.Tests
 		void SearchTeam(Action<string> edit)
 		{
 			OpenSchoolGuide(edit);
-			_game.TapWhenShown("/SchoolGuideScene/OnTapTeamTransfer");
+			_game.TapWhenShown("/SchoolGuideScene/_grid/OnTapTeamTransfer");
 			_game.TapWhenShown("/TeamTransferTopScene/OnTapTeamSearch");
 			Assert.True(_game.ScreenShows("tap /TeamSearchScene/OnSearchButtonClick"));
 			_game.Send("tap /TeamSearchScene/_prefecturesPullDownList");
