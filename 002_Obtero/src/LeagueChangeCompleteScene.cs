@@ -5,6 +5,13 @@ using Beltelio;
 /// </summary>
 public class LeagueChangeCompleteScene : LeagueChangeSceneBase
 {
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired
+        WireTaps("OnTapMyTeam");
+    }
+
     public override CommonScene.HeaderType GetHeaderType()
     {
         return CommonScene.HeaderType.Title;

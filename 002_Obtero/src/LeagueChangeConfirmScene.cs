@@ -50,6 +50,13 @@ public class LeagueChangeConfirmScene : LeagueChangeSceneBase
 
     bool _isFromSearchResult;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired
+        WireTaps("OnExecute");
+    }
+
     public override CommonScene.HeaderType GetHeaderType()
     {
         return CommonScene.HeaderType.Title;

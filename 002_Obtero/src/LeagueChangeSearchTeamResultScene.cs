@@ -33,6 +33,13 @@ public class LeagueChangeSearchTeamResultScene : LeagueChangeSceneBase {
 
     public override BgmId bgmId { get { return BgmId.Common; } }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file filled
+        _teamList.SetListItemPrefab(Resources.Load<SearchTeamResultListItem>("SearchTeamResultListItem"));
+    }
+
     public override CommonScene.HeaderType GetHeaderType() {
         return CommonScene.HeaderType.Title;
     }

@@ -33,6 +33,13 @@ public class LeagueChangeSearchTeamScene : LeagueChangeSceneBase {
     const int _hiddenSize = 24;
     const int _selectSize = 28;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired
+        WireTaps("OnSearchButtonClick");
+    }
+
 	public override CommonScene.HeaderType GetHeaderType()
 	{
 		return CommonScene.HeaderType.Title;

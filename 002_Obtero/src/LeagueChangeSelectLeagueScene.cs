@@ -15,6 +15,18 @@ public class LeagueChangeSelectLeagueScene : LeagueChangeSceneBase
     [SerializeField] NumberImage _currentRank;
     [SerializeField] LeagueSelectInfo[] _selectItems = new LeagueSelectInfo[0];
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file placed a league button for each league.
+		_selectItems = new LeagueSelectInfo[MasterDataManager.leagues.Count];
+		for (int i = 0; i < _selectItems.Length; i++)
+		{
+			_selectItems[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("LeagueSelectInfo")).GetComponent<LeagueSelectInfo>();
+			_selectItems[i].name = "_selectItem" + i;
+		}
+	}
+
 	public override CommonScene.HeaderType GetHeaderType()
 	{
 		return CommonScene.HeaderType.Title;

@@ -30,6 +30,14 @@ public class LeagueChangeSelectTeamScene : LeagueChangeSceneBase
     private int _tailPage = 1;
     private bool _hasNextPage = true;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file gave the list its item prefab and wired the change and search buttons.
+        _listContainer.SetListItemPrefab(Resources.Load<TeamSelectListItem>("TeamSelectListItem"));
+        WireTaps("OnTapChangeTeamButton", "OnTapSearchTeamButton");
+    }
+
 	public override CommonScene.HeaderType GetHeaderType()
 	{
 		return CommonScene.HeaderType.Title;

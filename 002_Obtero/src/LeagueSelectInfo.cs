@@ -12,6 +12,12 @@ public class LeagueSelectInfo : MonoBehaviour
     private SelectLeague _selectLeague;
     private int _leagueId = -1;
 
+    void Awake()
+    {
+        // as the scene file wired
+        UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapLeague";
+    }
+
     public void SetUp(int leagueId, int rank, SelectLeague selectLeague, bool canChangeLeague, bool isFarm = false)
     {
         _leagueId = leagueId;

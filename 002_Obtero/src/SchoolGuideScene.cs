@@ -49,6 +49,8 @@ public class SchoolGuideScene : SceneRoot
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
+        // as the scene file wired
+        UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "OnTapLeagueChange"; m.target = gameObject; m.functionName = "OnTapLeagueChange";
 
         // The expel button's starting position is saved once, because the facilitator button is
         // later moved into that slot.
