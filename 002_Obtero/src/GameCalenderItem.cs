@@ -25,6 +25,13 @@ public class GameCalenderItem : ListItemBase
     }
 
     public DateTime date { get;set; }
+
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab carried the day's tab.
+        _tabItem = gameObject.AddComponent<TabItemImage>();
+    }
     /// <summary>
     /// リストアイテムの設定
     /// </summary>

@@ -142,6 +142,8 @@ public class GameTopScene : TransitionSceneRoot
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
+        // The scene file wired the interleague button.
+        UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_interleagueButton"; m.target = gameObject; m.functionName = "OnInterleagueButtonClick";
     }
 
     public override CommonScene.HeaderType GetHeaderType()

@@ -16,6 +16,10 @@ public class InterleagueGameHistoryScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file gave the lists their item prefabs and sent the calendar's tabs to OnSelectDay.
+		_listContainer.SetListItemPrefab(Resources.Load<ShowcaseGameListItem>("ShowcaseGameListItem"));
+		_calendarContainr.SetListItemPrefab(Resources.Load<GameCalenderItem>("GameCalenderItem"));
+		_calenderTabController.SetReceiver(gameObject, "OnSelectDay");
 	}
 
 	public delegate void UpdateListCallback();

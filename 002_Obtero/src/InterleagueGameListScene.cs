@@ -64,6 +64,8 @@ public class InterleagueGameListScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// as the scene file filled
+		_listContainer.SetListItemPrefab(Resources.Load<ShowcaseGameListItem>("ShowcaseGameListItem"));
 	}
 
 	public override CommonScene.HeaderType GetHeaderType()

@@ -91,6 +91,14 @@ public class ShowcaseGameListItem : ListItemBase {
 
 	#endregion
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The prefab wired the buttons under the game, result and result detail roots to these handlers.
+		WireTaps(new GameObject[] { _showMyGameRoot, _showCheerGameRoot, _showResultRoot, _showResultLargeButtonRoot },
+			new string[] { "OnClickShowGameButton", "OnClickShowGameButton", "OnClickResultButton", "OnClickResultDetailButton" });
+	}
+
 	bool _isRequireUpdate;
 	public bool isRequireUpdate
 	{

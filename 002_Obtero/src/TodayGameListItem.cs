@@ -116,11 +116,8 @@ public class TodayGameListItem : ListItemBase {
 	{
 		base.Awake();
 		// The prefab wired the buttons under the member, game, result and result detail roots to these handlers.
-		GameObject[] roots = { _startingMemberRoot, _showGameRoot, _showResultRoot, _showResultLargeButtonRoot };
-		string[] handlers = { "OnClickShowMemberButton", "OnClickShowGameButton", "OnClickResultButton", "OnClickResultDetailButton" };
-		for (int i = 0; i < roots.Length; i++) {
-			UIButtonMessage m = roots[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i];
-		}
+		WireTaps(new GameObject[] { _startingMemberRoot, _showGameRoot, _showResultRoot, _showResultLargeButtonRoot },
+			new string[] { "OnClickShowMemberButton", "OnClickShowGameButton", "OnClickResultButton", "OnClickResultDetailButton" });
 	}
 
 	bool _isRequireUpdate;

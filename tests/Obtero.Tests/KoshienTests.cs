@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Obtero.Tests
@@ -6,6 +8,58 @@ namespace Obtero.Tests
 	/// <summary>Koshien, interleague and league change (job 5).</summary>
 	public sealed class KoshienTests : GameTest
 	{
+		/// <summary>Copies a season's files (stubs/GameServer/seasons/name) over the server's data, as the README's run does.</summary>
+		static void Season(string name, string data)
+		{
+			string root = Path.Combine(TestEngine.RepoRoot, "stubs", "GameServer", "seasons", name);
+			foreach (string file in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(data, Path.GetRelativePath(root, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy, true);
+			}
+		}
+
+		/// <summary>The member opens the interleague top from the game top in Town.</summary>
+		void OpenInterleague()
+		{
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_gameButton");
+			_game.TapWhenShown("/GameTopScene/_interleagueButton");
+		}
+
+		[Fact]
+		public void MemberOpensTheShowcaseGamesAndAnotherDaysHistory()
+		{
+			_game.Launch(member: true, edit: data => Season("interleague", data));
+			OpenInterleague();
+			Assert.True(_game.ScreenShows("label /InterleagueGameTopScene/_gameListItem/_rightTeamName: 紅葉"));
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			Assert.True(_game.ScreenShows("label /CommonScene/_titleLabel: header_interleague_game_list"));
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			Assert.True(_game.ScreenShows("label /InterleagueGameHistoryScene/_listContainer/itemContainerTable/ShowcaseGameListItem00000000/_rightTeamName: 紅葉"));
+			_game.TapWhenShown("/InterleagueGameHistoryScene/_calendarContainr/itemContainerTable/GameCalenderItem00000002");
+			// The day two before the first one shown.
+			string first = Regex.Match(_game.ServerLog.ToString(), "showcase_history date=([0-9-]+)").Groups[1].Value;
+			string chosen = DateTime.Parse(first).AddDays(-2).ToString("yyyy-MM-dd");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/interleague/showcase_history date=" + chosen));
+			Assert.True(_game.ScreenShows("label /InterleagueGameHistoryScene/_headerDay: " + DateTime.Parse(chosen).ToString("MM月dd日")));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void InterleagueWithoutAShowcaseGameIsRefusedBackToMyPage()
+		{
+			_game.Launch(member: true);
+			OpenInterleague();
+			Assert.True(_game.ScreenShows("label /SystemMessageManager(Clone)/dialog/titleLabel: interleague_game_error_not_found_title"));
+			lock (_game.ServerLog) _game.ServerLog.Clear();
+			_game.TapWhenShown("/SystemMessageManager(Clone)/dialog/buttonContainerTable/buttonPrefab00");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/mypage"));
+		}
+
 		/// <summary>The member reaches the league change from Town's school guide.</summary>
 		void OpenLeagueChange()
 		{
