@@ -142,8 +142,11 @@ public class GameTopScene : TransitionSceneRoot
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
-        // The scene file wired the interleague button.
-        UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_interleagueButton"; m.target = gameObject; m.functionName = "OnInterleagueButtonClick";
+        // The scene file wired the interleague and Koshien final tournament buttons.
+        foreach (string handler in new string[] { "OnInterleagueButtonClick", "OnFinalTournamentButtonClick" })
+        {
+            UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = handler; m.target = gameObject; m.functionName = handler;
+        }
     }
 
     public override CommonScene.HeaderType GetHeaderType()

@@ -25,6 +25,23 @@ public class KoshienBlockDialogWindow : WindowSceneRoot
     private OnCloseDelegate _onClose;
     private int _selectSection = -1;
 
+	public override void Awake ()
+	{
+		base.Awake ();
+		// The scene file held a button for each section (0 is the final tournament) wired to its OnClickSection, and the close button.
+		_sectionButtons = new List<Button> ();
+		for (int i = 0; i <= 8; i++) {
+			_sectionButtons.Add (NGUITools.AddChild<Button> (gameObject));
+			_sectionButtons [i].name = "OnClickSection" + i;
+		}
+		foreach (Button button in _sectionButtons) {
+			UIButtonMessage m = button.gameObject.AddComponent<UIButtonMessage> (); m.target = gameObject; m.functionName = button.name;
+		}
+		Button close = NGUITools.AddChild<Button> (gameObject);
+		close.name = "_closeButton";
+		close.onClicked = OnTapCloseButton;
+	}
+
 	public override void InitWithParam (object sceneParam)
     {
         base.InitWithParam(sceneParam);

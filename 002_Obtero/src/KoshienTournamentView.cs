@@ -32,6 +32,17 @@ public class KoshienTournamentView : MonoBehaviour
 
 	private List < GameObject > _items = new List < GameObject > ();
 
+	void Awake ()
+	{
+		// The prefab held a grid for each of its lines and an item prefab for each line type.
+		_roots = new List < UIGrid > ();
+		for (int i = 0; i < 5; i++) {
+			_roots.Add (NGUITools.AddChild<UIGrid> (gameObject));
+		}
+		TournamentItem game = Resources.Load<GameTournamentItem> ("GameTournamentItem");
+		_itemPrefabs = new List < TournamentItem > { Resources.Load<TeamTournamentItem> ("TeamTournamentItem"), Resources.Load<BlockTournamentItem> ("BlockTournamentItem"), game, game, game, game, game, game };
+	}
+
 	/// <summary>
 	/// Items are filled in the order they were created, row by row, so param must list row 1 first.
 	/// Items past the end of param get null.

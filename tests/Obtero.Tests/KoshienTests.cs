@@ -8,6 +8,25 @@ namespace Obtero.Tests
 	/// <summary>Koshien, interleague and league change (job 5).</summary>
 	public sealed class KoshienTests : GameTest
 	{
+		[Fact]
+		public void MemberOpensTheKoshienBracketAndAnotherBlock()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_gameButton");
+			_game.TapWhenShown("/GameTopScene/OnFinalTournamentButtonClick");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/koshien/tournament season_id=1&league_id=1&"));
+			// Each block's top team heads the final tournament.
+			Assert.True(_game.ScreenShows("label /KoshienBlockScene/_tournamentController/_primaryTournamentView/UIGrid/L01_04/_teamName: 白"));
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			_game.TapWhenShown("/KoshienBlockDialogWindow/OnClickSection2");
+			Assert.True(_game.ScreenShows("label /KoshienBlockScene/_nameView/_blockName: B"));
+			Assert.True(_game.ScreenShows("_tournament64Prefab(Clone)/UIGrid/L01_00/_teamName: 若"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
 		/// <summary>Copies a season's files (stubs/GameServer/seasons/name) over the server's data, as the README's run does.</summary>
 		static void Season(string name, string data)
 		{
@@ -27,7 +46,7 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_gameButton");
-			_game.TapWhenShown("/GameTopScene/_interleagueButton");
+			_game.TapWhenShown("/GameTopScene/OnInterleagueButtonClick");
 		}
 
 		[Fact]
