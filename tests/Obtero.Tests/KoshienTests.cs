@@ -109,7 +109,11 @@ namespace Obtero.Tests
 			_game.Send("type /LeagueChangeSearchTeamScene/_schoolNameInput 白浪");
 			_game.TapWhenShown("/LeagueChangeSearchTeamScene/OnSearchButtonClick");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "kana=%E7%99%BD%E6%B5%AA&league_id=2"));
-			_game.TapWhenShown("/LeagueChangeSearchTeamResultScene/_teamList/itemContainerTable/SearchTeamResultListItem00000001");
+			// The row that shows the searched team.
+			Assert.True(_game.ScreenShows("/_teamNameLabel: 白浪"));
+			string row;
+			lock (_game.Output) row = Regex.Match(_game.Output.ToString(), "label (\\S+)/_teamNameLabel: 白浪").Groups[1].Value;
+			_game.TapWhenShown(row);
 			Assert.True(_game.ScreenShows("label /LeagueChangeConfirmScene/_teamName: 白浪"));
 			_game.TapWhenShown("/LeagueChangeConfirmScene/OnExecute");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/transfer  {\"team_id\":2002,"));
