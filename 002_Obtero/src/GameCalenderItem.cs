@@ -28,10 +28,11 @@ public class GameCalenderItem : ListItemBase
 
     public override void Awake()
     {
+        // The prefab carried the day's tab, an image tab on the item itself.
+        if (_tabItem == null) _tabItem = gameObject.AddComponent<TabItemImage>();
         base.Awake();
-        // The prefab carried the day's tab.
-        _tabItem = gameObject.AddComponent<TabItemImage>();
     }
+
     /// <summary>
     /// リストアイテムの設定
     /// </summary>

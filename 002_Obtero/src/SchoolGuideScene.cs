@@ -48,9 +48,15 @@ public class SchoolGuideScene : SceneRoot
     {
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
+        // The scene file wired each button's tap to its handler; those no field names sat in the grid (each named after it here).
+        GameObject[] buttons = { _leaderTopButtonObj, _expelPlayerButtonObj, _changeTeamAdminButtonObj, _facilitatorPlayerButtonObj, null, null, null };
+        string[] handlers = { "OnTapLeaderTop", "OnTapExpelPlayerButton", "OnTapTeamAdminChange", "OnTapTeamStrategyFacilitator", "OnTapTeamTransfer", "OnTapLeagueChange", "OnTapTeamCreate" };
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            if (buttons[i] == null) { buttons[i] = new GameObject(handlers[i]); buttons[i].transform.parent = _grid.transform; }
+            UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i];
+        }
         base.Awake();
-        // as the scene file wired
-        UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "OnTapLeagueChange"; m.target = gameObject; m.functionName = "OnTapLeagueChange";
 
         // The expel button's starting position is saved once, because the facilitator button is
         // later moved into that slot.

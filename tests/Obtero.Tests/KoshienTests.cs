@@ -88,7 +88,7 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/TownScene/_schoolButton");
 			_game.TapWhenShown("/SchoolScene/_schoolGuideButton");
 			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
-			_game.TapWhenShown("/SchoolGuideScene/OnTapLeagueChange");
+			_game.TapWhenShown("/SchoolGuideScene/_grid/OnTapLeagueChange");
 		}
 
 		/// <summary>The general league opened to rank 1, as the member's rank is.</summary>
