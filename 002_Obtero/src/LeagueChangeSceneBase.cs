@@ -17,15 +17,6 @@ public abstract class LeagueChangeSceneBase : SceneRoot
         base.Awake();
     }
 
-    /// <summary>A button for each handler, named after it, as the scene file wired the step's taps.</summary>
-    protected void WireTaps(params string[] handlers)
-    {
-        foreach (string handler in handlers)
-        {
-            UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = handler; m.target = gameObject; m.functionName = handler;
-        }
-    }
-
     protected override CommonScene.NaviType GetNaviType()
     {
         return CommonScene.NaviType.NaviWithBack;
