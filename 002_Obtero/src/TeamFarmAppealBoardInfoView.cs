@@ -8,6 +8,8 @@ using Obtero.Logic;
 /// Detail panel for one recruiting appeal: leader, league, team, member counts, questionnaire
 /// answers and appeal text.
 /// </summary>
+// The register screen slides this panel with the SlideObject its prefab carried.
+[RequireComponent(typeof(SlideObject))]
 public class TeamFarmAppealBoardInfoView : Beltelio.Scene.BaseScript
 {
     [SerializeField]

@@ -7,6 +7,8 @@ using UnityEngine;
 /// <summary>
 /// Questionnaire plus a free-text appeal, used when a team posts or edits its recruitment appeal.
 /// </summary>
+// The register screen slides this panel with the SlideObject its prefab carried.
+[RequireComponent(typeof(SlideObject))]
 public class TeamFarmEnqueteWithAppeal : TeamFarmEnquete
 {
     public delegate void OnRegisterFarmAppeal(List<int> choices, string appeal);
