@@ -85,6 +85,22 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		[Fact]
+		public void TheLeadersTopOpensTheScoutListAndTheKickout()
+		{
+			OpenSchoolGuide();
+			_game.TapWhenShown("/SchoolGuideScene/_leaderTopButtonObj");
+			Assert.True(_game.ScreenShows("leader_top_serif_default"));
+			_game.TapWhenShown("/LeaderTopScene/OnTapScoutList");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/scout/scouted_list_info", 300));
+			Assert.True(_game.ScreenShows("/ScoutListScene/_scoutNumLabel: 3/10"));
+			_game.TapWhenShown("/CommonScene/_backButton");
+			_game.TapWhenShown("/LeaderTopScene/_expelPlayerButtonObj");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/kickout/nominee_list", 300));
+			Assert.True(_game.ScreenShows("label /CommonScene/_titleLabel: header_team_kickout"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
 		/// <summary>The team the search answers, as profile/team shows it to a member of another team: the static reply is the member's own team,
 		/// so the run shows the found team's profile with the status given (2: may transfer, 5: refused when full).</summary>
 		static Action<string> FoundTeamProfile(int status, int userNum)
