@@ -105,7 +105,7 @@ namespace Player
 			return true;
 		}
 
-		// The active labels' texts and the tappable objects (an enabled collider or button message, a button or an input), with their paths.
+		// The active labels' texts and numbers, and the tappable objects (an enabled collider or button message, a button or an input), with their paths.
 		static string Screen()
 		{
 			var sb = new StringBuilder();
@@ -113,6 +113,10 @@ namespace Player
 				if (label.gameObject.activeInHierarchy && label.enabled && !string.IsNullOrEmpty(label.text)) {
 					sb.AppendLine("label " + PathOf(label.transform) + ": " + label.text);
 				}
+			}
+			// A number drawn as digit sprites is read as the number it draws.
+			foreach (NumberImage number in UnityEngine.Object.FindObjectsOfType<NumberImage>()) {
+				if (number.gameObject.activeInHierarchy) sb.AppendLine("number " + PathOf(number.transform) + ": " + number.number);
 			}
 			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>()) {
 				if (!go.activeInHierarchy) continue;

@@ -33,13 +33,15 @@ namespace Obtero.Tests
 			OpenTownShop();
 			Choose("Buy", "Other");
 
-			// The first row (100 coins) is chosen, confirmed and bought.
+			// The first row (100 coins) is chosen, confirmed and bought: the coins drawn go from 1000 to 900.
+			Assert.True(_game.ScreenShows("number /ShopOtherScene/currentCoinNumber: 1000"));
 			_game.TapWhenShown(Rows + "0");
 			_game.TapWhenShown(Buttons + "1");
 			Assert.True(_game.ScreenShows("label /ShopCommonWindow/_balloon/_serifText/label: shop_common_purchase_confirm_serif"));
 			_game.TapWhenShown(Buttons + "1");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/purchase  {\"shop_item_id\":1,\"amount\":1,"));
 			Assert.True(_game.ScreenShows("shop_common_purchase_result_serif_other_item"));
+			Assert.True(_game.ScreenShows("number /ShopOtherScene/currentCoinNumber: 900"));
 
 			// The second row costs 100 gold and the member has 50: the shortage window, no purchase.
 			_game.TapWhenShown(Buttons + "0");
@@ -74,6 +76,7 @@ namespace Obtero.Tests
 			_game.TapWhenShown(Buttons + "1");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/sale  {\"user_item_id\":210,\"amount\":1,"));
 			Assert.True(_game.ScreenShows("shop_common_sell_result_serif"));
+			Assert.True(_game.ScreenShows("number /ShopSellAvatarItemScene/currentCoinNumber: 1050"));
 		}
 
 		[Fact]
