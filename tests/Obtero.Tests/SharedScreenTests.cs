@@ -10,14 +10,20 @@ namespace Obtero.Tests
 	/// <summary>The character's speech bar that screens speak through, in the player.</summary>
 	public sealed class SharedScreenTests : GameTest
 	{
+		/// <summary>The member logs in on the server data (edit may change its copy) and opens Town.</summary>
+		void OpenTown(Action<string> edit = null)
+		{
+			_game.Launch(member: true, edit: edit);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/CommonScene/_townTab");
+		}
+
 		/// <summary>The collection top asks the server nothing; its line comes from the speech bar, its parent scene; back in Town, the game top speaks through the same bar.</summary>
 		[Fact]
 		public void TownsScreensSpeakThroughTheCharactersSpeechBar()
 		{
-			_game.Launch(member: true);
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
-			_game.TapWhenShown("/CommonScene/_townTab");
+			OpenTown();
 			_game.TapWhenShown("/TownScene/_collectionButton");
 			Assert.True(_game.ScreenShows("label /CharacterSerifScene/_character/_text: collection_top_serif_"));
 			Assert.True(_game.ScreenShows("label /CharacterSerifScene/_character/_name: 教練"));
@@ -28,6 +34,38 @@ namespace Obtero.Tests
 			string line = GameSession.Data("member/userinfo.json")["cutie_serifs"][0]["serif"].ToString();
 			Assert.True(_game.ScreenShows("label /CharacterSerifScene/_character/_text: " + line));
 			Assert.DoesNotContain("Exception:", _game.Output.ToString());
+		}
+
+		/// <summary>The server data's copy with one text replaced in one file.</summary>
+		static Action<string> Replace(string file, string text, string with)
+		{
+			return dir => File.WriteAllText(Path.Combine(dir, file), File.ReadAllText(Path.Combine(dir, file)).Replace(text, with));
+		}
+
+		/// <summary>A member of a farm league asks for a transfer: the school guide opens the farm choice, which speaks through the farm scene's bar.</summary>
+		[Fact]
+		public void AFarmLeagueMembersTransferSpeaksThroughTheFarmScenesBar()
+		{
+			OpenTown(Replace("member/userinfo.json", "\"farm_league_id\": null", "\"farm_league_id\": 1"));
+			_game.TapWhenShown("/TownScene/_schoolButton");
+			_game.TapWhenShown("/SchoolScene/_schoolGuideButton");
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			_game.TapWhenShown("/SchoolGuideScene/_grid/OnTapTeamTransfer");
+			Assert.True(_game.ScreenShows("label /CharacterSerifScene/_character/_text: team_normal_or_farm_select_serif"));
+			Assert.DoesNotContain("Exception:", _game.Log.ToString());
+		}
+
+		/// <summary>With the revived weather switched off, the game top's schedule button opens the older schedule, which speaks the member's cutie's line.</summary>
+		[Fact]
+		public void TheOlderScheduleSpeaksTheCutiesLineWhenTheWeatherIsSwitchedOff()
+		{
+			OpenTown(Replace("android/startup.json", "\"Enable_Revive_Weather\": 1", "\"Enable_Revive_Weather\": 0"));
+			_game.TapWhenShown("/TownScene/_gameButton");
+			_game.TapWhenShown("/CommonScene/_footer/_table/1.Button");
+			Assert.True(_game.ScreenShows("label /LegacyGameScheduleScene/_normalScheduleUI/_finalsNameLabel: game_schedule_finals_name"));
+			string line = GameSession.Data("member/userinfo.json")["cutie_serifs"][0]["serif"].ToString();
+			Assert.True(_game.ScreenShows("label /CharacterSerifScene/_character/_text: " + line, 5));
+			Assert.DoesNotContain("Exception:", _game.Log.ToString());
 		}
 	}
 
