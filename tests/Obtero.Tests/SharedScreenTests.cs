@@ -132,5 +132,19 @@ namespace Obtero.Tests
 			TapWhenShown("/TalkScene/_talk");
 			Assert.True(TestEngine.StepUntil(() => completed));
 		}
+
+		/// <summary>Opened with the defaults, as the practice list opens its unlock story, the last line ends the talk by itself and it closes.</summary>
+		[Fact]
+		public void ATalkOpenedWithTheDefaultsEndsAfterItsLastLine()
+		{
+			bool completed = false;
+			TalkScene.Open(StoryData.CreateStory(new[] { "one", "two" }, 101, Const.CharacterType.Npc), () => completed = true);
+			Assert.True(Shows("/TalkScene/_talk/left/_fukidashi/serifText/label", "one"));
+			TapWhenShown("/TalkScene/_talk");
+			Assert.True(Shows("/TalkScene/_talk/left/_fukidashi/serifText/label", "two"));
+			Assert.True(TestEngine.StepUntil(() => completed));
+			// The talk closes: its scene is gone.
+			Assert.True(TestEngine.StepUntil(() => GameObject.Find("/TalkScene") == null));
+		}
 	}
 }
