@@ -13,6 +13,8 @@ public class ExtensionFloorEffect : BaseScript
     public override void Awake()
     {
         base.Awake();
+        // as the prefab file filled
+        if (_floors.Length == 0) _floors = new[] { NGUITools.AddChild<ColorObject>(gameObject) };
 
         foreach(var floor in _floors)
         {

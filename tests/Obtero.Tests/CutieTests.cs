@@ -138,6 +138,9 @@ namespace Obtero.Tests
 		{
 			DecideEasyComposition();
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/extension/convertandattach  {\"user_game_item_id\":104,\"user_extension_id\":1,", 300));
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			_game.TapWhenShown("/SubmitExtensionAnimationScene/_submitExtensionAnimation/_okButton");
+			Assert.True(_game.ScreenShows("label /EasyCompositionItemSelectScene/_itemList/itemContainerTable/EasyCompositionItemListItem00000000/_baseItemName: 木製球棒"));
 		}
 
 		[Fact]
