@@ -64,6 +64,19 @@ public class CutieCureItemSelectDialogWindow : WindowSceneRoot
 
 	private bool _isPopUp = true;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The prefab file held the cure item slots and wired the close, use and shop taps.
+		if (_cureItems.Length == 0)
+		{
+			_cureItems = new CutieItemListItem[3];
+			for (int i = 0; i < 3; i++) { _cureItems[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("CutieItemListItem")).GetComponent<CutieItemListItem>(); _cureItems[i].gameObject.name = "_cureItem" + i; }
+		}
+		WireTaps("OnTapClose", "OnTapShop");
+		UIButtonMessage use = _useButton.gameObject.AddComponent<UIButtonMessage>(); use.target = gameObject; use.functionName = "OnTapUse";
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);

@@ -118,6 +118,8 @@ public class CutieTopScene : SceneRoot
         for (int i = 0; i < buttons.Length; i++) { UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i]; }
         if (_positionColorObjectList.Count == 0) _positionColorObjectList = new List<ColorObject> { NGUITools.AddChild<ColorObject>(_positionButtonRoot), NGUITools.AddChild<ColorObject>(_positionButtonRoot) };
         if (_presentButton.GetComponent<Animation>() == null) _presentButton.gameObject.AddComponent<Animation>();
+        // as the scene file wired (a tap on the cutie)
+        WireTaps("OnTapCutie");
     }
 
     public override void Init()
@@ -903,7 +905,7 @@ public class CutieTopScene : SceneRoot
                     {
                         ExecuteCancelGrowthCutie();
                     }, SeId.OK, true)
-                    , null, note: Localization.instance.Get("cutie_growth_cancel_confirm_note")
+                    , null, isDelayButtonEvent: true, note: Localization.instance.Get("cutie_growth_cancel_confirm_note")
                     , colorType: SpriteNameUtil.ColorType.Pink);
             }
             else if (progressData.GetCurrentCondition() != CutieConditionType.Fine)

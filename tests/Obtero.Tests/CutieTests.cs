@@ -118,6 +118,40 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /CutieSpecialityLevelDownScene/_before/_specialityName: 料理 Lv1"));
 		}
 
+		[Fact]
+		public void MemberCancelsTheGrowingItem()
+		{
+			// The item given grows for a long time.
+			OpenCutieTop(dir =>
+			{
+				string file = Path.Combine(dir, "member", "cutie", "growth_item", "consume.json");
+				File.WriteAllText(file, File.ReadAllText(file).Replace("2017-01-01 00:01:00", "2099-01-01 00:00:00"));
+			});
+			GiveGrowthItem();
+
+			_game.TapWhenShown("/CutieTopScene/_presentButton");
+			ConfirmSends("cutie_growth_cancel_confirm_title", "POST /api/cutie/growth_item/cancel");
+			CloseResult("titleLabel: cutie_growth_cancel_complete_title");
+		}
+
+		[Fact]
+		public void ABadConditionRefusesTheCancelUntilCured()
+		{
+			// The member's item is growing and her cutie has caught a cold (condition 1, which the cure item 1 treats).
+			OpenCutieTop(EditUserInfo(info => info["user_cutie_growth_item_progress"] = Newtonsoft.Json.Linq.JObject.Parse(
+				"{ \"id\": 1, \"user_id\": 1, \"cutie_growth_item_id\": 1, \"cutie_condition_type\": 1, \"cutie_condition_start_at\": \"2017-01-01 00:00:30\", \"start_at\": \"2017-01-01 00:00:00\", \"end_at\": \"2099-01-01 00:00:00\" }")));
+
+			_game.TapWhenShown("/CutieTopScene/_presentButton");
+			CloseResult("titleLabel: cutie_growth_cancel_bad_condition_title");
+			Assert.DoesNotContain("growth_item/cancel", _game.ServerLog.ToString());
+
+			_game.TapWhenShown("/CutieTopScene/OnTapCutie");
+			_game.TapWhenShown("/CutieCureItemSelectDialogWindow/_cureItem0");
+			_game.TapWhenShown("/CutieCureItemSelectDialogWindow/_useButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cutie/cure_item/consume  {\"cutie_cure_item_id\":1,", 300));
+			_game.TapWhenShown("/CutieTopScene/_completeButton");
+		}
+
 		/// <summary>Town, the training room's easy composition, the list of the filter's bats with the extensions that fit them, the first row's dialog and its decide.</summary>
 		void DecideEasyComposition(Action<string> edit = null)
 		{
