@@ -125,6 +125,8 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     CutieCureItemConsumeResponse response = metadata.backendResult.responseObject.GetContent<CutieCureItemConsumeResponse>();
+                    // The used item is kept, as the cure dialog's count reads it back.
+                    MyUserData.Instance.AddOrUpdateUserCutieCureItem(response.userCutieCureItem);
                     MyUserData.Instance.UpdateUserCutieGrowthItemProgress(response.userCutieGrowthItemProgress);
                     onSuccess();
                 }
