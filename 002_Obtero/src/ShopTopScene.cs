@@ -56,8 +56,10 @@ public class ShopTopScene : SceneRoot
 		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
 		base.Awake();
-		// The scene file wired each menu's buttons to these handlers (a button per handler, named after it).
+		// The scene file wired each menu's buttons to these handlers (a button per handler, named after it); the event root,
+		// which takes the top menu's place while the event shop sells, holds the top menu's buttons and the event's.
 		object[] taps = { _topMenuRoot, "BuyItem", _topMenuRoot, "BuyGold", _topMenuRoot, "SellItem", _topMenuRoot, "ExchangeGold", _eventRoot, "Event",
+			_eventRoot, "BuyItem", _eventRoot, "BuyGold", _eventRoot, "SellItem", _eventRoot, "ExchangeGold",
 			_chooseBuyItemMenu, "AvatarItem", _chooseBuyItemMenu, "Other", _chooseSellItemMenu, "GameItem", _chooseSellItemMenu, "AvatarItem",
 			_chooseSellItemMenu, "Other", _chooseSellItemMenu, "ExtensionAndSkillBook" };
 		for (int i = 0; i < taps.Length; i += 2)

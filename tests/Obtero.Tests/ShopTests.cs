@@ -23,7 +23,7 @@ namespace Obtero.Tests
 		/// <summary>The shop top's Buy or Sell menu, then its entry.</summary>
 		void Choose(string menu, string entry)
 		{
-			_game.TapWhenShown("/ShopTopScene/_topMenuRoot/_" + menu + "Item");
+			_game.TapWhenShown("/ShopTopScene/_eventRoot/_" + menu + "Item");
 			_game.TapWhenShown("/ShopTopScene/_choose" + menu + "ItemMenu/_" + entry);
 		}
 
@@ -83,7 +83,7 @@ namespace Obtero.Tests
 		public void MemberExchangesGoldAndTooLittleGoldLeadsToAGoldPurchaseThatBillingLeavesUnpaid()
 		{
 			OpenTownShop();
-			_game.TapWhenShown("/ShopTopScene/_topMenuRoot/_ExchangeGold");
+			_game.TapWhenShown("/ShopTopScene/_eventRoot/_ExchangeGold");
 
 			// 10 gold for 1000 coins: confirmed, exchanged, the result.
 			_game.TapWhenShown(Exchanges + "0/_exchangeButton");
