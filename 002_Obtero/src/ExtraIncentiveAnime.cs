@@ -72,6 +72,13 @@ public class ExtraIncentiveAnime : Beltelio.Scene.BaseScript
 	private bool _isImpactSkip;
 	private bool _enableSkip;
 
+	public override void Awake()
+	{
+		// as the scene file wired
+		UIButtonMessage m = _skipButtonObj.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapSkip";
+		base.Awake();
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -1,9 +1,10 @@
 using System;
+using System.IO;
 using Xunit;
 
 namespace Obtero.Tests
 {
-	/// <summary>Events: the event shop sells the event's items.</summary>
+	/// <summary>Events: the event shop sells the event's items; an extra incentive from the login shows its gifts and ends.</summary>
 	public sealed class EventShopTests : GameTest
 	{
 		[Fact]
@@ -27,6 +28,35 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/purchase  {\"shop_item_id\":2702,\"amount\":1,"));
 			Assert.True(_game.ScreenShows("shop_common_purchase_result_serif_other_item"));
 			Assert.True(_game.ScreenShows("number /ShopEventScene/currentCoinNumber: " + GameSession.Data("member/shop/purchase.json")["after_coin"]));
+		}
+
+		[Fact]
+		public void TheLoginsExtraIncentiveShowsItsGiftsAndItsCompleteGoesOnToMyPage()
+		{
+			_game.Launch(member: true, edit: server =>
+			{
+				string login = Path.Combine(server, "login.json");
+				File.WriteAllText(login, File.ReadAllText(login).Replace("\"incentive_ids\": []", "\"incentive_ids\": [7]"));
+			});
+			_game.TapWhenShown("/TopScene/_tapToStart");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/login/incentive_info incentive_id=7&", 600));
+
+			// The standing story's line waits for the skip tap, then each gift slides in; the last one brings the complete button.
+			const string Skip = "/ExtraIncentiveScene/_extraAnime/_skipButtonObj";
+			const string Amount = "number /ExtraIncentiveScene/_extraAnime/_displayedItem/_itemIcon/_amountNumber: ";
+			var reply = GameSession.Data("member/login/incentive_info.json");
+			Assert.True(_game.ScreenShows("label /ExtraIncentiveScene/_extraAnime/_characterTalker/_text: " + reply["standing_story"]["story_serifs"][0]["serif"]));
+			_game.TapWhenShown(Skip);
+			Assert.True(_game.ScreenShows(Amount + reply["user_gifts"][0]["amount"]));
+			_game.TapWhenShown(Skip);
+			Assert.True(_game.ScreenShows(Amount + reply["user_gifts"][1]["amount"]));
+			_game.TapWhenShown("/ExtraIncentiveScene/_completeButton");
+
+			// The incentive is received: the start goes on to My Page once, with its login bonus.
+			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite", 120);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/mypage"));
+			Assert.True(_game.ScreenShows("tap /TodayNewsDialogWindow/_closeButton"));
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(_game.ServerLog.ToString(), "login/incentive_info"));
 		}
 	}
 }
