@@ -206,6 +206,13 @@ public class CharacterSerifScene : SceneRoot
 
 	#region setup
 
+	public override void Awake()
+	{
+		// The scene file kept this scene loaded across scene changes: the screens that speak through it look it up once and reuse it.
+		cacheType = CacheType.Always;
+		base.Awake();
+	}
+
 	public void Setup(Param param, BarWithTitle.Param barParam = null)
 	{
 		if (param == null)

@@ -110,6 +110,9 @@ public class ExtensionAnimation : BaseScript
 		_defaultThumbnailPosition = _thumbnailContainer.transform.localPosition;
 		_defaultAvatarPosition = _avatarContainer.transform.localPosition;
 		_tweenerList = new List<Tweener>();
+		// The prefab's thumbnail container carried an Animation, and the prefab wired the OK and submit buttons and the skip collider.
+		_thumbnailAnimationContainer.AddComponent<Animation>();
+		WireTaps(new GameObject[] { _okButton.gameObject, _submitButton.gameObject, _skipCollider }, new string[] { "OnOkClick", "OnSubmitClick", "SkipAnimation" });
 	}
 
     public override void Format()
@@ -308,7 +311,7 @@ public class ExtensionAnimation : BaseScript
 	}
 
 	/// <summary>
-	/// Not called in this file; the null checks make a click without a callback do nothing.
+	/// The null checks make a click without a callback do nothing.
 	/// </summary>
 	private void OnOkClick()
 	{

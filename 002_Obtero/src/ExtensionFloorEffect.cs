@@ -13,6 +13,8 @@ public class ExtensionFloorEffect : BaseScript
     public override void Awake()
     {
         base.Awake();
+        // The prefab filled the floor rings.
+        _floors = new ColorObject[] { NGUITools.AddChild<ColorObject>(gameObject), NGUITools.AddChild<ColorObject>(gameObject), NGUITools.AddChild<ColorObject>(gameObject) };
 
         foreach(var floor in _floors)
         {

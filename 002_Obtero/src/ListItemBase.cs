@@ -69,14 +69,6 @@ public abstract class ListItemBase : SlideObject
         base.Awake();
     }
 
-    /// <summary>Sends each root's tap to the handler at its index, as the prefab wired its buttons.</summary>
-    protected void WireTaps(GameObject[] roots, string[] handlers)
-    {
-        for (int i = 0; i < roots.Length; i++) {
-            UIButtonMessage m = roots[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i];
-        }
-    }
-
     public override void Init()
     {
         base.Init();

@@ -45,6 +45,14 @@ public class TrainingRoomChangeExtensionController : Beltelio.Scene.BaseScript {
 	// チュートリアルの状態
 	private bool _isInTutorial;
 
+	public override void Awake ()
+	{
+		base.Awake ();
+		// The scene file wired the item frame (empty or holding the item) and the decide button.
+		WireTaps (new GameObject[] { _noSelectItem, _itemIcon.gameObject, _decideButton.gameObject },
+			new string[] { "OnTapItemSelectButton", "OnTapItemSelectButton", "OnTapDecideButton" });
+	}
+
 	/// <summary>
 	/// オブジェクトの初期化処理
 	/// </summary>

@@ -32,6 +32,9 @@ public class TrainingRoomExtensionSelectScene : SceneRoot {
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // The scene file filled the list's item prefab and wired the decide and back buttons.
+        _extensionList.SetListItemPrefab(Resources.Load<TrainingRoomExtensionListItem>("TrainingRoomExtensionListItem"));
+        WireTaps(new GameObject[] { _decideExtensionButton.gameObject, _backButton.gameObject }, new string[] { "OnTapDecideExtensionButton", "OnTapBackButton" });
         base.Awake();
     }
 

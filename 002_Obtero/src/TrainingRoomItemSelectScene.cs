@@ -130,6 +130,8 @@ public class TrainingRoomItemSelectScene : SceneRoot {
 	public override void Awake() {
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// The scene file filled the list's item prefab.
+		_itemList.SetListItemPrefab(Resources.Load<TrainingRoomItemListItem>("TrainingRoomItemListItem"));
 		base.Awake();
 
 		_gameItemAmount.Setup(ProductType.GameItem);

@@ -56,6 +56,14 @@ public class TrainingRoomSubmitExtensionController : BaseScript
 	private UserGameItemLargeData _gameItem;
 	private UserExtensionLargeData _extension;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file wired the item frame (empty or holding the item), the extension frame and the decide button.
+		WireTaps (new GameObject[] { _selectItemRoot, _itemIcon.gameObject, _extensionSelectButton.gameObject, _decideButton.gameObject },
+			new string[] { "OnTapItemSelectButton", "OnTapItemSelectButton", "OnTapExtensionSelectButton", "OnTapDecideButton" });
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -78,6 +78,10 @@ public class TrainingRoomTopScene : SceneRoot
         GameObject easyComposition = new GameObject("_easyCompositionButton");
         easyComposition.transform.parent = transform;
         UIButtonMessage m = easyComposition.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapEasyCompositionButton";
+        // The scene file kept this scene loaded across scene changes, so it reopens on the menu requireState names.
+        cacheType = CacheType.Always;
+        // The scene file wired the convert and attach buttons (a Button's onClicked is cleared when the scene is formatted).
+        WireTaps(new GameObject[] { _changeExtensionButton.gameObject, _submitExtensionButton.gameObject }, new string[] { "OnTapChangeExtentionButton", "OnTapSubmitExtentionButton" });
     }
 
     /// <inheritdoc />

@@ -18,11 +18,18 @@ public class UISprite : UIWidget
 
 	public FillDirection fillDirection = FillDirection.Radial360;
 
-	// Missing art: a sprite whose prefab named an atlas that isn't here has a blank one.
+	// Missing art: a sprite whose prefab named an atlas that isn't here has a blank one, holding one blank frame.
 	public UIAtlas atlas
 	{
-		get { return mAtlas != null ? mAtlas : Resources.Load<UIAtlas>("UIAtlas"); }
+		get { return mAtlas != null ? mAtlas : BlankAtlas(); }
 		set { if (mAtlas != value) { mAtlas = value; mChanged = true; } }
+	}
+
+	static UIAtlas BlankAtlas()
+	{
+		UIAtlas blank = Resources.Load<UIAtlas>("UIAtlas");
+		if (blank.spriteList.Count == 0) blank.spriteList.Add(new UISpriteData { name = "" });
+		return blank;
 	}
 
 	public string spriteName

@@ -15,6 +15,14 @@ namespace Beltelio.Scene
         {
         }
 
+        /// <summary>Sends each root's tap to the handler at its index, as the prefab wired its buttons.</summary>
+        protected void WireTaps(GameObject[] roots, string[] handlers)
+        {
+            for (int i = 0; i < roots.Length; i++) {
+                UIButtonMessage m = roots[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i];
+            }
+        }
+
         /// <summary>
         /// ObjectをEnable(表示状態にする）する度に仕様するStart関数
         /// </summary>
