@@ -16,6 +16,8 @@ using Util = Obtero.Util;
 /// Root scene for practice mode. Loads the stage prefab, starts or resumes the server session, and
 /// routes item-card use, including card effects owned by team mates.
 /// </summary>
+// The collection item pager measures drags against the UIRoot the scene file put above it.
+[RequireComponent(typeof(UIRoot))]
 public class PracticeScene : SceneRoot {
     public PracticeController practiceController;
     [SerializeField]
