@@ -13,8 +13,8 @@ public class ExtensionFloorEffect : BaseScript
     public override void Awake()
     {
         base.Awake();
-        // The prefab filled the floor rings.
-        _floors = new ColorObject[] { NGUITools.AddChild<ColorObject>(gameObject), NGUITools.AddChild<ColorObject>(gameObject), NGUITools.AddChild<ColorObject>(gameObject) };
+        // as the prefab file filled
+        if (_floors.Length == 0) _floors = new[] { NGUITools.AddChild<ColorObject>(gameObject) };
 
         foreach(var floor in _floors)
         {
