@@ -44,6 +44,13 @@ public class HistoryLeagueSelectDialogWindow : WindowSceneRoot
     private OnCloseHistoryParamSelectDelegate _onClose;
 	private int _selectLeague = -1;
 
+	public override void Awake ()
+	{
+		base.Awake ();
+		// as the scene file wired
+		WireTaps ("OnClickType1", "OnClickType2", "OnClickLeague1", "OnClickLeague2", "OnClickLeague3", "OnTapExecuteButton", "OnTapCloseButton");
+	}
+
 	public override void InitWithParam (object sceneParam)
     {
         base.InitWithParam(sceneParam);

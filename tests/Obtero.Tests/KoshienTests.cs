@@ -27,6 +27,33 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		[Fact]
+		public void MemberOpensTheKoshienHistoryItsPaperAndTheInterleagueChampions()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_gameButton");
+			_game.TapWhenShown("/CommonScene/_footer/_table/1.Button");
+			_game.TapWhenShown("/WeeklyWeatherReportScene/OnScheduleButtonClick");
+			_game.TapWhenShown("/GameScheduleScene/OnTapHistory");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/koshien/list page=1&league_id=1"));
+			string row = "/KoshienHistoryScene/_listContainer/itemContainerTable/KoshienHistoryListItem00000000";
+			Assert.True(_game.ScreenShows("label " + row + "/_teamName: 若葉"));
+			_game.Send("tap " + row + "/_pageContent");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /static/unity/images/koshien_paper_1"));
+			// The paper shows only its image: back once it has come in.
+			_game.Send("frames 60");
+			_game.Send("back");
+			_game.TapWhenShown("/KoshienHistoryScene/OnTapChangeLeague");
+			_game.TapWhenShown("/HistoryLeagueSelectDialogWindow/OnClickType2");
+			_game.TapWhenShown("/HistoryLeagueSelectDialogWindow/OnTapExecuteButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/interleague/champion_list page=1&league_id=1"));
+			Assert.True(_game.ScreenShows("label " + row + "/_teamName: 新人A區"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
 		/// <summary>Copies a season's files (stubs/GameServer/seasons/name) over the server's data, as the README's run does.</summary>
 		static void Season(string name, string data)
 		{
