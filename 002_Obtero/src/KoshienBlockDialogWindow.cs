@@ -29,17 +29,23 @@ public class KoshienBlockDialogWindow : WindowSceneRoot
 	{
 		base.Awake ();
 		// The scene file held a button for each section (0 is the final tournament) wired to its OnClickSection, and the close button.
-		_sectionButtons = new List<Button> ();
-		for (int i = 0; i <= 8; i++) {
-			_sectionButtons.Add (NGUITools.AddChild<Button> (gameObject));
-			_sectionButtons [i].name = "OnClickSection" + i;
-		}
-		foreach (Button button in _sectionButtons) {
-			UIButtonMessage m = button.gameObject.AddComponent<UIButtonMessage> (); m.target = gameObject; m.functionName = button.name;
-		}
+		_sectionButtons = SectionButtons (gameObject);
 		Button close = NGUITools.AddChild<Button> (gameObject);
 		close.name = "_closeButton";
 		close.onClicked = OnTapCloseButton;
+	}
+
+	/// <summary>A button for each section (0 is the final tournament), each wired to the root's OnClickSection of its number.</summary>
+	public static List<Button> SectionButtons (GameObject root)
+	{
+		List<Button> buttons = new List<Button> ();
+		for (int i = 0; i <= 8; i++) {
+			Button button = NGUITools.AddChild<Button> (root);
+			button.name = "OnClickSection" + i;
+			UIButtonMessage m = button.gameObject.AddComponent<UIButtonMessage> (); m.target = root; m.functionName = button.name;
+			buttons.Add (button);
+		}
+		return buttons;
 	}
 
 	public override void InitWithParam (object sceneParam)

@@ -32,6 +32,13 @@ public class KoshienLeagueSelectDialogWindow : WindowSceneRoot
 	OnCloseLeagueSelectDelegate _onClose;
 	int _selectLeague = -1;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file wired
+		WireTaps("OnClickLeague1", "OnClickLeague2", "OnClickLeague3", "OnTapCloseButton");
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);

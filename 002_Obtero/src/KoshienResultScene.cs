@@ -37,6 +37,23 @@ public class KoshienResultScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file held four best-four and eight best-eight team buttons, and wired the paper, history and block list buttons.
+        _best4Button = new List<TeamButton>();
+        _best8Button = new List<TeamButton>();
+        for (int i = 0; i < 8; i++) {
+            if (i < 4) {
+                _best4Button.Add(AddTeamButton("_best4Button" + i));
+            }
+            _best8Button.Add(AddTeamButton("_best8Button" + i));
+        }
+        _paperButton.onClicked = OnTapResultPaperButton;
+        WireTaps("OnTapHistoryButton", "OnTapBlockListButton");
+    }
+
+    TeamButton AddTeamButton(string name) {
+        GameObject button = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("TeamButton"));
+        button.name = name;
+        return button.GetComponent<TeamButton>();
     }
 
     protected override CommonScene.NaviType GetNaviType() {

@@ -8,14 +8,20 @@ namespace Obtero.Tests
 	/// <summary>Koshien, interleague and league change (job 5).</summary>
 	public sealed class KoshienTests : GameTest
 	{
-		[Fact]
-		public void MemberOpensTheKoshienBracketAndAnotherBlock()
+		/// <summary>The member logs in and opens the game top in Town.</summary>
+		void OpenGameTop()
 		{
-			_game.Launch(member: true);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_gameButton");
+		}
+
+		[Fact]
+		public void MemberOpensTheKoshienBracketAndAnotherBlock()
+		{
+			_game.Launch(member: true);
+			OpenGameTop();
 			_game.TapWhenShown("/GameTopScene/OnFinalTournamentButtonClick");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/koshien/tournament season_id=1&league_id=1&"));
 			// Each block's top team heads the final tournament.
@@ -31,10 +37,7 @@ namespace Obtero.Tests
 		public void MemberOpensTheKoshienHistoryItsPaperAndTheInterleagueChampions()
 		{
 			_game.Launch(member: true);
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
-			_game.TapWhenShown("/CommonScene/_townTab");
-			_game.TapWhenShown("/TownScene/_gameButton");
+			OpenGameTop();
 			_game.TapWhenShown("/CommonScene/_footer/_table/1.Button");
 			_game.TapWhenShown("/WeeklyWeatherReportScene/OnScheduleButtonClick");
 			_game.TapWhenShown("/GameScheduleScene/OnTapHistory");
@@ -66,13 +69,50 @@ namespace Obtero.Tests
 			}
 		}
 
+		/// <summary>In the Koshien season, after its final, the member opens the final's result from the game top.</summary>
+		void OpenKoshienResult()
+		{
+			OpenGameTop();
+			_game.TapWhenShown("/GameTopScene/_gameListItem/_showResultLargeButtonRoot");
+			Assert.True(_game.ScreenShows("label /KoshienResultScene/_victoryButton/_teamNameLabel:  青空 "));
+		}
+
+		[Fact]
+		public void MemberOpensTheKoshienResultAndBrowsesItsBlocksAndLeagues()
+		{
+			_game.Launch(member: true, edit: data => Season("koshien", data));
+			OpenKoshienResult();
+			Assert.True(_game.ScreenShows("label /KoshienResultScene/_best8Button4/_teamNameLabel:  白浪 "));
+			_game.TapWhenShown("/KoshienResultScene/OnTapBlockListButton");
+			Assert.True(_game.ScreenShows("label /KoshienBlockListScene/_tournamentController/_primaryTournamentView/UIGrid/L01_04/_teamName: 白"));
+			_game.TapWhenShown("/KoshienBlockListScene/OnClickSection2");
+			Assert.True(_game.ScreenShows("_tournament64Prefab(Clone)/UIGrid/L01_00/_teamName: 若"));
+			_game.TapWhenShown("/KoshienBlockListScene/OnTapChangeLeague");
+			_game.TapWhenShown("/KoshienLeagueSelectDialogWindow/OnClickLeague2");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/koshien/tournament season_id=1&league_id=2&"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void KoshienBlockListWithoutGamesIsRefused()
+		{
+			_game.Launch(member: true, edit: data => {
+				Season("koshien", data);
+				string file = Path.Combine(data, "koshien", "tournament.json");
+				var tournament = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file));
+				tournament["koshien_games"] = new Newtonsoft.Json.Linq.JArray();
+				File.WriteAllText(file, tournament.ToString());
+			});
+			OpenKoshienResult();
+			_game.TapWhenShown("/KoshienResultScene/OnTapBlockListButton");
+			Assert.True(_game.ScreenShows("label /SystemMessageManager(Clone)/dialog/titleLabel: koshien_block_no_data_title"));
+			Assert.False(_game.ScreenShows("/_primaryTournamentView/UIGrid/L01_04/_teamName", 2));
+		}
+
 		/// <summary>The member opens the interleague top from the game top in Town.</summary>
 		void OpenInterleague()
 		{
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
-			_game.TapWhenShown("/CommonScene/_townTab");
-			_game.TapWhenShown("/TownScene/_gameButton");
+			OpenGameTop();
 			_game.TapWhenShown("/GameTopScene/OnInterleagueButtonClick");
 		}
 
