@@ -147,6 +147,8 @@ public class GameTopScene : TransitionSceneRoot
         {
             UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = handler; m.target = gameObject; m.functionName = handler;
         }
+        // The scene file gave the Koshien opening its animation prefab.
+        _koshienOpeningAnimation.SetAnimationPrefab(Resources.Load<KoshienOpeningAnimation>("KoshienOpeningAnimation"));
     }
 
     public override CommonScene.HeaderType GetHeaderType()

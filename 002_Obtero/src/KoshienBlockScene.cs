@@ -48,6 +48,8 @@ public class KoshienBlockScene : TransitionSceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file gave the opening its animation prefab.
+		_openingAnimation.SetAnimationPrefab(Resources.Load<KoshienOpeningAnimation>("KoshienOpeningAnimation"));
 	}
 
 	protected override CommonScene.NaviType GetNaviType ()

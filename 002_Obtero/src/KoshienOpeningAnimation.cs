@@ -32,6 +32,14 @@ public class KoshienOpeningAnimation : BaseGameAnimation
 
     bool _isTapped = false;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab wired its tap screen to OnClickScreen and gave the mob avatars their animation.
+        UIButtonMessage m = _tapScreenCollider.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnClickScreen";
+        _mobAvatars.AddComponent<Animation>();
+    }
+
     public delegate void OnCompleteLoadLogo();
     /// <summary>
     /// The logo sprite must finish loading before the weather background starts, and onComplete

@@ -18,12 +18,23 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
-		public void MemberOpensTheKoshienBracketAndAnotherBlock()
+		public void OnKoshienDayMemberOpensTheBracketFromMyPageAndAnotherBlock()
 		{
-			_game.Launch(member: true);
-			OpenGameTop();
-			_game.TapWhenShown("/GameTopScene/OnFinalTournamentButtonClick");
+			// The season's Koshien opens today (its in-game start is five hours after koshien_started_at, in the game's UTC+8 time).
+			string today = DateTime.UtcNow.AddHours(8).Date.AddHours(-5).ToString("yyyy-MM-dd HH:mm:ss");
+			_game.Launch(member: true, edit: data => {
+				string file = Path.Combine(data, "member", "mypage.json");
+				var mypage = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file));
+				mypage["current_season"]["koshien_started_at"] = today;
+				File.WriteAllText(file, mypage.ToString());
+			});
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/MyPageMainScene/_sweepingGirlButton");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/koshien/tournament season_id=1&league_id=1&"));
+			// The opening plays once, then waits for a tap on the screen.
+			_game.Send("frames 150");
+			_game.TapWhenShown("/KoshienBlockScene/_openingAnimation/KoshienOpeningAnimation(Clone)/_tapScreenCollider");
 			// Each block's top team heads the final tournament.
 			Assert.True(_game.ScreenShows("label /KoshienBlockScene/_tournamentController/_primaryTournamentView/UIGrid/L01_04/_teamName: 白"));
 			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
