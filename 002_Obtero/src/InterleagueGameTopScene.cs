@@ -62,6 +62,8 @@ public class InterleagueGameTopScene : TransitionSceneRoot
 		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
 		base.Awake();
+		// as the scene file wired
+		WireTaps("OnRankingButtonClick");
 	}
 
 	public override CommonScene.HeaderType GetHeaderType()

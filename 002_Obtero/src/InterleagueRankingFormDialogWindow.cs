@@ -9,6 +9,13 @@ public class InterleagueRankingFormDialogWindow : TeamRankingFormDialogWindow
     [SerializeField]
     private Button[] _buttons = null;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired
+        WireTaps("OnSelectRankingTypeTeam", "OnSelectRankingTypeInterleagueBlock", "OnSelectRankingTypeInterleagueTeam");
+    }
+
     public override void StartScene()
     {
         base.StartScene();

@@ -147,6 +147,22 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void MemberOpensTheInterleagueBlockAndTeamRankings()
+		{
+			_game.Launch(member: true, edit: data => Season("interleague", data));
+			OpenInterleague();
+			_game.TapWhenShown("/InterleagueGameTopScene/OnRankingButtonClick");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/interleague/block_ranking page=1&rows=30&block_id=1&league_id=1&"));
+			string rows = "/TeamRankingScene/_listContainer/itemContainerTable/RankingListItem0000000";
+			Assert.True(_game.ScreenShows("label " + rows + "1/_teamName: 一般A區"));
+			_game.TapWhenShown("/CommonScene/_footer/_table/1.Button");
+			_game.TapWhenShown("/InterleagueRankingFormDialogWindow/OnSelectRankingTypeInterleagueTeam");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/interleague/team_ranking page=1&rows=30&league_id=1&"));
+			Assert.True(_game.ScreenShows("label " + rows + "1/_teamName: 紅葉"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
 		public void InterleagueWithoutAShowcaseGameIsRefusedBackToMyPage()
 		{
 			_game.Launch(member: true);
