@@ -47,14 +47,14 @@ namespace Obtero.Tests
 		[Fact]
 		public void MemberOpensTheKoshienHistoryItsPaperAndTheInterleagueChampions()
 		{
-			_game.Launch(member: true);
+			_game.Launch(member: true, edit: data => Season("koshien", data));
 			OpenGameTop();
 			_game.TapWhenShown("/CommonScene/_footer/_table/1.Button");
 			_game.TapWhenShown("/WeeklyWeatherReportScene/OnScheduleButtonClick");
 			_game.TapWhenShown("/GameScheduleScene/OnTapHistory");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/koshien/list page=1&league_id=1"));
 			string row = "/KoshienHistoryScene/_listContainer/itemContainerTable/KoshienHistoryListItem00000000";
-			Assert.True(_game.ScreenShows("label " + row + "/_teamName: 若葉"));
+			Assert.True(_game.ScreenShows("label " + row + "/_teamName: 青空"));
 			_game.Send("tap " + row + "/_pageContent");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /static/unity/images/koshien_paper_1"));
 			// The paper shows only its image: back once it has come in.
