@@ -8,22 +8,63 @@ namespace Obtero.Tests
 	/// <summary>Koshien, interleague and league change (job 5).</summary>
 	public sealed class KoshienTests : GameTest
 	{
-		[Fact]
-		public void MemberOpensTheKoshienBracketAndAnotherBlock()
+		/// <summary>The member logs in and opens the game top in Town.</summary>
+		void OpenGameTop()
 		{
-			_game.Launch(member: true);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_gameButton");
-			_game.TapWhenShown("/GameTopScene/OnFinalTournamentButtonClick");
+		}
+
+		[Fact]
+		public void OnKoshienDayMemberOpensTheBracketFromMyPageAndAnotherBlock()
+		{
+			// The season's Koshien opens today (its in-game start is five hours after koshien_started_at, in the game's UTC+8 time).
+			string today = DateTime.UtcNow.AddHours(8).Date.AddHours(-5).ToString("yyyy-MM-dd HH:mm:ss");
+			_game.Launch(member: true, edit: data => {
+				string file = Path.Combine(data, "member", "mypage.json");
+				var mypage = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file));
+				mypage["current_season"]["koshien_started_at"] = today;
+				File.WriteAllText(file, mypage.ToString());
+			});
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/MyPageMainScene/_sweepingGirlButton");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/koshien/tournament season_id=1&league_id=1&"));
+			// The opening plays once, then waits for a tap on the screen.
+			_game.Send("frames 150");
+			_game.TapWhenShown("/KoshienBlockScene/_openingAnimation/KoshienOpeningAnimation(Clone)/_tapScreenCollider");
 			// Each block's top team heads the final tournament.
 			Assert.True(_game.ScreenShows("label /KoshienBlockScene/_tournamentController/_primaryTournamentView/UIGrid/L01_04/_teamName: 白"));
 			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
 			_game.TapWhenShown("/KoshienBlockDialogWindow/OnClickSection2");
 			Assert.True(_game.ScreenShows("label /KoshienBlockScene/_nameView/_blockName: B"));
 			Assert.True(_game.ScreenShows("_tournament64Prefab(Clone)/UIGrid/L01_00/_teamName: 若"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void MemberOpensTheKoshienHistoryItsPaperAndTheInterleagueChampions()
+		{
+			_game.Launch(member: true, edit: data => Season("koshien", data));
+			OpenGameTop();
+			_game.TapWhenShown("/CommonScene/_footer/_table/1.Button");
+			_game.TapWhenShown("/WeeklyWeatherReportScene/OnScheduleButtonClick");
+			_game.TapWhenShown("/GameScheduleScene/OnTapHistory");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/koshien/list page=1&league_id=1"));
+			string row = "/KoshienHistoryScene/_listContainer/itemContainerTable/KoshienHistoryListItem00000000";
+			Assert.True(_game.ScreenShows("label " + row + "/_teamName: 青空"));
+			_game.Send("tap " + row + "/_pageContent");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /static/unity/images/koshien_paper_1"));
+			// The paper shows only its image: back once it has come in.
+			_game.Send("frames 60");
+			_game.Send("back");
+			_game.TapWhenShown("/KoshienHistoryScene/OnTapChangeLeague");
+			_game.TapWhenShown("/HistoryLeagueSelectDialogWindow/OnClickType2");
+			_game.TapWhenShown("/HistoryLeagueSelectDialogWindow/OnTapExecuteButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/interleague/champion_list page=1&league_id=1"));
+			Assert.True(_game.ScreenShows("label " + row + "/_teamName: 新人A區"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
@@ -39,13 +80,50 @@ namespace Obtero.Tests
 			}
 		}
 
+		/// <summary>In the Koshien season, after its final, the member opens the final's result from the game top.</summary>
+		void OpenKoshienResult()
+		{
+			OpenGameTop();
+			_game.TapWhenShown("/GameTopScene/_gameListItem/_showResultLargeButtonRoot");
+			Assert.True(_game.ScreenShows("label /KoshienResultScene/_victoryButton/_teamNameLabel:  青空 "));
+		}
+
+		[Fact]
+		public void MemberOpensTheKoshienResultAndBrowsesItsBlocksAndLeagues()
+		{
+			_game.Launch(member: true, edit: data => Season("koshien", data));
+			OpenKoshienResult();
+			Assert.True(_game.ScreenShows("label /KoshienResultScene/_best8Button4/_teamNameLabel:  白浪 "));
+			_game.TapWhenShown("/KoshienResultScene/OnTapBlockListButton");
+			Assert.True(_game.ScreenShows("label /KoshienBlockListScene/_tournamentController/_primaryTournamentView/UIGrid/L01_04/_teamName: 白"));
+			_game.TapWhenShown("/KoshienBlockListScene/OnClickSection2");
+			Assert.True(_game.ScreenShows("_tournament64Prefab(Clone)/UIGrid/L01_00/_teamName: 若"));
+			_game.TapWhenShown("/KoshienBlockListScene/OnTapChangeLeague");
+			_game.TapWhenShown("/KoshienLeagueSelectDialogWindow/OnClickLeague2");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/koshien/tournament season_id=1&league_id=2&"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void KoshienBlockListWithoutGamesIsRefused()
+		{
+			_game.Launch(member: true, edit: data => {
+				Season("koshien", data);
+				string file = Path.Combine(data, "koshien", "tournament.json");
+				var tournament = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file));
+				tournament["koshien_games"] = new Newtonsoft.Json.Linq.JArray();
+				File.WriteAllText(file, tournament.ToString());
+			});
+			OpenKoshienResult();
+			_game.TapWhenShown("/KoshienResultScene/OnTapBlockListButton");
+			Assert.True(_game.ScreenShows("label /SystemMessageManager(Clone)/dialog/titleLabel: koshien_block_no_data_title"));
+			Assert.False(_game.ScreenShows("/_primaryTournamentView/UIGrid/L01_04/_teamName", 2));
+		}
+
 		/// <summary>The member opens the interleague top from the game top in Town.</summary>
 		void OpenInterleague()
 		{
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
-			_game.TapWhenShown("/CommonScene/_townTab");
-			_game.TapWhenShown("/TownScene/_gameButton");
+			OpenGameTop();
 			_game.TapWhenShown("/GameTopScene/OnInterleagueButtonClick");
 		}
 
@@ -65,6 +143,22 @@ namespace Obtero.Tests
 			string chosen = DateTime.Parse(first).AddDays(-2).ToString("yyyy-MM-dd");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/interleague/showcase_history date=" + chosen));
 			Assert.True(_game.ScreenShows("label /InterleagueGameHistoryScene/_headerDay: " + DateTime.Parse(chosen).ToString("MM月dd日")));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void MemberOpensTheInterleagueBlockAndTeamRankings()
+		{
+			_game.Launch(member: true, edit: data => Season("interleague", data));
+			OpenInterleague();
+			_game.TapWhenShown("/InterleagueGameTopScene/OnRankingButtonClick");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/interleague/block_ranking page=1&rows=30&block_id=1&league_id=1&"));
+			string rows = "/TeamRankingScene/_listContainer/itemContainerTable/RankingListItem0000000";
+			Assert.True(_game.ScreenShows("label " + rows + "1/_teamName: 一般A區"));
+			_game.TapWhenShown("/CommonScene/_footer/_table/1.Button");
+			_game.TapWhenShown("/InterleagueRankingFormDialogWindow/OnSelectRankingTypeInterleagueTeam");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/interleague/team_ranking page=1&rows=30&league_id=1&"));
+			Assert.True(_game.ScreenShows("label " + rows + "1/_teamName: 紅葉"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
