@@ -32,11 +32,19 @@ public class TeamStrategyBoardDetail : BaseScript
     private Action _onInputComplted;
 
     public SlideObject slideObject { get { return _slideObject; } }
+    public GameObject editButton { get { return _editButton; } }
     public UIInputCustom input { get { return _input; } }
     public int index { get; set; }
     public TeamStrategyBoardLargeData strategyBoard { get { return _param.strategyBoard; } }
 
     private TeamStrategyListItem.Param _param { get; set; }
+
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file wired the input's submit.
+        _input.onSubmit.Add(new EventDelegate(SubmitContent));
+    }
 
     public override void Init()
     {

@@ -97,6 +97,11 @@ public class TeamStrategyBoardScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file filled the list's row prefab and wired these buttons, each detail's edit button too, to the scene.
+        _listContainer.SetListItemPrefab(Resources.Load<TeamStrategyListItem>("TeamStrategyListItem"));
+        GameObject[] buttons = { _createButton.gameObject, _aboutBoardButton.gameObject, _prevButton.gameObject, _nextButton.gameObject, _detail.editButton, _tempDetail.editButton };
+        string[] handlers = { "OnCreateBoardClick", "OnAboutBoardClick", "OnPrevButtonClick", "OnNextButtonClick", "OnEditButtonClick", "OnEditButtonClick" };
+        for (int i = 0; i < buttons.Length; i++) { UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i]; }
     }
 
     // ヘッダータイプの取得処理

@@ -25,6 +25,14 @@ public class TeamStrategyBoradMenuWindow : WindowSceneRoot
     private Action _closeAction;
     private bool _isButtonClicked;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file wired the menu's buttons.
+        WireTaps("OnTapEditTitle", "OnTapEditContent", "OnTapDelete", "OnTapClose");
+        UIButtonMessage m = _pushButton.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapNoticeTeam";
+    }
+
     public static void Open(int maxCount, int remainCount, DateTime nextAvailableAt, Action onEditTitle, Action onEditContent, Action onNoticeTeam, Action onDelete)
     {
         Param pram = new Param(maxCount, remainCount, nextAvailableAt, onEditTitle, onEditContent, onNoticeTeam, onDelete);

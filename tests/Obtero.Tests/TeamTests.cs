@@ -196,5 +196,43 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("TeamMemberRankingListItem00000000/_playerDetail/playerNameLabel: 山田太郎"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
+
+		/// <summary>The team board's second footer button opens the strategy board, whose first board the member (its facilitator in the data) opens and edits.</summary>
+		void OpenStrategyBoardMenu(Action<string> edit = null)
+		{
+			OpenMyPage(edit);
+			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
+			_game.TapWhenShown("/CommonScene/_footer/_table/1.Button");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/strategy_board/detail", 300));
+			_game.TapWhenShown("/TeamStrategyBoardScene/_listContainer/itemContainerTable/TeamStrategyListItem00000000");
+			Assert.True(_game.ScreenShows("label /TeamStrategyBoardScene/_tempDetail/_body: 外野手前进守备。"));
+			_game.TapWhenShown("/TeamStrategyBoardScene/_tempDetail/_editButton");
+		}
+
+		[Fact]
+		public void TheFacilitatorRewritesAStrategyBoard()
+		{
+			OpenStrategyBoardMenu();
+			_game.TapWhenShown("/TeamStrategyBoradMenuWindow/OnTapEditContent");
+			_game.Send("type /TeamStrategyBoardScene/_tempDetail/_input 内野手后退守备。");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/strategy_board/update  {\"team_strategy_board_id\":1,\"body\":\"内野手后退守备。\",", 300));
+			Assert.True(_game.ScreenShows("label /TeamStrategyBoardScene/_tempDetail/_updateTime: 2017/1/3 09:00"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void NoNoticeIsSentOnceTheTeamsNoticesAreUsedUp()
+		{
+			OpenStrategyBoardMenu(server => {
+				string detail = Path.Combine(server, "team", "strategy_board", "detail.json");
+				JObject board = JObject.Parse(File.ReadAllText(detail));
+				board["current_notification_count"] = board["max_notification_count"];
+				File.WriteAllText(detail, board.ToString());
+			});
+			Assert.True(_game.ScreenShows("label /TeamStrategyBoradMenuWindow/_remainCountLabel: 0"));
+			_game.Send("tap /TeamStrategyBoradMenuWindow/_pushButton");
+			Assert.True(GameSession.WaitFor(_game.Output, "not tappable now: /TeamStrategyBoradMenuWindow/_pushButton", 100));
+			Assert.DoesNotContain("strategy_board/notify", _game.ServerLog.ToString());
+		}
 	}
 }
