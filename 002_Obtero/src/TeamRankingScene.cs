@@ -17,6 +17,12 @@ public class TeamRankingScene : SceneRoot {
         [SerializeField] private GameObject _root;
         [SerializeField] private UILabel _caption;
         [SerializeField] private UILabel _value;
+        /// <summary>A slot as the scene file filled it: a root under the parent with its caption and value labels.</summary>
+        public HeaderStatus(GameObject parent, string name) {
+            _root = new GameObject(name); _root.transform.parent = parent.transform;
+            _caption = NGUITools.AddChild<UILabel>(_root); _caption.name = "_caption";
+            _value = NGUITools.AddChild<UILabel>(_root); _value.name = "_value";
+        }
         public GameObject root { get { return _root; } }
         public UILabel caption { get { return _caption; } }
         public UILabel value { get { return _value; } }
@@ -69,6 +75,9 @@ public class TeamRankingScene : SceneRoot {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file filled the header's left, right and centre slots and the list's row prefab.
+        _headerStatus = new HeaderStatus[] { new HeaderStatus(gameObject, "_headerLeft"), new HeaderStatus(gameObject, "_headerRight"), new HeaderStatus(gameObject, "_headerCenter") };
+        _listContainer.SetListItemPrefab(Resources.Load<RankingListItem>("RankingListItem"));
         // 最終更新日時欄を初期化
         _lastUpdateDate.text = string.Empty;
 

@@ -131,8 +131,8 @@ public class TeamTopScene : SceneRoot {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
-        // The scene file wired the syllable tap.
-        WireTaps("OnTapTeamSyllable");
+        // The scene file wired the syllable and ranking taps.
+        WireTaps("OnTapTeamSyllable", "OnTapTeamRanking");
     }
 
     private delegate void OnCompleteSetupBackground();

@@ -234,5 +234,23 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.Output, "not tappable now: /TeamStrategyBoradMenuWindow/_pushButton", 100));
 			Assert.DoesNotContain("strategy_board/notify", _game.ServerLog.ToString());
 		}
+
+		[Fact]
+		public void TheTeamRankingOpensAChosenTeamsTop()
+		{
+			OpenMyPage();
+			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			_game.TapWhenShown("/TeamTopScene/OnTapTeamRanking");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/team/ranking page=1&rows=30&team_id=1&block_id=1", 300));
+			// The member's team is second in its block, whose first four reach the tournament.
+			Assert.True(_game.ScreenShows("label /TeamRankingScene/_headerLeft/_value: 2位"));
+			Assert.True(_game.ScreenShows("label /TeamRankingScene/_headerRight/_value: 4位"));
+			string row = "/TeamRankingScene/_listContainer/itemContainerTable/RankingListItem00000000";
+			Assert.True(_game.ScreenShows(row + "/_teamName: 海風"));
+			_game.TapWhenShown(row);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/team team_id=2", 300));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
 	}
 }
