@@ -275,7 +275,9 @@ public class TeamMemberRequestListScene : SceneRoot
             Localization.instance.Get("team_member_request_reject_confirm_title"),
             string.Format(Localization.instance.Get("team_member_request_reject_confirm_message"), teamMemberRequest.mainPlayer.name),
             new Button.ButtonParams("btn_txt_cancel", null, SeId.Cancel),
-            new Button.ButtonParams("btn_txt_yes", () => { RejectRequest(teamMemberRequest); }, SeId.OK));
+            new Button.ButtonParams("btn_txt_yes", () => { RejectRequest(teamMemberRequest); }, SeId.OK),
+            // The request runs once this dialog has closed, so the result dialog it opens is not the closing one.
+            isDelayButtonEvent: true);
     }
 
     private void RejectRequest(TeamMemberRequestData teamMemberRequest)
@@ -303,7 +305,9 @@ public class TeamMemberRequestListScene : SceneRoot
             Localization.instance.Get("team_member_request_accept_confirm_title"),
             string.Format(Localization.instance.Get("team_member_request_accept_confirm_message"), teamMemberRequest.mainPlayer.name),
             new Button.ButtonParams("btn_txt_cancel", null, SeId.Cancel),
-            new Button.ButtonParams("btn_txt_yes", () => { AcceptRequest(teamMemberRequest); }, SeId.OK));
+            new Button.ButtonParams("btn_txt_yes", () => { AcceptRequest(teamMemberRequest); }, SeId.OK),
+            // The request runs once this dialog has closed, so the result dialog it opens is not the closing one.
+            isDelayButtonEvent: true);
     }
 
     private void AcceptRequest(TeamMemberRequestData teamMemberRequest)

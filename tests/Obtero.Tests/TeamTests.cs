@@ -82,6 +82,7 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_member_request_accept_confirm_title"));
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/member/accept_request  {\"request_id\":7,", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_member_request_accept_complete_title"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
