@@ -28,6 +28,9 @@ public class TeamMemberOrderWishListScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file held the pitcher and fielder tabs, reporting to OnSelectTab.
+        foreach (string tab in new[] { "_pitcherTab", "_fielderTab" }) { GameObject t = NGUITools.AddChild(_tabController.gameObject, Resources.Load<GameObject>("TabItemLabel")); t.name = tab; _tabController.Add(t.GetComponent<TabItemLabel>()); }
+        _tabController.SetReceiver(gameObject, "OnSelectTab");
     }
 
     public override CommonScene.HeaderType GetHeaderType()

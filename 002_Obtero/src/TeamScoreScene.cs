@@ -35,6 +35,8 @@ public class TeamScoreScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake ();
+		// The scene file wired the history and trophy list taps.
+		WireTaps("OnTapHistoryButton", "OnTapTeamTrophyListButton");
 	}
 
 //-----------------------------------------------------------------

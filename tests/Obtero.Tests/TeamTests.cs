@@ -16,11 +16,17 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
 		}
 
+		/// <summary>My Page's team door: the team board.</summary>
+		void OpenTeamBoard(Action<string> edit = null)
+		{
+			OpenMyPage(edit);
+			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
+		}
+
 		[Fact]
 		public void MemberPostsATypedMessageToTheTeamBoard()
 		{
-			OpenMyPage();
-			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
+			OpenTeamBoard();
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/timeline/update_info", 300));
 			// The reply's first post shows on the board.
 			Assert.True(_game.ScreenShows("今天也加油！"));
@@ -175,8 +181,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void MemberChangesTheTeamsMottoOnTheTeamTop()
 		{
-			OpenMyPage();
-			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
+			OpenTeamBoard();
 			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
 			_game.TapWhenShown("/TeamTopScene/OnTapTeamSyllable");
 			Assert.True(_game.ScreenShows("input /UserInputLimitMultilineWindow/_input"));
@@ -201,8 +206,7 @@ namespace Obtero.Tests
 		/// <summary>The team board's second footer button opens the strategy board, whose first board the member (its facilitator in the data) opens and edits.</summary>
 		void OpenStrategyBoardMenu(Action<string> edit = null)
 		{
-			OpenMyPage(edit);
-			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
+			OpenTeamBoard(edit);
 			_game.TapWhenShown("/CommonScene/_footer/_table/1.Button");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/strategy_board/detail", 300));
 			_game.TapWhenShown("/TeamStrategyBoardScene/_listContainer/itemContainerTable/TeamStrategyListItem00000000");
@@ -239,8 +243,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void TheTeamRankingOpensAChosenTeamsTop()
 		{
-			OpenMyPage();
-			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
+			OpenTeamBoard();
 			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
 			_game.TapWhenShown("/TeamTopScene/OnTapTeamRanking");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/team/ranking page=1&rows=30&team_id=1&block_id=1", 300));
@@ -251,6 +254,36 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows(row + "/_teamName: 海風"));
 			_game.TapWhenShown(row);
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/team team_id=2", 300));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheTeamScoreListsTheTeamsTrophies()
+		{
+			OpenTeamBoard();
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			// The team top's first footer button: the score, with its one trophy counted.
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			Assert.True(_game.ScreenShows("label /TeamScoreScene/_titles/_titleCounts: 1"));
+			_game.TapWhenShown("/TeamScoreScene/OnTapTeamTrophyListButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team_trophy/list page=1&team_id=1", 300));
+			_game.TapWhenShown("/TeamTrophyScene/_trophyList/itemContainerTable/TrophyListItem00000000");
+			Assert.True(_game.ScreenShows("label /TrophyDetailDialogWindow/_trophyName: 區聯賽 第2名"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheOrderWishListShowsTheChosenPositionsMembers()
+		{
+			OpenTeamBoard();
+			// The team board's third footer button; the member is a pitcher, so the list opens on the pitchers.
+			_game.TapWhenShown("/CommonScene/_footer/_table/2.Button");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/order_wish/team_member_list", 300));
+			string row = "/TeamMemberOrderWishListScene/_listContainer/_itemPrefab(Clone)";
+			Assert.True(_game.ScreenShows(row + "/_playerName: 山田太郎"));
+			_game.Send("tap /TeamMemberOrderWishListScene/_tabController/_fielderTab");
+			Assert.True(_game.ScreenShows(row + "/_position: 遊"));
+			Assert.DoesNotContain("山田太郎", _game.Output.ToString());
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 	}
