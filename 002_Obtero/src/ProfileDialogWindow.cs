@@ -122,6 +122,13 @@ public class ProfileDialogWindow : WindowSceneRoot
 	
 	#region パブリックメソッド
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The scene file wired the admin change set's button.
+		UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(_adminChangeButtonSetObj); m.name = "OnTapAdminChange"; m.target = gameObject; m.functionName = "OnTapAdminChange";
+	}
+
 	/// <summary>
 	/// Accepts a full setting, or a user id as long or int. Any other type, or null, leaves
 	/// _setting null, and InitAsync then stops early.

@@ -59,6 +59,11 @@ public class TabController : MonoBehaviour
 		item.Init(this, tabs.Count, trigger);
 		tabs.Add(item);
 	}
+	/// <summary>Adds a label tab named after each name, in order, where a scene file held them under this controller.</summary>
+	public void AddLabelTabs(params string[] names)
+	{
+		foreach (string name in names) { GameObject t = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("TabItemLabel")); t.name = name; Add(t.GetComponent<TabItemLabel>()); }
+	}
 	public void Clear()
 	{
 		// Items are not told they are deselected; only the list and the index are cleared.

@@ -38,6 +38,10 @@ public class TeamAdminChangeMemberListScene : SceneRoot {
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake ();
+		// The scene file held the all, pitcher and fielder tabs, reporting to OnSelectTab, and the list's row prefab.
+		_tabController.AddLabelTabs("_allTab", "_pitcherTab", "_fielderTab");
+		_tabController.SetReceiver(gameObject, "OnSelectTab");
+		_teamMemberListContainer.SetListItemPrefab(Resources.Load<TeamAdminChangeMemberListItem>("TeamAdminChangeMemberListItem"));
 		// Clone keeps user sort changes from mutating the default, which still breaks ties on
 		// every sort.
 		_currentSort = _defaultSort.Clone();
@@ -253,7 +257,7 @@ public class TeamAdminChangeMemberListScene : SceneRoot {
         {
             // The profile dialog opens first; the confirm dialog appears only after its
             // admin-change button is pressed.
-            Beltelio.Singleton<SceneManager>.Instance.AddScene<ProfileDialogWindow>(sceneParam: new ProfileDialogWindow.ProfileDialogSetting(targetUserId: param.playerID, buttonSet: ProfileDialogWindow.ProfileDialogButtonSet.AdminChange, onAdminChange: (targetId) => {
+            Beltelio.Singleton<SceneManager>.Instance.AddScene<ProfileDialogWindow>(sceneParam: new ProfileDialogWindow.ProfileDialogSetting(targetPlayerId: param.playerID, buttonSet: ProfileDialogWindow.ProfileDialogButtonSet.AdminChange, onAdminChange: (targetId) => {
                 OpenAdminChangeComfirmDialog(param);
             }));   
         }
@@ -270,6 +274,8 @@ public class TeamAdminChangeMemberListScene : SceneRoot {
 			}, 
 			SeId.OK, 
 			true),
+			// The change runs once this dialog has closed, so the result dialog it opens is not the closing one.
+			isDelayButtonEvent: true,
 			note: Localization.instance.Get ("team_admin_change_confirm_note"));
 	}
 

@@ -38,7 +38,7 @@ public class TeamMemberListScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         // The scene file held the pitcher and fielder tabs, reporting to OnTabChange, and the list's item prefab.
-        foreach (string tab in new[] { "_pitcherTab", "_fielderTab" }) { GameObject t = NGUITools.AddChild(_tabController.gameObject, Resources.Load<GameObject>("TabItemLabel")); t.name = tab; _tabController.Add(t.GetComponent<TabItemLabel>()); }
+        _tabController.AddLabelTabs("_pitcherTab", "_fielderTab");
         _tabController.SetReceiver(gameObject, "OnTabChange");
         _teamMemberListContainer.SetListItemPrefab(Resources.Load<TeamMemberListItem>("TeamMemberListItem"));
         base.Awake();

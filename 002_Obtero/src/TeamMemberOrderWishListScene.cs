@@ -29,7 +29,7 @@ public class TeamMemberOrderWishListScene : SceneRoot
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
         // The scene file held the pitcher and fielder tabs, reporting to OnSelectTab.
-        foreach (string tab in new[] { "_pitcherTab", "_fielderTab" }) { GameObject t = NGUITools.AddChild(_tabController.gameObject, Resources.Load<GameObject>("TabItemLabel")); t.name = tab; _tabController.Add(t.GetComponent<TabItemLabel>()); }
+        _tabController.AddLabelTabs("_pitcherTab", "_fielderTab");
         _tabController.SetReceiver(gameObject, "OnSelectTab");
     }
 

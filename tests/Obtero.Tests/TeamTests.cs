@@ -286,5 +286,29 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("山田太郎", _game.Output.ToString());
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
+
+		[Fact]
+		public void TheLeaderHandsTheTeamToAnotherMember()
+		{
+			// The member leads the team in this story: the school guide offers the admin change.
+			OpenSchoolGuide(server => {
+				foreach (string file in new[] { "member/userinfo.json", "member/mypage.json", "profile/team.json" })
+				{
+					string path = Path.Combine(server, file);
+					File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(path), "\"admin_user_id\": *101", "\"admin_user_id\": 1"));
+				}
+			});
+			_game.TapWhenShown("/SchoolGuideScene/_changeTeamAdminButtonObj");
+			string row = "/TeamAdminChangeMemberListScene/_teamMemberListContainer/itemContainerTable/TeamAdminChangeMemberListItem00000000";
+			Assert.True(_game.ScreenShows(row + "/playerNameLabel: 佐藤一郎"));
+			_game.TapWhenShown(row);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/simple player_id=11", 300));
+			_game.TapWhenShown("/ProfileDialogWindow/_adminChangeButtonSetObj/OnTapAdminChange");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_admin_change_title_confirm"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/member/change_admin_user  {\"target_user_id\":101,", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_admin_change_title_complete"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
 	}
 }
