@@ -28,6 +28,9 @@ public class TeamMemberOrderWishListScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file held the pitcher and fielder tabs, reporting to OnSelectTab.
+        _tabController.AddLabelTabs("_pitcherTab", "_fielderTab");
+        _tabController.SetReceiver(gameObject, "OnSelectTab");
     }
 
     public override CommonScene.HeaderType GetHeaderType()

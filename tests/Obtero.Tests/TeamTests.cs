@@ -16,11 +16,17 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
 		}
 
+		/// <summary>My Page's team door: the team board.</summary>
+		void OpenTeamBoard(Action<string> edit = null)
+		{
+			OpenMyPage(edit);
+			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
+		}
+
 		[Fact]
 		public void MemberPostsATypedMessageToTheTeamBoard()
 		{
-			OpenMyPage();
-			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
+			OpenTeamBoard();
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/timeline/update_info", 300));
 			// The reply's first post shows on the board.
 			Assert.True(_game.ScreenShows("今天也加油！"));
@@ -82,6 +88,7 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_member_request_accept_confirm_title"));
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/member/accept_request  {\"request_id\":7,", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_member_request_accept_complete_title"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
@@ -174,8 +181,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void MemberChangesTheTeamsMottoOnTheTeamTop()
 		{
-			OpenMyPage();
-			_game.TapWhenShown("/MyPageMainScene/_teamDoorSprite");
+			OpenTeamBoard();
 			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
 			_game.TapWhenShown("/TeamTopScene/OnTapTeamSyllable");
 			Assert.True(_game.ScreenShows("input /UserInputLimitMultilineWindow/_input"));
@@ -194,6 +200,114 @@ namespace Obtero.Tests
 			// The member is a pitcher: the ranking opens on that position.
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/member_ranking/list team_id=1&position_type=1", 300));
 			Assert.True(_game.ScreenShows("TeamMemberRankingListItem00000000/_playerDetail/playerNameLabel: 山田太郎"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		/// <summary>The team board's second footer button opens the strategy board, whose first board the member (its facilitator in the data) opens and edits.</summary>
+		void OpenStrategyBoardMenu(Action<string> edit = null)
+		{
+			OpenTeamBoard(edit);
+			_game.TapWhenShown("/CommonScene/_footer/_table/1.Button");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/strategy_board/detail", 300));
+			_game.TapWhenShown("/TeamStrategyBoardScene/_listContainer/itemContainerTable/TeamStrategyListItem00000000");
+			Assert.True(_game.ScreenShows("label /TeamStrategyBoardScene/_tempDetail/_body: 外野手前进守备。"));
+			_game.TapWhenShown("/TeamStrategyBoardScene/_tempDetail/_editButton");
+		}
+
+		[Fact]
+		public void TheFacilitatorRewritesAStrategyBoard()
+		{
+			OpenStrategyBoardMenu();
+			_game.TapWhenShown("/TeamStrategyBoradMenuWindow/OnTapEditContent");
+			_game.Send("type /TeamStrategyBoardScene/_tempDetail/_input 内野手后退守备。");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/strategy_board/update  {\"team_strategy_board_id\":1,\"body\":\"内野手后退守备。\",", 300));
+			Assert.True(_game.ScreenShows("label /TeamStrategyBoardScene/_tempDetail/_updateTime: 2017/1/3 09:00"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void NoNoticeIsSentOnceTheTeamsNoticesAreUsedUp()
+		{
+			OpenStrategyBoardMenu(server => {
+				string detail = Path.Combine(server, "team", "strategy_board", "detail.json");
+				JObject board = JObject.Parse(File.ReadAllText(detail));
+				board["current_notification_count"] = board["max_notification_count"];
+				File.WriteAllText(detail, board.ToString());
+			});
+			Assert.True(_game.ScreenShows("label /TeamStrategyBoradMenuWindow/_remainCountLabel: 0"));
+			_game.Send("tap /TeamStrategyBoradMenuWindow/_pushButton");
+			Assert.True(GameSession.WaitFor(_game.Output, "not tappable now: /TeamStrategyBoradMenuWindow/_pushButton", 100));
+			Assert.DoesNotContain("strategy_board/notify", _game.ServerLog.ToString());
+		}
+
+		[Fact]
+		public void TheTeamRankingOpensAChosenTeamsTop()
+		{
+			OpenTeamBoard();
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			_game.TapWhenShown("/TeamTopScene/OnTapTeamRanking");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/team/ranking page=1&rows=30&team_id=1&block_id=1", 300));
+			// The member's team is second in its block, whose first four reach the tournament.
+			Assert.True(_game.ScreenShows("label /TeamRankingScene/_headerLeft/_value: 2位"));
+			Assert.True(_game.ScreenShows("label /TeamRankingScene/_headerRight/_value: 4位"));
+			string row = "/TeamRankingScene/_listContainer/itemContainerTable/RankingListItem00000000";
+			Assert.True(_game.ScreenShows(row + "/_teamName: 海風"));
+			_game.TapWhenShown(row);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/team team_id=2", 300));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheTeamScoreListsTheTeamsTrophies()
+		{
+			OpenTeamBoard();
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			// The team top's first footer button: the score, with its one trophy counted.
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			Assert.True(_game.ScreenShows("label /TeamScoreScene/_titles/_titleCounts: 1"));
+			_game.TapWhenShown("/TeamScoreScene/OnTapTeamTrophyListButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team_trophy/list page=1&team_id=1", 300));
+			_game.TapWhenShown("/TeamTrophyScene/_trophyList/itemContainerTable/TrophyListItem00000000");
+			Assert.True(_game.ScreenShows("label /TrophyDetailDialogWindow/_trophyName: 區聯賽 第2名"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheOrderWishListShowsTheChosenPositionsMembers()
+		{
+			OpenTeamBoard();
+			// The team board's third footer button; the member is a pitcher, so the list opens on the pitchers.
+			_game.TapWhenShown("/CommonScene/_footer/_table/2.Button");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/order_wish/team_member_list", 300));
+			string row = "/TeamMemberOrderWishListScene/_listContainer/_itemPrefab(Clone)";
+			Assert.True(_game.ScreenShows(row + "/_playerName: 山田太郎"));
+			_game.Send("tap /TeamMemberOrderWishListScene/_tabController/_fielderTab");
+			Assert.True(_game.ScreenShows(row + "/_position: 遊"));
+			Assert.DoesNotContain("山田太郎", _game.Output.ToString());
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheLeaderHandsTheTeamToAnotherMember()
+		{
+			// The member leads the team in this story: the school guide offers the admin change.
+			OpenSchoolGuide(server => {
+				foreach (string file in new[] { "member/userinfo.json", "member/mypage.json", "profile/team.json" })
+				{
+					string path = Path.Combine(server, file);
+					File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(path), "\"admin_user_id\": *101", "\"admin_user_id\": 1"));
+				}
+			});
+			_game.TapWhenShown("/SchoolGuideScene/_changeTeamAdminButtonObj");
+			string row = "/TeamAdminChangeMemberListScene/_teamMemberListContainer/itemContainerTable/TeamAdminChangeMemberListItem00000000";
+			Assert.True(_game.ScreenShows(row + "/playerNameLabel: 佐藤一郎"));
+			_game.TapWhenShown(row);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/simple player_id=11", 300));
+			_game.TapWhenShown("/ProfileDialogWindow/_adminChangeButtonSetObj/OnTapAdminChange");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_admin_change_title_confirm"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/member/change_admin_user  {\"target_user_id\":101,", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_admin_change_title_complete"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 	}
