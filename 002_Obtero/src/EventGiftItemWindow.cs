@@ -26,6 +26,13 @@ public class EventGiftItemWindow : WindowSceneRoot
 	#endregion
 
 	#region implement
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file wired
+		WireTaps("OnTapClose");
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -20,6 +20,13 @@ public class EventItemListScene : EventSceneBase
 
 	#region SceneBase
 
+	public override void Awake()
+	{
+		// as the scene file filled: the list's item prefab
+		_listContainer.SetListItemPrefab(Resources.Load<EventProductListItem>("EventProductListItem"));
+		base.Awake();
+	}
+
 	/// <summary>
 	/// ヘッダー用
 	/// </summary>

@@ -68,6 +68,13 @@ public class EventRankingScene : EventRankingSceneBase
 		return CommonScene.NaviType.NaviWithBack;
 	}
 
+	public override void Awake()
+	{
+		// as the scene file filled: the list's item prefab
+		_listContainer.SetListItemPrefab(Resources.Load<EventRankingListItem>("EventRankingListItem"));
+		base.Awake();
+	}
+
 	public override void Init()
 	{
 		_svc = EventServiceGenerated.New();

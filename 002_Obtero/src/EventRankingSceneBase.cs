@@ -16,7 +16,7 @@ using UnityEngine.UI;
 public abstract class EventRankingSceneBase : EventRaidTypeSceneBase
 {
 	[SerializeField]
-	ListContainer _listContainer;
+	protected ListContainer _listContainer;
 	[SerializeField, Range(1, 1000)]
 	int _numMaxPages = 50;
 

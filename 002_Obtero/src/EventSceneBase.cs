@@ -103,7 +103,8 @@ public abstract class EventSceneBase : SceneRoot {
     protected bool SetUpTabControllerByEventTerm(TabController tabController, List<int> inTermNumbers)
     {
         var terms = GetEventTerms(EventTermLargeData.TermType.Open);
-        var supporter = tabController != null ? tabController.GetComponent<TabControllerLabelSupporter>() : null;
+        // The tab controller carried its label supporter, as the scene file filled.
+        var supporter = tabController == null ? null : tabController.GetComponent<TabControllerLabelSupporter>() ?? tabController.gameObject.AddComponent<TabControllerLabelSupporter>();
         if (terms.Count == 0 || supporter == null)
         {
             return false;

@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Obtero.Tests
+{
+	/// <summary>Events: the member opens the running event's page from My Page's banner and its ranking from today's news.</summary>
+	public sealed class EventTests : GameTest
+	{
+		void LogIn(Action<string> edit = null)
+		{
+			_game.Launch(member: true, edit);
+			_game.LogIn();
+		}
+
+		[Fact]
+		public void MemberOpensTheEventPageFromTheBannerWithItsStoryAndGift()
+		{
+			LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/MyPageMainScene/_pageManager/BannerPageContent_001");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/event/detail event_id=27", 300));
+			string serif = GameSession.Data("member/event/detail.json")["opening_story"]["story_serifs"][0]["serif"].ToString();
+			Assert.True(_game.ScreenShows("label /TalkScene/_talk/left/_fukidashi/serifText/label: " + serif));
+			_game.TapWhenShown("/TalkScene/_talk");
+			Assert.True(_game.ScreenShows("label /EventGiftItemWindow/_titleLabel: 活動開幕禮物"));
+			_game.TapWhenShown("/EventGiftItemWindow/OnTapClose");
+			Assert.True(_game.ScreenShows("label /CommonScene/_titleLabel: 邪球團來襲"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void EventRankingListsTheRowsOfTheReply()
+		{
+			LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_listContainer/itemContainerTable/SubjectListItem00000000");
+			_game.TapWhenShown("/TodayNewsDialogWindow/_detail/_xmlTextPanel/body/XMLItem0004");
+			_game.TapWhenShown("/EventDescriptionScene/_xmlTextPanel/body/XMLItem0001");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/event/ranking", 300));
+			Assert.Contains("event_id=27&term_number=1&raid_type=1", _game.ServerLog.ToString());
+			Assert.True(_game.ScreenShows("佐藤次郎"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AnEventMissingFromTheMasterDataIsRefusedBackToMyPage()
+		{
+			LogIn(server => {
+				string startup = Path.Combine(server, "android", "startup.json");
+				File.WriteAllText(startup, File.ReadAllText(startup).Replace("EventMainScene?27", "EventMainScene?99"));
+			});
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/MyPageMainScene/_pageManager/BannerPageContent_001");
+			Assert.True(_game.ScreenShows("event_data_error_title"));
+			Assert.DoesNotContain("event/detail", _game.ServerLog.ToString());
+			_game.TapWhenShown("/SystemMessageManager(Clone)/dialog/buttonContainerTable/buttonPrefab00");
+			Assert.True(_game.ScreenShows("tap /MyPageMainScene/_newsButton"));
+		}
+	}
+}
