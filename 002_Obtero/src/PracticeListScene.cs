@@ -151,6 +151,8 @@ public class PracticeListScene : CanFadeSceneRoot
         _practiceAreaList.SetListItemPrefab(Resources.Load<PracticeListAreaItem>("PracticeListAreaItem"));
         _practiceStageList.SetListItemPrefab(Resources.Load<PracticeListStageItem>("PracticeListStageItem"));
         base.Awake();
+        // as the scene file wired
+        WireTaps("OnSpecialPracticeButtonClick");
         // Saved once so Remove can restore the cache type, and so CoExpandArea can return the
         // panel from its off-screen spot.
         _originCacheType = cacheType;

@@ -42,6 +42,32 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		/// <summary>The event's shop item (the cheer card, shop type 2) on sale in the startup data; while one is, the shop top shows the event menu alone.</summary>
+		static void EventShopItem(string server)
+		{
+			string startup = Path.Combine(server, "android", "startup.json");
+			File.WriteAllText(startup, File.ReadAllText(startup).Replace("\"shop_items\": [", "\"shop_items\": [\n\t\t{\"id\": 27, \"item_id\": 2701, \"coin\": 200, \"gold\": 0, \"amount\": 1, \"type\": 2, \"sort_order\": 1, \"start_at\": \"2017-01-01 00:00:00\", \"end_at\": \"2037-12-31 23:59:59\"},"));
+		}
+
+		[Fact]
+		public void EventShopBuysTheEventItem()
+		{
+			LogIn(EventShopItem);
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_shopButton");
+			_game.TapWhenShown("/ShopTopScene/_eventRoot/_Event");
+			Assert.True(_game.ScreenShows("OtherItemListItem00000000/_nameLabel: 邪球團應援卡"));
+			_game.TapWhenShown("/ShopEventScene/_listContainer/itemContainerTable/OtherItemListItem00000000");
+			_game.TapWhenShown("/ShopCommonWindow/_buttonTable/_button1");
+			Assert.True(_game.ScreenShows("shop_common_purchase_confirm_serif"));
+			_game.TapWhenShown("/ShopCommonWindow/_buttonTable/_button1");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/purchase", 300));
+			Assert.Contains("\"shop_item_id\":27", _game.ServerLog.ToString());
+			Assert.True(_game.ScreenShows("shop_common_purchase_result_serif_other_item"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
 		[Fact]
 		public void AnEventMissingFromTheMasterDataIsRefusedBackToMyPage()
 		{
