@@ -103,6 +103,13 @@ public class ExtraIncentiveAnime : Beltelio.Scene.BaseScript
 		_backgroundLineColorLight.ColorName = "bg_extra_incentive_line_color_light_" + name;
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file wired
+		UIButtonMessage m = _skipButtonObj.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapSkip";
+	}
+
 	public override void Format()
 	{
 		base.Format();

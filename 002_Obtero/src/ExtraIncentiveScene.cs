@@ -44,6 +44,13 @@ public class ExtraIncentiveScene : SceneRoot
 
 	private System.Action _onCompleteAtInitAsync;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file wired
+		UIButtonMessage m = _completeButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapComplete";
+	}
+
 	public override void Init()
 	{
 		base.Init();

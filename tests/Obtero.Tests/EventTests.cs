@@ -69,6 +69,29 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void AnExtraIncentiveShowsItsGiftAndEndsOnSkipAndComplete()
+		{
+			// The login hands an incentive and the day's login bonus is already taken.
+			_game.Launch(member: true, server => {
+				string login = Path.Combine(server, "login.json");
+				File.WriteAllText(login, File.ReadAllText(login).Replace("\"incentive_ids\": []", "\"incentive_ids\": [2701]"));
+				string mypage = Path.Combine(server, "member", "mypage.json");
+				var content = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(mypage));
+				content["bonuses"] = new Newtonsoft.Json.Linq.JArray();
+				File.WriteAllText(mypage, content.ToString());
+			});
+			_game.TapWhenShown("/TopScene/_tapToStart");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/login/incentive_info incentive_id=2701", 600));
+			string serif = GameSession.Data("member/login/incentive_info.json")["standing_story"]["story_serifs"][0]["serif"].ToString();
+			Assert.True(_game.ScreenShows("label /ExtraIncentiveScene/_extraAnime/_characterTalker/_text: " + serif));
+			_game.TapWhenShown("/ExtraIncentiveScene/_extraAnime/_skipButtonObj");
+			Assert.True(_game.ScreenShows("label /ExtraIncentiveScene/_extraAnime/_displayedItem/_giftName"));
+			_game.TapWhenShown("/ExtraIncentiveScene/_completeButton");
+			Assert.True(_game.ScreenShows("tap /MyPageMainScene/_newsButton", 120));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
 		public void AnEventMissingFromTheMasterDataIsRefusedBackToMyPage()
 		{
 			LogIn(server => {
