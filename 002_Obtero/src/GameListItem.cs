@@ -120,6 +120,14 @@ public class GameListItem : ListItemBase
 
     private GameListItemParam _param;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired
+        WireTaps(new GameObject[] { _startingMemberRoot, _showGameRoot, _showResultRoot, _showResultLargeButtonRoot },
+            new string[] { "OnClickShowMemberButton", "OnClickShowGameButton", "OnClickResultButton", "OnClickResultDetailButton" });
+    }
+
     public override void SetUp(ListItemParam listItemParam)
     {
         base.SetUp(listItemParam);

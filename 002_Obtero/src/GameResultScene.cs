@@ -153,6 +153,9 @@ public class GameResultScene : SceneRoot {
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake ();
+		// as the scene file wired
+		WireTaps("OnTapGameProgressButton", "OnTapMemberListButton", "OnCommandHistory", "OnCommandWaveHistory");
+		_timelineButton.onClicked = OnTapTimelineButton;
 	}
 
 	public override void InitAsync (Action onComplete)

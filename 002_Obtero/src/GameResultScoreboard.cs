@@ -30,6 +30,14 @@ public class GameResultScoreboard : MonoBehaviour {
 			get { return _totalScore; }
 		}
 
+		/// <summary>A row as the scene file filled it: the name, a cell for each of the nine innings and the total.</summary>
+		public ScoreboardTeam(Transform parent) {
+			_teamName = NGUITools.AddChild<SpacingLabel>(parent.gameObject);
+			_scores = new List<UILabel>();
+			for (int i = 0; i < 9; i++) _scores.Add(NGUITools.AddChild<UILabel>(parent.gameObject));
+			_totalScore = NGUITools.AddChild<UILabel>(parent.gameObject);
+		}
+
 		public void Reset() {
 			_teamName.text = string.Empty;
 
@@ -43,6 +51,11 @@ public class GameResultScoreboard : MonoBehaviour {
 
 	[SerializeField]
 	private List<ScoreboardTeam> _teamScores;
+
+	void Awake() {
+		// A row for each team, batting first then fielding first, as the scene file filled the board.
+		for (int i = _teamScores.Count; i < 2; i++) _teamScores.Add(new ScoreboardTeam(transform));
+	}
 
 	private void Start() {
 		foreach(var teamScore in _teamScores) {

@@ -50,6 +50,19 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void YesterdaysGameOpensItsResult()
+		{
+			OpenFromTown("_gameButton");
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			_game.TapWhenShown("/GameHistoryScene/_listContainer/itemContainerTable/GameListItem00000000/_showResultLargeButtonRoot");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/innings game_id=1000", 300));
+			Assert.True(_game.ScreenShows("label /GameResultScene/_headlineDataView/_fieldFirstTeamName: 若葉"));
+			Assert.True(_game.ScreenShows("tap /GameResultScene/OnTapGameProgressButton"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
 		public void TheLibrarysNewspapersListTheSeasonsArchive()
 		{
 			OpenFromTown("_schoolButton");
