@@ -69,6 +69,8 @@ public class GameResultProgressScene : SceneRoot {
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The phase tabs' buttons and inning pages, as the scene file filled them.
+		for (int i = 0; i < _phaseMax; i++) { _scoreboardTabButton[i] = NGUITools.AddChild<Button>(gameObject); _inningTabItems[i] = NGUITools.AddChild<Transform>(_inningTabItemRoot).gameObject; }
 	}
 
 	private bool IsKoshienGameWithNotFinal(GameState.GameDetailData detail) {
