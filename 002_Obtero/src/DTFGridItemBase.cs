@@ -49,6 +49,13 @@ public class DTFGridItemBase : ChangeAlphaParent
 
 	public Transform content { get { return _content; } }
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab file wired
+		UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnClickSelf";
+	}
+
 	public override void Format()
 	{
 		if (_tweener != null && !_tweener.isComplete)

@@ -25,6 +25,14 @@ public class DTFGridPager : BaseScript
 
     private List<DTFGridPagerIcon> _balls = new List<DTFGridPagerIcon>();
 
+    /// <summary>The pager as its prefab file held it: its grid, the items a page shows and the item's prefab.</summary>
+    public void Held(int showCount, DTFGridItemBase itemPrefab)
+    {
+        if (_grid == null) _grid = NGUITools.AddChild<UIGrid>(gameObject);
+        if (_showCount == 0) _showCount = showCount;
+        if (_prefab == null) _prefab = itemPrefab;
+    }
+
     /// <summary>
     /// Holds the unfiltered list; dataList filters it on every read, so indices into dataList shift
     /// whenever an item's IsShow() result changes.

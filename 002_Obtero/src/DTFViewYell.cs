@@ -180,6 +180,10 @@ public class DTFViewYell : DTFooterViewBase
         // The yell and its background animations, and each battle root's voices large and small, as the scene file filled them.
         _yellAnimationPrefab.SetAnimationPrefab(Resources.Load<YellAnimation>("YellAnimation"));
         _yellBackgroundAnimationPrefab.SetAnimationPrefab(Resources.Load<YellBackgroundAnimation>("YellBackgroundAnimation"));
+        // Each pager shows four teammates a page, as the scene file filled it.
+        foreach (DTFGridPager pager in new[] { _gridPager, _gridPagerInfirmaryIcon }) pager.Held(4, Resources.Load<DTFGridItemYell>("DTFGridItemYell"));
+        // as the scene file wired
+        _sendYellButton.onClicked = OnClickSendYell;
         foreach (_yellBattleVoice voice in new[] { _myTeamVoice, _enemyVoice, _myTeamVoiceNew, _enemyVoiceNew }) { voice.sizeL = NGUITools.AddChild<Transform>(gameObject).gameObject; voice.sizeS = NGUITools.AddChild<Transform>(gameObject).gameObject; }
 
         //----

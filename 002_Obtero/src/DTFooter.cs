@@ -254,6 +254,8 @@ public class DTFooter : GameMainContent
         _uiController = null;
         // The scene file wired the input's submit to the talk.
         EventDelegate.Add(_input.onSubmit, OnClickTalk);
+        // as the scene file wired
+        _command.yellButton.onClicked = OnClickCommandYell;
         _podium.transform.localPosition = DTFooterPosition.Hide.PodiumPosition();
         _avatarContainer.transform.localPosition = DTFooterPosition.Hide.AvatarPosition();
         transform.localPosition = DTFooterPosition.Hide.Position();

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 
 namespace Obtero.Tests
@@ -7,9 +8,9 @@ namespace Obtero.Tests
 	public sealed class GameTests : GameTest
 	{
 		/// <summary>The member logs in and goes from Town to the building given.</summary>
-		void OpenFromTown(string building)
+		void OpenFromTown(string building, Action<string> edit = null)
 		{
-			_game.Launch(member: true);
+			_game.Launch(member: true, edit);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/CommonScene/_townTab");
@@ -36,6 +37,41 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		const string Yell = "/GameMainTimelineScene/_dtRoot/_dtFooter/_yell/";
+
+		/// <summary>The member opens today's game and its yell, which lists the tired teammate (青空1, 60/100), and picks him.</summary>
+		void PickTheTiredTeammate(Action<string> edit = null)
+		{
+			OpenFromTown("_gameButton", edit);
+			_game.TapWhenShown("/GameTopScene/_gameListItem/_showGameRoot");
+			_game.TapWhenShown("/GameMainTimelineScene/_dtRoot/_dtFooter/_command/_yellButton");
+			_game.TapWhenShown(Yell + "_gridPager/UIGrid/Item_0");
+			Assert.True(_game.ScreenShows("label " + Yell + "_positionLabel: 2棒捕手出場中！"));
+		}
+
+		[Fact]
+		public void AYellRecoversATiredTeammatesStamina()
+		{
+			PickTheTiredTeammate();
+			_game.TapWhenShown(Yell + "_sendYellButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/game/yell  {\"player_id\":11,", 300));
+			Assert.True(_game.ScreenShows("label " + Yell + "_gridPager/UIGrid/Item_0/_staminaSliderRoot/_staminaSliderPrefab(Clone)/_staminaLabel: 80/100"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void NoYellGoesOutWithNoYellsLeft()
+		{
+			PickTheTiredTeammate(dir =>
+			{
+				string teams = Path.Combine(dir, "member", "game", "teams.json");
+				File.WriteAllText(teams, File.ReadAllText(teams).Replace("\"remain_yell_count\": 3", "\"remain_yell_count\": 0"));
+			});
+			// The send button stays off: no tap reaches it and no yell goes out.
+			Assert.False(_game.ScreenShows("tap " + Yell + "_sendYellButton", 5));
+			Assert.DoesNotContain("game/yell", _game.ServerLog.ToString());
+		}
+
 		[Fact]
 		public void TodaysGamesLeadToPastGamesOfTheDayBefore()
 		{
@@ -60,6 +96,22 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /GameResultScene/_headlineDataView/_fieldFirstTeamName: 若葉"));
 			Assert.True(_game.ScreenShows("tap /GameResultScene/OnTapGameProgressButton"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheTournamentIsRefusedWhileTodaysGameIsUnseen()
+		{
+			OpenFromTown("_gameButton", dir =>
+			{
+				// Today's game has begun: its innings wait to be watched.
+				string list = Path.Combine(dir, "member", "game", "list.json");
+				var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(list));
+				data["games"][0]["status"] = 2;
+				File.WriteAllText(list, data.ToString());
+			});
+			_game.TapWhenShown("/GameTopScene/OnFinalTournamentButtonClick");
+			Assert.True(_game.ScreenShows("tap /SystemMessageManager(Clone)/dialog/buttonContainerTable/buttonPrefab00"));
+			Assert.DoesNotContain("koshien/tournament", _game.ServerLog.ToString());
 		}
 
 		[Fact]
