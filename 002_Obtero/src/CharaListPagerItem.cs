@@ -76,13 +76,6 @@ public class CharaListPagerItem : DTFGridItemBase
 
     protected Param param;
 
-    public override void Awake()
-    {
-        base.Awake();
-        // The prefab wired a tap on the item to OnClickSelf.
-        UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnClickSelf";
-    }
-
     [SerializeField]
     private UISprite _labelSprite;
     [SerializeField]

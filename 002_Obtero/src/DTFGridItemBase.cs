@@ -52,7 +52,7 @@ public class DTFGridItemBase : ChangeAlphaParent
 	public override void Awake()
 	{
 		base.Awake();
-		// as the prefab file wired
+		// The prefab wired a tap on the item to OnClickSelf.
 		UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnClickSelf";
 	}
 
