@@ -47,6 +47,13 @@ public class PersonalScoreHistoryScene : SceneRoot {
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // The scene file filled the list's item prefab and held the batting and pitching tabs wired to OnTabChange.
+        _listContainer.SetListItemPrefab(Resources.Load<PersonalScoreListItem>("PersonalScoreListItem"));
+        for (int i = _tabContoroller.tabsCount; i < 2; i++) {
+            GameObject tab = new GameObject("_tab" + (PersonalScoreType)i); tab.transform.parent = _tabContoroller.transform;
+            _tabContoroller.Add(tab.AddComponent<TabItemLabel>());
+        }
+        _tabContoroller.SetReceiver(gameObject, "OnTabChange");
         base.Awake();
     }
 

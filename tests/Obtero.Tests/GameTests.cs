@@ -7,14 +7,19 @@ namespace Obtero.Tests
 	/// <summary>League games: a member opens the game top from Town, sees today's game and opens it, which fetches its teams, and cheers in its timeline.</summary>
 	public sealed class GameTests : GameTest
 	{
-		/// <summary>The member logs in and goes from Town to the building given.</summary>
-		void OpenFromTown(string building, Action<string> edit = null)
+		/// <summary>The member logs in and taps the paths given from My Page on.</summary>
+		void OpenFromMyPage(Action<string> edit, params string[] taps)
 		{
 			_game.Launch(member: true, edit);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
-			_game.TapWhenShown("/CommonScene/_townTab");
-			_game.TapWhenShown("/TownScene/" + building);
+			foreach (string tap in taps) _game.TapWhenShown(tap);
+		}
+
+		/// <summary>The member logs in and goes from Town to the building given.</summary>
+		void OpenFromTown(string building, Action<string> edit = null)
+		{
+			OpenFromMyPage(edit, "/CommonScene/_townTab", "/TownScene/" + building);
 		}
 
 		[Fact]
@@ -112,6 +117,18 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/GameTopScene/OnFinalTournamentButtonClick");
 			Assert.True(_game.ScreenShows("tap /SystemMessageManager(Clone)/dialog/buttonContainerTable/buttonPrefab00"));
 			Assert.DoesNotContain("koshien/tournament", _game.ServerLog.ToString());
+		}
+
+		[Fact]
+		public void ThePitchersScoreHistoryListsHisSeason()
+		{
+			OpenFromMyPage(null, "/MyPageMainScene/_profileButton", "/CharaListScene/_charaListPager/_grid/Item_0");
+			Assert.True(_game.ScreenShows("label /ProfilePlayerScene/_personalProfile/_playerName: 山田太郎"));
+			_game.Send("tap /ProfilePlayerScene/_tabController/_tabScore");
+			_game.TapWhenShown("/ProfilePlayerScene/_personalScore/_scoreHistoryButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/score player_id=10", 300));
+			Assert.True(_game.ScreenShows("label /PersonalScoreHistoryScene/_listContainer/itemContainerTable/PersonalScoreListItem00000000/_winAndLose: 3勝2敗"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
 		[Fact]
