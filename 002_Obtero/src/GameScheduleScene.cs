@@ -180,6 +180,8 @@ public class GameScheduleScene : SceneRoot {
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
+        // as the scene file wired
+        WireTaps("OnTapHistory", "OnTapRewardList");
     }
 
     /// <summary>

@@ -114,6 +114,11 @@ public class GameSeasonTeamRankingAwardListScene : SceneRoot {
 					SeasonTeamRankingAwardLargeData.TournamentType.Koshien,
 			};
 		}
+		// The tab prefab held a tab for each tournament type.
+		for (int i = _tabController.tabsCount; i < _tabTypes.Length; i++) {
+			GameObject tab = new GameObject("_tab" + _tabTypes[i]); tab.transform.parent = _tabController.transform;
+			_tabController.Add(tab.AddComponent<TabItemLabel>());
+		}
 		_tabController.transform.localPosition	= Vector3.zero;
 		_tabController.SetReceiver(this.gameObject, "OnSelectTab");
 
