@@ -99,7 +99,10 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/GameHistoryScene/_listContainer/itemContainerTable/GameListItem00000000/_showResultLargeButtonRoot");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/innings game_id=1000", 300));
 			Assert.True(_game.ScreenShows("label /GameResultScene/_headlineDataView/_fieldFirstTeamName: 若葉"));
-			Assert.True(_game.ScreenShows("tap /GameResultScene/OnTapGameProgressButton"));
+			// Its yell history lists the game's yell.
+			_game.TapWhenShown("/GameResultScene/OnCommandHistory");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/timeline/yell_history", 300));
+			Assert.True(_game.ScreenShows("tap /GameYellBattleResultScene/_timelineListController/_timeline/itemContainerTable/TimelineListItem00000000"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
