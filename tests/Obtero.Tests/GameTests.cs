@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 
 namespace Obtero.Tests
@@ -6,14 +7,19 @@ namespace Obtero.Tests
 	/// <summary>League games: a member opens the game top from Town, sees today's game and opens it, which fetches its teams, and cheers in its timeline.</summary>
 	public sealed class GameTests : GameTest
 	{
-		/// <summary>The member logs in and goes from Town to the building given.</summary>
-		void OpenFromTown(string building)
+		/// <summary>The member logs in and taps the paths given from My Page on.</summary>
+		void OpenFromMyPage(Action<string> edit, params string[] taps)
 		{
-			_game.Launch(member: true);
+			_game.Launch(member: true, edit);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
-			_game.TapWhenShown("/CommonScene/_townTab");
-			_game.TapWhenShown("/TownScene/" + building);
+			foreach (string tap in taps) _game.TapWhenShown(tap);
+		}
+
+		/// <summary>The member logs in and goes from Town to the building given.</summary>
+		void OpenFromTown(string building, Action<string> edit = null)
+		{
+			OpenFromMyPage(edit, "/CommonScene/_townTab", "/TownScene/" + building);
 		}
 
 		[Fact]
@@ -36,6 +42,41 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		const string Yell = "/GameMainTimelineScene/_dtRoot/_dtFooter/_yell/";
+
+		/// <summary>The member opens today's game and its yell, which lists the tired teammate (青空1, 60/100), and picks him.</summary>
+		void PickTheTiredTeammate(Action<string> edit = null)
+		{
+			OpenFromTown("_gameButton", edit);
+			_game.TapWhenShown("/GameTopScene/_gameListItem/_showGameRoot");
+			_game.TapWhenShown("/GameMainTimelineScene/_dtRoot/_dtFooter/_command/_yellButton");
+			_game.TapWhenShown(Yell + "_gridPager/UIGrid/Item_0");
+			Assert.True(_game.ScreenShows("label " + Yell + "_positionLabel: 2棒捕手出場中！"));
+		}
+
+		[Fact]
+		public void AYellRecoversATiredTeammatesStamina()
+		{
+			PickTheTiredTeammate();
+			_game.TapWhenShown(Yell + "_sendYellButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/game/yell  {\"player_id\":11,", 300));
+			Assert.True(_game.ScreenShows("label " + Yell + "_gridPager/UIGrid/Item_0/_staminaSliderRoot/_staminaSliderPrefab(Clone)/_staminaLabel: 80/100"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void NoYellGoesOutWithNoYellsLeft()
+		{
+			PickTheTiredTeammate(dir =>
+			{
+				string teams = Path.Combine(dir, "member", "game", "teams.json");
+				File.WriteAllText(teams, File.ReadAllText(teams).Replace("\"remain_yell_count\": 3", "\"remain_yell_count\": 0"));
+			});
+			// The send button stays off: no tap reaches it and no yell goes out.
+			Assert.False(_game.ScreenShows("tap " + Yell + "_sendYellButton", 5));
+			Assert.DoesNotContain("game/yell", _game.ServerLog.ToString());
+		}
+
 		[Fact]
 		public void TodaysGamesLeadToPastGamesOfTheDayBefore()
 		{
@@ -46,6 +87,50 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/history date=", 300));
 			Assert.True(_game.ScreenShows("label /GameHistoryScene/_listContainer/itemContainerTable/GameListItem00000000/_teamNameLabel: 若葉"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void YesterdaysGameOpensItsResult()
+		{
+			OpenFromTown("_gameButton");
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
+			_game.TapWhenShown("/GameHistoryScene/_listContainer/itemContainerTable/GameListItem00000000/_showResultLargeButtonRoot");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/innings game_id=1000", 300));
+			Assert.True(_game.ScreenShows("label /GameResultScene/_headlineDataView/_fieldFirstTeamName: 若葉"));
+			// Its yell history lists the game's yell.
+			_game.TapWhenShown("/GameResultScene/OnCommandHistory");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/timeline/yell_history", 300));
+			Assert.True(_game.ScreenShows("tap /GameYellBattleResultScene/_timelineListController/_timeline/itemContainerTable/TimelineListItem00000000"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheTournamentIsRefusedWhileTodaysGameIsUnseen()
+		{
+			OpenFromTown("_gameButton", dir =>
+			{
+				// Today's game has begun: its innings wait to be watched.
+				string list = Path.Combine(dir, "member", "game", "list.json");
+				var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(list));
+				data["games"][0]["status"] = 2;
+				File.WriteAllText(list, data.ToString());
+			});
+			_game.TapWhenShown("/GameTopScene/OnFinalTournamentButtonClick");
+			Assert.True(_game.ScreenShows("tap /SystemMessageManager(Clone)/dialog/buttonContainerTable/buttonPrefab00"));
+			Assert.DoesNotContain("koshien/tournament", _game.ServerLog.ToString());
+		}
+
+		[Fact]
+		public void ThePitchersScoreHistoryListsHisSeason()
+		{
+			OpenFromMyPage(null, "/MyPageMainScene/_profileButton", "/CharaListScene/_charaListPager/_grid/Item_0");
+			Assert.True(_game.ScreenShows("label /ProfilePlayerScene/_personalProfile/_playerName: 山田太郎"));
+			_game.Send("tap /ProfilePlayerScene/_tabController/_tabScore");
+			_game.TapWhenShown("/ProfilePlayerScene/_personalScore/_scoreHistoryButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/score player_id=10", 300));
+			Assert.True(_game.ScreenShows("label /PersonalScoreHistoryScene/_listContainer/itemContainerTable/PersonalScoreListItem00000000/_winAndLose: 3勝2敗"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
