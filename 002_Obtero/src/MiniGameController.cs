@@ -104,6 +104,19 @@ public class MiniGameController : Beltelio.Scene.BaseScript
 
     public delegate void OnSetupComplete();
 
+    /// <summary>A base-typed field as the scene file pointed it: the game's own T under the parent, made from its prefab, where the field holds another type.</summary>
+    public static T Own<T>(Component current, Transform parent) where T : Component
+    {
+        return current as T ?? Instantiate(Resources.Load<T>(typeof(T).Name), parent);
+    }
+
+    /// <summary>The game's own animation and UI controllers, as the scene file pointed them.</summary>
+    protected void PointControllers<TAnimation, TUI>() where TAnimation : MiniGameAnimationController where TUI : MiniGameUIController
+    {
+        _animationController = Own<TAnimation>(_animationController, transform);
+        _uiController = Own<TUI>(_uiController, transform);
+    }
+
     public virtual void Setup(MiniGameScene.SceneParam param, OnSetupComplete onSetupComplete)
     {
         isPausing = false;

@@ -32,6 +32,13 @@ public class MiniGameScene : SceneRoot
 
     public delegate void OnAttack();
 
+    public override void Awake()
+    {
+        // The game's UI, cut-ins and camera come with it, as its scene file named them.
+        relativeScenes = new string[] { "MiniGameUIScene" };
+        base.Awake();
+    }
+
     [UnityEngine.SerializeField]
     protected MiniGameController _eventController = null;
 

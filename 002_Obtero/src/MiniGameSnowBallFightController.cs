@@ -26,6 +26,7 @@ public class MiniGameSnowBallFightController : MiniGameTeamMultiRaidController
     //--------------------------------------
     public override void Awake()
     {
+        PointControllers<MiniGameSnowBallFightAnimationController, MiniGameSnowBallFightUIController>();
         base.Awake();
         // These casts assume the scene wires this mini-game's own animation and UI controllers;
         // any other type throws InvalidCastException in Awake.

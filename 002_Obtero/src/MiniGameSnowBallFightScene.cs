@@ -14,6 +14,12 @@ public class MiniGameSnowBallFightScene : MiniGameScene
 		Beltelio.Singleton<SceneManager>.Instance.AddScene<MiniGameSnowBallFightScene>(null, param);
 	}
 
+    public override void Awake()
+    {
+        _eventController = MiniGameController.Own<MiniGameSnowBallFightController>(_eventController, transform); // as the scene file pointed it
+        base.Awake();
+    }
+
     public override void StartScene()
     {
         base.StartScene();

@@ -33,6 +33,9 @@ public class MiniGameTap : Beltelio.Scene.BaseScript
     public override void Awake()
     {
         base.Awake();
+        // as the scene file wired: the screen and the button, each on its collider
+        _rectMessage.gameObject.AddComponent<BoxCollider>(); _rectMessage.target = gameObject; _rectMessage.functionName = "OnClickRect";
+        _buttonMessage.gameObject.AddComponent<BoxCollider>(); _buttonMessage.target = gameObject; _buttonMessage.functionName = "OnClickButton";
 
         DisableButtonMessage();
         DisableRectMessage();

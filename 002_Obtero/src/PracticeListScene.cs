@@ -150,6 +150,8 @@ public class PracticeListScene : CanFadeSceneRoot
         // The scene file's lists held an area item and a stage item prefab.
         _practiceAreaList.SetListItemPrefab(Resources.Load<PracticeListAreaItem>("PracticeListAreaItem"));
         _practiceStageList.SetListItemPrefab(Resources.Load<PracticeListStageItem>("PracticeListStageItem"));
+        // as the scene file wired
+        WireTaps("OnNormalPracticeButtonClick", "OnSpecialPracticeButtonClick");
         base.Awake();
         // Saved once so Remove can restore the cache type, and so CoExpandArea can return the
         // panel from its off-screen spot.

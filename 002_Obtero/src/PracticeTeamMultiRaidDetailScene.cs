@@ -229,6 +229,10 @@ public class PracticeTeamMultiRaidDetailScene : CanFadeSceneRoot {
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// as the scene file wired
+		UIButtonMessage start = _startButton.AddComponent<UIButtonMessage>(); start.target = gameObject; start.functionName = "OnStartButtonClick";
+		// The scene file's life gauge had no face of its own: the scene shows the raid's face in _icon.
+		DestroyImmediate(_lifeGauge.transform.Find("_iconSprite").gameObject);
 		base.Awake();
 	}
 
