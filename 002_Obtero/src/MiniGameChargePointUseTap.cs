@@ -25,6 +25,8 @@ public class MiniGameChargePointUseTap : Beltelio.Scene.BaseScript
 	public override void Awake()
 	{
 		base.Awake();
+		// as the scene file wired
+		_buttonMessage.gameObject.AddComponent<BoxCollider>(); _buttonMessage.target = gameObject; _buttonMessage.functionName = "OnClickButton";
 		DisableButtonMessage();
 	}
 

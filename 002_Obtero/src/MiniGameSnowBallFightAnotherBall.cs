@@ -2,6 +2,8 @@ using System.Collections;
 using Beltelio.Scene;
 using UnityEngine;
 
+// The ball carried its legacy Animation, as the scene file held it.
+[RequireComponent(typeof(Animation))]
 public class MiniGameSnowBallFightAnotherBall : BaseScript
 {
     [SerializeField]

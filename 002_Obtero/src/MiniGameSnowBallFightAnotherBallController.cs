@@ -26,6 +26,13 @@ public class MiniGameSnowBallFightAnotherBallController : BaseScript
         }
     }
     
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file held the background's balls.
+        _balls = new[] { MiniGameController.Own<MiniGameSnowBallFightAnotherBall>(null, transform), MiniGameController.Own<MiniGameSnowBallFightAnotherBall>(null, transform) };
+    }
+
     public void Play()
     {
         StartCoroutine(CoPlay());

@@ -76,6 +76,9 @@ public class MiniGameSnowBallFightAvatar : MiniGameAvatar
   public override void Awake()
   {
     base.Awake();
+    // The scene file held the rival's two servants.
+    _servantMotions.Add( MiniGameController.Own<MiniGameSnowBallFightAvatarServant>( null, transform ) );
+    _servantMotions.Add( MiniGameController.Own<MiniGameSnowBallFightAvatarServant>( null, transform ) );
 
     // Indexes servants 0 and 1 directly, so the list must hold at least two entries.
     SetDefaultPosition(new Transform[]
