@@ -48,6 +48,13 @@ public class MiniGameBattingModeSwitchButton : Beltelio.Scene.BaseScript {
     #endregion
 
     #region Public
+    public override void Awake() {
+        base.Awake();
+        // The knob's paths between its two rest positions, as the scene file filled them.
+        _pathForOn = new Vector3[] { new Vector3(-40f, 0f, 0f), new Vector3(40f, 0f, 0f) };
+        _pathForOff = new Vector3[] { _pathForOn[1], _pathForOn[0] };
+    }
+
     public void ShowButton() {
         this.gameObject.SetActive(true);
         // Snaps out first, so the slide-in always starts from the hidden position.

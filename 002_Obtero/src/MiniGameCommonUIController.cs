@@ -69,6 +69,13 @@ public class MiniGameCommonUIController : BaseScript
 
     // Public methods
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The shield carried its sprite, as the scene file held it.
+        _shield.gameObject.AddComponent<UISprite>();
+    }
+
     // 初期化
     public virtual void Setup(MiniGameScene.SceneParam param, MiniGameTap.OnClick onClickRect, MiniGameTap.OnClick onClickButton)
     {

@@ -28,6 +28,11 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/team/prepare_start  {\"event_id\":2801,\"team_multi_raid_id\":2821"));
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/team/start  {\"event_id\":2801,\"raid_token\":\"raid-token-2821\""));
 			Assert.True(_game.ScreenShows("label /ExplanationBoardScene/_titleLabel: explanation_board_minigame_snowball_title"));
+
+			// Past the board the game opens on the mini-game UI; the team raid gives the snowball fight no throws of
+			// its own (RaidTeamService.OnStartSuccess), so it reports at once what it scored.
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/team/complete  {\"event_id\":2801,\"raid_token\":\"raid-token-2821\",\"damage\":0,\"success_count\":0"));
 		}
 
 		[Fact]
