@@ -92,6 +92,8 @@ public class PracticeTeamFishingDetailScene : CanFadeSceneRoot
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // as the scene file wired
+        UIButtonMessage start = _startButton.AddComponent<UIButtonMessage>(); start.target = gameObject; start.functionName = "OnStartButtonClick";
         base.Awake();
     }
 
