@@ -36,6 +36,17 @@ public class AbilitySelectWindow : WindowSceneRoot {
 		SceneManager.Instance.AddScene<AbilitySelectWindow> (sceneParam: param);
 	}
 
+	public override void Awake() {
+		// The window held an item, on its collider, and a meter for each of the four practice abilities, as the scene file filled them.
+		_abilityItems = new AbilitySelectItem[4];
+		_abilityMeters = new AbilityMeter[4];
+		for (int i = 0; i < 4; i++) {
+			_abilityItems[i] = Instantiate(Resources.Load<AbilitySelectItem>("AbilitySelectItem"), transform); _abilityItems[i].name = "_abilityItem" + i; _abilityItems[i].gameObject.AddComponent<BoxCollider>();
+			_abilityMeters[i] = Instantiate(Resources.Load<AbilityMeter>("AbilityMeter"), transform); _abilityMeters[i].name = "_abilityMeter" + i;
+		}
+		base.Awake();
+	}
+
 	public override void InitWithParam(object sceneParam) {
 		_param = (Param) sceneParam;
 		base.InitWithParam (sceneParam);

@@ -2,6 +2,8 @@ using UnityEngine;
 using Holoville.HOTween;
 using System.Collections;
 
+// It carried its legacy Animation, as the scene file held it.
+[RequireComponent(typeof(Animation))]
 public class FishingBossBattle : Beltelio.Scene.BaseScript
 {
 
@@ -105,6 +107,9 @@ public class FishingBossBattle : Beltelio.Scene.BaseScript
     public override void Awake()
     {
         base.Awake();
+        // The head's legacy Animation and the top's MotionObject, as the scene file held them.
+        _headContainer.gameObject.AddComponent<Animation>();
+        _topContainer.gameObject.AddComponent<MotionObject>();
         // The head motion is read from the top container, so Damage requires a MotionObject on
         // that object.
         _headMotion = _topContainer.gameObject.GetComponent<MotionObject>();

@@ -3,6 +3,8 @@ using Beltelio;
 using System.Collections;
 using Obtero.Models.Data;
 
+// It carried its legacy Animation, as the scene file held it.
+[RequireComponent(typeof(Animation))]
 public class FishingBossEmergency : Beltelio.Scene.BaseScript
 {
 

@@ -3,6 +3,8 @@ using Holoville.HOTween;
 using System.Collections;
 using Beltelio;
 
+// It carried its legacy Animation, as the scene file held it.
+[RequireComponent(typeof(Animation))]
 public class FishingBossEncount : Beltelio.Scene.BaseScript
 {
 

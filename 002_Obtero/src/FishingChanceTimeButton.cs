@@ -17,6 +17,13 @@ public class FishingChanceTimeButton : Beltelio.Scene.BaseScript
     /// 表示します。
     /// </summary>
     /// <param name="onClick">チャンスタイムボタンをクリックした際のコールバック。</param>
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired
+        UIButtonMessage chance = _slideInOut.GetComponentInChildren<Collider>(true).gameObject.AddComponent<UIButtonMessage>(); chance.target = gameObject; chance.functionName = "OnChanceTimeButtonClick";
+    }
+
     public void Show(OnClick onClick = null)
     {
         // Replaces any earlier callback; a null callback makes taps do nothing.

@@ -184,6 +184,8 @@ public class FishingController : Scene.BaseScript {
     //
 
     public void Setup () {
+        // as the scene file wired (the button awakes after this controller)
+        UIButtonMessage fishing = footer.fishingButton.GetComponentInChildren<Collider>(true).gameObject.AddComponent<UIButtonMessage>(); fishing.target = gameObject; fishing.functionName = "OnFishingStartButtonClick";
 
         FishingState state = FishingLogic.GetState();
         _fishingPlayerAvatar.SetUp (state.player, _playerPosition, this);

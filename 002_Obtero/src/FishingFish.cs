@@ -56,6 +56,8 @@ public class FishingFish : MonoBehaviour
 	public virtual void Setup(int fishDepth, UIWidget sprashDepth)
 	{
 		_fishSprite.depth = fishDepth;
+		// The splash carried its render queue adjuster, as the scene file held it.
+		if (_sprashFishedLow.GetComponent<RenderQueueAdjuster>() == null) _sprashFishedLow.gameObject.AddComponent<RenderQueueAdjuster>();
 		_sprashFishedLow.gameObject.GetComponent<RenderQueueAdjuster>().targetWidget = sprashDepth;
 	}
 

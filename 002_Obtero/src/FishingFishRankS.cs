@@ -10,6 +10,8 @@ using UnityEngine;
 /// <summary>
 /// 超レア演出中の魚の見た目/アクション。
 /// </summary>
+// It carried its legacy Animation, as the scene file held it.
+[RequireComponent(typeof(Animation))]
 public class FishingFishRankS : BaseScript
 {
 	[SerializeField]
@@ -47,6 +49,13 @@ public class FishingFishRankS : BaseScript
 		{
 			return _container;
 		}
+	}
+
+	public override void Awake()
+	{
+		base.Awake();
+		// The speech bubble carried its sprite, as the scene file held it.
+		_explanation.gameObject.AddComponent<UISprite>();
 	}
 
 	public void Setup(FishingAvatarPosition avatarPosition, FishingController controller)

@@ -29,6 +29,13 @@ public class SlideInOutButton : BaseScript {
 		get { return _slideInOut; }
 	}
 
+	public override void Awake() {
+		// A button nested deep in a scene held its slide and its collider as children, as the scene file built them.
+		if (_slideInOut == null) { _slideInOut = new GameObject("_slideInOut").AddComponent<SlideInOutObject>(); _slideInOut.transform.parent = transform; }
+		if (_buttonCollider == null) { _buttonCollider = new GameObject("_buttonCollider").AddComponent<BoxCollider>(); _buttonCollider.transform.parent = transform; }
+		base.Awake();
+	}
+
 	public void SetEnable( bool isEnable ) {
 		if (_buttonCollider != null) {
 			_buttonCollider.enabled = isEnable;
