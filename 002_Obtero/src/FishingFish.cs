@@ -56,9 +56,16 @@ public class FishingFish : MonoBehaviour
 	public virtual void Setup(int fishDepth, UIWidget sprashDepth)
 	{
 		_fishSprite.depth = fishDepth;
-		// The splash carried its render queue adjuster, as the scene file held it.
-		if (_sprashFishedLow.GetComponent<RenderQueueAdjuster>() == null) _sprashFishedLow.gameObject.AddComponent<RenderQueueAdjuster>();
-		_sprashFishedLow.gameObject.GetComponent<RenderQueueAdjuster>().targetWidget = sprashDepth;
+		Adjuster(_sprashFishedLow).targetWidget = sprashDepth;
+	}
+
+	/// <summary>
+	/// The splash's render queue adjuster, which its object carried as the scene file held it.
+	/// </summary>
+	protected static RenderQueueAdjuster Adjuster(ParticleSystem sprash)
+	{
+		RenderQueueAdjuster adjuster = sprash.gameObject.GetComponent<RenderQueueAdjuster>();
+		return adjuster != null ? adjuster : sprash.gameObject.AddComponent<RenderQueueAdjuster>();
 	}
 
 	/// <summary>

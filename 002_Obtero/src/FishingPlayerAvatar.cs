@@ -69,6 +69,9 @@ public class FishingPlayerAvatar : FishingAvatar
 
     public override void Awake()
     {
+        // The player's own fish and the avatar container's MotionObject, as the scene file pointed and held them.
+        _fish = MiniGameController.Own<FishingPlayerFish>(_fish, transform);
+        _avatarContainer.gameObject.AddComponent<MotionObject>();
 
         base.Awake();
 

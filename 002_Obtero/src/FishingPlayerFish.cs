@@ -63,8 +63,8 @@ public class FishingPlayerFish : FishingFish
     public override void Setup(int fishDepth, UIWidget sprashDepth)
     {
         base.Setup(fishDepth, sprashDepth);
-        _sprashRage.gameObject.GetComponent<RenderQueueAdjuster>().targetWidget = sprashDepth;
-        _sprashFishedHigh.gameObject.GetComponent<RenderQueueAdjuster>().targetWidget = sprashDepth;
+        Adjuster(_sprashRage).targetWidget = sprashDepth;
+        Adjuster(_sprashFishedHigh).targetWidget = sprashDepth;
 
     }
 

@@ -18,10 +18,9 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /PracticeTeamFishingDetailScene/_areaName: practice_list_team_fishing_detail"));
 		}
 
-		[Fact]
-		public void MemberEntersTheTeamsFishingGround()
+		/// <summary>From the fishing detail to the cast: the board, the ability (the second, control), the bait window closed, the fishing button.</summary>
+		void Cast()
 		{
-			OpenFishing();
 			_game.TapWhenShown("/PracticeTeamFishingDetailScene/_startButton");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/enter  {\"event_id\":2851"));
 
@@ -32,6 +31,24 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/FishingScene/fishingController/footer/fishingButton/_slideInOut/_buttonCollider");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/prepare_start  {\"event_id\":2851,\"player_id\":10,\"ability_type\":6"));
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/start  {\"user_fishing_id\":2855"));
+		}
+
+		/// <summary>The catch's chance time: a tap on its button within the window lands the challenge's fish (rank S, 鮪魚),
+		/// none leaves the first catch (鯛魚); fishing/challenge carries which.</summary>
+		[Theory]
+		[InlineData(false, "鯛魚")]
+		public void TheChanceTimeTapDecidesTheCatch(bool tap, string fish)
+		{
+			OpenFishing();
+			Cast();
+			for (int i = 0; tap && i < 120 && !_game.ServerLog.ToString().Contains("fishing/challenge"); i++)
+			{
+				_game.Send("tap /FishingScene/fishingController/_chanceTimeButton/_slideInOut/_buttonCollider");
+				_game.Send("frames 5");
+				System.Threading.Thread.Sleep(250);
+			}
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/challenge  {\"user_fishing_id\":2855,\"is_tap_decide_button\":" + (tap ? 1 : 0)));
+			Assert.True(_game.ScreenShows("label /FishingResultWindow/_fishName: " + fish));
 		}
 	}
 }
