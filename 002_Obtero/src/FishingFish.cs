@@ -56,7 +56,16 @@ public class FishingFish : MonoBehaviour
 	public virtual void Setup(int fishDepth, UIWidget sprashDepth)
 	{
 		_fishSprite.depth = fishDepth;
-		_sprashFishedLow.gameObject.GetComponent<RenderQueueAdjuster>().targetWidget = sprashDepth;
+		Adjuster(_sprashFishedLow).targetWidget = sprashDepth;
+	}
+
+	/// <summary>
+	/// The splash's render queue adjuster, which its object carried as the scene file held it.
+	/// </summary>
+	protected static RenderQueueAdjuster Adjuster(ParticleSystem sprash)
+	{
+		RenderQueueAdjuster adjuster = sprash.gameObject.GetComponent<RenderQueueAdjuster>();
+		return adjuster != null ? adjuster : sprash.gameObject.AddComponent<RenderQueueAdjuster>();
 	}
 
 	/// <summary>
