@@ -153,8 +153,6 @@ public class PracticeListScene : CanFadeSceneRoot
         // as the scene file wired
         WireTaps("OnNormalPracticeButtonClick", "OnSpecialPracticeButtonClick");
         base.Awake();
-        // as the scene file wired
-        WireTaps("OnSpecialPracticeButtonClick");
         // Saved once so Remove can restore the cache type, and so CoExpandArea can return the
         // panel from its off-screen spot.
         _originCacheType = cacheType;
