@@ -75,6 +75,7 @@ public class MiniGameBattingController : MiniGameController {
     /// 起動時に呼ばれます.
     /// </summary>
     public override void Awake(){
+        PointControllers<MiniGameBattingAnimationController, MiniGameBattingUIController>();
         base.Awake ();
 
         // These casts throw if the inspector wires the base class to a different controller type,

@@ -19,6 +19,8 @@ public class MiniGameHomerunController : MiniGameBattingController {
 
 	public override void Awake ()
 	{
+		// Before the batting controller's own: the derby's animation and UI controllers are batting ones too.
+		PointControllers<MiniGameHomerunAnimationController, MiniGameHomerunUIController>();
 		base.Awake ();
 
 		_eventHomerunAnimationController = (MiniGameHomerunAnimationController) _animationController;

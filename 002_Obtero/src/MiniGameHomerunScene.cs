@@ -3,6 +3,12 @@ using Obtero.Models.State;
 
 public class MiniGameHomerunScene : MiniGameScene
 {
+	public override void Awake()
+	{
+		_eventController = MiniGameController.Own<MiniGameHomerunController>(_eventController, transform); // as the scene file pointed it
+		base.Awake();
+	}
+
 	public static void PlayEventAnimation(MiniGameScene.SceneParam param)
 	{
 		// An active scene is played again instead of stacking another instance.

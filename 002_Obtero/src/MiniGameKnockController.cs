@@ -35,6 +35,7 @@ public class MiniGameKnockController : MiniGameController
 
     public override void Awake()
     {
+        PointControllers<MiniGameKnockAnimationController, MiniGameKnockUIController>();
         base.Awake();
         _knockAnimationController = (MiniGameKnockAnimationController)_animationController;
         _knockUIController        = (MiniGameKnockUIController)uiController;

@@ -31,6 +31,7 @@ public class MiniGamePitchingDuelController : MiniGameController
     private bool _isAfterReady = false;
     public override void Awake()
     {
+        PointControllers<MiniGamePitchingDuelAnimationController, MiniGamePitchingUIController>();
         base.Awake();
         _pitchingAnimationController = (MiniGamePitchingDuelAnimationController)this._animationController;
         _pitchingUiController = (MiniGamePitchingUIController)this.uiController;

@@ -3,6 +3,12 @@ using Obtero.Models.State;
 
 public class MiniGamePitchingDuelScene : MiniGameScene
 {
+	public override void Awake()
+	{
+		_eventController = MiniGameController.Own<MiniGamePitchingDuelController>(_eventController, transform); // as the scene file pointed it
+		base.Awake();
+	}
+
 	public static void PlayEventAnimation(MiniGameScene.SceneParam param)
 	{
 		// Reuse an already active scene so a second call replays it instead of stacking another
