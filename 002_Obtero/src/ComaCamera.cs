@@ -19,6 +19,13 @@ public class ComaCamera : BaseScript
     /// </summary>
     private Dictionary<int, RenderQueueAdjuster> _adjusters = new Dictionary<int, RenderQueueAdjuster>();
 
+    public override void Awake()
+    {
+        // as the scene file filled: the panel camera sat on this object, where OnPreRender reaches it
+        if (_camera == null) _camera = gameObject.GetComponent<Camera>() ?? gameObject.AddComponent<Camera>();
+        base.Awake();
+    }
+
     public override void Format()
     {
         base.Format();
