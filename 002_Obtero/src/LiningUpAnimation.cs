@@ -72,6 +72,17 @@ public class LiningUpAnimation : SpeedScaleAnimation
 
 	private RenderTexture _coma3RenderTexture;
 
+	public override void Awake()
+	{
+		// as the scene file filled: a container with its animator for each of the 18 avatars
+		for (int i = _avatarContainers.Count; i < 18; i++)
+		{
+			GameObject container = new GameObject("_avatarContainer" + i); container.transform.parent = transform;
+			_avatarContainers.Add(container); _avatarAnimation.Add(container.AddComponent<Animator>());
+		}
+		base.Awake();
+	}
+
 	public override void SetUp(params object[] args)
 	{
 		base.SetUp(args);

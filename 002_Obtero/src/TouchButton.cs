@@ -35,6 +35,8 @@ public class TouchButton : MonoBehaviour {
         // matching "img_" sprite and "OnClick" method on the message target.
         _sprite.spriteName = "img_" + type.ToString();
         _message.functionName = "OnClick" + type.ToString();
+        // as the scene file wired: the taps go to the summary root above, where the OnClick handlers are
+        _message.target = GetComponentInParent<GameSummaryRoot>().gameObject;
     }
 
 }
