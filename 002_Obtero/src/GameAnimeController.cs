@@ -199,6 +199,20 @@ public class GameAnimeController : MonoBehaviour
     private readonly Color _grayShieldColor = new Color(0.4f, 0.4f, 0.4f, 0.4f);
     private readonly Color _whiteShieldColor = new Color(1.0f, 1.0f, 1.0f, 0.5f);
 
+    void Start()
+    {
+        // as the scene file filled: each slot held the prefab of its own animation
+        Fill(_homerun, "HomerunAnimation"); Fill(_playball, "PlayballAnimation"); Fill(_gameNext, "GameNextAnimaton"); Fill(_textResult, "TextResultAnimation");
+        Fill(_resultWin, "GameResultWinAnimation"); Fill(_resultLose, "GameResultLoseAnimation"); Fill(_resultDraw, "GameResultDrawAnimation");
+        Fill(_switchMyTeamAnimation, "SwitchMyTeamAnimation"); Fill(_switchEnemyAnimation, "SwitchEnemyTeamAnimation");
+        Fill(_catcherCatchSmokeEffect, "CatchSmokeEffect"); Fill(_catchSmokeEffect, "CatchSmokeEffect");
+    }
+
+    static void Fill(AnimationPrefab slot, string prefab)
+    {
+        if (slot != null && slot.GetAnimationPrefab() == null) slot.SetAnimationPrefab(Resources.Load<BaseGameAnimation>(prefab));
+    }
+
     public void Reset()
     {
         if (_liningAnimation != null)
