@@ -36,6 +36,15 @@ public class CorpsEnemyAvatar : CorpsAvatar
     private bool isBeingAttacked;	// isPlaying はアニメーションが終わって Idle に戻った時も true のようなので、フラグで持っておく
 
     #region avatar
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file wired: the avatar's rect, with its collider, takes the tap
+		_rectMessage.gameObject.AddComponent<BoxCollider>();
+		_rectMessage.target = gameObject;
+		_rectMessage.functionName = "OnTap";
+	}
+
     /// <summary>
     /// アバター作成
     /// </summary>

@@ -18,6 +18,8 @@ public class CorpsPositionManager : BaseScript
 	public override void Awake()
 	{
 		base.Awake();
+		// as the scene file filled: the stage's standing points, numbered from the boss's
+		for (int i = _positions.Count; i < 6; i++) { _positions.Add(NGUITools.AddChild<CorpsAvatarPosition>(gameObject)); _positions[i].index = i; }
 		if (_cachePositions == null) 
 		{
 			_cachePositions = new List<CorpsAvatarPosition>();

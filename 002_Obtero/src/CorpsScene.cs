@@ -211,8 +211,8 @@ public class CorpsScene : SceneRoot
   {
     if (!PoolingManager.Instance.IsPooling<PlayerAvatarAnimation>())
     {
-      // Pre-made counts per type: 5 player, 7 NPC, 7 drops, and 1 each of boss, ally and enemy. A
-      // pool that already exists is kept as it is.
+      // Pre-made counts per type: 5 player, 7 NPC, 7 drops, and 1 each of boss, ally and enemy; the
+      // ally and enemy pools grow, as a stage shows several. A pool that already exists is kept.
       PoolingManager.Instance.AddPoolingObject<PlayerAvatarAnimation>(_playerAvatarAnimationPrefab, 5);
     }
 
@@ -228,7 +228,7 @@ public class CorpsScene : SceneRoot
 
     if (!PoolingManager.Instance.IsPooling<CorpsAllyAvatar>())
     {
-      PoolingManager.Instance.AddPoolingObject<CorpsAllyAvatar>(_corpsAllyAvatarPrefab, 1);
+      PoolingManager.Instance.AddPoolingObject<CorpsAllyAvatar>(_corpsAllyAvatarPrefab, 1, PoolingManager.ShortageBehaviour.Add);
     }
 
     if (!PoolingManager.Instance.IsPooling<GoodsDropAnimation>())
@@ -238,7 +238,7 @@ public class CorpsScene : SceneRoot
 
     if (!PoolingManager.Instance.IsPooling<CorpsEnemyAvatar>())
     {
-      PoolingManager.Instance.AddPoolingObject<CorpsEnemyAvatar>(_corpsEnemyAvatarPrefab, 1);
+      PoolingManager.Instance.AddPoolingObject<CorpsEnemyAvatar>(_corpsEnemyAvatarPrefab, 1, PoolingManager.ShortageBehaviour.Add);
     }
   }
 

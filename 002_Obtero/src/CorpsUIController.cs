@@ -73,6 +73,13 @@ public class CorpsUIController : BaseScript
     private ColorObject _alphaShield;
     private int _alphaShieldDisplayCount = 0;
 
+    void Awake()
+    {
+        // as the scene file carried: the ranking buttons' colliders
+        userRankingButton.gameObject.AddComponent<BoxCollider>();
+        teamRankingButton.gameObject.AddComponent<BoxCollider>();
+    }
+
     public void Setup(CorpsController corpsController)
     {
         _corpsController = corpsController;

@@ -25,6 +25,7 @@ namespace Obtero.Service
 
         public override void Enter(int eventId, long playerId, OnSuccessEnter onSuccess, OnFailure onFailure)
         {
+            MiniGameHelper.SetMinigameStateType(typeof(CorpsState));
             CorpsEnterRequest request = new CorpsEnterRequest();
             request.parameters.Add("event_id", eventId);
             request.parameters.Add("player_id", playerId);
@@ -35,7 +36,9 @@ namespace Obtero.Service
                     CorpsEnterResponse response = metadata.backendResult.responseObject.GetContent<CorpsEnterResponse>();
                     CorpsState state = GetState();
                     state.stageBackgroundId = response.stageBackgroundId;
+                    state.needPhysical = response.necessaryPhysical;
                     state.corpsInfo.userEventPoints = response.userEventPoints;
+                    KeepUpdateInfo(state, response);
                     onSuccess();
                 }
                 else
@@ -156,6 +159,7 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    KeepUpdateInfo(GetState(), metadata.backendResult.responseObject.GetContent<CorpsUpdateInfoResponse>());
                     onSuccess();
                 }
                 else
@@ -163,6 +167,26 @@ namespace Obtero.Service
                     onFailure(metadata);
                 }
             }, showLoading ? new BackendOption[0] : new BackendOption[] { BackendOption.DontCallOnRequest });
+        }
+
+        /// <summary>
+        /// Keeps what an enter or update-info reply carries: the raids, enemies, allies, actions and drops.
+        /// </summary>
+        void KeepUpdateInfo(CorpsState state, CorpsUpdateInfoDataEntity response)
+        {
+            state.pastTeamCorpsRaid = response.pastTeamCorpsRaid;
+            state.currentTeamCorpsRaid = response.currentTeamCorpsRaid;
+            state.corpsEnemies = response.teamCorpsRaidEnemies ?? new List<TeamCorpsRaidEnemyData>();
+            state.corpsAllies = response.corpsAllies ?? new List<CorpsAllyData>();
+            state.corpsActions = response.userCorpsActions ?? new List<UserCorpsActionData>();
+            state.lastUserCorpsActionSeqNumber = response.lastUserCorpsActionSeqNumber;
+            state.corpsInfo.teamEventPoints = response.teamEventPoints;
+            state.teamEventCheers = response.teamEventCheers;
+            state.bossFeverPoint = response.teamEventFeverPoint;
+            state.corpsDropItems = response.userCorpsDropItems ?? new List<UserCorpsDropItemData>();
+            state.lastUserCorpsDropItemSeqNumber = response.lastUserCorpsDropItemSeqNumber;
+            state.reentryRequired = response.reentryRequired;
+            state.updatedUserItems = response.userItems;
         }
 
         public override void ConsumeItem(int eventId, int itemId, OnSuccessConsumeItem onSuccess, OnFailure onFailure)
