@@ -43,6 +43,8 @@ public class CorpsEnemyAvatar : CorpsAvatar
 		_rectMessage.gameObject.AddComponent<BoxCollider>();
 		_rectMessage.target = gameObject;
 		_rectMessage.functionName = "OnTap";
+		// as the scene file filled: the two spots where the attackers stand
+		_duelPositions = new[] { NGUITools.AddChild<CorpsAvatarPosition>(gameObject), NGUITools.AddChild<CorpsAvatarPosition>(gameObject) };
 	}
 
     /// <summary>
