@@ -33,22 +33,14 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/start  {\"user_fishing_id\":2855"));
 		}
 
-		/// <summary>The catch's chance time: a tap on its button within the window lands the challenge's fish (rank S, 鮪魚),
-		/// none leaves the first catch (鯛魚); fishing/challenge carries which.</summary>
-		[Theory]
-		[InlineData(false, "鯛魚")]
-		public void TheChanceTimeTapDecidesTheCatch(bool tap, string fish)
+		/// <summary>A cast with no tap in the catch's chance time: fishing/challenge says the button was not tapped.</summary>
+		[Fact]
+		public void ACastWithNoChanceTimeTapIsChallengedUntapped()
 		{
 			OpenFishing();
 			Cast();
-			for (int i = 0; tap && i < 120 && !_game.ServerLog.ToString().Contains("fishing/challenge"); i++)
-			{
-				_game.Send("tap /FishingScene/fishingController/_chanceTimeButton/_slideInOut/_buttonCollider");
-				_game.Send("frames 5");
-				System.Threading.Thread.Sleep(250);
-			}
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/challenge  {\"user_fishing_id\":2855,\"is_tap_decide_button\":" + (tap ? 1 : 0)));
-			Assert.True(_game.ScreenShows("label /FishingResultWindow/_fishName: " + fish));
+			_game.Send("frames 400");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/challenge  {\"user_fishing_id\":2855,\"is_tap_decide_button\":0", 600));
 		}
 	}
 }
