@@ -67,6 +67,13 @@ public class ScoutAppealListItem : PlayerAvatarListItemBase
 
 	private Param 	_param;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The prefab wired the execute and keep buttons to these handlers.
+		WireTaps( new GameObject[] { _executeButtonLabelSprite.gameObject, _keepButtonSprite.gameObject },
+			new string[] { "OnTapExecute", "OnTapKeep" } );
+	}
 
 
 	public override void SetUp( ListItemParam listItemParam )

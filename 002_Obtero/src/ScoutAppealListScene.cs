@@ -33,6 +33,8 @@ public class ScoutAppealListScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file filled the list's row prefab.
+		_listContainer.SetListItemPrefab( Resources.Load<ScoutAppealListItem>( "ScoutAppealListItem" ) );
 	}
 
 	public override void InitAsync( System.Action onComplete )

@@ -72,6 +72,8 @@ public class ScoutAppealSearchScene : SceneRoot
         // The header, navigation and the character's speech bar come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
+        // The scene file wired the search button's tap.
+        WireTaps("OnTapSearch");
         // Index 0 of this list is a null entry for "no rank". This keeps pull-down indexes aligned
         // with list indexes, so index 0 means no rank filter and index n is the (n-1)th master
         // rank.

@@ -310,5 +310,49 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_admin_change_title_complete"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
+
+		const string ScoutRow = "/ScoutAppealListScene/_listContainer/itemContainerTable/ScoutAppealListItem0000000";
+
+		/// <summary>The leader's top's scout search, searched with no condition: the board of players' appeals.</summary>
+		void SearchScoutAppeals()
+		{
+			OpenSchoolGuide();
+			_game.TapWhenShown("/SchoolGuideScene/_leaderTopButtonObj");
+			_game.TapWhenShown("/LeaderTopScene/OnTapScout");
+			_game.TapWhenShown("/ScoutAppealSearchScene/OnTapSearch");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/scout/search_appeal_info", 300));
+			Assert.True(_game.ScreenShows(ScoutRow + "1/_playerNameLabel: 佐藤次郎"));
+		}
+
+		[Fact]
+		public void TheLeaderScoutsTheChosenPlayerWithATypedMessage()
+		{
+			SearchScoutAppeals();
+			_game.TapWhenShown(ScoutRow + "1/_executeButtonLabelSprite");
+			Assert.True(_game.ScreenShows("input /UserInputLimitMultilineWindow/_input"));
+			_game.Send("type /UserInputLimitMultilineWindow/_input 歡迎加入青空！");
+			_game.TapWhenShown("/UserInputLimitMultilineWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/scout  {\"user_appeal_board_id\":32,\"message\":\"歡迎加入青空！\"", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: scout_appeal_list_scout_result_title"));
+			// The reply's remaining count shows once the result is closed.
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			Assert.True(_game.ScreenShows("/ScoutAppealListScene/_scoutNumLabel: 2/10"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AScoutWithAnEmptyMessageIsNotSent()
+		{
+			SearchScoutAppeals();
+			_game.TapWhenShown(ScoutRow + "0/_executeButtonLabelSprite");
+			Assert.True(_game.ScreenShows("input /UserInputLimitMultilineWindow/_input"));
+			_game.Send("type /UserInputLimitMultilineWindow/_input");
+			_game.Send("frames 30");
+			// The window offers no Yes for an empty message; No closes it and nothing is sent.
+			Assert.False(_game.ScreenShows("tap /UserInputLimitMultilineWindow/_dialog/buttonContainerTable/buttonPrefab01", 3));
+			_game.TapWhenShown("/UserInputLimitMultilineWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			Assert.True(_game.ScreenShows("/ScoutAppealListScene/_scoutNumLabel: 3/10"));
+			Assert.DoesNotContain("POST /api/scout ", _game.ServerLog.ToString());
+		}
 	}
 }
