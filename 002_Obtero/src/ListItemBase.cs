@@ -77,6 +77,16 @@ public abstract class ListItemBase : SlideObject
         }
     }
 
+    /// <summary>A child named after each handler, wired to it, for the prefab's buttons that no field names.</summary>
+    protected void WireTaps(params string[] handlers)
+    {
+        GameObject[] roots = new GameObject[handlers.Length];
+        for (int i = 0; i < handlers.Length; i++) {
+            roots[i] = new GameObject(handlers[i]); roots[i].transform.parent = transform;
+        }
+        WireTaps(roots, handlers);
+    }
+
     public override void Init()
     {
         base.Init();

@@ -46,6 +46,13 @@ public class TeamKickoutListItemBase : PlayerAvatarListItemBase
 
     protected Param _param;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab wired its detail and expel buttons to these handlers (each button named after its handler).
+        WireTaps("OnDetailButtonClick", "OnExpelButtonClick");
+    }
+
     /// <summary>
     /// SetUp assumes the param is a Param with a non-null nominee and team.
     /// </summary>

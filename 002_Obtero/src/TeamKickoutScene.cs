@@ -74,6 +74,9 @@ public class TeamKickoutScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file filled the row prefabs (those without early kickout).
+        _normalListItemPrefab = Resources.Load<TeamKickoutListItemNormal>("TeamKickoutListItemNormal");
+        _privateListItemPrefab = Resources.Load<TeamKickoutListItemPrivate>("TeamKickoutListItemPrivate");
     }
 
     public override string GetHeader()

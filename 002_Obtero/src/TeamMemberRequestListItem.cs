@@ -32,10 +32,7 @@ public class TeamMemberRequestListItem : PlayerAvatarListItemBase
     {
         base.Awake();
         // The prefab wired its three buttons to the row's handlers (each button named after its handler).
-        foreach (string handler in new string[] { "OnDetailClicked", "OnRejectClicked", "OnAcceptClicked" })
-        {
-            UIButtonMessage m = new GameObject(handler).AddComponent<UIButtonMessage>(); m.transform.parent = transform; m.target = gameObject; m.functionName = handler;
-        }
+        WireTaps("OnDetailClicked", "OnRejectClicked", "OnAcceptClicked");
     }
 
     public override void SetUp(ListItemParam listItemParam)

@@ -354,5 +354,22 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("/ScoutAppealListScene/_scoutNumLabel: 3/10"));
 			Assert.DoesNotContain("POST /api/scout ", _game.ServerLog.ToString());
 		}
+
+		[Fact]
+		public void AMemberAgreesToExpelTheNominee()
+		{
+			OpenSchoolGuide();
+			_game.TapWhenShown("/SchoolGuideScene/_leaderTopButtonObj");
+			_game.TapWhenShown("/LeaderTopScene/_expelPlayerButtonObj");
+			string row = "/TeamKickoutScene/_listContainer/itemContainerTable/TeamKickoutListItemNormal00000000";
+			Assert.True(_game.ScreenShows(row + "/_playerName: 青空3"));
+			_game.TapWhenShown(row + "/OnExpelButtonClick");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_kickout_normal_confirm_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/kickout/accept  {\"team_kickout_nomination_id\":5,", 300));
+			// Two more agreements are still needed: the nominee stays listed.
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_kickout_normal_result_success_title"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
 	}
 }
