@@ -105,6 +105,8 @@ public class InvitationScene : SceneRoot
 				// The header, navigation and footer come with this scene, as its scene file named them.
 				relativeScenes = new string[] { "CommonScene" };
 				base.Awake();
+				// The scene file wired the code's submit button.
+				WireTaps("OnTapSubmitUserCode");
 
 				_reviewButtonRoot.gameObject.SetActive(true);
 		}

@@ -371,5 +371,34 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_kickout_normal_result_success_title"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
+
+		/// <summary>My Page's second banner links to the invitation campaign.</summary>
+		void OpenInvitation()
+		{
+			OpenMyPage();
+			_game.TapWhenShown("/MyPageMainScene/_pageManager/BannerPageContent_001");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/invitation/invited_info", 300));
+			Assert.True(_game.ScreenShows("input /InvitationScene/_codeInput"));
+		}
+
+		[Fact]
+		public void AMemberSendsAFriendsInvitationCode()
+		{
+			OpenInvitation();
+			_game.Send("type /InvitationScene/_codeInput A0000003");
+			_game.TapWhenShown("/InvitationScene/OnTapSubmitUserCode");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/invitation/by_user_code  {\"target_user_code\":\"A0000003\",", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: invitation_input_result_title"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AnEmptyInvitationCodeIsRefused()
+		{
+			OpenInvitation();
+			_game.TapWhenShown("/InvitationScene/OnTapSubmitUserCode");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: invitation_error_title"));
+			Assert.DoesNotContain("/api/invitation/by_user_code", _game.ServerLog.ToString());
+		}
 	}
 }
