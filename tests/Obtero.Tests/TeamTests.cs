@@ -310,5 +310,95 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_admin_change_title_complete"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
+
+		const string ScoutRow = "/ScoutAppealListScene/_listContainer/itemContainerTable/ScoutAppealListItem0000000";
+
+		/// <summary>The leader's top's scout search, searched with no condition: the board of players' appeals.</summary>
+		void SearchScoutAppeals()
+		{
+			OpenSchoolGuide();
+			_game.TapWhenShown("/SchoolGuideScene/_leaderTopButtonObj");
+			_game.TapWhenShown("/LeaderTopScene/OnTapScout");
+			_game.TapWhenShown("/ScoutAppealSearchScene/OnTapSearch");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/scout/search_appeal_info", 300));
+			Assert.True(_game.ScreenShows(ScoutRow + "1/_playerNameLabel: 佐藤次郎"));
+		}
+
+		[Fact]
+		public void TheLeaderScoutsTheChosenPlayerWithATypedMessage()
+		{
+			SearchScoutAppeals();
+			_game.TapWhenShown(ScoutRow + "1/_executeButtonLabelSprite");
+			Assert.True(_game.ScreenShows("input /UserInputLimitMultilineWindow/_input"));
+			_game.Send("type /UserInputLimitMultilineWindow/_input 歡迎加入青空！");
+			_game.TapWhenShown("/UserInputLimitMultilineWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/scout  {\"user_appeal_board_id\":32,\"message\":\"歡迎加入青空！\"", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: scout_appeal_list_scout_result_title"));
+			// The reply's remaining count shows once the result is closed.
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			Assert.True(_game.ScreenShows("/ScoutAppealListScene/_scoutNumLabel: 2/10"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AScoutWithAnEmptyMessageIsNotSent()
+		{
+			SearchScoutAppeals();
+			_game.TapWhenShown(ScoutRow + "0/_executeButtonLabelSprite");
+			Assert.True(_game.ScreenShows("input /UserInputLimitMultilineWindow/_input"));
+			_game.Send("type /UserInputLimitMultilineWindow/_input");
+			_game.Send("frames 30");
+			// The window offers no Yes for an empty message; No closes it and nothing is sent.
+			Assert.False(_game.ScreenShows("tap /UserInputLimitMultilineWindow/_dialog/buttonContainerTable/buttonPrefab01", 3));
+			_game.TapWhenShown("/UserInputLimitMultilineWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			Assert.True(_game.ScreenShows("/ScoutAppealListScene/_scoutNumLabel: 3/10"));
+			Assert.DoesNotContain("POST /api/scout ", _game.ServerLog.ToString());
+		}
+
+		[Fact]
+		public void AMemberAgreesToExpelTheNominee()
+		{
+			OpenSchoolGuide();
+			_game.TapWhenShown("/SchoolGuideScene/_leaderTopButtonObj");
+			_game.TapWhenShown("/LeaderTopScene/_expelPlayerButtonObj");
+			string row = "/TeamKickoutScene/_listContainer/itemContainerTable/TeamKickoutListItemNormal00000000";
+			Assert.True(_game.ScreenShows(row + "/_playerName: 青空3"));
+			_game.TapWhenShown(row + "/OnExpelButtonClick");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_kickout_normal_confirm_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/kickout/accept  {\"team_kickout_nomination_id\":5,", 300));
+			// Two more agreements are still needed: the nominee stays listed.
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_kickout_normal_result_success_title"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		/// <summary>My Page's second banner links to the invitation campaign.</summary>
+		void OpenInvitation()
+		{
+			OpenMyPage();
+			_game.TapWhenShown("/MyPageMainScene/_pageManager/BannerPageContent_001");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/invitation/invited_info", 300));
+			Assert.True(_game.ScreenShows("input /InvitationScene/_codeInput"));
+		}
+
+		[Fact]
+		public void AMemberSendsAFriendsInvitationCode()
+		{
+			OpenInvitation();
+			_game.Send("type /InvitationScene/_codeInput A0000003");
+			_game.TapWhenShown("/InvitationScene/OnTapSubmitUserCode");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/invitation/by_user_code  {\"target_user_code\":\"A0000003\",", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: invitation_input_result_title"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AnEmptyInvitationCodeIsRefused()
+		{
+			OpenInvitation();
+			_game.TapWhenShown("/InvitationScene/OnTapSubmitUserCode");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: invitation_error_title"));
+			Assert.DoesNotContain("/api/invitation/by_user_code", _game.ServerLog.ToString());
+		}
 	}
 }

@@ -23,6 +23,15 @@ namespace Beltelio.Scene
             }
         }
 
+        /// <summary>Where a scene or prefab file wired a button that no field names to a handler: the button, named after its handler, taps it.</summary>
+        protected void WireTaps(params string[] handlers)
+        {
+            foreach (string handler in handlers)
+            {
+                UIButtonMessage m = new GameObject(handler).AddComponent<UIButtonMessage>(); m.transform.parent = transform; m.target = gameObject; m.functionName = handler;
+            }
+        }
+
         /// <summary>
         /// ObjectをEnable(表示状態にする）する度に仕様するStart関数
         /// </summary>
