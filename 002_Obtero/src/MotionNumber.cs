@@ -4,6 +4,8 @@ using System;
 /// <summary>
 /// Shows an int on a sibling UILabel and can count it up or down through iTween.
 /// </summary>
+// The number's object carried the UILabel it writes.
+[RequireComponent(typeof(UILabel))]
 public class MotionNumber : MotionObject
 {
 	[SerializeField]

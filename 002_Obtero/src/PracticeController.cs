@@ -175,6 +175,13 @@ public class PracticeController : BaseScript
     public override void Awake()
     {
         instance = this;
+        // as the scene file filled: the normal square's prefab carried its runtime square
+        normalSquarePrefab = Resources.Load<GameObject>( "NormalSquare" );
+        // as the scene file filled: the practice camera carried its UICamera
+        practiceCamera.gameObject.AddComponent<UICamera>();
+        // as the scene file filled: a preview die for each face
+        _previewDices = new GameObject[6];
+        for( int i = 0; i < 6; i++ ) _previewDices[i] = new GameObject( "_previewDice" + i );
 
         _talkPanelOriginDepth = talkPanel.depth;
     }

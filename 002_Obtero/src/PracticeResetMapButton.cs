@@ -15,6 +15,12 @@ public class PracticeResetMapButton : MonoBehaviour
     /// The button starts out visible, so after Start the first Show does nothing. Before Start,
     /// Show always runs the fade-in.
     /// </summary>
+    private void Awake()
+    {
+        // The prefab's color object carried the collider that takes the button's tap.
+        if (_colorObject.GetComponent<Collider>() == null) _colorObject.gameObject.AddComponent<BoxCollider>();
+    }
+
     private void Start()
     {
         _isInited = true;

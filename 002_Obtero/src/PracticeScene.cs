@@ -127,6 +127,8 @@ public class PracticeScene : SceneRoot {
         }
 
         PracticeState practiceState = PracticeServiceGenerated.New().GetState();
+        // as the stage bundle's prefab held: a square for each of the board's squares
+        for (int i = _practiceStage.squares.Count; i < practiceState.squareDataList.Count; i++) _practiceStage.squares.Add(NGUITools.AddChild<SquareBase>(_practiceStage.gameObject));
         // The server square list and the stage prefab must match one to one, otherwise square data
         // would map onto the wrong board squares.
         if (practiceState.squareDataList.Count != _practiceStage.squares.Count) {

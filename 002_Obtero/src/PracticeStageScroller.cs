@@ -4,6 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Sets up NGUI camera dragging for the board and tweens the camera back to a given position.
 /// </summary>
+// The scroller carried the BoxCollider that receives the board's drags.
+[RequireComponent(typeof(BoxCollider))]
 public class PracticeStageScroller : MonoBehaviour {
     [SerializeField]
     private UIDragCamera _cameraDragger = null;
