@@ -5,6 +5,8 @@ using Obtero.Models;
 using Holoville.HOTween;
 
 
+// The die carried the BoxCollider that takes its press and the Animation of its throw.
+[RequireComponent(typeof(BoxCollider), typeof(Animation))]
 public class Dice : MonoBehaviour 
 {
     #region delegates

@@ -182,6 +182,8 @@ public class PracticeController : BaseScript
         // as the scene file filled: a preview die for each face
         _previewDices = new GameObject[6];
         for( int i = 0; i < 6; i++ ) _previewDices[i] = new GameObject( "_previewDice" + i );
+        // as the scene file filled: the start animation's prefab
+        _normalStartAP.SetAnimationPrefab( Resources.Load<PracticeStartAnimation>( "PracticeStartAnimation" ) );
 
         _talkPanelOriginDepth = talkPanel.depth;
     }

@@ -35,6 +35,9 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
 			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/prepare_start  {\"practice_id\":1,\"player_id\":10,\"user_facility_ids\":[11]"));
+			// The board opens on the stage's squares and its die waits for the member's tap.
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/start  {\"practice_token\":\"practice-token-0001\""));
+			Assert.True(_game.ScreenShows("tap /PracticeScene/practiceController/dice"));
 		}
 
 		[Fact]
