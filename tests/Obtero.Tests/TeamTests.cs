@@ -372,11 +372,11 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
-		/// <summary>My Page's second banner links to the invitation campaign.</summary>
+		/// <summary>My Page's third banner links to the invitation campaign.</summary>
 		void OpenInvitation()
 		{
 			OpenMyPage();
-			_game.TapWhenShown("/MyPageMainScene/_pageManager/BannerPageContent_001");
+			_game.TapWhenShown("/MyPageMainScene/_pageManager/BannerPageContent_002");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/invitation/invited_info", 300));
 			Assert.True(_game.ScreenShows("input /InvitationScene/_codeInput"));
 		}
