@@ -103,7 +103,7 @@ public class CommonScene : SceneRoot
 		// The scene file wired the three tabs and the back button to these handlers.
 		GameObject[] buttons = { _myPageTab.gameObject, _townTab.gameObject, _practiceTab.gameObject, _backButton };
 		string[] handlers = { "OnTapMyPage", "OnTapTown", "OnTapPractice", "OnTapBack" };
-		for (int i = 0; i < buttons.Length; i++) { UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i]; }
+		WireTaps(buttons, handlers);
 	}
 
 	public override void OnDestroy()

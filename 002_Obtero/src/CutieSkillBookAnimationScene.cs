@@ -153,7 +153,7 @@ public class CutieSkillBookAnimationScene : SceneRoot
 		background.transform.parent = this.transform;
 		GameObject[] buttons = { this._nextButton, this._completeButton, background };
 		string[] handlers = { "OnTapNext", "OnTapComplete", "OnBackgroundClick" };
-		for (int i = 0; i < buttons.Length; i++) { UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = this.gameObject; m.functionName = handlers[i]; }
+		WireTaps(buttons, handlers);
 	}
 
 	public override void Init()

@@ -115,7 +115,7 @@ public class CutieTopScene : SceneRoot
         // The scene file wired these taps (kept when a button is hidden), listed the position button's pitcher and batter marks and gave the present button its Animation.
         GameObject[] buttons = { _presentButton.gameObject, _completeButton.gameObject, _changeButton.gameObject, _positionButtonRoot };
         string[] handlers = { "OnTapPresentButton", "OnTapComplete", "OnTapListButton", "OnTapPositionButton" };
-        for (int i = 0; i < buttons.Length; i++) { UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i]; }
+        WireTaps(buttons, handlers);
         if (_positionColorObjectList.Count == 0) _positionColorObjectList = new List<ColorObject> { NGUITools.AddChild<ColorObject>(_positionButtonRoot), NGUITools.AddChild<ColorObject>(_positionButtonRoot) };
         if (_presentButton.GetComponent<Animation>() == null) _presentButton.gameObject.AddComponent<Animation>();
         // as the scene file wired (a tap on the cutie)

@@ -97,9 +97,7 @@ public class MissionContent : TalkBase
 		// The scene file wired the button under the button label, the award and the tap to go back.
 		GameObject[] buttons = { _buttonLabel.gameObject, _awardItem.gameObject, _tapToBack };
 		string[] handlers = { "OnTapReceiveButton", "OnTapAward", "OnTapToBack" };
-		for (int i = 0; i < buttons.Length; i++) {
-			UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i];
-		}
+		WireTaps(buttons, handlers);
 	}
 
 	public override void Init()

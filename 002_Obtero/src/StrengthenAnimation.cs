@@ -196,7 +196,7 @@ public class StrengthenAnimation : BaseScript
         }
         GameObject[] buttons = { this._okButton.gameObject, this._retryButton.gameObject, this._skipCollider };
         string[] handlers = { "OnOkClick", "OnRetryClick", "SkipAnimation" };
-        for (int i = 0; i < buttons.Length; i++) { UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i]; }
+        WireTaps(buttons, handlers);
     }
 
     /// <summary>

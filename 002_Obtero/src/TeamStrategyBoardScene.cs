@@ -101,7 +101,7 @@ public class TeamStrategyBoardScene : SceneRoot
         _listContainer.SetListItemPrefab(Resources.Load<TeamStrategyListItem>("TeamStrategyListItem"));
         GameObject[] buttons = { _createButton.gameObject, _aboutBoardButton.gameObject, _prevButton.gameObject, _nextButton.gameObject, _detail.editButton, _tempDetail.editButton };
         string[] handlers = { "OnCreateBoardClick", "OnAboutBoardClick", "OnPrevButtonClick", "OnNextButtonClick", "OnEditButtonClick", "OnEditButtonClick" };
-        for (int i = 0; i < buttons.Length; i++) { UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i]; }
+        WireTaps(buttons, handlers);
     }
 
     // ヘッダータイプの取得処理

@@ -288,9 +288,7 @@ public class TownScene : TransitionSceneRoot {
         _cafeButton.onClicked = OnTapCafe; _collectionButton.onClicked = OnTapCollection; _schoolButton.onClicked = OnTapSchool;
         GameObject[] buttons = { _koshienRoot, _practiceRoot, NewChild(transform, "_settingButton"), NewChild(transform, "_wikiLinkButton") };
         string[] handlers = { "OnTapPractice", "OnTapPractice", "OnTapSetting", "OnWikiLinkButtonClick" };
-        for (int i = 0; i < buttons.Length; i++) {
-            UIButtonMessage m = buttons[i].AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i];
-        }
+        WireTaps(buttons, handlers);
         // It held the stadium's two boards (regular, interleague), its two onomatopes, and the
         // game button's sprite.
         if (_stadiumBoards.Length == 0) _stadiumBoards = new StadiumBoard[] { StadiumBoard.Build(transform), StadiumBoard.Build(transform) };
