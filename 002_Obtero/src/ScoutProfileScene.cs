@@ -29,6 +29,9 @@ public class ScoutProfileScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// as the scene file wired
+		WireTaps("OnTapRegister");
+		WireTaps(new GameObject[] { _cancelButton }, new string[] { "OnTapCancel" });
 	}
 
 	public override void InitAsync(System.Action onComplete)

@@ -400,5 +400,31 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: invitation_error_title"));
 			Assert.DoesNotContain("/api/invitation/by_user_code", _game.ServerLog.ToString());
 		}
+
+		/// <summary>The school guide's transfer top: the member's own appeal and the invitations the member received.</summary>
+		void OpenTeamTransferTop()
+		{
+			OpenSchoolGuide();
+			_game.TapWhenShown("/SchoolGuideScene/_grid/OnTapTeamTransfer");
+		}
+
+		[Fact]
+		public void MemberRewritesTheirScoutAppeal()
+		{
+			OpenTeamTransferTop();
+			_game.TapWhenShown("/TeamTransferTopScene/OnTapScoutProfile");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/scout/appeal_board/appeal_info", 300));
+			Assert.True(_game.ScreenShows("label /ScoutProfileScene/_appealInput/label: 我是投手，請多指教！"));
+			// The play style's third row; the static register reply is the appeal as chosen and typed.
+			_game.Send("tap /ScoutProfileScene/_pullDowns/_playStylePullDown");
+			Assert.True(_game.ScreenShows("label /PullDownListWindow/itemContainerTable/PullDownListItem(Clone)0002/label: 大吵大鬧般地開心！"));
+			_game.Send("tap /PullDownListWindow/itemContainerTable/PullDownListItem(Clone)0002");
+			_game.Send("type /ScoutProfileScene/_appealInput 每天都來練習！");
+			_game.TapWhenShown("/ScoutProfileScene/OnTapRegister");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/scout/appeal_board/register  {\"play_style\":2,\"talk_type\":2,\"block_id\":1,\"appeal\":\"每天都來練習！\"", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/bodyLabel: [440000]team_appeal_board_dialog_message_change[-]"));
+			Assert.True(_game.ScreenShows("label /ScoutProfileScene/_pullDowns/_playStylePullDown/label: 大吵大鬧般地開心！"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
 	}
 }
