@@ -51,6 +51,13 @@ public class ScoutInviteListItem : PlayerAvatarListItemBase
 
     private Param _param = null;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired
+        WireTaps("OnTapDetail", "OnTapReject", "OnTapTransfer", "OnTapMessage");
+    }
+
     /// <summary>
     /// タップ時の領域を返す
     /// </summary>

@@ -46,6 +46,8 @@ public class ScoutInviteListScene : SceneRoot
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
         _currentSort = _defaultSort.Clone();
+        // The scene file filled the list's row prefab.
+        _listContainer.SetListItemPrefab(Resources.Load<ScoutInviteListItem>("ScoutInviteListItem"));
     }
 
     public override void Init()

@@ -44,6 +44,8 @@ public class ScoutInviteMessageScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // as the scene file wired
+        WireTaps("OnTapProfile", "OnTapSchoolDetail", "OnTapRefuse", "OnTapTransfer");
     }
 
     /// <summary>

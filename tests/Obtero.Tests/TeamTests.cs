@@ -426,5 +426,51 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /ScoutProfileScene/_pullDowns/_playStylePullDown/label: 大吵大鬧般地開心！"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
+
+		const string InviteRow = "/ScoutInviteListScene/_listContainer/itemContainerTable/ScoutInviteListItem0000000";
+
+		/// <summary>The invitations the member received: 海風's with a message, then 紅葉's.</summary>
+		void OpenScoutInvites()
+		{
+			OpenTeamTransferTop();
+			_game.TapWhenShown("/TeamTransferTopScene/OnTapScoutInviteList");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/scout/appeal_board/scout_list_info page=1", 300));
+			Assert.True(_game.ScreenShows(InviteRow + "1/_teamNameLabel: 紅葉高校"));
+		}
+
+		[Fact]
+		public void MemberAcceptsAnInvitationFromItsMessage()
+		{
+			OpenScoutInvites();
+			_game.TapWhenShown(InviteRow + "0/OnTapMessage");
+			Assert.True(_game.ScreenShows("label /ScoutInviteMessageScene/_textLabel: 來海風一起打球吧！"));
+			_game.TapWhenShown("/ScoutInviteMessageScene/OnTapTransfer");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: scout_invite_accept_confirm_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/scout/accept  {\"team_scout_id\":51,", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: scout_invite_accept_result_title"));
+			// Closing the result goes back to the list, fetched again.
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			Assert.True(_game.ScreenShows(InviteRow + "0/_teamNameLabel: 海風高校"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AnInvitationIsDeclinedOnlyOnYes()
+		{
+			OpenScoutInvites();
+			_game.TapWhenShown(InviteRow + "1/OnTapReject");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: scout_invite_reject_confirm_title"));
+			// Cancel closes the confirmation; the second time Yes declines.
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			_game.Send("frames 30");
+			Assert.False(_game.ScreenShows("/DialogWindow/_dialog/titleLabel", 2));
+			_game.TapWhenShown(InviteRow + "1/OnTapReject");
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/scout/reject  {\"team_scout_id\":52,", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: scout_invite_reject_result_title"));
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(_game.ServerLog.ToString(), "/api/scout/reject"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
 	}
 }
