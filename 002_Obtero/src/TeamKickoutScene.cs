@@ -77,6 +77,9 @@ public class TeamKickoutScene : SceneRoot
         // The scene file filled the row prefabs (those without early kickout).
         _normalListItemPrefab = Resources.Load<TeamKickoutListItemNormal>("TeamKickoutListItemNormal");
         _privateListItemPrefab = Resources.Load<TeamKickoutListItemPrivate>("TeamKickoutListItemPrivate");
+        // and those of the voting kickout
+        _normalVotingListItemPrefab = Resources.Load<TeamVotingKickoutListItemNormal>("TeamVotingKickoutListItemNormal");
+        _privateVotingListItemPrefab = Resources.Load<TeamVotingKickoutListItemPrivate>("TeamVotingKickoutListItemPrivate");
     }
 
     public override string GetHeader()

@@ -66,6 +66,13 @@ public class TeamVotingKickoutListItemBase : PlayerAvatarListItemBase
 
     protected Param _param;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired
+        WireTaps("OnDetailButtonClick", "OnExpelButtonClick");
+    }
+
     public override void SetUp(ListItemParam listItemParam)
     {
         base.SetUp(listItemParam);

@@ -472,5 +472,46 @@ namespace Obtero.Tests
 			Assert.Single(System.Text.RegularExpressions.Regex.Matches(_game.ServerLog.ToString(), "/api/scout/reject"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
+
+		const string VotingRow = "/TeamKickoutScene/_listContainer/itemContainerTable/TeamVotingKickoutListItemNormal0000000";
+
+		/// <summary>With early kickout switched on, the leader's top's kickout lists the nominees to vote on: 青空3, and 青空4 whom the member voted against already.</summary>
+		void OpenVotingKickout()
+		{
+			OpenSchoolGuide(server => {
+				string startup = Path.Combine(server, "android", "startup.json");
+				JObject data = JObject.Parse(File.ReadAllText(startup));
+				data["feature_switches"]["Enable_Early_Kickout"] = 1;
+				File.WriteAllText(startup, data.ToString());
+			});
+			_game.TapWhenShown("/SchoolGuideScene/_leaderTopButtonObj");
+			_game.TapWhenShown("/LeaderTopScene/_expelPlayerButtonObj");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/voting_kickout/nominee_list", 300));
+			Assert.True(_game.ScreenShows(VotingRow + "1/_playerName: 青空4"));
+		}
+
+		[Fact]
+		public void AMemberVotesToExpelTheChosenNominee()
+		{
+			OpenVotingKickout();
+			_game.TapWhenShown(VotingRow + "0/OnExpelButtonClick");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_kickout_remain_expel_confirm_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/voting_kickout/accept  {\"user_id\":4,", 300));
+			// Two more members' votes are needed.
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/bodyLabel: [440000]team_kickout_reamin_expel_result_success_need_member[-]"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AVoteGivenIsWithdrawnWithoutConfirmation()
+		{
+			OpenVotingKickout();
+			_game.TapWhenShown(VotingRow + "1/OnExpelButtonClick");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/voting_kickout/cancel  {\"user_id\":5,", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_kickout_normal_cancel_success_title"));
+			Assert.DoesNotContain("team_kickout_remain_expel_confirm_title", _game.Log.ToString());
+			Assert.DoesNotContain("/api/team/voting_kickout/accept", _game.ServerLog.ToString());
+		}
 	}
 }
