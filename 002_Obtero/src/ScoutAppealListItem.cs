@@ -73,6 +73,8 @@ public class ScoutAppealListItem : PlayerAvatarListItemBase
 		// The prefab wired the execute and keep buttons to these handlers.
 		WireTaps( new GameObject[] { _executeButtonLabelSprite.gameObject, _keepButtonSprite.gameObject },
 			new string[] { "OnTapExecute", "OnTapKeep" } );
+		// and the detail button, which no field names
+		WireTaps( "OnTapDetail" );
 	}
 
 

@@ -67,6 +67,8 @@ public class ScoutListScene : SceneRoot
         // Works on a copy so that changing the sort in the footer never alters the default used as
         // the tiebreak in SortSouctList.
         _currentSort = _defaultSort.Clone();
+        // The scene file filled the list's row prefab.
+        _listContainer.SetListItemPrefab(Resources.Load<ScoutAppealListItem>("ScoutAppealListItem"));
     }
 
     public override void Init()

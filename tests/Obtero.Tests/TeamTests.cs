@@ -108,6 +108,28 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		[Fact]
+		public void TheLeaderOpensAScoutedPlayersProfileAndWithdrawsTheScout()
+		{
+			OpenSchoolGuide();
+			_game.TapWhenShown("/SchoolGuideScene/_leaderTopButtonObj");
+			_game.TapWhenShown("/LeaderTopScene/OnTapScoutList");
+			string row = "/ScoutListScene/_listContainer/itemContainerTable/ScoutAppealListItem00000000";
+			Assert.True(_game.ScreenShows(row + "/_playerNameLabel: 佐藤健太"));
+			_game.TapWhenShown(row + "/OnTapDetail");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/simple player_id=3&", 300));
+			Assert.True(_game.ScreenShows("label /ProfileDialogWindow/_charaName"));
+			_game.Send("back");
+			_game.TapWhenShown(row + "/_executeButtonLabelSprite");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: scout_list_cancel_confirm_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/scout/cancel  {\"team_scout_id\":42,", 300));
+			// The scout given back counts again.
+			Assert.True(_game.ScreenShows("/ScoutListScene/_scoutNumLabel: 4/10"));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: scout_list_cancel_result_title"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
 		/// <summary>The team the search answers, as profile/team shows it to a member of another team: the static reply is the member's own team,
 		/// so the run shows the found team's profile with the status given (2: may transfer, 5: refused when full).</summary>
 		static Action<string> FoundTeamProfile(int status, int userNum)
