@@ -40,6 +40,13 @@ public class CorpsScene : SceneRoot
   // 選択アビリティウィンドウのクローズ後の処理
   private CompleteDelegate _onSelectAbilityWindowClosed;
 
+  public override void Awake()
+  {
+    base.Awake();
+    // as the scene file wired
+    WireTaps("OnCardButtonClick");
+  }
+
   /// <summary>
   /// The recovery dialog can be opened both by the controller's event and by the energy button.
   /// Format unsubscribes this handler so a reused scene does not get it twice.

@@ -57,22 +57,64 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("tap /MyPageMainScene/_newsButton"));
 		}
 
-		[Fact]
-		public void CorpsStageIsEnteredFromTheSpecialPracticeListAndAnEnemyChosen()
+		const string CorpsEnemy = "/CorpsScene/_corpsController/_enemyController/_corpsEnemyAvatarPrefab(Clone)/_rectMessage";
+
+		/// <summary>From the member's login into the Corps stage (raid/corps/enter), past its help and with 控球 chosen.</summary>
+		void EnterCorps(Action<string> edit = null)
 		{
-			LogIn();
+			LogIn(edit);
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
 			_game.TapWhenShown("/CommonScene/_practiceTab");
 			_game.TapWhenShown("/PracticeListScene/OnSpecialPracticeButtonClick");
 			Assert.True(_game.ScreenShows("label /PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000002/_areaName: 邪球團來襲"));
 			_game.TapWhenShown("/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000002");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/corps/enter  {\"event_id\":27,\"player_id\":10", 300));
+			_game.TapWhenShown("/CorpsHelpWindow/OnTapCloseButton");
+			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
 			Assert.True(_game.ScreenShows("number /CorpsScene/_corpsController/_uiController/_needPhysical: -20"));
-			string enemy = "/CorpsScene/_corpsController/_enemyController/_corpsEnemyAvatarPrefab(Clone)/_rectMessage";
-			_game.TapWhenShown(enemy);
-			_game.TapWhenShown(enemy);
+		}
+
+		[Fact]
+		public void CorpsStageStartsTheChosenEnemysBattingGame()
+		{
+			EnterCorps();
+			_game.TapWhenShown(CorpsEnemy);
+			_game.TapWhenShown(CorpsEnemy);
 			Assert.True(_game.ScreenShows("label /ExplanationBoardScene/_titleLabel: explanation_board_minigame_corps_title"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/corps/prepare_start  {\"event_id\":27,\"ability_type\":6,\"team_corps_raid_enemy_id\":270101", 300));
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/corps/start  {\"event_id\":27,\"corps_token\":\"corps-token-0001\"", 300));
+			// The batting game opens on the mini-game UI with the chosen enemy.
+			_game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage");
+			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_corps/_normalHpPrefab(Clone)/_nameLabel: 邪球團打者"));
+		}
+
+		[Fact]
+		public void TooLittleStaminaForTheCorpsEnemyOpensTheRecovery()
+		{
+			EnterCorps(server => {
+				string enter = Path.Combine(server, "member", "raid", "corps", "enter.json");
+				File.WriteAllText(enter, File.ReadAllText(enter).Replace("\"necessary_physical\": 20,", "\"necessary_physical\": 200,"));
+			});
+			_game.TapWhenShown(CorpsEnemy);
+			_game.TapWhenShown(CorpsEnemy);
+			Assert.True(_game.ScreenShows("label /RecoveryPhysicalWindow/_dialog/titleLabel: recovery_physical_window_title"));
+			Assert.DoesNotContain("prepare_start", _game.ServerLog.ToString());
+		}
+
+		[Fact]
+		public void CorpsCheerCardWithoutOneAsksToGoToTheShop()
+		{
+			EnterCorps();
+			_game.TapWhenShown("/CorpsScene/OnCardButtonClick");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: go_to_shop_to_buy_bp_up_card_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			Assert.DoesNotContain("consume_item", _game.ServerLog.ToString());
+			// No resumes the stage: the enemy's second tap opens its board.
+			_game.TapWhenShown(CorpsEnemy);
+			_game.TapWhenShown(CorpsEnemy);
+			Assert.True(_game.ScreenShows("label /ExplanationBoardScene/_titleLabel: explanation_board_minigame_corps_title"));
 		}
 	}
 }

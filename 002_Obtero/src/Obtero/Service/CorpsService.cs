@@ -70,6 +70,14 @@ namespace Obtero.Service
                     corpsInfo.teamRanking = response.eventTeamRanking;
                     corpsInfo.userEventPoints = response.userEventPoints;
                     corpsInfo.teamEventPoints = response.teamEventPoints;
+                    // The stage hands over to the batting mini-game: five swings at the enemy level's difficulty and damages.
+                    corpsInfo.eventType = Const.EventType.Corps;
+                    corpsInfo.eventMinigameType = Const.EventMinigameType.Corps;
+                    corpsInfo.difficulty = response.teamCorpsRaidEnemy.levelData.difficultyType;
+                    corpsInfo.points = response.teamCorpsRaidEnemy.levelData.damages;
+                    corpsInfo.actionCount = 0;
+                    corpsInfo.actionAmount = 5;
+                    corpsInfo.miniGameType = Const.MinigameType.Batting;
                     onSuccess();
                 }
                 else
