@@ -101,6 +101,8 @@ public class BenchWipeAnimation : Beltelio.Scene.BaseScript
 
         isPlaying = false;
         isPlayedOneItem = false;
+        // as the prefab file filled: the slide and the bench's two backgrounds
+        if (_slideInOut == null) { _slideInOut = NGUITools.AddChild<SlideInOutObject>(gameObject); _benchBgBack = NGUITools.AddChild<UISprite>(gameObject); _benchBgFront = NGUITools.AddChild<UISprite>(gameObject); }
         _slideInOut.SlideOut(true);
 
         ResetObject();

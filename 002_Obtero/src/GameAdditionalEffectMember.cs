@@ -20,4 +20,16 @@ public class GameAdditionalEffectMember : RestoreableAvatarContainer
     {
         yield return null;
     }
+
+    /// <summary>The scene file's avatar containers up to the count, under the parent, each its own render queue widget.</summary>
+    public static void Fill(System.Collections.Generic.List<GameAdditionalEffectMember> members, Transform parent, int count)
+    {
+        for (int i = members.Count; i < count; i++)
+        {
+            var member = new GameAdditionalEffectMember();
+            member._avatarRenderQueue = NGUITools.AddChild<UIWidget>(parent.gameObject);
+            member._avatarContainer = member._avatarRenderQueue.transform;
+            members.Add(member);
+        }
+    }
 }

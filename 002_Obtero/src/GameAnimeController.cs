@@ -210,7 +210,10 @@ public class GameAnimeController : MonoBehaviour
 
     static void Fill(AnimationPrefab slot, string prefab)
     {
-        if (slot != null && slot.GetAnimationPrefab() == null) slot.SetAnimationPrefab(Resources.Load<BaseGameAnimation>(prefab));
+        // a slot still empty or holding a blank base animation; a clone made from the blank goes
+        if (slot == null || (slot.GetAnimationPrefab() != null && slot.GetAnimationPrefab().GetType() != typeof(BaseGameAnimation))) return;
+        slot.DestroyAnimation();
+        slot.SetAnimationPrefab(Resources.Load<BaseGameAnimation>(prefab));
     }
 
     public void Reset()
@@ -237,7 +240,7 @@ public class GameAnimeController : MonoBehaviour
     /// <summary>
     /// Plays the end-of-game sequence and finishes once the result or summary presentation has been
     /// started. The full result scenes run only when isShowResult is set and the button type is
-    /// Next; every other case gets the inning summary. The touch button is turned on only at the
+    /// End (the game is over); every other case gets the inning summary. The touch button is turned on only at the
     /// very end of either path, so the player cannot move on mid-animation.
     /// </summary>
     public IEnumerator CoEndGame(bool isShowResult, float timeScale, int battingFirstScore, int fieldFirstScore, TouchButton.ButtonType buttonType, List<PlayerAvatarAnimation> players, GameHeader gameHeader, bool isFirstShownComplete)
@@ -245,7 +248,7 @@ public class GameAnimeController : MonoBehaviour
         var detail = GameServiceGenerated.New().GetSelectedGameDetail();
 
         // 試合結果演出
-        if (isShowResult && buttonType == TouchButton.ButtonType.TouchNext)
+        if (isShowResult && buttonType == TouchButton.ButtonType.TouchEnd)
         {
             bool isPlaying = true;
             GameCutinScene.PlayGameSet(
@@ -286,7 +289,7 @@ public class GameAnimeController : MonoBehaviour
         _touchButton.Setup(buttonType);
         yield return 0;
 
-        if (isShowResult && buttonType == TouchButton.ButtonType.TouchNext)
+        if (isShowResult && buttonType == TouchButton.ButtonType.TouchEnd)
         {
             SoundManager.Instance.PlayBGM(BgmId.GameCommon);
             // 演出情報非表示

@@ -121,6 +121,8 @@ public class GameResultDrawScene : GameAdditionalEffectScene
     public override void Init()
     {
         base.Init();
+        // as the scene file filled: the twelve players' containers
+        GameAdditionalEffectMember.Fill(_avatarContainers, transform, 12);
 
         // Players are taken from the pool only when the param gave none, one per container.
         if (_players == null)

@@ -77,6 +77,8 @@ public class GameResultLoseKoshienScene : GameAdditionalEffectScene
 	public override void Init()
 	{
 		base.Init();
+		// as the scene file filled: the twelve players' containers
+		GameAdditionalEffectMember.Fill(_avatarContainers, transform, 12);
 
 		if(_players == null)
 		{

@@ -75,6 +75,8 @@ public class GameResultLoseNormalScene : GameAdditionalEffectScene
 	public override void Init()
 	{
 		base.Init();
+		// as the scene file filled: the twelve players' containers
+		GameAdditionalEffectMember.Fill(_avatarContainers, transform, 12);
 
 		if(_players == null)
 		{

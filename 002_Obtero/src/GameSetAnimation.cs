@@ -62,6 +62,13 @@ public class GameSetAnimation : SpeedScaleAnimation
         HOTween.To(target, duration, new TweenParms().Prop("localPosition", targetPosition).Ease(easetype));
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab file filled: the text carried its Animation
+        if (_text.GetComponent<Animation>() == null) _text.AddComponent<Animation>();
+    }
+
     public override void SetUp(params object[] args)
     {
         base.SetUp(args);

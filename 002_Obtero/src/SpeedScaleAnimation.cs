@@ -20,6 +20,13 @@ public class SpeedScaleAnimation : BaseGameAnimation
 			}
 		}
 	}
+	public override void Awake()
+	{
+		// as the prefab file filled: the clips played on this object's own Animation, the one CoPlayAnimation waits on
+		_animation = GetComponent<Animation>() ?? gameObject.AddComponent<Animation>();
+		base.Awake();
+	}
+
 	/// <summary>
 	/// Plays the clip at once at the shared speed, then waits each frame until the Animation
 	/// component stops before calling back.

@@ -148,6 +148,8 @@ public class UseSkillName : BaseScript
 	public override void Init()
 	{
 		base.Init();
+		// as the prefab file filled: the skill's name label
+		if (_label == null) _label = NGUITools.AddChild<UILabel>(gameObject);
 		_label.text = string.Empty;
 
 		this.transform.localScale = Vector3.zero;
