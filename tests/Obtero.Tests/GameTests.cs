@@ -42,6 +42,26 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		[Fact]
+		public void TodaysGamePlaysThroughItsSummaryToTheTimeline()
+		{
+			OpenFromTown("_gameButton", dir =>
+			{
+				// Today's game is in its ninth inning: the summary plays the innings from the first.
+				foreach (string file in new[] { "list.json", "teams.json" })
+				{
+					string path = Path.Combine(dir, "member", "game", file);
+					File.WriteAllText(path, File.ReadAllText(path).Replace("\"status\": 1,", "\"status\": 3,").Replace("\"current_inning\": 0,", "\"current_inning\": 9,"));
+				}
+			});
+			_game.TapWhenShown("/GameTopScene/_gameListItem/_showGameRoot");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/teams game_id=1001", 300));
+			// The play-ball banner ends after its clip and the innings play to the summary's end, whose tap opens the timeline.
+			_game.TapWhenShown("/GameMainSummaryScene/_summaryRoot/_animeController/_touchButton/_message", 120);
+			Assert.True(_game.ScreenShows("input /GameMainTimelineScene/_dtRoot/_dtFooter/_input"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
 		const string Yell = "/GameMainTimelineScene/_dtRoot/_dtFooter/_yell/";
 
 		/// <summary>The member opens today's game and its yell, which lists the tired teammate (青空1, 60/100), and picks him.</summary>
