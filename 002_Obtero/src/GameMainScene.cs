@@ -289,6 +289,7 @@ public class GameMainScene : SceneRoot
 
                             case GameMinimumData.GameStatus.PlayInning					:
                             case GameMinimumData.GameStatus.WaitingDeploy				:
+                            case GameMinimumData.GameStatus.EndGame					:
                                 if (detail.playEndInning > 0)
                                 {
                                     SceneManager.Instance.DestroyScene(typeof(GameDecideMemberScene));

@@ -43,22 +43,23 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
-		public void TodaysGamePlaysThroughItsSummaryToTheTimeline()
+		public void TodaysGameThatEndedPlaysThroughItsSummaryToItsResult()
 		{
 			OpenFromTown("_gameButton", dir =>
 			{
-				// Today's game is in its ninth inning: the summary plays the innings from the first.
-				foreach (string file in new[] { "list.json", "teams.json" })
+				// The game top saw today's game in its ninth inning (game/list); by the time it is opened it has ended (game/teams).
+				foreach (var (file, status) in new[] { ("list.json", 3), ("teams.json", 5) })
 				{
 					string path = Path.Combine(dir, "member", "game", file);
-					File.WriteAllText(path, File.ReadAllText(path).Replace("\"status\": 1,", "\"status\": 3,").Replace("\"current_inning\": 0,", "\"current_inning\": 9,"));
+					File.WriteAllText(path, File.ReadAllText(path).Replace("\"status\": 1,", "\"status\": " + status + ",").Replace("\"current_inning\": 0,", "\"current_inning\": 9,"));
 				}
 			});
 			_game.TapWhenShown("/GameTopScene/_gameListItem/_showGameRoot");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/teams game_id=1001", 300));
-			// The play-ball banner ends after its clip and the innings play to the summary's end, whose tap opens the timeline.
+			// The innings play to the game set, whose first showing is sent; the end scene ends with the end button, which opens the result.
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/shown game_id=1001", 1200));
 			_game.TapWhenShown("/GameMainSummaryScene/_summaryRoot/_animeController/_touchButton/_message", 120);
-			Assert.True(_game.ScreenShows("input /GameMainTimelineScene/_dtRoot/_dtFooter/_input"));
+			Assert.True(_game.ScreenShows("label /GameResultScene/_headlineDataView/_fieldFirstTeamName: 若葉"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
