@@ -59,6 +59,8 @@ public class AbilityGaugeUI : BaseScript
         base.Awake();
 
         _cachedTransform = transform;
+        // as the prefab held: its frames, tap area, slide, text and icon, deeper than the placeholders reach under the cut-in's button
+        if (_motionTraceTarget == null) { _motionTraceTarget = NGUITools.AddChild<Transform>(gameObject).gameObject; _startTapArea = NGUITools.AddChild<Transform>(gameObject).gameObject; _loopFrame = NGUITools.AddChild<Transform>(gameObject).gameObject; _normalFrame = NGUITools.AddChild<Transform>(gameObject).gameObject; _shieldAnimation = NGUITools.AddChild<Animation>(gameObject); _buttonSlide = Instantiate(Resources.Load<SlideInOutObject>("SlideInOutObject"), transform); _text = Instantiate(Resources.Load<AbilityUpTextController>("AbilityUpTextController"), transform); _icon = Instantiate(Resources.Load<AbilityIconController>("AbilityIconController"), transform); }
         _motionTraceTargetTransform = _motionTraceTarget.transform;
 
         ResetObject();

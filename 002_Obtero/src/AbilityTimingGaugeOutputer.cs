@@ -39,6 +39,8 @@ public class AbilityTimingGaugeOutputer : BaseScript
 	{
 		base.Awake ();
 
+		// as the prefab held: its slide, deeper than the placeholders reach
+		if (_slide == null) _slide = NGUITools.AddChild<SlideInOutObject>(gameObject);
 		_slide.SlideOut (true, null);
 	}
 

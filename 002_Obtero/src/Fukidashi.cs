@@ -66,6 +66,8 @@ public class Fukidashi : Beltelio.Scene.BaseScript
 			return;
 		}
 		_initialized = true;
+		// as the prefab held: the bubble with its background, serif and name, deeper than the placeholders reach
+		if( container == null ) { container = NGUITools.AddChild<ColorObject>( gameObject ); serifBg = NGUITools.AddChild<UISprite>( container.gameObject ); serifText = Instantiate( Resources.Load<TypingText>( "TypingText" ), container.transform ); nameLabel = NGUITools.AddChild<UILabel>( container.gameObject ); }
 		container.gameObject.SetActive( false );
 		// enabledのみを変更して、他は弄らないように
 		if( _nameAnchor != null )

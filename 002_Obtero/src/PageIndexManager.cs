@@ -91,6 +91,8 @@ public class PageIndexManager : PageManager
     protected virtual void UpdateIndex(int pageIndex)
     {
         if (pageIndexImagePrefab == null) return;
+        // as the scene file filled: the page icon prefab carried its sprite
+        if (pageIndexImagePrefab.GetComponent<UISprite>() == null) pageIndexImagePrefab.AddComponent<UISprite>();
 
         var isSpriteAnimation = (pageIndexImagePrefab.GetComponent<UISpriteAnimation>() != null);
 

@@ -184,6 +184,8 @@ public class PracticeController : BaseScript
         for( int i = 0; i < 6; i++ ) _previewDices[i] = new GameObject( "_previewDice" + i );
         // as the scene file filled: the start animation's prefab
         _normalStartAP.SetAnimationPrefab( Resources.Load<PracticeStartAnimation>( "PracticeStartAnimation" ) );
+        // as the scene file filled: the collection item pager's page prefab
+        _collectionItemPageManager.pagePrefab = Resources.Load<GameObject>( "CollectionItemPageContent" );
 
         _talkPanelOriginDepth = talkPanel.depth;
     }

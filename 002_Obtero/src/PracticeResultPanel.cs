@@ -144,6 +144,11 @@ public class PracticeResultPanel : BaseScript
 
 	public override void Awake()
 	{
+		// as the scene file filled: a viewer for each of the four practice abilities, a coin burst with its particles for each coin tier
+		abilities = new PracticeAbilityViewer[4];
+		for (int i = 0; i < abilities.Length; i++) abilities[i] = Instantiate(Resources.Load<PracticeAbilityViewer>("PracticeAbilityViewer"), transform);
+		_coinEffects = new GameObject[_gotCoinTargets.Length];
+		for (int i = 0; i < _coinEffects.Length; i++) _coinEffects[i] = NGUITools.AddChild<ParticleSystem>(_coinEffectPanel.gameObject).gameObject;
 		base.Awake();
 		_playerRenderQueue.gameObject.SetActive(false);
 		_cutieRenderQueue.gameObject.SetActive(false);

@@ -29,6 +29,13 @@ public class PracticeResultScene : SceneRoot
 	private delegate void OnComplete();
 	private OnComplete	_onGiftPopupComplete = null;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file wired
+		okButton.onClicked = OkResultClick;
+	}
+
 	public override void Init()
 	{
 		base.Init();

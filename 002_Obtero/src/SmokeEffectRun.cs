@@ -1,6 +1,8 @@
 using UnityEngine;
 using Beltelio.Scene;
 
+// The smoke prefab carried its particle system.
+[RequireComponent(typeof(ParticleSystem))]
 public class SmokeEffectRun : RenderQueueObject
 {
 	/// <summary>

@@ -4,6 +4,8 @@ using UnityEngine;
 /// 特定のスプライトにリサイズするクラスです。
 /// </summary>
 [ExecuteInEditMode]
+// Its object carried the sprite it resizes.
+[RequireComponent( typeof( UISprite ) )]
 public class SpriteResizer : WidgetResizer {
 
 	/// <summary>

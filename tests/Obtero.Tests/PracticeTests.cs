@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Obtero.Tests
 {
-	/// <summary>Practice: the member opens the Practice tab, is refused a locked stage, picks a stage and a facility and starts it.</summary>
+	/// <summary>Practice: the member opens the Practice tab, is refused a locked stage, picks a stage and a facility, rolls the die and plays the board to its result.</summary>
 	public sealed class PracticeTests : GameTest
 	{
 		const string Stages = "/PracticeListScene/_practiceStageList/itemContainerTable/PracticeListStageItem0000000";
@@ -20,7 +20,7 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
-		public void MemberPicksAStageAndAFacilityAndStartsThePractice()
+		public void MemberPlaysAStageWithAFacilityThroughToTheResultAndTheListAgain()
 		{
 			OpenStages();
 
@@ -37,7 +37,19 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/prepare_start  {\"practice_id\":1,\"player_id\":10,\"user_facility_ids\":[11]"));
 			// The board opens on the stage's squares and its die waits for the member's tap.
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/start  {\"practice_token\":\"practice-token-0001\""));
-			Assert.True(_game.ScreenShows("tap /PracticeScene/practiceController/dice"));
+
+			// The die takes the tap once the start animation has readied it; the stage's one die is then spent.
+			_game.TapWhenShown("/PracticeScene/practiceController/dice");
+			for (int i = 0; i < 20 && !_game.ScreenShows("_remainDiceCountDisplay/_numberImage: 0", 2); i++) _game.Send("tap /PracticeScene/practiceController/dice");
+			// The piece runs to its square, the practice completes with its token and the result talks.
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/complete  {\"practice_token\":\"practice-token-0001\"", 900));
+			Assert.True(_game.ScreenShows("label /TalkScene/_talk/center/_fukidashi/serifText/label: 練習辛苦了！"));
+			_game.TapWhenShown("/TalkScene/_talk");
+			_game.TapWhenShown("/PracticeResultScene/okButton");
+			// Back on the practice list, asked for again.
+			Assert.True(_game.ScreenShows("label /PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000/_areaName: 基礎練習"));
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(_game.ServerLog.ToString(), "POST /api/practice/list ").Count);
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
 		[Fact]
