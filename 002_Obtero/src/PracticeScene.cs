@@ -73,6 +73,12 @@ public class PracticeScene : SceneRoot {
         return linkedScenes;
     }
 
+    public override void Awake() {
+        base.Awake();
+        // as the scene file wired
+        WireTaps(new[] { practiceController.cardButton.gameObject }, new[] { "OnCardButtonClick" });
+    }
+
     public override void Init() {
         base.Init();
 

@@ -53,6 +53,20 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void TheCardButtonOfAMemberHoldingNoCardsTellsSoInsteadOfOpeningTheCards()
+		{
+			OpenStages();
+			_game.TapWhenShown(Stages + "0");
+			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
+			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
+			// The button answers once the die waits for its roll.
+			_game.TapWhenShown("/PracticeScene/practiceController/cardButton");
+			for (int i = 0; i < 20 && !_game.ScreenShows("titleLabel: practice_card_empty_title", 2); i++) _game.Send("tap /PracticeScene/practiceController/cardButton");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: practice_card_empty_title"));
+			Assert.DoesNotContain("practice/consume_card", _game.ServerLog.ToString());
+		}
+
+		[Fact]
 		public void AFacilityDearerThanTheMembersCoinsOpensTheShortageWindow()
 		{
 			OpenStages();
