@@ -18,7 +18,18 @@ namespace UnityEngine
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
 		public bool legacy { get; set; } = true;
-		public void AddEvent(AnimationEvent evt) { }
+		// A clip given curves or events by code lasts until its last key or event; they play as the engine plays them.
+		internal readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
+		internal readonly List<KeyValuePair<string, KeyValuePair<string, AnimationCurve>>> m_curves = new List<KeyValuePair<string, KeyValuePair<string, AnimationCurve>>>();
+		public AnimationEvent[] events { get { return m_events.ToArray(); } set { m_events.Clear(); foreach (AnimationEvent e in value) AddEvent(e); } }
+		public void AddEvent(AnimationEvent evt) { m_events.Add(evt); Extend(evt.time); }
+		// Transform curves: localPosition/localScale/localEulerAngles .x/.y/.z of the object at the path below the animation's.
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			m_curves.Add(new KeyValuePair<string, KeyValuePair<string, AnimationCurve>>(relativePath, new KeyValuePair<string, AnimationCurve>(propertyName, curve)));
+			foreach (Keyframe k in curve.keys) Extend(k.time);
+		}
+		void Extend(float time) { length = m_events.Count + m_curves.Count == 1 ? time : Math.Max(length, time); }
 	}
 
 	public sealed class AnimationEvent
@@ -36,6 +47,7 @@ namespace UnityEngine
 		readonly Animation m_owner;
 		internal bool m_playing;
 		internal float m_startTime;
+		internal float m_sampledTo = -1f;
 		float m_speed = 1f;
 		internal AnimationState(Animation owner, string name, AnimationClip clip) { m_owner = owner; this.name = name; this.clip = clip; }
 		public string name { get; set; }
@@ -107,7 +119,37 @@ namespace UnityEngine
 			AnimationState st = State(animation, true);
 			st.m_playing = true;
 			st.time = 0f;
+			st.m_sampledTo = -1f;
+			if (st.clip.m_events.Count + st.clip.m_curves.Count > 0) s_sampled.Add(this);
 			return true;
+		}
+
+		// Each frame after Update, as the engine does: a playing clip's curves move their transforms, and each of its
+		// events whose time has come is sent to the animation's object.
+		static readonly HashSet<Animation> s_sampled = new HashSet<Animation>();
+		internal static void SampleAll()
+		{
+			foreach (Animation a in s_sampled.ToArray())
+			{
+				AnimationState st = a.m_destroyed ? null : a.m_states.FirstOrDefault(s => s.m_playing && s.clip.m_events.Count + s.clip.m_curves.Count > 0);
+				if (st == null) { s_sampled.Remove(a); continue; }
+				float t = Math.Min(st.time, st.length);
+				foreach (KeyValuePair<string, KeyValuePair<string, AnimationCurve>> c in st.clip.m_curves)
+				{
+					Transform target = c.Key == "" ? a.transform : a.transform.Find(c.Key);
+					if (target == null) continue;
+					string[] property = c.Value.Key.Split('.');
+					float v = c.Value.Value.Evaluate(t);
+					int axis = property[1] == "x" ? 0 : property[1] == "y" ? 1 : 2;
+					if (property[0] == "localPosition") { Vector3 p = target.localPosition; p[axis] = v; target.localPosition = p; }
+					else if (property[0] == "localScale") { Vector3 p = target.localScale; p[axis] = v; target.localScale = p; }
+					else if (property[0] == "localEulerAngles") { Vector3 p = target.localEulerAngles; p[axis] = v; target.localEulerAngles = p; }
+				}
+				foreach (AnimationEvent e in st.clip.m_events)
+					if (e.time > st.m_sampledTo && e.time <= t) a.gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+				st.m_sampledTo = t;
+				if (t >= st.length) st.m_sampledTo = float.MaxValue;
+			}
 		}
 		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
 		public AnimationState PlayQueued(string animation, QueueMode queue)
