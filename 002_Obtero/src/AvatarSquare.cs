@@ -104,6 +104,11 @@ public partial class AvatarSquare : FlippableSquare
 
 	protected void SetUpAvatar(object animationData)
 	{
+		// as the prefab filled: the avatar's solid group, whose first widget sets the depth the avatar draws at
+		if (_solidWidgetGroups.Length == 0) {
+			_solidWidgetGroups = new UIWidgetGroup[] { gameObject.AddComponent<UIWidgetGroup>() };
+			_solidWidgetGroups[0].widgets = new UIWidget[] { NGUITools.AddChild<UISprite>(gameObject) };
+		}
 		// z is one behind the player's stand position so the square avatar draws beneath the
 		// player.
 		_basePosition = new Vector3( 0,-40,GetAvatarPosition().z + 1);

@@ -109,8 +109,10 @@ public class LoadingManager : Singleton<LoadingManager>
 
         SceneManager.Instance.AddOnStartReloadScene(DisplayShortTransitionLoading);
         SceneManager.Instance.AddOnFinishReloadScene(HideShortTransitionLoading);
-        // The scene file kept the short transition's background hidden until a reload shows it.
+        // The scene file kept the short transition's background hidden until a reload shows it, and the
+        // transition animation's panel until a transition plays.
         _shortTransitionLoadingBackground.SetActive(false);
+        _transitionAnimationPanelObject.SetActive(false);
 
         // Saves the depth so callers may raise it during a transition; it is put back when the
         // shield finishes hiding.

@@ -178,6 +178,8 @@ public class MiniGameBattingAnimationController : MiniGameAnimationController
     public override void Setup(MiniGameUIController uiController, MiniGameController controller, MiniGameAnimationController.OnCompleteDelegate onSetupComplete)
     {
         base.Setup(uiController, controller, onSetupComplete);
+        // as the prefab held it: the batter's container carried its motion
+        this._batterContainer.gameObject.AddComponent<MotionObject>();
         this._batterContainerMotion = this._batterContainer.gameObject.GetComponent<MotionObject>();
         this._battingUiController = (MiniGameBattingUIController)uiController;
         this._battingController = (MiniGameBattingController)controller;

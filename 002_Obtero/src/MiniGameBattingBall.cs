@@ -97,6 +97,9 @@ public class MiniGameBattingBall : BaseScript {
 
 	public override void Awake() {
 		base.Awake();
+		// as the prefab held them: the pitches' clips on the ball's own Animation, moving the point the timing definitions read
+		this._animation = this.gameObject.AddComponent<Animation>();
+		this._definition.Fill(this._point, this._animation);
 		this._ball.gameObject.SetActive (false);
 		this._shadow.gameObject.SetActive (false);
 

@@ -104,6 +104,9 @@ public class MiniGameCutinItem : BaseScript
 	public override void Awake()
 	{
 		base.Awake();
+		// as the prefab held them: the number and the character carried their motion
+		_number.gameObject.AddComponent<MotionObject>();
+		_chara.gameObject.AddComponent<MotionObject>();
 		_text.gameObject.SetActive(false);
 		_number.gameObject.SetActive(false);
 		_chara.gameObject.SetActive(false);

@@ -177,11 +177,18 @@ public class PracticeController : BaseScript
         instance = this;
         // as the scene file filled: the normal square's prefab carried its runtime square
         normalSquarePrefab = Resources.Load<GameObject>( "NormalSquare" );
+        // as the scene file filled: the mini-game squares' prefabs carried theirs
+        raidSquarePrefab       = Resources.Load<GameObject>( "RaidSquare" );
+        teamBattleSquarePrefab = Resources.Load<GameObject>( "TeamBattleSquare" );
+        eventDerbySquarePrefab = Resources.Load<GameObject>( "EventDerbySquare" );
         // as the scene file filled: the practice camera carried its UICamera
         practiceCamera.gameObject.AddComponent<UICamera>();
         // as the scene file filled: a preview die for each face
         _previewDices = new GameObject[6];
         for( int i = 0; i < 6; i++ ) _previewDices[i] = new GameObject( "_previewDice" + i );
+        // as the scene file filled: the UI that slides out, the footer second and the sub header fourth
+        _scrollOutObjects = new SlideInOutObject[4];
+        for( int i = 0; i < 4; i++ ) _scrollOutObjects[i] = NGUITools.AddChild<SlideInOutObject>( gameObject );
         // as the scene file filled: the start animation's prefab
         _normalStartAP.SetAnimationPrefab( Resources.Load<PracticeStartAnimation>( "PracticeStartAnimation" ) );
 

@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Obtero.Tests
+{
+	/// <summary>Mini-games of the practice board's squares: the member reopens a practice that stopped on a raid's
+	/// batting (the board's die is not rolled here), plays it and the attack carries what the swings scored.</summary>
+	public sealed class BattingTests : GameTest
+	{
+		const string SwingButton = "/MiniGameUIScene/_common/_tap/_buttonMessage";
+
+		/// <summary>The device keeps a practice that stopped on its first square, a raid of the given mini-game, as the game
+		/// saves it (encrypted by its own EncryptUtil) when it is closed during the game.</summary>
+		static void KeepInterruptedRaid(string serverData, int minigameType)
+		{
+			JArray squares = new JArray();
+			squares.Add(new JObject { ["type"] = 15, ["attrs"] = new JObject { ["event_id"] = 2861, ["character_type"] = 2, ["character_id"] = 101, ["minigame_type"] = minigameType, ["background"] = 0, ["raid_damages"] = new JArray(10, 30, 50) } });
+			for (int i = 1; i < 10; i++) squares.Add(new JObject { ["type"] = 1 });
+			JObject list = GameSession.Data("practice/list.json");
+			JObject initial = new JObject {
+				["player"] = GameSession.Data("member/userinfo.json")["players"][0],
+				["area"] = list["areas"][0],
+				["practice"] = list["practices"][0],
+				["practiceToken"] = GameSession.Data("practice/prepare_start.json")["practice_token"],
+				["squareDataList"] = squares,
+				["expiredAt"] = "2099-12-31T23:59:59",
+			};
+			// Phase 5 is RaidPlay: the raid's game had begun.
+			JObject state = new JObject {
+				["started"] = true,
+				["eventId"] = 2861,
+				["resumePhase"] = 5,
+				["lastStoppedSquareIndex"] = 0,
+				["remainDiceCount"] = 1,
+				["nextDotsList"] = new JArray(3),
+				["raidInfo"] = new JObject { ["userRaid"] = GameSession.Data("practice/raid/attack.json")["user_raid"], ["actionAmount"] = 5, ["eventId"] = 2861 },
+			};
+			string documents = Path.Combine(serverData, "..", "persistent", "Documents");
+			Directory.CreateDirectory(documents);
+			File.WriteAllText(Path.Combine(documents, "practiceInitial.dat"), EncryptUtil.EncryptString(initial.ToString(), Config.ENCRYPT_PASS_PHRASE));
+			File.WriteAllText(Path.Combine(documents, "practiceState0.dat"), EncryptUtil.EncryptString(state.ToString(), Config.ENCRYPT_PASS_PHRASE));
+		}
+
+		/// <summary>From the member's login the reopened practice's raid game starts on the screen's tap; the member swings at
+		/// each pitch (a tap every eight frames) or lets them pass, and the attack reports what the game scored.</summary>
+		static int PlayRaid(GameSession game, int minigameType, bool swing)
+		{
+			game.Launch(member: true, data => KeepInterruptedRaid(data, minigameType));
+			game.TapWhenShown("/TopScene/_tapToStart");
+			Assert.True(game.ScreenShows("label /DialogWindow/_dialog/titleLabel: 練習中斷", 120));
+			game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage", 120);
+			for (int i = 0; i < 400 && !game.ServerLog.ToString().Contains("POST /api/practice/raid/attack"); i++)
+			{
+				if (swing) game.Send("tap " + SwingButton);
+				game.Send("frames 8");
+				System.Threading.Thread.Sleep(300);
+			}
+			string log = game.ServerLog.ToString();
+			int at = log.IndexOf("POST /api/practice/raid/attack");
+			Assert.True(at >= 0, "no attack: " + game.Log);
+			int from = log.IndexOf('{', at);
+			return (int)JObject.Parse(log.Substring(from, log.IndexOf('\n', at) - from))["damage_dealt"];
+		}
+
+		[Fact]
+		public void SwingsAtTheBattingPitchesScoreMoreThanLettingThemPass()
+		{
+			int swung = PlayRaid(_game, 1, true);
+			using (GameSession other = new GameSession())
+			{
+				int passed = PlayRaid(other, 1, false);
+				Assert.True(swung > passed, swung + " against " + passed);
+			}
+			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_raid/_hitPointPrefab(Clone)/_nameLabel: " + GameSession.Data("client_data.json")["raids"][0]["name"]));
+		}
+	}
+}
