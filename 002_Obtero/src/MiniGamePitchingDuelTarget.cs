@@ -95,6 +95,13 @@ public class MiniGamePitchingDuelTarget : BaseScript
 		}
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab held it: the target's container carried the clips that move the target
+		_targetContainerTransform.gameObject.AddComponent<Animation>();
+	}
+
 	public void Setup( List<Obtero.Const.ThrowType> ballThrowTypes )
 	{
 		_isPlaying = false;

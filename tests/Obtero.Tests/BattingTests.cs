@@ -35,7 +35,8 @@ namespace Obtero.Tests
 				["lastStoppedSquareIndex"] = 0,
 				["remainDiceCount"] = 1,
 				["nextDotsList"] = new JArray(3),
-				["raidInfo"] = new JObject { ["userRaid"] = GameSession.Data("practice/raid/attack.json")["user_raid"], ["actionAmount"] = 5, ["eventId"] = 2861 },
+				// The raid's game had three actions for a pitching duel, five for the others.
+				["raidInfo"] = new JObject { ["userRaid"] = GameSession.Data("practice/raid/attack.json")["user_raid"], ["actionAmount"] = minigameType == 5 ? 3 : 5, ["eventId"] = 2861 },
 			};
 			string documents = Path.Combine(serverData, "..", "persistent", "Documents");
 			Directory.CreateDirectory(documents);
@@ -75,6 +76,14 @@ namespace Obtero.Tests
 				Assert.True(swung > passed, swung + " against " + passed);
 			}
 			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_raid/_hitPointPrefab(Clone)/_nameLabel: " + GameSession.Data("client_data.json")["raids"][0]["name"]));
+		}
+
+		[Fact]
+		public void ThePitchingDuelThrowsOnEachTapAndSendsItsAttack()
+		{
+			int scored = PlayRaid(_game, 5, true);
+			Assert.Contains("\"minigame_type\":5,\"damage_dealt\":" + scored, _game.ServerLog.ToString());
+			Assert.True(scored > 0);
 		}
 	}
 }
