@@ -53,19 +53,6 @@ public class Fukidashi : Beltelio.Scene.BaseScript
 		set { serifText.text = value; }
 	}
 
-	public override void Awake()
-	{
-		base.Awake();
-		// as the prefab held them: the bubble's container, text and background (a talker on a board sits deeper than
-		// the placeholders reach)
-		if( container == null )
-		{
-			container = NGUITools.AddChild<ColorObject>( gameObject );
-			serifText = NGUITools.AddChild<TypingText>( gameObject );
-			serifBg = NGUITools.AddChild<UISprite>( gameObject );
-		}
-	}
-
 	public override void Init()
 	{
 		base.Init();
