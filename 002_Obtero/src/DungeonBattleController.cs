@@ -143,6 +143,14 @@ public class DungeonBattleController : BaseScript
 		}
 	}
 
+	public override void Awake()
+	{
+		// as the scene file pointed it: the scene's own UI controller beside this one
+		Destroy(_uiController.gameObject);
+		_uiController = transform.parent.GetComponentInChildren<DungeonUIController>();
+		base.Awake();
+	}
+
 	public void Setup()
 	{
 		_dungeonState = DungeonLogic.GetState();

@@ -53,6 +53,13 @@ public class DungeonHelpWindow : WindowSceneRoot
         Singleton<SceneManager>.Instance.AddScene<DungeonHelpWindow>(sceneParam: param);
     }
 
+    public override void Awake()
+    {
+        // as the scene file filled: the help's page, the dungeon's explanation texture
+        if (textureParams == null || textureParams.Length == 0) textureParams = new[] { new TextureParam { contentTexture = NGUITools.AddChild<UITexture>(gameObject), TextureName = "dungeon" } };
+        base.Awake();
+    }
+
     public override void Init()
     {
         base.Init();

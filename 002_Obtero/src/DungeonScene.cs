@@ -16,6 +16,13 @@ public class DungeonScene : EventStageSceneBase {
 	[SerializeField]
 	private DungeonBattleController _battleController;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired: the waiting screen's start and the result's return
+        WireTaps("OnTapStartDungeon", "OnTapReturnWaiting");
+    }
+
     //////////////////////////////////////////////////////////////////////
     // IScene
     //////////////////////////////////////////////////////////////////////

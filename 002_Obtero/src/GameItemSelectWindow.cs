@@ -118,6 +118,14 @@ public class GameItemSelectWindow : WindowSceneRoot
         Singleton<SceneManager>.Instance.AddScene<GameItemSelectWindow>(null, param, false);
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file filled: the list's row prefab; and wired: the button that picks no item
+        _itemListContainer.SetListItemPrefab(Resources.Load<PracticeGameItemListItem>("PracticeGameItemListItem"));
+        WireTaps(new[] { _unselectButton }, new[] { "OnTapUnselected" });
+    }
+
     public override void Init()
     {
         base.Init();

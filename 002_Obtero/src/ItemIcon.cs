@@ -1307,6 +1307,13 @@ public class ItemIcon : Beltelio.Scene.BaseScript
 
     #endregion
 
+    public override void Awake()
+    {
+        // An icon nested deep in a scene held its sprite as a child, as the scene file built it.
+        if (_iconSprite == null) _iconSprite = NGUITools.AddChild<UISprite>(gameObject);
+        base.Awake();
+    }
+
     public override void Init()
     {
         base.Init();

@@ -46,6 +46,8 @@ public class MiniGamePointObject : Beltelio.Scene.BaseScript {
 
 	public override void Awake ()
 	{
+		// A point nested deep in a scene held its number as a child, as the scene file built it.
+		if (_numberImage == null) _numberImage = NGUITools.AddChild<NumberImage>(gameObject);
 		base.Awake ();
 
 		// Scale and colour are captured at Awake as the rest state that every pulse returns to.

@@ -9,6 +9,13 @@ public class PhysicalBar : Beltelio.Scene.BaseScript
 	[SerializeField]
 	private NumberImage _physicalMax;
 
+	public override void Awake()
+	{
+		// A bar nested deep in a scene held its slider and numbers as children, as the scene file built them.
+		if (_physicalSlider == null) { _physicalSlider = NGUITools.AddChild<UISlider>(gameObject); _physicalCurrent = NGUITools.AddChild<NumberImage>(gameObject); _physicalMax = NGUITools.AddChild<NumberImage>(gameObject); }
+		base.Awake();
+	}
+
 	public override void Init()
 	{
 		_physicalCurrent.SetNumber(0);

@@ -35,6 +35,8 @@ namespace Obtero.Service
                     DungeonEnterResponse response = metadata.backendResult.responseObject.GetContent<DungeonEnterResponse>();
                     DungeonState state = GetState();
                     state.dungeonPlayer = response.dungeonPlayer;
+                    // the battle works on a copy of it
+                    state.tempDungeonPlayer = response.dungeonPlayer.Clone();
                     state.revivalNeedPhysical = response.revivalNeedPhysical;
                     state.dungeonInfo.canEnterMaxFloor = response.maxFloorNum;
                     state.hasBossInMaxFloor = response.isBossFloor;
@@ -45,6 +47,8 @@ namespace Obtero.Service
                     state.gameItemComboRatio = response.gameItemComboRatio;
                     state.comboGameItemId = response.comboRatioGameItemID;
                     state.bpBreakRatio = response.breakGaugeBpRatio;
+                    state.needPhysical = response.needPhysical;
+                    KeepUpdateInfo(state, response);
                     onSuccess();
                 }
                 else
@@ -52,6 +56,18 @@ namespace Obtero.Service
                     onFailure(metadata);
                 }
             });
+        }
+
+        /// <summary>
+        /// Keeps what every dungeon reply carries: the teammates in the dungeon, the cheering allies and the team's points, fever and cheers.
+        /// </summary>
+        void KeepUpdateInfo(DungeonState state, DungeonUpdateInfoDataEntity response)
+        {
+            state.teammateCount = response.teammateCountInDungeon;
+            state.cheerAllyList = response.currentCheeringAllies;
+            state.dungeonInfo.teamEventPoints = response.teamEventPoints;
+            state.teamEventFever = response.teamEventFeverPoint;
+            state.teamEventCheers = response.teamEventCheers;
         }
 
         public override void PrepareStart(int eventId, long playerId, Const.AbilityType abilityType, int selectedFloorNum, bool isBraveMode, OnSuccessPrepareStart onSuccess, OnFailure onFailure)
@@ -82,6 +98,7 @@ namespace Obtero.Service
                     state.comboGameItemId = response.comboRatioGameItemID;
                     state.allyCheerRatio = response.allyPlayerBpRatio;
                     state.bpBreakRatio = response.breakGaugeBpRatio;
+                    KeepUpdateInfo(state, response);
                     onSuccess();
                 }
                 else
@@ -124,6 +141,8 @@ namespace Obtero.Service
                     DungeonState state = GetState();
                     DungeonInfo dungeonInfo = state.dungeonInfo;
                     state.dungeonPlayer = response.dungeonPlayer;
+                    // the battle works on a copy of it
+                    state.tempDungeonPlayer = response.dungeonPlayer.Clone();
                     state.dropItemList = response.dungeonDropItems;
                     state.gameItemExperience = response.gameItemExperience;
                     state.hasBossInMaxFloor = response.isBossFloor;
@@ -132,6 +151,7 @@ namespace Obtero.Service
                     dungeonInfo.teamRankingAfter = response.eventTeamRanking;
                     dungeonInfo.afterFloorRanking = response.dungeonFloorRanking;
                     dungeonInfo.UpdateUserEventPoints(response.userEventPoints);
+                    KeepUpdateInfo(state, response);
                     if (response.player != null)
                     {
                         MyUserData.Instance.UpdatePlayer(response.player);
@@ -180,6 +200,7 @@ namespace Obtero.Service
             {
                 if (metadata.isSuccess)
                 {
+                    KeepUpdateInfo(GetState(), metadata.backendResult.responseObject.GetContent<DungeonUpdateInfoResponse>());
                     onSuccess();
                 }
                 else

@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Obtero.Tests
+{
+	/// <summary>The event stages other than Corps, entered from the special practice list.</summary>
+	public sealed class EventStageTests : GameTest
+	{
+		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000003";
+
+		/// <summary>The member logs in and opens the special practice list.</summary>
+		void OpenSpecialPractice(Action<string> edit = null)
+		{
+			_game.Launch(member: true, edit);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/CommonScene/_practiceTab");
+			_game.TapWhenShown("/PracticeListScene/OnSpecialPracticeButtonClick");
+		}
+
+		/// <summary>Enters the dungeon, closes its help with the back key, picks control and no game item.</summary>
+		void EnterDungeon()
+		{
+			Assert.True(_game.ScreenShows("label " + Dungeon + "/_areaName: 地下礦山探險"));
+			_game.TapWhenShown(Dungeon);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/dungeon/enter  {\"event_id\":2761,\"player_id\":10", 300));
+			Assert.True(_game.ScreenShows("label /DungeonScene/_uiController/_waitUI/_personalBP: 0"));
+			// The help opens after the scene's start settles; it has no button but the back key.
+			_game.Send("frames 200");
+			_game.Send("back");
+			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
+			_game.TapWhenShown("/GameItemSelectWindow/_unselectButton");
+		}
+
+		[Fact]
+		public void DungeonIsEnteredAndStartedWithTheChosenAbility()
+		{
+			OpenSpecialPractice();
+			EnterDungeon();
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+			_game.TapWhenShown("/DungeonScene/OnTapStartDungeon");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/dungeon/prepare_start  {\"event_id\":2761,\"player_id\":10,\"ability_type\":6,\"selected_floor_num\":1", 300));
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/dungeon/start  {\"event_id\":2761,\"token\":\"dungeon-token-2761\"", 300));
+		}
+
+		[Fact]
+		public void DungeonStartWithTooLittleStaminaOpensTheRecovery()
+		{
+			OpenSpecialPractice(server => {
+				string enter = Path.Combine(server, "member", "dungeon", "enter.json");
+				File.WriteAllText(enter, File.ReadAllText(enter).Replace("\"need_physical\": 10", "\"need_physical\": 200"));
+			});
+			EnterDungeon();
+			_game.TapWhenShown("/DungeonScene/OnTapStartDungeon");
+			Assert.True(_game.ScreenShows("RecoveryPhysicalWindow"));
+			Assert.DoesNotContain("dungeon/prepare_start", _game.ServerLog.ToString());
+		}
+	}
+}
