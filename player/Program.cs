@@ -77,13 +77,21 @@ namespace Player
 			case "tap":
 			case "drag":
 			case "type":
+			case "press":
+			case "release":
 				GameObject target = parts.Length > 1 ? GameObject.Find(parts[1]) : null;
 				if (target == null || !target.activeInHierarchy) {
 					Console.WriteLine("no active object at " + (parts.Length > 1 ? parts[1] : ""));
-				} else if (parts[0] == "tap" || parts[0] == "drag") {
+				} else if (parts[0] != "type") {
 					// A switched-off collider takes no taps or drags.
 					if (target.GetComponent<Collider>() != null && !target.GetComponent<Collider>().enabled) Console.WriteLine("not tappable now: " + parts[1]);
 					else if (parts[0] == "tap") EngineHost.Tap(target);
+					// A press held at a screen position (X Y) until its release, the frames between them passing.
+					else if (parts[0] == "press" || parts[0] == "release") {
+						string[] at = (parts.Length > 2 ? parts[2] : "0 0").Split(' ');
+						if (parts[0] == "press") UICamera.lastTouchPosition = new Vector2(float.Parse(at[0], CultureInfo.InvariantCulture), float.Parse(at[1], CultureInfo.InvariantCulture));
+						target.SendMessage("OnPress", parts[0] == "press", SendMessageOptions.DontRequireReceiver);
+					}
 					else {
 						string[] by = (parts.Length > 2 ? parts[2] : "0 0").Split(' ');
 						EngineHost.Drag(target, new Vector2(float.Parse(by[0], CultureInfo.InvariantCulture), float.Parse(by[1], CultureInfo.InvariantCulture)));
@@ -99,7 +107,7 @@ namespace Player
 				}
 				break;
 			default:
-				Console.WriteLine("commands: frames N, screen, tap PATH, drag PATH DX DY, type PATH TEXT, back, quit");
+				Console.WriteLine("commands: frames N, screen, tap PATH, drag PATH DX DY, press PATH X Y, release PATH, type PATH TEXT, back, quit");
 				break;
 			}
 			return true;

@@ -9,6 +9,12 @@ public class BaseHelpWindow : WindowSceneRoot {
     
     protected CompleteDelegate _onCloseAction;
 
+    public override void Awake() {
+        base.Awake();
+        // as the scene file wired: the close button
+        WireTaps("OnTapCloseButton");
+    }
+
     public override void Init() {
         base.Init();
         // The explanation name picks the asset bundle and asset of the help image.

@@ -17,6 +17,9 @@ public class CyclingGetHeartEffect : BaseScript {
 		base.Awake();
 
 		_effectsByType = new Dictionary<CyclingStageHeartData.HeartType, List<ParticleSystem>>();
+		// as the scene file filled: an effect prefab for each heart type, in the type's order
+		_getHeartEffectListPrefab = new List<ParticleSystem>();
+		foreach (CyclingStageHeartData.HeartType type in System.Enum.GetValues(typeof(CyclingStageHeartData.HeartType))) _getHeartEffectListPrefab.Add(NGUITools.AddChild<ParticleSystem>(gameObject));
 		AddEffect(CyclingStageHeartData.HeartType.Normal, 10);
 		AddEffect(CyclingStageHeartData.HeartType.Big, 2);
 		AddEffect(CyclingStageHeartData.HeartType.Gold, 10);

@@ -13,6 +13,13 @@ public class CyclingMainScene : SceneRoot
 
 	public override BgmId bgmId => BgmId.CyclingWait;
 
+	public override void Awake()
+	{
+		// The run's UI, with the enter request and the buttons, comes with this scene, as its scene file named it.
+		relativeScenes = new string[] { "CyclingUIScene" };
+		base.Awake();
+	}
+
 	public override void InitAsync(System.Action onComplete)
 	{
 		// Pooled objects are checked before base init reports completion.

@@ -221,6 +221,12 @@ public class CyclingUIScene : EventStageSceneBase {
 
     #region ボタン
 
+    public override void Awake() {
+        base.Awake();
+        // as the scene file wired: each button, named after its handler
+        WireTaps("OnStartButtonClick", "OnJumpButtonClick", "OnQuitButtonClick", "OnHelpButtonClick", "OnSelectAbilityButtonClick", "OnRestartButtonClick", "OnReturnTopButton", "OnPauseBtnClick");
+    }
+
     private void OnQuitButtonClick() {
         OnStopGame();
         CyclingLogic.BackScene();

@@ -19,6 +19,13 @@ public class MeteorClearBonusValue : MeteorEffectBase
     [SerializeField]
     private NumberImage _lightNumberImage;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab carried: the root's animation
+        _root.AddComponent<Animation>();
+    }
+
     public void Setup(int number)
     {
         _numberImage.SetNumber(number);

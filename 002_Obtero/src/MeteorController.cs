@@ -17,6 +17,8 @@ public class MeteorController : BaseScript
     [SerializeField] private MeteorUIController _uiController;
     [SerializeField] private MeteorGameController _gameController;
     [SerializeField] private MeteorEffectChanceTimeFire _chanceEffect;
+    // The hold-to-fire button the scene file held, firing Shot here.
+    [SerializeField] private MeteorShotButton _shotButton;
 
     [SerializeField] private TweenScale[] _emptyAlerts;
     [SerializeField] private Animation _controlGuide;

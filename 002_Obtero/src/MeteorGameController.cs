@@ -58,6 +58,13 @@ public class MeteorGameController : BaseScript
 
     public MotionObject shake { get { return _shake; } }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file filled: where the player stands with the UI on the left and on the right
+        _playerAvatarPosition = new Vector3[2];
+    }
+
     // タップしてから全回収されるまでのフラグ
     private bool isAllCollecting = false;
 

@@ -133,6 +133,14 @@ public class MeteorItem : BaseScript
 	   base.Format();
 	}
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab carried: the eyes' animation on each parts root
+        _feverPartsRoot.gameObject.AddComponent<Animation>();
+        _normalPartsRoot.gameObject.AddComponent<Animation>();
+    }
+
     public override void Init()
     {
         base.Init();

@@ -52,6 +52,10 @@ public class MeteorShotButton : MonoBehaviour
 
 	void Awake()
 	{
+		// as the scene file wired: the press and release of the button, and its shots to the meteor controller's Shot
+		UIButtonMessage press = gameObject.AddComponent<UIButtonMessage>(); press.trigger = UIButtonMessage.Trigger.OnPress; press.functionName = "OnPressShot";
+		UIButtonMessage release = gameObject.AddComponent<UIButtonMessage>(); release.trigger = UIButtonMessage.Trigger.OnRelease; release.functionName = "OnReleaseShot";
+		_target = GetComponentInParent<MeteorController>().gameObject; _functionName = "Shot";
 		_arrow.gameObject.SetActive(false);
 		_pressedRoot.gameObject.SetActive(false);
 		_notPressedRoot.gameObject.SetActive(true);

@@ -210,6 +210,13 @@ public class PracticeListAreaItem : PracticeListEventAreaItem
         }
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab carried: the area name's width resizer
+        _areaName.gameObject.AddComponent<LabelWidthResizer>();
+    }
+
     public override void Init()
     {
         base.Init();

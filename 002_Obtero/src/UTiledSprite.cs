@@ -1,5 +1,7 @@
 using UnityEngine;
 
+// The prefab carried the SpriteRenderer that draws the tiles.
+[RequireComponent(typeof(SpriteRenderer))]
 public class UTiledSprite : MonoBehaviour {
 	[SerializeField]
 	Vector2 _repeat;

@@ -146,7 +146,8 @@ namespace UnityEngine
 		public void SetInteger(string name, int value) { }
 	}
 
-	// Plays for `duration` seconds (looping systems until stopped), then stops.
+	// Plays for `duration` seconds (looping systems until stopped), then stops; it comes with its renderer, as in Unity.
+	[RequireComponent(typeof(ParticleSystemRenderer))]
 	public sealed class ParticleSystem : Component
 	{
 		bool m_playing, m_paused;
@@ -231,7 +232,8 @@ namespace UnityEngine
 
 	public sealed class SpriteRenderer : Renderer
 	{
-		public Sprite sprite { get; set; }
+		// The art the scene file named: a blank sprite.
+		public Sprite sprite { get; set; } = new Sprite();
 		public Color color { get; set; } = Color.white;
 		public bool flipX { get; set; }
 		public bool flipY { get; set; }

@@ -53,7 +53,8 @@ public class UICamera : MonoBehaviour
 		return s_blank;
 	}
 
-	public static Camera currentCamera;
+	// The camera that took the touch: the first UI camera, or the blank one.
+	public static Camera currentCamera { get { return mainCamera ?? BlankCamera(); } }
 	public static Vector2 lastTouchPosition = Vector2.zero;
 
 	public int eventReceiverMask = -1;

@@ -53,8 +53,12 @@ namespace Obtero.Service
             }
 
             MyUserData userData = MyUserData.Instance;
+            // The player before this collect and the one it brought, as the other stages keep them for the side panel's rank.
+            MeteorState state = MeteorLogic.GetState();
+            state.beforePlayer = state.player;
             if (data.player != null)
             {
+                state.player = data.player;
                 userData.UpdatePlayer(data.player);
             }
             if (data.userItems != null)
@@ -101,6 +105,7 @@ namespace Obtero.Service
                     meteorInfo.boss.token = response.meteorToken;
                     meteorInfo.rankingTeamId = response.teamId;
                     meteorInfo.shotStatus.friendNum = response.friendNum;
+                    MeteorLogic.GetState().teamEventFever = response.teamEventFeverPoint;
                     onSuccess();
                 }
                 else
