@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 
 namespace Obtero.Tests
@@ -27,6 +28,7 @@ namespace Obtero.Tests
 			_game.Send("release /MeteorScene/_meteorController/_shotButton");
 		}
 
+		/// <summary>A tap fires one shot; held, the button fires on, and the update carries the broken meteors' points.</summary>
 		[Fact]
 		public void MemberShootsMeteorsWhileHoldingTheButton()
 		{
@@ -51,6 +53,23 @@ namespace Obtero.Tests
 			shown = shown.Substring(shown.IndexOf("_ballCountUI/_numberImage: ") + 27);
 			Assert.True(int.Parse(shown.Substring(0, shown.IndexOf('\n')).Trim()) < 29);
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		/// <summary>The ride's stage wants more stamina than the member's 40: the start opens the recovery, and no ride is prepared.</summary>
+		[Fact]
+		public void TooLittleStaminaOpensTheRecoveryInsteadOfTheRide()
+		{
+			OpenRow("00000004", data => {
+				string enter = Path.Combine(data, "cycling", "enter.json");
+				File.WriteAllText(enter, File.ReadAllText(enter).Replace("\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
+			});
+			_game.TapWhenShown("/PracticeListScene/_practiceStageList/itemContainerTable/PracticeListStageItem00000000");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cycling/enter  {\"event_id\":2951,\"practice_id\":4,\"player_id\":10", 300));
+			_game.TapWhenShown("/CyclingHelpWindow/OnTapCloseButton");
+			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
+			_game.TapWhenShown("/CyclingUIScene/OnStartButtonClick");
+			Assert.True(_game.ScreenShows("/RecoveryPhysicalWindow/_dialog/titleLabel: recovery_physical_window_title"));
+			Assert.DoesNotContain("cycling/prepare_start", _game.ServerLog.ToString());
 		}
 	}
 }
