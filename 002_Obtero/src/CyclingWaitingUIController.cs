@@ -103,6 +103,13 @@ public class CyclingWaitingUIController : CyclingUIControllerBase
     /// <summary>
     /// 楽屋バッグの表情のセット
     /// </summary>
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab carried: the start animation's default clip, the restart one
+        _startAnimation.clip = _startAnimation.GetClip("CyclingRestartAnimation");
+    }
+
     public void SetupCutieFace()
     {
         var state = CyclingLogic.GetState();

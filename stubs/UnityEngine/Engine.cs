@@ -584,7 +584,7 @@ namespace UnityEngine
 			if (type != null)
 			{
 				Component c = AddComponent(go, type, false);
-				if (c != null) Serializer.FillPlaceholders(c, 7);
+				if (c != null) Serializer.FillPlaceholders(c, 4);
 			}
 			return go;
 		}
