@@ -20,13 +20,6 @@ public class CorpsHelpWindow : BaseHelpWindow
 
     private bool _isButtonClicked;
 
-    public override void Awake()
-    {
-        base.Awake();
-        // as the scene file wired
-        WireTaps("OnTapCloseButton");
-    }
-
     /// <summary>
     /// Open window
     /// </summary>
