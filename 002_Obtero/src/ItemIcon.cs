@@ -1307,6 +1307,13 @@ public class ItemIcon : Beltelio.Scene.BaseScript
 
     #endregion
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The icon's prefab held its sprite, as the prefab file built it.
+        _iconSprite = MiniGameController.Own<UISprite>(_iconSprite, transform);
+    }
+
     public override void Init()
     {
         base.Init();

@@ -112,6 +112,8 @@ public class MiniGameCutinItem : BaseScript
 			_additional.gameObject.SetActive(false);
 		}
 		// Cached here because ChangeScore drives the number's shake through this component.
+		// The number's object carried that MotionObject, as the prefab file built it.
+		if (_number.GetComponent<MotionObject>() == null) _number.gameObject.AddComponent<MotionObject>();
 		_numberMotionObject = _number.gameObject.GetComponent<MotionObject>();
 	}
 

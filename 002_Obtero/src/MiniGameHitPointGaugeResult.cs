@@ -8,6 +8,11 @@ public class MiniGameHitPointGaugeResult : MiniGameHitPointMultiLayerGauge
     public override void Awake()
     {
         base.Awake();
+        // The result's gauge held its cover, number and bar, as the prefab file built it.
+        _cover = MiniGameController.Own<ColorObject>(_cover, transform);
+        _pointNumber = MiniGameController.Own<NumberImage>(_pointNumber, transform);
+        _hpSlider = MiniGameController.Own<UISlider>(_hpSlider, transform);
+        _hpForeground = MiniGameController.Own<UISprite>(_hpForeground, transform);
 
         // The cover starts fully transparent. ShowCover fades it to half opacity over 0.3 seconds.
         _cover.alpha = 0.0f;

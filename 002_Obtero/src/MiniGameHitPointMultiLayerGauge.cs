@@ -138,6 +138,13 @@ public class MiniGameHitPointMultiLayerGauge : MiniGameHitPointGaugeBase
         SetSlowGaugeValue(_hpSlider.value);
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The gauge's prefab held the layer under its bar, as the prefab file built it.
+        _gaugeBelow = MiniGameController.Own<UISprite>(_gaugeBelow, transform);
+    }
+
     protected virtual int GetLargestHitPoint()
     {
         // Without a set largest HP, this opponent's max fills gaugeTimes bars exactly.

@@ -29,6 +29,8 @@ public class MiniGameResultEventPoint : BaseScript
     public override void Init()
     {
         base.Init();
+        // The prefab held its title label, as the prefab file built it.
+        _label = MiniGameController.Own<UILabel>(_label, transform);
 
         // SetTitle(string) clears _autoSetTitle, so a title set by hand is kept when Init runs
         // again.

@@ -27,6 +27,8 @@ public class MiniGameResultGetAbilityAnimation : BaseScript
     public override void Awake()
     {
         base.Awake();
+        // The prefab held the root that flies, as the prefab file built it.
+        if (_abilityRoot == null) { _abilityRoot = new GameObject("_abilityRoot"); _abilityRoot.transform.parent = transform; }
         // The rest position is captured once in Awake, so Init and CoPlay can reset to it after a
         // previous fly moved the root.
         _defaultPosition = _abilityRoot.transform.localPosition;

@@ -37,6 +37,14 @@ public class MiniGameResultGetBattlePoint : BaseScript
     Tweener _tweener;
     Coroutine _playCoroutine;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab held its title label and its number, as the prefab file built it.
+        _label = MiniGameController.Own<UILabel>(_label, transform);
+        _point = MiniGameController.Own<MiniGamePointObject>(_point, transform);
+    }
+
     public override void Init()
     {
         base.Init();

@@ -28,6 +28,8 @@ public class MiniGameResultGetPoint : BaseScript
 	public override void Init()
 	{
 		base.Init();
+		// The prefab held its title label, as the prefab file built it.
+		_label = MiniGameController.Own<UILabel>(_label, transform);
 		_label.text = Localization.instance.Get("minigame_result_get_point");
 	}
 

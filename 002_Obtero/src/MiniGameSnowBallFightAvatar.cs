@@ -79,6 +79,9 @@ public class MiniGameSnowBallFightAvatar : MiniGameAvatar
     // The scene file held the rival's two servants.
     _servantMotions.Add( MiniGameController.Own<MiniGameSnowBallFightAvatarServant>( null, transform ) );
     _servantMotions.Add( MiniGameController.Own<MiniGameSnowBallFightAvatarServant>( null, transform ) );
+    // The scene file held a show and a slow snow effect at each of the three spots.
+    _snowEffects = System.Array.ConvertAll( new[] { MiniGameSnowBallFightResultDefinition.Location.LeftTop, MiniGameSnowBallFightResultDefinition.Location.RightTop, MiniGameSnowBallFightResultDefinition.Location.Center },
+      location => new Effect { location = location, showParticle = MiniGameController.Own<ParticleSystem>( null, transform ), slowParticle = MiniGameController.Own<ParticleSystem>( null, transform ) } );
 
     // Indexes servants 0 and 1 directly, so the list must hold at least two entries.
     SetDefaultPosition(new Transform[]

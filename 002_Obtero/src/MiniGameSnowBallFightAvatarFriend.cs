@@ -1,6 +1,8 @@
 using UnityEngine;
 using Beltelio;
 
+// The avatar's prefab carried the MotionObject that shakes it and the Animation of its hit.
+[RequireComponent(typeof(MotionObject), typeof(Animation))]
 public class MiniGameSnowBallFightAvatarFriend : Beltelio.Scene.BaseScript
 {
   [SerializeField]

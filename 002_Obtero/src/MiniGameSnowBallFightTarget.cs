@@ -72,6 +72,8 @@ public class MiniGameSnowBallFightTarget : BaseScript
     public override void Awake()
     {
         base.Awake();
+        // The two halves carried the Animation of their aim, as the scene file built them.
+        foreach (Transform target in new[] { _target1, _target2 }) if (target.GetComponent<Animation>() == null) target.gameObject.AddComponent<Animation>();
         _target1SpriteTransform = _target1Sprite.transform;
         _target2SpriteTransform = _target2Sprite.transform;
         _target1PointTransform = _target1Point.transform;

@@ -4,41 +4,71 @@ using Xunit;
 
 namespace Obtero.Tests
 {
-	/// <summary>Mini-games: the member opens the special practice list and starts the team's snowball fight.</summary>
+	/// <summary>Mini-games: the member opens the special practice list and plays the team's snowball fight.</summary>
 	public sealed class MiniGameTests : GameTest
 	{
 		/// <summary>From the member's login to the snowball fight's detail (raid/team/detail).</summary>
-		void OpenSnowballFight(Action<string> edit = null)
+		static void OpenSnowballFight(GameSession game, Action<string> edit = null)
 		{
-			_game.Launch(member: true, edit);
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
-			_game.TapWhenShown("/CommonScene/_practiceTab");
-			_game.TapWhenShown("/PracticeListScene/OnSpecialPracticeButtonClick");
-			_game.TapWhenShown("/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000");
+			game.Launch(member: true, edit);
+			game.LogIn();
+			game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			game.TapWhenShown("/CommonScene/_practiceTab");
+			game.TapWhenShown("/PracticeListScene/OnSpecialPracticeButtonClick");
+			game.TapWhenShown("/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000");
 			string raid = GameSession.Data("client_data.json")["multi_raids"][0]["name"].ToString();
-			Assert.True(_game.ScreenShows("label /PracticeTeamMultiRaidDetailScene/_nameLabel: " + raid));
+			Assert.True(game.ScreenShows("label /PracticeTeamMultiRaidDetailScene/_nameLabel: " + raid));
 		}
 
-		[Fact]
-		public void MemberStartsTheTeamsSnowballFight()
+		/// <summary>From the detail, the start, the board and the game's start tap; then, throwing, a tap on the throw button every
+		/// 1.2 s (refused outside the rival's windup, a miss while he still rises, 0.2 s of a window of 1.3 s or more) until the
+		/// three throws are reported. Returns the damage that
+		/// raid/team/complete carried.</summary>
+		static int PlaySnowballFight(GameSession game, bool throwing)
 		{
-			OpenSnowballFight();
-			_game.TapWhenShown("/PracticeTeamMultiRaidDetailScene/_startButton");
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/team/prepare_start  {\"event_id\":2801,\"team_multi_raid_id\":2821"));
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/team/start  {\"event_id\":2801,\"raid_token\":\"raid-token-2821\""));
-			Assert.True(_game.ScreenShows("label /ExplanationBoardScene/_titleLabel: explanation_board_minigame_snowball_title"));
+			OpenSnowballFight(game);
+			game.TapWhenShown("/PracticeTeamMultiRaidDetailScene/_startButton");
+			Assert.True(GameSession.WaitFor(game.ServerLog, "POST /api/raid/team/prepare_start  {\"event_id\":2801,\"team_multi_raid_id\":2821"));
+			Assert.True(GameSession.WaitFor(game.ServerLog, "POST /api/raid/team/start  {\"event_id\":2801,\"raid_token\":\"raid-token-2821\""));
+			Assert.True(game.ScreenShows("label /ExplanationBoardScene/_titleLabel: explanation_board_minigame_snowball_title"));
+			game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			for (int i = 0; i < 10; i++)
+			{
+				game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage");
+				lock (game.Output) if (!game.Output.ToString().Contains("not tappable now")) break;
+			}
+			for (int i = 0; throwing && i < 100; i++)
+			{
+				game.Send("tap /MiniGameUIScene/_common/_tap/_buttonMessage");
+				if (GameSession.WaitFor(game.ServerLog, "POST /api/raid/team/complete", 12)) break;
+			}
+			Assert.True(GameSession.WaitFor(game.ServerLog, "POST /api/raid/team/complete", 1200));
+			// The raid's result panel follows the request.
+			Assert.True(game.ScreenShows("/MiniGameUIScene/_common/_result/MiniGameRaidResult(Clone)/"));
+			var sent = System.Text.RegularExpressions.Regex.Match(game.ServerLog.ToString(), "raid/team/complete  \\{\"event_id\":2801,\"raid_token\":\"raid-token-2821\",\"damage\":(\\d+),\"success_count\":0");
+			Assert.True(sent.Success);
+			return int.Parse(sent.Groups[1].Value);
+		}
 
-			// Past the board the game opens on the mini-game UI; the team raid gives the snowball fight no throws of
-			// its own (RaidTeamService.OnStartSuccess), so it reports at once what it scored.
-			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/team/complete  {\"event_id\":2801,\"raid_token\":\"raid-token-2821\",\"damage\":0,\"success_count\":0"));
+		/// <summary>Two plays: one lets the three throws pass, so each scores the miss (half the raid's first damage, and half
+		/// of that again at the miss's rate of 0.5, rounded up); one throws in the rival's windup, so its throws score Good or
+		/// better and raid/team/complete carries more.</summary>
+		[Fact]
+		public void ThrowsInTheRivalsWindupScoreMoreThanThrowsLetPass()
+		{
+			int miss = (int)GameSession.Data("client_data.json")["multi_raids"][0]["damages"][0] / 2;
+			Assert.Equal(3 * (int)Math.Ceiling(miss * 1.5), PlaySnowballFight(_game, throwing: false));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+			using (var second = new GameSession())
+			{
+				Assert.True(PlaySnowballFight(second, throwing: true) > 3 * (int)Math.Ceiling(miss * 1.5));
+			}
 		}
 
 		[Fact]
 		public void TooLittleStaminaOpensTheRecoveryInsteadOfTheSnowballFight()
 		{
-			OpenSnowballFight(data => {
+			OpenSnowballFight(_game, data => {
 				string clientData = Path.Combine(data, "client_data.json");
 				File.WriteAllText(clientData, File.ReadAllText(clientData).Replace("\"necessary_physical\": 10,\n\t\t\t\"parameters\"", "\"necessary_physical\": 200,\n\t\t\t\"parameters\""));
 			});

@@ -148,6 +148,8 @@ namespace Obtero.Service
             MyUserData.Instance.UpdatePhysical(content.currentPhysical, content.physicalUpdatedAt);
             // The success count starts again at 0 for every preparation.
             state.successCount = 0;
+            // The snowball fight's throws, which Start keeps: three, as the other throwing games get.
+            state.miniGame.actionAmount = 3;
             // The initial snapshot must be saved before the current one, which is saved again
             // after Start.
             state.SaveResumeInitialData();
