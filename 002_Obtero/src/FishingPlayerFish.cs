@@ -8,6 +8,8 @@ using Holoville.HOTween;
 /// Player's bobber and fish: handles the throw, the thrashing splash, the landing with rank-based
 /// scale and jump height, and the chance-time zoom and escape.
 /// </summary>
+// The bobber's prefab carried the Animation of its throw and escape.
+[RequireComponent(typeof(Animation))]
 public class FishingPlayerFish : FishingFish
 {
 

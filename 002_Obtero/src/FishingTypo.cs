@@ -89,6 +89,10 @@ public class FishingTypo : BaseScript {
     public override void Awake()
     {
         base.Awake();
+        // The typo's parts carried their motions, fades and the sub typo's rotation, as the prefab file built them.
+        foreach (Component part in new Component[] { _mainTypoSprite, _warningLineTop, _warningLineBottom, _chanceTimeSubTypo }) if (part.GetComponent<MotionObject>() == null) part.gameObject.AddComponent<MotionObject>();
+        foreach (Component part in new Component[] { _warningContainer, _flashTypoSprite }) if (part.GetComponent<ColorObject>() == null) part.gameObject.AddComponent<ColorObject>();
+        if (_chanceTimeSubTypo.GetComponent<RotationObject>() == null) _chanceTimeSubTypo.gameObject.AddComponent<RotationObject>();
         _mainTypoTransform = _mainTypoSprite.transform;
         _mainTypoMotion = _mainTypoSprite.gameObject.GetComponent<MotionObject>();
         _warningColorObject = _warningContainer.gameObject.GetComponent<ColorObject>();

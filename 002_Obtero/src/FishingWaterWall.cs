@@ -5,6 +5,8 @@ using Beltelio;
 using Beltelio.Scene;
 using Holoville.HOTween;
 
+// The wall's prefab carried the ColorObject that fades it.
+[RequireComponent(typeof(ColorObject))]
 public class FishingWaterWall : BaseScript
 {
     [SerializeField]

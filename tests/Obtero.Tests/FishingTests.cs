@@ -33,6 +33,21 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/start  {\"user_fishing_id\":2855"));
 		}
 
+		/// <summary>A cast whose chance time the member taps (a tap every quarter second; before the chance time the button has
+		/// nothing to call back): fishing/challenge says the button was tapped, which takes the chance's bigger fish.</summary>
+		[Fact]
+		public void TappingInTheChanceTimeChallengesTapped()
+		{
+			OpenFishing();
+			Cast();
+			for (int i = 0; i < 200; i++)
+			{
+				_game.Send("tap /FishingScene/fishingController/_chanceTimeButton/_slideInOut/_buttonCollider");
+				if (GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/challenge", 2)) break;
+			}
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/challenge  {\"user_fishing_id\":2855,\"is_tap_decide_button\":1", 600));
+		}
+
 		/// <summary>A cast with no tap in the catch's chance time: fishing/challenge says the button was not tapped.</summary>
 		[Fact]
 		public void ACastWithNoChanceTimeTapIsChallengedUntapped()
