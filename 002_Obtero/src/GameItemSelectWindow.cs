@@ -123,6 +123,13 @@ public class GameItemSelectWindow : WindowSceneRoot
         base.Init();
     }
 
+    public override void Awake()
+    {
+        // The scene file set the list's item prefab.
+        _itemListContainer.SetListItemPrefab(Resources.Load<PracticeGameItemListItem>("PracticeGameItemListItem"));
+        base.Awake();
+    }
+
     public override void InitWithParam(object sceneParam)
     {
         base.InitWithParam(sceneParam);

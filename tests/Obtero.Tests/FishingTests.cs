@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace Obtero.Tests
@@ -34,7 +35,7 @@ namespace Obtero.Tests
 		}
 
 		/// <summary>A cast whose chance time the member taps (a tap every quarter second; before the chance time the button has
-		/// nothing to call back): fishing/challenge says the button was tapped, which takes the chance's bigger fish.</summary>
+		/// nothing to call back): fishing/challenge says the button was tapped, and the result window shows the chance's fish.</summary>
 		[Fact]
 		public void TappingInTheChanceTimeChallengesTapped()
 		{
@@ -46,6 +47,9 @@ namespace Obtero.Tests
 				if (GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/challenge", 2)) break;
 			}
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/challenge  {\"user_fishing_id\":2855,\"is_tap_decide_button\":1", 600));
+			// The result shows the chance's fish (prepare_start's challenge_user_fishing).
+			string fish = ((Newtonsoft.Json.Linq.JArray)GameSession.Data("client_data.json")["fishes"]).First(f => (int)f["id"] == 2854)["name"].ToString();
+			Assert.True(_game.ScreenShows("label /FishingResultWindow/_fishName: " + fish));
 		}
 
 		/// <summary>A cast with no tap in the catch's chance time: fishing/challenge says the button was not tapped.</summary>
