@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace Obtero.Tests
@@ -31,6 +32,24 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/FishingScene/fishingController/footer/fishingButton/_slideInOut/_buttonCollider");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/prepare_start  {\"event_id\":2851,\"player_id\":10,\"ability_type\":6"));
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/start  {\"user_fishing_id\":2855"));
+		}
+
+		/// <summary>A cast whose chance time the member taps (a tap every quarter second; before the chance time the button has
+		/// nothing to call back): fishing/challenge says the button was tapped, and the result window shows the chance's fish.</summary>
+		[Fact]
+		public void TappingInTheChanceTimeChallengesTapped()
+		{
+			OpenFishing();
+			Cast();
+			for (int i = 0; i < 200; i++)
+			{
+				_game.Send("tap /FishingScene/fishingController/_chanceTimeButton/_slideInOut/_buttonCollider");
+				if (GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/challenge", 2)) break;
+			}
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/challenge  {\"user_fishing_id\":2855,\"is_tap_decide_button\":1", 600));
+			// The result shows the chance's fish (prepare_start's challenge_user_fishing).
+			string fish = ((Newtonsoft.Json.Linq.JArray)GameSession.Data("client_data.json")["fishes"]).First(f => (int)f["id"] == 2854)["name"].ToString();
+			Assert.True(_game.ScreenShows("label /FishingResultWindow/_fishName: " + fish));
 		}
 
 		/// <summary>A cast with no tap in the catch's chance time: fishing/challenge says the button was not tapped.</summary>
