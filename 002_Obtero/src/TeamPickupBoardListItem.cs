@@ -92,6 +92,14 @@ public class TeamPickupBoardListItem : PlayerAvatarListItemBase {
 
 	private Param _param;
 
+	public override void Awake() {
+		base.Awake();
+		// The prefab wired the detail, execute and keep buttons to these handlers.
+		WireTaps( new GameObject[] { _executeButtonLabelSprite.gameObject, _keepButtonSprite.gameObject },
+			new string[] { "OnTapExecute", "OnTapKeep" } );
+		WireTaps( "OnTapDetail" );
+	}
+
 
 	public override void SetUp( ListItemParam listItemParam ) {
 		base.SetUp( listItemParam );

@@ -31,6 +31,8 @@ public class TeamPickupBoardListScene : SceneRoot {
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file filled the list's row prefab.
+		_listContainer.SetListItemPrefab( Resources.Load<TeamPickupBoardListItem>( "TeamPickupBoardListItem" ) );
 	}
 
 	public override void Init() {

@@ -180,6 +180,24 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void MemberTransfersToARecommendedTeam()
+		{
+			OpenSchoolGuide();
+			_game.TapWhenShown("/SchoolGuideScene/_grid/OnTapTeamTransfer");
+			_game.TapWhenShown("/TeamTransferTopScene/OnTapRecommendList");
+			string row = "/TeamPickupBoardListScene/_listContainer/itemContainerTable/TeamPickupBoardListItem00000000";
+			Assert.True(_game.ScreenShows(row + "/_appealLabel: 和海風一起去甲子園！"));
+			_game.TapWhenShown(row + "/_executeButtonLabelSprite");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/member/status_for_request", 300));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/transfer  {\"team_id\":2,", 300));
+			Assert.True(_game.ScreenShows("team_transfer_title_complete"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/team team_id=2", 300));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
 		public void AnEmptySearchIsRefusedOnTheSearch()
 		{
 			SearchTeam(server => File.WriteAllText(Path.Combine(server, "team", "search_team.json"), "{\"teams\": []}"));
