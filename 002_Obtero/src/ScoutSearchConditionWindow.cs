@@ -31,6 +31,13 @@ public class ScoutSearchConditionWindow : WindowSceneRoot
 
     #region privateメソッド(overrideあり)
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired
+        WireTaps("OnTapSubmit", "OnTapClose");
+    }
+
     /// <summary>
     /// 初期化
     /// </summary>

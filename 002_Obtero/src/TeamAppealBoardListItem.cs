@@ -54,6 +54,13 @@ public class TeamAppealBoardListItem : PlayerAvatarListItemBase {
 
 	private Param _param;
 
+	public override void Awake() {
+		base.Awake();
+		// The prefab wired the detail and execute buttons to these handlers.
+		WireTaps( new GameObject[] { _executeButtonLabelSprite.gameObject }, new string[] { "OnTapExecute" } );
+		WireTaps( "OnTapDetail" );
+	}
+
 	public override void SetUp(ListItemParam listItemParam) {
 		base.SetUp (listItemParam);
 		this._param = (Param)listItemParam;

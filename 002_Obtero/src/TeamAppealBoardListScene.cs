@@ -25,6 +25,8 @@ public class TeamAppealBoardListScene : SceneRoot {
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// The scene file filled the list's row prefab.
+		_listContainer.SetListItemPrefab( Resources.Load<TeamAppealBoardListItem>( "TeamAppealBoardListItem" ) );
 	}
 
 	public override void Init()

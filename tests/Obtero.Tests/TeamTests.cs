@@ -197,6 +197,44 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		const string AppealRow = "/TeamAppealBoardListScene/_listContainer/itemContainerTable/TeamAppealBoardListItem0000000";
+
+		/// <summary>From the school guide to the teams' appeal board.</summary>
+		void OpenTeamAppealBoard()
+		{
+			OpenSchoolGuide();
+			_game.TapWhenShown("/SchoolGuideScene/_grid/OnTapTeamTransfer");
+			_game.TapWhenShown("/TeamTransferTopScene/OnTapSearchTeamAppeal");
+			Assert.True(_game.ScreenShows(AppealRow + "1/_appealLabel: 紅葉歡迎投手！"));
+		}
+
+		[Fact]
+		public void TheTeamsAppealBoardIsSearchedByTheChosenPlayStyle()
+		{
+			OpenTeamAppealBoard();
+			// The footer's condition button: the third play style (大吵大鬧般地開心！).
+			_game.TapWhenShown("/CommonScene/_footer/_table/1.Button");
+			Assert.True(_game.ScreenShows("tap /ScoutSearchConditionWindow/OnTapSubmit"));
+			_game.Send("tap /ScoutSearchConditionWindow/_pullDowns/_playStylePullDown");
+			Assert.True(_game.ScreenShows("label /PullDownListWindow/itemContainerTable/PullDownListItem(Clone)0002/label: 大吵大鬧般地開心！"));
+			_game.Send("tap /PullDownListWindow/itemContainerTable/PullDownListItem(Clone)0002");
+			Assert.True(_game.ScreenShows("/ScoutSearchConditionWindow/_pullDowns/_playStylePullDown/label: 大吵大鬧般地開心！"));
+			_game.TapWhenShown("/ScoutSearchConditionWindow/OnTapSubmit");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/appeal_board/list_info play_style=2&talk_type=0", 300));
+			Assert.True(_game.ScreenShows(AppealRow + "0/_teamNameLabel: 海風高校"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AHigherLeaguesTeamOnTheAppealBoardRefusesTheTransfer()
+		{
+			OpenTeamAppealBoard();
+			// 紅葉 plays in league 2, which the member's rank does not reach.
+			_game.TapWhenShown(AppealRow + "1/_executeButtonLabelSprite");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_transfer_prohibit_title"));
+			Assert.DoesNotContain("status_for_request", _game.ServerLog.ToString());
+		}
+
 		[Fact]
 		public void AnEmptySearchIsRefusedOnTheSearch()
 		{
