@@ -8,6 +8,13 @@ public class TeamTransferSelectScene : TeamFarmSceneBase
     [SerializeField]
     private GameObject _farmOfferBalloon;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired
+        WireTaps("OnTapNormalTransfer", "OnTapFarmTransfer");
+    }
+
     public override void StartScene()
     {
         base.StartScene();

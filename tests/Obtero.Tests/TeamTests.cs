@@ -236,6 +236,20 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void AFarmMemberChoosesTheFarmTransfer()
+		{
+			OpenSchoolGuide(server => {
+				string path = Path.Combine(server, "member", "userinfo.json");
+				File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(path), "\"farm_league_id\": *\\w+", "\"farm_league_id\": 1"));
+			});
+			_game.TapWhenShown("/SchoolGuideScene/_grid/OnTapTeamTransfer");
+			_game.TapWhenShown("/TeamTransferSelectScene/OnTapFarmTransfer");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/farm/user_answer_info", 300));
+			Assert.True(_game.ScreenShows("label /CommonScene/_titleLabel: header_team_farm_transfer"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
 		public void AnEmptySearchIsRefusedOnTheSearch()
 		{
 			SearchTeam(server => File.WriteAllText(Path.Combine(server, "team", "search_team.json"), "{\"teams\": []}"));
