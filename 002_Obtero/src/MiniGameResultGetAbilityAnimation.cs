@@ -29,6 +29,10 @@ public class MiniGameResultGetAbilityAnimation : BaseScript
         base.Awake();
         // The prefab held the root that flies, as the prefab file built it.
         if (_abilityRoot == null) { _abilityRoot = new GameObject("_abilityRoot"); _abilityRoot.transform.parent = transform; }
+        // and the icon and number on it, and the spot it flies to
+        if (_flyTarget == null) { _flyTarget = new GameObject("_flyTarget").transform; _flyTarget.parent = transform; }
+        _abilityIcon = MiniGameController.Own<UISprite>(_abilityIcon, _abilityRoot.transform);
+        _gotAbilityNumber = MiniGameController.Own<NumberImage>(_gotAbilityNumber, _abilityRoot.transform);
         // The rest position is captured once in Awake, so Init and CoPlay can reset to it after a
         // previous fly moved the root.
         _defaultPosition = _abilityRoot.transform.localPosition;

@@ -59,6 +59,16 @@ public class MiniGameResultRank : Beltelio.Scene.BaseScript
 		get { return _currentRankLabel.text; }
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The prefab held its labels and its rank-up mark, as the prefab file built it.
+		_titleLabel = MiniGameController.Own<UILabel>(_titleLabel, transform);
+		_beforeRankLabel = MiniGameController.Own<UILabel>(_beforeRankLabel, transform);
+		_currentRankLabel = MiniGameController.Own<UILabel>(_currentRankLabel, transform);
+		if (_rankUpMark == null) _rankUpMark = NGUITools.AddChild<UIWidget>(gameObject).gameObject;
+	}
+
 	public void SetTitle(string title)
 	{
 		_titleLabel.text = title;

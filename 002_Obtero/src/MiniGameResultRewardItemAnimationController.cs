@@ -29,6 +29,14 @@ public class MiniGameResultRewardItemAnimationController : MonoBehaviour
 	}
 
 	/// <summary>isGot: the target shows as already won.</summary>
+	void Awake()
+	{
+		// The prefab held its icon, its condition label and its stamp, as the prefab file built it.
+		_itemIcon = MiniGameController.Own<ItemIcon>(_itemIcon, transform);
+		_conditionLabel = MiniGameController.Own<UILabel>(_conditionLabel, transform);
+		if (_gotStamp == null) _gotStamp = NGUITools.AddChild<UIWidget>(gameObject).gameObject;
+	}
+
 	public void Setup(ProductEntity target, string targetText, bool isGot, ProductEntity next, string nextText)
 	{
 		_nexts.Clear();

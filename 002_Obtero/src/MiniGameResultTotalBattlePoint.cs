@@ -20,6 +20,14 @@ public class MiniGameResultTotalBattlePoint : Beltelio.Scene.BaseScript
 	Tweener _tweener;
 	Coroutine _playCoroutine;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The prefab held its title label and its number, as the prefab file built it.
+		_label = MiniGameController.Own<UILabel>(_label, transform);
+		_point = MiniGameController.Own<MiniGamePointObject>(_point, transform);
+	}
+
 	public bool isPlaying
 	{
 		get { return _isPlaying; }

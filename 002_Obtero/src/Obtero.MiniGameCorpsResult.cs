@@ -52,6 +52,14 @@ public class MiniGameCorpsResult : MiniGameResultBase
 	/// </summary>
 	public PracticeAbilityViewer abilityViewer { get { return _isBoss ? _bossAbilityViewer : _normalAbilityViewer; } }
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab held them: the two ability viewers with their gauges (deeper than the placeholders reach)
+		_normalAbilityViewer = Instantiate(Resources.Load<PracticeAbilityViewer>("PracticeAbilityViewer"), transform);
+		_bossAbilityViewer = Instantiate(Resources.Load<PracticeAbilityViewer>("PracticeAbilityViewer"), transform);
+	}
+
 	[SerializeField]
 	MiniGameResultRewardItemAnimationController _resultRewardItem;
 	[SerializeField]

@@ -165,6 +165,8 @@ public class SoundManager : Singleton<SoundManager>
 	public override void Init()
 	{
 		base.Init();
+		// as the scene file filled: an effect source for each EffectSESourceIndex
+		if (_effectSESources.Length == 0) _effectSESources = new[] { gameObject.AddComponent<AudioSource>(), gameObject.AddComponent<AudioSource>(), gameObject.AddComponent<AudioSource>() };
 		volumeBGM = PlayerPrefs.GetFloat("kwt_bgm_volume", _volumeBGM);
 		volumeSE = PlayerPrefs.GetFloat("kwt_se_volume", _volumeSE);
 		volumeCharacterVoice = PlayerPrefs.GetFloat("kwt_voice_volume", _volumeCharacterVoice);
