@@ -818,9 +818,9 @@ public class GameMainScene : SceneRoot
         var detail          = GameServiceGenerated.New().GetSelectedGameDetail();
 
         yield return 0;
-        // The members below come from game/teams, which nothing fetched before the announcement read them.
+        // The members below and the innings the summary plays come from game/teams and game/innings, which nothing fetched before the announcement read them.
         bool teamsLoaded = detail.gameTeams.Count > 0;
-        if (!teamsLoaded) GameService.New().Teams(detail.data.id, () => teamsLoaded = true, (meta) => SystemMessageManager.Instance.HandleError(meta));
+        if (!teamsLoaded) GameService.New().Detail(detail.data.id, detail.data.currentInning, () => teamsLoaded = true, (meta) => SystemMessageManager.Instance.HandleError(meta));
         while (!teamsLoaded) yield return null;
         
         var allPlayer	=	new List<PlayerAvatarAnimationData>();

@@ -229,6 +229,8 @@ public class GameResultWinScene : GameAdditionalEffectScene {
 			}
 		}
 
+		// as the scene file filled: each result text carried its Animation
+		foreach (GameObject text in new GameObject[] { _resultText_1, _resultText_2 }) if (text.GetComponent<Animation>() == null) text.AddComponent<Animation>();
 		//全部隠す
 		_resultText_1.SetActive(false);
 		_resultText_2.SetActive(false);

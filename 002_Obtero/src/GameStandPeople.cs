@@ -5,6 +5,7 @@ using UnityEngine;
 /// <summary>
 /// スタンドにいる人を管理するクラス
 /// </summary>
+[RequireComponent(typeof(Animation))]
 public class GameStandPeople : MonoBehaviour
 {
 	[SerializeField]
