@@ -5,6 +5,7 @@ using UnityEngine;
 /// <summary>
 /// スタンドにいる人を管理するクラス
 /// </summary>
+// The crowd carried the Animation its plays use, as the scene file filled it.
 [RequireComponent(typeof(Animation))]
 public class GameStandPeople : MonoBehaviour
 {
