@@ -16,6 +16,8 @@ public class CoinGetAnimation : BaseGameAnimation
 
 	public override void Awake()
 	{
+		// as the scene file filled: the coin box with its frame, box sprites and reel
+		_coinBoxContainer = NGUITools.AddChild( gameObject, Resources.Load<GameObject>( "CoinBoxContainer" ) ).GetComponent<CoinBoxContainer>();
 		// Applies the inspector fall type before any Setup or Show.
 		_practiceFallContainer.fallType = _fallType;
 	}

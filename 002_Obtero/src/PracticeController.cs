@@ -177,6 +177,8 @@ public class PracticeController : BaseScript
         instance = this;
         // as the scene file filled: the normal square's prefab carried its runtime square
         normalSquarePrefab = Resources.Load<GameObject>( "NormalSquare" );
+        // as the scene file filled: the coin square's prefab carried its runtime square
+        coinGetSquarePrefab = Resources.Load<GameObject>( "CoinGetSquare" );
         // as the scene file filled: the mini-game squares' prefabs carried theirs
         raidSquarePrefab       = Resources.Load<GameObject>( "RaidSquare" );
         teamBattleSquarePrefab = Resources.Load<GameObject>( "TeamBattleSquare" );

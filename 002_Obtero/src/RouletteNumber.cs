@@ -48,6 +48,8 @@ public class RouletteNumber : BaseScript
         _maxNumber = maxNum;
         
         _transform = transform;
+        // as the scene file filled: the reel's two number labels (read here, before the reel is first shown)
+        if (_numberImages.Length == 0) _numberImages = new[] { NGUITools.AddChild<UILabel>( gameObject ), NGUITools.AddChild<UILabel>( gameObject ) };
         _haftDistance = 0.5f * Mathf.Abs(_numberImages[0].cachedTransform.localPosition.y - _numberImages[1].cachedTransform.localPosition.y);
         
         SetNumber1();
