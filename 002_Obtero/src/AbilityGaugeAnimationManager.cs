@@ -24,6 +24,7 @@ public class AbilityGaugeAnimationManager : Beltelio.Scene.BaseScript
     [SerializeField] AbilityTimingGauge _guage;
     //UI
     [SerializeField] AbilityGaugeUI _ui;
+    public AbilityGaugeUI ui { get { return _ui; } }
     [SerializeField] AbilityUpCutinController _cutin;
     //アバターPrefab
     [SerializeField] PlayerAvatarAnimation _playerPrefab;

@@ -39,6 +39,14 @@ public class AbilityUpButton : BaseScript
     }
   }
 
+  public override void Awake()
+  {
+    base.Awake();
+    // as the scene file pointed them: the cut-in's own manager above this button, and its UI
+    _animationManager = GetComponentInParent<AbilityGaugeAnimationManager>();
+    _ui = _animationManager.ui;
+  }
+
   public void Ready()
   {
     _isReady = true;
