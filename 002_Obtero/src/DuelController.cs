@@ -54,6 +54,13 @@ public class DuelController : BaseScript
     public Transform avatarRoot { get { return _avatarRoot; } }
     public RealtimeIntervalTimer pollingTimer { get { return _pollingTimer; } }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired: the start button
+        WireTaps("OnTapStartGame");
+    }
+
     public void Setup()
     {
         _state = DuelLogic.GetState();

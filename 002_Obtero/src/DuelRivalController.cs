@@ -91,6 +91,17 @@ public class DuelRivalController : BaseScript
 		}
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file filled: a spot for each of the crowd's rivals
+		_positions = new DuelAvatarPosition[MAX_RIVAL];
+		for (int i = 0; i < MAX_RIVAL; i++)
+		{
+			_positions[i] = NGUITools.AddChild<DuelAvatarPosition>(gameObject);
+		}
+	}
+
 	public void Setup()
 	{
 		DuelState state = DuelLogic.GetState();

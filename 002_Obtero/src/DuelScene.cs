@@ -30,11 +30,11 @@ public class DuelScene : EventStageSceneBase {
     }
 
     public override void InitWithParam(object sceneParam) {
-        // The scene parameter must be a boxed int; any other type throws here.
-        var param = (int)sceneParam;
-
-        // Duel state is set up before the base init so that the base sees it through GetState.
-        DuelLogic.Setup(param, MyUserData.Instance.mainPlayer);
+        // Duel state is set up before the base init so that the base sees it through GetState;
+        // the special practice list sets it up with its practice player and opens the scene with no parameter.
+        if (sceneParam is int param) {
+            DuelLogic.Setup(param, MyUserData.Instance.mainPlayer);
+        }
 
         base.InitWithParam(sceneParam);
     }

@@ -7,7 +7,7 @@ namespace Obtero.Tests
 	/// <summary>The event stages other than Corps, entered from the special practice list.</summary>
 	public sealed class EventStageTests : GameTest
 	{
-		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000003";
+		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000004";
 
 		/// <summary>The member logs in and opens the special practice list.</summary>
 		void OpenSpecialPractice(Action<string> edit = null)

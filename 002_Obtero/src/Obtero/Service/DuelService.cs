@@ -23,6 +23,33 @@ namespace Obtero.Service
             return state;
         }
 
+        /// <summary>
+        /// The rivals a reply carries, by their place on the ground: the batter faces the pitching duel, the pitcher the batting.
+        /// </summary>
+        void KeepRivals(DuelState state, List<UserRivalData> userRivals)
+        {
+            if (userRivals == null)
+            {
+                return;
+            }
+            foreach (UserRivalData userRival in userRivals)
+            {
+                bool batter = userRival.rivalData.minigameType == Const.MinigameType.PitchingDuel;
+                if (userRival.rivalData.type == RivalData.Type.Bonus)
+                {
+                    if (batter) state.bonusBatterRival = userRival; else state.bonusPitcherRival = userRival;
+                }
+                else if (batter)
+                {
+                    state.batterRival = userRival;
+                }
+                else
+                {
+                    state.pitcherRival = userRival;
+                }
+            }
+        }
+
         public override void Game(int eventId, int duelPhase, OnSuccessGame onSuccess, OnFailure onFailure)
         {
             DuelGameRequest request = new DuelGameRequest();
@@ -113,6 +140,7 @@ namespace Obtero.Service
 
         public override void Enter(int eventId, long playerId, OnSuccessEnter onSuccess, OnFailure onFailure)
         {
+            MiniGameHelper.SetMinigameStateType(typeof(DuelState));
             DuelEnterRequest request = new DuelEnterRequest();
             request.parameters.Add("event_id", eventId);
             request.parameters.Add("player_id", playerId);
@@ -133,6 +161,7 @@ namespace Obtero.Service
                     state.duelPlayers = response.duelPlayers ?? new List<DuelPlayerData>();
                     state.duelActions = response.userDuelActions ?? new List<UserDuelActionData>();
                     state.duelInfo.teamEventDuelPoint = response.teamEventDuelPoint;
+                    KeepRivals(state, response.userRivals);
                     state.previousGameData = response.previousDuelGame;
                     state.nextGameData = response.nextDuelGame;
                     onSuccess();
@@ -159,6 +188,7 @@ namespace Obtero.Service
                     state.duelPlayers = response.duelPlayers ?? new List<DuelPlayerData>();
                     state.duelActions = response.userDuelActions ?? new List<UserDuelActionData>();
                     state.duelInfo.teamEventDuelPoint = response.teamEventDuelPoint;
+                    KeepRivals(state, response.userRivals);
                     state.previousGameData = response.previousDuelGame;
                     state.nextGameData = response.nextDuelGame;
                     onSuccess();
