@@ -7,6 +7,7 @@ namespace Obtero.Tests
 	/// <summary>The event stages other than Corps, entered from the special practice list.</summary>
 	public sealed class EventStageTests : GameTest
 	{
+		const string Duel = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000003";
 		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000004";
 
 		/// <summary>The member logs in and opens the special practice list.</summary>
@@ -31,6 +32,22 @@ namespace Obtero.Tests
 			_game.Send("back");
 			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
 			_game.TapWhenShown("/GameItemSelectWindow/_unselectButton");
+		}
+
+		[Fact]
+		public void DuelIsEnteredAndStartedAgainstTheRivalAndHandsOverToItsMiniGame()
+		{
+			OpenSpecialPractice();
+			Assert.True(_game.ScreenShows("label " + Duel + "/_areaName: 投打對決"));
+			_game.TapWhenShown(Duel);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/duel/enter  {\"event_id\":2771,\"player_id\":10", 300));
+			Assert.True(_game.ScreenShows("label /DuelScene/_duelController/_rivalController/_duelRivalAvatarPrefab(Clone)/_name/_name: 強打者"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+			_game.TapWhenShown("/DuelScene/_duelController/OnTapStartGame");
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/rival/duel/prepare_start  {\"event_id\":2771,\"player_id\":10,\"rival_id\":2771", 300));
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/rival/duel/start  {\"event_id\":2771,\"duel_token\":\"duel-token-2771\"", 300));
+			Assert.True(_game.ScreenShows("/MiniGameUIScene/"));
 		}
 
 		[Fact]
