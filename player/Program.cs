@@ -83,7 +83,12 @@ namespace Player
 				} else if (parts[0] == "tap" || parts[0] == "drag") {
 					// A switched-off collider takes no taps or drags.
 					if (target.GetComponent<Collider>() != null && !target.GetComponent<Collider>().enabled) Console.WriteLine("not tappable now: " + parts[1]);
-					else if (parts[0] == "tap") EngineHost.Tap(target);
+					else if (parts[0] == "tap") {
+						// tap PATH X Y touches the screen at that pixel, for a game that aims where it is touched.
+						string[] at = parts.Length > 2 ? parts[2].Split(' ') : null;
+						if (at != null) UICamera.lastTouchPosition = new Vector2(float.Parse(at[0], CultureInfo.InvariantCulture), float.Parse(at[1], CultureInfo.InvariantCulture));
+						EngineHost.Tap(target);
+					}
 					else {
 						string[] by = (parts.Length > 2 ? parts[2] : "0 0").Split(' ');
 						EngineHost.Drag(target, new Vector2(float.Parse(by[0], CultureInfo.InvariantCulture), float.Parse(by[1], CultureInfo.InvariantCulture)));
@@ -99,7 +104,7 @@ namespace Player
 				}
 				break;
 			default:
-				Console.WriteLine("commands: frames N, screen, tap PATH, drag PATH DX DY, type PATH TEXT, back, quit");
+				Console.WriteLine("commands: frames N, screen, tap PATH [X Y], drag PATH DX DY, type PATH TEXT, back, quit");
 				break;
 			}
 			return true;

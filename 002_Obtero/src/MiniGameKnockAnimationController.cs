@@ -119,6 +119,13 @@ public class MiniGameKnockAnimationController : MiniGameAnimationController
             return Mathf.InverseLerp(1f, 50f, _knockDistance);
         }
     }
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab held it: the depth clip the distance scrubs
+		_deepObjectsAnimation.clip = new AnimationClip { name = "deepObjects" };
+	}
+
 	//=========================================================================
 	// MiniGameAnimationController override
 	//=========================================================================

@@ -15,7 +15,8 @@ public class MiniGameKnockTarget : BaseScript
 	public override void Awake()
 	{
 		base.Awake();
-		_colorObject = gameObject.GetComponent<ColorObject>();
+		// as the prefab held it: the target carried its ColorObject
+		_colorObject = gameObject.GetComponent<ColorObject>() ?? gameObject.AddComponent<ColorObject>();
 	}
 
 	/// <summary>

@@ -46,6 +46,18 @@ public class MiniGameKnockUIController : MiniGameUIController {
         }
     }
 
+    void Awake ()
+    {
+        // as the scene file filled: the nine spots the balls fly to, cells 1 to 9 from the top left, 200 apart
+        _ballTargetPositions = new Transform[9];
+        for (int i = 0; i < 9; i++)
+        {
+            _ballTargetPositions [i] = new GameObject ("_ballTargetPosition" + (i + 1)).transform;
+            _ballTargetPositions [i].parent = transform;
+            _ballTargetPositions [i].localPosition = new Vector3 ((i % 3 - 1) * 200f, (1 - i / 3) * 200f, 0f);
+        }
+    }
+
     public override void Setup (MiniGameScene.SceneParam param, MiniGameTap.OnClick onClickRect, MiniGameTap.OnClick onClickButton)
     {
         base.Setup (param, onClickRect, onClickButton);

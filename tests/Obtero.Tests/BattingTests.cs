@@ -36,7 +36,9 @@ namespace Obtero.Tests
 				["remainDiceCount"] = 1,
 				["nextDotsList"] = new JArray(3),
 				// The raid's game had three actions for a pitching duel, five for the others.
-				["raidInfo"] = new JObject { ["userRaid"] = GameSession.Data("practice/raid/attack.json")["user_raid"], ["actionAmount"] = minigameType == 5 ? 3 : 5, ["eventId"] = 2861 },
+				["raidInfo"] = new JObject { ["userRaid"] = GameSession.Data("practice/raid/attack.json")["user_raid"], ["actionAmount"] = minigameType == 5 ? 3 : 5, ["eventId"] = 2861,
+					// A knock keeps the cells its balls fly to: each to the middle one.
+					["knockDistance"] = 30, ["knockBallPattern"] = new JArray(5, 5, 5, 5, 5, 5, 5, 5, 5, 5) },
 			};
 			string documents = Path.Combine(serverData, "..", "persistent", "Documents");
 			Directory.CreateDirectory(documents);
@@ -46,7 +48,7 @@ namespace Obtero.Tests
 
 		/// <summary>From the member's login the reopened practice's raid game starts on the screen's tap; the member swings at
 		/// each pitch (a tap every eight frames) or lets them pass, and the attack reports what the game scored.</summary>
-		static int PlayRaid(GameSession game, int minigameType, bool swing)
+		static int PlayRaid(GameSession game, int minigameType, bool swing, string tap = SwingButton)
 		{
 			game.Launch(member: true, data => KeepInterruptedRaid(data, minigameType));
 			game.TapWhenShown("/TopScene/_tapToStart");
@@ -55,7 +57,7 @@ namespace Obtero.Tests
 			game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage", 120);
 			for (int i = 0; i < 400 && !game.ServerLog.ToString().Contains("POST /api/practice/raid/attack"); i++)
 			{
-				if (swing) game.Send("tap " + SwingButton);
+				if (swing) game.Send("tap " + tap);
 				game.Send("frames 8");
 				System.Threading.Thread.Sleep(300);
 			}
@@ -83,6 +85,16 @@ namespace Obtero.Tests
 		{
 			int scored = PlayRaid(_game, 5, true);
 			Assert.Contains("\"minigame_type\":5,\"damage_dealt\":" + scored, _game.ServerLog.ToString());
+			Assert.True(scored > 0);
+		}
+
+		/// <summary>The knock's balls fly to the middle cell; the member taps the screen there on each ball and the attack
+		/// reports what the knock scored.</summary>
+		[Fact]
+		public void AKnockSendsItsAttackWithWhatItScored()
+		{
+			int scored = PlayRaid(_game, 4, true, "/MiniGameUIScene/_common/_tap/_rectMessage 320 568");
+			Assert.Contains("\"minigame_type\":4,\"damage_dealt\":" + scored, _game.ServerLog.ToString());
 			Assert.True(scored > 0);
 		}
 	}
