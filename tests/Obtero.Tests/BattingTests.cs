@@ -88,14 +88,18 @@ namespace Obtero.Tests
 			Assert.True(scored > 0);
 		}
 
-		/// <summary>The knock's balls fly to the middle cell; the member taps the screen there on each ball and the attack
-		/// reports what the knock scored.</summary>
+		/// <summary>The knock's balls fly to the middle cell; the member taps the screen there on each ball, or lets them all
+		/// drop, and the attack reports what the knock scored.</summary>
 		[Fact]
-		public void AKnockSendsItsAttackWithWhatItScored()
+		public void CatchingTheKnocksScoresMoreThanLettingThemDrop()
 		{
-			int scored = PlayRaid(_game, 4, true, "/MiniGameUIScene/_common/_tap/_rectMessage 320 568");
-			Assert.Contains("\"minigame_type\":4,\"damage_dealt\":" + scored, _game.ServerLog.ToString());
-			Assert.True(scored > 0);
+			int caught = PlayRaid(_game, 4, true, "/MiniGameUIScene/_common/_tap/_rectMessage 320 568");
+			Assert.Contains("\"minigame_type\":4,\"damage_dealt\":" + caught, _game.ServerLog.ToString());
+			using (GameSession other = new GameSession())
+			{
+				int dropped = PlayRaid(other, 4, false);
+				Assert.True(caught > dropped, caught + " against " + dropped);
+			}
 		}
 	}
 }
