@@ -8,7 +8,7 @@ namespace Obtero.Tests
 	public sealed class EventStageTests : GameTest
 	{
 		const string Duel = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000003";
-		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000004";
+		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000005";
 
 		/// <summary>The member logs in and opens the special practice list.</summary>
 		void OpenSpecialPractice(Action<string> edit = null)

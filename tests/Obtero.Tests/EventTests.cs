@@ -75,7 +75,7 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
-		public void CorpsStageStartsTheChosenEnemysBattingGame()
+		public void CorpsStagesBattingGameEndsInItsCompleteAndResult()
 		{
 			EnterCorps();
 			_game.TapWhenShown(CorpsEnemy);
@@ -88,6 +88,16 @@ namespace Obtero.Tests
 			// The batting game opens on the mini-game UI with the chosen enemy.
 			_game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage");
 			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_corps/_normalHpPrefab(Clone)/_nameLabel: 邪球團打者"));
+			// The member swings at each pitch; the stage's complete carries what the swings dealt, and its result shows.
+			for (int i = 0; i < 400 && !_game.ServerLog.ToString().Contains("POST /api/raid/corps/complete"); i++)
+			{
+				_game.Send("tap /MiniGameUIScene/_common/_tap/_buttonMessage");
+				_game.Send("frames 8");
+				System.Threading.Thread.Sleep(300);
+			}
+			Assert.Contains("\"corps_token\":\"corps-token-0001\",\"damage_dealt\":", _game.ServerLog.ToString());
+			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_common/_result/_corpsResultPrefab(Clone)/PracticeAbilityViewer(Clone)/_abilityName: 控　球"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
 		[Fact]
