@@ -72,12 +72,12 @@ namespace Obtero.Tests
 		public void SwingsAtTheBattingPitchesScoreMoreThanLettingThemPass()
 		{
 			int swung = PlayRaid(_game, 1, true);
+			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_raid/_hitPointPrefab(Clone)/_nameLabel: " + GameSession.Data("client_data.json")["raids"][0]["name"]));
 			using (GameSession other = new GameSession())
 			{
 				int passed = PlayRaid(other, 1, false);
 				Assert.True(swung > passed, swung + " against " + passed);
 			}
-			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_raid/_hitPointPrefab(Clone)/_nameLabel: " + GameSession.Data("client_data.json")["raids"][0]["name"]));
 		}
 
 		[Fact]
