@@ -81,6 +81,19 @@ public class ChangeTeamAnimation : BaseScript
 	/// <summary>演出を閉じる時間</summary>
 	private float _closeTime = 0.15f;
 
+	public override void Awake()
+	{
+		// as the prefab filled: a container with its animation and depth widget for each avatar
+		for (int i = _avatarContainer.Count; i < ChangeTeamAvatarsCount; i++)
+		{
+			UIWidget container = NGUITools.AddChild<UIWidget>(gameObject);
+			_avatarContainer.Add(container.gameObject); _avatarContainerAnim.Add(container.gameObject.AddComponent<Animation>()); _playerDepth.Add(container);
+		}
+		// as the prefab filled: the text's background carried its Animation
+		if (_textBG.GetComponent<Animation>() == null) _textBG.AddComponent<Animation>();
+		base.Awake();
+	}
+
 	/// <summary>
 	/// Starts a localPosition tween and returns at once, so callers wait with WaitForSeconds to
 	/// line the next step up with its end.

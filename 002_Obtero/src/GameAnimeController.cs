@@ -206,9 +206,19 @@ public class GameAnimeController : MonoBehaviour
         Fill(_resultWin, "GameResultWinAnimation"); Fill(_resultLose, "GameResultLoseAnimation"); Fill(_resultDraw, "GameResultDrawAnimation");
         Fill(_switchMyTeamAnimation, "SwitchMyTeamAnimation"); Fill(_switchEnemyAnimation, "SwitchEnemyTeamAnimation");
         Fill(_catcherCatchSmokeEffect, "CatchSmokeEffect"); Fill(_catchSmokeEffect, "CatchSmokeEffect");
+        // as the scene file filled: each team's crowd stand for a runner on first, on second, on third, the bases full and a run scored
+        _myTeamStandAnimations = Stands(_myTeamStandAnimations); _enemyTeamStandAnimations = Stands(_enemyTeamStandAnimations);
     }
 
-    static void Fill(AnimationPrefab slot, string prefab)
+    AnimationPrefab[] Stands(AnimationPrefab[] stands)
+    {
+        if (stands.Length > 0) return stands;
+        stands = new AnimationPrefab[_baseScoredIndex + 1];
+        for (int i = 0; i < stands.Length; i++) stands[i] = MiniGameController.Own<AnimationPrefab>(null, transform);
+        return stands;
+    }
+
+    public static void Fill(AnimationPrefab slot, string prefab)
     {
         // a slot still empty or holding a blank base animation; a clone made from the blank goes
         if (slot == null || (slot.GetAnimationPrefab() != null && slot.GetAnimationPrefab().GetType() != typeof(BaseGameAnimation))) return;

@@ -33,6 +33,12 @@ public class Gameboard : MonoBehaviour
     #endregion
 
     #region public functions
+    void Awake()
+    {
+        // as the prefab filled: the batter's panel, then the pitcher's
+        if (_players.Length == 0) _players = new[] { MiniGameController.Own<GameboardCurrentPlayerItem>(null, transform), MiniGameController.Own<GameboardCurrentPlayerItem>(null, transform) };
+    }
+
     /// <summary>
     /// Clears both player slots, then zeroes the ball, strike and out counts.
     /// </summary>

@@ -21,6 +21,12 @@ public class PointGet : MonoBehaviour
 
 	#region public methods
 
+	void Awake()
+	{
+		// as the prefab filled: the batting first's point animation, then the fielding first's
+		if (_pointGetAnimations.Length == 0) _pointGetAnimations = new[] { MiniGameController.Own<PointGetAnimation>(null, transform), MiniGameController.Own<PointGetAnimation>(null, transform) };
+	}
+
 	public void SetUp (GameInningType type, bool myTeam, string scorerName, string defenderName, int scorerPointBefore, int scorerPointAfter, int defenderPoint)
 	{
 		// どっちを出すか

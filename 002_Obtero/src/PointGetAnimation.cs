@@ -38,6 +38,8 @@ public class PointGetAnimation : BaseGameAnimation
     public override void SetUp(params object[] args)
     {
         base.SetUp(args);
+        // as the prefab filled: each slot held its own animation
+        GameAnimeController.Fill(_scorerAnimation, "ScorerNumberAnimation"); GameAnimeController.Fill(_defenderAnimation, "DefenderNumberAnimation"); GameAnimeController.Fill(_backgroundAnimation, "PointBackgroundAnimation");
         // The as-casts give null if a prefab holds a different animation type, and the lines below
         // would then throw.
         scorerNumberAnimation = _scorerAnimation.animation as ScorerNumberAnimation;

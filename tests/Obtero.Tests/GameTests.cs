@@ -58,11 +58,14 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/teams game_id=1001", 300));
 			// Its innings are fetched with it and play to the game set, whose first showing is sent; the end scene ends with the end button, which opens the result.
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/innings game_id=1001&play_at_inning=9", 300));
+			// Their score books bring the batters up: 青空4 bats in the second, after 青空3's single, and hits a two-run home run.
+			Assert.True(_game.ScreenShows("label /GameMainScene/_gameSummaryUIController/_gameboard/GameboardCurrentPlayerItem(Clone)/_beforePlayer/_name: 青空4"));
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/shown game_id=1001", 1200));
 			_game.TapWhenShown("/GameMainSummaryScene/_summaryRoot/_animeController/_touchButton/_message", 120);
-			// The innings (game/innings) gave the member's 青空 three runs to 若葉's one: the result's board totals the win.
+			// The innings (game/innings) gave the member's 青空 three runs to 若葉's one: the result's board totals the win, its headline names the home runs' batters.
 			Assert.True(_game.ScreenShows("label /GameResultScene/_headlineDataView/_fieldFirstTeamName: 若葉"));
 			Assert.True(_game.ScreenShows("label /GameResultScene/_resultScoreboard/UILabel: 3"));
+			Assert.True(_game.ScreenShows("label /GameResultScene/_headlineDataView/_battingFirstHomerunBatter: 青空4、山田太郎"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
