@@ -117,20 +117,49 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
-		[Fact]
-		public void YesterdaysGameOpensItsResult()
+		/// <summary>The member goes from the game top to yesterday's games and opens the first one's result.</summary>
+		void OpenYesterdaysResult(Action<string> edit = null)
 		{
-			OpenFromTown("_gameButton");
+			OpenFromTown("_gameButton", edit);
 			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
 			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
 			_game.TapWhenShown("/GameHistoryScene/_listContainer/itemContainerTable/GameListItem00000000/_showResultLargeButtonRoot");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/innings game_id=1000", 300));
+		}
+
+		[Fact]
+		public void YesterdaysGameOpensItsResult()
+		{
+			OpenYesterdaysResult();
 			Assert.True(_game.ScreenShows("label /GameResultScene/_headlineDataView/_fieldFirstTeamName: 若葉"));
 			// Its yell history lists the game's yell.
 			_game.TapWhenShown("/GameResultScene/OnCommandHistory");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/timeline/yell_history", 300));
 			Assert.True(_game.ScreenShows("tap /GameYellBattleResultScene/_timelineListController/_timeline/itemContainerTable/TimelineListItem00000000"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AnotherTeamsGameResultIsRefused()
+		{
+			OpenYesterdaysResult(dir =>
+			{
+				// Yesterday's game was an interleague game that 紅葉 (team 2001), not the member's 青空, played against 若葉.
+				string history = Path.Combine(dir, "member", "game", "history.json"), teams = Path.Combine(dir, "member", "game", "teams.json");
+				var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(history));
+				data["game_histories"][0]["type"] = 4;
+				File.WriteAllText(history, data.ToString());
+				data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(teams));
+				data["game"]["type"] = 4;
+				data["game_teams"][0]["team"]["id"] = 2001;
+				data["game_teams"][0]["team"]["name"] = data["game_teams"][0]["team"]["short_name"] = "紅葉";
+				File.WriteAllText(teams, data.ToString());
+			});
+			// The result says it is not the member's game; its OK goes back to the list, and the result never shows.
+			Assert.True(_game.ScreenShows("label /SystemMessageManager(Clone)/dialog/titleLabel: game_result_error_detail_not_my_game_title"));
+			_game.TapWhenShown("/SystemMessageManager(Clone)/dialog/buttonContainerTable/buttonPrefab00");
+			Assert.True(_game.ScreenShows("tap /GameHistoryScene/_listContainer/itemContainerTable/GameListItem00000000/_showResultLargeButtonRoot"));
+			Assert.DoesNotContain("label /GameResultScene/_headlineDataView", _game.Log.ToString());
 		}
 
 		[Fact]
