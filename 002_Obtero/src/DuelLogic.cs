@@ -335,6 +335,12 @@ public static class DuelLogic
 		info.ballCount = 0;
 		info.strikeCount = 0;
 		info.outCount = 0;
+		// The rival's level sets the throws and the damage of each result; three throws pitching, five swings batting.
+		info.difficulty = userRival.levelData.difficulty;
+		info.points = userRival.levelData.damages;
+		info.actionCount = 0;
+		info.actionPoint = 0;
+		info.rawActionPoint = 0;
 		_isFirstOutAction = false;
 		MiniGameHelper.SetMinigameStateType(typeof(DuelState));
 
@@ -343,10 +349,12 @@ public static class DuelLogic
 		param.onComplete = onMiniGameComplete;
 		if (state.currentMinigameType == MinigameType.PitchingDuel || state.currentMinigameType == MinigameType.PitchingDuelLeft)
 		{
+			info.actionAmount = 3;
 			MiniGamePitchingDuelScene.PlayEventAnimation(param);
 		}
 		else
 		{
+			info.actionAmount = 5;
 			MiniGameBattingScene.PlayEventAnimation(param);
 		}
 	}

@@ -55,6 +55,14 @@ public class MiniGameDuelResult : MiniGameResultBase
     private PracticeAbilityViewer _abilityViewer;
     [SerializeField]
     private PracticeGameItemViewer _gameItemViewer;
+
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab held them: the ability and game item viewers with their gauges (deeper than the placeholders reach)
+        _abilityViewer = Instantiate(Resources.Load<PracticeAbilityViewer>("PracticeAbilityViewer"), transform);
+        _gameItemViewer = Instantiate(Resources.Load<PracticeGameItemViewer>("PracticeGameItemViewer"), transform);
+    }
     [SerializeField]
     private MiniGameResultRank _userRank;
     [SerializeField]

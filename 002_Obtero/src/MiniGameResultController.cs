@@ -98,6 +98,8 @@ public class MiniGameResultController : Beltelio.Scene.BaseScript
 		base.Awake();
 		// The raid's result was a prefab of its own, holding its parts, as the scene file pointed it.
 		_singleRaidResultPrefab = Resources.Load<MiniGameRaidResult>(typeof(MiniGameRaidResult).Name);
+		// as the scene file wired: the complete buttons
+		WireTaps(new[] { _quitButton.gameObject, _playAgainButton.gameObject }, new[] { "OnTapQuit", "OnTapPlayAgain" });
 
 		// Hidden on creation so the panel stays out of view until Show slides it in.
 		_slide.SlideOut(true);    // インスタンス生成時に隠しておく

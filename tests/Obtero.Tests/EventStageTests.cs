@@ -34,20 +34,60 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/GameItemSelectWindow/_unselectButton");
 		}
 
-		[Fact]
-		public void DuelIsEnteredAndStartedAgainstTheRivalAndHandsOverToItsMiniGame()
+		/// <summary>Enters the Duel stage, closes its help, picks control and no game item.</summary>
+		void EnterDuel()
 		{
-			OpenSpecialPractice();
 			Assert.True(_game.ScreenShows("label " + Duel + "/_areaName: 投打對決"));
 			_game.TapWhenShown(Duel);
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/duel/enter  {\"event_id\":2771,\"player_id\":10", 300));
 			Assert.True(_game.ScreenShows("label /DuelScene/_duelController/_rivalController/_duelRivalAvatarPrefab(Clone)/_name/_name: 強打者"));
-			Assert.DoesNotContain("Exception", _game.Log.ToString());
+			_game.TapWhenShown("/DuelHelpWindow/OnTapCloseButton");
+			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
+			_game.TapWhenShown("/GameItemSelectWindow/_filterCollider");
+		}
+
+		[Fact]
+		public void DuelIsPlayedAgainstTheRivalToItsCompleteAndResult()
+		{
+			OpenSpecialPractice();
+			EnterDuel();
 			_game.TapWhenShown("/DuelScene/_duelController/OnTapStartGame");
 			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/rival/duel/prepare_start  {\"event_id\":2771,\"player_id\":10,\"rival_id\":2771", 300));
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/rival/duel/start  {\"event_id\":2771,\"duel_token\":\"duel-token-2771\"", 300));
-			Assert.True(_game.ScreenShows("/MiniGameUIScene/"));
+			// The pitching duel: a throw on each tap while the target moves, three throws.
+			_game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage", 120);
+			for (int i = 0; i < 400 && !_game.ServerLog.ToString().Contains("rival/duel/complete"); i++)
+			{
+				_game.Send("tap /MiniGameUIScene/_common/_tap/_buttonMessage");
+				_game.Send("frames 8");
+				System.Threading.Thread.Sleep(300);
+			}
+			Assert.Contains("POST /api/rival/duel/complete  {\"event_id\":2771,\"player_id\":10,\"ability_type\":6,\"damage_dealt\":", _game.ServerLog.ToString());
+			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_common/_result/_duelResultPrefab(Clone)/PracticeAbilityViewer(Clone)/_abilityName: 控　球"));
+			_game.TapWhenShown("/MiniGameUIScene/_common/_result/_quitButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/duel/update_info event_id=2771", 300));
+			Assert.True(_game.ScreenShows("tap /DuelScene/_duelController/OnTapStartGame"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		/// <summary>The stage's enter reply asks more stamina than the member has: its start opens the recovery and sends nothing.</summary>
+		void StartWithTooLittleStamina(string stage, Action enter, string start)
+		{
+			OpenSpecialPractice(server => {
+				string file = Path.Combine(server, "member", stage, "enter.json");
+				File.WriteAllText(file, File.ReadAllText(file).Replace("\"need_physical\": 10", "\"need_physical\": 200"));
+			});
+			enter();
+			_game.TapWhenShown(start);
+			Assert.True(_game.ScreenShows("RecoveryPhysicalWindow"));
+			Assert.DoesNotContain(stage + "/prepare_start", _game.ServerLog.ToString());
+		}
+
+		[Fact]
+		public void DuelStartWithTooLittleStaminaOpensTheRecovery()
+		{
+			StartWithTooLittleStamina("duel", EnterDuel, "/DuelScene/_duelController/OnTapStartGame");
 		}
 
 		[Fact]
@@ -64,14 +104,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void DungeonStartWithTooLittleStaminaOpensTheRecovery()
 		{
-			OpenSpecialPractice(server => {
-				string enter = Path.Combine(server, "member", "dungeon", "enter.json");
-				File.WriteAllText(enter, File.ReadAllText(enter).Replace("\"need_physical\": 10", "\"need_physical\": 200"));
-			});
-			EnterDungeon();
-			_game.TapWhenShown("/DungeonScene/OnTapStartDungeon");
-			Assert.True(_game.ScreenShows("RecoveryPhysicalWindow"));
-			Assert.DoesNotContain("dungeon/prepare_start", _game.ServerLog.ToString());
+			StartWithTooLittleStamina("dungeon", EnterDungeon, "/DungeonScene/OnTapStartDungeon");
 		}
 	}
 }

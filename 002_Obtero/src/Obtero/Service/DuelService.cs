@@ -151,6 +151,7 @@ namespace Obtero.Service
                     DuelEnterResponse response = metadata.backendResult.responseObject.GetContent<DuelEnterResponse>();
                     DuelState state = GetState();
                     state.canViewNpcTeamBoard = response.canViewNpcTeamBoard;
+                    state.needPhysical = response.needPhysical;
                     state.npcTeamData = response.npcTeam;
                     state.duelNpcs = response.npcIds ?? new List<int>();
                     state.cheerNpcId = response.cheerNpcId;
@@ -279,8 +280,13 @@ namespace Obtero.Service
                     duelInfo.UpdateUserEventPoints(response.userEventPoints);
                     duelInfo.completeStory = response.finishStory;
                     state.lastUserActionId = response.lastUserDuelActionId;
+                    // The result compares the player before and after, and shows the ability and item growth.
+                    state.beforePlayer = state.player;
+                    state.additionalAbilityPoint = response.additionalAbilityPoint;
+                    state.grewUpGameItemExperienceData = response.grewUpGameItemExperience;
                     if (response.player != null)
                     {
+                        state.player = response.player;
                         MyUserData.Instance.UpdatePlayer(response.player);
                     }
                     if (response.userTutorialPhase != null)
