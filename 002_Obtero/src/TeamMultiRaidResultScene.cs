@@ -140,6 +140,10 @@ public class TeamMultiRaidResultScene : SceneRoot
         base.Awake();
 
         _countLineDefaultWidth = _countLine.width;
+        // as the prefab filled it: the item banner's legacy Animation
+        _itemGetAnimationRoot.AddComponent<Animation>();
+        // as the scene file wired: the next button
+        WireTaps(new[] { _nextButtonRoot }, new[] { "OnTapNext" });
     }
 
     public override void Init()

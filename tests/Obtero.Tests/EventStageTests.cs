@@ -7,6 +7,7 @@ namespace Obtero.Tests
 	/// <summary>The event stages other than Corps, entered from the special practice list.</summary>
 	public sealed class EventStageTests : GameTest
 	{
+		const string TeamRaid = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000";
 		const string Duel = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000003";
 		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000005";
 
@@ -105,6 +106,26 @@ namespace Obtero.Tests
 		public void DungeonStartWithTooLittleStaminaOpensTheRecovery()
 		{
 			StartWithTooLittleStamina("dungeon", EnterDungeon, "/DungeonScene/OnTapStartDungeon");
+		}
+
+		/// <summary>The team raid's snowball fight (its three throws let pass) beats the raid's boss: raid/team/complete
+		/// answers it dead, the success and the result follow, and the result's next button goes back to the list.</summary>
+		[Fact]
+		public void TeamRaidWhoseBossIsBeatenShowsTheSuccessAndItsResult()
+		{
+			OpenSpecialPractice(server => {
+				string complete = Path.Combine(server, "raid", "team", "complete.json");
+				File.WriteAllText(complete, File.ReadAllText(complete).Replace("\"status\": 1, \"remain_life\": 950", "\"status\": 2, \"remain_life\": 0"));
+			});
+			_game.TapWhenShown(TeamRaid);
+			_game.TapWhenShown("/PracticeTeamMultiRaidDetailScene/_startButton");
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			_game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/team/complete  {\"event_id\":2801,\"raid_token\":\"raid-token-2821\",\"damage\":", 1200));
+			Assert.True(_game.ScreenShows("label /TeamMultiRaidResultScene/_countLabel"));
+			_game.TapWhenShown("/TeamMultiRaidResultScene/_nextButtonRoot");
+			Assert.True(_game.ScreenShows("label " + Duel + "/_areaName: 投打對決"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 	}
 }
