@@ -66,6 +66,8 @@ namespace Obtero.Tests
 			}
 			Assert.Contains("POST /api/rival/duel/complete  {\"event_id\":2771,\"player_id\":10,\"ability_type\":6,\"damage_dealt\":", _game.ServerLog.ToString());
 			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_common/_result/_duelResultPrefab(Clone)/PracticeAbilityViewer(Clone)/_abilityName: 控　球"));
+			// The BP the reply granted.
+			Assert.True(_game.ScreenShows("number /MiniGameUIScene/_common/_result/_duelResultPrefab(Clone)/_getBattlePoint/MiniGamePointObject(Clone)/_numberImage: 15"));
 			_game.TapWhenShown("/MiniGameUIScene/_common/_result/_quitButton");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/duel/update_info event_id=2771", 300));
 			Assert.True(_game.ScreenShows("tap /DuelScene/_duelController/OnTapStartGame"));
