@@ -30,6 +30,13 @@ public class MiniGameTeamShowdownUIController : MiniGameEventUIControllerBase
 	/// </summary>
 	private MiniGameHitPointGauge _hitPointGauge;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file pointed it: the hit point gauge's prefab, with its face icon's parts
+		_hitPointPrefab = Resources.Load<MiniGameHitPointGauge>(typeof(MiniGameHitPointGauge).Name);
+	}
+
 	public override void Setup()
 	{
 		if (_hitPointGauge == null) {

@@ -66,6 +66,16 @@ public class TeamShowdownController : BaseScript
 
     public RealtimeIntervalTimer pollingTimer = new RealtimeIntervalTimer();
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file held it: the UI with its parts, deeper than the placeholders reach
+        Destroy(_uiController.gameObject);
+        _uiController = Instantiate(Resources.Load<TeamShowdownUIController>(typeof(TeamShowdownUIController).Name), transform);
+        // as the scene file wired: the start button
+        WireTaps("OnStartButtonClick");
+    }
+
     public void Setup()
     {
         TeamShowdownState state = TeamShowdownLogic.GetState();

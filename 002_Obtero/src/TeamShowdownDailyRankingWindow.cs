@@ -44,6 +44,13 @@ public class TeamShowdownDailyRankingWindow : WindowSceneRoot
         SceneManager.Instance.AddScene<TeamShowdownDailyRankingWindow>(null, param);
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired: the close button
+        WireTaps("OnCloseButtonClick");
+    }
+
     public override void InitWithParam(object sceneParam)
     {
         base.InitWithParam(sceneParam);

@@ -54,6 +54,19 @@ public class TeamShowdownRivalAvatarController : BaseScript
     private bool? _isNpcTeam;
     private TeamShowdownController _showdownController;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file filled: the five rivals' spots, and the rival player's prefab
+        _positions = new TeamShowdownAvatarPosition[MAX_RIVAL];
+        for (int i = 0; i < MAX_RIVAL; i++)
+        {
+            _positions[i] = Instantiate(Resources.Load<TeamShowdownRivalAvatarPosition>(typeof(TeamShowdownRivalAvatarPosition).Name), transform);
+            _positions[i].index = i;
+        }
+        _rivalPlayerAvatarPrefab = Resources.Load<TeamShowdownRivalPlayerAvatar>(typeof(TeamShowdownRivalPlayerAvatar).Name);
+    }
+
     /// <summary>
     /// 初期化
     /// </summary>

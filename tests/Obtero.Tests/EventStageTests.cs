@@ -7,8 +7,8 @@ namespace Obtero.Tests
 	/// <summary>The event stages other than Corps, entered from the special practice list.</summary>
 	public sealed class EventStageTests : GameTest
 	{
-		const string Duel = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000003";
-		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000005";
+		const string Duel = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000004";
+		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000006";
 
 		/// <summary>The member logs in and opens the special practice list.</summary>
 		void OpenSpecialPractice(Action<string> edit = null)

@@ -66,8 +66,8 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
 			_game.TapWhenShown("/CommonScene/_practiceTab");
 			_game.TapWhenShown("/PracticeListScene/OnSpecialPracticeButtonClick");
-			Assert.True(_game.ScreenShows("label /PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000002/_areaName: 邪球團來襲"));
-			_game.TapWhenShown("/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000002");
+			Assert.True(_game.ScreenShows("label /PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000003/_areaName: 邪球團來襲"));
+			_game.TapWhenShown("/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000003");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/corps/enter  {\"event_id\":27,\"player_id\":10", 300));
 			_game.TapWhenShown("/CorpsHelpWindow/OnTapCloseButton");
 			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
