@@ -75,6 +75,12 @@ public class MiniGameTeamShowdownResult : MiniGameResultBase {
     private bool _skipAbility = false;
     private bool _isProgressComplete = false;
 
+    public override void Awake() {
+        base.Awake();
+        // as the prefab held it: the ability viewer with its gauge (deeper than the placeholders reach)
+        _abilityViewer = Instantiate(Resources.Load<PracticeAbilityViewer>("PracticeAbilityViewer"), transform);
+    }
+
     public override void Setup() {
         _progression = Progression.BeforeShow;
         base.Setup();

@@ -17,6 +17,12 @@ public class TypingText : MonoBehaviour
     /// </summary>
     public string text { get { return label.text; } set { label.text = value; } }
 
+    void Awake()
+    {
+        // as the prefab held it: the label it types into (deeper than the placeholders reach)
+        if (label == null) label = NGUITools.AddChild<UILabel>(gameObject);
+    }
+
     public bool isPlaying { get { return HOTween.IsTweening(this); } }
 
     public void ChangeText(string text, float duration, ChangeTextDelegate callback = null)
