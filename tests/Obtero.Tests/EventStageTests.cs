@@ -7,6 +7,7 @@ namespace Obtero.Tests
 	/// <summary>The event stages other than Corps, entered from the special practice list.</summary>
 	public sealed class EventStageTests : GameTest
 	{
+		const string TeamShowdown = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000002";
 		const string Duel = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000004";
 		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000006";
 
@@ -32,6 +33,51 @@ namespace Obtero.Tests
 			_game.Send("back");
 			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
 			_game.TapWhenShown("/GameItemSelectWindow/_unselectButton");
+		}
+
+		/// <summary>Enters the team showdown, closes its daily ranking, picks control and taps start against the rival shown.</summary>
+		void StartTeamShowdown()
+		{
+			Assert.True(_game.ScreenShows("label " + TeamShowdown + "/_areaName: 全國爭霸戰"));
+			_game.TapWhenShown(TeamShowdown);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/showdown/enter  {\"event_id\":2781,\"player_id\":10", 300));
+			_game.TapWhenShown("/TeamShowdownDailyRankingWindow/OnCloseButtonClick");
+			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
+			Assert.True(_game.ScreenShows("label /TeamShowdownScene/_teamShowdownController/TeamShowdownUIController(Clone)/_rivalInfoDisplay/_name: 田中一郎"));
+			_game.TapWhenShown("/TeamShowdownScene/_teamShowdownController/OnStartButtonClick");
+		}
+
+		[Fact]
+		public void TeamShowdownIsStartedWithTheChosenAbilityAndItsBattingGameCompletesWithTheDamageDealt()
+		{
+			OpenSpecialPractice();
+			StartTeamShowdown();
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/showdown/prepare_start  {\"event_id\":2781,\"ability_type\":6", 300));
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/showdown/start  {\"event_id\":2781,\"showdown_token\":\"showdown-token-2781\"", 300));
+			Assert.True(_game.ScreenShows("label /TeamShowdownMiniGameStartScene/_minigameStartAnimation/_nameLabel: 田中一郎"));
+			_game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage");
+			for (int i = 0; i < 400 && !_game.ServerLog.ToString().Contains("POST /api/showdown/complete"); i++)
+			{
+				_game.Send("tap /MiniGameUIScene/_common/_tap/_buttonMessage");
+				_game.Send("frames 8");
+				System.Threading.Thread.Sleep(300);
+			}
+			Assert.Contains("\"showdown_token\":\"showdown-token-2781\",\"damage_dealt\":", _game.ServerLog.ToString());
+			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_common/_result/_teamShowdownResultPrefab(Clone)/PracticeAbilityViewer(Clone)/_abilityName: 控　球"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TeamShowdownStartWithTooLittleStaminaOpensTheRecovery()
+		{
+			OpenSpecialPractice(server => {
+				string enter = Path.Combine(server, "member", "showdown", "enter.json");
+				File.WriteAllText(enter, File.ReadAllText(enter).Replace("\"need_physical\": 10", "\"need_physical\": 200"));
+			});
+			StartTeamShowdown();
+			Assert.True(_game.ScreenShows("RecoveryPhysicalWindow"));
+			Assert.DoesNotContain("showdown/prepare_start", _game.ServerLog.ToString());
 		}
 
 		[Fact]
