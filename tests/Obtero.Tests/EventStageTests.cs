@@ -11,6 +11,17 @@ namespace Obtero.Tests
 		const string Duel = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000004";
 		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000006";
 
+		/// <summary>The member swings at each pitch of a stage's batting game until the stage's complete goes out.</summary>
+		internal static void SwingUntil(GameSession game, string complete)
+		{
+			for (int i = 0; i < 400 && !game.ServerLog.ToString().Contains(complete); i++)
+			{
+				game.Send("tap /MiniGameUIScene/_common/_tap/_buttonMessage");
+				game.Send("frames 8");
+				System.Threading.Thread.Sleep(300);
+			}
+		}
+
 		/// <summary>The member logs in and opens the special practice list.</summary>
 		void OpenSpecialPractice(Action<string> edit = null)
 		{
@@ -57,27 +68,28 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/showdown/start  {\"event_id\":2781,\"showdown_token\":\"showdown-token-2781\"", 300));
 			Assert.True(_game.ScreenShows("label /TeamShowdownMiniGameStartScene/_minigameStartAnimation/_nameLabel: 田中一郎"));
 			_game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage");
-			for (int i = 0; i < 400 && !_game.ServerLog.ToString().Contains("POST /api/showdown/complete"); i++)
-			{
-				_game.Send("tap /MiniGameUIScene/_common/_tap/_buttonMessage");
-				_game.Send("frames 8");
-				System.Threading.Thread.Sleep(300);
-			}
+			SwingUntil(_game, "POST /api/showdown/complete");
 			Assert.Contains("\"showdown_token\":\"showdown-token-2781\",\"damage_dealt\":", _game.ServerLog.ToString());
 			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_common/_result/_teamShowdownResultPrefab(Clone)/PracticeAbilityViewer(Clone)/_abilityName: 控　球"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		/// <summary>The stage's enter reply asks 200 stamina, more than the member has: its start opens the recovery and sends nothing.</summary>
+		void AssertStartRefusedForStamina(string stage, Action start)
+		{
+			OpenSpecialPractice(server => {
+				string enter = Path.Combine(server, "member", stage, "enter.json");
+				File.WriteAllText(enter, File.ReadAllText(enter).Replace("\"need_physical\": 10", "\"need_physical\": 200"));
+			});
+			start();
+			Assert.True(_game.ScreenShows("RecoveryPhysicalWindow"));
+			Assert.DoesNotContain(stage + "/prepare_start", _game.ServerLog.ToString());
+		}
+
 		[Fact]
 		public void TeamShowdownStartWithTooLittleStaminaOpensTheRecovery()
 		{
-			OpenSpecialPractice(server => {
-				string enter = Path.Combine(server, "member", "showdown", "enter.json");
-				File.WriteAllText(enter, File.ReadAllText(enter).Replace("\"need_physical\": 10", "\"need_physical\": 200"));
-			});
-			StartTeamShowdown();
-			Assert.True(_game.ScreenShows("RecoveryPhysicalWindow"));
-			Assert.DoesNotContain("showdown/prepare_start", _game.ServerLog.ToString());
+			AssertStartRefusedForStamina("showdown", StartTeamShowdown);
 		}
 
 		[Fact]
@@ -110,14 +122,10 @@ namespace Obtero.Tests
 		[Fact]
 		public void DungeonStartWithTooLittleStaminaOpensTheRecovery()
 		{
-			OpenSpecialPractice(server => {
-				string enter = Path.Combine(server, "member", "dungeon", "enter.json");
-				File.WriteAllText(enter, File.ReadAllText(enter).Replace("\"need_physical\": 10", "\"need_physical\": 200"));
+			AssertStartRefusedForStamina("dungeon", () => {
+				EnterDungeon();
+				_game.TapWhenShown("/DungeonScene/OnTapStartDungeon");
 			});
-			EnterDungeon();
-			_game.TapWhenShown("/DungeonScene/OnTapStartDungeon");
-			Assert.True(_game.ScreenShows("RecoveryPhysicalWindow"));
-			Assert.DoesNotContain("dungeon/prepare_start", _game.ServerLog.ToString());
 		}
 	}
 }

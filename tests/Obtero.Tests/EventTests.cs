@@ -89,12 +89,7 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage");
 			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_corps/_normalHpPrefab(Clone)/_nameLabel: 邪球團打者"));
 			// The member swings at each pitch; the stage's complete carries what the swings dealt, and its result shows.
-			for (int i = 0; i < 400 && !_game.ServerLog.ToString().Contains("POST /api/raid/corps/complete"); i++)
-			{
-				_game.Send("tap /MiniGameUIScene/_common/_tap/_buttonMessage");
-				_game.Send("frames 8");
-				System.Threading.Thread.Sleep(300);
-			}
+			EventStageTests.SwingUntil(_game, "POST /api/raid/corps/complete");
 			Assert.Contains("\"corps_token\":\"corps-token-0001\",\"damage_dealt\":", _game.ServerLog.ToString());
 			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_common/_result/_corpsResultPrefab(Clone)/PracticeAbilityViewer(Clone)/_abilityName: 控　球"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
