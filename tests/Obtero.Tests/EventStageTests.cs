@@ -8,8 +8,20 @@ namespace Obtero.Tests
 	public sealed class EventStageTests : GameTest
 	{
 		const string TeamRaid = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000";
-		const string Duel = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000003";
-		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000005";
+		const string TeamShowdown = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000002";
+		const string Duel = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000004";
+		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000006";
+
+		/// <summary>The member swings at each pitch of a stage's batting game until the stage's complete goes out.</summary>
+		internal static void SwingUntil(GameSession game, string complete)
+		{
+			for (int i = 0; i < 400 && !game.ServerLog.ToString().Contains(complete); i++)
+			{
+				game.Send("tap /MiniGameUIScene/_common/_tap/_buttonMessage");
+				game.Send("frames 8");
+				System.Threading.Thread.Sleep(300);
+			}
+		}
 
 		/// <summary>The member logs in and opens the special practice list.</summary>
 		void OpenSpecialPractice(Action<string> edit = null)
@@ -35,6 +47,52 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/GameItemSelectWindow/_unselectButton");
 		}
 
+		/// <summary>Enters the team showdown, closes its daily ranking, picks control and taps start against the rival shown.</summary>
+		void StartTeamShowdown()
+		{
+			Assert.True(_game.ScreenShows("label " + TeamShowdown + "/_areaName: 全國爭霸戰"));
+			_game.TapWhenShown(TeamShowdown);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/showdown/enter  {\"event_id\":2781,\"player_id\":10", 300));
+			_game.TapWhenShown("/TeamShowdownDailyRankingWindow/OnCloseButtonClick");
+			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
+			Assert.True(_game.ScreenShows("label /TeamShowdownScene/_teamShowdownController/TeamShowdownUIController(Clone)/_rivalInfoDisplay/_name: 田中一郎"));
+			_game.TapWhenShown("/TeamShowdownScene/_teamShowdownController/OnStartButtonClick");
+		}
+
+		[Fact]
+		public void TeamShowdownIsStartedWithTheChosenAbilityAndItsBattingGameCompletesWithTheDamageDealt()
+		{
+			OpenSpecialPractice();
+			StartTeamShowdown();
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/showdown/prepare_start  {\"event_id\":2781,\"ability_type\":6", 300));
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/showdown/start  {\"event_id\":2781,\"showdown_token\":\"showdown-token-2781\"", 300));
+			Assert.True(_game.ScreenShows("label /TeamShowdownMiniGameStartScene/_minigameStartAnimation/_nameLabel: 田中一郎"));
+			_game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage");
+			SwingUntil(_game, "POST /api/showdown/complete");
+			Assert.Contains("\"showdown_token\":\"showdown-token-2781\",\"damage_dealt\":", _game.ServerLog.ToString());
+			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_common/_result/_teamShowdownResultPrefab(Clone)/PracticeAbilityViewer(Clone)/_abilityName: 控　球"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		/// <summary>The stage's enter reply asks 200 stamina, more than the member has: its start opens the recovery and sends nothing.</summary>
+		void AssertStartRefusedForStamina(string stage, Action start)
+		{
+			OpenSpecialPractice(server => {
+				string enter = Path.Combine(server, "member", stage, "enter.json");
+				File.WriteAllText(enter, File.ReadAllText(enter).Replace("\"need_physical\": 10", "\"need_physical\": 200"));
+			});
+			start();
+			Assert.True(_game.ScreenShows("RecoveryPhysicalWindow"));
+			Assert.DoesNotContain(stage + "/prepare_start", _game.ServerLog.ToString());
+		}
+
+		[Fact]
+		public void TeamShowdownStartWithTooLittleStaminaOpensTheRecovery()
+		{
+			AssertStartRefusedForStamina("showdown", StartTeamShowdown);
+		}
+
 		/// <summary>Enters the Duel stage, closes its help, picks control and no game item.</summary>
 		void EnterDuel()
 		{
@@ -58,12 +116,7 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/rival/duel/start  {\"event_id\":2771,\"duel_token\":\"duel-token-2771\"", 300));
 			// The pitching duel: a throw on each tap while the target moves, three throws.
 			_game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage", 120);
-			for (int i = 0; i < 400 && !_game.ServerLog.ToString().Contains("rival/duel/complete"); i++)
-			{
-				_game.Send("tap /MiniGameUIScene/_common/_tap/_buttonMessage");
-				_game.Send("frames 8");
-				System.Threading.Thread.Sleep(300);
-			}
+			SwingUntil(_game, "rival/duel/complete");
 			Assert.Contains("POST /api/rival/duel/complete  {\"event_id\":2771,\"player_id\":10,\"ability_type\":6,\"damage_dealt\":", _game.ServerLog.ToString());
 			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_common/_result/_duelResultPrefab(Clone)/PracticeAbilityViewer(Clone)/_abilityName: 控　球"));
 			// The BP the reply granted.
@@ -74,23 +127,13 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
-		/// <summary>The stage's enter reply asks more stamina than the member has: its start opens the recovery and sends nothing.</summary>
-		void StartWithTooLittleStamina(string stage, Action enter, string start)
-		{
-			OpenSpecialPractice(server => {
-				string file = Path.Combine(server, "member", stage, "enter.json");
-				File.WriteAllText(file, File.ReadAllText(file).Replace("\"need_physical\": 10", "\"need_physical\": 200"));
-			});
-			enter();
-			_game.TapWhenShown(start);
-			Assert.True(_game.ScreenShows("RecoveryPhysicalWindow"));
-			Assert.DoesNotContain(stage + "/prepare_start", _game.ServerLog.ToString());
-		}
-
 		[Fact]
 		public void DuelStartWithTooLittleStaminaOpensTheRecovery()
 		{
-			StartWithTooLittleStamina("duel", EnterDuel, "/DuelScene/_duelController/OnTapStartGame");
+			AssertStartRefusedForStamina("duel", () => {
+				EnterDuel();
+				_game.TapWhenShown("/DuelScene/_duelController/OnTapStartGame");
+			});
 		}
 
 		[Fact]
@@ -107,7 +150,10 @@ namespace Obtero.Tests
 		[Fact]
 		public void DungeonStartWithTooLittleStaminaOpensTheRecovery()
 		{
-			StartWithTooLittleStamina("dungeon", EnterDungeon, "/DungeonScene/OnTapStartDungeon");
+			AssertStartRefusedForStamina("dungeon", () => {
+				EnterDungeon();
+				_game.TapWhenShown("/DungeonScene/OnTapStartDungeon");
+			});
 		}
 
 		/// <summary>The team raid's snowball fight (its three throws let pass) beats the raid's boss: raid/team/complete
