@@ -33,6 +33,13 @@ public class TeamFarmAppealBoardInfoView : Beltelio.Scene.BaseScript
     [SerializeField]
     private UILabel _appealLabel;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file filled: the question rows
+        _questions = TeamFarmQuestionItem.Rows(gameObject);
+    }
+
     public void ShowTeamAppealBoard(FarmTeamAppealLargeData appeal)
     {
         var animationData = PlayerAvatarAnimationData.Create(appeal.player);

@@ -82,6 +82,14 @@ public class TeamFarmAppealBoardListItem : PlayerAvatarListItemBase
         }
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the execute button and the detail tap
+        WireTaps(new GameObject[] { _executeButtonLabelSprite.gameObject }, new string[] { "OnTapExecute" });
+        WireTaps("OnTapDetail");
+    }
+
     public override void SetUp(ListItemParam listItemParam)
     {
         base.SetUp(listItemParam);

@@ -22,6 +22,13 @@ public class TeamFarmAppealBoardListScene : TeamFarmSceneBase
 
     private int _farmLeagueId;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file filled: the list's row prefab
+        _listContainer.SetListItemPrefab(Resources.Load<TeamFarmAppealBoardListItem>("TeamFarmAppealBoardListItem"));
+    }
+
     public override void InitWithParam(object sceneParam)
     {
         base.InitWithParam (sceneParam);

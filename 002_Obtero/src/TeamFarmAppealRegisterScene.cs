@@ -32,6 +32,14 @@ public class TeamFarmAppealRegisterScene : TeamFarmSceneBase
     private SlideObject _editViewSlide;
     private SlideObject _infoViewSlide;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired: the form's confirm button registers, the posted appeal's buttons edit and cancel it
+        WireTaps(new GameObject[] { _enqueteWithAppeal.GetComponentInChildren<Button>(true).gameObject }, new string[] { "OnTapRegister" });
+        WireTaps("OnTapEdit", "OnTapCancel");
+    }
+
     public override string GetHeader()
     {
         return Localization.instance.Get("header_team_farm_invite");

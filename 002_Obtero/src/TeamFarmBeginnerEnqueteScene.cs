@@ -21,6 +21,13 @@ public class TeamFarmBeginnerEnqueteScene : TeamFarmSceneBase
 
     private List<int> _oldChoices;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired
+        WireTaps("OnTapConfirm");
+    }
+
     public override string GetHeader()
     {
         return Localization.instance.Get("header_team_farm_transfer");

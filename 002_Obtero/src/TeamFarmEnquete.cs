@@ -23,6 +23,13 @@ public class TeamFarmEnquete : BaseScript
         }
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file filled: the question rows
+        _questions = TeamFarmQuestionItem.Rows(gameObject);
+    }
+
     /// <summary>
     /// When oldChoices is given, the same list instance is adopted, so later edits write into the
     /// caller's list.

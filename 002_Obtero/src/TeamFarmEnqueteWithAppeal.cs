@@ -32,6 +32,13 @@ public class TeamFarmEnqueteWithAppeal : TeamFarmEnquete
         }
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the appeal label opens its input
+        WireTaps(new GameObject[] { _appealLabel.gameObject }, new string[] { "OnTapAppealLabel" });
+    }
+
     private void CheckConfirmButton()
     {
         if (_confirmButton != null)

@@ -2,6 +2,7 @@ using Obtero.Common;
 using Obtero.Models.Data;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -19,6 +20,18 @@ public class TeamFarmQuestionItem : PullDownList
 
     private readonly Color _hiddenColor = ColorSelector.GetColorByName("txt_pull_down_non_select");
     private readonly Color _selectColor = ColorSelector.GetColorByName("txt_pull_down_select");
+
+    /// <summary>The question rows a questionnaire's prefab held under the parent, _question0 on: one for each question a league asks.</summary>
+    public static TeamFarmQuestionItem[] Rows(GameObject parent)
+    {
+        var rows = new TeamFarmQuestionItem[MasterDataManager.questionnaires.GroupBy(q => q.leagueId).Max(g => g.Count())];
+        for (int i = 0; i < rows.Length; ++i)
+        {
+            rows[i] = NGUITools.AddChild(parent, Resources.Load<GameObject>("TeamFarmQuestionItem")).GetComponent<TeamFarmQuestionItem>();
+            rows[i].name = "_question" + i;
+        }
+        return rows;
+    }
 
     public void SetQuestion(FarmQuestionnaireData question, Action<int, int> onChoiceChanged, bool isAppealOrAnswer, int oldChoice = 0)
     {

@@ -187,14 +187,20 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/TeamTransferTopScene/OnTapRecommendList");
 			string row = "/TeamPickupBoardListScene/_listContainer/itemContainerTable/TeamPickupBoardListItem00000000";
 			Assert.True(_game.ScreenShows(row + "/_appealLabel: 和海風一起去甲子園！"));
+			TransferFromRow(row, "team/transfer", "team_transfer_title_complete");
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		/// <summary>A row's transfer button and Yes send the transfer request for 海風 (team 2); the completion's close opens 海風's top.</summary>
+		void TransferFromRow(string row, string request, string completeTitle)
+		{
 			_game.TapWhenShown(row + "/_executeButtonLabelSprite");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/member/status_for_request", 300));
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/transfer  {\"team_id\":2,", 300));
-			Assert.True(_game.ScreenShows("team_transfer_title_complete"));
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/" + request + "  {\"team_id\":2,", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: " + completeTitle));
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/team team_id=2", 300));
-			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
 		const string AppealRow = "/TeamAppealBoardListScene/_listContainer/itemContainerTable/TeamAppealBoardListItem0000000";
@@ -235,8 +241,20 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("status_for_request", _game.ServerLog.ToString());
 		}
 
+		const string PullDownItem = "/PullDownListWindow/itemContainerTable/PullDownListItem(Clone)000";
+
+		/// <summary>Picks the row'th answer of a questionnaire's question in its pull-down.</summary>
+		void Answer(string question, int row, string answer)
+		{
+			Assert.True(_game.ScreenShows("label " + question + "/_questionLabel"));
+			_game.Send("tap " + question);
+			Assert.True(_game.ScreenShows("label " + PullDownItem + row + "/label: " + answer));
+			_game.Send("tap " + PullDownItem + row);
+			Assert.True(_game.ScreenShows(question + "/label: " + answer));
+		}
+
 		[Fact]
-		public void AFarmMemberChoosesTheFarmTransfer()
+		public void AFarmMemberAnswersTheQuestionnaireAndTransfersToAFoundTeam()
 		{
 			OpenSchoolGuide(server => {
 				string path = Path.Combine(server, "member", "userinfo.json");
@@ -246,7 +264,61 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/TeamTransferSelectScene/OnTapFarmTransfer");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/farm/user_answer_info", 300));
 			Assert.True(_game.ScreenShows("label /CommonScene/_titleLabel: header_team_farm_transfer"));
+			// The second question's second answer; the first keeps its first.
+			Answer("/TeamFarmBeginnerEnqueteScene/_enquete/_question1", 1, "一小時以上");
+			_game.TapWhenShown("/TeamFarmBeginnerEnqueteScene/OnTapConfirm");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/farm/search_by_questionnaire  {\"league_id\":1,\"answer_ids\":[0,1],", 300));
+			string row = "/TeamFarmAppealBoardListScene/_listContainer/itemContainerTable/TeamFarmAppealBoardListItem00000001";
+			Assert.True(_game.ScreenShows(row + "/_appealLabel: 一起拚全國大賽！"));
+			// The member's team is now 海風: its top opens.
+			TransferFromRow(row, "farm/transfer", "team_farm_transfer_title_complete");
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		const string FarmAppealForm = "/TeamFarmAppealRegisterScene/_enqueteWithAppeal";
+
+		[Fact]
+		public void TheLeaderPostsTheFarmsAppealWithTheChosenAnswersAndTypedText()
+		{
+			OpenSchoolGuide();
+			_game.TapWhenShown("/SchoolGuideScene/_leaderTopButtonObj");
+			_game.TapWhenShown("/LeaderTopScene/OnTapFarmInvitationButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/farm/appeal_board/appeal_info", 300));
+			Assert.True(_game.ScreenShows("label " + FarmAppealForm + "/_question0/label: team_farm_selection_required"));
+			// Unanswered questions keep the form from being sent.
+			_game.Send("tap " + FarmAppealForm + "/_confirmButton");
+			Assert.True(GameSession.WaitFor(_game.Output, "not tappable now: " + FarmAppealForm + "/_confirmButton", 50));
+			Answer(FarmAppealForm + "/_question0", 1, "認真拚勝");
+			Answer(FarmAppealForm + "/_question1", 0, "一小時以內");
+			string appeal = GameSession.Data("member/farm/appeal_board/register.json")["team_appeal_info"]["appeal"].ToString();
+			_game.TapWhenShown(FarmAppealForm + "/_appealLabel");
+			Assert.True(_game.ScreenShows("input /UserInputLimitMultilineWindow/_input"));
+			_game.Send("type /UserInputLimitMultilineWindow/_input " + appeal);
+			_game.TapWhenShown("/UserInputLimitMultilineWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			_game.TapWhenShown(FarmAppealForm + "/_confirmButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/farm/appeal_board/register  {\"league_id\":1,\"answer_ids\":[1,0],\"appeal\":\"" + appeal + "\",", 300));
+			Assert.True(_game.ScreenShows("label /TeamFarmAppealRegisterScene/_enqueteInfoView/_appealLabel: " + appeal));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_farm_appeal_board_dialog_title_new"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AHigherLeaguesLeaderIsRefusedTheFarmInvitation()
+		{
+			OpenSchoolGuide(server => {
+				// The member's team plays in the general league's block.
+				foreach (string file in new[] { "userinfo.json", "mypage.json" })
+				{
+					string path = Path.Combine(server, "member", file);
+					JObject info = JObject.Parse(File.ReadAllText(path));
+					info["team"]["block_id"] = 2;
+					File.WriteAllText(path, info.ToString());
+				}
+			});
+			_game.TapWhenShown("/SchoolGuideScene/_leaderTopButtonObj");
+			_game.TapWhenShown("/LeaderTopScene/OnTapFarmInvitationButton");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: disable_function_access_title"));
+			Assert.DoesNotContain("farm/appeal_board/appeal_info", _game.ServerLog.ToString());
 		}
 
 		[Fact]
