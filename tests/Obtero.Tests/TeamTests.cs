@@ -160,15 +160,21 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/search_team page=1&kana=%E6%B5%B7%E9%A2%A8&prefecture=27&league_id=1", 300));
 		}
 
-		[Fact]
-		public void MemberSearchesATeamAndTransfersToIt()
+		/// <summary>The search's 海風 row opens its top, answered as the edit makes profile/team; then the footer's third button.</summary>
+		void TapFoundTeamsThirdButton(Action<string> edit)
 		{
-			SearchTeam(FoundTeamProfile(2, 12));
+			SearchTeam(edit);
 			_game.TapWhenShown("/TeamSearchResultScene/_teamList/itemContainerTable/TeamSearchResultTeamItem00000000");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/team team_id=2", 300));
 			Assert.True(_game.ScreenShows("label /CommonScene/_titleLabel: 海風"));
-			// The footer's third button: transfer.
 			_game.TapWhenShown("/CommonScene/_footer/_table/2.Button");
+		}
+
+		[Fact]
+		public void MemberSearchesATeamAndTransfersToIt()
+		{
+			// The footer's third button: transfer.
+			TapFoundTeamsThirdButton(FoundTeamProfile(2, 12));
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/member/status_for_request", 300));
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/transfer  {\"team_id\":2,", 300));
@@ -176,6 +182,25 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
 			// The member is now one of the team's thirteen.
 			Assert.True(_game.ScreenShows("/TeamTopScene/_noFarmNumTeamMebers: 13/20"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void MemberAsksToJoinAFoundTeamAndWithdrawsTheRequest()
+		{
+			// 海風 takes join requests: the third button asks to join.
+			TapFoundTeamsThirdButton(FoundTeamProfile(3, 12));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_member_request_confirm_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/member/request  {\"team_id\":2,", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_member_request_complete_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			// The third button now withdraws the request.
+			_game.TapWhenShown("/CommonScene/_footer/_table/2.Button");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_member_request_cancel_confirm_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/member/cancel_request", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_member_request_cancel_complete_title"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
@@ -334,10 +359,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void AFullTeamRefusesTheTransfer()
 		{
-			SearchTeam(FoundTeamProfile(5, 20));
-			_game.TapWhenShown("/TeamSearchResultScene/_teamList/itemContainerTable/TeamSearchResultTeamItem00000000");
-			Assert.True(_game.ScreenShows("/TeamTopScene/_noFarmNumTeamMebers: 20/20"));
-			_game.TapWhenShown("/CommonScene/_footer/_table/2.Button");
+			TapFoundTeamsThirdButton(FoundTeamProfile(5, 20));
 			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_transfer_prohibit_title"));
 			Assert.DoesNotContain("status_for_request", _game.ServerLog.ToString());
 		}
