@@ -272,8 +272,14 @@ namespace Obtero.Tests
 		void Answer(string question, int row, string answer)
 		{
 			Assert.True(_game.ScreenShows("label " + question + "/_questionLabel"));
-			_game.Send("tap " + question);
-			Assert.True(_game.ScreenShows("label " + PullDownItem + row + "/label: " + answer));
+			// A tap while the screen still loads opens no pull-down: tapped again then.
+			bool opened = false;
+			for (int i = 0; i < 3 && !opened; i++)
+			{
+				_game.Send("tap " + question);
+				opened = _game.ScreenShows("label " + PullDownItem + row + "/label: " + answer, 20);
+			}
+			Assert.True(opened);
 			_game.Send("tap " + PullDownItem + row);
 			Assert.True(_game.ScreenShows(question + "/label: " + answer));
 		}
