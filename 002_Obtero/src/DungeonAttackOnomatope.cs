@@ -14,6 +14,13 @@ public class DungeonAttackOnomatope : MonoBehaviour
     [SerializeField]
     List<Animation> _onomatopes;
 
+    void Awake()
+    {
+        // as the scene file filled: a sound word's animation for each onomatope type, in the type's order
+        _onomatopes = new List<Animation>();
+        foreach (DungeonSettings.OnomatopeType type in System.Enum.GetValues(typeof(DungeonSettings.OnomatopeType))) _onomatopes.Add(NGUITools.AddChild<Animation>(gameObject));
+    }
+
     public void Play(Vector3 pos, DungeonSettings.OnomatopeType type, Vector3 offset = new Vector3())
     {
         // The list is indexed by the enum value, so its order must match OnomatopeType.

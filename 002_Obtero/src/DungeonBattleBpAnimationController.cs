@@ -55,6 +55,12 @@ public class DungeonBattleBpAnimationController : MonoBehaviour
 
     public Vector3 bpDisplayPostion { get { return _bpDisplayPosition; } set { _bpDisplayPosition = value; } }
 
+    void Awake()
+    {
+        // as the prefab filled it: the BP number's root carried its appear and up clips
+        _bpNumberRoot.AddComponent<Animation>();
+    }
+
     public void InitialBpAnimation()
     {
         _partyEffect.SetActive(false);

@@ -149,6 +149,8 @@ public class DungeonBattleController : BaseScript
 		Destroy(_uiController.gameObject);
 		_uiController = transform.parent.GetComponentInChildren<DungeonUIController>();
 		base.Awake();
+		// as the scene file wired: the attack button
+		WireTaps("OnPlayerAttack");
 	}
 
 	public void Setup()

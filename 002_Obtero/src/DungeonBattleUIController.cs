@@ -56,6 +56,12 @@ public class DungeonBattleUIController : MonoBehaviour, IDungeonUIController
 
 	private int _gotBp = 0;
 
+	void Awake()
+	{
+		// as the scene file filled: the BP effect's prefab carried its animation controller
+		_bpEffectPrefab = Resources.Load<DungeonBattleBpAnimationController>("DungeonBattleBpAnimationController").gameObject;
+	}
+
 	/// <summary>
 	/// 時間や値の更新は、DungeonBattleUIControllerクラスの各メソッドを使う。
 	/// </summary>

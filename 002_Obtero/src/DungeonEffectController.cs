@@ -74,6 +74,14 @@ public class DungeonEffectController : BaseScript
 
 	private const float BOSS_Y_OFFSET = 60f;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file filled: a drop item box for each grade, common, silver and golden
+		_dropItemBoxes = new GameObject[3];
+		for (int i = 0; i < _dropItemBoxes.Length; i++) _dropItemBoxes[i] = NGUITools.AddChild<UIWidget>(gameObject).gameObject;
+	}
+
 	public void EncounterMidBoss(System.Action onComplete = null)
 	{
 		StartCoroutine(CoEncounterMidBoss(onComplete));

@@ -7,6 +7,7 @@ using Obtero.Common;
 using Obtero.Models.Data;
 
 [DisallowMultipleComponent]
+[RequireComponent(typeof(Animation))] // as the prefab carried it: the enemy's clips
 public class DungeonEnemyController : BaseScript
 {
 	private bool _isInit = false;
@@ -76,8 +77,8 @@ public class DungeonEnemyController : BaseScript
 				Debug.LogError("Avatar is null: " + name, gameObject);
 			}
 		}
-		// The first child of the avatar is the image root that SetScale sizes; Awake requires the
-		// avatar to have one.
+		// The first child of the avatar is the image root that SetScale sizes, as the prefab filled it.
+		if (_avatarRoot.transform.childCount == 0) NGUITools.AddChild<UIWidget>(_avatarRoot.gameObject);
 		_imageRootTransform = _avatarRoot.transform.GetChild(0);
 	}
 	

@@ -7,6 +7,13 @@ public class DungeonEnemySpawner : MonoBehaviour
 	[SerializeField]
 	private GameObject[] _enemyPrefabs;
 
+	public void Awake ()
+	{
+		// as the scene file filled: an enemy prefab for each animation type, each carrying its controller
+		_enemyPrefabs = new GameObject[9];
+		for (int i = 0; i < _enemyPrefabs.Length; i++) _enemyPrefabs [i] = Resources.Load<DungeonEnemyController> ("DungeonEnemyController").gameObject;
+	}
+
 	public GameObject SpawnEnemy (int monsterId, int depth = 30)
 	{
 		GameObject ret = null;

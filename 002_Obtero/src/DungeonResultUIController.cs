@@ -28,6 +28,14 @@ public class DungeonResultUIController : MonoBehaviour, IDungeonUIController
 		}
 	}
 
+	void Awake()
+	{
+		// as the scene file filled: the incentive view with all its parts
+		Destroy(_incentiveRoot.gameObject);
+		_incentiveRoot = Instantiate(Resources.Load<DungeonResultIncentive>("DungeonResultIncentive"), transform);
+		_incentiveRoot.name = "_incentiveRoot";
+	}
+
 	public void Setup()
 	{
 		_incentiveRoot.gameObject.SetActive(true);

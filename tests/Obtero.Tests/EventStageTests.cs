@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 namespace Obtero.Tests
@@ -9,6 +11,7 @@ namespace Obtero.Tests
 	{
 		const string Duel = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000003";
 		const string Dungeon = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000005";
+		const string Attack = "/DungeonScene/_battleController/OnPlayerAttack";
 
 		/// <summary>The member logs in and opens the special practice list.</summary>
 		void OpenSpecialPractice(Action<string> edit = null)
@@ -51,14 +54,27 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
-		public void DungeonIsEnteredAndStartedWithTheChosenAbility()
+		public void DungeonIsPlayedWithTheChosenAbilityToItsCompleteAndResult()
 		{
 			OpenSpecialPractice();
 			EnterDungeon();
-			Assert.DoesNotContain("Exception", _game.Log.ToString());
 			_game.TapWhenShown("/DungeonScene/OnTapStartDungeon");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/dungeon/prepare_start  {\"event_id\":2761,\"player_id\":10,\"ability_type\":6,\"selected_floor_num\":1", 300));
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/dungeon/start  {\"event_id\":2761,\"token\":\"dungeon-token-2761\"", 300));
+			// The floor's one bat: the first attack takes its counter, the second knocks it down and clears the floor.
+			_game.Send("frames 300");
+			_game.TapWhenShown(Attack);
+			_game.Send("frames 200");
+			_game.TapWhenShown(Attack);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/dungeon/complete  {\"event_id\":2761,\"token\":\"dungeon-token-2761\"", 300));
+			Assert.True(_game.ScreenShows("number /DungeonScene/_uiController/_resultUI/_incentiveRoot/_gotBP: 30"));
+			Assert.True(_game.ScreenShows("number /DungeonScene/_uiController/_resultUI/_incentiveRoot/_personalBPRanking/_afterRanking: 12"));
+			// Back to the waiting screen once the result's animation is over: the dungeon is entered again.
+			_game.Send("frames 900");
+			_game.TapWhenShown("/DungeonScene/OnTapReturnWaiting");
+			for (int i = 0; i < 300 && Regex.Matches(_game.ServerLog.ToString(), "dungeon/enter").Count < 2; i++) Thread.Sleep(100);
+			Assert.Equal(2, Regex.Matches(_game.ServerLog.ToString(), "dungeon/enter").Count);
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
 		[Fact]

@@ -151,6 +151,8 @@ namespace Obtero.Service
                     dungeonInfo.teamRankingAfter = response.eventTeamRanking;
                     dungeonInfo.afterFloorRanking = response.dungeonFloorRanking;
                     dungeonInfo.UpdateUserEventPoints(response.userEventPoints);
+                    // the team's fever before this run, where the result's break gauge starts
+                    dungeonInfo.beforeTeamFever = state.teamEventFever;
                     KeepUpdateInfo(state, response);
                     if (response.player != null)
                     {
