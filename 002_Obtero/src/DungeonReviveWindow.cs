@@ -70,6 +70,13 @@ public class DungeonReviveWindow : WindowSceneRoot {
 	}
 
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file wired: the revive and retire buttons
+		WireTaps("OnTapReviveButton", "OnTapReviveCancelButton");
+	}
+
 	public override void Init()
 	{
 		base.Init();

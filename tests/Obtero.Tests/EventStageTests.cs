@@ -78,6 +78,27 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void DungeonFallenMemberWhoRetiresCompletesTheFloorWithoutReviving()
+		{
+			OpenSpecialPractice(server => {
+				string prepare = Path.Combine(server, "member", "dungeon", "prepare_start.json");
+				File.WriteAllText(prepare, File.ReadAllText(prepare).Replace("[\"1:10:0\", \"2:5\", \"1:10:0\", \"4:0\"]", "[\"2:100\", \"3\"]"));
+			});
+			EnterDungeon();
+			_game.TapWhenShown("/DungeonScene/OnTapStartDungeon");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/dungeon/start", 300));
+			// The bat's blow takes all the member's hit points: the revive window opens, and the member retires.
+			_game.Send("frames 300");
+			_game.TapWhenShown(Attack);
+			_game.TapWhenShown("/DungeonReviveWindow/OnTapReviveCancelButton");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: dungeon_retire_confirm_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/dungeon/complete  {\"event_id\":2761,\"token\":\"dungeon-token-2761\"", 300));
+			Assert.True(_game.ScreenShows("number /DungeonScene/_uiController/_resultUI/_incentiveRoot/_gotBP:"));
+			Assert.DoesNotContain("revive", _game.ServerLog.ToString());
+		}
+
+		[Fact]
 		public void DungeonStartWithTooLittleStaminaOpensTheRecovery()
 		{
 			OpenSpecialPractice(server => {
