@@ -21,6 +21,13 @@ public class MeteorCombo : BaseScript
 
 	#region public methods
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file pointed it: the combo flies to the UI's fever gauge
+		Destroy(_shootTarget.gameObject); _shootTarget = GetComponentInParent<MeteorController>().uiController.userEventFeverGauge;
+	}
+
 	public void Update()
 	{
 		// Once the bounce finishes, the combo flies to the gauge automatically; the tweener check

@@ -45,6 +45,14 @@ public class MeteorController : BaseScript
 
     public delegate void CompleteDelegate();
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab held them: the UI and game controllers with their gauges and items, deeper than the placeholders reach
+        DestroyImmediate(_uiController.gameObject); _uiController = Instantiate(Resources.Load<MeteorUIController>("MeteorUIController"), transform); _uiController.name = "_uiController";
+        DestroyImmediate(_gameController.gameObject); _gameController = Instantiate(Resources.Load<MeteorGameController>("MeteorGameController"), transform); _gameController.name = "_gameController";
+    }
+
     /// <summary>
     /// 初期化
     /// </summary>
