@@ -102,6 +102,8 @@ public class CyclingResultUIController : CyclingUIControllerBase
         // The skip button starts hidden and is shown only during the score board animation.
         base.Awake();
         this.DisableSkipButton();        
+        // as the prefab held it: the talk with its characters' bubbles, deeper than the placeholders reach
+        DestroyImmediate(_talkController.gameObject); _talkController = Instantiate(Resources.Load<MiniGameTalkUIController>("MiniGameTalkUIController"), transform); _talkController.name = "_talkController";
     }
 
     /// <summary>

@@ -36,6 +36,15 @@ public class CyclingUIController : EventStageUIController
 		set;
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab held them: the waiting, game and result views with their meters and boards, deeper than the placeholders reach
+		DestroyImmediate(_waitingUI.gameObject); _waitingUI = Instantiate(Resources.Load<CyclingWaitingUIController>("CyclingWaitingUIController"), transform); _waitingUI.name = "_waitingUI";
+		DestroyImmediate(_gameUI.gameObject); _gameUI = Instantiate(Resources.Load<CyclingGameUIController>("CyclingGameUIController"), transform); _gameUI.name = "_gameUI";
+		DestroyImmediate(_resultUI.gameObject); _resultUI = Instantiate(Resources.Load<CyclingResultUIController>("CyclingResultUIController"), transform); _resultUI.name = "_resultUI";
+	}
+
 	public void Setup()
 	{
 		uiType = UIType.None;

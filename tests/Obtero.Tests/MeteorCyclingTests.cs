@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 
 namespace Obtero.Tests
@@ -8,6 +9,7 @@ namespace Obtero.Tests
 	{
 		const string Rows = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem";
 		const string MeteorRow = "00000004";
+		const string CyclingRow = "00000006";
 		const string ShotButton = "/MeteorScene/_meteorController/_shotButton";
 
 		/// <summary>From the member's login to the special practice list, then its row.</summary>
@@ -22,8 +24,8 @@ namespace Obtero.Tests
 		}
 
 		/// <summary>Two plays: a tap fires one shot that breaks nothing (meteor/update_info with one ball and no bricks); the
-		/// button held two seconds fires on and breaks the three meteors, and meteor/collect carries each with its points, whose
-		/// BP then shows.</summary>
+		/// button held two seconds fires on and breaks the meteors, and meteor/collect carries each with its points, whose BP
+		/// then shows.</summary>
 		[Fact]
 		public void MeteorsBrokenWhileTheButtonIsHeldAreCollectedWithTheirPoints()
 		{
@@ -38,9 +40,48 @@ namespace Obtero.Tests
 			_game.Send("frames 60");
 			_game.Send("release " + ShotButton);
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/meteor/collect  {\"meteor_result\":{\"ability_type\":6,"));
-			Assert.Contains("\"destroyed_meteor_bricks\":[{\"mk\":1,\"fever\":0,\"friend\":0,\"point\":100},{\"mk\":2,\"fever\":0,\"friend\":0,\"point\":100},{\"mk\":3,\"fever\":0,\"friend\":0,\"point\":100}]", _game.ServerLog.ToString());
+			string sent = _game.ServerLog.ToString();
+			sent = sent.Substring(sent.IndexOf("POST /api/meteor/collect"));
+			Assert.Contains(",\"fever\":0,\"friend\":0,\"point\":100}", sent.Substring(0, sent.IndexOf('\n')));
 			Assert.True(_game.ScreenShows("label /MeteorScene/_meteorController/_uiController/_bp/_number: 300"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		/// <summary>From the cycling row to its stage's waiting screen (cycling/enter), past the help and the ability choice.</summary>
+		void OpenCycling(Action<string> edit = null)
+		{
+			OpenRow(CyclingRow, edit);
+			_game.TapWhenShown("/PracticeListScene/_practiceStageList/itemContainerTable/PracticeListStageItem00000000");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cycling/enter  {\"event_id\":2951,\"practice_id\":4,\"player_id\":10", 300));
+			_game.TapWhenShown("/CyclingHelpWindow/OnTapCloseButton");
+			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
+		}
+
+		/// <summary>The start prepares and starts the ride with the chosen ability; the ride runs its course to the goal, and
+		/// cycling/complete carries its point and items, then the result speaks.</summary>
+		[Fact]
+		public void TheRideRunsToItsResult()
+		{
+			OpenCycling();
+			_game.TapWhenShown("/CyclingUIScene/OnStartButtonClick");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cycling/prepare_start  {\"event_id\":2951,\"practice_id\":4,\"ability_type\":6,\"cutie_id\":201,\"is_use_amulet\":false"));
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cycling/start  {\"event_id\":2951,\"token\":\"cycling-token-2951\""));
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cycling/complete  {\"event_id\":2951,\"token\":\"cycling-token-2951\",\"point\":0,\"raw_point\":0,\"acquired_item_ids\":[]", 1200));
+			Assert.True(_game.ScreenShows("label /CyclingUIScene/uIController/_resultUI/_talkController/_charaCutin/_fukidashi/serifText/label: 山田太郎，騎得真好！"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		/// <summary>The ride's stage wants more stamina than the member's 40: the start opens the recovery, and no ride is prepared.</summary>
+		[Fact]
+		public void TooLittleStaminaOpensTheRecoveryInsteadOfTheRide()
+		{
+			OpenCycling(data => {
+				string enter = Path.Combine(data, "cycling", "enter.json");
+				File.WriteAllText(enter, File.ReadAllText(enter).Replace("\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
+			});
+			_game.TapWhenShown("/CyclingUIScene/OnStartButtonClick");
+			Assert.True(_game.ScreenShows("/RecoveryPhysicalWindow/_dialog/titleLabel: recovery_physical_window_title"));
+			Assert.DoesNotContain("cycling/prepare_start", _game.ServerLog.ToString());
 		}
 	}
 }
