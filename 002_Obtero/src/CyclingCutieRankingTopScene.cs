@@ -52,6 +52,8 @@ public class CyclingCutieRankingTopScene : SceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// as the scene file filled: the list's item prefab
+		_listContainer.SetListItemPrefab(Resources.Load<CyclingCutieRankingListItem>("CyclingCutieRankingListItem"));
 		base.Awake();
 	}
 

@@ -71,6 +71,21 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		/// <summary>Today's news links the ride's cutie ranking: GET event/cutie/info, the member's cutie with its rank and points.</summary>
+		[Fact]
+		public void TheNewsOpensTheRidesCutieRanking()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/MyPageMainScene/_newsButton");
+			_game.TapWhenShown("/NewsScene/_listContainer/itemContainerTable/NewsSubjectListItem00000000");
+			_game.TapWhenShown("/NewsScene/_secondaryDetail/_xmlTextPanel/body/XMLItem0005");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/event/cutie/info event_id=2951&term_number=1"));
+			Assert.True(_game.ScreenShows("label /CyclingCutieRankingTopScene/_cutieName: 小桃"));
+			Assert.True(_game.ScreenShows("number /CyclingCutieRankingTopScene/_point: 120"));
+		}
+
 		/// <summary>The ride's stage wants more stamina than the member's 40: the start opens the recovery, and no ride is prepared.</summary>
 		[Fact]
 		public void TooLittleStaminaOpensTheRecoveryInsteadOfTheRide()
