@@ -21,6 +21,8 @@ public class CyclingHeart :  CyclingObject {
 	public void Setup (CyclingController controller, CyclingStageHeartData data, int loveCardRatio) {
 		SetupData(controller, data);
 		_data = data;
+		// as the prefab carried: the box the rider's trigger meets, and the tag it looks for
+		_boxCollider = gameObject.AddComponent<BoxCollider2D>(); gameObject.tag = "CyclingHeart";
 
 		_sprite.sortingOrder = -1;
 

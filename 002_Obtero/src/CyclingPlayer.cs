@@ -115,6 +115,13 @@ public class CyclingPlayer : CyclingObject
 
     public bool isSettingAvatar { get; set; }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab carried: the rider's trigger for the hearts it touches
+        BoxCollider2D trigger = NGUITools.AddChild<CyclingPlayerHeartTrigger>(gameObject).gameObject.AddComponent<BoxCollider2D>(); trigger.isTrigger = true; trigger.size = new Vector2(100, 200); trigger.offset = new Vector2(0, 100);
+    }
+
     public void Setup(CyclingController controller)
     {
         _controller = controller;

@@ -8,6 +8,12 @@ public class CyclingPlayerHeartTrigger : MonoBehaviour
     [SerializeField]
     private CyclingPlayer _player;
 
+    void Awake()
+    {
+        // as the prefab pointed it: the rider it sits on
+        _player = GetComponentInParent<CyclingPlayer>();
+    }
+
     void OnTriggerEnter2D(Collider2D other)
     {
         if (other.tag == "CyclingHeart")

@@ -473,11 +473,44 @@ namespace UnityEngine
 	{
 		public bool isTrigger { get; set; }
 		public Vector2 offset { get; set; }
+		internal virtual Vector2 Size { get { return Vector2.zero; } }
+
+		static readonly HashSet<(Collider2D, Collider2D)> s_touching = new HashSet<(Collider2D, Collider2D)>();
+		static readonly List<Collider2D> s_all = new List<Collider2D>();
+		public Collider2D() { s_all.Add(this); }
+
+		// The two boxes overlap at their objects' positions and scales (rotation is not taken).
+		bool Overlaps(Collider2D other)
+		{
+			Vector3 p = transform.TransformPoint(offset), q = other.transform.TransformPoint(other.offset), s = transform.lossyScale, t = other.transform.lossyScale;
+			return Math.Abs(p.x - q.x) * 2 < Math.Abs(Size.x * s.x) + Math.Abs(other.Size.x * t.x) && Math.Abs(p.y - q.y) * 2 < Math.Abs(Size.y * s.y) + Math.Abs(other.Size.y * t.y);
+		}
+
+		// Once a frame: two enabled, active 2D colliders, one a trigger, that begin to overlap each get OnTriggerEnter2D with the other.
+		internal static void SendTriggers()
+		{
+			s_all.RemoveAll(c => c.m_destroyed);
+			List<Collider2D> all = s_all.Where(c => c.m_gameObject != null && c.enabled && c.gameObject.activeInHierarchy).ToList();
+			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
+			for (int i = 0; i < all.Count; i++)
+				for (int j = i + 1; j < all.Count; j++)
+				{
+					Collider2D a = all[i], b = all[j];
+					if (!(a.isTrigger || b.isTrigger) || !a.Overlaps(b)) continue;
+					now.Add((a, b));
+					if (s_touching.Contains((a, b))) continue;
+					a.gameObject.SendMessage("OnTriggerEnter2D", b, SendMessageOptions.DontRequireReceiver);
+					b.gameObject.SendMessage("OnTriggerEnter2D", a, SendMessageOptions.DontRequireReceiver);
+				}
+			s_touching.Clear();
+			s_touching.UnionWith(now);
+		}
 	}
 
 	public sealed class BoxCollider2D : Collider2D
 	{
 		public Vector2 size { get; set; } = Vector2.one;
+		internal override Vector2 Size { get { return size; } }
 	}
 
 	public static class Physics

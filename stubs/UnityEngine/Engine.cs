@@ -620,6 +620,7 @@ namespace UnityEngine
 			}
 			if (s_fixedAccum > Time.fixedDeltaTime) s_fixedAccum = 0f;
 			CallAll("Update");
+			Collider2D.SendTriggers();
 			Animation.SampleAll();
 			RunInvokes();
 			RunCoroutines(Phase.Normal);

@@ -13,14 +13,14 @@ namespace Obtero.Tests
 		const string ShotButton = "/MeteorScene/_meteorController/_shotButton";
 
 		/// <summary>From the member's login to the special practice list, then its row.</summary>
-		void OpenRow(string row, Action<string> edit = null)
+		static void OpenRow(GameSession game, string row, Action<string> edit = null)
 		{
-			_game.Launch(member: true, edit);
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
-			_game.TapWhenShown("/CommonScene/_practiceTab");
-			_game.TapWhenShown("/PracticeListScene/OnSpecialPracticeButtonClick");
-			_game.TapWhenShown(Rows + row);
+			game.Launch(member: true, edit);
+			game.LogIn();
+			game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			game.TapWhenShown("/CommonScene/_practiceTab");
+			game.TapWhenShown("/PracticeListScene/OnSpecialPracticeButtonClick");
+			game.TapWhenShown(Rows + row);
 		}
 
 		/// <summary>Two plays: a tap fires one shot that breaks nothing (meteor/update_info with one ball and no bricks); the
@@ -29,7 +29,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void MeteorsBrokenWhileTheButtonIsHeldAreCollectedWithTheirPoints()
 		{
-			OpenRow(MeteorRow);
+			OpenRow(_game, MeteorRow);
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/meteor/enter  {\"event_id\":2901,\"player_id\":10", 300));
 			_game.TapWhenShown("/MeteorHelpWindow/OnTapCloseButton");
 			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
@@ -48,27 +48,47 @@ namespace Obtero.Tests
 		}
 
 		/// <summary>From the cycling row to its stage's waiting screen (cycling/enter), past the help and the ability choice.</summary>
-		void OpenCycling(Action<string> edit = null)
+		static void OpenCycling(GameSession game, Action<string> edit = null)
 		{
-			OpenRow(CyclingRow, edit);
-			_game.TapWhenShown("/PracticeListScene/_practiceStageList/itemContainerTable/PracticeListStageItem00000000");
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cycling/enter  {\"event_id\":2951,\"practice_id\":4,\"player_id\":10", 300));
-			_game.TapWhenShown("/CyclingHelpWindow/OnTapCloseButton");
-			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
+			OpenRow(game, CyclingRow, edit);
+			game.TapWhenShown("/PracticeListScene/_practiceStageList/itemContainerTable/PracticeListStageItem00000000");
+			Assert.True(GameSession.WaitFor(game.ServerLog, "POST /api/cycling/enter  {\"event_id\":2951,\"practice_id\":4,\"player_id\":10", 300));
+			game.TapWhenShown("/CyclingHelpWindow/OnTapCloseButton");
+			game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
 		}
 
-		/// <summary>The start prepares and starts the ride with the chosen ability; the ride runs its course to the goal, and
-		/// cycling/complete carries its point and items, then the result speaks.</summary>
-		[Fact]
-		public void TheRideRunsToItsResult()
+		/// <summary>The start prepares and starts the ride with the chosen ability; the rider runs the course to the goal,
+		/// jumping on a tap of the jump button every half second where jumping, and cycling/complete carries the point of the
+		/// hearts touched; the result speaks. Returns that point.</summary>
+		static int Ride(GameSession game, bool jumping)
 		{
-			OpenCycling();
-			_game.TapWhenShown("/CyclingUIScene/OnStartButtonClick");
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cycling/prepare_start  {\"event_id\":2951,\"practice_id\":4,\"ability_type\":6,\"cutie_id\":201,\"is_use_amulet\":false"));
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cycling/start  {\"event_id\":2951,\"token\":\"cycling-token-2951\""));
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cycling/complete  {\"event_id\":2951,\"token\":\"cycling-token-2951\",\"point\":0,\"raw_point\":0,\"acquired_item_ids\":[]", 1200));
-			Assert.True(_game.ScreenShows("label /CyclingUIScene/uIController/_resultUI/_talkController/_charaCutin/_fukidashi/serifText/label: 山田太郎，騎得真好！"));
-			Assert.DoesNotContain("Exception", _game.Log.ToString());
+			OpenCycling(game);
+			game.TapWhenShown("/CyclingUIScene/OnStartButtonClick");
+			Assert.True(GameSession.WaitFor(game.ServerLog, "POST /api/cycling/prepare_start  {\"event_id\":2951,\"practice_id\":4,\"ability_type\":6,\"cutie_id\":201,\"is_use_amulet\":false"));
+			Assert.True(GameSession.WaitFor(game.ServerLog, "POST /api/cycling/start  {\"event_id\":2951,\"token\":\"cycling-token-2951\""));
+			for (int i = 0; jumping && i < 30; i++)
+			{
+				game.Send("tap /CyclingUIScene/OnJumpButtonClick");
+				game.Send("frames 15");
+			}
+			Assert.True(GameSession.WaitFor(game.ServerLog, "POST /api/cycling/complete", 1200));
+			Assert.True(game.ScreenShows("label /CyclingUIScene/uIController/_resultUI/_talkController/_charaCutin/_fukidashi/serifText/label: 山田太郎，騎得真好！"));
+			Assert.DoesNotContain("Exception", game.Log.ToString());
+			var sent = System.Text.RegularExpressions.Regex.Match(game.ServerLog.ToString(), "cycling/complete  \\{\"event_id\":2951,\"token\":\"cycling-token-2951\",\"point\":(\\d+),\"raw_point\":\\d+,\"acquired_item_ids\":\\[\\]");
+			Assert.True(sent.Success);
+			return int.Parse(sent.Groups[1].Value);
+		}
+
+		/// <summary>Two rides: one without a jump touches the course's eight low hearts (a point each); one jumping touches
+		/// others on the way, and cycling/complete carries another point.</summary>
+		[Fact]
+		public void ARideWithJumpsTouchesOtherHeartsThanOneWithout()
+		{
+			Assert.Equal(8, Ride(_game, jumping: false));
+			using (var second = new GameSession())
+			{
+				Assert.NotEqual(8, Ride(second, jumping: true));
+			}
 		}
 
 		/// <summary>Today's news links the ride's cutie ranking: GET event/cutie/info, the member's cutie with its rank and points.</summary>
@@ -90,7 +110,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void TooLittleStaminaOpensTheRecoveryInsteadOfTheRide()
 		{
-			OpenCycling(data => {
+			OpenCycling(_game, data => {
 				string enter = Path.Combine(data, "cycling", "enter.json");
 				File.WriteAllText(enter, File.ReadAllText(enter).Replace("\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
 			});
