@@ -1,0 +1,122 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Obtero.Tests
+{
+	/// <summary>Mini-games: the meteor and cycling rows of the special practice list.</summary>
+	public sealed class MeteorCyclingTests : GameTest
+	{
+		const string Rows = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem";
+		const string MeteorRow = "00000004";
+		const string CyclingRow = "00000006";
+		const string ShotButton = "/MeteorScene/_meteorController/_shotButton";
+
+		/// <summary>From the member's login to the special practice list, then its row.</summary>
+		static void OpenRow(GameSession game, string row, Action<string> edit = null)
+		{
+			game.Launch(member: true, edit);
+			game.LogIn();
+			game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			game.TapWhenShown("/CommonScene/_practiceTab");
+			game.TapWhenShown("/PracticeListScene/OnSpecialPracticeButtonClick");
+			game.TapWhenShown(Rows + row);
+		}
+
+		/// <summary>Two plays: a tap fires one shot that breaks nothing (meteor/update_info with one ball and no bricks); the
+		/// button held two seconds fires on and breaks the meteors, and meteor/collect carries each with its points, whose BP
+		/// then shows.</summary>
+		[Fact]
+		public void MeteorsBrokenWhileTheButtonIsHeldAreCollectedWithTheirPoints()
+		{
+			OpenRow(_game, MeteorRow);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/meteor/enter  {\"event_id\":2901,\"player_id\":10", 300));
+			_game.TapWhenShown("/MeteorHelpWindow/OnTapCloseButton");
+			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
+			Assert.True(_game.ScreenShows("number /MeteorScene/_meteorController/_uiController/_ballCountUI/_numberImage: 30"));
+			_game.TapWhenShown(ShotButton);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "\"total_consumed_ball\":1,\"user_event_fever_expire_at\":null,\"clear_bonus\":0,\"chance_count\":0,\"destroyed_meteor_bricks\":[]"));
+			_game.Send("press " + ShotButton + " 320 700");
+			_game.Send("frames 60");
+			_game.Send("release " + ShotButton);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/meteor/collect  {\"meteor_result\":{\"ability_type\":6,"));
+			string sent = _game.ServerLog.ToString();
+			sent = sent.Substring(sent.IndexOf("POST /api/meteor/collect"));
+			Assert.Contains(",\"fever\":0,\"friend\":0,\"point\":100}", sent.Substring(0, sent.IndexOf('\n')));
+			Assert.True(_game.ScreenShows("label /MeteorScene/_meteorController/_uiController/_bp/_number: 300"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		/// <summary>From the cycling row to its stage's waiting screen (cycling/enter), past the help and the ability choice.</summary>
+		static void OpenCycling(GameSession game, Action<string> edit = null)
+		{
+			OpenRow(game, CyclingRow, edit);
+			game.TapWhenShown("/PracticeListScene/_practiceStageList/itemContainerTable/PracticeListStageItem00000000");
+			Assert.True(GameSession.WaitFor(game.ServerLog, "POST /api/cycling/enter  {\"event_id\":2951,\"practice_id\":4,\"player_id\":10", 300));
+			game.TapWhenShown("/CyclingHelpWindow/OnTapCloseButton");
+			game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
+		}
+
+		/// <summary>The start prepares and starts the ride with the chosen ability; the rider runs the course to the goal,
+		/// jumping on a tap of the jump button every half second where jumping, and cycling/complete carries the point of the
+		/// hearts touched; the result speaks. Returns that point.</summary>
+		static int Ride(GameSession game, bool jumping)
+		{
+			OpenCycling(game);
+			game.TapWhenShown("/CyclingUIScene/OnStartButtonClick");
+			Assert.True(GameSession.WaitFor(game.ServerLog, "POST /api/cycling/prepare_start  {\"event_id\":2951,\"practice_id\":4,\"ability_type\":6,\"cutie_id\":201,\"is_use_amulet\":false"));
+			Assert.True(GameSession.WaitFor(game.ServerLog, "POST /api/cycling/start  {\"event_id\":2951,\"token\":\"cycling-token-2951\""));
+			for (int i = 0; jumping && i < 30; i++)
+			{
+				game.Send("tap /CyclingUIScene/OnJumpButtonClick");
+				game.Send("frames 15");
+			}
+			Assert.True(GameSession.WaitFor(game.ServerLog, "POST /api/cycling/complete", 1200));
+			Assert.True(game.ScreenShows("label /CyclingUIScene/uIController/_resultUI/_talkController/_charaCutin/_fukidashi/serifText/label: 山田太郎，騎得真好！"));
+			Assert.DoesNotContain("Exception", game.Log.ToString());
+			var sent = System.Text.RegularExpressions.Regex.Match(game.ServerLog.ToString(), "cycling/complete  \\{\"event_id\":2951,\"token\":\"cycling-token-2951\",\"point\":(\\d+),\"raw_point\":\\d+,\"acquired_item_ids\":\\[\\]");
+			Assert.True(sent.Success);
+			return int.Parse(sent.Groups[1].Value);
+		}
+
+		/// <summary>Two rides: one without a jump touches the course's eight low hearts (a point each); one jumping touches
+		/// others on the way, and cycling/complete carries another point.</summary>
+		[Fact]
+		public void ARideWithJumpsTouchesOtherHeartsThanOneWithout()
+		{
+			Assert.Equal(8, Ride(_game, jumping: false));
+			using (var second = new GameSession())
+			{
+				Assert.NotEqual(8, Ride(second, jumping: true));
+			}
+		}
+
+		/// <summary>Today's news links the ride's cutie ranking: GET event/cutie/info, the member's cutie with its rank and points.</summary>
+		[Fact]
+		public void TheNewsOpensTheRidesCutieRanking()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/MyPageMainScene/_newsButton");
+			_game.TapWhenShown("/NewsScene/_listContainer/itemContainerTable/NewsSubjectListItem00000000");
+			_game.TapWhenShown("/NewsScene/_secondaryDetail/_xmlTextPanel/body/XMLItem0005");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/event/cutie/info event_id=2951&term_number=1"));
+			Assert.True(_game.ScreenShows("label /CyclingCutieRankingTopScene/_cutieName: 小桃"));
+			Assert.True(_game.ScreenShows("number /CyclingCutieRankingTopScene/_point: 120"));
+		}
+
+		/// <summary>The ride's stage wants more stamina than the member's 40: the start opens the recovery, and no ride is prepared.</summary>
+		[Fact]
+		public void TooLittleStaminaOpensTheRecoveryInsteadOfTheRide()
+		{
+			OpenCycling(_game, data => {
+				string enter = Path.Combine(data, "cycling", "enter.json");
+				File.WriteAllText(enter, File.ReadAllText(enter).Replace("\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
+			});
+			_game.TapWhenShown("/CyclingUIScene/OnStartButtonClick");
+			Assert.True(_game.ScreenShows("/RecoveryPhysicalWindow/_dialog/titleLabel: recovery_physical_window_title"));
+			Assert.DoesNotContain("cycling/prepare_start", _game.ServerLog.ToString());
+		}
+	}
+}
