@@ -88,7 +88,7 @@ public class CardGetSquare : RuntimeSquareBase
 
 			// ボタンをセットアップ、消えたカードボタンを再表示
 			_practiceController.rouletteButton.IsEnable = false;
-			_practiceController.rouletteButton.Show(PracticeRouletteButton.ButtonType.CardRoulette, OnRouletteButtonPress);
+			_practiceController.rouletteButton.Show(PracticeRouletteButton.ButtonType.CardRoulette, OnRouletteButtonPress, true);
 		});
 
 		//チュートリアルの場合はレイヤー入れ替え

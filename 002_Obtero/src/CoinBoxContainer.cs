@@ -30,6 +30,17 @@ public class CoinBoxContainer : BoxContainer
     OnHitToIconDelegate _hitToIconCallback;
     OnHideBoxCompleteDelegate _onHideBoxCompleteCallback;
     
+    public override void Awake()
+    {
+        base.Awake();
+
+        // as the prefab held: the box's Animator on its root, whose Show clip drops the box and starts the reel and whose Open clip lets the coins out and hides the box
+        _animator = gameObject.AddComponent<Animator>();
+        _animator.runtimeAnimatorController = new RuntimeAnimatorController(
+            new AnimationClip { name = "Show", events = new[] { new AnimationEvent { time = 0.5f, functionName = "Dropped" }, new AnimationEvent { time = 0.7f, functionName = "DropComplete" } } },
+            new AnimationClip { name = "Open", events = new[] { new AnimationEvent { time = 0.4f, functionName = "OpenCompleted" }, new AnimationEvent { time = 2.0f, functionName = "HideBox" } } });
+    }
+
     public void Setup(Transform target, int[] numberList, int depth, bool isBand)
     {
         _target = target;

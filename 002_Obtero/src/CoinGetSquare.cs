@@ -134,7 +134,8 @@ public class CoinGetSquare : RuntimeSquareBase
         _practiceController.rouletteButton.IsEnable = false;
         _practiceController.rouletteButton.Show(
             PracticeRouletteButton.ButtonType.CoinRoulette,
-            OnRouletteButtonPress
+            OnRouletteButtonPress,
+            true
             );
     }
 

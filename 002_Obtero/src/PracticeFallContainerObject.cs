@@ -32,6 +32,8 @@ public class PracticeFallContainerObject : BaseScript
     /// <param name="completeCallback">全アニメーション完了コールバック</param>
     public void Play(Transform target, OnHitToIconDelegate hitCallback, OnCompleteDelegate completeCallback)
     {
+        // as the prefab filled: its coin
+        if (_practiceFallObjects.Length == 0) _practiceFallObjects = new[] { NGUITools.AddChild(gameObject, Resources.Load<GameObject>("PracticeFallObject")).GetComponent<PracticeFallObject>() };
         // The counters are reset each Play so completion is counted per run.
         _completedCount = 0;
         _amount = _practiceFallObjects.Length;

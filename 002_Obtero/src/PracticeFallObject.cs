@@ -6,6 +6,8 @@ using Holoville.HOTween;
 /// Coin that plays one of four pickup animations in place, then tweens to a target and deactivates
 /// itself.
 /// </summary>
+// as the prefab carried: its clips
+[RequireComponent(typeof(Animation))]
 public class PracticeFallObject : Beltelio.Scene.BaseScript
 {
     public enum FallType

@@ -149,6 +149,8 @@ public class PracticeResultPanel : BaseScript
 		for (int i = 0; i < abilities.Length; i++) abilities[i] = Instantiate(Resources.Load<PracticeAbilityViewer>("PracticeAbilityViewer"), transform);
 		_coinEffects = new GameObject[_gotCoinTargets.Length];
 		for (int i = 0; i < _coinEffects.Length; i++) _coinEffects[i] = NGUITools.AddChild<ParticleSystem>(_coinEffectPanel.gameObject).gameObject;
+		// as the scene file filled: the coin count-up's speed, in coins a second
+		_coinPlaySpeed = 600;
 		base.Awake();
 		_playerRenderQueue.gameObject.SetActive(false);
 		_cutieRenderQueue.gameObject.SetActive(false);

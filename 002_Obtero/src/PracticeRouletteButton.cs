@@ -7,8 +7,8 @@ using Obtero.Models.Data;
 /// <summary>
 /// Slide-in button that starts a roulette. The tap callback is replaced on each Show.
 /// </summary>
-// The button prefab carried the Animation that IsEnable plays and Hide stops.
-[RequireComponent(typeof(Animation))]
+// The button prefab carried the Animation that IsEnable plays and Hide stops, and the collider IsEnable switches.
+[RequireComponent(typeof(Animation), typeof(BoxCollider))]
 public class PracticeRouletteButton : BaseScript {
 
     // ----------------------------------------------------

@@ -2,6 +2,8 @@ using UnityEngine;
 using Beltelio;
 using Beltelio.Scene;
 
+// as the prefab carried: its clips
+[RequireComponent(typeof(Animation))]
 public class RouletteNumber : BaseScript
 {
     public static readonly Color normalColor = ColorSelector.GetColorByName("txt_practice_roulette_number_normal");
@@ -49,7 +51,11 @@ public class RouletteNumber : BaseScript
         
         _transform = transform;
         // as the scene file filled: the reel's two number labels (read here, before the reel is first shown)
-        if (_numberImages.Length == 0) _numberImages = new[] { NGUITools.AddChild<UILabel>( gameObject ), NGUITools.AddChild<UILabel>( gameObject ) };
+        if (_numberImages.Length == 0)
+        {
+            _numberImages = new[] { NGUITools.AddChild<UILabel>( gameObject ), NGUITools.AddChild<UILabel>( gameObject ) };
+            _numberImages[1].cachedTransform.localPosition = new Vector3(0f, -60f, 0f);
+        }
         _haftDistance = 0.5f * Mathf.Abs(_numberImages[0].cachedTransform.localPosition.y - _numberImages[1].cachedTransform.localPosition.y);
         
         SetNumber1();

@@ -125,13 +125,13 @@ namespace UnityEngine
 		}
 
 		// Each frame after Update, as the engine does: a playing clip's curves move their transforms, and each of its
-		// events whose time has come is sent to the animation's object.
-		static readonly HashSet<Animation> s_sampled = new HashSet<Animation>();
+		// events whose time has come is sent to the animation's object (an Animator's state's clip alike).
+		internal static readonly HashSet<Behaviour> s_sampled = new HashSet<Behaviour>();
 		internal static void SampleAll()
 		{
-			foreach (Animation a in s_sampled.ToArray())
+			foreach (Behaviour a in s_sampled.ToArray())
 			{
-				AnimationState st = a.m_destroyed ? null : a.m_states.FirstOrDefault(s => s.m_playing && s.clip.m_events.Count + s.clip.m_curves.Count > 0);
+				AnimationState st = a.m_destroyed ? null : a is Animator ? ((Animator)a).m_state : ((Animation)a).m_states.FirstOrDefault(s => s.m_playing && s.clip.m_events.Count + s.clip.m_curves.Count > 0);
 				if (st == null) { s_sampled.Remove(a); continue; }
 				float t = Math.Min(st.time, st.length);
 				foreach (KeyValuePair<string, KeyValuePair<string, AnimationCurve>> c in st.clip.m_curves)
@@ -175,13 +175,30 @@ namespace UnityEngine
 
 	public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
 
+	// The controller an Animator plays: its states' clips, named as the states (what the controller asset held).
+	public class RuntimeAnimatorController : Object
+	{
+		public RuntimeAnimatorController(params AnimationClip[] clips) { animationClips = clips; }
+		public AnimationClip[] animationClips { get; private set; }
+	}
+
 	public class Animator : Behaviour
 	{
 		public float speed { get; set; } = 1f;
 		public string currentState { get; private set; }
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-		public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		internal AnimationState m_state;
+		// The state's clip from the controller plays as a legacy Animation's clip does: its curves and events reach this object.
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			currentState = stateName;
+			AnimationClip clip = runtimeAnimatorController == null ? null : runtimeAnimatorController.animationClips.FirstOrDefault(c => c.m_name == stateName);
+			if (clip == null) return;
+			m_state = new AnimationState(null, stateName, clip) { m_playing = true, normalizedTime = normalizedTime };
+			Animation.s_sampled.Add(this);
+		}
 		public void SetTrigger(string name) { }
 		public void SetBool(string name, bool value) { }
 		public void SetFloat(string name, float value) { }

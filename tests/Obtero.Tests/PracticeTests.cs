@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Obtero.Tests
 {
-	/// <summary>Practice: the member opens the Practice tab, is refused a locked stage, picks a stage and a facility, rolls the die and plays the board to its result.</summary>
+	/// <summary>Practice: the member opens the Practice tab, is refused a locked stage, picks a stage and a facility, rolls the die, stops a coin square's reel and plays the board to its result.</summary>
 	public sealed class PracticeTests : GameTest
 	{
 		const string Stages = "/PracticeListScene/_practiceStageList/itemContainerTable/PracticeListStageItem0000000";
@@ -41,8 +41,13 @@ namespace Obtero.Tests
 			// The die takes the tap once the start animation has readied it; the stage's one die is then spent.
 			_game.TapWhenShown("/PracticeScene/practiceController/dice");
 			for (int i = 0; i < 20 && !_game.ScreenShows("_remainDiceCountDisplay/_numberImage: 0", 2); i++) _game.Send("tap /PracticeScene/practiceController/dice");
-			// The piece runs to its square, the practice completes with its token and the result talks.
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/complete  {\"practice_token\":\"practice-token-0001\"", 900));
+			// The piece runs to a coin square: its box drops, the member stops its reel and the coins it showed are won.
+			_game.TapWhenShown("/PracticeScene/practiceController/rouletteButton");
+			Assert.True(GameSession.WaitFor(_game.Log, "_rouletteNumber/UILabel: +"));
+			string coin = System.Text.RegularExpressions.Regex.Match(_game.Log.ToString(), "_rouletteNumber/UILabel: \\+(\\d+)\n").Groups[1].Value;
+			// The practice completes with its token and the coins, the result counts them up and talks.
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/complete  {\"practice_token\":\"practice-token-0001\",\"coin\":" + coin + ",", 900));
+			Assert.True(_game.ScreenShows("number /PracticeResultScene/resultPanel/_getCoinNumber: " + coin + "\n"));
 			Assert.True(_game.ScreenShows("label /TalkScene/_talk/center/_fukidashi/serifText/label: 練習辛苦了！"));
 			_game.TapWhenShown("/TalkScene/_talk");
 			_game.TapWhenShown("/PracticeResultScene/okButton");
