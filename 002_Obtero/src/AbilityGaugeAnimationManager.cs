@@ -25,6 +25,7 @@ public class AbilityGaugeAnimationManager : Beltelio.Scene.BaseScript
     //UI
     [SerializeField] AbilityGaugeUI _ui;
     public AbilityGaugeUI ui { get { return _ui; } }
+    public AbilityTimingGauge guage { get { return _guage; } }
     [SerializeField] AbilityUpCutinController _cutin;
     //アバターPrefab
     [SerializeField] PlayerAvatarAnimation _playerPrefab;

@@ -61,6 +61,10 @@ public class AbilityGaugeUI : BaseScript
         _cachedTransform = transform;
         // as the prefab held: its frames, tap area, slide, text and icon, deeper than the placeholders reach under the cut-in's button
         if (_motionTraceTarget == null) { _motionTraceTarget = NGUITools.AddChild<Transform>(gameObject).gameObject; _startTapArea = NGUITools.AddChild<Transform>(gameObject).gameObject; _loopFrame = NGUITools.AddChild<Transform>(gameObject).gameObject; _normalFrame = NGUITools.AddChild<Transform>(gameObject).gameObject; _shieldAnimation = NGUITools.AddChild<Animation>(gameObject); _buttonSlide = Instantiate(Resources.Load<SlideInOutObject>("SlideInOutObject"), transform); _text = Instantiate(Resources.Load<AbilityUpTextController>("AbilityUpTextController"), transform); _icon = Instantiate(Resources.Load<AbilityIconController>("AbilityIconController"), transform); }
+        // as the prefab pointed it: the cut-in's one timing gauge, which its manager shows and plays
+        _gauge = GetComponentInParent<AbilityGaugeAnimationManager>().guage;
+        // as the prefab pointed it: the tap button is what slides in and out
+        if (_button != null) _buttonSlide = _button.gameObject.AddComponent<SlideInOutObject>();
         _motionTraceTargetTransform = _motionTraceTarget.transform;
 
         ResetObject();

@@ -148,6 +148,8 @@ public class AbilityMeter : Meter
 	/// <param name="abilityUpper">Ability count per level</param>
 	public void Setup(int abilityGauge, int abilityGaugeMax, AbilityType abilityType, int abilityLevel, int abilityUpper)
 	{
+		// as the prefab carried: the up gauge's colour object
+		if (upmeter.GetComponent<ColorObject> () == null) upmeter.gameObject.AddComponent<ColorObject> ();
 		Initilize ();
 		Setup (abilityGauge, abilityGaugeMax);
 		this.abilityType = abilityType;

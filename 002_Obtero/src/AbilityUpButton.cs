@@ -4,6 +4,8 @@ using Beltelio.Scene;
 using Obtero;
 using UnityEngine;
 
+// as the prefab carried: the collider that OnPress switches off
+[RequireComponent(typeof(BoxCollider))]
 public class AbilityUpButton : BaseScript
 {
   // インスペクタ用

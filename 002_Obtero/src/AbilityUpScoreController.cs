@@ -44,6 +44,8 @@ public class AbilityUpScoreController : Beltelio.Scene.BaseScript
 	{
 		base.Awake();
 
+		// as the prefab filled: a target for each of the four ability meters
+		if (_targets.Length == 0) { _targets = new Transform[4]; for (int i = 0; i < 4; i++) _targets[i] = NGUITools.AddChild<Transform>(gameObject); }
 		_defaultPosition = transform.localPosition;
 		_defaultPairPosition = _pairContainer.transform.localPosition;
 		gameObject.SetActive(false);
@@ -104,7 +106,8 @@ public class AbilityUpScoreController : Beltelio.Scene.BaseScript
 	
 	private IEnumerator CoPlayAnimation()
 	{
-		var motionAnimation = _motion.GetComponent<Animation>();
+		// as the prefab carried: the motion's Animation
+		var motionAnimation = _motion.GetComponent<Animation>() ?? _motion.gameObject.AddComponent<Animation>();
 		motionAnimation.Play("AbilityGaugeResultShowAnimation");
 		while(motionAnimation.isPlaying)
 		{

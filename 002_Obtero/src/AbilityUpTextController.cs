@@ -148,7 +148,8 @@ public class AbilityUpTextController : Beltelio.Scene.BaseScript
 
 	private IEnumerator CoResultShow()
 	{
-		var resultTextAnimation = _resultText.GetComponent<Animation>();
+		// as the prefab carried: the result text's Animation
+		var resultTextAnimation = _resultText.GetComponent<Animation>() ?? _resultText.gameObject.AddComponent<Animation>();
 		// The clip speed is set on the animation state before each play, so both phases run at 1.7
 		// times speed.
 		resultTextAnimation["AbilityGaugeResultShowAnimation"].speed = 1.7f;

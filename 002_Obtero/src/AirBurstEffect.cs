@@ -40,6 +40,8 @@ public class AirBurstEffect : BaseScript
     protected virtual void ResetObject()
     {
         _cachedTransform = transform;
+        // as the prefab filled: its circle and the container that grows
+        if (_circle == null) { _circle = NGUITools.AddChild<Animation>(gameObject); _container = NGUITools.AddChild<Transform>(gameObject).gameObject; }
         _circle.gameObject.SetActive(false);
         // Starting from _initScale, the container grows to _maxScale over _duration, for example
         // 0.5 to 3.0 in 0.5 seconds.

@@ -22,6 +22,8 @@ public class FacilitySquare : AbilityGaugeSquareBase {
 	
 	//----METHOD--------------------------------------
 	public override void SetUp(PracticeController practiceController, int index, SquareBase square, Obtero.Models.Data.SquareData squareData, System.Action onPassFinished, System.Action onStopFinished) {
+		// as the prefab filled: its solid widget groups, each with its sprite (the facility's image second, its ability's icon third)
+		if (_solidWidgetGroups.Length == 0) { _solidWidgetGroups = new UIWidgetGroup[3]; for (int i = 0; i < _solidWidgetGroups.Length; i++) { _solidWidgetGroups[i] = NGUITools.AddChild<UIWidgetGroup>(gameObject); _solidWidgetGroups[i].widgets = new UIWidget[] { NGUITools.AddChild<UISprite>(_solidWidgetGroups[i].gameObject) }; } }
 		base.SetUp(practiceController, index, square, squareData, onPassFinished, onStopFinished);
 
 		Obtero.Models.Data.FacilitySquareAttrsData	attrs	= squareData.GetTypedAttrs<Obtero.Models.Data.FacilitySquareAttrsData>();

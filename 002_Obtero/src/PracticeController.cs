@@ -179,6 +179,8 @@ public class PracticeController : BaseScript
         normalSquarePrefab = Resources.Load<GameObject>( "NormalSquare" );
         // as the scene file filled: the coin square's prefab carried its runtime square
         coinGetSquarePrefab = Resources.Load<GameObject>( "CoinGetSquare" );
+        // as the scene file filled: the facility square's prefab carried its runtime square
+        facilitySquarePrefab = Resources.Load<GameObject>( "FacilitySquare" );
         // as the scene file filled: the mini-game squares' prefabs carried theirs
         raidSquarePrefab       = Resources.Load<GameObject>( "RaidSquare" );
         teamBattleSquarePrefab = Resources.Load<GameObject>( "TeamBattleSquare" );
@@ -195,6 +197,9 @@ public class PracticeController : BaseScript
         _normalStartAP.SetAnimationPrefab( Resources.Load<PracticeStartAnimation>( "PracticeStartAnimation" ) );
         // as the scene file filled: the collection item pager's page prefab
         _collectionItemPageManager.pagePrefab = Resources.Load<GameObject>( "CollectionItemPageContent" );
+        // as the scene file filled: a meter for each of the position's four practice abilities
+        abilityMeters = new AbilityMeter[4];
+        for( int i = 0; i < 4; i++ ) abilityMeters[i] = Instantiate( Resources.Load<AbilityMeter>( "AbilityMeter" ), transform );
 
         _talkPanelOriginDepth = talkPanel.depth;
     }

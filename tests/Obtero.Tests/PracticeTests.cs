@@ -58,6 +58,29 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void AFacilitySquaresGaugeTappedInItsCutInRaisesTheFacilitysAbility()
+		{
+			// The stage's squares where the die can land are the batting machine's (user facility 11, fielding).
+			OpenStages(data => {
+				string start = Path.Combine(data, "practice", "prepare_start.json");
+				File.WriteAllText(start, File.ReadAllText(start).Replace("{\"type\": 5, \"attrs\": {\"coins\": [10, 20, 30]}}", "{\"type\": 2, \"attrs\": {\"user_facility\": {\"id\": 11, \"user_id\": 1, \"facility_id\": 1, \"experience_point\": 0}}}"));
+			});
+			_game.TapWhenShown(Stages + "0");
+			_game.TapWhenShown("/PracticeFacilityScene/_facilityItem0");
+			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
+			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
+			_game.TapWhenShown("/PracticeScene/practiceController/dice");
+			for (int i = 0; i < 20 && !_game.ScreenShows("_remainDiceCountDisplay/_numberImage: 0", 2); i++) _game.Send("tap /PracticeScene/practiceController/dice");
+			// The cut-in names the facility; its gauge stops on the member's tap and its points go to fielding.
+			Assert.True(_game.ScreenShows("label /PracticeCutInScene/_animationManager/_ui/_icon/_facilityNameLabel: 打擊練習機"));
+			_game.TapWhenShown("/PracticeCutInScene/_animationManager/_ui/_button");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "\"fielding_gauge\":", 900));
+			Assert.Matches("\"fielding_gauge\":[1-9][0-9]*,.*\"facility_experiences\":\\[{\"experience_point\":10,\"user_facility_id\":11}\\]", _game.ServerLog.ToString());
+			Assert.True(_game.ScreenShows("label /TalkScene/_talk/center/_fukidashi/serifText/label: 練習辛苦了！"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
 		public void TheCardButtonOfAMemberHoldingNoCardsTellsSoInsteadOfOpeningTheCards()
 		{
 			OpenStages();
