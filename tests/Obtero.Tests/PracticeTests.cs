@@ -19,6 +19,12 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000");
 		}
 
+		/// <summary>An edit of the copied data: the practice reply's text with one part replaced.</summary>
+		static Action<string> Replace(string file, string part, string with)
+		{
+			return data => File.WriteAllText(Path.Combine(data, "practice", file), File.ReadAllText(Path.Combine(data, "practice", file)).Replace(part, with));
+		}
+
 		[Fact]
 		public void MemberPlaysAStageWithAFacilityThroughToTheResultAndTheListAgain()
 		{
@@ -61,10 +67,7 @@ namespace Obtero.Tests
 		public void AFacilitySquaresGaugeTappedInItsCutInRaisesTheFacilitysAbility()
 		{
 			// The stage's squares where the die can land are the batting machine's (user facility 11, fielding).
-			OpenStages(data => {
-				string start = Path.Combine(data, "practice", "prepare_start.json");
-				File.WriteAllText(start, File.ReadAllText(start).Replace("{\"type\": 5, \"attrs\": {\"coins\": [10, 20, 30]}}", "{\"type\": 2, \"attrs\": {\"user_facility\": {\"id\": 11, \"user_id\": 1, \"facility_id\": 1, \"experience_point\": 0}}}"));
-			});
+			OpenStages(Replace("prepare_start.json", "{\"type\": 5, \"attrs\": {\"coins\": [10, 20, 30]}}", "{\"type\": 2, \"attrs\": {\"user_facility\": {\"id\": 11, \"user_id\": 1, \"facility_id\": 1, \"experience_point\": 0}}}"));
 			_game.TapWhenShown(Stages + "0");
 			_game.TapWhenShown("/PracticeFacilityScene/_facilityItem0");
 			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
@@ -107,10 +110,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void AStageNeedingMoreStaminaThanTheMemberHasOpensTheRecoveryInsteadOfStarting()
 		{
-			OpenStages(data => {
-				string list = Path.Combine(data, "practice", "list.json");
-				File.WriteAllText(list, File.ReadAllText(list).Replace("\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
-			});
+			OpenStages(Replace("list.json", "\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
 			_game.TapWhenShown(Stages + "0");
 			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
 			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
