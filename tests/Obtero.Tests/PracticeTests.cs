@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Obtero.Tests
 {
-	/// <summary>Practice: the member opens the Practice tab, is refused a locked stage, picks a stage and a facility, rolls the die and plays the board to its result.</summary>
+	/// <summary>Practice: the member opens the Practice tab, is refused a locked stage, picks a stage and a facility, rolls the die, stops a coin square's reel and plays the board to its result.</summary>
 	public sealed class PracticeTests : GameTest
 	{
 		const string Stages = "/PracticeListScene/_practiceStageList/itemContainerTable/PracticeListStageItem0000000";
@@ -17,6 +17,12 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/CommonScene/_practiceTab");
 			_game.TapWhenShown("/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000");
+		}
+
+		/// <summary>An edit of the copied data: the practice reply's text with one part replaced.</summary>
+		static Action<string> Replace(string file, string part, string with)
+		{
+			return data => File.WriteAllText(Path.Combine(data, "practice", file), File.ReadAllText(Path.Combine(data, "practice", file)).Replace(part, with));
 		}
 
 		[Fact]
@@ -41,14 +47,39 @@ namespace Obtero.Tests
 			// The die takes the tap once the start animation has readied it; the stage's one die is then spent.
 			_game.TapWhenShown("/PracticeScene/practiceController/dice");
 			for (int i = 0; i < 20 && !_game.ScreenShows("_remainDiceCountDisplay/_numberImage: 0", 2); i++) _game.Send("tap /PracticeScene/practiceController/dice");
-			// The piece runs to its square, the practice completes with its token and the result talks.
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/complete  {\"practice_token\":\"practice-token-0001\"", 900));
+			// The piece runs to a coin square: its box drops, the member stops its reel and the coins it showed are won.
+			_game.TapWhenShown("/PracticeScene/practiceController/rouletteButton");
+			Assert.True(GameSession.WaitFor(_game.Log, "_rouletteNumber/UILabel: +"));
+			string coin = System.Text.RegularExpressions.Regex.Match(_game.Log.ToString(), "_rouletteNumber/UILabel: \\+(\\d+)\n").Groups[1].Value;
+			// The practice completes with its token and the coins, the result counts them up and talks.
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/complete  {\"practice_token\":\"practice-token-0001\",\"coin\":" + coin + ",", 900));
+			Assert.True(_game.ScreenShows("number /PracticeResultScene/resultPanel/_getCoinNumber: " + coin + "\n"));
 			Assert.True(_game.ScreenShows("label /TalkScene/_talk/center/_fukidashi/serifText/label: 練習辛苦了！"));
 			_game.TapWhenShown("/TalkScene/_talk");
 			_game.TapWhenShown("/PracticeResultScene/okButton");
 			// Back on the practice list, asked for again.
 			Assert.True(_game.ScreenShows("label /PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000/_areaName: 基礎練習"));
 			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(_game.ServerLog.ToString(), "POST /api/practice/list ").Count);
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AFacilitySquaresGaugeTappedInItsCutInRaisesTheFacilitysAbility()
+		{
+			// The stage's squares where the die can land are the batting machine's (user facility 11, fielding).
+			OpenStages(Replace("prepare_start.json", "{\"type\": 5, \"attrs\": {\"coins\": [10, 20, 30]}}", "{\"type\": 2, \"attrs\": {\"user_facility\": {\"id\": 11, \"user_id\": 1, \"facility_id\": 1, \"experience_point\": 0}}}"));
+			_game.TapWhenShown(Stages + "0");
+			_game.TapWhenShown("/PracticeFacilityScene/_facilityItem0");
+			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
+			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
+			_game.TapWhenShown("/PracticeScene/practiceController/dice");
+			for (int i = 0; i < 20 && !_game.ScreenShows("_remainDiceCountDisplay/_numberImage: 0", 2); i++) _game.Send("tap /PracticeScene/practiceController/dice");
+			// The cut-in names the facility; its gauge stops on the member's tap and its points go to fielding.
+			Assert.True(_game.ScreenShows("label /PracticeCutInScene/_animationManager/_ui/_icon/_facilityNameLabel: 打擊練習機"));
+			_game.TapWhenShown("/PracticeCutInScene/_animationManager/_ui/_button");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "\"fielding_gauge\":", 900));
+			Assert.Matches("\"fielding_gauge\":[1-9][0-9]*,.*\"facility_experiences\":\\[{\"experience_point\":10,\"user_facility_id\":11}\\]", _game.ServerLog.ToString());
+			Assert.True(_game.ScreenShows("label /TalkScene/_talk/center/_fukidashi/serifText/label: 練習辛苦了！"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
@@ -79,10 +110,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void AStageNeedingMoreStaminaThanTheMemberHasOpensTheRecoveryInsteadOfStarting()
 		{
-			OpenStages(data => {
-				string list = Path.Combine(data, "practice", "list.json");
-				File.WriteAllText(list, File.ReadAllText(list).Replace("\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
-			});
+			OpenStages(Replace("list.json", "\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
 			_game.TapWhenShown(Stages + "0");
 			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
 			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
