@@ -8,8 +8,8 @@ namespace Obtero.Tests
 	public sealed class MeteorCyclingTests : GameTest
 	{
 		const string Rows = "/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem";
-		const string MeteorRow = "00000004";
-		const string CyclingRow = "00000006";
+		const string MeteorRow = "00000005";
+		const string CyclingRow = "00000007";
 		const string ShotButton = "/MeteorScene/_meteorController/_shotButton";
 
 		/// <summary>From the member's login to the special practice list, then its row.</summary>
