@@ -103,6 +103,13 @@ public class FishingResultWindow : WindowSceneRoot
 
     #endregion
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired
+        WireTaps(new GameObject[] { _tapToResetButton.gameObject }, new string[] { "OnCloseButtonClick" });
+    }
+
     #region InitWithParam
 
     public override void InitWithParam(object sceneParam)

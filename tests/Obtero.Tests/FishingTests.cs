@@ -50,6 +50,10 @@ namespace Obtero.Tests
 			// The result shows the chance's fish (prepare_start's challenge_user_fishing).
 			string fish = ((Newtonsoft.Json.Linq.JArray)GameSession.Data("client_data.json")["fishes"]).First(f => (int)f["id"] == 2854)["name"].ToString();
 			Assert.True(_game.ScreenShows("label /FishingResultWindow/_fishName: " + fish));
+			// Once its animations end, the window's tap closes it, back to the fishing ground.
+			_game.TapWhenShown("/FishingResultWindow/_tapToResetButton");
+			_game.Send("frames 120");
+			Assert.False(_game.ScreenShows("label /FishingResultWindow/_fishName", 5));
 		}
 
 		/// <summary>A cast with no tap in the catch's chance time: fishing/challenge says the button was not tapped.</summary>
