@@ -8,6 +8,8 @@ using Holoville.HOTween;
 /// for high ranks and the boss battle, and keeps the fishing line stretched between pole tip and
 /// current target.
 /// </summary>
+// It carried its legacy Animation, as the scene file held it.
+[RequireComponent(typeof(Animation))]
 public class FishingPlayerAvatar : FishingAvatar
 {
     [SerializeField]
