@@ -39,6 +39,9 @@ public class FishingTitleStampAnimation : BaseScript
     public override void Awake()
     {
         base.Awake();
+        // The title's four letter stamps, as the scene file filled them.
+        _stamps = new StampAnimation[4];
+        for (int i = 0; i < 4; i++) _stamps[i] = Instantiate(Resources.Load<StampAnimation>("StampAnimation"), transform);
         _positions = new List<Vector3>();
         for (int i = 0; i < _stamps.Length; i++)
         {

@@ -41,6 +41,13 @@ public class StampAnimation : BaseScript
 
 	private Tweener _tweener = null;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab held it: the stamp's own transform, which a result nested too deep for its placeholder lacks
+		if (_stampTransform == null) { _stampTransform = new GameObject("_stampTransform").transform; _stampTransform.parent = transform; }
+	}
+
 	/// <summary>
 	/// Hides the stamp until Play shows it.
 	/// </summary>

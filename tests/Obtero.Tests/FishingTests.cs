@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Obtero.Tests
@@ -64,6 +66,39 @@ namespace Obtero.Tests
 			Cast();
 			_game.Send("frames 400");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/challenge  {\"user_fishing_id\":2855,\"is_tap_decide_button\":0", 600));
+		}
+
+		/// <summary>A catch that finds the boss (fishing/challenge carries the raid): the member closes the result and the boss board,
+		/// casts at the boss and taps the die for each of its three attacks; raid/fishing/complete carries the damage the dice's
+		/// dots dealt (prepare_start's dice 3, 5, 6 on the raid's damages), and the reply that the boss is beaten shows its result.</summary>
+		[Fact]
+		public void TheBeatenFishingBossShowsItsDestroyedResult()
+		{
+			OpenFishing(data => {
+				JObject challenge = JObject.Parse(File.ReadAllText(Path.Combine(data, "fishing", "challenge.json")));
+				challenge["fishing_result"]["user_fishing_raid"] = GameSession.Data("raid/fishing/prepare_start.json")["user_fishing_raid"];
+				File.WriteAllText(Path.Combine(data, "fishing", "challenge.json"), challenge.ToString());
+				JObject complete = JObject.Parse(File.ReadAllText(Path.Combine(data, "raid", "fishing", "complete.json")));
+				complete["user_fishing_raid"]["raid_status"] = 2;
+				complete["destroyed_bonus_point"] = 100;
+				File.WriteAllText(Path.Combine(data, "raid", "fishing", "complete.json"), complete.ToString());
+			});
+			Cast();
+			_game.Send("frames 400");
+			_game.TapWhenShown("/FishingResultWindow/_tapToResetButton", 120);
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			_game.TapWhenShown("/FishingScene/fishingController/footer/fishingButton/_slideInOut/_buttonCollider");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/fishing/start  {\"event_id\":2851,\"raid_token\":\"fishing-raid-token-0001\""));
+			JArray damages = (JArray)GameSession.Data("client_data.json")["fishing_raids"][0]["damages"];
+			int damage = 0;
+			foreach (int dots in GameSession.Data("raid/fishing/prepare_start.json")["dices"])
+			{
+				_game.TapWhenShown("/FishingScene/fishingController/fishingDice/_dice");
+				_game.Send("frames 150");
+				damage += (int)damages[dots - 1];
+			}
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/fishing/complete  {\"event_id\":2851,\"raid_token\":\"fishing-raid-token-0001\",\"damage\":" + damage + ",", 600));
+			Assert.True(_game.ScreenShows("number /FishingResultBossDestroyedScene/_bossSizeAnimation/_bossKillBonusForEffect: 100"));
 		}
 	}
 }
