@@ -11,12 +11,14 @@ namespace Obtero.Tests
 	{
 		const string SwingButton = "/MiniGameUIScene/_common/_tap/_buttonMessage";
 
-		/// <summary>The device keeps a practice that stopped on its first square, a raid of the given mini-game, as the game
-		/// saves it (encrypted by its own EncryptUtil) when it is closed during the game.</summary>
-		static void KeepInterruptedRaid(string serverData, int minigameType)
+		/// <summary>The device keeps a practice that stopped on its first square, a raid of the given mini-game (or the homerun
+		/// derby's square), as the game saves it (encrypted by its own EncryptUtil) when it is closed during the game.</summary>
+		static void KeepInterruptedRaid(string serverData, int minigameType, bool derby = false)
 		{
 			JArray squares = new JArray();
-			squares.Add(new JObject { ["type"] = 15, ["attrs"] = new JObject { ["event_id"] = 2861, ["character_type"] = 2, ["character_id"] = 101, ["minigame_type"] = minigameType, ["background"] = 0, ["raid_damages"] = new JArray(10, 30, 50) } });
+			int eventId = derby ? 2881 : 2861;
+			// Square type 17 is EventDerby, 15 Raid.
+			squares.Add(new JObject { ["type"] = derby ? 17 : 15, ["attrs"] = new JObject { ["event_id"] = eventId, ["character_type"] = 2, ["character_id"] = 101, ["minigame_type"] = minigameType, ["background"] = 0, ["raid_damages"] = new JArray(10, 30, 50) } });
 			for (int i = 1; i < 10; i++) squares.Add(new JObject { ["type"] = 1 });
 			JObject list = GameSession.Data("practice/list.json");
 			JObject initial = new JObject {
@@ -27,11 +29,11 @@ namespace Obtero.Tests
 				["squareDataList"] = squares,
 				["expiredAt"] = "2099-12-31T23:59:59",
 			};
-			// Phase 5 is RaidPlay: the raid's game had begun.
+			// Phase 5 is RaidPlay, 9 DerbyPlay: the square's game had begun.
 			JObject state = new JObject {
 				["started"] = true,
-				["eventId"] = 2861,
-				["resumePhase"] = 5,
+				["eventId"] = eventId,
+				["resumePhase"] = derby ? 9 : 5,
 				["lastStoppedSquareIndex"] = 0,
 				["remainDiceCount"] = 1,
 				["nextDotsList"] = new JArray(3),
@@ -40,6 +42,12 @@ namespace Obtero.Tests
 					// A knock keeps the cells its balls fly to: each to the middle one.
 					["knockDistance"] = 30, ["knockBallPattern"] = new JArray(5, 5, 5, 5, 5, 5, 5, 5, 5, 5) },
 			};
+			// The derby's game had five swings at the member's derby.
+			if (derby)
+			{
+				state.Remove("raidInfo");
+				state["derbyInfo"] = new JObject { ["userDerby"] = GameSession.Data("practice/derby/complete.json")["user_derby"], ["actionAmount"] = 5, ["eventId"] = eventId };
+			}
 			string documents = Path.Combine(serverData, "..", "persistent", "Documents");
 			Directory.CreateDirectory(documents);
 			File.WriteAllText(Path.Combine(documents, "practiceInitial.dat"), EncryptUtil.EncryptString(initial.ToString(), Config.ENCRYPT_PASS_PHRASE));
@@ -48,24 +56,24 @@ namespace Obtero.Tests
 
 		/// <summary>From the member's login the reopened practice's raid game starts on the screen's tap; the member swings at
 		/// each pitch (a tap every eight frames) or lets them pass, and the attack reports what the game scored.</summary>
-		static int PlayRaid(GameSession game, int minigameType, bool swing, string tap = SwingButton)
+		static int PlayRaid(GameSession game, int minigameType, bool swing, string tap = SwingButton, string request = "practice/raid/attack", string score = "damage_dealt")
 		{
-			game.Launch(member: true, data => KeepInterruptedRaid(data, minigameType));
+			game.Launch(member: true, data => KeepInterruptedRaid(data, minigameType, request == "practice/derby/complete"));
 			game.TapWhenShown("/TopScene/_tapToStart");
 			Assert.True(game.ScreenShows("label /DialogWindow/_dialog/titleLabel: 練習中斷", 120));
 			game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
 			game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage", 120);
-			for (int i = 0; i < 400 && !game.ServerLog.ToString().Contains("POST /api/practice/raid/attack"); i++)
+			for (int i = 0; i < 400 && !game.ServerLog.ToString().Contains("POST /api/" + request); i++)
 			{
 				if (swing) game.Send("tap " + tap);
 				game.Send("frames 8");
 				System.Threading.Thread.Sleep(300);
 			}
 			string log = game.ServerLog.ToString();
-			int at = log.IndexOf("POST /api/practice/raid/attack");
-			Assert.True(at >= 0, "no attack: " + game.Log);
+			int at = log.IndexOf("POST /api/" + request);
+			Assert.True(at >= 0, "no " + request + ": " + game.Log);
 			int from = log.IndexOf('{', at);
-			return (int)JObject.Parse(log.Substring(from, log.IndexOf('\n', at) - from))["damage_dealt"];
+			return (int)JObject.Parse(log.Substring(from, log.IndexOf('\n', at) - from))[score];
 		}
 
 		[Fact]
@@ -99,6 +107,20 @@ namespace Obtero.Tests
 			{
 				int dropped = PlayRaid(other, 4, false);
 				Assert.True(caught > dropped, caught + " against " + dropped);
+			}
+		}
+
+		/// <summary>The homerun derby's square reopened: the member swings at each pitch or lets them pass, and
+		/// practice/derby/complete carries the points the swings scored.</summary>
+		[Fact]
+		public void SwingsInTheHomerunDerbyScoreMoreThanLettingThePitchesPass()
+		{
+			int swung = PlayRaid(_game, 1, true, request: "practice/derby/complete", score: "point");
+			Assert.Contains("\"event_id\":2881,\"point\":" + swung, _game.ServerLog.ToString());
+			using (GameSession other = new GameSession())
+			{
+				int passed = PlayRaid(other, 1, false, request: "practice/derby/complete", score: "point");
+				Assert.True(swung > passed, swung + " against " + passed);
 			}
 		}
 	}
