@@ -13,6 +13,13 @@ public class MiniGameResultDerbyGetPoint : MiniGameResultGetBattlePoint
     public MiniGameResultDerbyGetPoint() : base() {
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab held its unit label, as the prefab file built it.
+        _surfixLabel = MiniGameController.Own<UILabel>(_surfixLabel, transform);
+    }
+
     /// <summary>
     /// Left empty on purpose so the base initialization does not run.
     /// </summary>

@@ -43,6 +43,12 @@ public class MiniGameResultDerbyItem : MonoBehaviour
     /// </summary>
     public void SetUp(MiniGameResultController.GotItemParam nextParam, List<MiniGameResultController.GotItemParam> getParamList)
     {
+        // The prefab held its shield and its four notes, as the prefab file built it.
+        _shield = MiniGameController.Own<ColorObject>(_shield, transform);
+        _getPostit = MiniGameController.Own<MiniGameResultItemPostit>(_getPostit, transform);
+        _nextPostit = MiniGameController.Own<MiniGameResultItemPostit>(_nextPostit, transform);
+        _getPostitPaste = MiniGameController.Own<MiniGameResultItemPostit>(_getPostitPaste, transform);
+        _nextPostitPaste = MiniGameController.Own<MiniGameResultItemPostit>(_nextPostitPaste, transform);
 
         isPlaying = false;
         _shield.alpha = 0;
