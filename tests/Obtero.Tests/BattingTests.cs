@@ -110,13 +110,14 @@ namespace Obtero.Tests
 			}
 		}
 
-		/// <summary>The homerun derby's square reopened: the member swings at each pitch or lets them pass, and
-		/// practice/derby/complete carries the points the swings scored.</summary>
+		/// <summary>The homerun derby's square reopened: the member swings at each pitch or lets them pass,
+		/// practice/derby/complete carries the points the swings scored, and the derby's result shows.</summary>
 		[Fact]
 		public void SwingsInTheHomerunDerbyScoreMoreThanLettingThePitchesPass()
 		{
 			int swung = PlayRaid(_game, 1, true, request: "practice/derby/complete", score: "point");
 			Assert.Contains("\"event_id\":2881,\"point\":" + swung, _game.ServerLog.ToString());
+			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_common/_result/_homerunResultPrefab(Clone)/_currentHomerunPrefabCount(Clone)/UILabel(Clone): "));
 			using (GameSession other = new GameSession())
 			{
 				int passed = PlayRaid(other, 1, false, request: "practice/derby/complete", score: "point");
