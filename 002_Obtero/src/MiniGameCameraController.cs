@@ -23,6 +23,13 @@ public class MiniGameCameraController : MonoBehaviour
 	private Vector3 _shakeOrigin;
 	private bool _isShaking;
 
+	private void Awake()
+	{
+		// as the scene file filled: the animation camera films orthographically, a unit a pixel of the screen, where a touch is aimed
+		_animationCamera.orthographic = true;
+		_animationCamera.orthographicSize = Screen.height / 2f;
+	}
+
 	public Camera animationCamera
 	{
 		get { return _animationCamera; }

@@ -47,8 +47,9 @@ namespace Obtero.Tests
 		}
 
 		/// <summary>From the member's login the reopened practice's raid game starts on the screen's tap; the member swings at
-		/// each pitch (a tap every eight frames) or lets them pass, and the attack reports what the game scored.</summary>
-		static int PlayRaid(GameSession game, int minigameType, bool swing, string tap = SwingButton)
+		/// each pitch (a tap every eight frames, pressed at the screen position given, if any) or lets them pass, and the attack
+		/// reports what the game scored.</summary>
+		static int PlayRaid(GameSession game, int minigameType, bool swing, string tap = SwingButton, string aim = null)
 		{
 			game.Launch(member: true, data => KeepInterruptedRaid(data, minigameType));
 			game.TapWhenShown("/TopScene/_tapToStart");
@@ -57,6 +58,7 @@ namespace Obtero.Tests
 			game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage", 120);
 			for (int i = 0; i < 400 && !game.ServerLog.ToString().Contains("POST /api/practice/raid/attack"); i++)
 			{
+				if (swing && aim != null) game.Send("press " + tap + " " + aim);
 				if (swing) game.Send("tap " + tap);
 				game.Send("frames 8");
 				System.Threading.Thread.Sleep(300);
@@ -88,17 +90,18 @@ namespace Obtero.Tests
 			Assert.True(scored > 0);
 		}
 
-		/// <summary>The knock's balls fly to the middle cell; the member taps on each ball, or lets them all
-		/// drop, and the attack reports what the knock scored.</summary>
+		/// <summary>The knock's balls fly to the middle cell, the middle of the 640x1136 screen; the member taps there on each
+		/// ball, or in the screen's corner, where the glove misses, and the attack reports what the knock scored.</summary>
 		[Fact]
-		public void CatchingTheKnocksScoresMoreThanLettingThemDrop()
+		public void CatchingTheKnocksWhereTheyFlyScoresMoreThanTappingAside()
 		{
-			int caught = PlayRaid(_game, 4, true, "/MiniGameUIScene/_common/_tap/_rectMessage");
+			const string Rect = "/MiniGameUIScene/_common/_tap/_rectMessage";
+			int caught = PlayRaid(_game, 4, true, Rect, "320 568");
 			Assert.Contains("\"minigame_type\":4,\"damage_dealt\":" + caught, _game.ServerLog.ToString());
 			using (GameSession other = new GameSession())
 			{
-				int dropped = PlayRaid(other, 4, false);
-				Assert.True(caught > dropped, caught + " against " + dropped);
+				int missed = PlayRaid(other, 4, true, Rect, "20 20");
+				Assert.True(caught > missed, caught + " against " + missed);
 			}
 		}
 	}
