@@ -69,6 +69,29 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		[Fact]
+		public void TodaysGameBeforeItsStartShowsItsStartingMembers()
+		{
+			// The members are decided and the game starts later today: the row offers its members only.
+			OpenFromTown("_gameButton", dir =>
+			{
+				foreach (string file in new[] { "list.json", "teams.json" })
+				{
+					string path = Path.Combine(dir, "member", "game", file);
+					File.WriteAllText(path, File.ReadAllText(path).Replace("\"play_at\": \"2017-01-08 19:00:00\"", "\"play_at\": \"2037-01-08 19:00:00\""));
+				}
+			});
+			_game.TapWhenShown("/GameTopScene/_gameListItem/_startingMemberRoot");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/teams game_id=1001", 300));
+			// The announcement brings on the member's team's starting players from game/teams, then goes back to the game top.
+			int players = ((Newtonsoft.Json.Linq.JArray)GameSession.Data("member/game/teams.json")["game_teams"][0]["game_players"]).Count;
+			Assert.True(_game.ScreenShows("label /GameDecideMemberScene/_orderLabel: " + players));
+			_game.Send("frames 300");
+			Assert.False(_game.ScreenShows("/GameDecideMemberScene/", 2));
+			Assert.True(_game.ScreenShows("tap /GameTopScene/_gameListItem/_startingMemberRoot"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
 		const string Yell = "/GameMainTimelineScene/_dtRoot/_dtFooter/_yell/";
 
 		/// <summary>The member opens today's game and its yell, which lists the tired teammate (青空1, 60/100), and picks him.</summary>
