@@ -82,6 +82,8 @@ public class MiniGameBattingController : MiniGameController {
         // so the batting scene must use the batting variants.
         _eventBattingAnimationController = (MiniGameBattingAnimationController)_animationController;
         _eventBattingUiController = (MiniGameBattingUIController)uiController;
+        // as the prefab held it: hidden until a charge point is used
+        _chargePointUseAnimation.gameObject.SetActive(false);
     }
 
     /// <summary>

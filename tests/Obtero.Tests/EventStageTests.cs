@@ -75,6 +75,11 @@ namespace Obtero.Tests
 			SwingUntil(_game, "POST /api/showdown/complete");
 			Assert.Contains("\"showdown_token\":\"showdown-token-2781\",\"damage_dealt\":", _game.ServerLog.ToString());
 			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_common/_result/_teamShowdownResultPrefab(Clone)/PracticeAbilityViewer(Clone)/_abilityName: 控　球"));
+			// The quit returns to the stage: the rival's life after the game, the start again, its polling.
+			_game.TapWhenShown("/MiniGameUIScene/_common/_result/_quitButton");
+			Assert.True(_game.ScreenShows("number /TeamShowdownScene/_teamShowdownController/TeamShowdownUIController(Clone)/_rivalInfoDisplay/_hpGauge/_level/_numberImage: 230"));
+			Assert.True(_game.ScreenShows("tap /TeamShowdownScene/_teamShowdownController/TeamShowdownUIController(Clone)/_startButton/_collider"));
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/showdown/update event_id=2781", 300));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
