@@ -129,7 +129,9 @@ public class TeamTransferTopScene : SceneRoot
 				Localization.instance.Get("team_farm_promotion_transfer_title"),
 				Localization.instance.Get("team_farm_promotion_transfer_message"),
 				new Button.ButtonParams(Button.CommonButtonSpriteName.Cancel, null, SeId.Cancel),
-				new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, this.TransferForPromotion, SeId.OK));
+				new Button.ButtonParams(Button.CommonButtonSpriteName.Ok, this.TransferForPromotion, SeId.OK),
+				// The transfer runs once this dialog has closed, so the confirmation it opens is not the closing one.
+				isDelayButtonEvent: true);
 		}
 	}
 

@@ -284,13 +284,17 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows(question + "/label: " + answer));
 		}
 
+		/// <summary>The member's story with the member in the farm league.</summary>
+		static void InTheFarmLeague(string server)
+		{
+			string path = Path.Combine(server, "member", "userinfo.json");
+			File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(path), "\"farm_league_id\": *\\w+", "\"farm_league_id\": 1"));
+		}
+
 		[Fact]
 		public void AFarmMemberAnswersTheQuestionnaireAndTransfersToAFoundTeam()
 		{
-			OpenSchoolGuide(server => {
-				string path = Path.Combine(server, "member", "userinfo.json");
-				File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(path), "\"farm_league_id\": *\\w+", "\"farm_league_id\": 1"));
-			});
+			OpenSchoolGuide(InTheFarmLeague);
 			_game.TapWhenShown("/SchoolGuideScene/_grid/OnTapTeamTransfer");
 			_game.TapWhenShown("/TeamTransferSelectScene/OnTapFarmTransfer");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/farm/user_answer_info", 300));
@@ -303,6 +307,24 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows(row + "/_appealLabel: 一起拚全國大賽！"));
 			// The member's team is now 海風: its top opens.
 			TransferFromRow(row, "farm/transfer", "team_farm_transfer_title_complete");
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AFarmMemberIsPromotedToTheTeamsNormalSide()
+		{
+			OpenSchoolGuide(InTheFarmLeague);
+			_game.TapWhenShown("/SchoolGuideScene/_grid/OnTapTeamTransfer");
+			_game.TapWhenShown("/TeamTransferSelectScene/OnTapNormalTransfer");
+			_game.TapWhenShown("/TeamTransferTopScene/_promoteToNormalButton");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_farm_promotion_transfer_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/member/status_for_request", 300));
+			// The transfer's own confirmation follows the promotion's.
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_transfer_title_confirm"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/transfer  {\"team_id\":1,", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_farm_promotion_transfer_complete_title"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
