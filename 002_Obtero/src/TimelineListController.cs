@@ -57,6 +57,8 @@ public class TimelineListController : GameMainContent {
     public override void Awake() {
         // The scene file's timeline list held a TimelineListItem prefab.
         _timeline.SetListItemPrefab(Resources.Load<TimelineListItem>("TimelineListItem"));
+        // The scene file made this list's scroll bar its scroll view's vertical bar.
+        _timeline.GetComponent<UIScrollView>().verticalScrollBar = _scrollBar;
         timelineComplete = null;
     }
 

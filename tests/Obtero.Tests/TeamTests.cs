@@ -40,6 +40,18 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows(message));
 		}
 
+		[Fact]
+		public void DraggingTheTimelineToItsTopShowsOlderPosts()
+		{
+			OpenTeamBoard();
+			Assert.True(_game.ScreenShows("今天也加油！"));
+			_game.Send("drag /TeamBoardScene/_dtRoot/_dtFooter/_listController/_timeline 0 -300");
+			// Older than the first post shown.
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/timeline/history since_seq_number=1", 300));
+			Assert.True(_game.ScreenShows(GameSession.Data("team/timeline/history.json")["team_timelines"][0]["message"].ToString()));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
 		/// <summary>Town, School, the school guide: the member opens the guide past its board.</summary>
 		void OpenSchoolGuide(Action<string> edit = null)
 		{

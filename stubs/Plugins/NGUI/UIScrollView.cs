@@ -172,6 +172,26 @@ public class UIScrollView : MonoBehaviour
 		}
 	}
 
+	bool mDragged;
+
+	// As NGUI's, a drag moves the content with the touch along the axes it may move on (the player's drag reaches the view's own object).
+	void OnDrag(Vector2 delta)
+	{
+		mDragged = true;
+		MoveRelative(new Vector3(canMoveHorizontally ? delta.x : 0f, canMoveVertically ? delta.y : 0f, 0f));
+	}
+
+	// The release after a drag puts the content back within the panel and reports the drag's end: NGUI reports it at the release and again
+	// when the content stops; nothing carries momentum here, so both come at once.
+	void OnPress(bool pressed)
+	{
+		if (pressed || !mDragged) return;
+		mDragged = false;
+		if (restrictWithinPanel) RestrictWithinBounds(true);
+		UpdateScrollbars(false);
+		for (int i = 0; i < 2 && onDragFinished != null; i++) onDragFinished();
+	}
+
 	// Stops a spring that is pulling the content.
 	public void DisableSpring()
 	{
