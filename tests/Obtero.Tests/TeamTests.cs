@@ -40,6 +40,18 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows(message));
 		}
 
+		[Fact]
+		public void DraggingTheTimelineToItsTopShowsOlderPosts()
+		{
+			OpenTeamBoard();
+			Assert.True(_game.ScreenShows("今天也加油！"));
+			_game.Send("drag /TeamBoardScene/_dtRoot/_dtFooter/_listController/_timeline 0 -300");
+			// Older than the first post shown.
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/timeline/history since_seq_number=1", 300));
+			Assert.True(_game.ScreenShows(GameSession.Data("team/timeline/history.json")["team_timelines"][0]["message"].ToString()));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
 		/// <summary>Town, School, the school guide: the member opens the guide past its board.</summary>
 		void OpenSchoolGuide(Action<string> edit = null)
 		{
@@ -284,13 +296,17 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows(question + "/label: " + answer));
 		}
 
+		/// <summary>The member's story with the member in the farm league.</summary>
+		static void InTheFarmLeague(string server)
+		{
+			string path = Path.Combine(server, "member", "userinfo.json");
+			File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(path), "\"farm_league_id\": *\\w+", "\"farm_league_id\": 1"));
+		}
+
 		[Fact]
 		public void AFarmMemberAnswersTheQuestionnaireAndTransfersToAFoundTeam()
 		{
-			OpenSchoolGuide(server => {
-				string path = Path.Combine(server, "member", "userinfo.json");
-				File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(path), "\"farm_league_id\": *\\w+", "\"farm_league_id\": 1"));
-			});
+			OpenSchoolGuide(InTheFarmLeague);
 			_game.TapWhenShown("/SchoolGuideScene/_grid/OnTapTeamTransfer");
 			_game.TapWhenShown("/TeamTransferSelectScene/OnTapFarmTransfer");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/farm/user_answer_info", 300));
@@ -303,6 +319,24 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows(row + "/_appealLabel: 一起拚全國大賽！"));
 			// The member's team is now 海風: its top opens.
 			TransferFromRow(row, "farm/transfer", "team_farm_transfer_title_complete");
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AFarmMemberIsPromotedToTheTeamsNormalSide()
+		{
+			OpenSchoolGuide(InTheFarmLeague);
+			_game.TapWhenShown("/SchoolGuideScene/_grid/OnTapTeamTransfer");
+			_game.TapWhenShown("/TeamTransferSelectScene/OnTapNormalTransfer");
+			_game.TapWhenShown("/TeamTransferTopScene/_promoteToNormalButton");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_farm_promotion_transfer_title"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team/member/status_for_request", 300));
+			// The transfer's own confirmation follows the promotion's.
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_transfer_title_confirm"));
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/team/transfer  {\"team_id\":1,", 300));
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: team_farm_promotion_transfer_complete_title"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
