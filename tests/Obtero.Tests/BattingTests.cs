@@ -55,9 +55,9 @@ namespace Obtero.Tests
 		}
 
 		/// <summary>From the member's login the reopened practice's raid game starts on the screen's tap; the member swings at
-		/// each pitch (a tap every eight frames, pressed at the screen position given, if any) or lets them pass, and the attack
-		/// reports what the game scored.</summary>
-		static int PlayRaid(GameSession game, int minigameType, bool swing, string tap = SwingButton, string aim = null, string request = "practice/raid/attack", string score = "damage_dealt")
+		/// each pitch (a tap every eight frames, pressed at the screen position given, if any; or timed, swingAt frames after the
+		/// pitch starts) or lets them pass, and the attack reports what the game scored.</summary>
+		static int PlayRaid(GameSession game, int minigameType, bool swing, string tap = SwingButton, string aim = null, string request = "practice/raid/attack", string score = "damage_dealt", int swingAt = 0)
 		{
 			game.Launch(member: true, data => KeepInterruptedRaid(data, minigameType, request == "practice/derby/complete"));
 			game.TapWhenShown("/TopScene/_tapToStart");
@@ -66,6 +66,20 @@ namespace Obtero.Tests
 			game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage", 120);
 			for (int i = 0; i < 400 && !game.ServerLog.ToString().Contains("POST /api/" + request); i++)
 			{
+				// Timed swings: a tap the swing button takes again marks the next pitch's start (it swings before the ball
+				// is thrown, which costs nothing); the swing that counts follows swingAt frames later, into the hit window.
+				if (swing && swingAt > 0)
+				{
+					lock (game.Output) game.Output.Clear();
+					game.Send("tap " + tap);
+					game.Send("screen");
+					GameSession.WaitFor(game.Output, "label ", 20);
+					lock (game.Output) if (game.Output.ToString().Contains("not tappable now: " + tap)) continue;
+					game.Send("frames " + swingAt);
+					game.Send("tap " + tap);
+					System.Threading.Thread.Sleep(1500);
+					continue;
+				}
 				if (swing && aim != null) game.Send("press " + tap + " " + aim);
 				if (swing) game.Send("tap " + tap);
 				game.Send("frames 8");
@@ -113,12 +127,13 @@ namespace Obtero.Tests
 			}
 		}
 
-		/// <summary>The homerun derby's square reopened: the member swings at each pitch or lets them pass,
+		/// <summary>The homerun derby's square reopened: the member swings at each pitch when the ball is near the plate (the
+		/// hit window, 0.6 to 1.6 s into its flight; a swing at 0.4 to 0.6 s misses it) or lets them pass,
 		/// practice/derby/complete carries the points the swings scored, and the derby's result shows.</summary>
 		[Fact]
 		public void SwingsInTheHomerunDerbyScoreMoreThanLettingThePitchesPass()
 		{
-			int swung = PlayRaid(_game, 1, true, request: "practice/derby/complete", score: "point");
+			int swung = PlayRaid(_game, 1, true, request: "practice/derby/complete", score: "point", swingAt: 36);
 			Assert.Contains("\"event_id\":2881,\"point\":" + swung, _game.ServerLog.ToString());
 			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_common/_result/_homerunResultPrefab(Clone)/_currentHomerunPrefabCount(Clone)/UILabel(Clone): "));
 			using (GameSession other = new GameSession())
