@@ -103,7 +103,7 @@ public class CyclingResultUIController : CyclingUIControllerBase
         base.Awake();
         this.DisableSkipButton();        
         // as the prefab held it: the talk with its characters' bubbles, deeper than the placeholders reach
-        DestroyImmediate(_talkController.gameObject); _talkController = Instantiate(Resources.Load<MiniGameTalkUIController>("MiniGameTalkUIController"), transform); _talkController.name = "_talkController";
+        _talkController = FromPrefab(_talkController);
     }
 
     /// <summary>

@@ -40,9 +40,9 @@ public class CyclingUIController : EventStageUIController
 	{
 		base.Awake();
 		// as the prefab held them: the waiting, game and result views with their meters and boards, deeper than the placeholders reach
-		DestroyImmediate(_waitingUI.gameObject); _waitingUI = Instantiate(Resources.Load<CyclingWaitingUIController>("CyclingWaitingUIController"), transform); _waitingUI.name = "_waitingUI";
-		DestroyImmediate(_gameUI.gameObject); _gameUI = Instantiate(Resources.Load<CyclingGameUIController>("CyclingGameUIController"), transform); _gameUI.name = "_gameUI";
-		DestroyImmediate(_resultUI.gameObject); _resultUI = Instantiate(Resources.Load<CyclingResultUIController>("CyclingResultUIController"), transform); _resultUI.name = "_resultUI";
+		_waitingUI = FromPrefab(_waitingUI);
+		_gameUI = FromPrefab(_gameUI);
+		_resultUI = FromPrefab(_resultUI);
 	}
 
 	public void Setup()

@@ -28,7 +28,7 @@ public class GachaResultItemIcon : BaseScript
 	public override void Awake()
 	{
 		// The prefab's item icon was a whole ItemIcon prefab, with its sprites.
-		if (_itemIcon.iconSprite == null) { DestroyImmediate(_itemIcon.gameObject); _itemIcon = Instantiate(Resources.Load<ItemIcon>("ItemIcon"), transform); }
+		if (_itemIcon.iconSprite == null) _itemIcon = FromPrefab(_itemIcon);
 		base.Awake();
 	}
 

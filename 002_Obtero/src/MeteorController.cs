@@ -49,8 +49,8 @@ public class MeteorController : BaseScript
     {
         base.Awake();
         // as the prefab held them: the UI and game controllers with their gauges and items, deeper than the placeholders reach
-        DestroyImmediate(_uiController.gameObject); _uiController = Instantiate(Resources.Load<MeteorUIController>("MeteorUIController"), transform); _uiController.name = "_uiController";
-        DestroyImmediate(_gameController.gameObject); _gameController = Instantiate(Resources.Load<MeteorGameController>("MeteorGameController"), transform); _gameController.name = "_gameController";
+        _uiController = FromPrefab(_uiController);
+        _gameController = FromPrefab(_gameController);
     }
 
     /// <summary>

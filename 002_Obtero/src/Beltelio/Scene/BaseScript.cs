@@ -32,6 +32,13 @@ namespace Beltelio.Scene
             }
         }
 
+        /// <summary>A blank placeholder where the prefab held a whole prefab of its type: that prefab under this object, with the placeholder's name.</summary>
+        protected T FromPrefab<T>(T placeholder) where T : Component
+        {
+            string name = placeholder.name; DestroyImmediate(placeholder.gameObject);
+            T made = Instantiate(Resources.Load<T>(typeof(T).Name), transform); made.name = name; return made;
+        }
+
         /// <summary>
         /// ObjectをEnable(表示状態にする）する度に仕様するStart関数
         /// </summary>
