@@ -135,6 +135,13 @@ public class CardConfirmWindow : WindowSceneRoot
 		SceneManager.Instance.AddScene<CardConfirmWindow>(null, param);
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file wired
+		WireTaps(new[] { _yesButton.gameObject }, new[] { "OnYesButtonClick" });
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
         _param = (Param)sceneParam;

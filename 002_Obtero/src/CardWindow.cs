@@ -8,6 +8,8 @@ using Obtero.Models.State;
 /// <summary>
 /// カード画面は「変更する」をタップすると「確認画面」に遷移するため凄く複雑
 /// </summary>
+// The card pager measures drags against the UIRoot the scene file put above it.
+[RequireComponent(typeof(UIRoot))]
 public class CardWindow : WindowSceneRoot
 {
 	#region UI 変数
@@ -50,6 +52,15 @@ public class CardWindow : WindowSceneRoot
 		param.onCancel = onCancel;
 
 		SceneManager.Instance.AddScene<CardWindow>(null, param);
+	}
+
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file wired
+		WireTaps(new[] { _buttonUse.gameObject }, new[] { "OnUseButtonClick" });
+		// as the scene file filled: the card page's prefab
+		_cardPageMgr.pagePrefab = Resources.Load<GameObject>("CardPageContent");
 	}
 
 	public override void InitWithParam(object sceneParam)

@@ -46,6 +46,8 @@ public class PracticeCardRoulette : BaseScript
 	
 	public void Setup (ItemData[] itemDatas)
 	{
+		// as the prefab filled: the strip's three card sprites (read here, before the roulette is first shown)
+		if (_sprites.Length == 0) _sprites = new[] { NGUITools.AddChild<UISprite>(_mover.gameObject), NGUITools.AddChild<UISprite>(_mover.gameObject), NGUITools.AddChild<UISprite>(_mover.gameObject) };
 		_originItemDatas = itemDatas;
 		_rollItemDatas = new List<ItemData>();
 		

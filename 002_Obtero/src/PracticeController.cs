@@ -181,6 +181,10 @@ public class PracticeController : BaseScript
         coinGetSquarePrefab = Resources.Load<GameObject>( "CoinGetSquare" );
         // as the scene file filled: the facility square's prefab carried its runtime square
         facilitySquarePrefab = Resources.Load<GameObject>( "FacilitySquare" );
+        // as the scene file filled: the card square's prefab carried its runtime square
+        cardGetSquarePrefab = Resources.Load<GameObject>( "CardGetSquare" );
+        // as the scene file filled: the used card's image prefab carried its sprite
+        cardImagePrefab = Resources.Load<UISprite>( "CardImage" ).gameObject;
         // as the scene file filled: the mini-game squares' prefabs carried theirs
         raidSquarePrefab       = Resources.Load<GameObject>( "RaidSquare" );
         teamBattleSquarePrefab = Resources.Load<GameObject>( "TeamBattleSquare" );

@@ -8,6 +8,8 @@ namespace Obtero.Tests
 	public sealed class PracticeTests : GameTest
 	{
 		const string Stages = "/PracticeListScene/_practiceStageList/itemContainerTable/PracticeListStageItem0000000";
+		/// <summary>The member's practice card: forward 7.</summary>
+		const int ForwardCard = 120001;
 
 		/// <summary>From the member's login to the first area's stage list.</summary>
 		void OpenStages(Action<string> edit = null)
@@ -19,10 +21,10 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000");
 		}
 
-		/// <summary>An edit of the copied data: the practice reply's text with one part replaced.</summary>
+		/// <summary>An edit of the copied data: a reply's text (the path under data/) with one part replaced.</summary>
 		static Action<string> Replace(string file, string part, string with)
 		{
-			return data => File.WriteAllText(Path.Combine(data, "practice", file), File.ReadAllText(Path.Combine(data, "practice", file)).Replace(part, with));
+			return data => File.WriteAllText(Path.Combine(data, file), File.ReadAllText(Path.Combine(data, file)).Replace(part, with));
 		}
 
 		[Fact]
@@ -67,7 +69,7 @@ namespace Obtero.Tests
 		public void AFacilitySquaresGaugeTappedInItsCutInRaisesTheFacilitysAbility()
 		{
 			// The stage's squares where the die can land are the batting machine's (user facility 11, fielding).
-			OpenStages(Replace("prepare_start.json", "{\"type\": 5, \"attrs\": {\"coins\": [10, 20, 30]}}", "{\"type\": 2, \"attrs\": {\"user_facility\": {\"id\": 11, \"user_id\": 1, \"facility_id\": 1, \"experience_point\": 0}}}"));
+			OpenStages(Replace("practice/prepare_start.json", "{\"type\": 5, \"attrs\": {\"coins\": [10, 20, 30]}}", "{\"type\": 2, \"attrs\": {\"user_facility\": {\"id\": 11, \"user_id\": 1, \"facility_id\": 1, \"experience_point\": 0}}}"));
 			_game.TapWhenShown(Stages + "0");
 			_game.TapWhenShown("/PracticeFacilityScene/_facilityItem0");
 			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
@@ -84,9 +86,33 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
-		public void TheCardButtonOfAMemberHoldingNoCardsTellsSoInsteadOfOpeningTheCards()
+		public void AForwardCardUsedFromTheCardButtonMovesThePieceOntoTheCardSquareWhoseCardIsGot()
 		{
 			OpenStages();
+			_game.TapWhenShown(Stages + "0");
+			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
+			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
+			// The member's one card, a forward card of 7, is picked once the die waits for its roll, and used.
+			_game.TapWhenShown("/PracticeScene/practiceController/cardButton");
+			for (int i = 0; i < 20 && !_game.ScreenShows("tap /CardWindow/_buttonUse", 2); i++) _game.Send("tap /PracticeScene/practiceController/cardButton");
+			Assert.True(_game.ScreenShows("label /CardWindow/_selectingCardName: 前進卡"));
+			_game.TapWhenShown("/CardWindow/_buttonUse");
+			_game.TapWhenShown("/CardConfirmWindow/_yesButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/consume_card  {\"item_id\":" + ForwardCard + ",\"amount\":1,\"practice_token\":\"practice-token-0001\""));
+			// The die throws the card's 7: the piece stops on the seventh square, the card square, whose roulette the member stops.
+			Assert.True(_game.ScreenShows("label /PracticeScene/practiceController/rouletteButton/_txtName: practice_roulette_button_card"));
+			_game.TapWhenShown("/PracticeScene/practiceController/rouletteButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/get_card  {\"practice_token\":\"practice-token-0001\",\"item_id\":" + ForwardCard + ","));
+			// The practice completes with the card it used.
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "\"consumed_cards\":[" + ForwardCard + "]", 900));
+			Assert.True(_game.ScreenShows("label /TalkScene/_talk/center/_fukidashi/serifText/label: 練習辛苦了！"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void TheCardButtonOfAMemberWhoseCardsAreUsedUpTellsSoInsteadOfOpeningTheCards()
+		{
+			OpenStages(Replace("member/userinfo.json", "\"item_id\": " + ForwardCard + ",\n\t\t\t\"having_amount\": 1,", "\"item_id\": " + ForwardCard + ",\n\t\t\t\"having_amount\": 0,"));
 			_game.TapWhenShown(Stages + "0");
 			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
 			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
@@ -110,7 +136,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void AStageNeedingMoreStaminaThanTheMemberHasOpensTheRecoveryInsteadOfStarting()
 		{
-			OpenStages(Replace("list.json", "\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
+			OpenStages(Replace("practice/list.json", "\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
 			_game.TapWhenShown(Stages + "0");
 			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
 			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
