@@ -35,6 +35,9 @@ public class MiniGameResultGetPoint : BaseScript
 
 	public void Setup(int past, int current)
 	{
+		// The prefab held its point numbers, as the prefab file built them.
+		_point = MiniGameController.Own<MiniGamePointObject>(_point, transform);
+		_invisiblePoint = MiniGameController.Own<NumberImage>(_invisiblePoint, transform);
 		_current = current;
         // The hidden number image is given the final value up front, apart from the visible
         // count-up.

@@ -66,6 +66,9 @@ public class MiniGameResultItem : BaseScript
 	/// <param name="getParamList">GET用報酬情報リスト</param>
 	public void Setup(MiniGameResultController.GotItemParam nextParam, List<MiniGameResultController.GotItemParam> getParamList)
 	{
+		// The prefab held its shield and its animation, as the prefab file built it.
+		_shield = MiniGameController.Own<ColorObject>(_shield, transform);
+		_animationController = MiniGameController.Own<MiniGameResultItemAnimationController>(_animationController, transform);
 		// シールド初期化
 		this._shield.alpha = 0f;
 		this._shield.gameObject.SetActive(false);

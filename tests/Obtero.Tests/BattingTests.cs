@@ -12,13 +12,15 @@ namespace Obtero.Tests
 		const string SwingButton = "/MiniGameUIScene/_common/_tap/_buttonMessage";
 
 		/// <summary>The device keeps a practice that stopped on its first square, a raid of the given mini-game (or the homerun
-		/// derby's square), as the game saves it (encrypted by its own EncryptUtil) when it is closed during the game.</summary>
-		static void KeepInterruptedRaid(string serverData, int minigameType, bool derby = false)
+		/// derby's or the team battle's square, after the request its game sends), as the game saves it (encrypted by its own EncryptUtil) when it is closed during the game.</summary>
+		static void KeepInterruptedRaid(string serverData, int minigameType, string request)
 		{
+			bool derby = request == "practice/derby/complete", teamBattle = request == "practice/team_battle/attack";
 			JArray squares = new JArray();
-			int eventId = derby ? 2881 : 2861;
-			// Square type 17 is EventDerby, 15 Raid.
-			squares.Add(new JObject { ["type"] = derby ? 17 : 15, ["attrs"] = new JObject { ["event_id"] = eventId, ["character_type"] = 2, ["character_id"] = 101, ["minigame_type"] = minigameType, ["background"] = 0, ["raid_damages"] = new JArray(10, 30, 50) } });
+			int eventId = derby ? 2881 : teamBattle ? 2871 : 2861;
+			// Square type 17 is EventDerby, 16 TeamBattle, 15 Raid.
+			JObject attrs = new JObject { ["event_id"] = eventId, ["character_type"] = 2, ["character_id"] = 101, ["minigame_type"] = minigameType, ["background"] = 0, ["raid_damages"] = new JArray(10, 30, 50) };
+			squares.Add(new JObject { ["type"] = derby ? 17 : teamBattle ? 16 : 15, ["attrs"] = attrs });
 			for (int i = 1; i < 10; i++) squares.Add(new JObject { ["type"] = 1 });
 			JObject list = GameSession.Data("practice/list.json");
 			JObject initial = new JObject {
@@ -48,6 +50,21 @@ namespace Obtero.Tests
 				state.Remove("raidInfo");
 				state["derbyInfo"] = new JObject { ["userDerby"] = GameSession.Data("practice/derby/complete.json")["user_derby"], ["actionAmount"] = 5, ["eventId"] = eventId };
 			}
+			// The team battle's square names its rival, 若葉's first batter, and the points of its hits; phase 7 is TeamBattlePlay.
+			if (teamBattle)
+			{
+				JToken rivals = GameSession.Data("member/game/teams.json")["game_teams"][1];
+				attrs["player"] = rivals["game_players"][0]["player"];
+				attrs["team"] = rivals["team"];
+				attrs["team_battle_scores"] = new JArray(10, 30, 50);
+				attrs["difficulty_type"] = 1;
+				state["resumePhase"] = 7;
+				// The battle's detail had come before the game: the member's rank and the points the game starts from.
+				JObject detail = GameSession.Data("practice/team_battle/detail.json");
+				state["teamBattle"] = new JObject { ["actionAmount"] = state["raidInfo"]["actionAmount"], ["eventId"] = eventId, ["rankingBefore"] = detail["event_user_ranking"],
+					["userEventPoints"] = detail["user_event_points"], ["teamEventPoints"] = detail["team_event_points"] };
+				state.Remove("raidInfo");
+			}
 			string documents = Path.Combine(serverData, "..", "persistent", "Documents");
 			Directory.CreateDirectory(documents);
 			File.WriteAllText(Path.Combine(documents, "practiceInitial.dat"), EncryptUtil.EncryptString(initial.ToString(), Config.ENCRYPT_PASS_PHRASE));
@@ -59,7 +76,7 @@ namespace Obtero.Tests
 		/// pitch starts) or lets them pass, and the attack reports what the game scored.</summary>
 		static int PlayRaid(GameSession game, int minigameType, bool swing, string tap = SwingButton, string aim = null, string request = "practice/raid/attack", string score = "damage_dealt", int swingAt = 0)
 		{
-			game.Launch(member: true, data => KeepInterruptedRaid(data, minigameType, request == "practice/derby/complete"));
+			game.Launch(member: true, data => KeepInterruptedRaid(data, minigameType, request));
 			game.TapWhenShown("/TopScene/_tapToStart");
 			Assert.True(game.ScreenShows("label /DialogWindow/_dialog/titleLabel: 練習中斷", 120));
 			game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
@@ -124,6 +141,21 @@ namespace Obtero.Tests
 			{
 				int missed = PlayRaid(other, 4, true, Rect, "20 20");
 				Assert.True(caught > missed, caught + " against " + missed);
+			}
+		}
+
+		/// <summary>The team battle's square reopened in its batting game: swings score more damage against the rival than
+		/// balls let pass, practice/team_battle/attack carries it and the team battle's result counts it up.</summary>
+		[Fact]
+		public void SwingsInTheTeamBattleDealMoreDamageThanLettingThePitchesPass()
+		{
+			int swung = PlayRaid(_game, 1, true, request: "practice/team_battle/attack");
+			Assert.Contains("\"event_id\":2871,\"minigame_type\":1,\"damage_dealt\":" + swung, _game.ServerLog.ToString());
+			Assert.True(_game.ScreenShows("number /MiniGameUIScene/_common/_result/_teamBattleResultPrefab(Clone)/_getPointPrefab(Clone)/MiniGamePointObject(Clone)/_numberImage: " + swung));
+			using (GameSession other = new GameSession())
+			{
+				int passed = PlayRaid(other, 1, false, request: "practice/team_battle/attack");
+				Assert.True(swung > passed, swung + " against " + passed);
 			}
 		}
 
