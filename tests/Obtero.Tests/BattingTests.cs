@@ -13,7 +13,7 @@ namespace Obtero.Tests
 
 		/// <summary>The device keeps a practice that stopped on its first square, a raid of the given mini-game (or the homerun
 		/// derby's or the team battle's square, after the request its game sends), as the game saves it (encrypted by its own EncryptUtil) when it is closed during the game.</summary>
-		static void KeepInterruptedRaid(string serverData, int minigameType, string request)
+		static void KeepInterruptedRaid(string serverData, int minigameType, string request, Action<JObject> keep = null)
 		{
 			bool derby = request == "practice/derby/complete", teamBattle = request == "practice/team_battle/attack";
 			JArray squares = new JArray();
@@ -65,6 +65,7 @@ namespace Obtero.Tests
 					["userEventPoints"] = detail["user_event_points"], ["teamEventPoints"] = detail["team_event_points"] };
 				state.Remove("raidInfo");
 			}
+			keep?.Invoke(state);
 			string documents = Path.Combine(serverData, "..", "persistent", "Documents");
 			Directory.CreateDirectory(documents);
 			File.WriteAllText(Path.Combine(documents, "practiceInitial.dat"), EncryptUtil.EncryptString(initial.ToString(), Config.ENCRYPT_PASS_PHRASE));
@@ -74,9 +75,9 @@ namespace Obtero.Tests
 		/// <summary>From the member's login the reopened practice's raid game starts on the screen's tap; the member swings at
 		/// each pitch (a tap every eight frames, pressed at the screen position given, if any; or timed, swingAt frames after the
 		/// pitch starts) or lets them pass, and the attack reports what the game scored.</summary>
-		static int PlayRaid(GameSession game, int minigameType, bool swing, string tap = SwingButton, string aim = null, string request = "practice/raid/attack", string score = "damage_dealt", int swingAt = 0)
+		static int PlayRaid(GameSession game, int minigameType, bool swing, string tap = SwingButton, string aim = null, string request = "practice/raid/attack", string score = "damage_dealt", int swingAt = 0, Action<JObject> keep = null)
 		{
-			game.Launch(member: true, data => KeepInterruptedRaid(data, minigameType, request));
+			game.Launch(member: true, data => KeepInterruptedRaid(data, minigameType, request, keep));
 			game.TapWhenShown("/TopScene/_tapToStart");
 			Assert.True(game.ScreenShows("label /DialogWindow/_dialog/titleLabel: 練習中斷", 120));
 			game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
@@ -157,6 +158,20 @@ namespace Obtero.Tests
 				int passed = PlayRaid(other, 1, false, request: "practice/team_battle/attack");
 				Assert.True(swung > passed, swung + " against " + passed);
 			}
+		}
+
+		/// <summary>A practice closed while its team battle attack was on its way (phase 8, TeamBattleAttack, the request kept)
+		/// reopens into the batting game again, and its end sends the kept attack as it stands, not what the new play scored.</summary>
+		[Fact]
+		public void AKeptTeamBattleAttackIsSentAgainAsItStood()
+		{
+			int sent = PlayRaid(_game, 1, false, request: "practice/team_battle/attack", keep: state => {
+				state["resumePhase"] = 8;
+				state["teamBattle"]["teamBattleAttackRequest"] = new JObject { ["parameters"] = new JObject { ["event_id"] = 2871, ["minigame_type"] = 1, ["damage_dealt"] = 130,
+					["raw_damage_dealt"] = 130, ["is_apply_bonus_damage"] = 0, ["practice_token"] = GameSession.Data("practice/prepare_start.json")["practice_token"], ["connection_id"] = "kept-2871" } };
+			});
+			Assert.Equal(130, sent);
+			Assert.Contains("\"connection_id\":\"kept-2871\"", _game.ServerLog.ToString());
 		}
 
 		/// <summary>The homerun derby's square reopened: the member swings at each pitch when the ball is near the plate (the
