@@ -61,6 +61,13 @@ public class MeteorBoss : BaseScript
 
     string _prefix;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab held them: the face parts' sprites carried their shake clips
+        foreach (BossPart part in new[] { _mouth, _pupil, _brow, _eye }) if (part.sprite.GetComponent<Animation>() == null) part.sprite.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "Shake" };
+    }
+
     /// <summary>
     /// 初期化
     /// </summary>

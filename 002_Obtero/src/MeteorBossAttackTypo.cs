@@ -39,6 +39,13 @@ public class MeteorBossAttackTypo : MeteorEffectBase
     /// </summary>
     private readonly float[] _waitTimes = {0.35f, 0.25f, 0.25f};
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab filled: the banner's four parts, each with its motion, sprite and particle
+        if (_typos.Length == 0) { _typos = new TypoPart[4]; for (int i = 0; i < _typos.Length; i++) { MotionObject motion = NGUITools.AddChild<MotionObject>(gameObject); _typos[i] = new TypoPart { motion = motion, sprite = NGUITools.AddChild<UISprite>(motion.gameObject), index = i + 1, particle = NGUITools.AddChild<ParticleSystem>(motion.gameObject) }; } }
+    }
+
     public override void Init()
     {
         base.Init();

@@ -53,6 +53,13 @@ public class MeteorBossShow : MeteorEffectBase {
     /// </summary>
     private readonly Vector3 _fearRunPosition = new Vector3(200f, 0f, 0f);
 
+    public override void Awake() {
+        base.Awake();
+        // as the prefab filled: the avatar's container carried its explanation clip, and the cloud the camera rises through
+        if (avatar.moveContainer.GetComponent<Animation>() == null) avatar.moveContainer.gameObject.AddComponent<Animation>();
+        if (_clouds.Length == 0) _clouds = new[] { new Cloud { size = 1f, time = 0.6f, instance = NGUITools.AddChild<UIWidget>(gameObject).transform } };
+    }
+
     public override void Init() {
         base.Init();
         _directRoot.SetActive(false);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Obtero.Tests
@@ -44,6 +45,45 @@ namespace Obtero.Tests
 			sent = sent.Substring(sent.IndexOf("POST /api/meteor/collect"));
 			Assert.Contains(",\"fever\":0,\"friend\":0,\"point\":100}", sent.Substring(0, sent.IndexOf('\n')));
 			Assert.True(_game.ScreenShows("label /MeteorScene/_meteorController/_uiController/_bp/_number: 300"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		/// <summary>Holds the shot button a second at a time until the server log shows the request.</summary>
+		static void HoldUntil(GameSession game, string request)
+		{
+			for (int i = 0; i < 20 && !GameSession.WaitFor(game.ServerLog, request, 1); i++)
+			{
+				game.Send("press " + ShotButton + " 320 700");
+				game.Send("frames 30");
+				game.Send("release " + ShotButton);
+				GameSession.WaitFor(game.ServerLog, request, 30);
+			}
+			Assert.True(GameSession.WaitFor(game.ServerLog, request));
+		}
+
+		/// <summary>The trigger meteor (mk 6, which meteor/update_info queues after the first shot) broken draws the boss
+		/// (meteor/boss/lot); past its board the boss starts (meteor/boss/start) with its life gauge, and shots at it until its
+		/// 3000 life is gone send meteor/boss/complete with none left and a 100 BP drop for each 1000 of damage; the gauge goes.</summary>
+		[Fact]
+		public void TheTriggerMeteorBringsTheBossWhoseBreakIsCompleted()
+		{
+			const string BossName = "label /MeteorScene/_meteorController/_uiController/_bossHitPoint/_nameLabel: 大魔岩";
+			OpenRow(_game, MeteorRow);
+			_game.TapWhenShown("/MeteorHelpWindow/OnTapCloseButton");
+			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
+			_game.TapWhenShown(ShotButton);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/meteor/update_info"));
+			HoldUntil(_game, "POST /api/meteor/boss/lot  {");
+			_game.TapWhenShown("/MeteorHelpWindow/OnTapCloseButton", 120);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/meteor/boss/start  {\"event_id\":2901,\"meteor_token\":\"meteor-boss-token-2901\""));
+			Assert.True(_game.ScreenShows(BossName));
+			HoldUntil(_game, "POST /api/meteor/boss/complete  {");
+			string sent = _game.ServerLog.ToString();
+			sent = sent.Substring(sent.IndexOf("POST /api/meteor/boss/complete"));
+			sent = sent.Substring(0, sent.IndexOf('\n'));
+			Assert.True(sent.Contains("\"destroyed_meteor_bricks\":[{\"mk\":1,\"fever\":0,\"friend\":0,\"point\":100},{\"mk\":2,\"fever\":0,\"friend\":0,\"point\":100},{\"mk\":3,\"fever\":0,\"friend\":0,\"point\":100}]") && sent.Contains("\"remain_life\":0,"), sent);
+			_game.Send("frames 300");
+			Assert.True(Enumerable.Range(0, 30).Any(i => !_game.ScreenShows(BossName, 1)));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
@@ -106,17 +146,21 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("number /CyclingCutieRankingTopScene/_point: 120"));
 		}
 
+		/// <summary>An edit of the data copy: the text replaced in the file at path.</summary>
+		static Action<string> Replace(string path, string from, string to)
+		{
+			return data => File.WriteAllText(Path.Combine(data, path), File.ReadAllText(Path.Combine(data, path)).Replace(from, to));
+		}
+
 		/// <summary>The ride's stage wants more stamina than the member's 40: the start opens the recovery, and no ride is prepared.</summary>
 		[Fact]
 		public void TooLittleStaminaOpensTheRecoveryInsteadOfTheRide()
 		{
-			OpenCycling(_game, data => {
-				string enter = Path.Combine(data, "cycling", "enter.json");
-				File.WriteAllText(enter, File.ReadAllText(enter).Replace("\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
-			});
+			OpenCycling(_game, Replace("cycling/enter.json", "\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
 			_game.TapWhenShown("/CyclingUIScene/OnStartButtonClick");
 			Assert.True(_game.ScreenShows("/RecoveryPhysicalWindow/_dialog/titleLabel: recovery_physical_window_title"));
 			Assert.DoesNotContain("cycling/prepare_start", _game.ServerLog.ToString());
 		}
+
 	}
 }

@@ -157,6 +157,7 @@ namespace Obtero.Service
                     MeteorBossLotResponse response = metadata.backendResult.responseObject.GetContent<MeteorBossLotResponse>();
                     MeteorService.SetCollectData(response);
                     MeteorLogic.GetState().meteorInfo.boss.token = response.meteorToken;
+                    MeteorLogic.GetState().meteorInfo.boss.userBoss = response.userMeteorBoss;
                     onSuccess(response.userMeteorBoss.meteorBossData.bossType);
                 }
                 else

@@ -81,6 +81,7 @@ namespace Obtero.Service
         }
         public override void Enter(int eventId, long playerId, bool formatFlag, MeteorServiceGenerated.OnSuccessEnter onSuccess, OnFailure onFailure)
         {
+            MiniGameHelper.SetMinigameStateType(typeof(MeteorState));
             MeteorEnterRequest request = new MeteorEnterRequest();
             request.parameters.Add("event_id", eventId);
             request.parameters.Add("player_id", playerId);
