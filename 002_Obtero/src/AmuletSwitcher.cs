@@ -66,6 +66,12 @@ public class AmuletSwitcher : MonoBehaviour
     // 护符动画的时间
     private const float ANIMATION_DURATION = 0.3f;
 
+    void Awake()
+    {
+        // as the scene file wired: a tap on the switch
+        gameObject.AddComponent<UIButtonMessage>().functionName = "OnClickAmulet";
+    }
+
     /// <summary>
     /// 初始化护符开关
     /// </summary>

@@ -162,5 +162,18 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("cycling/prepare_start", _game.ServerLog.ToString());
 		}
 
+		/// <summary>The charm switched on with none owned: the start asks first (amulet_not_enough) and prepares no ride; going
+		/// on switches the charm off and prepares the ride without it.</summary>
+		[Fact]
+		public void TheCharmWithNoneOwnedIsRefusedBeforeTheRide()
+		{
+			OpenCycling(_game, Replace("android/startup.json", "\"feature_switches\": {", "\"feature_switches\": { \"Enable_Amulet_Switch_Cycling\": 1,"));
+			_game.TapWhenShown("/CyclingUIScene/uIController/_waitingUI/_amuleSwitcher");
+			_game.TapWhenShown("/CyclingUIScene/OnStartButtonClick");
+			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: amulet_not_enough_title"));
+			Assert.DoesNotContain("cycling/prepare_start", _game.ServerLog.ToString());
+			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cycling/prepare_start  {\"event_id\":2951,\"practice_id\":4,\"ability_type\":6,\"cutie_id\":201,\"is_use_amulet\":false"));
+		}
 	}
 }
