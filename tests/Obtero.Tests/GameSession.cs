@@ -142,6 +142,12 @@ namespace Obtero.Tests
 	{
 		protected readonly GameSession _game = new GameSession();
 
+		/// <summary>An edit of the server data's copy: the file (under data/) with one text replaced.</summary>
+		protected static Action<string> Replace(string file, string text, string with)
+		{
+			return data => File.WriteAllText(Path.Combine(data, file), File.ReadAllText(Path.Combine(data, file)).Replace(text, with));
+		}
+
 		public void Dispose()
 		{
 			_game.Dispose();

@@ -146,12 +146,6 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("number /CyclingCutieRankingTopScene/_point: 120"));
 		}
 
-		/// <summary>An edit of the data copy: the text replaced in the file at path.</summary>
-		static Action<string> Replace(string path, string from, string to)
-		{
-			return data => File.WriteAllText(Path.Combine(data, path), File.ReadAllText(Path.Combine(data, path)).Replace(from, to));
-		}
-
 		/// <summary>The ride's stage wants more stamina than the member's 40: the start opens the recovery, and no ride is prepared.</summary>
 		[Fact]
 		public void TooLittleStaminaOpensTheRecoveryInsteadOfTheRide()

@@ -21,12 +21,6 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000");
 		}
 
-		/// <summary>An edit of the copied data: a reply's text (the path under data/) with one part replaced.</summary>
-		static Action<string> Replace(string file, string part, string with)
-		{
-			return data => File.WriteAllText(Path.Combine(data, file), File.ReadAllText(Path.Combine(data, file)).Replace(part, with));
-		}
-
 		[Fact]
 		public void MemberPlaysAStageWithAFacilityThroughToTheResultAndTheListAgain()
 		{

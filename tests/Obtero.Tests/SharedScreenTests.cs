@@ -36,12 +36,6 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception:", _game.Output.ToString());
 		}
 
-		/// <summary>The server data's copy with one text replaced in one file.</summary>
-		static Action<string> Replace(string file, string text, string with)
-		{
-			return dir => File.WriteAllText(Path.Combine(dir, file), File.ReadAllText(Path.Combine(dir, file)).Replace(text, with));
-		}
-
 		/// <summary>A member of a farm league asks for a transfer: the school guide opens the farm choice, which speaks through the farm scene's bar.</summary>
 		[Fact]
 		public void AFarmLeagueMembersTransferSpeaksThroughTheFarmScenesBar()
