@@ -93,6 +93,8 @@ public class MiniGamePitchingDuelCatcher : BaseScript
 	public override void Awake()
 	{
 		base.Awake();
+		// as the prefab held it: the mitt carried the Animation its catch plays on
+		_mitTransform.gameObject.AddComponent<Animation>();
 		
 		_mitPoint = _rightMitPoint;
 		_mitPointContainerTransform = _rightMitPointContainerTransform;

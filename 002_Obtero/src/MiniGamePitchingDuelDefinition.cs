@@ -63,6 +63,32 @@ public class MiniGamePitchingDuelDefinition : BaseScript
 	private float _targetScaleRate = 0.8f;
 
 	/// <summary>
+	/// As the prefab held them: the target (its edge within it) and the zones under the target's container, and the
+	/// container's clips, five for each pitch, that sweep the target side to side across the zones at five heights.
+	/// </summary>
+	public void Fill(Animation animation)
+	{
+		_ballTarget.transform.SetParent(animation.transform, false);
+		_strikeZone.transform.SetParent(animation.transform, false);
+		_batZone.transform.SetParent(animation.transform, false);
+		_ballEdge.SetParent(_ballTarget.transform, false);
+		_ballTarget.width = 40;
+		_strikeZone.width = 160;
+		_strikeZone.height = 200;
+		_batZone.width = 120;
+		foreach (Obtero.Const.ThrowType type in Enum.GetValues(typeof(Obtero.Const.ThrowType)))
+		{
+			for (int i = 0; type.ToString().IndexOf("Left") < 0 && i < 5; i++)
+			{
+				var clip = animation.GetClip("MiniGamePitchingDuelTarget" + type + i + "Animation");
+				var from = i % 2 == 0 ? -150f : 150f;
+				clip.SetCurve(_ballTarget.name, typeof(Transform), "localPosition.x", new AnimationCurve(new Keyframe(0f, from) { outTangent = -from / 0.6f }, new Keyframe(1.2f, -from) { inTangent = -from / 0.6f }));
+				clip.SetCurve(_ballTarget.name, typeof(Transform), "localPosition.y", new AnimationCurve(new Keyframe(0f, 60f * i - 120f)));
+			}
+		}
+	}
+
+	/// <summary>
 	/// ターゲットがゾーンにあるかの判定
 	/// </summary>
 	public bool CheckInZone( UISprite ball, UISprite zone ) {

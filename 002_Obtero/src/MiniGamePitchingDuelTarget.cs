@@ -99,7 +99,7 @@ public class MiniGamePitchingDuelTarget : BaseScript
 	{
 		base.Awake();
 		// as the prefab held it: the target's container carried the clips that move the target
-		_targetContainerTransform.gameObject.AddComponent<Animation>();
+		_pitchingDefinition.Fill(_targetContainerTransform.gameObject.AddComponent<Animation>());
 	}
 
 	public void Setup( List<Obtero.Const.ThrowType> ballThrowTypes )
