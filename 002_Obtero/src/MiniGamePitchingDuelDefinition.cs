@@ -78,7 +78,12 @@ public class MiniGamePitchingDuelDefinition : BaseScript
 		_batZone.width = 120;
 		foreach (Obtero.Const.ThrowType type in Enum.GetValues(typeof(Obtero.Const.ThrowType)))
 		{
-			for (int i = 0; type.ToString().IndexOf("Left") < 0 && i < 5; i++)
+			// A left-hander's pitch plays its right-handed twin's clips (MiniGamePitchingDuelTarget.AdjustTypeName).
+			if (type.ToString().StartsWith("Left"))
+			{
+				continue;
+			}
+			for (int i = 0; i < 5; i++)
 			{
 				var clip = animation.GetClip("MiniGamePitchingDuelTarget" + type + i + "Animation");
 				var from = i % 2 == 0 ? -150f : 150f;

@@ -143,4 +143,29 @@ namespace Obtero.Tests
 			}
 		}
 	}
+
+	/// <summary>The pitching duel's target, its clip (one that sweeps it across the zones' middle) played from its start as
+	/// each throw plays one: a throw while the target is still out is a ball, one over the strike zone clear of the bat the
+	/// best strike, and one over the bat's middle the batter's hit.</summary>
+	[Collection("engine")]
+	public sealed class PitchingDuelTargetTests
+	{
+		[Fact]
+		public void WhereTheTargetIsWhenTheThrowIsMadeDecidesItsResult()
+		{
+			TestEngine.Start();
+			MiniGamePitchingDuelTarget target = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<MiniGamePitchingDuelTarget>("MiniGamePitchingDuelTarget"));
+			target.GetComponentInChildren<UnityEngine.Animation>().Play("MiniGamePitchingDuelTargetFastBall12Animation");
+			MiniGameAnimationController.ActionResultType[] results = new MiniGameAnimationController.ActionResultType[36];
+			for (int frame = 0; frame < 36; frame++)
+			{
+				UnityEngine.EngineHost.Step();
+				results[frame] = target.resultType;
+			}
+			// 0.2 s in the target is left of the strike zone, 0.6 s at its middle, 0.9 s at its right clear of the bat.
+			Assert.Equal(MiniGameAnimationController.ActionResultType.Ball, results[5]);
+			Assert.Equal(MiniGameAnimationController.ActionResultType.MissHit, results[17]);
+			Assert.Equal(MiniGameAnimationController.ActionResultType.StrikeExcellent, results[26]);
+		}
+	}
 }
