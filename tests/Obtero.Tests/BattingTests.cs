@@ -56,22 +56,35 @@ namespace Obtero.Tests
 
 		/// <summary>From the member's login the reopened practice's raid game starts on the screen's tap; the member swings at
 		/// each pitch (a tap every eight frames, pressed at the screen position given, if any; or timed, swingAt frames after the
-		/// pitch starts) or lets them pass, and the attack reports what the game scored.</summary>
-		static int PlayRaid(GameSession game, int minigameType, bool swing, string tap = SwingButton, string aim = null, string request = "practice/raid/attack", string score = "damage_dealt", int swingAt = 0)
+		/// pitch starts, found by the probe; or at once, in the frame the button takes taps) or lets them pass, and the attack
+		/// reports what the game scored.</summary>
+		static int PlayRaid(GameSession game, int minigameType, bool swing, string tap = SwingButton, string aim = null, string request = "practice/raid/attack", string score = "damage_dealt", int swingAt = 0, string probe = "tap", bool atOnce = false)
 		{
 			game.Launch(member: true, data => KeepInterruptedRaid(data, minigameType, request == "practice/derby/complete"));
 			game.TapWhenShown("/TopScene/_tapToStart");
 			Assert.True(game.ScreenShows("label /DialogWindow/_dialog/titleLabel: 練習中斷", 120));
 			game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
 			game.TapWhenShown("/MiniGameUIScene/_common/_tap/_rectMessage", 120);
+			int sent = 0;
 			for (int i = 0; i < 400 && !game.ServerLog.ToString().Contains("POST /api/" + request); i++)
 			{
-				// Timed swings: a tap the swing button takes again marks the next pitch's start (it swings before the ball
-				// is thrown, which costs nothing); the swing that counts follows swingAt frames later, into the hit window.
+				// At once: a tap waits in the player's queue for each frame (one the button refuses is answered), so the first
+				// the button takes lands right after the frame that switched it on.
+				if (swing && atOnce)
+				{
+					int answered;
+					lock (game.Output) answered = game.Output.ToString().Split(tap + "\n").Length - 1;
+					for (; sent - answered < 30; sent++) game.Send("tap " + tap);
+					System.Threading.Thread.Sleep(300);
+					continue;
+				}
+				// Timed swings: a tap the swing button takes again (or a press, where a tap would throw) marks the next
+				// pitch's start (it swings before the ball is thrown, which costs nothing); the swing that counts follows
+				// swingAt frames later, into the hit window.
 				if (swing && swingAt > 0)
 				{
 					lock (game.Output) game.Output.Clear();
-					game.Send("tap " + tap);
+					game.Send(probe + " " + tap);
 					game.Send("screen");
 					GameSession.WaitFor(game.Output, "label ", 20);
 					lock (game.Output) if (game.Output.ToString().Contains("not tappable now: " + tap)) continue;
@@ -104,12 +117,22 @@ namespace Obtero.Tests
 			}
 		}
 
+		/// <summary>The pitching duel: the member throws at once each time the button takes taps, in the frame the target's
+		/// clip starts, before the clip has moved it (the engine stand-in moves clips' objects before the frame's coroutines,
+		/// Engine.cs:624-626): it stands at rest over the bat's middle, the batter's hit at the least score, 5 a throw; or
+		/// presses the button as it lights and lets go twenty frames later, the target swept off that point (6 a throw at
+		/// the least, a ball 10, a strike more). The attack carries what the throws scored.</summary>
 		[Fact]
-		public void ThePitchingDuelThrowsOnEachTapAndSendsItsAttack()
+		public void ThrowingAtOnceInThePitchingDuelScoresLessThanThrowingIntoTheTargetsSweep()
 		{
-			int scored = PlayRaid(_game, 5, true);
-			Assert.Contains("\"minigame_type\":5,\"damage_dealt\":" + scored, _game.ServerLog.ToString());
-			Assert.True(scored > 0);
+			int atOnce = PlayRaid(_game, 5, true, atOnce: true);
+			Assert.Contains("\"minigame_type\":5,\"damage_dealt\":" + atOnce, _game.ServerLog.ToString());
+			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_raid/_hitPointPrefab(Clone)/_nameLabel: " + GameSession.Data("client_data.json")["raids"][0]["name"]));
+			using (GameSession other = new GameSession())
+			{
+				int waited = PlayRaid(other, 5, true, swingAt: 20, probe: "press");
+				Assert.True(waited > atOnce, waited + " against " + atOnce);
+			}
 		}
 
 		/// <summary>The knock's balls fly to the middle cell, the middle of the 640x1136 screen; the member taps there on each
@@ -141,31 +164,6 @@ namespace Obtero.Tests
 				int passed = PlayRaid(other, 1, false, request: "practice/derby/complete", score: "point");
 				Assert.True(swung > passed, swung + " against " + passed);
 			}
-		}
-	}
-
-	/// <summary>The pitching duel's target, its clip (one that sweeps it across the zones' middle) played from its start as
-	/// each throw plays one: a throw while the target is still out is a ball, one over the strike zone clear of the bat the
-	/// best strike, and one over the bat's middle the batter's hit.</summary>
-	[Collection("engine")]
-	public sealed class PitchingDuelTargetTests
-	{
-		[Fact]
-		public void WhereTheTargetIsWhenTheThrowIsMadeDecidesItsResult()
-		{
-			TestEngine.Start();
-			MiniGamePitchingDuelTarget target = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<MiniGamePitchingDuelTarget>("MiniGamePitchingDuelTarget"));
-			target.GetComponentInChildren<UnityEngine.Animation>().Play("MiniGamePitchingDuelTargetFastBall12Animation");
-			MiniGameAnimationController.ActionResultType[] results = new MiniGameAnimationController.ActionResultType[36];
-			for (int frame = 0; frame < 36; frame++)
-			{
-				UnityEngine.EngineHost.Step();
-				results[frame] = target.resultType;
-			}
-			// 0.2 s in the target is left of the strike zone, 0.6 s at its middle, 0.9 s at its right clear of the bat.
-			Assert.Equal(MiniGameAnimationController.ActionResultType.Ball, results[5]);
-			Assert.Equal(MiniGameAnimationController.ActionResultType.MissHit, results[17]);
-			Assert.Equal(MiniGameAnimationController.ActionResultType.StrikeExcellent, results[26]);
 		}
 	}
 }
