@@ -61,7 +61,7 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(game.ServerLog, request));
 		}
 
-		/// <summary>The trigger meteor (mk 6, which meteor/update_info queues after the first shot) broken draws the boss
+		/// <summary>The trigger meteor (mk 106, which meteor/update_info queues after the first shot) broken draws the boss
 		/// (meteor/boss/lot); past its board the boss starts (meteor/boss/start) with its life gauge, and shots at it until its
 		/// 3000 life is gone send meteor/boss/complete with none left and a 100 BP drop for each 1000 of damage; the gauge goes.</summary>
 		[Fact]
