@@ -85,6 +85,15 @@ public class AvatarManager : Singleton<AvatarManager>
 		}
 		UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync("AvatarLoadScene");
 
+		// as the prefab held it: the high jump's bone animation (front and back, a second each, ending on their Complete event), for the board's avatar and its pair
+		var highJump = new GameObject("PlayerAvatarHighJump").AddComponent<BoneAnimation>();
+		highJump.transform.parent = transform;
+		highJump.mAnimationClips = new[] { new AnimationClipSM_Lite { animationName = "HighJumpFront", maxFrame = 30 }, new AnimationClipSM_Lite { animationName = "HighJumpBack", maxFrame = 30 } };
+		highJump.triggerFrames = new[] { new TriggerFrame(0, 30), new TriggerFrame(1, 30) };
+		foreach (var frame in highJump.triggerFrames) frame.triggerFrameBones.Add(new TriggerFrameBone { userTriggerCallback = true, userTriggerTag = "Complete" });
+		highJump.SendMessage("Awake");
+		_playerPrefab.boneAnimationSettings = new[] { new BaseAvatarAnimation.BoneAnimationSetting { boneAnimationPrefab = highJump, requiredCount = 2 } };
+
 		PoolBoneAnimation(_playerPrefab);
 		if (!PoolingManager.Instance.IsPooling<PlayerAvatarAnimation>())
 		{

@@ -153,6 +153,10 @@ namespace Obtero.Tests
 			int swung = PlayRaid(_game, 1, true, request: "practice/team_battle/attack");
 			Assert.Contains("\"event_id\":2871,\"minigame_type\":1,\"damage_dealt\":" + swung, _game.ServerLog.ToString());
 			Assert.True(_game.ScreenShows("number /MiniGameUIScene/_common/_result/_teamBattleResultPrefab(Clone)/_getPointPrefab(Clone)/MiniGamePointObject(Clone)/_numberImage: " + swung));
+			// The board goes on: the square flips back to a normal one once the avatar's jump ends, the last die rolls and the practice completes.
+			_game.TapWhenShown("/MiniGameUIScene/_common/_result/_quitButton");
+			for (int i = 0; i < 30 && !GameSession.WaitFor(_game.ServerLog, "POST /api/practice/complete", 10); i++) _game.Send("tap /PracticeScene/practiceController/dice\nframes 60");
+			Assert.True(_game.ScreenShows("tap /PracticeResultScene/okButton"), _game.Log.ToString());
 			using (GameSession other = new GameSession())
 			{
 				int passed = PlayRaid(other, 1, false, request: "practice/team_battle/attack");
