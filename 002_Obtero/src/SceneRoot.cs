@@ -979,7 +979,8 @@ public class SceneRoot : SceneRootBase
 			LoadingManager.Instance.HideTransitionLoading(0.4f);
 			LoadingManager.Instance.HideTransitionAnimation();
 		};
-		SceneManager.Instance.ChangeScene<LoadingScene>(param);
+		// The loading scene itself takes no history entry (isAddHistory is the next scene's), so back leaves the next scene for the one before.
+		SceneManager.Instance.ChangeScene<LoadingScene>(param, false);
 	}
 	
 	void OnValidate(){
