@@ -150,8 +150,7 @@ public class MarketManager
 
 	public static void GetStoreItem()
 	{
-		LoadingManager.Instance.HideLoading();
-
+		// The items are read from the master data at once, so no loading is hidden here (the store query's OnGetStoreItems hides the one it showed).
 		// ここでソートしておく
 		List<MarketItemLargeData> datas = Obtero.Common.MasterDataManager.marketItems;
 		// This sorts the shared master list in place, so every other reader of
