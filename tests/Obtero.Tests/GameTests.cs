@@ -43,6 +43,17 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void BackFromTheGameTopLandsInTownAtOnce()
+		{
+			OpenFromTown("_gameButton");
+			Assert.True(_game.ScreenShows("label /GameTopScene/_gameListItem/_teamNameLabel: "));
+			// The transition's loading scene is no step of the history: one back is Town, and the shields' counts stay even.
+			_game.TapWhenShown("/CommonScene/_backButton");
+			Assert.True(_game.ScreenShows("tap /TownScene/_gameButton"));
+			Assert.DoesNotContain("report_error", _game.ServerLog.ToString());
+		}
+
+		[Fact]
 		public void TodaysGameThatEndedPlaysThroughItsSummaryToItsResult()
 		{
 			OpenFromTown("_gameButton", dir =>
