@@ -65,6 +65,8 @@ public class InfirmaryAnimation : BaseGameAnimation
 
 		public override void Awake()
 		{
+				// The scene file gave the light, the text and the blurs each a MotionObject of its own (not the scene's).
+				if (_textAnimAll == _lightAnimation) { _textBlur = NGUITools.AddChild<MotionObject>(gameObject); _textAnimAll = NGUITools.AddChild<MotionObject>(gameObject); _lightAnimation = NGUITools.AddChild<MotionObject>(gameObject); _circleBlur = NGUITools.AddChild<MotionObject>(gameObject); }
 				// The scene file held the seven letters of the healing text.
 				if (_text.Count == 0) for (int i = 0; i < 7; i++) { GameObject letter = new GameObject("_text" + i); letter.transform.parent = _textAnimAll.transform; _text.Add(letter); }
 				base.Awake();
