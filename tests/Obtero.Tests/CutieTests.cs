@@ -175,6 +175,7 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
 			_game.TapWhenShown("/SubmitExtensionAnimationScene/_submitExtensionAnimation/_okButton");
 			Assert.True(_game.ScreenShows("label /EasyCompositionItemSelectScene/_itemList/itemContainerTable/EasyCompositionItemListItem00000000/_baseItemName: 木製球棒"));
+			Assert.True(_game.ScreenShows("number /EasyCompositionItemSelectScene/_userCoinNumber: 900"));
 		}
 
 		[Fact]

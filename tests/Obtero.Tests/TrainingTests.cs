@@ -89,6 +89,7 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/ChangeExtensionAnimationScene/_changeExtensionAnimation/_okButton");
 			// Back in the room's convert menu, with nothing chosen.
 			Assert.True(_game.ScreenShows("label /TrainingRoomTopScene/_changeController/_extensionName: ---"));
+			Assert.True(_game.ScreenShows("number /TrainingRoomTopScene/_changeController/_userCoinNumber: 800"));
 		}
 
 		[Fact]

@@ -44,6 +44,7 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     ExtensionConvertAndAttachResponse response = metadata.backendResult.responseObject.GetContent<ExtensionConvertAndAttachResponse>();
+                    MyUserData.Instance.coin = response.afterCoin;
                     onSuccess(response.userGameItem);
                 }
                 else
@@ -105,6 +106,7 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     ExtensionConvertResponse response = metadata.backendResult.responseObject.GetContent<ExtensionConvertResponse>();
+                    MyUserData.Instance.coin = response.afterCoin;
                     onSuccess(response.userExtension);
                 }
                 else
