@@ -65,6 +65,20 @@ public class ShopCutieItemConfirmWindow : WindowSceneRoot
 
 	#region Overrides
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: its close button
+		WireTaps("OnTapClose");
+		// as the prefab filled: the growth content's four effect rows (love, vitality, intelligence, charm), each a number, its units and its arrows
+		_effectValues = new EffectValues[4];
+		for (int i = 0; i < _effectValues.Length; i++)
+		{
+			GameObject row = NGUITools.AddChild<UIWidget>(_contentForCutieGrouth).gameObject; row.name = "_effectValues" + i;
+			_effectValues[i] = new EffectValues { number = NGUITools.AddChild<NumberImage>(row), pt = NGUITools.AddChild<UILabel>(row), lv = NGUITools.AddChild<UILabel>(row), upArrow = NGUITools.AddChild<UISprite>(row).gameObject, downArrow = NGUITools.AddChild<UISprite>(row).gameObject };
+		}
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);
