@@ -103,6 +103,13 @@ public class StepCounter : BaseScript
 	#endregion
 
 	#region 関数
+	public override void Awake ()
+	{
+		base.Awake ();
+		// as the prefab wired: the minus and plus buttons
+		WireTaps (new GameObject[] { _minusButton.gameObject, _plusButton.gameObject }, new string[] { "OnTapMinus", "OnTapPlus" });
+	}
+
 	public override void Init ()
 	{
 		base.Init ();

@@ -33,13 +33,15 @@ namespace Obtero.Tests
 			OpenTownShop();
 			Choose("Buy", "Other");
 
-			// The first row (100 coins) is chosen, confirmed and bought: the coins drawn go from 1000 to 900.
+			// The first row (100 coins) is chosen, the counter's + makes it two, confirmed and bought: the coins drawn go from 1000 to 900.
 			Assert.True(_game.ScreenShows("number /ShopOtherScene/currentCoinNumber: 1000"));
 			_game.TapWhenShown(Rows + "0");
+			_game.TapWhenShown("/ShopCommonWindow/_counter/_plusButton");
+			Assert.True(_game.ScreenShows("number /ShopCommonWindow/_priceView/_priceNumber: 200"));
 			_game.TapWhenShown(Buttons + "1");
 			Assert.True(_game.ScreenShows("label /ShopCommonWindow/_balloon/_serifText/label: shop_common_purchase_confirm_serif"));
 			_game.TapWhenShown(Buttons + "1");
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/purchase  {\"shop_item_id\":1,\"amount\":1,"));
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/purchase  {\"shop_item_id\":1,\"amount\":2,"));
 			Assert.True(_game.ScreenShows("shop_common_purchase_result_serif_other_item"));
 			Assert.True(_game.ScreenShows("number /ShopOtherScene/currentCoinNumber: 900"));
 
