@@ -9,6 +9,7 @@ namespace Obtero.Tests
 	{
 		const string Rows = "/ShopOtherScene/_listContainer/itemContainerTable/OtherItemListItem0000000";
 		const string Buttons = "/ShopCommonWindow/_buttonTable/_button";
+		const string Buy = "/ShopAvatarItemScene/_menuButtonsRoot/_buyButton";
 		const string Exchanges = "/ShopExchangeGoldScene/_goldList/itemContainerTable/ShopExchangeGoldListItem0000000";
 
 		void OpenTownShop()
@@ -62,7 +63,14 @@ namespace Obtero.Tests
 			Choose("Buy", "AvatarItem");
 			_game.TapWhenShown("/ShopAvatarItemScene/_itemList/itemContainerTable/ShopItemListItem00000000");
 			Assert.True(_game.ScreenShows("label /ShopAvatarItemScene/_itemNameLabel: 黃色球帽"));
-			_game.TapWhenShown("/ShopAvatarItemScene/_buyButton");
+			// Sorting clears the choice, and the buy button goes with it: nothing chosen, nothing to buy.
+			_game.TapWhenShown("/ShopAvatarItemScene/_sortButton");
+			_game.TapWhenShown("/SortMenuWindow/_table/_sortMenuButtonPrefab001");
+			_game.Send("frames 60");
+			_game.Send("tap " + Buy);
+			Assert.True(GameSession.WaitFor(_game.Output, "no active object at " + Buy));
+			_game.TapWhenShown("/ShopAvatarItemScene/_itemList/itemContainerTable/ShopItemListItem00000000");
+			_game.TapWhenShown(Buy);
 			_game.TapWhenShown(Buttons + "1");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/purchase  {\"shop_item_id\":3,\"amount\":1,"));
 			Assert.True(_game.ScreenShows("shop_common_purchase_result_serif_avatar_item"));
