@@ -147,6 +147,8 @@ public class GachaWheelAnimation : BaseScript
 	{
 		base.Awake();
 
+		// as the scene file pointed it: the wheel's own touch receiver, behind the collider that lets its drag in
+		_receiver = gameObject.AddComponent<GachaTouchReceiver>();
 		// タッチしてたり離したときのメソッドを登録
 		_receiver.onTouch += OnTouch;
 		_receiver.onRelease += OnRelease;
