@@ -9,6 +9,7 @@ namespace Obtero.Tests
 	{
 		const string Rows = "/ShopOtherScene/_listContainer/itemContainerTable/OtherItemListItem0000000";
 		const string Buttons = "/ShopCommonWindow/_buttonTable/_button";
+		const string Buy = "/ShopAvatarItemScene/_menuButtonsRoot/_buyButton";
 		const string Exchanges = "/ShopExchangeGoldScene/_goldList/itemContainerTable/ShopExchangeGoldListItem0000000";
 
 		void OpenTownShop()
@@ -33,13 +34,15 @@ namespace Obtero.Tests
 			OpenTownShop();
 			Choose("Buy", "Other");
 
-			// The first row (100 coins) is chosen, confirmed and bought: the coins drawn go from 1000 to 900.
+			// The first row (100 coins) is chosen, the counter's + makes it two, confirmed and bought: the coins drawn go from 1000 to 900.
 			Assert.True(_game.ScreenShows("number /ShopOtherScene/currentCoinNumber: 1000"));
 			_game.TapWhenShown(Rows + "0");
+			_game.TapWhenShown("/ShopCommonWindow/_counter/_plusButton");
+			Assert.True(_game.ScreenShows("number /ShopCommonWindow/_priceView/_priceNumber: 200"));
 			_game.TapWhenShown(Buttons + "1");
 			Assert.True(_game.ScreenShows("label /ShopCommonWindow/_balloon/_serifText/label: shop_common_purchase_confirm_serif"));
 			_game.TapWhenShown(Buttons + "1");
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/purchase  {\"shop_item_id\":1,\"amount\":1,"));
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/purchase  {\"shop_item_id\":1,\"amount\":2,"));
 			Assert.True(_game.ScreenShows("shop_common_purchase_result_serif_other_item"));
 			Assert.True(_game.ScreenShows("number /ShopOtherScene/currentCoinNumber: 900"));
 
@@ -60,7 +63,14 @@ namespace Obtero.Tests
 			Choose("Buy", "AvatarItem");
 			_game.TapWhenShown("/ShopAvatarItemScene/_itemList/itemContainerTable/ShopItemListItem00000000");
 			Assert.True(_game.ScreenShows("label /ShopAvatarItemScene/_itemNameLabel: 黃色球帽"));
-			_game.TapWhenShown("/ShopAvatarItemScene/_buyButton");
+			// Sorting clears the choice, and the buy button goes with it: nothing chosen, nothing to buy.
+			_game.TapWhenShown("/ShopAvatarItemScene/_sortButton");
+			_game.TapWhenShown("/SortMenuWindow/_table/_sortMenuButtonPrefab001");
+			_game.Send("frames 60");
+			_game.Send("tap " + Buy);
+			Assert.True(GameSession.WaitFor(_game.Output, "no active object at " + Buy));
+			_game.TapWhenShown("/ShopAvatarItemScene/_itemList/itemContainerTable/ShopItemListItem00000000");
+			_game.TapWhenShown(Buy);
 			_game.TapWhenShown(Buttons + "1");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/purchase  {\"shop_item_id\":3,\"amount\":1,"));
 			Assert.True(_game.ScreenShows("shop_common_purchase_result_serif_avatar_item"));
