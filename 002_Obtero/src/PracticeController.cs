@@ -189,6 +189,8 @@ public class PracticeController : BaseScript
         raidSquarePrefab       = Resources.Load<GameObject>( "RaidSquare" );
         teamBattleSquarePrefab = Resources.Load<GameObject>( "TeamBattleSquare" );
         eventDerbySquarePrefab = Resources.Load<GameObject>( "EventDerbySquare" );
+        // as the scene file filled: the run smoke's prefab, which the pool keeps for later boards
+        _smokeRunPrefab = Resources.Load<SmokeEffectRun>( "SmokeEffectRun" );
         // as the scene file filled: the practice camera carried its UICamera
         practiceCamera.gameObject.AddComponent<UICamera>();
         // as the scene file filled: a preview die for each face

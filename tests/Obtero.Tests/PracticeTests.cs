@@ -21,6 +21,40 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000");
 		}
 
+		/// <summary>The first stage's board started without a facility.</summary>
+		void StartBoard()
+		{
+			_game.TapWhenShown(Stages + "0");
+			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
+			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
+		}
+
+		/// <summary>The die tapped until the stage's one die is spent.</summary>
+		void RollTheDie()
+		{
+			_game.TapWhenShown("/PracticeScene/practiceController/dice");
+			for (int i = 0; i < 20 && !_game.ScreenShows("_remainDiceCountDisplay/_numberImage: 0", 2); i++) _game.Send("tap /PracticeScene/practiceController/dice");
+		}
+
+		/// <summary>The member's one card, a forward card of 7, picked once the die waits for its roll and used; the practice completes with it.</summary>
+		void UseForwardCard()
+		{
+			_game.TapWhenShown("/PracticeScene/practiceController/cardButton");
+			for (int i = 0; i < 20 && !_game.ScreenShows("tap /CardWindow/_buttonUse", 2); i++) _game.Send("tap /PracticeScene/practiceController/cardButton");
+			Assert.True(_game.ScreenShows("label /CardWindow/_selectingCardName: 前進卡"));
+			_game.TapWhenShown("/CardWindow/_buttonUse");
+			_game.TapWhenShown("/CardConfirmWindow/_yesButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/consume_card  {\"item_id\":" + ForwardCard + ",\"amount\":1,\"practice_token\":\"practice-token-0001\""));
+			// The die throws the card's 7: the piece stops on the seventh square, the card square, whose roulette the member stops.
+			Assert.True(_game.ScreenShows("label /PracticeScene/practiceController/rouletteButton/_txtName: practice_roulette_button_card"));
+			_game.TapWhenShown("/PracticeScene/practiceController/rouletteButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/get_card  {\"practice_token\":\"practice-token-0001\",\"item_id\":" + ForwardCard + ","));
+			// The practice completes with the card it used.
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "\"consumed_cards\":[" + ForwardCard + "]", 900));
+			Assert.True(_game.ScreenShows("label /TalkScene/_talk/center/_fukidashi/serifText/label: 練習辛苦了！"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
 		[Fact]
 		public void MemberPlaysAStageWithAFacilityThroughToTheResultAndTheListAgain()
 		{
@@ -41,8 +75,7 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/start  {\"practice_token\":\"practice-token-0001\""));
 
 			// The die takes the tap once the start animation has readied it; the stage's one die is then spent.
-			_game.TapWhenShown("/PracticeScene/practiceController/dice");
-			for (int i = 0; i < 20 && !_game.ScreenShows("_remainDiceCountDisplay/_numberImage: 0", 2); i++) _game.Send("tap /PracticeScene/practiceController/dice");
+			RollTheDie();
 			// The piece runs to a coin square: its box drops, the member stops its reel and the coins it showed are won.
 			_game.TapWhenShown("/PracticeScene/practiceController/rouletteButton");
 			Assert.True(GameSession.WaitFor(_game.Log, "_rouletteNumber/UILabel: +"));
@@ -68,8 +101,7 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/PracticeFacilityScene/_facilityItem0");
 			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
 			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
-			_game.TapWhenShown("/PracticeScene/practiceController/dice");
-			for (int i = 0; i < 20 && !_game.ScreenShows("_remainDiceCountDisplay/_numberImage: 0", 2); i++) _game.Send("tap /PracticeScene/practiceController/dice");
+			RollTheDie();
 			// The cut-in names the facility; its gauge stops on the member's tap and its points go to fielding.
 			Assert.True(_game.ScreenShows("label /PracticeCutInScene/_animationManager/_ui/_icon/_facilityNameLabel: 打擊練習機"));
 			_game.TapWhenShown("/PracticeCutInScene/_animationManager/_ui/_button");
@@ -83,33 +115,31 @@ namespace Obtero.Tests
 		public void AForwardCardUsedFromTheCardButtonMovesThePieceOntoTheCardSquareWhoseCardIsGot()
 		{
 			OpenStages();
-			_game.TapWhenShown(Stages + "0");
-			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
-			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
-			// The member's one card, a forward card of 7, is picked once the die waits for its roll, and used.
-			_game.TapWhenShown("/PracticeScene/practiceController/cardButton");
-			for (int i = 0; i < 20 && !_game.ScreenShows("tap /CardWindow/_buttonUse", 2); i++) _game.Send("tap /PracticeScene/practiceController/cardButton");
-			Assert.True(_game.ScreenShows("label /CardWindow/_selectingCardName: 前進卡"));
-			_game.TapWhenShown("/CardWindow/_buttonUse");
-			_game.TapWhenShown("/CardConfirmWindow/_yesButton");
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/consume_card  {\"item_id\":" + ForwardCard + ",\"amount\":1,\"practice_token\":\"practice-token-0001\""));
-			// The die throws the card's 7: the piece stops on the seventh square, the card square, whose roulette the member stops.
-			Assert.True(_game.ScreenShows("label /PracticeScene/practiceController/rouletteButton/_txtName: practice_roulette_button_card"));
+			StartBoard();
+			UseForwardCard();
+		}
+
+		[Fact]
+		public void AForwardCardOnTheSessionsSecondBoardMovesThePieceAndCompletesThePractice()
+		{
+			// A first board played with the die to its result; the run smoke's pool it leaves serves the next board's piece.
+			OpenStages();
+			StartBoard();
+			RollTheDie();
 			_game.TapWhenShown("/PracticeScene/practiceController/rouletteButton");
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/get_card  {\"practice_token\":\"practice-token-0001\",\"item_id\":" + ForwardCard + ","));
-			// The practice completes with the card it used.
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "\"consumed_cards\":[" + ForwardCard + "]", 900));
-			Assert.True(_game.ScreenShows("label /TalkScene/_talk/center/_fukidashi/serifText/label: 練習辛苦了！"));
-			Assert.DoesNotContain("Exception", _game.Log.ToString());
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "\"consumed_cards\":[]", 900));
+			_game.TapWhenShown("/TalkScene/_talk");
+			_game.TapWhenShown("/PracticeResultScene/okButton");
+			_game.TapWhenShown("/PracticeListScene/_practiceAreaList/itemContainerTable/PracticeListAreaItem00000000");
+			StartBoard();
+			UseForwardCard();
 		}
 
 		[Fact]
 		public void TheCardButtonOfAMemberWhoseCardsAreUsedUpTellsSoInsteadOfOpeningTheCards()
 		{
 			OpenStages(Replace("member/userinfo.json", "\"item_id\": " + ForwardCard + ",\n\t\t\t\"having_amount\": 1,", "\"item_id\": " + ForwardCard + ",\n\t\t\t\"having_amount\": 0,"));
-			_game.TapWhenShown(Stages + "0");
-			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
-			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
+			StartBoard();
 			// The button answers once the die waits for its roll.
 			_game.TapWhenShown("/PracticeScene/practiceController/cardButton");
 			for (int i = 0; i < 20 && !_game.ScreenShows("titleLabel: practice_card_empty_title", 2); i++) _game.Send("tap /PracticeScene/practiceController/cardButton");
@@ -131,9 +161,7 @@ namespace Obtero.Tests
 		public void AStageNeedingMoreStaminaThanTheMemberHasOpensTheRecoveryInsteadOfStarting()
 		{
 			OpenStages(Replace("practice/list.json", "\"necessary_physical\": 10,", "\"necessary_physical\": 200,"));
-			_game.TapWhenShown(Stages + "0");
-			_game.TapWhenShown("/PracticeFacilityScene/_nextButton");
-			_game.TapWhenShown("/PracticePairTrainingSelectScene/_startButton");
+			StartBoard();
 			Assert.True(_game.ScreenShows("/RecoveryPhysicalWindow/_dialog/titleLabel: recovery_physical_window_title"));
 			Assert.DoesNotContain("practice/prepare_start", _game.ServerLog.ToString());
 		}
