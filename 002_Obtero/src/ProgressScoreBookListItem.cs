@@ -33,6 +33,9 @@ public class ProgressScoreBookListItem : ProgressBaseListItem
 		// runners must have at least three entries.
 		for (int i = 0; i < 3; i++)
 		{
+			// as the prefab filled: the three out lamps and the three bases' runners
+			if (_outCounts[i] == null) _outCounts[i] = NGUITools.AddChild<UISprite>(gameObject);
+			if (_runners[i] == null) _runners[i] = NGUITools.AddChild<UISprite>(gameObject);
 			_outCounts[i].gameObject.SetActive(_itemParam.scorebook.outCount > i);
 			_runners[i].gameObject.SetActive(_itemParam.scorebook.runners[i] > 0);
 		}
