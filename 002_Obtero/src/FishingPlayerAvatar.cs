@@ -74,6 +74,9 @@ public class FishingPlayerAvatar : FishingAvatar
         // The player's own fish and the avatar container's MotionObject, as the scene file pointed and held them.
         _fish = MiniGameController.Own<FishingPlayerFish>(_fish, transform);
         _avatarContainer.gameObject.AddComponent<MotionObject>();
+        // The lines hidden until a cast shows one, as the prefab held them.
+        _lineStraight.gameObject.SetActive(false);
+        _lineCurve.gameObject.SetActive(false);
 
         base.Awake();
 

@@ -25,6 +25,8 @@ public class MiniGameItemEffect : BaseScript
     public override void Awake()
     {
         base.Awake();
+        // as the prefab filled: the shot, its child
+        if (_shootTransform == null) { _shootTransform = new GameObject("_shootTransform").transform; _shootTransform.SetParent(transform, false); }
         _defaultShootPosition = _shootTransform.localPosition;
     }
 

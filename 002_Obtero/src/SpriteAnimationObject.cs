@@ -94,6 +94,8 @@ public class SpriteAnimationObject : BaseScript
 		base.Awake();
 
 		_spriteNames = new List<string>();
+		// as the prefab filled: the sprite it animates
+		if (_sprite == null) _sprite = NGUITools.AddChild<UISprite>(gameObject);
 		GetPrefixSprites();
 
 		_active = _autoPlay;

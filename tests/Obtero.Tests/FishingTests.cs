@@ -99,6 +99,7 @@ namespace Obtero.Tests
 			}
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/fishing/complete  {\"event_id\":2851,\"raid_token\":\"fishing-raid-token-0001\",\"damage\":" + damage + ",", 600));
 			Assert.True(_game.ScreenShows("number /FishingResultBossDestroyedScene/_bossSizeAnimation/_bossKillBonusForEffect: 100"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 	}
 }
