@@ -22,6 +22,16 @@ public class MiniGameBattingCloudEffect : BaseScript {
 	/// </summary>
 	private IEnumerator CoPlay(Transform target) {
 
+		// as the prefab filled: five puffs, each moved by its own container
+		if (_animations.Length == 0) {
+			_animations = new SpriteAnimationObject[5];
+			_containers = new Transform[5];
+			for (int i = 0; i < 5; i++) {
+				_animations [i] = MiniGameController.Own<SpriteAnimationObject> (null, transform);
+				_containers [i] = _animations [i].transform;
+			}
+		}
+
 		this._containers [0].transform.position = target.position;
 		this._animations [0].Play ();
 		yield return new WaitForSeconds (0.2f);

@@ -210,6 +210,7 @@ namespace Obtero.Tests
 			int swung = PlayRaid(_game, 1, true, request: "practice/derby/complete", score: "point", swingAt: 36);
 			Assert.Contains("\"event_id\":2881,\"point\":" + swung, _game.ServerLog.ToString());
 			Assert.True(_game.ScreenShows("label /MiniGameUIScene/_common/_result/_homerunResultPrefab(Clone)/_currentHomerunPrefabCount(Clone)/UILabel(Clone): "));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
 			using (GameSession other = new GameSession())
 			{
 				int passed = PlayRaid(other, 1, false, request: "practice/derby/complete", score: "point");
