@@ -546,7 +546,7 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/SchoolGuideScene/_leaderTopButtonObj");
 			_game.TapWhenShown("/LeaderTopScene/OnTapScout");
 			_game.TapWhenShown("/ScoutAppealSearchScene/OnTapSearch");
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/scout/search_appeal_info", 300));
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/scout/search_appeal_info position=0&play_style=0&talk_type=0&", 300));
 			Assert.True(_game.ScreenShows(ScoutRow + "1/_playerNameLabel: 佐藤次郎"));
 		}
 

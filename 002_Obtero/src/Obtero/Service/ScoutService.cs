@@ -119,8 +119,8 @@ namespace Obtero.Service
             {
                 request.parameters.Add("position", position.Value);
             }
-            request.parameters.Add("play_style", playStyle);
-            request.parameters.Add("talk_type", talkType);
+            request.parameters.Add("play_style", (int)playStyle);
+            request.parameters.Add("talk_type", (int)talkType);
             if (blockId != null)
             {
                 request.parameters.Add("block_id", blockId.Value);
