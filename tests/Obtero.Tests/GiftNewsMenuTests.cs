@@ -87,6 +87,9 @@ namespace Obtero.Tests
 			Assert.Contains("POST /api/friend/accept  {\"target_id\":3,", _game.ServerLog.ToString());
 
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
+			_game.Send("frames 90");
+			_game.Send("tap /FriendScene/_tabController/_tabFriend");
+			Assert.True(_game.ScreenShows("FriendListItem00000000/_userNameLabel: 鈴木一郎"));
 			_game.TapWhenShown("/CommonScene/_townTab");
 			_game.TapWhenShown("/TownScene/_schoolButton");
 			// The order wish: the fourth batter's row wants a fielder with power 50 and is refused; the first batter and relief are sent.

@@ -7,6 +7,7 @@ public class UIDrawCall : MonoBehaviour
 	{
 		None,
 		AlphaClip,
+		ConstrainButDontClip,
 	}
 
 	public int finalRenderQueue;

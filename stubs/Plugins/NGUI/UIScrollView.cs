@@ -36,6 +36,16 @@ public class UIScrollView : MonoBehaviour
 
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 
+	// As NGUI's, a scroll view's panel clips: one set to none is made to constrain its content without clipping it. Its region, which
+	// no scene file sized here, holds all that the unclipped panel showed: every row, laid from the panel's origin right and down.
+	void Awake()
+	{
+		UIPanel p = panel;
+		if (p == null || p.clipping != UIDrawCall.Clipping.None) return;
+		p.clipping = UIDrawCall.Clipping.ConstrainButDontClip;
+		p.clipRange = new Vector4(50000f, -50000f, 100000f, 100000f);
+	}
+
 	// The widgets under the scroll view, in its own space.
 	Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(transform, transform); } }
 
