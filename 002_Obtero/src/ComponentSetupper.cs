@@ -317,7 +317,7 @@ public static class ComponentSetupper {
 					// overlay is hidden once the change finishes.
 					var loadingParam = new LoadingSceneParam(SceneManager.GetSceneType(sceneName), param, true);
 					loadingParam.onChangeSceneFinished = LoadingManager.Instance.HideShortTransitionLoading;
-					SceneManager.Instance.ChangeScene<LoadingScene>( loadingParam );
+					SceneManager.Instance.ChangeScene<LoadingScene>( loadingParam, false );
 				}
 				else
 				{

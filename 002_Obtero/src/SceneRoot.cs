@@ -590,7 +590,7 @@ public class SceneRoot : SceneRootBase
 	    LoadingManager.Instance.DisplayShortTransitionLoading();
 	    LoadingSceneParam param = new LoadingSceneParam(sceneType, sceneParam, addHistory);
 	    param.onChangeSceneFinished = LoadingManager.Instance.HideShortTransitionLoading;
-	    SceneManager.Instance.ChangeScene<LoadingScene>(param);
+	    SceneManager.Instance.ChangeScene<LoadingScene>(param, false);
 	}
 
 	public virtual string GetHeader()
@@ -716,7 +716,7 @@ public class SceneRoot : SceneRootBase
 				SceneManager.Instance.RemoveLastHistory();
 				LoadingManager.Instance.HideShortTransitionLoading();
 			};
-			SceneManager.Instance.ChangeScene<LoadingScene>(param);
+			SceneManager.Instance.ChangeScene<LoadingScene>(param, false);
 			return true;
 		}
 		

@@ -28,6 +28,15 @@ namespace Obtero.Tests
 			string line = body.Substring(body.IndexOf("<div>") + 5, body.IndexOf("</div>") - body.IndexOf("<div>") - 5);
 			Assert.True(_game.ScreenShows("label /FriendshipEpisodeScene/_xmlTextPanel/body/XMLItem0000/label: [ffffff]" + line));
 			Assert.True(_game.ScreenShows("label /FriendshipEpisodeScene/_titleLabel: 雨中的延長賽", 5));
+
+			// The earlier episode, then back to the one before it and back to the list.
+			_game.TapWhenShown("/FriendshipEpisodeScene/_prevButton");
+			Assert.True(_game.ScreenShows("label /FriendshipEpisodeScene/_titleLabel: 最後一球"));
+			_game.TapWhenShown("/CommonScene/_backButton");
+			Assert.True(_game.ScreenShows("label /FriendshipEpisodeScene/_titleLabel: 雨中的延長賽"));
+			_game.TapWhenShown("/CommonScene/_backButton");
+			Assert.True(_game.ScreenShows("tap /FriendshipEpisodeThemeListScene/_listContainer/itemContainerTable/TextListItem00000000"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
 		[Fact]
