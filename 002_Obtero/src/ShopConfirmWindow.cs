@@ -70,6 +70,8 @@ public class ShopConfirmWindow : WindowSceneRoot
 	public override void Awake()
 	{
 		base.Awake();
+		// as the prefab wired: the counter reports its amount here
+		_requestAmounts.eventReceiver = gameObject; _requestAmounts.methodName = "OnChangeRequestAmount";
 		// The prefab wired the decide button and the close button to these handlers.
 		object[] taps = { _decideButton.gameObject, "OnTapDecide", new GameObject("_closeButton"), "OnTapClose" };
 		for (int i = 0; i < taps.Length; i += 2)

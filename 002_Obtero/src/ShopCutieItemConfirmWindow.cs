@@ -70,6 +70,8 @@ public class ShopCutieItemConfirmWindow : WindowSceneRoot
 		base.Awake();
 		// as the prefab wired: its close button
 		WireTaps("OnTapClose");
+		// as the prefab wired: the counter reports its amount here
+		_requestAmounts.eventReceiver = gameObject; _requestAmounts.methodName = "OnChangeRequestAmount";
 		// as the prefab filled: the growth content's four effect rows (love, vitality, intelligence, charm), each a number, its units and its arrows
 		_effectValues = new EffectValues[4];
 		for (int i = 0; i < _effectValues.Length; i++)

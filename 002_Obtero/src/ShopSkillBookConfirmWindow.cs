@@ -77,6 +77,12 @@ public class ShopSkillBookConfirmWindow : SkillBookDialogWindowBase
     }
     #endregion
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the counter reports its amount here
+        _requestAmounts.eventReceiver = gameObject; _requestAmounts.methodName = "OnChangeRequestAmount";
+    }
 
     /// <summary>
     /// Any param other than ShopSkillBookConfirmWindow.Param leaves the window unset, because the

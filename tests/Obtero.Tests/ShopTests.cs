@@ -82,6 +82,7 @@ namespace Obtero.Tests
 			Choose("Sell", "AvatarItem");
 			_game.TapWhenShown("/ShopSellAvatarItemScene/_itemList/itemContainerTable/ShopItemListItem00000001");
 			Assert.True(_game.ScreenShows("label /ShopConfirmWindow/_itemName: 黃色球帽"));
+			Assert.True(_game.ScreenShows("number /ShopConfirmWindow/_valueLabelForItem: 150"));
 			_game.TapWhenShown("/ShopConfirmWindow/_decideButton");
 			_game.TapWhenShown(Buttons + "1");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/sale  {\"user_item_id\":210,\"amount\":1,"));

@@ -124,6 +124,7 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
 			_game.TapWhenShown("/SubmitExtensionAnimationScene/_submitExtensionAnimation/_okButton");
 			Assert.True(_game.ScreenShows("label /CharacterSerifScene/_character/_text: training_room_chara_serif_submit_item_select"));
+			Assert.True(_game.ScreenShows("number /TrainingRoomTopScene/_submitController/_userCoinNumber: 900"));
 		}
 	}
 }

@@ -88,6 +88,7 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     ExtensionAttachResponse response = metadata.backendResult.responseObject.GetContent<ExtensionAttachResponse>();
+                    MyUserData.Instance.coin = response.afterCoin;
                     onSuccess(response.userGameItem, response.userExtension);
                 }
                 else
@@ -126,6 +127,7 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     ExtensionComposeResponse response = metadata.backendResult.responseObject.GetContent<ExtensionComposeResponse>();
+                    MyUserData.Instance.coin = response.afterCoin;
                     onSuccess(response.userGameItem);
                 }
                 else
