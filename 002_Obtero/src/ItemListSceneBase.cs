@@ -148,6 +148,8 @@ public class ItemListSceneBase : SceneRoot, IDisplayCoinAndGoldScene {
 		base.Awake();
 		// The scene file gave the list its item prefab.
 		_listContainer.SetListItemPrefab(Resources.Load<OtherItemListItem>("OtherItemListItem"));
+		// as the prefab did: the no-item label sat under the list's no-item root, shown only with it
+		_noItemLabel.transform.parent = _listContainer.NoItemRoot.transform;
 		// A clone, so changes made through OnSelectSort never alter _defaultSort.
 		_currentSort = _defaultSort.Clone();
 	}

@@ -1039,6 +1039,8 @@ public abstract class ListContainerBase : BaseScript
 		}
 	}
 
+	public GameObject NoItemRoot { get { return this.noItemRoot; } }
+
 	public void NoItemRootSetActive(bool value)
 	{
 		if (this.noItemRoot != null)

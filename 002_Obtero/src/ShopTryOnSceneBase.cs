@@ -39,6 +39,8 @@ public class ShopTryOnSceneBase : ShopTabItemSceneBase
 		UIButtonMessage m = _buyButton.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapBuy";
 		// as the scene file made it: the buy button sat under the menu buttons' root, hidden with it until an item is chosen
 		_buyButton.parent = _menuButtonsRoot.transform;
+		// as the prefab did: the item name label sat under its root, hidden with it when no item is chosen
+		_itemNameLabel.transform.parent = _itemNameRoot.transform;
 	}
 
 	public override void Init()

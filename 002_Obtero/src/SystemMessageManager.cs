@@ -28,6 +28,8 @@ public partial class SystemMessageManager : Singleton<SystemMessageManager>
 		base.Awake();
 		// The prefab's dialog carried the PopObject that pops it up and hides it when it closes.
 		if (dialog.GetComponent<PopObject>() == null) popObject = dialog.gameObject.AddComponent<PopObject>();
+		// as the prefab did: the dialog stood hidden until PopUp shows it
+		dialog.gameObject.SetActive(false);
 	}
 
 	void Update()

@@ -37,6 +37,8 @@ namespace Obtero.Tests
 			// The first row (100 coins) is chosen, the counter's + makes it two, confirmed and bought: the coins drawn go from 1000 to 900.
 			Assert.True(_game.ScreenShows("number /ShopOtherScene/currentCoinNumber: 1000"));
 			_game.TapWhenShown(Rows + "0");
+			// Rows stand, so the list's no-item label stays hidden with the list's no-item root.
+			Assert.False(_game.ScreenShows("other_item_no_item_all", 2));
 			_game.TapWhenShown("/ShopCommonWindow/_counter/_plusButton");
 			Assert.True(_game.ScreenShows("number /ShopCommonWindow/_priceView/_priceNumber: 200"));
 			_game.TapWhenShown(Buttons + "1");
@@ -62,13 +64,14 @@ namespace Obtero.Tests
 			OpenTownShop();
 			Choose("Buy", "AvatarItem");
 			_game.TapWhenShown("/ShopAvatarItemScene/_itemList/itemContainerTable/ShopItemListItem00000000");
-			Assert.True(_game.ScreenShows("label /ShopAvatarItemScene/_itemNameLabel: 黃色球帽"));
-			// Sorting clears the choice, and the buy button goes with it: nothing chosen, nothing to buy.
+			Assert.True(_game.ScreenShows("label /ShopAvatarItemScene/_itemNameRoot/_itemNameLabel: 黃色球帽"));
+			// Sorting clears the choice, and the buy button and the item's name go with it: nothing chosen, nothing to buy.
 			_game.TapWhenShown("/ShopAvatarItemScene/_sortButton");
 			_game.TapWhenShown("/SortMenuWindow/_table/_sortMenuButtonPrefab001");
 			_game.Send("frames 60");
 			_game.Send("tap " + Buy);
 			Assert.True(GameSession.WaitFor(_game.Output, "no active object at " + Buy));
+			Assert.False(_game.ScreenShows("_itemNameLabel: 黃色球帽", 2));
 			_game.TapWhenShown("/ShopAvatarItemScene/_itemList/itemContainerTable/ShopItemListItem00000000");
 			_game.TapWhenShown(Buy);
 			_game.TapWhenShown(Buttons + "1");
