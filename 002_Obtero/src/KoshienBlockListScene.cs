@@ -26,9 +26,9 @@ public class KoshienBlockListScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
-		// The scene file held a button for each section wired to its OnClickSection, and wired the league change.
+		// The scene file held a button for each section wired to its OnClickSection, and wired the league change and its back button.
 		_sectionButtons = KoshienBlockDialogWindow.SectionButtons(gameObject);
-		WireTaps("OnTapChangeLeague");
+		WireTaps("OnTapChangeLeague", "OnTapBack");
 	}
 
 	protected override CommonScene.NaviType GetNaviType ()

@@ -41,9 +41,9 @@ public class KoshienHistoryScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
-		// The scene file gave the list its row prefab and wired the league change.
+		// The scene file gave the list its row prefab and wired the league change and its back button.
 		_listContainer.SetListItemPrefab(Resources.Load<KoshienHistoryListItem>("KoshienHistoryListItem"));
-		WireTaps("OnTapChangeLeague");
+		WireTaps("OnTapChangeLeague", "OnTapBack");
 	}
 
 	/// <summary>

@@ -29,6 +29,7 @@ public class KoshienResultPaperScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		WireTaps("OnClickPaper"); // as the scene file wired
 	}
 
 	public override List<Type> GetLinkedScenes()

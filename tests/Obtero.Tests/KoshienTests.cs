@@ -101,6 +101,8 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/KoshienBlockListScene/OnTapChangeLeague");
 			_game.TapWhenShown("/KoshienLeagueSelectDialogWindow/OnClickLeague2");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/koshien/tournament season_id=1&league_id=2&"));
+			_game.TapWhenShown("/KoshienBlockListScene/OnTapBack");
+			Assert.True(_game.ScreenShows("label /KoshienResultScene/_victoryButton/_teamNameLabel:  青空 "));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
