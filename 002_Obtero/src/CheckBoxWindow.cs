@@ -79,6 +79,13 @@ public class CheckBoxWindow : WindowSceneRoot
 
 	#region override functions
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the Yes and No buttons
+		WireTaps(new GameObject[] { _buttonYes.gameObject, _buttonNo.gameObject }, new string[] { "OnTapYesButton", "OnTapNoButton" });
+	}
+
 	public override void Init()
 	{
 		// Resets the checkbox on each Init so the previous choice does not carry into a new

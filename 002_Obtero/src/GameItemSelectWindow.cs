@@ -121,9 +121,10 @@ public class GameItemSelectWindow : WindowSceneRoot
     public override void Awake()
     {
         base.Awake();
-        // as the scene file filled: the list's row prefab; and wired: the button that picks no item
+        // as the scene file filled: the list's row prefab; and wired: the button that picks no item;
+        // as the prefab wired: the sort type button, the filter button and the close (decide) button
         _itemListContainer.SetListItemPrefab(Resources.Load<PracticeGameItemListItem>("PracticeGameItemListItem"));
-        WireTaps(new[] { _unselectButton }, new[] { "OnTapUnselected" });
+        WireTaps(new[] { _unselectButton, _filterCollider.gameObject, _filterBaseSprite.gameObject, _closeButtonText.gameObject }, new[] { "OnTapUnselected", "OnTapSortType", "OnTapSortOrder", "Close" });
     }
 
     public override void Init()

@@ -64,6 +64,8 @@ public class SortMenuWindow : WindowSceneRoot
     public override void Awake()
     {
         base.Awake();
+        // as the prefab wired: the close button
+        WireTaps(new GameObject[] { _closeButton.gameObject }, new string[] { "OnTapClose" });
     }
 
     public override void Init()

@@ -110,7 +110,7 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /DuelScene/_duelController/_rivalController/_duelRivalAvatarPrefab(Clone)/_name/_name: 強打者"));
 			_game.TapWhenShown("/DuelHelpWindow/OnTapCloseButton");
 			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
-			_game.TapWhenShown("/GameItemSelectWindow/_filterCollider");
+			_game.TapWhenShown("/GameItemSelectWindow/_closeButtonText");
 		}
 
 		[Fact]

@@ -30,7 +30,7 @@ namespace Obtero.Tests
 			// Past the board the member picks the ability to train (the second, control), closes the bait window and casts.
 			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
 			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
-			_game.TapWhenShown("/GameItemSelectWindow/_filterCollider");
+			_game.TapWhenShown("/GameItemSelectWindow/_closeButtonText");
 			_game.TapWhenShown("/FishingScene/fishingController/footer/fishingButton/_slideInOut/_buttonCollider");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/prepare_start  {\"event_id\":2851,\"player_id\":10,\"ability_type\":6"));
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/fishing/start  {\"user_fishing_id\":2855"));

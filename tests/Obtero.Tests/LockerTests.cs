@@ -47,6 +47,9 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/CommonScene/_backButton");
 			_game.TapWhenShown("/LockerScene/_slideRoot/_cabinetButton");
 			_game.TapWhenShown("/CheckBoxWindow/_buttonYes");
+			// Yes closes the cabinet's help.
+			_game.Send("frames 60");
+			Assert.False(_game.ScreenShows("/CheckBoxWindow/", 5));
 			_game.TapWhenShown("/LockerScene/_cabinetList/itemContainerTable/LockerCabinetListItem00000000/_cabinetRoot/_depositButton");
 			_game.TapWhenShown("/CabinetScene/_cabinetItemList/itemContainerTable/CabinetItemListItem00000000");
 			_game.TapWhenShown("/EquipItemDialogWindow/_anotherActionButton");
