@@ -460,10 +460,10 @@ public class TeamTopScene : SceneRoot {
     #endregion
 
     public override void Format() {
-        // Clear the callback and the team data so a reused scene cannot complete init twice or act
-        // on a previous team.
+        // Clear the callback so a reused scene cannot complete init twice. The team data stays: the
+        // footer built from it is kept by the screens opened from here that set none of their own
+        // (the score, the members; SceneRoot.SetupFooter), and its members button hands it on.
         _onCompleteAtInitAsync = null;
-        _teamData = null;
         base.Format();
     }
 

@@ -491,6 +491,10 @@ namespace Obtero.Tests
 			// The team top's first footer button: the score, with its one trophy counted.
 			_game.TapWhenShown("/CommonScene/_footer/_table/0.Button");
 			Assert.True(_game.ScreenShows("label /TeamScoreScene/_titles/_titleCounts: 1"));
+			// The score keeps the team top's footer: its members button lists the team's pitchers; back returns to the score.
+			_game.TapWhenShown("/CommonScene/_footer/_table/1.Button");
+			Assert.True(_game.ScreenShows("/TeamMemberListScene/_teamMemberListContainer/itemContainerTable/TeamMemberListItem00000000/_listPlayerColumn/playerNameLabel: 山田太郎"));
+			_game.TapWhenShown("/CommonScene/_backButton");
 			_game.TapWhenShown("/TeamScoreScene/OnTapTeamTrophyListButton");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/team_trophy/list page=1&team_id=1", 300));
 			_game.TapWhenShown("/TeamTrophyScene/_trophyList/itemContainerTable/TrophyListItem00000000");
