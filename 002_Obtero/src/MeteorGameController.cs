@@ -451,7 +451,8 @@ public class MeteorGameController : BaseScript
             {
                 isWaiting = false;
             }, true, null);
-            while (isWaiting)
+            // OnSupply steps the status back from Supply (as CoSupply waits for); a failure clears isWaiting.
+            while (isWaiting && _info.meteorGameStatus == MeteorInfo.MeteorGameStatus.Supply)
             {
                 yield return null;
             }
@@ -980,6 +981,8 @@ public class MeteorGameController : BaseScript
                 yield return _itemController.Appearance();
                 UpdateBackgroundShadow();
                 _itemController.UpdateRemain();
+                // The boss is broken and gone: the game idles again without it, as CoBossShot sets after an escape.
+                _info.meteorGameStatus = MeteorInfo.MeteorGameStatus.Default;
             }
             // Saved whether or not the server call failed.
             _state.SaveResumeData();

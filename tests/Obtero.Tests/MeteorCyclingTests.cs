@@ -63,7 +63,8 @@ namespace Obtero.Tests
 
 		/// <summary>The trigger meteor (mk 106, which meteor/update_info queues after the first shot) broken draws the boss
 		/// (meteor/boss/lot); past its board the boss starts (meteor/boss/start) with its life gauge, and shots at it until its
-		/// 3000 life is gone send meteor/boss/complete with none left and a 100 BP drop for each 1000 of damage; the gauge goes.</summary>
+		/// 3000 life is gone send meteor/boss/complete with none left and a 100 BP drop for each 1000 of damage; the gauge goes, and
+		/// the game idles again: back returns to the practice list.</summary>
 		[Fact]
 		public void TheTriggerMeteorBringsTheBossWhoseBreakIsCompleted()
 		{
@@ -84,6 +85,8 @@ namespace Obtero.Tests
 			Assert.True(sent.Contains("\"destroyed_meteor_bricks\":[{\"mk\":1,\"fever\":0,\"friend\":0,\"point\":100},{\"mk\":2,\"fever\":0,\"friend\":0,\"point\":100},{\"mk\":3,\"fever\":0,\"friend\":0,\"point\":100}]") && sent.Contains("\"remain_life\":0,"), sent);
 			_game.Send("frames 300");
 			Assert.True(Enumerable.Range(0, 30).Any(i => !_game.ScreenShows(BossName, 1)));
+			_game.Send("back");
+			Assert.True(_game.ScreenShows("tap " + Rows + MeteorRow));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
