@@ -417,9 +417,6 @@ public class MeteorGameController : BaseScript
         if (_itemController.remainCount == 0 && (_info.meteorGameStatus == MeteorInfo.MeteorGameStatus.Default))
         {
             Debug.LogError("咚沒有被補充到喔");
-            // Marking Supply first blocks other shot paths while the refill runs; it is reset to
-            // Default after the new meteors appear.
-            _info.meteorGameStatus = MeteorInfo.MeteorGameStatus.Supply;
             bool isWaiting = true;
             yield return CollectAllDrops(() =>
             {
@@ -429,6 +426,9 @@ public class MeteorGameController : BaseScript
             {
                 yield return null;
             }
+            // Marked once the drops are in (with none, CollectAllDrops refills through CoSupply, which marks and waits on
+            // Supply itself); it blocks other shot paths while the refill runs and is reset to Default after the new meteors appear.
+            _info.meteorGameStatus = MeteorInfo.MeteorGameStatus.Supply;
 
             _state.nextEnterWithSync = true;
             // Forces a full resync on the next entry because the local board was found empty.
