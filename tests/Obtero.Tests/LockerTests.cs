@@ -23,8 +23,8 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/locker/game_item/equip  {\"priority\":1,\"bat_id\":104,\"glove_id\":101,\"spike_id\":103", 300));
 
 			_game.TapWhenShown("/ItemDialogWindow/_closeActionButton");
-			_game.TapWhenShown("/EquipScene/_sortFooter/_backButton");
 			Assert.True(_game.ScreenShows("label /EquipScene/_equipView/_slideObject/_equipColumns0/_batColumn/nameLabel: 木製球棒"));
+			_game.TapWhenShown("/EquipScene/_sortFooter/_backButton");
 			Assert.DoesNotContain("Exception", _game.Output.ToString());
 		}
 
