@@ -215,6 +215,8 @@ public class CabinetScene : SceneRoot
         }
         _tabController.SetReceiver(gameObject, "OnSelectTab");
         UIButtonMessage modeChange = _cabinetModeChangeButtonLabel.gameObject.AddComponent<UIButtonMessage>(); modeChange.target = gameObject; modeChange.functionName = "OnTapChangeCabinetType";
+        // as the prefab did: the no-item label sat under the list's no-item root, shown only with it
+        _noItemLabel.transform.parent = _cabinetItemList.NoItemRoot.transform;
 
         // The sort settings are loaded per item type, and later code indexes this dictionary by
         // the current tab's type with no check. So it must contain Bat, Glove and Spike.

@@ -44,6 +44,8 @@ public class KoshienHistoryScene : SceneRoot
 		// The scene file gave the list its row prefab and wired the league change and its back button.
 		_listContainer.SetListItemPrefab(Resources.Load<KoshienHistoryListItem>("KoshienHistoryListItem"));
 		WireTaps("OnTapChangeLeague", "OnTapBack");
+		// as the prefab did: the no-item label sat under the list's no-item root, shown only with it
+		_noItem.transform.parent = _listContainer.NoItemRoot.transform;
 	}
 
 	/// <summary>

@@ -22,6 +22,8 @@ public class ShopCommonBottomHavingMoney : MonoBehaviour
 	{
 		_moneyIcon.spriteName = ShopCommonBottomPrice.GetMoneySpriteName(isGold);
 		_havingNumber.SetNumber(having);
+		// as the prefab did: the result number sat under its root, hidden with it until a result is shown
+		_resultNumber.transform.parent = _resultRoot.transform;
 		_resultRoot.SetActive(false);
 	}
 
