@@ -19,6 +19,13 @@ public class GameItemListSettingSortWindow : GameItemListSettingWindowBase
         Beltelio.Singleton<SceneManager>.Instance.AddScene<GameItemListSettingSortWindow>(null, param, false);
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // the prefab wired the ascending and descending buttons
+        WireTaps(new[] { _sortOrderAscendingButton.button.gameObject, _sortOrderDescendingButton.button.gameObject }, new[] { "OnTapAscending", "OnTapDescending" });
+    }
+
     public override void InitAsync(System.Action onComplete)
     {
         SetUpButtons();

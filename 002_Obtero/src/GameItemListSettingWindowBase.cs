@@ -28,6 +28,13 @@ public class GameItemListSettingWindowBase : WindowSceneRoot
     private bool _isChangeColorOnlyWindowBg;
     private SpriteNameUtil.ColorType _windowColorType;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // the prefab wired its decide and close buttons
+        WireTaps("OnTapChange", "OnTapClose");
+    }
+
     public override void Init()
     {
         base.Init();
