@@ -81,6 +81,12 @@ namespace Obtero.Tests
 			_game.Send("frames 150");
 			_game.Send("back");
 
+			// The add-on tab lists the member's add-on (木製球棒) at its sale coin.
+			Choose("Sell", "ExtensionAndSkillBook");
+			Assert.True(_game.ScreenShows("number /ShopSellOtherScene/_listContainer/itemContainerTable/OtherItemListItem00000002/_priceLabel: 50"));
+			_game.Send("frames 150");
+			_game.Send("back");
+
 			// The sell list holds the equipped red cap, which is not for sale, and the yellow one.
 			Choose("Sell", "AvatarItem");
 			_game.TapWhenShown("/ShopSellAvatarItemScene/_itemList/itemContainerTable/ShopItemListItem00000001");
