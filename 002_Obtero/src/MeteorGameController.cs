@@ -1044,6 +1044,8 @@ public class MeteorGameController : BaseScript
             yield return _boss.Escape();
             _background.UpdateBossShadow( false );
             yield return RemoveBoss();
+            // The boss has escaped and gone: the game idles again without it, as CoBossShot sets after an escape.
+            _info.meteorGameStatus = MeteorInfo.MeteorGameStatus.Default;
         }
         else
         {

@@ -90,6 +90,30 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		/// <summary>A boss whose time has run out (expired_at in the past) escapes once it starts: meteor/boss/complete goes out
+		/// with its 3000 life left, and the game idles again: a shot after it goes out (one more ball consumed) and back returns
+		/// to the practice list.</summary>
+		[Fact]
+		public void AnExpiredBossEscapesAndTheGameGoesOn()
+		{
+			OpenRow(_game, MeteorRow, Replace("meteor/boss/lot.json", "\"expired_at\": \"2099-01-01 00:00:00\"", "\"expired_at\": \"2017-01-09 00:00:00\""));
+			_game.TapWhenShown("/MeteorHelpWindow/OnTapCloseButton");
+			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
+			_game.TapWhenShown(ShotButton);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/meteor/update_info"));
+			HoldUntil(_game, "POST /api/meteor/boss/lot  {");
+			_game.TapWhenShown("/MeteorHelpWindow/OnTapCloseButton", 120);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "\"meteor_token\":\"meteor-boss-token-2901\",\"remain_life\":3000,"));
+			var consumed = System.Text.RegularExpressions.Regex.Match(_game.ServerLog.ToString(), "boss/complete  \\{\"meteor_result\":\\{[^}]*\"total_consumed_ball\":(\\d+),");
+			_game.Send("frames 300");
+			_game.TapWhenShown(ShotButton);
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "\"total_consumed_ball\":" + (int.Parse(consumed.Groups[1].Value) + 1) + ","));
+			_game.Send("frames 300");
+			_game.Send("back");
+			Assert.True(_game.ScreenShows("tap " + Rows + MeteorRow));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
 		/// <summary>From the cycling row to its stage's waiting screen (cycling/enter), past the help and the ability choice.</summary>
 		static void OpenCycling(GameSession game, Action<string> edit = null)
 		{
