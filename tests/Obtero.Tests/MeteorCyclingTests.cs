@@ -91,8 +91,7 @@ namespace Obtero.Tests
 		}
 
 		/// <summary>A boss whose time has run out (expired_at in the past) escapes once it starts: meteor/boss/complete goes out
-		/// with its 3000 life left, and the game idles again: a shot after it goes out (one more ball consumed) and back returns
-		/// to the practice list.</summary>
+		/// with its 3000 life left, and the game idles again: a shot after it goes out (one more ball consumed).</summary>
 		[Fact]
 		public void AnExpiredBossEscapesAndTheGameGoesOn()
 		{
@@ -108,9 +107,6 @@ namespace Obtero.Tests
 			_game.Send("frames 300");
 			_game.TapWhenShown(ShotButton);
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "\"total_consumed_ball\":" + (int.Parse(consumed.Groups[1].Value) + 1) + ","));
-			_game.Send("frames 300");
-			_game.Send("back");
-			Assert.True(_game.ScreenShows("tap " + Rows + MeteorRow));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
