@@ -61,6 +61,19 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(game.ServerLog, request));
 		}
 
+		/// <summary>From the meteor row to the boss: a first shot (meteor/update_info queues the trigger meteor), held shots until
+		/// meteor/boss/lot draws the boss, and past its board.</summary>
+		static void OpenBoss(GameSession game, Action<string> edit = null)
+		{
+			OpenRow(game, MeteorRow, edit);
+			game.TapWhenShown("/MeteorHelpWindow/OnTapCloseButton");
+			game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
+			game.TapWhenShown(ShotButton);
+			Assert.True(GameSession.WaitFor(game.ServerLog, "POST /api/meteor/update_info"));
+			HoldUntil(game, "POST /api/meteor/boss/lot  {");
+			game.TapWhenShown("/MeteorHelpWindow/OnTapCloseButton", 120);
+		}
+
 		/// <summary>The trigger meteor (mk 106, which meteor/update_info queues after the first shot) broken draws the boss
 		/// (meteor/boss/lot); past its board the boss starts (meteor/boss/start) with its life gauge, and shots at it until its
 		/// 3000 life is gone send meteor/boss/complete with none left and a 100 BP drop for each 1000 of damage; the gauge goes, and
@@ -69,13 +82,7 @@ namespace Obtero.Tests
 		public void TheTriggerMeteorBringsTheBossWhoseBreakIsCompleted()
 		{
 			const string BossName = "label /MeteorScene/_meteorController/_uiController/_bossHitPoint/_nameLabel: 大魔岩";
-			OpenRow(_game, MeteorRow);
-			_game.TapWhenShown("/MeteorHelpWindow/OnTapCloseButton");
-			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
-			_game.TapWhenShown(ShotButton);
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/meteor/update_info"));
-			HoldUntil(_game, "POST /api/meteor/boss/lot  {");
-			_game.TapWhenShown("/MeteorHelpWindow/OnTapCloseButton", 120);
+			OpenBoss(_game);
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/meteor/boss/start  {\"event_id\":2901,\"meteor_token\":\"meteor-boss-token-2901\""));
 			Assert.True(_game.ScreenShows(BossName));
 			HoldUntil(_game, "POST /api/meteor/boss/complete  {");
@@ -95,13 +102,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void AnExpiredBossEscapesAndTheGameGoesOn()
 		{
-			OpenRow(_game, MeteorRow, Replace("meteor/boss/lot.json", "\"expired_at\": \"2099-01-01 00:00:00\"", "\"expired_at\": \"2017-01-09 00:00:00\""));
-			_game.TapWhenShown("/MeteorHelpWindow/OnTapCloseButton");
-			_game.TapWhenShown("/AbilitySelectWindow/_abilityItem1");
-			_game.TapWhenShown(ShotButton);
-			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/meteor/update_info"));
-			HoldUntil(_game, "POST /api/meteor/boss/lot  {");
-			_game.TapWhenShown("/MeteorHelpWindow/OnTapCloseButton", 120);
+			OpenBoss(_game, Replace("meteor/boss/lot.json", "\"expired_at\": \"2099-01-01 00:00:00\"", "\"expired_at\": \"2017-01-09 00:00:00\""));
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "\"meteor_token\":\"meteor-boss-token-2901\",\"remain_life\":3000,"));
 			var consumed = System.Text.RegularExpressions.Regex.Match(_game.ServerLog.ToString(), "boss/complete  \\{\"meteor_result\":\\{[^}]*\"total_consumed_ball\":(\\d+),");
 			_game.Send("frames 300");
