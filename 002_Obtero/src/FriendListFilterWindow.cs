@@ -127,6 +127,15 @@ public class FriendListFilterWindow : WindowSceneRoot
 	private Color _selectColor = ColorSelector.GetColorByName("txt_09");
 
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: each toggle button to its handler, and the decide and close buttons
+		WireTaps(new GameObject[] { _positionAllButton.button.gameObject, _positionPitcherButton.button.gameObject, _positionFielderButton.button.gameObject, _trainingAndCollectionAllButton.button.gameObject, _trainingAndCollectionYesButton.button.gameObject, _trainingAndCollectionNoButton.button.gameObject, _favoriteAllButton.button.gameObject, _favoriteYesButton.button.gameObject, _favoriteNoButton.button.gameObject },
+			new string[] { "OnTapPositionAllButton", "OnTapPositionPitcherButton", "OnTapPositionFielderButton", "OnTapTrainingAndCollectionAllButton", "OnTapTrainingAndCollectionYesButton", "OnTapTrainingAndCollectionNoButton", "OnTapFavoriteAllButton", "OnTapFavoriteYesButton", "OnTapFavoriteNoButton" });
+		WireTaps("OnTapChange", "OnTapClose");
+	}
+
 	/// <summary>
 	/// 画面開く
 	/// </summary>

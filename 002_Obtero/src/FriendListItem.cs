@@ -62,6 +62,9 @@ public class FriendListItem : PlayerAvatarListItemBase
 		{
 			UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>((GameObject)taps[i]); m.name = (string)taps[i + 1]; m.target = gameObject; m.functionName = (string)taps[i + 2];
 		}
+		// as the prefab wired: the row's detail button, the training and collection switch and the favourite button
+		WireTaps("OnTapDetailButton");
+		WireTaps(new GameObject[] { _trainingAndCollectionButtonSprite.gameObject, _favoriteButton.gameObject }, new string[] { "OnTapTrainingAndCollectionButton", "OnTapFavoriteButton" });
 	}
 
 	public override void SetUp(ListItemParam listItemParam)

@@ -121,6 +121,12 @@ public class FriendRequestWindow : WindowSceneRoot {
 		});
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		WireTaps("OnConfirmButtonClick", "OnCancelButtonClick"); // as the prefab wired
+	}
+
 	private void OnConfirmButtonClick()
 	{
 		if (_sceneParam != null) {

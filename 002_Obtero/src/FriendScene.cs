@@ -96,6 +96,7 @@ public class FriendScene : SceneRoot
         }
         _tabController.SetReceiver(gameObject, "OnSelectTab");
         base.Awake();
+        WireTaps(new GameObject[] { _sortMenuButton.gameObject, _filterButton }, new string[] { "OnTapSort", "OnTapFilter" }); // as the scene file wired
     }
 
     public override void Init()

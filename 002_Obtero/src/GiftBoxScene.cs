@@ -21,6 +21,7 @@ public class GiftBoxScene : SceneRoot
 		_giftList.SetListItemPrefab(Resources.Load<GiftListItem>("GiftListItem"));
 		_receiveAllButton.onClicked = OnTapReceiveAll;
 		base.Awake();
+		WireTaps(new GameObject[] { _filterButtonLabel.gameObject, _sortOrderButtonLabel.gameObject }, new string[] { "OnTapFilter", "OnTapSortOrder" }); // as the scene file wired
 	}
 
 	// プレゼントリストを取得した結果を受け取るコールバック

@@ -25,6 +25,7 @@ public class GiftCategoryItem : MonoBehaviour
     public GiftCategory category 
 	{
 		get { return _category; }
+		set { _category = value; }
 	}
 	
 	/** 選択状態 */ 

@@ -35,6 +35,16 @@ public class GiftCategorySelectWindow : WindowSceneRoot
 		Beltelio.Singleton<SceneManager>.Instance.AddScene<GiftCategorySelectWindow>(null, onChange);
 	}
 
+	public override void Awake()
+	{
+		// as the prefab filled: a row (tapped by its collider) for each gift category; and wired the decide button
+		_giftCategoryItems = Array.ConvertAll((GiftCategory[])Enum.GetValues(typeof(GiftCategory)), category => {
+			GiftCategoryItem item = NGUITools.AddChild(gameObject, Resources.Load<GiftCategoryItem>("GiftCategoryItem").gameObject).GetComponent<GiftCategoryItem>();
+			item.name = "_" + category; item.category = category; item.gameObject.AddComponent<BoxCollider>(); return item; });
+		_decideButton.onClicked = OnTapDecide;
+		base.Awake();
+	}
+
 	/// <summary>
 	/// 最初に呼ばれる。シーン追加の直後など
 	/// </summary>

@@ -44,6 +44,7 @@ public class NewsScene : SubjectSceneBase
 		// The scene file's list held a NewsSubjectListItem prefab.
 		listContainer.SetListItemPrefab(Resources.Load<NewsSubjectListItem>("NewsSubjectListItem"));
 		base.Awake();
+		WireTaps("OnClickReadAllButton"); // as the scene file wired
 	}
 
 	public override void Init()

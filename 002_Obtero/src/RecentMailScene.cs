@@ -82,6 +82,7 @@ public class RecentMailScene : SubjectSceneBase
     // The scene file's list held a SubjectListItem prefab, and it wired the send button's tap.
     listContainer.SetListItemPrefab(Resources.Load<SubjectListItem>("SubjectListItem"));
     UIButtonMessage m = _sendMailButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapSendMail";
+    _readAllButton.onClicked = OnClickReadAllButton; // as the scene file wired
     base.Awake();
   }
 

@@ -146,6 +146,7 @@ public class SendMailWindow : WindowSceneRoot {
         if (_input.GetComponent<InputValidator>() == null) _input.gameObject.AddComponent<InputValidator>();
         _sendButton.onClicked = OnTapSendMail;
         base.Awake();
+        WireTaps("OnTapCancel", "OnTapClose"); // as the prefab wired
     }
 
     public override void Init() {

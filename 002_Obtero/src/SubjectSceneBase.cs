@@ -50,6 +50,9 @@ public abstract class SubjectSceneBase : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// as the scene file wired: the filter (unread only) button and the detail's previous and next buttons
+		WireTaps(new GameObject[] { _filterButtonBG.gameObject }, new string[] { "OnLargeButtonClick" });
+		_prevButton.onClicked = OnPrevButtonClick; _nextButton.onClicked = OnNextButtonClick;
 	}
 
 	protected Obtero.Models.Data.SubjectItemDataBase GetTailItemData() {
