@@ -6,6 +6,12 @@ using UnityEngine;
 /// </summary>
 public class CopyProfileLinkCompleteWindow : WindowSceneRoot
 {
+    public override void Awake()
+    {
+        base.Awake();
+        WireTaps("OnTapFacebook", "OnTapTwitter", "OnTapLine", "OnTapLobi"); // as the prefab wired
+    }
+
     private void OnTapFacebook()
     {
         // Facebook receives only the site URL, while the other networks receive the localized text

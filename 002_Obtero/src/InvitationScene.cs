@@ -105,8 +105,9 @@ public class InvitationScene : SceneRoot
 				// The header, navigation and footer come with this scene, as its scene file named them.
 				relativeScenes = new string[] { "CommonScene" };
 				base.Awake();
-				// The scene file wired the code's submit button.
-				WireTaps("OnTapSubmitUserCode");
+				// The scene file wired the code's submit button, the note, copy and share buttons, and the review button.
+				WireTaps("OnTapSubmitUserCode", "OnTapNote", "OnTapCopy", "OnTapFacebook", "OnTapTwitter", "OnTapLine", "OnTapLobi");
+				WireTaps(new GameObject[] { _reviewButtonRoot }, new string[] { "OnTapReview" });
 
 				_reviewButtonRoot.gameObject.SetActive(true);
 		}

@@ -40,6 +40,7 @@ public class LibraryScene : SceneRoot
             _buttons[i] = button.AddComponent<Button>();
         }
         base.Awake();
+        WireTaps("OnTapOpinionBox"); // as the scene file wired
     }
 
     public override string GetHeader()

@@ -54,6 +54,9 @@ public class LongTextScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // as the scene file held it: the text's scroll bar drew its foreground with a sprite
+        UIScrollBar scrollBar = _textView.scrollView.verticalScrollBar;
+        if (!(scrollBar.foregroundWidget is UISprite)) scrollBar.foregroundWidget = NGUITools.AddChild<UISprite>(scrollBar.gameObject);
     }
 
     public override SpriteNameUtil.ColorType GetSystemMessageDialogColor()

@@ -150,8 +150,16 @@ public class MenuSubListScene : SceneRoot
         GameObject other = _otherMenuListItemTable.gameObject.AddComponent<MenuSubOther>().gameObject;
         GameObject goldInformationButton = new GameObject("_goldInformationButton"); goldInformationButton.transform.parent = other.transform;
         GameObject coinInformationButton = new GameObject("_coinInformationButton"); coinInformationButton.transform.parent = other.transform;
+        // So were the Facebook and Google sign-outs, the SNS transfer buttons and the switch, and the other menu's publisher transfer, credit and copyright entries.
+        WireTaps("OnTapInviteButton");
+        GameObject accountTransferButton = new GameObject("_accountTransferButton"); accountTransferButton.transform.parent = other.transform;
+        GameObject creditButton = new GameObject("_creditButton"); creditButton.transform.parent = other.transform;
+        GameObject copyrightButton = new GameObject("_copyrightButton"); copyrightButton.transform.parent = other.transform;
         object[] taps = { pushSettingButton, gameObject, "OnTapPushSettingButton", _transferButton, gameObject, "OnTapTransfer", _serialCodeButton, other, "OnTapSerialCode",
-            goldInformationButton, other, "OnTapGoldInformation", coinInformationButton, other, "OnTapCoinInformation" };
+            goldInformationButton, other, "OnTapGoldInformation", coinInformationButton, other, "OnTapCoinInformation",
+            _googlePlusButton, gameObject, "OnTapGooglePlusButton", _lineTransferButton, gameObject, "OnTapLineLoginButton", _lobiTransferButton, gameObject, "OnTapLobiLoginButton",
+            _removeTransferSnsTokenButton, gameObject, "OnTapRemoveSnsTransferTokenButton", _switchButton, other, "OnTapSwitch",
+            accountTransferButton, other, "OnTapTransfer", creditButton, other, "OnTapCredit", copyrightButton, other, "OnTapCopyright" };
         for (int i = 0; i < taps.Length; i += 3)
         {
             UIButtonMessage m = ((GameObject)taps[i]).AddComponent<UIButtonMessage>(); m.target = (GameObject)taps[i + 1]; m.functionName = (string)taps[i + 2];

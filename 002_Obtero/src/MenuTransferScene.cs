@@ -25,6 +25,7 @@ public class MenuTransferScene : SceneRoot {
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		WireTaps("OnMailButtonClick"); // as the scene file wired
 	}
 
 	protected override CommonScene.NaviType GetNaviType(){

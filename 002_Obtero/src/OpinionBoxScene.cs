@@ -48,6 +48,7 @@ public class OpinionBoxScene : SceneRoot
         // as the scene file wired
         _demandButton.onClicked = OnTapDemandButton;
         base.Awake();
+        WireTaps("OnTapHelpButton"); // as the scene file wired
         // Starts unchecked each time, and Init then syncs the button state before listening for
         // changes.
         _demandCheck.value = false;

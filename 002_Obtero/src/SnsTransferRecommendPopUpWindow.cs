@@ -64,6 +64,14 @@ public class SnsTransferRecommendPopUpWindow : WindowSceneRoot
 	/// </summary>
 	private float _originalShieldMaxAlpha = 0.5f;
 
+	public override void Awake ()
+	{
+		base.Awake ();
+		// as the prefab wired: the Lobi, LINE and close buttons
+		WireTaps (new GameObject[] { _lobiTransformButton.gameObject }, new string[] { "OnTapLobiLoginButton" });
+		WireTaps ("OnTapLineLoginButton", "OnTapCloseButton");
+	}
+
 	public override void InitWithParam (object sceneParam)
 	{
 		if (sceneParam != null) {
