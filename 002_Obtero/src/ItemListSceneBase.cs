@@ -152,6 +152,14 @@ public class ItemListSceneBase : SceneRoot, IDisplayCoinAndGoldScene {
 		_noItemLabel.transform.parent = _listContainer.NoItemRoot.transform;
 		// A clone, so changes made through OnSelectSort never alter _defaultSort.
 		_currentSort = _defaultSort.Clone();
+		// as the scene file wired: the sort button taps OnTapSort
+		WireTaps(new GameObject[] { _sortMenuButton.gameObject }, new string[] { "OnTapSort" });
+		// as the scene file held them: each tab controller's two to five tabs, reporting to OnSelectTab
+		TabController[] tabControllers = { _tab2Controller, _tab3Controller, _tab4Controller, _tab5Controller };
+		for (int i = 0; i < tabControllers.Length; i++) {
+			for (int tab = 0; tab < i + 2; tab++) tabControllers[i].AddLabelTabs("_tab" + tab);
+			tabControllers[i].SetReceiver(gameObject, "OnSelectTab");
+		}
 	}
 
 	public override void Init() {

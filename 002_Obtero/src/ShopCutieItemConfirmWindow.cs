@@ -68,8 +68,9 @@ public class ShopCutieItemConfirmWindow : WindowSceneRoot
 	public override void Awake()
 	{
 		base.Awake();
-		// as the prefab wired: its close button
+		// as the prefab wired: its close and decide buttons
 		WireTaps("OnTapClose");
+		WireTaps(new GameObject[] { _decideButton.gameObject }, new string[] { "OnTapDecide" });
 		// as the prefab wired: the counter reports its amount here
 		_requestAmounts.eventReceiver = gameObject; _requestAmounts.methodName = "OnChangeRequestAmount";
 		// as the prefab filled: the growth content's four effect rows (love, vitality, intelligence, charm), each a number, its units and its arrows

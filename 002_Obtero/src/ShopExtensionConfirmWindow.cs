@@ -60,6 +60,14 @@ public class ShopExtensionConfirmWindow : WindowSceneRoot
 
     [SerializeField] private Button _decideButton;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the decide and close buttons
+        WireTaps(new GameObject[] { _decideButton.gameObject }, new string[] { "OnTapDecide" });
+        WireTaps("OnTapClose");
+    }
+
     public override void InitWithParam(object sceneParam)
     {
         base.InitWithParam(sceneParam);

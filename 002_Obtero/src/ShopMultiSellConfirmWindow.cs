@@ -81,6 +81,15 @@ public class ShopMultiSellConfirmWindow : WindowSceneRoot
 
     #region WindowSceneRoot
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the decide button
+        WireTaps("OnTapDecide");
+        // The prefab gave the selected items' list its item prefab.
+        _selectedItemList.SetListItemPrefab(Resources.Load<ShopMultiSellListItem>("ShopMultiSellListItem"));
+    }
+
     public override void Init()
     {
         base.Init();

@@ -66,6 +66,8 @@ public class ShopPickupScene : SceneRoot, IDisplayCoinAndGoldScene
         // Cloned so that OnSelectSort can change _currentSort in place without altering
         // _defaultSort.
         _currentSort = _defaultSort.Clone ();
+        // as the scene file wired: the sort button taps OnTapSort
+        WireTaps(new GameObject[] { _sortMenuButton.gameObject }, new string[] { "OnTapSort" });
     }
 
     public override void InitWithParam (object sceneParam)

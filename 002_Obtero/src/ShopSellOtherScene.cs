@@ -130,6 +130,9 @@ public class ShopSellOtherScene : ItemListSceneBase
 		// Selection state and positions are reset before base.Awake, so anything the base class
 		// triggers sees an empty batch.
 		base.Awake();
+		// as the scene file wired: the sell mode button, and the bulk sale group's stop and sell buttons
+		WireTaps(new GameObject[] { _sellModeChangeButton }, new string[] { "OnTapSellModeChangeButton" });
+		WireTaps("OnTapStopMultiSellModeButton", "OnTapMultiSellButton");
 	}
 
 	public override BgmId bgmId

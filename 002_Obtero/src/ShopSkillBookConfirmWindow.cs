@@ -82,6 +82,9 @@ public class ShopSkillBookConfirmWindow : SkillBookDialogWindowBase
         base.Awake();
         // as the prefab wired: the counter reports its amount here
         _requestAmounts.eventReceiver = gameObject; _requestAmounts.methodName = "OnChangeRequestAmount";
+        // as the prefab wired: the decide and close buttons
+        WireTaps(new GameObject[] { _decideButton.gameObject }, new string[] { "OnTapDecide" });
+        WireTaps("OnTapClose");
     }
 
     /// <summary>

@@ -105,6 +105,9 @@ public class ShopTabSellItemSceneBase : ShopSellSceneBase
         }
         // Shows 0/20 and 0 coins before any selection is made.
         UpdateMultiSellGroup();
+        // as the scene file wired: the sell mode button, and the bulk sale group's stop and sell buttons
+        WireTaps(new GameObject[] { _sellModeChangeButton }, new string[] { "OnTapSellModeChangeButton" });
+        WireTaps("OnTapStopMultiSellModeButton", "OnTapMultiSellButton");
     }
 
     public override void InitAsync(System.Action onComplete)
