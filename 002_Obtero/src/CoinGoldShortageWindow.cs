@@ -101,6 +101,13 @@ public class CoinGoldShortageWindow : DialogWindow
         SceneManager.Instance.AddScene<CoinGoldShortageWindow>(null, winParam);
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the CAR and ad video banners
+        WireTaps(new GameObject[] { _carBannerRoot, _adVideoBanner.gameObject }, new string[] { "OnCARBannerTap", "OnAdVideoBannerClick" });
+    }
+
     /// <summary>
     /// Expects a WindowParam; any other type makes the cast throw InvalidCastException.
     /// </summary>

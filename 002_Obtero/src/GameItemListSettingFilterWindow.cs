@@ -79,6 +79,17 @@ public class GameItemListSettingFilterWindow : GameItemListSettingWindowBase
 	[SerializeField]
 	ShirinkWidthLabel _skillSelect;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the lock, position and weather buttons, and the skill name pull-down
+		ToggleSelectButton[] buttons = { _lockNoneButton, _lockLockButton, _lockUnlockButton, _skillPlayerNoneButton, _skillPlayerPitcherButton, _skillPlayerBatterButton, _skillPlayerFieldingButton, _skillPlayerBenchButton,
+			_weatherAllButton, _weatherSunnyButton, _weatherRainyButton, _weatherCloudyButton, _weatherNoneButton };
+		WireTaps( System.Array.ConvertAll( buttons, b => b.button.gameObject ), new string[] { "OnTapLockNone", "OnTapLockLock", "OnTapLockUnlock", "OnTapPositionNone", "OnTapPositionPitcher", "OnTapPositionBatter",
+			"OnTapPositionFielding", "OnTapPositionBench", "OnTapWeatherAll", "OnTapWeatherSunny", "OnTapWeatherRainy", "OnTapWeatherCloudy", "OnTapWeatherNone" } );
+		WireTaps( "OnTapPullDown" );
+	}
+
 	public override void InitAsync( System.Action onComplete )
 	{
 		// Read before the update calls below, because InitAsync resets the skill name filter and

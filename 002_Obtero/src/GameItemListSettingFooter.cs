@@ -39,6 +39,10 @@ public class GameItemListSettingFooter : MonoBehaviour
     {
         // The prefab wired the back button to OnTapBack.
         _backButton.onClicked = OnTapBack;
+        // as the prefab wired: the sort type button and the filter button
+        UIButtonMessage m = _sortTypeButtonShort.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapSortType";
+        GameObject filterButton = new GameObject("OnTapSortOrder"); filterButton.transform.parent = transform;
+        m = filterButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapSortOrder";
     }
 
     /// <summary>

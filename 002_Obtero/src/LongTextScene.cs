@@ -54,6 +54,9 @@ public class LongTextScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file pointed the text view's scroll view at its scroll bar, whose foreground is a sprite.
+        _textView.scrollView.verticalScrollBar = NGUITools.AddChild<UIScrollBar>(_textView.scrollView.gameObject);
+        _textView.scrollView.verticalScrollBar.foregroundWidget = NGUITools.AddChild<UISprite>(_textView.scrollView.verticalScrollBar.gameObject);
     }
 
     public override SpriteNameUtil.ColorType GetSystemMessageDialogColor()

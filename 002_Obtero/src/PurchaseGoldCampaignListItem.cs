@@ -21,6 +21,13 @@ public class PurchaseGoldCampaignListItem : ListItemBase
 
     #region Public Methods
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the banner taps OnBannerClick
+        WireTaps("OnBannerClick");
+    }
+
     public void SetUp(BannerLargeData bannerData, BannerClickDelegate onBannerClick)
     {
         _bannerData = bannerData;

@@ -66,6 +66,8 @@ public class PurchaseGoldList : ExternalRewardListContainer
         base.Awake();
         // The scene file gave the list its item prefab.
         SetListItemPrefab(Resources.Load<PurchaseGoldListItem>("PurchaseGoldListItem"));
+        // It held the campaign banner's row as a prefab, not as a live row.
+        _campaignListItemPrefab = Resources.Load<PurchaseGoldCampaignListItem>("PurchaseGoldCampaignListItem");
     }
 
     #region Public methods(Setups)

@@ -30,6 +30,8 @@ public class ShopPurchaseGoldScene : SceneRoot, IDisplayCoinAndGoldScene
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// as the scene file wired: the links to the three agreement texts
+		WireTaps("OnTapShowASCT", "OnTapShowASF", "OnTapShowTOS");
 	}
 
 	public void UpdateGoldDisplay ()

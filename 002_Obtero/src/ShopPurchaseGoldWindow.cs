@@ -178,6 +178,13 @@ public partial class ShopPurchaseGoldWindow : WindowSceneRoot, IDisplayCoinAndGo
         MarketManager.GetStoreItem();
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the links to the three agreement texts and the agreement's close button
+        WireTaps("OnTapShowASCT", "OnTapShowASF", "OnTapShowTOS", "OnTapAgreementClose");
+    }
+
     public override void Init()
     {
         base.Init();

@@ -18,6 +18,12 @@ public class SortSettingMenuButton : MonoBehaviour
 
     public Const.SortType sortType { get { return _sortType; } }
 
+    void Awake()
+    {
+        // as the prefab wired: the sort type button taps OnTapSortTypeButton
+        UIButtonMessage m = _sortTypeButton.button.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapSortTypeButton";
+    }
+
     public void SetUp(SpriteNameUtil.ColorType colorType, Const.SortType sortType, TapDelegate onTap)
     {
         _sortTypeButton.SetColor(colorType);

@@ -71,6 +71,16 @@ public class SortSettingMenuWindow : WindowSceneRoot
         SceneManager.Instance.AddScene<SortSettingMenuWindow>(null, param);
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the order buttons, the close button and the sort button
+        WireTaps(new GameObject[] { _sortOrderAscendingButton.button.gameObject, _sortOrderDescendingButton.button.gameObject, _closeButton.gameObject }, new string[] { "OnTapAscendingButton", "OnTapDescendingButton", "OnTapCloseButton" });
+        WireTaps("OnTapSortButton");
+        // as the prefab held: the sort type button that each row clones
+        _sortMenuButtonPrefab = Resources.Load<GameObject>("SortSettingMenuButton");
+    }
+
     public override void Init()
     {
         base.Init();
