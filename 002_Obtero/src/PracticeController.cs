@@ -208,6 +208,8 @@ public class PracticeController : BaseScript
         for( int i = 0; i < 4; i++ ) abilityMeters[i] = Instantiate( Resources.Load<AbilityMeter>( "AbilityMeter" ), transform );
 
         _talkPanelOriginDepth = talkPanel.depth;
+        // as the scene file wired: the board's global collider (the run speeds up) and the reset map button
+        WireTaps( new GameObject[] { _globalCollider.gameObject, _resetMapButton.GetComponentInChildren<ColorObject>( true ).gameObject }, new string[] { "OnGlobalClick", "OnResetMapClick" } );
     }
 
     public override void Init()

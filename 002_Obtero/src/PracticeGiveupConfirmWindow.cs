@@ -28,6 +28,13 @@ public class PracticeGiveupConfirmWindow : WindowSceneRoot
         Singleton<SceneManager>.Instance.AddScene<PracticeGiveupConfirmWindow>(null, param);
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the OK and cancel buttons
+        WireTaps("OnOkButtonClick", "OnCancelButtonClick");
+    }
+
     public override void InitWithParam(object sceneParam)
     {
         base.InitWithParam(sceneParam);

@@ -13,6 +13,13 @@ public class PracticeMenuWindow : WindowSceneRoot
     private static Action _onGiveup;
     private static Action _onBackPracitice;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the give-up and back buttons
+        WireTaps("OnGiveUpButtonClick", "OnBackButtonClick");
+    }
+
     public override void InitAsync(Action onComplete)
     {
         LoadAssetBundleAtlas((success) =>

@@ -36,6 +36,13 @@ public class RecoveryPhysicalWindow : WindowSceneRoot {
 		SceneManager.Instance.AddScene<RecoveryPhysicalWindow>(sceneParam: param);
 	}
 	
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the other item button, the CAR banner and the ad video banner
+		WireTaps(new GameObject[] { _useOtherItemButton.gameObject, _carBannerRoot, _adVideoBanner.gameObject }, new string[] { "OnOtherItemButtonClick", "OnCARBannerClick", "OnAdVideoBannerClick" });
+	}
+
 	public override void Init()
 	{
 		base.Init();

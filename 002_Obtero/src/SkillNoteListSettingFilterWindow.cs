@@ -16,6 +16,13 @@ public class SkillNoteListSettingFilterWindow : SkillNoteListSettingWindowBase
 	/// Button state is applied again from the copied setting, and each call also checks the name
 	/// filter against the new list.
 	/// </summary>
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the skill name's pull-down
+		WireTaps(new GameObject[] { _skillSelect.gameObject }, new string[] { "OnTapPullDown" });
+	}
+
 	public override void InitAsync(Action onComplete)
 	{
 		SetupButtons();

@@ -14,6 +14,13 @@ public class SkillNoteListSettingSortWindow : SkillNoteListSettingWindowBase
 	/// The sort buttons and order buttons are set from the copied setting before the base init
 	/// runs.
 	/// </summary>
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the ascending and descending buttons
+		WireTaps(new[] { _sortOrderAscendingButton.button.gameObject, _sortOrderDescendingButton.button.gameObject }, new[] { "OnTapAscending", "OnTapDescending" });
+	}
+
 	public override void InitAsync(Action onComplete)
 	{
 		SetupButtons();

@@ -35,6 +35,13 @@ public class SkillNoteListSettingWindowBase : WindowSceneRoot
         public SpriteNameUtil.ColorType colorType { get; private set;}
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the change (decide) and close buttons
+        WireTaps("OnTapChange", "OnTapClose");
+    }
+
     public override void Init()
     {
         base.Init();

@@ -55,6 +55,8 @@ public class TrainingSkillSelectNoteScene : SceneRoot
         _list.SetListItemPrefab(Resources.Load<TrainingSkillNoteListItem>("TrainingSkillNoteListItem"));
         _decideButton.onClicked = OnTapDecide;
         base.Awake();
+        // as the scene file wired: the sort and filter buttons
+        WireTaps(new GameObject[] { _sortButton.gameObject, _filterButtonSprite.gameObject }, new string[] { "OnTapSort", "OnTapFilter" });
     }
 
     public static void SetupSkillNoteListSettingInfo()

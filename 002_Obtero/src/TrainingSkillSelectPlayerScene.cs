@@ -29,7 +29,11 @@ public class TrainingSkillSelectPlayerScene : SceneRoot
 	{
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
+		// as the scene file filled: the list's player item prefab
+		_list.SetListItemPrefab(Resources.Load<TrainingSkillPlayerListItem>("TrainingSkillPlayerListItem"));
 		base.Awake();
+		// as the scene file wired: the decide and sort buttons
+		WireTaps(new GameObject[] { _decideButton.gameObject, _sortButton.gameObject }, new string[] { "OnTapDecide", "OnTapSort" });
 	}
 
 	public override void Init()
