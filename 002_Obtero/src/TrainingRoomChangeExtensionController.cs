@@ -51,6 +51,8 @@ public class TrainingRoomChangeExtensionController : Beltelio.Scene.BaseScript {
 		// The scene file wired the item frame (empty or holding the item) and the decide button.
 		WireTaps (new GameObject[] { _noSelectItem, _itemIcon.gameObject, _decideButton.gameObject },
 			new string[] { "OnTapItemSelectButton", "OnTapItemSelectButton", "OnTapDecideButton" });
+		// and the item's long tap
+		UIPressButtonMessage press = _itemIcon.gameObject.AddComponent<UIPressButtonMessage> (); press.target = gameObject; press.functionName = "OnLongTapItemSelectButton";
 	}
 
 	/// <summary>

@@ -36,6 +36,8 @@ public class TrainingRoomExtensionAbility : Beltelio.Scene.BaseScript
 			_abilityContents = new ExtensionAbilityContents[4];
 			for (int i = 0; i < 4; i++) _abilityContents[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("ExtensionAbilityContents")).GetComponent<ExtensionAbilityContents>();
 		}
+		// as the prefab wired: the normal and active skill names open their detail
+		WireTaps(new GameObject[] { _extensionNormalSkillName.gameObject, _extensionActiveSkillName.gameObject }, new string[] { "OnTapNormalSkill", "OnTapActiveSkill" });
 	}
 
 	/// <summary>

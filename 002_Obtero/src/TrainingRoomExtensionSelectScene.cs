@@ -34,7 +34,7 @@ public class TrainingRoomExtensionSelectScene : SceneRoot {
         relativeScenes = new string[] { "CommonScene" };
         // The scene file filled the list's item prefab and wired the decide and back buttons.
         _extensionList.SetListItemPrefab(Resources.Load<TrainingRoomExtensionListItem>("TrainingRoomExtensionListItem"));
-        WireTaps(new GameObject[] { _decideExtensionButton.gameObject, _backButton.gameObject }, new string[] { "OnTapDecideExtensionButton", "OnTapBackButton" });
+        WireTaps(new GameObject[] { _decideExtensionButton.gameObject, _backButton.gameObject, _sortButton.gameObject }, new string[] { "OnTapDecideExtensionButton", "OnTapBackButton", "OnTapSort" });
         base.Awake();
     }
 

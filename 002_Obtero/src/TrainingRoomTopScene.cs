@@ -82,6 +82,8 @@ public class TrainingRoomTopScene : SceneRoot
         cacheType = CacheType.Always;
         // The scene file wired the convert and attach buttons (a Button's onClicked is cleared when the scene is formatted).
         WireTaps(new GameObject[] { _changeExtensionButton.gameObject, _submitExtensionButton.gameObject }, new string[] { "OnTapChangeExtentionButton", "OnTapSubmitExtentionButton" });
+        // as the scene file wired: the extension help and wiki link buttons
+        WireTaps("OnTapExtensionHelp", "OnWikiLinkButtonClick");
     }
 
     /// <inheritdoc />

@@ -83,6 +83,8 @@ public class TrainingSkillRemoveScene : TrainingBaseScene
         // The scene file wired the decide button with a message to this root (its onClicked goes when it is hidden).
         UIButtonMessage m = _decideButton.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapDecide";
         base.Awake();
+        // as the scene file wired: the help button
+        WireTaps("OnTapHelp");
     }
 
     public override string GetHeader()
