@@ -23,8 +23,7 @@ public class PracticeSelectScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
-		// as the scene file wired: the change player button and the stamina bar's add button
-		WireTaps(new GameObject[] { _changePlayerButton }, new string[] { "OnChangePlayerButtonClick" });
+		// as the scene file wired: the stamina bar's add button
 		WireTaps("OnAddPhysicalButtonClick");
 	}
 

@@ -215,6 +215,15 @@ public class SkillDetailDialogWindow : WindowSceneRoot
     /// </summary>
     private Action _onCloseAction;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab filled: a condition row for each of the position's four abilities (SetupParameter indexes them)
+        for (int i = _parameters.Count; i < 4; i++) _parameters.Add(NGUITools.AddChild(_parameterRoot, Resources.Load<GameObject>("SkillCondParameter")).GetComponent<SkillCondParameter>());
+        // as the prefab wired: the execute and close buttons
+        WireTaps(new GameObject[] { _executeButton.gameObject, _closeButton.gameObject }, new string[] { "OnTapExecute", "OnTapClose" });
+    }
+
     public override void InitWithParam(object sceneParam)
     {
         base.InitWithParam(sceneParam);

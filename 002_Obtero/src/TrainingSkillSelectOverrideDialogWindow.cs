@@ -41,6 +41,20 @@ public class TrainingSkillSelectOverrideDialogWindow : WindowSceneRoot
         public OnCloseBySelect closeButtonFunction { get; private set; }
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab filled: a skill panel and its select effect for each of the three slots
+        if (_playerSkills.Length == 0)
+        {
+            _playerSkills = new PlayerSkillPanel[3]; _selectEffects = new SelectEffect[3];
+            for (int i = 0; i < 3; i++) { _playerSkills[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("PlayerSkillPanel")).GetComponent<PlayerSkillPanel>(); _playerSkills[i].name = "_playerSkill" + (i + 1); _selectEffects[i] = NGUITools.AddChild<SelectEffect>(_playerSkills[i].gameObject); }
+        }
+        // as the prefab wired: each slot's button and the select button
+        WireTaps(new GameObject[] { _playerSkills[0].button.gameObject, _playerSkills[1].button.gameObject, _playerSkills[2].button.gameObject }, new string[] { "OnSelectItem1", "OnSelectItem2", "OnSelectItem3" });
+        WireTaps("OnTapSelect");
+    }
+
     public override void InitWithParam(object sceneParam)
     {
         base.InitWithParam(sceneParam);
