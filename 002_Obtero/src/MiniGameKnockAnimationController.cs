@@ -124,6 +124,9 @@ public class MiniGameKnockAnimationController : MiniGameAnimationController
 		base.Awake();
 		// as the prefab held it: the depth clip the distance scrubs
 		_deepObjectsAnimation.clip = new AnimationClip { name = "deepObjects" };
+		// as the prefab filled: the chance time catches' effects and their charm overlays, which the catches take in turn
+		_resultEffectsChanceTime = new ParticleSystem[3]; _chanceTimeOverlays = new ParticleSystem[3];
+		for (int i = 0; i < 3; i++) { _resultEffectsChanceTime[i] = NGUITools.AddChild<ParticleSystem>(gameObject); _chanceTimeOverlays[i] = NGUITools.AddChild<ParticleSystem>(gameObject); }
 	}
 
 	//=========================================================================

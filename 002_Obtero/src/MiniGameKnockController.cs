@@ -39,6 +39,8 @@ public class MiniGameKnockController : MiniGameController
         base.Awake();
         _knockAnimationController = (MiniGameKnockAnimationController)_animationController;
         _knockUIController        = (MiniGameKnockUIController)uiController;
+        // as the prefab wired: the chance time's catch button
+        WireTaps("OnClickedChanceTimeKnock");
     }
 
     // ゲーム初期化時に呼び出される.
