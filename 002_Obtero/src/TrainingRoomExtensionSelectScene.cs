@@ -32,7 +32,7 @@ public class TrainingRoomExtensionSelectScene : SceneRoot {
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
-        // The scene file filled the list's item prefab and wired the decide and back buttons.
+        // The scene file filled the list's item prefab and wired the decide, back and sort buttons.
         _extensionList.SetListItemPrefab(Resources.Load<TrainingRoomExtensionListItem>("TrainingRoomExtensionListItem"));
         WireTaps(new GameObject[] { _decideExtensionButton.gameObject, _backButton.gameObject, _sortButton.gameObject }, new string[] { "OnTapDecideExtensionButton", "OnTapBackButton", "OnTapSort" });
         base.Awake();
