@@ -23,6 +23,8 @@ public class PracticeSelectScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// as the scene file wired: the stamina bar's add button
+		WireTaps("OnAddPhysicalButtonClick");
 	}
 
 	public delegate void OnBackButtonClick();
