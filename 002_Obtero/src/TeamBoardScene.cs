@@ -25,6 +25,8 @@ public class TeamBoardScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // as the scene file wired
+        WireTaps("OnClickGetNewTimeline");
     }
 
     public override void StartScene()

@@ -27,6 +27,13 @@ public class TeamCreateSearchTeamResultScene : TeamCreateSceneBase
         get { return BgmId.Common; }
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file filled the list's row prefab.
+        _teamList.SetListItemPrefab(Resources.Load<SearchTeamResultListItem>("SearchTeamResultListItem"));
+    }
+
     public override CommonScene.HeaderType GetHeaderType()
     {
         return CommonScene.HeaderType.Title;

@@ -43,6 +43,13 @@ public class TeamCreateSearchTeamScene : TeamCreateSceneBase
         return Localization.instance.Get("header_team_search");
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired
+        WireTaps("OnSearchButtonClick");
+    }
+
     public override void Init()
     {
         base.Init();

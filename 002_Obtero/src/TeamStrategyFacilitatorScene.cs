@@ -41,6 +41,9 @@ public class TeamStrategyFacilitatorScene : SceneRoot {
 		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
 		base.Awake ();
+		// as the scene file wired: become, give up and help
+		WireTaps (new GameObject[] { _becomeFacilitatorButton.gameObject, _giveupFacilitatorButton.gameObject }, new string[] { "OnTapBecomeFacilitator", "OnTapGiveupFacilitator" });
+		WireTaps ("OnTapHelpButton");
 	}
 
 	public override void InitAsync (Action onComplete)

@@ -39,6 +39,13 @@ public class TeamTimelineRoot : GameMainContent
 	public long apiFirstGetSeqNumber { get { return _apiFirstGetSeqNumber; } }
 	public long apiLastGetSeqNumber { get { return _apiLastGetSeqNumber; } }
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the to-top button
+		WireTaps(new GameObject[] { _toTopButton.GetComponentInChildren<Button>(true).gameObject }, new string[] { "OnToTopClick" });
+	}
+
 	public bool LockSubmit()
 	{
 		return _submitInterval.IsStarted();
