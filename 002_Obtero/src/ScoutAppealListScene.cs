@@ -35,6 +35,8 @@ public class ScoutAppealListScene : SceneRoot
 		base.Awake();
 		// The scene file filled the list's row prefab.
 		_listContainer.SetListItemPrefab( Resources.Load<ScoutAppealListItem>( "ScoutAppealListItem" ) );
+		// as the scene file wired
+		WireTaps( "OnTapBack" );
 	}
 
 	public override void InitAsync( System.Action onComplete )

@@ -69,6 +69,8 @@ public class ScoutListScene : SceneRoot
         _currentSort = _defaultSort.Clone();
         // The scene file filled the list's row prefab.
         _listContainer.SetListItemPrefab(Resources.Load<ScoutAppealListItem>("ScoutAppealListItem"));
+        // as the scene file wired
+        WireTaps("OnTapBack");
     }
 
     public override void Init()

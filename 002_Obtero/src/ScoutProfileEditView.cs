@@ -81,6 +81,9 @@ public class ScoutProfileEditView : ScoutProfileViewBase
     {
         base.Awake();
         _slide = GetComponent<SlideObject>();
+        // as the scene file wired: the register button and the appeal label that opens its input
+        WireTaps(new GameObject[] { _appealLabel.gameObject }, new string[] { "OnTapAppealLabel" });
+        WireTaps("OnTapRegister");
     }
 
     public override void Init()

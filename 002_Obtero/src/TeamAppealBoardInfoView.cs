@@ -20,6 +20,8 @@ public class TeamAppealBoardInfoView : ScoutProfileViewBase
         base.Awake();
         // Cached once here; the slide getter returns null if read before Awake has run.
         this._slide = base.GetComponent<SlideObject>();
+        // as the scene file wired: the posted appeal's edit and cancel
+        WireTaps("OnTapEdit", "OnTapCancel");
     }
 
     public void Setup(TeamAppealBoardInfoView.InfoDelegate onEdit, TeamAppealBoardInfoView.InfoDelegate onCancel)

@@ -27,6 +27,8 @@ public class TeamAppealBoardListScene : SceneRoot {
 		base.Awake();
 		// The scene file filled the list's row prefab.
 		_listContainer.SetListItemPrefab( Resources.Load<TeamAppealBoardListItem>( "TeamAppealBoardListItem" ) );
+		// as the scene file wired
+		WireTaps( "OnTapBack" );
 	}
 
 	public override void Init()

@@ -80,6 +80,8 @@ public class TeamKickoutScene : SceneRoot
         // and those of the voting kickout
         _normalVotingListItemPrefab = Resources.Load<TeamVotingKickoutListItemNormal>("TeamVotingKickoutListItemNormal");
         _privateVotingListItemPrefab = Resources.Load<TeamVotingKickoutListItemPrivate>("TeamVotingKickoutListItemPrivate");
+        // as the scene file wired
+        WireTaps("OnHelpButtonClick");
     }
 
     public override string GetHeader()

@@ -33,6 +33,8 @@ public class TeamPickupBoardListScene : SceneRoot {
 		base.Awake();
 		// The scene file filled the list's row prefab.
 		_listContainer.SetListItemPrefab( Resources.Load<TeamPickupBoardListItem>( "TeamPickupBoardListItem" ) );
+		// as the scene file wired
+		WireTaps( "OnTapBack" );
 	}
 
 	public override void Init() {

@@ -29,6 +29,13 @@ public class TeamPickupConditionWindow : WindowSceneRoot {
 		Beltelio.Singleton<SceneManager>.Instance.AddScene<TeamPickupConditionWindow>( null, param );
 	}
 
+	public override void Awake() {
+		base.Awake();
+		// as the scene file wired
+		WireTaps( new GameObject[] { _allButton.gameObject, _privateButton.gameObject, _publicButton.gameObject }, new string[] { "OnTapAll", "OnTapPrivate", "OnTapPublic" } );
+		WireTaps( "OnTapCloseButton" );
+	}
+
 	public override void InitWithParam( object sceneParam ) {
 		base.InitWithParam( sceneParam );
 

@@ -46,6 +46,8 @@ public class TeamSearchResultScene : SceneRoot
 		base.Awake();
 		// The scene file filled the list's row prefab.
 		_teamList.SetListItemPrefab(Resources.Load<TeamSearchResultTeamItem>("TeamSearchResultTeamItem"));
+		// as the scene file wired
+		WireTaps("OnBackButtonClick");
 	}
 
 //-----------------------------------------------------------------
