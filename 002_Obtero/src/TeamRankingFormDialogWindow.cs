@@ -32,6 +32,12 @@ public class TeamRankingFormDialogWindow : WindowSceneRoot {
 
 	private bool _submit;
 
+	public override void Awake () {
+		base.Awake ();
+		// as the scene file wired
+		WireTaps ("OnTapSubmit", "OnTapClose");
+	}
+
 	public override void Init () {
 		base.Init ();
 		_submit = false;

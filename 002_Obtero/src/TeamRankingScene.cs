@@ -78,6 +78,8 @@ public class TeamRankingScene : SceneRoot {
         // The scene file filled the header's left, right and centre slots and the list's row prefab.
         _headerStatus = new HeaderStatus[] { new HeaderStatus(gameObject, "_headerLeft"), new HeaderStatus(gameObject, "_headerRight"), new HeaderStatus(gameObject, "_headerCenter") };
         _listContainer.SetListItemPrefab(Resources.Load<RankingListItem>("RankingListItem"));
+        // as the scene file wired
+        WireTaps("OnTapBack");
         // 最終更新日時欄を初期化
         _lastUpdateDate.text = string.Empty;
 

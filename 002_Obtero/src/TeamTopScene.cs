@@ -131,8 +131,9 @@ public class TeamTopScene : SceneRoot {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
-        // The scene file wired the syllable and ranking taps.
+        // The scene file wired the syllable, ranking and farm invite taps.
         WireTaps("OnTapTeamSyllable", "OnTapTeamRanking");
+        WireTaps(new GameObject[] { _inviteFarmButton }, new string[] { "OnTapInviteFarmButton" });
     }
 
     private delegate void OnCompleteSetupBackground();

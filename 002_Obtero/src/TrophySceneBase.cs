@@ -30,6 +30,8 @@ public class TrophySceneBase : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// as the scene file wired: the pager's next and previous buttons
+		WireTaps(new GameObject[] { _nextButton.gameObject, _prevButton.gameObject }, new string[] { "OnTapNextButton", "OnTapPrevButton" });
 	}
 
 	public override void Init()
