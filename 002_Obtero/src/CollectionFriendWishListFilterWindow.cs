@@ -73,6 +73,14 @@ public class CollectionFriendWishListFilterWindow : WindowSceneRoot{
 		SceneManager.Instance.AddScene<CollectionFriendWishListFilterWindow>(sceneParam:sceneParam);
 	}
 
+	public override void Awake() {
+		base.Awake();
+		// as the scene file wired: the filter buttons, decide and close
+		WireTaps(new GameObject[] { _teamAllButton.button.gameObject, _teamBelongButton.button.gameObject, _teamOtherButton.button.gameObject, _friendAllButton.button.gameObject, _friendGrantedButton.button.gameObject },
+			new string[] { "OnTapTeamAllButton", "OnTapTeamBelongButton", "OnTapTeamOtherButton", "OnTapFriendAllButton", "OnTapFriendGrantedButton" });
+		WireTaps("OnTapDecide", "OnTapClose");
+	}
+
 	public override void InitWithParam(object sceneParam) {
 		base.InitWithParam(sceneParam);
 		_sceneParam = sceneParam as SceneParam;

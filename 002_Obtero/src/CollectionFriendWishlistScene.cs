@@ -81,6 +81,9 @@ public class CollectionFriendWishlistScene : SceneRoot
 		// The scene file gave the list its item prefab and held the grant's two stamps.
 		_listContainer.SetListItemPrefab(Resources.Load<CollectionFriendWishlistItem>("CollectionFriendWishlistItem"));
 		if (_grantStamps.Length == 0) _grantStamps = new UISprite[] { NGUITools.AddChild<UISprite>(gameObject), NGUITools.AddChild<UISprite>(gameObject) };
+		// as the scene file wired: the footer's sort, filter and back
+		WireTaps(new GameObject[] { _sortInfoButton.gameObject }, new string[] { "OnTapSort" });
+		WireTaps("OnTapFilter", "OnTapBack");
 	}
 
 	public override string GetHeader()

@@ -94,10 +94,11 @@ public class MissionContent : TalkBase
 		base.Awake();
 		// The scene file's neighbour was the TalkCharacter prefab, with its speech bubble.
 		TalkCharacter neighbor = Instantiate(Resources.Load<TalkCharacter>("TalkCharacter"), _neighbor.transform.parent); neighbor.name = _neighbor.name; Destroy(_neighbor.gameObject); _neighbor = neighbor;
-		// The scene file wired the button under the button label, the award and the tap to go back.
+		// The scene file wired the button under the button label, the award, the tap to go back and the bulk receive button.
 		GameObject[] buttons = { _buttonLabel.gameObject, _awardItem.gameObject, _tapToBack };
 		string[] handlers = { "OnTapReceiveButton", "OnTapAward", "OnTapToBack" };
 		WireTaps(buttons, handlers);
+		WireTaps("OnTapBulkReceiveButton");
 	}
 
 	public override void Init()

@@ -50,6 +50,13 @@ public class MissionInformation : Beltelio.Scene.BaseScript {
     [SerializeField]
     private SlideAnimatingText _conditionText;
 
+    public override void Awake ()
+    {
+        base.Awake ();
+        // as the scene file wired: the reward item
+        WireTaps (new GameObject[] { _itemIcon.gameObject }, new string[] { "OnTapItem" });
+    }
+
     public override void Init ()
     {
         base.Init ();

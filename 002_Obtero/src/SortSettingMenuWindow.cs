@@ -71,6 +71,13 @@ public class SortSettingMenuWindow : WindowSceneRoot
         SceneManager.Instance.AddScene<SortSettingMenuWindow>(null, param);
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The scene file filled the sort type buttons' prefab.
+        _sortMenuButtonPrefab = Resources.Load<GameObject>("SortSettingMenuButton");
+    }
+
     public override void Init()
     {
         base.Init();

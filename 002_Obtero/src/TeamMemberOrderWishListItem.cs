@@ -36,6 +36,13 @@ public class TeamMemberOrderWishListItem : BaseScript, IScrollViewListContainerI
 
     private GameObject _go;
     
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the row's tap
+        WireTaps(new GameObject[] { gameObject }, new string[] { "OnClickItem" });
+    }
+
     public void SetUp(TeamMemberOrderWishData memberData)
     {
         var playerData = memberData.playerData;

@@ -31,6 +31,8 @@ public class TeamMemberOrderWishListScene : SceneRoot
         // The scene file held the pitcher and fielder tabs, reporting to OnSelectTab.
         _tabController.AddLabelTabs("_pitcherTab", "_fielderTab");
         _tabController.SetReceiver(gameObject, "OnSelectTab");
+        // The scene file's row prefab was a prefab, not a row of the scene.
+        Destroy(_itemPrefab.gameObject); _itemPrefab = Resources.Load<TeamMemberOrderWishListItem>("TeamMemberOrderWishListItem");
     }
 
     public override CommonScene.HeaderType GetHeaderType()
