@@ -10,6 +10,16 @@ public class OrderWishPositionChoiceViewFielder : OrderWishPositionChoiceViewBas
     // ======================================.
     #region [public method]; 
     // ======================================.
+    public override void Awake() {
+        base.Awake();
+        // The scene file held a balloon for each of a fielder's positions.
+        WishPosition[] positions = { WishPosition.Catcher, WishPosition.First, WishPosition.Second, WishPosition.Third, WishPosition.Short, WishPosition.Left, WishPosition.Center, WishPosition.Right };
+        _balloons = new OrderWishPositionChoiceViewFielderBalloon[positions.Length];
+        for( int i = 0; i < positions.Length; i++ ) {
+            _balloons[i] = OrderWishPositionChoiceViewFielderBalloon.Create( transform, positions[i] );
+        }
+    }
+
     public override void Init() {
         base.Init();
         // コールバックを設定.

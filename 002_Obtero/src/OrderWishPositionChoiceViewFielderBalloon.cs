@@ -31,8 +31,17 @@ public class OrderWishPositionChoiceViewFielderBalloon : BaseScript {
     // ======================================.
     #region [public method].
     // ======================================.
+    // The scene file filled each balloon's position.
+    public static OrderWishPositionChoiceViewFielderBalloon Create( Transform parent, WishPosition position ) {
+        var balloon = Instantiate( Resources.Load<OrderWishPositionChoiceViewFielderBalloon>( "OrderWishPositionChoiceViewFielderBalloon" ), parent );
+        balloon.name = "_balloon" + position; balloon._position = position;
+        return balloon;
+    }
+
     public override void Awake() {
         base.Awake();
+        // as the scene file wired: the balloon's tap
+        WireTaps( new GameObject[] { gameObject }, new string[] { "OnTapBalloon" } );
         // Done in Awake because the position is fixed in the inspector and the sprites do not
         // change afterwards.
         ShowWishPosition();

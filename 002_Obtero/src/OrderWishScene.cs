@@ -86,6 +86,8 @@ public class OrderWishScene : SceneRoot {
 			view.AddComponent<SlideObject>();
 		}
 		base.Awake();
+		// as the scene file wired: the help button
+		WireTaps("OnTapHelp");
 	}
 
 	public override string GetHeader() {
