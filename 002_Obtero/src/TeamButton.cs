@@ -24,6 +24,13 @@ public class TeamButton : Button
 	[SerializeField]
 	private SpacingLabel _teamNameLabel;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired
+		WireTaps(new GameObject[] { gameObject }, new string[] { "OnTapTeamButton" });
+	}
+
 	public void SetTeam(KoshienEntryTeamDetailData teamData)
 	{
 		teamId = teamData.teamId;
