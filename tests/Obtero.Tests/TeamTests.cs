@@ -509,7 +509,7 @@ namespace Obtero.Tests
 			// The team board's third footer button; the member is a pitcher, so the list opens on the pitchers.
 			_game.TapWhenShown("/CommonScene/_footer/_table/2.Button");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/order_wish/team_member_list", 300));
-			string row = "/TeamMemberOrderWishListScene/_listContainer/_itemPrefab(Clone)";
+			string row = "/TeamMemberOrderWishListScene/_listContainer/TeamMemberOrderWishListItem(Clone)";
 			Assert.True(_game.ScreenShows(row + "/_playerName: 山田太郎"));
 			_game.Send("tap /TeamMemberOrderWishListScene/_tabController/_fielderTab");
 			Assert.True(_game.ScreenShows(row + "/_position: 遊"));
