@@ -44,6 +44,13 @@ public class GachaCountDetailDialogWindow : WindowSceneRoot
 	/// </summary>
 	bool _isPopUp = true;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the close and help buttons
+		WireTaps("OnTapClose", "OnTapHelp");
+	}
+
 	/// <summary>
 	/// 初期化
 	/// </summary>

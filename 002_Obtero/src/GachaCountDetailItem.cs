@@ -24,6 +24,13 @@ public class GachaCountDetailItem : BaseScript
     private GachaGameItemData _gachaGameItemData = null;
     private OnTapItemIconDelegate _onTapItemIcon = null;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the item icon
+        WireTaps(new GameObject[] { _itemIconRoot.gameObject }, new string[] { "OnTapItemIcon" });
+    }
+
     public void Setup(GachaInfo gachaInfo, FieldingPositionType fieldingPositionType, OnTapItemIconDelegate onTapItemIcon)
     {
         _name.text = gachaInfo.gachaData.name + Localization.instance.Get("gacha_name_suffix");

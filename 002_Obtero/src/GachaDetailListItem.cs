@@ -48,6 +48,13 @@ public class GachaDetailListItem : BaseScript, IScrollViewListContainerItem
 
     private List<GameObject> _createItems = new List<GameObject>();
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the item icon
+        WireTaps(new GameObject[] { _itemIconRoot.gameObject }, new string[] { "OnTapItemIcon" });
+    }
+
     public void SetUp(GachaGameItemData gachaGameItemData, FieldingPositionType fieldingPositionType)
     {
         // Rows are recycled, so skill icons cloned for the previous item must be removed before

@@ -22,6 +22,14 @@ public class GachaGroupOddsWindow : WindowSceneRoot
 	private List<GachaGroupOddsItem.Param> _paramList = new List<GachaGroupOddsItem.Param>();
 	private List<GachaGroupOddsDetailData> _gachaGroupOddsList;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the close button; and as it filled: the list's row prefab
+		WireTaps("OnTapClose");
+		_listContainer.SetListItemPrefab(Resources.Load<GachaGroupOddsItem>("GachaGroupOddsItem"));
+	}
+
 	public static void Open(object param)
 	{
 		Singleton<SceneManager>.Instance.AddScene<GachaGroupOddsWindow>(null, param);

@@ -64,11 +64,12 @@ public class GachaGroupPageContent : BaseScript {
 	}
 
 	public override void Awake() {
-		// The prefab wired its decide, odds and detail buttons to these; a clone has them already.
+		// The prefab wired its decide, odds, detail and ad buttons to these; a clone has them already.
 		if (_oddsButton.GetComponent<UIButtonMessage>() == null) {
 			UIButtonMessage m = _decideButtonActiveSwitcher.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapDecide";
 			m = _oddsButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapOdds";
 			m = NGUITools.AddChild<UIButtonMessage>(_buttonsRoot.gameObject); m.name = "_detailButton"; m.target = gameObject; m.functionName = "OnTapDetail";
+			WireTaps(new GameObject[] { _adButton }, new string[] { "OnTapAdClick" });
 		}
 		base.Awake();
 	}

@@ -75,7 +75,7 @@ public class GachaSelectScene : SceneRoot
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
-        // The scene file held a layout for one and for two machines (the machine prefab, where each stands) and wired the buy-gold and detail buttons.
+        // The scene file held a layout for one and for two machines (the machine prefab, where each stands) and wired the buy-gold, detail and count detail buttons.
         if (_machineSettingList.Length == 0)
         {
             Transform[] positions = { new GameObject("_machine0").transform, new GameObject("_machine1").transform };
@@ -85,6 +85,7 @@ public class GachaSelectScene : SceneRoot
         }
         UIButtonMessage m = _purchaseGoldButtonRoot.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapPurchaseGold";
         m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_detailButton"; m.target = gameObject; m.functionName = "OnTapDetail";
+        WireTaps(new GameObject[] { _drawCountDetailButton }, new string[] { "OnTapCountDetail" });
         base.Awake();
     }
 

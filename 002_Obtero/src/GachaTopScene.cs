@@ -98,6 +98,8 @@ public class GachaTopScene : SceneRoot
 			}
 		}
 		UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_purchaseGoldButton"; m.target = gameObject; m.functionName = "OnTapPurchaseGold";
+		// as the scene file wired: the wiki link
+		WireTaps("OnWikiLinkButtonClick");
 		base.Awake();
 	}
 

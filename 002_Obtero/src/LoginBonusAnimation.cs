@@ -44,6 +44,8 @@ public class LoginBonusAnimation : Beltelio.Scene.BaseScript
         // The title's scene scale is captured here, once, because Play sets it to 2 and the tween
         // shrinks it back to this value.
         _titleBaseScale = _title.transform.localScale;
+        // as the prefab wired: the skip button
+        WireTaps(new GameObject[] { _skipButtonObj }, new string[] { "OnTapSkip" });
     }
 
     public override void Init()

@@ -80,6 +80,8 @@ public class LoginBonusDetail : Beltelio.Scene.BaseScript
         // _enableNextBonus is still false at this point, so the current group starts out moved to
         // the centre anchor.
         SetCurrentGruopPosition();
+        // as the prefab wired: the skip button
+        WireTaps(new GameObject[] { _skipButtonObj }, new string[] { "OnTapSkip" });
     }
 
     public override void Init()
