@@ -16,6 +16,8 @@ public class FriendshipEpisodeContributionScene : SceneRoot
 		relativeScenes = new string[] { "CommonScene" };
 		// The scene file's list held a FriendshipEpisodeContributionListItem prefab.
 		_listContainer.SetListItemPrefab(Resources.Load<FriendshipEpisodeContributionListItem>("FriendshipEpisodeContributionListItem"));
+		// as the scene file wired: the help button
+		WireTaps("OnTapHelpButton");
 		base.Awake();
 	}
 

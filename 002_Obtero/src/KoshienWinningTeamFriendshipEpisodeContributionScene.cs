@@ -13,6 +13,8 @@ public class KoshienWinningTeamFriendshipEpisodeContributionScene : SceneRoot
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // as the scene file wired: the help button
+        WireTaps("OnTapHelpButton");
         base.Awake();
     }
 
