@@ -116,6 +116,10 @@ public class ExplanationBoardHelpWindow : WindowSceneRoot
         GameObject close = new GameObject("_closeButton");
         close.transform.parent = transform;
         UIButtonMessage m = close.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapCloseButton";
+        // as the prefab wired: the help detail and page buttons
+        WireTaps(new GameObject[] { _anchorButton, _prevButton.gameObject, _nextButton.gameObject }, new string[] { "OnTapDetailButton", "OnTapPrevButton", "OnTapNextButton" });
+        // as the prefab held them: the page buttons under their root, shown only for a board of pages
+        _prevButton.transform.parent = _nextButton.transform.parent = _pageButton.transform;
     }
 
     public override void InitWithParam(object sceneParam)
