@@ -36,6 +36,8 @@ public class RegisterBeginnerEnqueteScene : SceneRoot
     {
         // The scene file's list held a RegisterBeginnerEnqueteItem prefab.
         _enqueteList.SetListItemPrefab(Resources.Load<RegisterBeginnerEnqueteItem>("RegisterBeginnerEnqueteItem"));
+        // as the scene file wired: the back button
+        WireTaps(new GameObject[] { _backButton }, new string[] { "OnTapBackButton" });
         base.Awake();
     }
 

@@ -27,6 +27,9 @@ public class RegisterFarmTeamRecommendScene : SceneRoot
 	{
 		// The scene file's list held a TeamFarmListItem prefab.
 		_teamListContent.SetListItemPrefab (Resources.Load<TeamFarmListItem> ("TeamFarmListItem"));
+		// as the scene file wired: the back and other-team buttons
+		WireTaps (new GameObject[] { _backButton }, new string[] { "OnTapBack" });
+		WireTaps ("OnOtherTeamButtonClick");
 		base.Awake ();
 	}
 

@@ -14,6 +14,13 @@ public class RegisterPrefectureScene : SceneRoot
 
 	#endregion
 
+	public override void Awake()
+	{
+		// as the scene file filled: the list's row prefab
+		textListContainer.SetListItemPrefab(Resources.Load<TextListItem>("TextListItem"));
+		base.Awake();
+	}
+
 	public override CommonScene.HeaderType GetHeaderType()
 	{
 		return CommonScene.HeaderType.Title;

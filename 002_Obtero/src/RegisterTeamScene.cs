@@ -16,6 +16,13 @@ public class RegisterTeamScene : SceneRoot
 	#region Private Methods
 	// SceneRoot Methods
 
+	public override void Awake()
+	{
+		// as the scene file filled: the team row's prefab
+		_teamListItem = Resources.Load<TeamFarmListItem>("TeamFarmListItem");
+		base.Awake();
+	}
+
 	public override CommonScene.HeaderType GetHeaderType ()
 	{
 		return CommonScene.HeaderType.Title;
