@@ -17,6 +17,13 @@ public class RegisterQuestionnaireScene : SceneRoot
     #endregion //Properties
 
     #region Private Methods
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired: the back button
+        WireTaps(new GameObject[] { _backButton }, new string[] { "OnTapBackButton" });
+    }
+
 	protected override CommonScene.NaviType GetNaviType()
 	{
 		return CommonScene.NaviType.Empty;

@@ -14,6 +14,13 @@ public class RegisterTeamFarmEnquete : TeamFarmEnquete
 	#endregion
     
 	#region ---------- Methods ----------
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired: the confirm button taps the questionnaire scene's OnTapConfirm
+        UIButtonMessage m = _confirmButton.gameObject.AddComponent<UIButtonMessage>(); m.target = NGUITools.FindInParents<RegisterQuestionnaireScene>(gameObject).gameObject; m.functionName = "OnTapConfirm";
+    }
+
     private void CheckConfirmButton()
     {
         if(_confirmButton != null)
