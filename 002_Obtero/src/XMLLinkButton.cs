@@ -33,6 +33,13 @@ public class XMLLinkButton : BaseScript
 	private object _link;
 	private ButtonType _buttonType;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the button's own tap
+		WireTaps(new GameObject[] { gameObject }, new string[] { "OnClickItem" });
+	}
+
 	public void SetParam(string title, int panelWidth, int buttonWidth, int paddingHeight, ButtonType buttonType, OnClick onClick = null, object link = null, UIScrollView scrollView = null)
 	{
 		_buttonType = buttonType;
