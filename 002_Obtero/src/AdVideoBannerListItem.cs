@@ -29,6 +29,13 @@ public class AdVideoBannerListItem : ListItemBase
 
     #region Public Methods
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the banner
+        WireTaps(new GameObject[] { _adVideoBannerOn }, new string[] { "OnAdVideoBannerClick" });
+    }
+
     public void SetUp(AdVideoBannerClickDelegate onAdVideoBannerClick)
     {
         UpdateBanner();
