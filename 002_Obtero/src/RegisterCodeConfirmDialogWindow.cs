@@ -31,6 +31,13 @@ public class RegisterCodeConfirmDialogWindow : WindowSceneRoot
 
 	public delegate void OnCloseRegisterCodeDelegate ();
 
+	public override void Awake ()
+	{
+		base.Awake ();
+		// as the prefab wired: the OK and NG buttons
+		WireTaps ("OnTapOk", "OnTapNg");
+	}
+
 	public static void Open (string worldCode, RegisterCodeConfirmDialogWindow.OnCloseRegisterCodeDelegate onOk)
 	{
 		// The clear shield blocks input until the dialog scene has been added; the add callback

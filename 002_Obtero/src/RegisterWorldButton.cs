@@ -11,6 +11,12 @@ public class RegisterWorldButton : BaseScript {
 	OnClickWorldButton _onClick;
 	WorldData _world;
 
+	public override void Awake() {
+		base.Awake();
+		// as the prefab wired: the button's own tap
+		WireTaps(new GameObject[] { gameObject }, new string[] { "OnClickWorldSelect" });
+	}
+
 	public override void OnDestroy() {
 		base.OnDestroy ();
 		_onClick = null;

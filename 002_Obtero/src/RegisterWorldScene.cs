@@ -35,6 +35,12 @@ public class RegisterWorldScene : SceneRoot {
 	bool _isInviteCodeMode;
 	int _loadWorldImageCount;
 
+	public override void Awake() {
+		base.Awake();
+		// as the scene file wired: the invite code's button
+		WireTaps(new GameObject[] { _inviteGuardButton }, new string[] { "OnChangeInviteCode" });
+	}
+
 	/// <summary>
 	/// Falls back to the first world after sorting when no world was saved, or to 0 when the list
 	/// is empty.
