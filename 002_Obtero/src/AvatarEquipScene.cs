@@ -101,13 +101,16 @@ public class AvatarEquipScene : EquipSceneBase
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
-		// The scene file gave the item list its row prefab and wired each slot column's tap.
+		// The scene file gave the item list its row prefab and wired each slot column's tap and long tap, and the sort button.
 		_itemListContainer.SetListItemPrefab(Resources.Load<EquippedItemIconListItem>("EquippedItemIconListItem"));
-		object[] taps = { _capColumn, "OnTapCap", _faceColumn, "OnTapFace", _beltColumn, "OnTapBelt", _uniformColumn, "OnTapUniform", _emblemColumn, "OnTapEmblem" };
-		for (int i = 0; i < taps.Length; i += 2)
+		object[] taps = { _capColumn, "OnTapCap", "OnLongTapCap", _faceColumn, "OnTapFace", "OnLongTapFace", _beltColumn, "OnTapBelt", "OnLongTapBelt",
+			_uniformColumn, "OnTapUniform", "OnLongTapUniform", _emblemColumn, "OnTapEmblem", "OnLongTapEmblem" };
+		for (int i = 0; i < taps.Length; i += 3)
 		{
 			UIButtonMessage m = ((Component)taps[i]).gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = (string)taps[i + 1];
+			UIPressButtonMessage p = ((Component)taps[i]).gameObject.AddComponent<UIPressButtonMessage>(); p.target = gameObject; p.functionName = (string)taps[i + 2];
 		}
+		WireTaps(new GameObject[] { _sortMenuButton.gameObject }, new string[] { "OnTapSort" });
 	}
 
 	public override void Init()

@@ -16,6 +16,8 @@ public class BonusListScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // The scene file gave the list its row prefab.
+        _listContainer.SetListItemPrefab(Resources.Load<BonusSectionListItem>("BonusSectionListItem"));
     }
 
     /// <summary>

@@ -35,6 +35,14 @@ public class CabinetMultiSelectConfirmWindow: WindowSceneRoot
         Singleton<SceneManager>.Instance.AddScene<CabinetMultiSelectConfirmWindow>(null, param);
     }
     
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab held and wired: the list's row prefab, and the decide button (its label's object)
+        _listContainer.SetListItemPrefab(UnityEngine.Resources.Load<CabinetItemListItem>("CabinetItemListItem"));
+        WireTaps(new UnityEngine.GameObject[] { _decideButtonLabel.gameObject }, new string[] { "OnTapDecide" });
+    }
+
     public override void InitWithParam(object sceneParam)
     {
         base.InitWithParam(sceneParam);

@@ -215,6 +215,10 @@ public class CabinetScene : SceneRoot
         }
         _tabController.SetReceiver(gameObject, "OnSelectTab");
         UIButtonMessage modeChange = _cabinetModeChangeButtonLabel.gameObject.AddComponent<UIButtonMessage>(); modeChange.target = gameObject; modeChange.functionName = "OnTapChangeCabinetType";
+        // as the scene file wired: the back, sort and filter buttons, the multi deposit and remove buttons, and the multi select's start and cancel
+        WireTaps(new GameObject[] { _backButton.gameObject, _sortButton.gameObject, _filterButton.gameObject, _multiDepositButton, _multiRemoveButton },
+            new string[] { "OnTapBack", "OnTapSortType", "OnTapSortOrder", "OnTapMultiDeposit", "OnTapMultiRemove" });
+        WireTaps("OnTapMultiSelect", "OnTapCancelMultiSelect");
         // as the prefab did: the no-item label sat under the list's no-item root, shown only with it
         _noItemLabel.transform.parent = _cabinetItemList.NoItemRoot.transform;
 

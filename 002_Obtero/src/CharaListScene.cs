@@ -83,6 +83,7 @@ public class CharaListScene : SceneRoot
             if (button == null) { button = new GameObject((string)taps[i]); button.transform.parent = i < 4 ? transform : _avatarProfileCard.transform; }
             UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = (string)taps[i + 1];
         }
+        WireTaps("OnWikiLinkButtonClick"); // as the scene file wired: the wiki link button
     }
 
     public override SpriteNameUtil.ColorType GetSystemMessageDialogColor()

@@ -43,10 +43,13 @@ public class EquipColumns : MonoBehaviour
 
 	private void Awake()
 	{
-		// The scene file wired each column's icon to its tap.
+		// The scene file wired each column's icon to its tap, and its long tap to its detail.
 		Column[] columns = { _batColumn, _gloveColumn, _spikeColumn };
-		string[] taps = { "OnTapBat", "OnTapGlove", "OnTapSpike" };
-		for (int i = 0; i < 3; i++) { UIButtonMessage m = columns[i].icon.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = taps[i]; }
+		string[] taps = { "OnTapBat", "OnTapGlove", "OnTapSpike" }, details = { "OnTapBatDetail", "OnTapGloveDetail", "OnTapSpikeDetail" };
+		for (int i = 0; i < 3; i++) {
+			UIButtonMessage m = columns[i].icon.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = taps[i];
+			UIPressButtonMessage p = columns[i].icon.gameObject.AddComponent<UIPressButtonMessage>(); p.target = gameObject; p.functionName = details[i];
+		}
 	}
 
 	public void ShowEquipment(bool isLocked, long userId, UserEquippedItemsData data, FieldingPositionType positionType, int stamina, AbilityEntity abilityData = null)

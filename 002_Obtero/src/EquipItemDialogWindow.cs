@@ -225,6 +225,13 @@ public class EquipItemDialogWindow : WindowSceneRoot
 	private Action _onTapAnother;
 	private Obtero.Models.Data.PlayerNormalData _mainPlayer;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the lock button
+		WireTaps(new GameObject[] { _lockButton.gameObject }, new string[] { "OnTapLockButton" });
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -129,6 +129,7 @@ public class EquipScene : EquipSceneBase
         base.Awake();
         // The scene file gave the item list its row prefab.
         _itemListContainer.SetListItemPrefab(Resources.Load<EquippedItemIconListItem>("EquippedItemIconListItem"));
+        WireTaps("OnTapRecommended"); // as the scene file wired: the recommended equipment button
         _listScrollView = _itemListContainer.GetComponent<UIScrollView>();
         _currentGameItemSorts = GameItemListSettingInfo.LoadSettingDict(_sortSaveKey, MyUserData.Instance.mainPlayer.fieldingPositionType);
 

@@ -42,6 +42,13 @@ public class EquipmentSetChangeDialogWindow : WindowSceneRoot
 		Singleton<SceneManager>.Instance.AddScene<EquipmentSetChangeDialogWindow>(null, sceneParam2);
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the decide button
+		WireTaps(new GameObject[] { _decideButton.gameObject }, new string[] { "OnTapDecide" });
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);

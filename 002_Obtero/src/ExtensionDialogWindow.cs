@@ -200,6 +200,13 @@ public class ExtensionDialogWindow : WindowSceneRoot
     // Method
     // =========================================================================
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the lock button
+        WireTaps(new GameObject[] { _lockButton.gameObject }, new string[] { "OnTapLockButton" });
+    }
+
     public override void Init()
     {
         base.Init();

@@ -32,6 +32,13 @@ public class GrowthLockSelectLeagueWindow : WindowSceneRoot
 		Beltelio.Singleton<SceneManager>.Instance.AddScene<GrowthLockSelectLeagueWindow>(null, param);
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab held: the league list's row prefab
+		_leagueList.SetListItemPrefab(Resources.Load<TextListItem>("TextListItem"));
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);

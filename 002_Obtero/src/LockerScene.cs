@@ -70,6 +70,7 @@ public class LockerScene : SceneRoot
             GameObject button = new GameObject(taps[i]); button.transform.parent = _slideRoot;
             UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = taps[i + 1];
         }
+        WireTaps("OnTapBack"); // as the scene file wired: the back button
         // The scene file gave the cabinet list its row prefab.
         _cabinetList.SetListItemPrefab(Resources.Load<LockerCabinetListItem>("LockerCabinetListItem"));
     }

@@ -88,6 +88,9 @@ public class PersonalProfileAbilityInfo : Beltelio.Scene.BaseScript
 		_abilityTableCells = SceneCells<PersonalProfileAbilityTableCell>(gameObject);
 		_defaultTips.FillCells();
 		_syncedLeagueTips.FillCells();
+		// as the prefab wired: the league sync total's alert icon, and the help button
+		WireTaps(new GameObject[] { _totalAbilityAlertIcon }, new string[] { "OnTapSyncedLeagueAlert" });
+		WireTaps("OnTapHelp");
 	}
 
 	public override void Init()

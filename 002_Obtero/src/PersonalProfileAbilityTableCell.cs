@@ -31,6 +31,13 @@ public class PersonalProfileAbilityTableCell : AbilityTableCell
 
 	private AbilityType _abilityType;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the alert icon
+		WireTaps(new GameObject[] { _alertIcon }, new string[] { "OnTapAlert" });
+	}
+
 	public void SetUp(AbilityType abilityType, int abilityValue, int equipedValue, int bonusValue = 0, bool showAlertIcon = false)
 	{
 		_abilityType = abilityType;

@@ -33,6 +33,12 @@ public class PlayerDeleteWindow : WindowSceneRoot {
         Singleton<SceneManager>.Instance.AddScene<PlayerDeleteWindow>(null, param);
     }
         
+    public override void Awake() {
+        base.Awake();
+        // as the prefab wired: the OK button
+        WireTaps(new GameObject[] { _okButton.gameObject }, new string[] { "OnOKButtonClick" });
+    }
+
     public override void InitWithParam(object sceneParam) {
         // The cast throws if the window is opened with a param of another type; Open always passes
         // a Param.

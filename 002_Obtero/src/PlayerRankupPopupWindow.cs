@@ -46,6 +46,13 @@ public class PlayerRankupPopupWindow : WindowSceneRoot
         Beltelio.Singleton<SceneManager>.Instance.AddScene<PlayerRankupPopupWindow>(null, param);
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the close button
+        WireTaps("OnCloseButtonClick");
+    }
+
     /// <summary>
     /// Position and avatar are set before the base call.
     /// </summary>

@@ -125,8 +125,10 @@ public class ProfileDialogWindow : WindowSceneRoot
 	public override void Awake()
 	{
 		base.Awake();
-		// The scene file wired the admin change set's button.
+		// The scene file wired the admin change set's button, the team button (under its root) and the profile button.
 		UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(_adminChangeButtonSetObj); m.name = "OnTapAdminChange"; m.target = gameObject; m.functionName = "OnTapAdminChange";
+		m = NGUITools.AddChild<UIButtonMessage>(_teamButtonRoot); m.name = "OnTapGotoTeam"; m.target = gameObject; m.functionName = "OnTapGotoTeam";
+		WireTaps(new GameObject[] { _gotoProfileButtonObj }, new string[] { "OnTapGotoProfile" });
 	}
 
 	/// <summary>

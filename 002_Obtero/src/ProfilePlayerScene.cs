@@ -59,6 +59,8 @@ public class ProfilePlayerScene : SceneRoot {
 		for (int i = 0; i < taps.Length; i += 2) {
 			m = NGUITools.AddChild<UIButtonMessage>(_personalScore.gameObject); m.name = taps[i]; m.target = gameObject; m.functionName = taps[i + 1];
 		}
+		// as the scene file wired: the own player's buttons (main player, delete, syllable), the ability detail's open and close, growth lock and bonus reset
+		WireTaps("OnTapChangeMainPlayer", "OnTapDeletePlayer", "OnTapSyllableButton", "OnTapShowAbilityDetail", "OnTapHideAbilityDetail", "OnTapGrowthLock", "OnTapResetBonus");
 	}
 
 	/// <summary>

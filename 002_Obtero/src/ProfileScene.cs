@@ -141,13 +141,15 @@ public class ProfileScene : SceneRoot {
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
-		// The scene file wired the name and message edit buttons to these handlers.
-		string[] taps = { "_nameEditButton", "OnTapNameEditButton", "_messageEditButton", "OnTapMessageEditButton" };
+		// The scene file wired the name and message edit, team, user code copy, player detail, friend request, mail and bonus list buttons to these handlers.
+		string[] taps = { "_nameEditButton", "OnTapNameEditButton", "_messageEditButton", "OnTapMessageEditButton", "_teamButton", "OnTapTeamButton", "_userCodeCopyButton", "OnTapUserCodeCopyButton",
+			"_playerDetailButton", "OnTapPlayerDetailButton", "_friendRequestButton", "OnTapFriendRequestButton", "_mailSendButton", "OnTapMailSendButton", "_bonusListButton", "OnTapBonusListButton" };
 		for (int i = 0; i < taps.Length; i += 2)
 		{
 			GameObject button = new GameObject(taps[i]); button.transform.parent = transform;
 			UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = taps[i + 1];
 		}
+		WireTaps(new GameObject[] { _favoriteButton.gameObject }, new string[] { "OnTapFavoriteButton" });
 	}
 
 	public override SpriteNameUtil.ColorType GetSystemMessageDialogColor()
@@ -618,7 +620,9 @@ public class ProfileScene : SceneRoot {
 			body: Localization.instance.Get("friend_apply_confirm_message"), 
 			buttonParams1: buttonLeft,
 			buttonParams2: buttonRight, 
-			colorType: GetSystemMessageDialogColor());
+			colorType: GetSystemMessageDialogColor(),
+			// The request runs once this dialog has closed, so the result dialog it opens is not the closing one.
+			isDelayButtonEvent: true);
 	}
 
 	private void RequestFriend()

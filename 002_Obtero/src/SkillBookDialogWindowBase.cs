@@ -53,6 +53,13 @@ public class SkillBookDialogWindowBase : WindowSceneRoot
 
     public delegate void OnCloseDelegate();
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the lock button
+		WireTaps(new GameObject[] { _lockButton.gameObject }, new string[] { "OnTapLockButton" });
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -11,6 +11,13 @@ public class SkillBookPositionSelectDialogWindow : WindowSceneRoot
   private Obtero.Const.FieldingPositionType _selectPosition;
   private OnClosePositionSelectDelegate _onClose;
 
+  public override void Awake()
+  {
+    base.Awake();
+    // as the prefab wired: the close button
+    WireTaps("OnTapCloseButton");
+  }
+
   public override void Init()
   {
     base.Init();

@@ -31,6 +31,13 @@ public class SwitchPlayerConfirmWindow : WindowSceneRoot
         Singleton<SceneManager>.Instance.AddScene<SwitchPlayerConfirmWindow>(null, param);
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the switch and close buttons
+        WireTaps("OnClickSwitch", "OnClickClose");
+    }
+
     public override void Init()
     {
         // The pooled avatar is taken only once and reused across openings; Format releases it back
