@@ -41,6 +41,18 @@ public class CutieGrowthItemSortWindow : WindowSceneRoot
         Singleton<SceneManager>.Instance.AddScene<CutieGrowthItemSortWindow>(sceneParam:param);
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The prefab held a sort button (with the message InitWithParam names) for each OnTapItem, and wired the close button.
+        if (_sortButtons.Length == 0)
+        {
+            _sortButtons = new Button[6];
+            for (int i = 0; i < 6; i++) { _sortButtons[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("Button")).GetComponent<Button>(); _sortButtons[i].gameObject.name = "_sortButton" + i; _sortButtons[i].gameObject.AddComponent<UIButtonMessage>().target = gameObject; }
+        }
+        WireTaps("OnTapCloseButton");
+    }
+
     public override void InitWithParam(object sceneParam)
     {
         base.InitWithParam(sceneParam);

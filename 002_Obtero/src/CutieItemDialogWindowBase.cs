@@ -92,6 +92,14 @@ public class CutieItemDialogWindowBase : WindowSceneRoot
     /// </summary>
     protected readonly static string[] seperators = new string[] { "," };
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the use and close buttons
+        WireTaps(new GameObject[] { _useButton.gameObject }, new string[] { "OnTapUse" });
+        WireTaps("OnTapClose");
+    }
+
     /// <summary>
     /// 初期化
     /// </summary>

@@ -20,6 +20,12 @@ public class CutieListDetailAwakeningController : MonoBehaviour
 	CutieListItemPairData _itemData = null;
 
 
+	void Awake()
+	{
+		// as the scene file wired: the button
+		UIButtonMessage m = _button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnClickButton";
+	}
+
 	/// <summary>
 	/// 初期化.
 	/// </summary>

@@ -35,6 +35,13 @@ public class CutieSortableContoller : CutieSlideComponentBase
         return null;
     }
     
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired: the sort button taps this controller's OnTapSort
+        WireTaps(new GameObject[] { _sortMenuButton.gameObject }, new string[] { "OnTapSort" });
+    }
+
     public override void Init()
     {
         base.Init();

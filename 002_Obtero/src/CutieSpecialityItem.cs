@@ -36,6 +36,12 @@ public class CutieSpecialityItem : MonoBehaviour
 	/// </summary>
 	public int specialityId { get; private set; }
 
+	void Awake()
+	{
+		// as the prefab wired: a tap on the item
+		UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapSpeciality";
+	}
+
 	// セットアップ
 	public void Setup(UserCutieLargeData userCutieData, CutieData cutie, int specialityId, OnTapButton onTapButton)
 	{

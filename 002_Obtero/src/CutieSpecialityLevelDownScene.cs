@@ -61,6 +61,7 @@ public class CutieSpecialityLevelDownScene : SceneRoot {
     base.Awake();
     // The scene file wired the level down button and filled a require panel for each ability.
     UIButtonMessage m = _levelDownButton.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapLevelDownButton";
+    WireTaps("OnTapHelpButton"); // as the scene file wired: the help button
     _requireValues = new CutieSpecialityLevelDownRequireParam[3];
     for (int i = 0; i < _requireValues.Length; i++) {
       _requireValues[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("CutieSpecialityLevelDownRequireParam")).GetComponent<CutieSpecialityLevelDownRequireParam>();

@@ -65,6 +65,7 @@ public class CutieTopItemListController : CutieSortableContoller
 		// The scene file gave the list its item prefab and wired the present button.
 		_itemListContainer.SetListItemPrefab(Resources.Load<CutieItemListItem>("CutieItemListItem"));
 		UIButtonMessage present = _executeButtonSprite.gameObject.AddComponent<UIButtonMessage>(); present.target = gameObject; present.functionName = "OnTapPresent";
+		WireTaps("OnTapBack", "OnTapDetail"); // as the scene file wired: the list's back and detail buttons
 	}
 
 	public override void Init()

@@ -118,8 +118,9 @@ public class CutieTopScene : SceneRoot
         WireTaps(buttons, handlers);
         if (_positionColorObjectList.Count == 0) _positionColorObjectList = new List<ColorObject> { NGUITools.AddChild<ColorObject>(_positionButtonRoot), NGUITools.AddChild<ColorObject>(_positionButtonRoot) };
         if (_presentButton.GetComponent<Animation>() == null) _presentButton.gameObject.AddComponent<Animation>();
-        // as the scene file wired (a tap on the cutie)
-        WireTaps("OnTapCutie");
+        // as the scene file wired (a tap on the cutie; the help, wiki link and ad video buttons)
+        WireTaps("OnTapCutie", "OnTapHelpButton", "OnWikiLinkButtonClick");
+        WireTaps(new GameObject[] { _adVideoButton.gameObject }, new string[] { "OnAdVideoButtonClick" });
     }
 
     public override void Init()

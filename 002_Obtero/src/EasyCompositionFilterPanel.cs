@@ -50,6 +50,7 @@ public class EasyCompositionFilterPanel : Beltelio.Scene.BaseScript
         ToggleSelectButton[] toggles = { _redButton, _blueButton, _greenButton, _skillPlayerNoneButton, _skillPlayerPitcherButton, _skillPlayerBatterButton, _skillPlayerFieldingButton, _skillPlayerBenchButton, _fullMatchButton, _activeMatchButton, _normalMatchButton };
         string[] handlers = { "OnTapAttributeRed", "OnTapAttributeBlue", "OnTapAttributeGreen", "OnTapPositionNone", "OnTapPositionPitcher", "OnTapPositionBatter", "OnTapPositionFielding", "OnTapPositionBench", "OnTapFullMatch", "OnTapActiveMatch", "OnTapNormalMatch" };
         for (int i = 0; i < toggles.Length; i++) { UIButtonMessage m = toggles[i].button.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handlers[i]; }
+        WireTaps(new GameObject[] { _skillSelect.gameObject }, new string[] { "OnTapPullDown" }); // and the skill name's pull-down
     }
 
     /// <summary>

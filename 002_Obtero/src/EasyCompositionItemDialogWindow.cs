@@ -52,8 +52,8 @@ public class EasyCompositionItemDialogWindow : WindowSceneRoot
 	public override void Awake()
 	{
 		base.Awake();
-		// The scene file wired the close and decide buttons (each named after its handler).
-		foreach (string handler in new string[] { "OnTapCloseButton", "OnTapDecideButton" })
+		// The scene file wired the close and decide buttons and the base and extension items' icons (each named after its handler).
+		foreach (string handler in new string[] { "OnTapCloseButton", "OnTapDecideButton", "OnClickBaseItem", "OnClickExGameItem" })
 		{
 			GameObject button = new GameObject(handler);
 			button.transform.parent = this.transform;

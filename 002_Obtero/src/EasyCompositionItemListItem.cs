@@ -48,6 +48,13 @@ public class EasyCompositionItemListItem : ListItemBase
 
 	private EasyCompositionItemListItem.Param _param;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the extension's icon
+		WireTaps(new GameObject[] { _extensionIcon.gameObject }, new string[] { "OnClickExItem" });
+	}
+
 	public override void SetUp(ListItemParam listItemParam)
 	{
 		base.SetUp(listItemParam);

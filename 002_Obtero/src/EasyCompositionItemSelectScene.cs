@@ -22,6 +22,7 @@ public class EasyCompositionItemSelectScene : SceneRoot
         // The scene file gave the list its item prefab and wired the list button.
         _itemList.SetListItemPrefab(Resources.Load<EasyCompositionItemListItem>("EasyCompositionItemListItem"));
         UIButtonMessage m = _listButton.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapFilterButton";
+        WireTaps("OnTapHelpButton"); // as the scene file wired: the help button
     }
 
     private delegate void CompleteDelegate();

@@ -45,7 +45,8 @@ public class EquipmentSetChangeDialogWindow : WindowSceneRoot
 	public override void Awake()
 	{
 		base.Awake();
-		// as the prefab wired: the decide button
+		// as the prefab held and wired: the list's row prefab, and the decide button
+		_listContainer.SetListItemPrefab(Resources.Load<EquipmentSetListItem>("EquipmentSetListItem"));
 		WireTaps(new GameObject[] { _decideButton.gameObject }, new string[] { "OnTapDecide" });
 	}
 
