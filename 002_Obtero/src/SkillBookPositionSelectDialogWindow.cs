@@ -14,8 +14,8 @@ public class SkillBookPositionSelectDialogWindow : WindowSceneRoot
   public override void Awake()
   {
     base.Awake();
-    // as the prefab wired: the close button
-    WireTaps("OnTapCloseButton");
+    // as the prefab wired: the close button and the pitcher and fielder buttons
+    WireTaps("OnTapCloseButton", "OnSelectPitcher", "OnSelectFielder");
   }
 
   public override void Init()
