@@ -79,6 +79,12 @@ public class RankUpAnimation : BaseGameAnimation
         _rankUpTextPanel.gameObject.SetActive(false);
         _rankUpWindowPanel.gameObject.SetActive(false);
         _rankUpPanel.gameObject.SetActive(false);
+        // The scene file held, in the ability window, a row for each of the four abilities a position practises.
+        _abilityInfos = new PracticeResultRankupAbilityInfo[4];
+        for (int i = 0; i < _abilityInfos.Length; i++)
+        {
+            _abilityInfos[i] = NGUITools.AddChild(_rankUpWindowPanel.gameObject, Resources.Load<GameObject>("PracticeResultRankupAbilityInfo")).GetComponent<PracticeResultRankupAbilityInfo>();
+        }
     }
 
     public override void Init()
