@@ -42,6 +42,14 @@ public class EquipmentSetChangeDialogWindow : WindowSceneRoot
 		Singleton<SceneManager>.Instance.AddScene<EquipmentSetChangeDialogWindow>(null, sceneParam2);
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab held and wired: the list's row prefab, and the decide button
+		_listContainer.SetListItemPrefab(Resources.Load<EquipmentSetListItem>("EquipmentSetListItem"));
+		WireTaps(new GameObject[] { _decideButton.gameObject }, new string[] { "OnTapDecide" });
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);
