@@ -31,6 +31,12 @@ public class GameResultLeagueRanking : MonoBehaviour
     [SerializeField]
     private NumberImage _koshienJoinableLine;
 
+    void Awake()
+    {
+        // as the prefab wired: the ranking panel opens the league ranking
+        UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapLeagueRankingButton";
+    }
+
     public void SetUp(TeamRankingWithTotalCountData rankingData, BlockDetailData blockData, bool isInterleague = false)
     {
         if (blockData != null)

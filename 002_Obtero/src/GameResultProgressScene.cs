@@ -71,6 +71,8 @@ public class GameResultProgressScene : SceneRoot {
 		base.Awake();
 		// The phase tabs' buttons and inning pages, as the scene file filled them.
 		for (int i = 0; i < _phaseMax; i++) { _scoreboardTabButton[i] = NGUITools.AddChild<Button>(gameObject); _inningTabItems[i] = NGUITools.AddChild<Transform>(_inningTabItemRoot).gameObject; }
+		// as the scene file wired
+		WireTaps("OnTapReplayButton");
 	}
 
 	private bool IsKoshienGameWithNotFinal(GameState.GameDetailData detail) {

@@ -147,6 +147,9 @@ public class GameTopScene : TransitionSceneRoot
         {
             UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = handler; m.target = gameObject; m.functionName = handler;
         }
+        // as the scene file wired: the league and interleague rankings, the heal button and the player's status
+        WireTaps(new GameObject[] { _leagueRankingButton.gameObject, _interleagueTeamRankingButton.gameObject, _healButton.gameObject, _playerStatusRoot },
+            new string[] { "OnRankingButtonClick", "OnRankingButtonClick", "OnRecoveryButtonClick", "OnPlayerStatusClick" });
         // The scene file gave the Koshien opening its animation prefab.
         _koshienOpeningAnimation.SetAnimationPrefab(Resources.Load<KoshienOpeningAnimation>("KoshienOpeningAnimation"));
     }

@@ -21,6 +21,13 @@ public class ProgressScoreBookListItem : ProgressBaseListItem
 	[SerializeField] private UISprite _weatherIcon;
 	ScorebookListItemParam _itemParam = null;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired
+		WireTaps(new GameObject[] { _skillButton.gameObject }, new string[] { "OnTapSkillButton" });
+	}
+
 	public override void SetUp(ListItemParam listItemParam)
 	{
 		base.SetUp(listItemParam);

@@ -115,9 +115,9 @@ public class TodayGameListItem : ListItemBase {
 	public override void Awake()
 	{
 		base.Awake();
-		// The prefab wired the buttons under the member, game, result and result detail roots to these handlers.
-		WireTaps(new GameObject[] { _startingMemberRoot, _showGameRoot, _showResultRoot, _showResultLargeButtonRoot },
-			new string[] { "OnClickShowMemberButton", "OnClickShowGameButton", "OnClickResultButton", "OnClickResultDetailButton" });
+		// The prefab wired the buttons under the member, game, result and result detail roots and the team name to these handlers.
+		WireTaps(new GameObject[] { _startingMemberRoot, _showGameRoot, _showResultRoot, _showResultLargeButtonRoot, _teamNameLabel.gameObject },
+			new string[] { "OnClickShowMemberButton", "OnClickShowGameButton", "OnClickResultButton", "OnClickResultDetailButton", "OnClickTeamName" });
 	}
 
 	bool _isRequireUpdate;
