@@ -43,6 +43,13 @@ public class GameResultMemberListItem : ListItemBase
 
     private readonly float _nameLabelRePosY = -18f;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab filled: the four score numbers
+        for (int i = 0; i < _score.Length; i++) if (_score[i] == null) _score[i] = NGUITools.AddChild<NumberImage>(gameObject);
+    }
+
     public void SetUp(GamePlayerData playerData, GameData gameData, bool isPitcherScore, int pitcherNo = 1, System.Action<object> onSelect = null)
     {
         _isPitcherScore = isPitcherScore;

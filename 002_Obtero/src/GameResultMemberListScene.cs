@@ -47,6 +47,10 @@ public class GameResultMemberListScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
+        // as the scene file held and wired: the two teams' tabs reporting to OnSelectTab, and the trailing banner going back
+        _tabController.AddLabelTabs("_myTeamTab", "_enemyTeamTab");
+        _tabController.SetReceiver(gameObject, "OnSelectTab");
+        WireTaps(new GameObject[] { _lastBanner.gameObject }, new string[] { "OnTapBanner" });
     }
 
     public override CommonScene.HeaderType GetHeaderType()
