@@ -11,6 +11,11 @@ public class BlockWinnerTournamentItem : GameTournamentItem
 {
     [SerializeField] protected SpacingLabel _teamName;
 
+    void Awake() {
+        // as the prefab wired: the winner's name opens its team
+        UIButtonMessage m = _teamName.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnClickTeamNameButton";
+    }
+
     public override void SetUp(TournamentItem.TournamentItemParam param) {
         base.SetUp(param);
 

@@ -154,7 +154,8 @@ public class GameResultScene : SceneRoot {
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake ();
 		// as the scene file wired
-		WireTaps("OnTapGameProgressButton", "OnTapMemberListButton", "OnCommandHistory", "OnCommandWaveHistory");
+		WireTaps("OnTapGameProgressButton", "OnTapMemberListButton", "OnCommandHistory", "OnCommandWaveHistory", "OnListButtonClick", "OnTapLiveWatchingHelpButton");
+		WireTaps(new GameObject[] { _tournament, _fbbutton.gameObject }, new string[] { "OnTapTournamentButton", "OnTapShareFb" });
 		_timelineButton.onClicked = OnTapTimelineButton;
 	}
 

@@ -34,13 +34,13 @@ public class KoshienTournamentView : MonoBehaviour
 
 	void Awake ()
 	{
-		// The prefab held a grid for each of its lines and an item prefab for each line type.
+		// The prefab held a grid for each of its lines and an item prefab for each line type (a block's top game shows its winner).
 		_roots = new List < UIGrid > ();
 		for (int i = 0; i < 5; i++) {
 			_roots.Add (NGUITools.AddChild<UIGrid> (gameObject));
 		}
 		TournamentItem game = Resources.Load<GameTournamentItem> ("GameTournamentItem");
-		_itemPrefabs = new List < TournamentItem > { Resources.Load<TeamTournamentItem> ("TeamTournamentItem"), Resources.Load<BlockTournamentItem> ("BlockTournamentItem"), game, game, game, game, game, game };
+		_itemPrefabs = new List < TournamentItem > { Resources.Load<TeamTournamentItem> ("TeamTournamentItem"), Resources.Load<BlockTournamentItem> ("BlockTournamentItem"), game, game, game, game, Resources.Load<BlockWinnerTournamentItem> ("BlockWinnerTournamentItem"), game };
 	}
 
 	/// <summary>
