@@ -181,7 +181,7 @@ public class GameScheduleScene : SceneRoot {
         relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
         base.Awake();
         // as the scene file wired
-        WireTaps("OnTapHistory", "OnTapRewardList");
+        WireTaps("OnTapHistory", "OnTapRewardList", "OnTapHelp", "OnTapInterleagueInfo");
     }
 
     /// <summary>

@@ -55,6 +55,14 @@ public class KoshienHistoryListItem : FilterableListItem
 	private int teamId = 0;
 	private bool isLoaded = false;
 
+	public override void Awake ()
+	{
+		base.Awake ();
+		// as the prefab wired: the team name and the paper button
+		WireTaps (new GameObject[] { _teamName.gameObject }, new string[] { "OnClickTeam" });
+		WireTaps ("OnClickPaper");
+	}
+
     #region Implements of ListItemComponent
     private Param _param;
 

@@ -37,7 +37,7 @@ public class KoshienResultScene : SceneRoot
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
         base.Awake();
-        // The scene file held four best-four and eight best-eight team buttons, and wired the paper, history and block list buttons.
+        // The scene file held four best-four and eight best-eight team buttons, and wired the paper, game board, history, block list and game progress buttons.
         _best4Button = new List<TeamButton>();
         _best8Button = new List<TeamButton>();
         for (int i = 0; i < 8; i++) {
@@ -47,7 +47,8 @@ public class KoshienResultScene : SceneRoot
             _best8Button.Add(AddTeamButton("_best8Button" + i));
         }
         _paperButton.onClicked = OnTapResultPaperButton;
-        WireTaps("OnTapHistoryButton", "OnTapBlockListButton");
+        _boardButton.onClicked = OnTapGameBoardButton;
+        WireTaps("OnTapHistoryButton", "OnTapBlockListButton", "OnTapGameProgressButton");
     }
 
     TeamButton AddTeamButton(string name) {
