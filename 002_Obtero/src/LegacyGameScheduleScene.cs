@@ -61,6 +61,8 @@ public class LegacyGameScheduleScene : SceneRoot
 		// The header, navigation and the character's speech bar come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
 		base.Awake();
+		// as the scene file wired
+		WireTaps("OnTapHelp", "OnTapInterleagueInfo", "OnTapHistory", "OnTapRewardList");
 	}
 
 	/// <summary>
