@@ -19,6 +19,11 @@ public class GameResultBlockRanking : MonoBehaviour {
 	[SerializeField]
 	private UILabel _blockName; //賽区名
 
+	void Awake() {
+		// as the prefab wired: the ranking panel opens the block ranking
+		UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapRankingButton";
+	}
+
 	public void SetUp(Obtero.Models.Data.BlockRankingWithTotalCountData rankingData, Obtero.Models.Data.BlockDetailData blockData) {
 		if(blockData != null) {
 			_leagueIcon.gameObject.SetActive(true);

@@ -63,7 +63,8 @@ public class InterleagueGameTopScene : TransitionSceneRoot
 		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
 		base.Awake();
 		// as the scene file wired
-		WireTaps("OnRankingButtonClick");
+		WireTaps("OnRankingButtonClick", "OnGameTopButtonClick", "OnTapLobiButton");
+		WireTaps(new GameObject[] { _gameTopButton.gameObject }, new string[] { "OnTapGameTopButton" });
 	}
 
 	public override CommonScene.HeaderType GetHeaderType()

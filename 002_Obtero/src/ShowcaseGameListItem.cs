@@ -97,6 +97,9 @@ public class ShowcaseGameListItem : ListItemBase {
 		// The prefab wired the buttons under the game, result and result detail roots to these handlers.
 		WireTaps(new GameObject[] { _showMyGameRoot, _showCheerGameRoot, _showResultRoot, _showResultLargeButtonRoot },
 			new string[] { "OnClickShowGameButton", "OnClickShowGameButton", "OnClickResultButton", "OnClickResultDetailButton" });
+		// and the team names and the starting members' button
+		WireTaps(new GameObject[] { _leftTeamName.gameObject, _rightTeamName.gameObject }, new string[] { "OnClickTeamNameL", "OnClickTeamNameR" });
+		WireTaps("OnClickShowMemberButton");
 	}
 
 	bool _isRequireUpdate;
