@@ -66,6 +66,8 @@ public class PlayerRankingScene : SceneRoot
         base.Awake();
         // The scene file gave the ranking list its row prefab.
         _rankList.SetListItemPrefab(Resources.Load<PlayerRankingListItem>("PlayerRankingListItem"));
+        // as the scene file wired: the rank jumper and the batter/pitcher change button
+        WireTaps(new GameObject[] { _rankSelectorButton.gameObject, _changeButtonLabel.gameObject }, new string[] { "OnTapSelector", "OnTapChangePlayer" });
         _ownRank.gameObject.SetActive(false);
         _ownRankUnit.text = _lastUpdateDate.text = _ownLeague.text = _ownBlock.text = string.Empty;
     }
