@@ -23,6 +23,13 @@ public class LeagueChangeConfirmLeagueSyncWindow : WindowSceneRoot
 
     public delegate void OnCloseComplete(bool tapOk);
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired
+        WireTaps("OnTapOkButton", "OnTapCancelButton");
+    }
+
     public static void Open(int leagueId, OnCloseComplete onCloseComplete)
     {
         // The shield stays in place for the whole time the window is open.

@@ -13,6 +13,13 @@ public class LeagueChangeSelectLeagueSyncScene : LeagueChangeSceneBase
 
     int _leagueId;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired
+        WireTaps("OnTapOkButton", "OnTapCancelButton");
+    }
+
 	public override CommonScene.HeaderType GetHeaderType()
 	{
 		return CommonScene.HeaderType.Title;
