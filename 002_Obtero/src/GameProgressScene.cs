@@ -40,6 +40,14 @@ public class GameProgressScene : SceneRoot
     private System.Action _onCloseAction;
     private int _currentPhase;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired: previous, next and close
+        WireTaps(new GameObject[] { _prevButton.gameObject, _nextButton.gameObject }, new string[] { "OnClickPrev", "OnClickNext" });
+        WireTaps("OnClickClose");
+    }
+
     /// <summary>
     /// A param of any other type is ignored, leaving the list unrefreshed and the close action
     /// unset.
