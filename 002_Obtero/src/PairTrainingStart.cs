@@ -16,6 +16,13 @@ public class PairTrainingStart : BaseGameAnimation
 
 	private BaseGameAnimation.OnBaseGameAnimationComplete _callback;
 
+	public override void Awake()
+	{
+		// as the prefab filled: its two texts
+		this._txts = new MotionObject[] { NGUITools.AddChild<MotionObject>(base.gameObject), NGUITools.AddChild<MotionObject>(base.gameObject) };
+		base.Awake();
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -199,8 +199,9 @@ public class PracticeController : BaseScript
         // as the scene file filled: the UI that slides out, the footer second and the sub header fourth
         _scrollOutObjects = new SlideInOutObject[4];
         for( int i = 0; i < 4; i++ ) _scrollOutObjects[i] = NGUITools.AddChild<SlideInOutObject>( gameObject );
-        // as the scene file filled: the start animation's prefab
+        // as the scene file filled: the start animations' prefabs, alone and with a pair partner
         _normalStartAP.SetAnimationPrefab( Resources.Load<PracticeStartAnimation>( "PracticeStartAnimation" ) );
+        _pairStartAP.SetAnimationPrefab( Resources.Load<PairTrainingStart>( "PairTrainingStart" ) );
         // as the scene file filled: the collection item pager's page prefab
         _collectionItemPageManager.pagePrefab = Resources.Load<GameObject>( "CollectionItemPageContent" );
         // as the scene file filled: a meter for each of the position's four practice abilities

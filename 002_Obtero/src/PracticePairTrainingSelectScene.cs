@@ -58,6 +58,8 @@ public class PracticePairTrainingSelectScene : CanFadeSceneRoot
     {
         // The header, navigation and footer come with this scene, as its scene file named them.
         relativeScenes = new string[] { "CommonScene" };
+        // The scene file's partner list held a partner item prefab.
+        _pairTrainingList.SetListItemPrefab(Resources.Load<PracticePairTrainingItem>("PracticePairTrainingItem"));
         // The scene file wired the start button.
         UIButtonMessage start = _startButton.AddComponent<UIButtonMessage>(); start.target = gameObject; start.functionName = "OnStartButtonClick";
         base.Awake();
