@@ -106,6 +106,14 @@ public class DTFGridItemUseSkill : DTFGridItemBase
         }
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired
+        WireTaps(new GameObject[] { _useButton.gameObject }, new string[] { "OnClickUseSkill" });
+        WireTaps("OnClickDetail");
+    }
+
     /// <summary>
     /// 初期化
     /// </summary>

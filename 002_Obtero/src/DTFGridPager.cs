@@ -25,10 +25,18 @@ public class DTFGridPager : BaseScript
 
     private List<DTFGridPagerIcon> _balls = new List<DTFGridPagerIcon>();
 
-    /// <summary>The pager as its prefab file held it: its grid, the items a page shows and the item's prefab.</summary>
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired
+        WireTaps(new GameObject[] { _leftButton.gameObject, _rightButton.gameObject }, new string[] { "OnLeftButtonClick", "OnRightButtonClick" });
+    }
+
+    /// <summary>The pager as its prefab file held it: its grid, page buttons, the items a page shows and the item's prefab.</summary>
     public void Held(int showCount, DTFGridItemBase itemPrefab)
     {
         if (_grid == null) _grid = NGUITools.AddChild<UIGrid>(gameObject);
+        if (_leftButton == null) { _leftButton = NGUITools.AddChild<Button>(gameObject); _leftButton.name = "_leftButton"; _rightButton = NGUITools.AddChild<Button>(gameObject); _rightButton.name = "_rightButton"; }
         if (_showCount == 0) _showCount = showCount;
         if (_prefab == null) _prefab = itemPrefab;
     }

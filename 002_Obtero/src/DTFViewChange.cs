@@ -51,6 +51,10 @@ public class DTFViewChange : DTFooterViewBase
         base.Awake();
         // The member change animation, as the scene file filled it.
         _memberChangeAnimationPrefab.SetAnimationPrefab(Resources.Load<MemberChangeAnimation>("MemberChangeAnimation"));
+        // The pager shows four teammates a page, as the scene file filled it.
+        _gridPager.Held(4, Resources.Load<DTFGridItemChangePlayer>("DTFGridItemChangePlayer"));
+        // as the scene file wired
+        WireTaps("OnClickPlayerSwitchRandom");
     }
 
     /// <summary>

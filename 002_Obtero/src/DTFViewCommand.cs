@@ -47,6 +47,10 @@ public class DTFViewCommand : DTFooterViewBase {
     get { return _equipButton; }
   }
 
+  public Button changeButton { get { return _changeButton; } }
+  public Button staminaButton { get { return _staminaButton; } }
+  public Button sterategyButton { get { return _sterategyButton; } }
+
   public override void Awake() {
     base.Awake();
     // The interleague panel, as the scene file held it.

@@ -34,6 +34,14 @@ public class DTFViewSetPhrases : DTFooterViewBase {
   /// </summary>
   private List<TimelineGridItemBase.GridItemParam> _dataList = new List<TimelineGridItemBase.GridItemParam>();
 
+  public override void Awake() {
+    base.Awake();
+    // The pager shows four phrases a page, as the scene file filled it.
+    _gridPager.Held( 4, Resources.Load<TimelineGridItemSetPhrases>( "TimelineGridItemSetPhrases" ) );
+    // as the scene file wired
+    WireTaps( "OnClickHeaderButton" );
+  }
+
   /// <summary>
   /// Init.
   /// </summary>

@@ -193,6 +193,10 @@ public class DTFViewSkill : DTFooterViewBase
         base.Awake();
         // The skill animation, as the scene file filled it.
         _gameDTSkillAnimationPrefab.SetAnimationPrefab(Resources.Load<GameDTSkillAnimation>("GameDTSkillAnimation"));
+        // The pager shows four skills a page, as the scene file filled it.
+        _gridPager.Held(4, Resources.Load<DTFGridItemUseSkill>("DTFGridItemUseSkill"));
+        // as the scene file wired
+        WireTaps("OnClickCancel");
     }
 
     public override void Format()

@@ -29,6 +29,14 @@ public class DTFViewStamp : DTFooterViewBase
     List<TimelineGridItemBase.GridItemParam> _memberStampList = new List<TimelineGridItemBase.GridItemParam>();
     List<TimelineGridItemBase.GridItemParam> _enemyStampList = new List<TimelineGridItemBase.GridItemParam>();
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The pagers show four stamps a page, eight in the small enemy grid and the member's, as the scene file filled them.
+        TimelineGridItemStamp stamp = Resources.Load<TimelineGridItemStamp>("TimelineGridItemStamp");
+        _gridPagerToMember.Held(8, stamp); _gridPagerToEnemy.Held(4, stamp); _gridPagerToEnemySmall.Held(8, stamp);
+    }
+
     public override void Initialize(DTFooter dtFooter)
     {
         base.Initialize(dtFooter);

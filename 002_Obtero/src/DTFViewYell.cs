@@ -184,6 +184,8 @@ public class DTFViewYell : DTFooterViewBase
         foreach (DTFGridPager pager in new[] { _gridPager, _gridPagerInfirmaryIcon }) pager.Held(4, Resources.Load<DTFGridItemYell>("DTFGridItemYell"));
         // as the scene file wired
         _sendYellButton.onClicked = OnClickSendYell;
+        WireTaps(new GameObject[] { _yellBattleButton.gameObject, _deselectCollider }, new string[] { "OnClickYellBattleButton", "OnTapDeselectItem" });
+        WireTaps("OnClickCancel");
         foreach (_yellBattleVoice voice in new[] { _myTeamVoice, _enemyVoice, _myTeamVoiceNew, _enemyVoiceNew }) { voice.sizeL = NGUITools.AddChild<Transform>(gameObject).gameObject; voice.sizeS = NGUITools.AddChild<Transform>(gameObject).gameObject; }
 
         //----

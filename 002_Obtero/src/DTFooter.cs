@@ -256,6 +256,9 @@ public class DTFooter : GameMainContent
         EventDelegate.Add(_input.onSubmit, OnClickTalk);
         // as the scene file wired
         _command.yellButton.onClicked = OnClickCommandYell;
+        WireTaps(new GameObject[] { _command.skillButton.gameObject, _command.changeButton.gameObject, _command.equipButton.gameObject, _command.staminaButton.gameObject, _command.sterategyButton.gameObject, _setPhrasesButton.gameObject, _stampButton.gameObject },
+            new string[] { "OnClickCommandSkill", "OnClickCommandChange", "OnClickCommandEquip", "OnClickCommandStamina", "OnDTClickShowStrategyBoard", "OnClickSetPhrases", "OnClickStamp" });
+        WireTaps("OnClickCommandCheer");
         _podium.transform.localPosition = DTFooterPosition.Hide.PodiumPosition();
         _avatarContainer.transform.localPosition = DTFooterPosition.Hide.AvatarPosition();
         transform.localPosition = DTFooterPosition.Hide.Position();

@@ -65,6 +65,13 @@ public class TimelineGridItemBase : ChangeAlphaParent
 
     public Transform content { get { return _content; } }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired
+        WireTaps(new GameObject[] { gameObject }, new string[] { "OnClickSelf" });
+    }
+
     /// <summary>
     /// Finishes any running tween first so that its OnComplete cannot later move the content that
     /// has been reset.
