@@ -182,10 +182,11 @@ public class DTFViewYell : DTFooterViewBase
         _yellBackgroundAnimationPrefab.SetAnimationPrefab(Resources.Load<YellBackgroundAnimation>("YellBackgroundAnimation"));
         // Each pager shows four teammates a page, as the scene file filled it.
         foreach (DTFGridPager pager in new[] { _gridPager, _gridPagerInfirmaryIcon }) pager.Held(4, Resources.Load<DTFGridItemYell>("DTFGridItemYell"));
-        // as the scene file wired
-        _sendYellButton.onClicked = OnClickSendYell;
-        WireTaps(new GameObject[] { _yellBattleButton.gameObject, _deselectCollider }, new string[] { "OnClickYellBattleButton", "OnTapDeselectItem" });
+        // as the scene file wired (a button message: the button's own onClicked is cleared each time the view hides)
+        WireTaps(new GameObject[] { _sendYellButton.gameObject, _yellBattleButton.gameObject, _deselectCollider }, new string[] { "OnClickSendYell", "OnClickYellBattleButton", "OnTapDeselectItem" });
         WireTaps("OnClickCancel");
+        // Both yell battle roots start hidden until the battle button opens one, as the scene file held them.
+        _yellBattleRootOld.SetActive(false); _yellBattleRootNew.SetActive(false);
         foreach (_yellBattleVoice voice in new[] { _myTeamVoice, _enemyVoice, _myTeamVoiceNew, _enemyVoiceNew }) { voice.sizeL = NGUITools.AddChild<Transform>(gameObject).gameObject; voice.sizeS = NGUITools.AddChild<Transform>(gameObject).gameObject; }
 
         //----

@@ -254,10 +254,9 @@ public class DTFooter : GameMainContent
         _uiController = null;
         // The scene file wired the input's submit to the talk.
         EventDelegate.Add(_input.onSubmit, OnClickTalk);
-        // as the scene file wired
-        _command.yellButton.onClicked = OnClickCommandYell;
-        WireTaps(new GameObject[] { _command.skillButton.gameObject, _command.changeButton.gameObject, _command.equipButton.gameObject, _command.staminaButton.gameObject, _command.sterategyButton.gameObject, _setPhrasesButton.gameObject, _stampButton.gameObject },
-            new string[] { "OnClickCommandSkill", "OnClickCommandChange", "OnClickCommandEquip", "OnClickCommandStamina", "OnDTClickShowStrategyBoard", "OnClickSetPhrases", "OnClickStamp" });
+        // as the scene file wired (a button message: the button's own onClicked is cleared each time its view hides)
+        WireTaps(new GameObject[] { _command.yellButton.gameObject, _command.skillButton.gameObject, _command.changeButton.gameObject, _command.equipButton.gameObject, _command.staminaButton.gameObject, _command.sterategyButton.gameObject, _setPhrasesButton.gameObject, _stampButton.gameObject },
+            new string[] { "OnClickCommandYell", "OnClickCommandSkill", "OnClickCommandChange", "OnClickCommandEquip", "OnClickCommandStamina", "OnDTClickShowStrategyBoard", "OnClickSetPhrases", "OnClickStamp" });
         WireTaps("OnClickCommandCheer");
         _podium.transform.localPosition = DTFooterPosition.Hide.PodiumPosition();
         _avatarContainer.transform.localPosition = DTFooterPosition.Hide.AvatarPosition();

@@ -29,6 +29,10 @@ public class GameDTUIController : MonoBehaviour
 		{
 			return this._scoreboard;
 		}
+		set
+		{
+			this._scoreboard = value;
+		}
 	}
 
 	public GameObject field

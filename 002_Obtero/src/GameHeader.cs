@@ -34,6 +34,7 @@ public class GameHeader : GameMainContent
 {
     [SerializeField]
     Scoreboard _scoreboard;
+    public Scoreboard scoreboard { get { return _scoreboard; } }
 
     [SerializeField]
     GameObject _subContentRoot;

@@ -132,6 +132,8 @@ public class GameMainScene : SceneRoot
         _teamAvatarDictionary.Add(GameInningType.FieldFirst, new Dictionary<long, PlayerAvatarAnimation>());
 
         _gameTimeScaleManager = new GameTimeScaleManager(_gameTimeScaleButoton, _gameTimeScaleButtonEffect);
+        // The scene file pointed the timeline's scoreboard at the header's, the one shown.
+        _gameDTUIController.scoreboard = _gameHeader.scoreboard;
         // as the scene file wired
         WireTaps(new GameObject[] { _stopButton, _fullSkipButton, _gameTimeScaleButoton.gameObject, _dtBackButton.gameObject, _gameDTUIController.footerSwitchSkillButton.gameObject, _gameDTUIController.footerAboutWaveButton.gameObject },
             new string[] { "OnSummaryClickPause", "OnSummaryClickFullSkip", "OnSummaryClickTimeScale", "OnDTBackButtonClick", "OnDTClickSwitchSkill", "OnDTClickAboutWave" });

@@ -229,6 +229,9 @@ public class GameTimelineFotter : GameMainContent
 	public override void Awake()
 	{
 		base.Awake();
+		// as the scene file wired: the buttons, and the input's submit to the talk
+		WireTaps(new GameObject[] { this._setPhrasesButton.gameObject, this._stampButton.gameObject }, new string[] { "OnClickSetPhrases", "OnClickStamp" });
+		EventDelegate.Add(this._input.onSubmit, this.OnClickTalk);
 		// Starts off-screen to match the initial Hide value of _footerPosition.
 		this.transform.localPosition = GameTimelineFotter.Position.Hide.Position();
 	}

@@ -109,6 +109,9 @@ public class GameTimelineRoot : GameMainContent
 	override public void Awake()
 	{
 		base.Awake();
+		// as the scene file wired
+		WireTaps(new GameObject[] { _toTopButton.gameObject }, new string[] { "OnToTopClick" });
+		WireTaps("OnClickArrow");
         _cachedTransform = transform;
 	}
 	

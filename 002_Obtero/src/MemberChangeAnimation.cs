@@ -111,6 +111,13 @@ public class MemberChangeAnimation : BaseGameAnimation
 		}
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The plate, the high five and the mob carried their animations in the prefab.
+		foreach (GameObject animated in new GameObject[] { _changePlate.gameObject, _highFiveEffect, _mobAvatars }) if (animated.GetComponent<Animation>() == null) animated.AddComponent<Animation>();
+	}
+
 	public override void Play(OnBaseGameAnimationComplete callback, params object[] args)
 	{
 		base.Play(callback, args);

@@ -215,6 +215,13 @@ public class SkillDetailDialogWindow : WindowSceneRoot
     /// </summary>
     private Action _onCloseAction;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The four ability rows a position asks for, as the scene file filled them.
+        while (_parameters.Count < 4) _parameters.Add(Instantiate(Resources.Load<SkillCondParameter>("SkillCondParameter"), _parameterRoot.transform));
+    }
+
     public override void InitWithParam(object sceneParam)
     {
         base.InitWithParam(sceneParam);

@@ -80,6 +80,13 @@ public class SkillIcon : ColorEnableButton {
 	}
 	public delegate void onClickIcon( int skillId );
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired
+		WireTaps( new GameObject[] { gameObject }, new string[] { "OnClickSkillIcon" } );
+	}
+
 	public override bool IsColorEnable {
 		get {
 			return base.IsColorEnable && !_isGrayout;

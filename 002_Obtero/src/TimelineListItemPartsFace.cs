@@ -25,6 +25,12 @@ public class TimelineListItemPartsFace : TimelineListItemPartsBase {
     [SerializeField]
     int _height = 100;
 
+    public override void Awake() {
+        base.Awake();
+        // as the prefab wired
+        WireTaps(new GameObject[] { _button }, new string[] { "OnClickFaceIcon" });
+    }
+
     public override int GetHeight() {
         return (int)transform.localPosition.y + (_height / 2);
     }

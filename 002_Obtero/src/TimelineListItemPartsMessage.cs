@@ -59,6 +59,13 @@ public class TimelineListItemPartsMessage : TimelineListItemPartsBase
     private UIDragScrollView _skillDragScrollView;
     #endregion
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired
+        WireTaps(new GameObject[] { _buttonRoot, _skillDetailButton }, new string[] { "OnClickButton", "OnClickSkillDetailButton" });
+    }
+
     #region Variable
     private UISprite _balloonBodySprite;
     private UISprite _balloonTailSprite;

@@ -133,8 +133,9 @@ namespace Obtero.Tests
 				string teams = Path.Combine(dir, "member", "game", "teams.json");
 				File.WriteAllText(teams, File.ReadAllText(teams).Replace("\"remain_yell_count\": 3", "\"remain_yell_count\": 0"));
 			});
-			// The send button stays off: no tap reaches it and no yell goes out.
-			Assert.False(_game.ScreenShows("tap " + Yell + "_sendYellButton", 5));
+			// The send button stays off: its tap is refused and no yell goes out.
+			_game.Send("tap " + Yell + "_sendYellButton");
+			Assert.True(GameSession.WaitFor(_game.Output, "not tappable now: " + Yell + "_sendYellButton", 50));
 			Assert.DoesNotContain("game/yell", _game.ServerLog.ToString());
 		}
 
