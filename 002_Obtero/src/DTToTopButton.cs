@@ -14,6 +14,7 @@ public class DTToTopButton : GameMainContent
 
 	[SerializeField]
 	private Button _button;
+	public Button button { get { return this._button; } }
 
 	[SerializeField]
 	private Vector3 _hidePosition = new Vector3(0f, 65f, 0f);

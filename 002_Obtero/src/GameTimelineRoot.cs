@@ -110,7 +110,7 @@ public class GameTimelineRoot : GameMainContent
 	{
 		base.Awake();
 		// as the scene file wired
-		WireTaps(new GameObject[] { _toTopButton.gameObject }, new string[] { "OnToTopClick" });
+		WireTaps(new GameObject[] { _toTopButton.button.gameObject }, new string[] { "OnToTopClick" });
 		WireTaps("OnClickArrow");
         _cachedTransform = transform;
 	}

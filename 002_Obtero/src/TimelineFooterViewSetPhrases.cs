@@ -17,6 +17,16 @@ public class TimelineFooterViewSetPhrases : TimelineFooterViewBase
 	private TimelineGridItemSetPhrases.Mode _mode;
 	private List<TimelineGridItemBase.GridItemParam> _dataList = new List<TimelineGridItemBase.GridItemParam>();
 
+	public override void Awake()
+	{
+		base.Awake();
+		// The pager shows four phrases a page, as the scene file filled it.
+		_gridPager.Held(4, Resources.Load<TimelineGridItemSetPhrases>("TimelineGridItemSetPhrases"));
+		// as the scene file wired: the header, and a picked phrase to the footer's submit
+		WireTaps("OnClickHeaderButton");
+		objectReceiverMessage = GetComponentInParent<GameTimelineFotter>().gameObject; callFunction = "OnSubmitMessage";
+	}
+
 	/// <summary>
 	/// Adds one entry per user phrase on every call, and _dataList is never cleared, so calling
 	/// this twice lists each phrase twice.

@@ -52,6 +52,16 @@ public class TimelineFooterViewStamp : TimelineFooterViewBase
     // 敵タブ使用されているかどうか
     private bool _useToEnemy = false;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // The pagers show four stamps a page, eight in the small enemy grid and the member's, as the scene file filled them.
+        TimelineGridItemStamp stamp = Resources.Load<TimelineGridItemStamp>("TimelineGridItemStamp");
+        _gridPagerToMember.Held(8, stamp); _gridPagerToEnemy.Held(4, stamp); _gridPagerToEnemySmall.Held(8, stamp);
+        // A picked stamp goes to the footer's submit, as the scene file wired it.
+        objectReceiverMessage = GetComponentInParent<GameTimelineFotter>().gameObject; callFunction = "OnSubmitStamp";
+    }
+
     #region public メソッド
 
     public override void Initialize()

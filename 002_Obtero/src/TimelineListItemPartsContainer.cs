@@ -19,6 +19,8 @@ public class TimelineListItemPartsContainer : BaseScript {
     public override void Awake() {
         // The prefab's container carried its collider and its parts, as the prefab file set them.
         if (_collider == null) _collider = gameObject.AddComponent<BoxCollider>();
+        // The message and stamp containers carried the sender's face too.
+        if (_parts.Length == 0 && (GetComponent<TimelineListItemPartsMessage>() != null || GetComponent<TimelineListItemPartsStamp>() != null)) Instantiate(Resources.Load<TimelineListItemPartsFace>("TimelineListItemPartsFace"), transform);
         if (_parts.Length == 0) _parts = GetComponentsInChildren<TimelineListItemPartsBase>(true);
         base.Awake();
     }
