@@ -61,6 +61,10 @@ public class BattingOrder : MonoBehaviour
 
 	public void Awake()
 	{
+		// Each team's header (its name, block and side) and a pair of batters an order, as the scene file filled them.
+		if (_teamNameRoot.Length == 0) { _teamNameRoot = new GameObject[2]; _teamName = new SpacingLabel[2]; _blockName = new SpacingLabel[2]; _ruiName = new UILabel[2]; }
+		for (int i = 0; i < 2 && _teamName[i] == null; i++) { _teamNameRoot[i] = NGUITools.AddChild<Transform>(gameObject).gameObject; _teamName[i] = NGUITools.AddChild<SpacingLabel>(_teamNameRoot[i]); _blockName[i] = NGUITools.AddChild<SpacingLabel>(_teamNameRoot[i]); _ruiName[i] = NGUITools.AddChild<UILabel>(_teamNameRoot[i]); }
+		while (_battingOrderPlayers.Count < 9) _battingOrderPlayers.Add(Instantiate(Resources.Load<BatterListPair>("BatterListPair"), _battingOrderTable.transform));
 		_flare.gameObject.SetActive(false);
 	}
 

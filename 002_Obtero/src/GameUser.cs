@@ -32,6 +32,8 @@ public class GameUser : BaseScript {
 	override public void Awake()
 	{
 		base.Awake();
+		// as the prefab wired
+		WireTaps( new GameObject[] { _faceCollider.gameObject }, new string[] { "OnTapFace" } );
 
 		if ( _position != null ) {
 			_positionSize = _position.width;

@@ -85,6 +85,8 @@ public class GameYellBattleResultScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
+		// as the scene file wired
+		WireTaps(new GameObject[] { _toTopButton.button.gameObject }, new string[] { "OnToTopClick" });
 		_avatarDictionary = new Dictionary<long, PlayerAvatarAnimationData>();
 	}
 
