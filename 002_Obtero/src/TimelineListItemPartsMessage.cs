@@ -62,8 +62,9 @@ public class TimelineListItemPartsMessage : TimelineListItemPartsBase
     public override void Awake()
     {
         base.Awake();
-        // as the prefab wired
+        // as the prefab wired; its link button carried its sprite and collider
         WireTaps(new GameObject[] { _buttonRoot, _skillDetailButton }, new string[] { "OnClickButton", "OnClickSkillDetailButton" });
+        if (_buttonRoot.GetComponent<UISprite>() == null) { _buttonRoot.AddComponent<UISprite>(); _buttonRoot.AddComponent<BoxCollider>(); }
     }
 
     #region Variable
