@@ -59,6 +59,14 @@ public class TimelineListItemPartsMessage : TimelineListItemPartsBase
     private UIDragScrollView _skillDragScrollView;
     #endregion
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired; its link button carried its sprite and collider
+        WireTaps(new GameObject[] { _buttonRoot, _skillDetailButton }, new string[] { "OnClickButton", "OnClickSkillDetailButton" });
+        if (_buttonRoot.GetComponent<UISprite>() == null) { _buttonRoot.AddComponent<UISprite>(); _buttonRoot.AddComponent<BoxCollider>(); }
+    }
+
     #region Variable
     private UISprite _balloonBodySprite;
     private UISprite _balloonTailSprite;
