@@ -41,8 +41,8 @@ public class GiftCategorySelectWindow : WindowSceneRoot
 		_giftCategoryItems = Array.ConvertAll((GiftCategory[])Enum.GetValues(typeof(GiftCategory)), category => {
 			GiftCategoryItem item = NGUITools.AddChild(gameObject, Resources.Load<GiftCategoryItem>("GiftCategoryItem").gameObject).GetComponent<GiftCategoryItem>();
 			item.name = "_" + category; item.category = category; item.gameObject.AddComponent<BoxCollider>(); return item; });
-		_decideButton.onClicked = OnTapDecide;
 		base.Awake();
+		WireTaps(new GameObject[] { _decideButton.gameObject }, new string[] { "OnTapDecide" });
 	}
 
 	/// <summary>

@@ -82,8 +82,8 @@ public class RecentMailScene : SubjectSceneBase
     // The scene file's list held a SubjectListItem prefab, and it wired the send button's tap.
     listContainer.SetListItemPrefab(Resources.Load<SubjectListItem>("SubjectListItem"));
     UIButtonMessage m = _sendMailButton.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapSendMail";
-    _readAllButton.onClicked = OnClickReadAllButton; // as the scene file wired
     base.Awake();
+    WireTaps(new GameObject[] { _readAllButton.gameObject }, new string[] { "OnClickReadAllButton" }); // as the scene file wired
   }
 
   public override void Init()

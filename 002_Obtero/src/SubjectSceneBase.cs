@@ -51,8 +51,7 @@ public abstract class SubjectSceneBase : SceneRoot
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
 		// as the scene file wired: the filter (unread only) button and the detail's previous and next buttons
-		WireTaps(new GameObject[] { _filterButtonBG.gameObject }, new string[] { "OnLargeButtonClick" });
-		_prevButton.onClicked = OnPrevButtonClick; _nextButton.onClicked = OnNextButtonClick;
+		WireTaps(new GameObject[] { _filterButtonBG.gameObject, _prevButton.gameObject, _nextButton.gameObject }, new string[] { "OnLargeButtonClick", "OnPrevButtonClick", "OnNextButtonClick" });
 	}
 
 	protected Obtero.Models.Data.SubjectItemDataBase GetTailItemData() {
