@@ -149,8 +149,10 @@ public class DungeonBattleController : BaseScript
 		Destroy(_uiController.gameObject);
 		_uiController = transform.parent.GetComponentInChildren<DungeonUIController>();
 		base.Awake();
-		// as the scene file wired: the attack button
+		// as the scene file wired: the attack button, its hold (attacks on and on) and its release
 		WireTaps("OnPlayerAttack");
+		UIButtonMessage hold = transform.Find("OnPlayerAttack").gameObject.AddComponent<UIButtonMessage>(); hold.trigger = UIButtonMessage.Trigger.OnPress; hold.target = gameObject; hold.functionName = "OnLongPressAttackButton";
+		UIButtonMessage release = hold.gameObject.AddComponent<UIButtonMessage>(); release.trigger = UIButtonMessage.Trigger.OnRelease; release.target = gameObject; release.functionName = "OnReleaseAttackButton";
 	}
 
 	public void Setup()

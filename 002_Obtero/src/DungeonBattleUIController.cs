@@ -60,6 +60,8 @@ public class DungeonBattleUIController : MonoBehaviour, IDungeonUIController
 	{
 		// as the scene file filled: the BP effect's prefab carried its animation controller
 		_bpEffectPrefab = Resources.Load<DungeonBattleBpAnimationController>("DungeonBattleBpAnimationController").gameObject;
+		// as the scene file set: the pause button opens the scene's pause window
+		_pauseButton.target = GetComponentInParent<DungeonScene>().gameObject; _pauseButton.functionName = "OnTapPauseButton";
 	}
 
 	/// <summary>

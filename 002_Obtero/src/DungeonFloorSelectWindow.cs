@@ -34,6 +34,14 @@ public class DungeonFloorSelectWindow : WindowSceneRoot
 	// 0のときに数字を選択したときとのずれ分調整
 	private float _numberOffsetX = -68f;
 
+	public override void Awake ()
+	{
+		base.Awake ();
+		// as the prefab wired: the max, plus, minus and decide buttons; and filled: the number cell's prefab (each cell wires its own tap)
+		WireTaps ("OnTapMax", "OnTapPlus", "OnTapMinus", "OnTapDecide");
+		_numberPrefab = Resources.Load<FloorSelectorNumber> ("FloorSelectorNumber");
+	}
+
 	public override void InitWithParam (object sceneParam)
 	{
 		base.InitWithParam (sceneParam);

@@ -34,6 +34,13 @@ public class DungeonGiveupConfirmWindow : WindowSceneRoot
 
 	private ButtonIndex _selectedButton;
 
+	public override void Awake ()
+	{
+		base.Awake ();
+		// as the prefab wired: the give-up (OK) button
+		WireTaps ("OnOkButtonClick");
+	}
+
 	public override void InitWithParam (object sceneParam)
 	{
 		base.InitWithParam (sceneParam);

@@ -58,6 +58,8 @@ public class DungeonHelpWindow : WindowSceneRoot
         // as the scene file filled: the help's page, the dungeon's explanation texture
         if (textureParams == null || textureParams.Length == 0) textureParams = new[] { new TextureParam { contentTexture = NGUITools.AddChild<UITexture>(gameObject), TextureName = "dungeon" } };
         base.Awake();
+        // as the scene file wired: the close button, among the buttons
+        WireTaps("OnTapCloseButton"); transform.Find("OnTapCloseButton").parent = _buttonsRoot.transform;
     }
 
     public override void Init()

@@ -26,6 +26,13 @@ public class DungeonPauseWindow : WindowSceneRoot
     /// An atlas load failure shows an error but still finishes init, so the window opens either
     /// way.
     /// </summary>
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the give-up button
+        WireTaps("OnGiveUpButtonClick");
+    }
+
     public override void InitAsync(Action onComplete)
     {
         this.LoadAssetBundleAtlas((success) => {

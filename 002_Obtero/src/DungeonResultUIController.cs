@@ -34,6 +34,14 @@ public class DungeonResultUIController : MonoBehaviour, IDungeonUIController
 		Destroy(_incentiveRoot.gameObject);
 		_incentiveRoot = Instantiate(Resources.Load<DungeonResultIncentive>("DungeonResultIncentive"), transform);
 		_incentiveRoot.name = "_incentiveRoot";
+		// as the scene file filled: the challenge view (after the next button) with all its parts
+		Destroy(_challengeRoot.gameObject);
+		_challengeRoot = Instantiate(Resources.Load<DungeonResultChallenge>("DungeonResultChallenge"), transform);
+		_challengeRoot.name = "_challengeRoot";
+		// as the scene file wired: the skip button, the incentive view's next button and the challenge view's floor select button
+		UIButtonMessage skip = _skipButton.AddComponent<UIButtonMessage>(); skip.target = gameObject; skip.functionName = "OnTapSkipResult";
+		UIButtonMessage next = new GameObject("OnTapNext").AddComponent<UIButtonMessage>(); next.transform.parent = _incentiveRoot.transform; next.target = gameObject; next.functionName = "OnTapNext";
+		UIButtonMessage floor = new GameObject("OnTapFloorSelector").AddComponent<UIButtonMessage>(); floor.transform.parent = _challengeRoot.transform; floor.target = gameObject; floor.functionName = "OnTapFloorSelector";
 	}
 
 	public void Setup()

@@ -75,6 +75,10 @@ public class DungeonReviveWindow : WindowSceneRoot {
 		base.Awake();
 		// as the scene file wired: the revive and retire buttons
 		WireTaps("OnTapReviveButton", "OnTapReviveCancelButton");
+		// as the prefab wired: the add-stamina button, and the recovery view's use (decide) and cancel buttons; and filled: that view's recovery items
+		WireTaps(new GameObject[] { _itemUseButton.gameObject }, new string[] { "OnTapDecideItemUseButton" });
+		WireTaps("OnTapAddPhysicalButton", "OnTapCancelItemUseButton");
+		_recoveryItems = Array.ConvertAll(Const.recoveryItemIds, id => NGUITools.AddChild(_recoveryRoot, Resources.Load<GameObject>("RecoveryPhysicalItem")).GetComponent<RecoveryPhysicalItem>());
 	}
 
 	public override void Init()

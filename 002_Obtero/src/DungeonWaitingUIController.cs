@@ -104,6 +104,13 @@ public class DungeonWaitingUIController : MonoBehaviour, IDungeonUIController
 
 	private DungeonBattleController _battleController;
 
+	void Awake ()
+	{
+		// as the scene file wired: the floor select button and the explanation button
+		UIButtonMessage floor = _floorSelectButtonBg.gameObject.AddComponent<UIButtonMessage> (); floor.target = gameObject; floor.functionName = "OnTapFloorSelector";
+		UIButtonMessage help = new GameObject ("OnTapExplanationButton").AddComponent<UIButtonMessage> (); help.transform.parent = transform; help.target = gameObject; help.functionName = "OnTapExplanationButton";
+	}
+
 	public void SetController (DungeonBattleController controller)
 	{
 		_battleController = controller;

@@ -27,6 +27,13 @@ public abstract class EventStageSceneBase : SceneRoot
 
     #region Initialize
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired: the stamina gauge's add button
+        WireTaps("OnAddPhysicalButtonClick");
+    }
+
     /// <summary>
     /// Pools the prefab instances up front, as the cheer NPC and card objects are taken from the
     /// pool.

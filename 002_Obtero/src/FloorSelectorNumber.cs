@@ -25,6 +25,12 @@ public class FloorSelectorNumber : MonoBehaviour
     }
   }
 
+  private void Awake()
+  {
+    // as the prefab wired: a tap on the number selects it
+    UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTap";
+  }
+
   public void SetUp(int index, OnTapNumber onTapNumber)
   {
     this._index = index;

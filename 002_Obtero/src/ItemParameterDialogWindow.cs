@@ -75,6 +75,18 @@ public class ItemParameterDialogWindow : WindowSceneRoot {
 	private System.Action _onCloseWindow;
 	private WindowParam _windowParam;
 
+	public override void Awake() {
+		base.Awake();
+		// as the prefab filled: its parameter rows, each with a title, a value and an icon
+		_parameterGameObjects = new GameObject[_parameterMaxNum]; _parameterTitles = new UILabel[_parameterMaxNum]; _parameterValues = new UILabel[_parameterMaxNum]; _parameterIcons = new SpriteResizer[_parameterMaxNum];
+		for(int i = 0; i < _parameterMaxNum; i++) {
+			_parameterGameObjects[i] = new GameObject("_parameter" + i); _parameterGameObjects[i].transform.parent = transform;
+			_parameterTitles[i] = NGUITools.AddChild<UILabel>(_parameterGameObjects[i]); _parameterTitles[i].name = "_title";
+			_parameterValues[i] = NGUITools.AddChild<UILabel>(_parameterGameObjects[i]); _parameterValues[i].name = "_value";
+			_parameterIcons[i] = NGUITools.AddChild<SpriteResizer>(_parameterGameObjects[i]); _parameterIcons[i].name = "_icon";
+		}
+	}
+
 	public override void InitAsync(System.Action onComplete) {
 		base.InitAsync(onComplete);
 	}

@@ -257,15 +257,16 @@ namespace Obtero.Service
         {
             DungeonGiveUpRequest request = new DungeonGiveUpRequest();
             request.parameters.Add("event_id", eventId);
+            // DungeonLogic.GiveUp passes no callbacks: the reply is not waited for
             ApplicationLogic.Instance.Execute(request, (metadata) =>
             {
                 if (metadata.isSuccess)
                 {
-                    onSuccess();
+                    onSuccess?.Invoke();
                 }
                 else
                 {
-                    onFailure(metadata);
+                    onFailure?.Invoke(metadata);
                 }
             });
         }
