@@ -94,6 +94,10 @@ public class DuelRivalController : BaseScript
 	public override void Awake()
 	{
 		base.Awake();
+		// as the scene file wired: the change button changes the rival (DuelController's handler)
+		UIButtonMessage change = _changeButton.gameObject.AddComponent<UIButtonMessage>(); change.target = GetComponentInParent<DuelController>().gameObject; change.functionName = "OnTapChangeRival";
+		// as the scene file filled: the ready and standby spots' animation, which the rivals leave and take in a change
+		foreach (DuelAvatarPosition spot in new[] { _readyPosition, _standbyPosition }) { spot.animations.Add(NGUITools.AddChild(spot.gameObject, Resources.Load<GameObject>("DuelPlayerAvatarAnimation")).GetComponent<DuelPlayerAvatarAnimation>()); spot.avatarIndexs.Add(0); }
 		// as the scene file filled: a spot for each of the crowd's rivals
 		_positions = new DuelAvatarPosition[MAX_RIVAL];
 		for (int i = 0; i < MAX_RIVAL; i++)

@@ -29,6 +29,12 @@ public class DuelScene : EventStageSceneBase {
         get { return _duelController.uiController; }
     }
 
+    public override void Awake() {
+        base.Awake();
+        // as the scene file wired: the game item button and the clubroom button
+        WireTaps("OnSelectGameItemButtonClick", "OnBushitsuButtonClick");
+    }
+
     public override void InitWithParam(object sceneParam) {
         // Duel state is set up before the base init so that the base sees it through GetState;
         // the special practice list sets it up with its practice player and opens the scene with no parameter.

@@ -122,9 +122,9 @@ public class GameItemSelectWindow : WindowSceneRoot
     {
         base.Awake();
         // as the scene file filled: the list's row prefab; and wired: the button that picks no item;
-        // as the prefab wired: the sort type button, the filter button and the close (decide) button
+        // as the prefab wired: the sort type button, the filter button and the close (decide) button; the deselect-all button that several items show in its place picks none too
         _itemListContainer.SetListItemPrefab(Resources.Load<PracticeGameItemListItem>("PracticeGameItemListItem"));
-        WireTaps(new[] { _unselectButton, _filterCollider.gameObject, _filterBaseSprite.gameObject, _closeButtonText.gameObject }, new[] { "OnTapUnselected", "OnTapSortType", "OnTapSortOrder", "Close" });
+        WireTaps(new[] { _unselectButton, _deselectAllButton, _filterCollider.gameObject, _filterBaseSprite.gameObject, _closeButtonText.gameObject }, new[] { "OnTapUnselected", "OnTapUnselected", "OnTapSortType", "OnTapSortOrder", "Close" });
     }
 
     public override void Init()
