@@ -51,6 +51,8 @@ public class MeteorController : BaseScript
         // as the prefab held them: the UI and game controllers with their gauges and items, deeper than the placeholders reach
         _uiController = FromPrefab(_uiController);
         _gameController = FromPrefab(_gameController);
+        // as the scene file wired: the button that swaps the UI's side
+        WireTaps("OnTapSwapUI");
     }
 
     /// <summary>

@@ -91,6 +91,14 @@ public class MeteorDropItemListDialogWindow : WindowSceneRoot
     /// <param name="onCloseDelegate">クローズ時に呼ばれるデリゲート</param>
     /// <param name="onSuccessAPIDelegate">成功時はAPIリクエスト終了後に呼ばれるデリゲート</param>
     /// </summary>
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the close button; and filled: the list's row prefab
+        WireTaps("OnTapCloseButton");
+        _itemListContainer.SetListItemPrefab(Resources.Load<MeteorDropItemListItem>("MeteorDropItemListItem"));
+    }
+
     public static void Open(MeteorDropItemListDialogWindow.CloseCompleteDelegate onCloseDelegate = null, MeteorDropItemListDialogWindow.OnSuccessAPIDelegate onSuccessAPIDelegate = null)
     {
         MeteorDropItemListDialogWindow.WindowParam windowParam = new MeteorDropItemListDialogWindow.WindowParam();

@@ -63,6 +63,8 @@ public class MeteorGameController : BaseScript
         base.Awake();
         // as the scene file filled: where the player stands with the UI on the left and on the right
         _playerAvatarPosition = new Vector3[2];
+        // as the scene file wired: the button that collects the drops
+        WireTaps("OnClickCollectDrops");
     }
 
     // タップしてから全回収されるまでのフラグ

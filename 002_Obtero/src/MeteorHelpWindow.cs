@@ -36,6 +36,13 @@ public class MeteorHelpWindow : BaseHelpWindow
     }
 
     /// <summary>シーン初期設定</summary>
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired: the event detail button, among the buttons
+        WireTaps("OnTapEventDetailButton"); transform.Find("OnTapEventDetailButton").parent = _buttonsRoot.transform;
+    }
+
     public override void Init()
     {
         var state = MeteorLogic.GetState();

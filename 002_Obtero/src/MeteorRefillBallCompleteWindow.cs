@@ -19,6 +19,13 @@ public class MeteorRefillBallCompleteWindow : WindowSceneRoot
 	[SerializeField] private UILabel _physical;
 	[SerializeField] private UILabel _currentBallNum;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the close button
+		WireTaps("OnCloseButtonClick");
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);

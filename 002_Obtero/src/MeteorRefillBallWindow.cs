@@ -28,6 +28,17 @@ public class MeteorRefillBallWindow : SceneRoot
 		Beltelio.Singleton<SceneManager>.Instance.AddScene<MeteorRefillBallWindow>(null, new Param(onSelect, onClose));
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: the refill button, the add-stamina button and the close button
+		WireTaps(new GameObject[] { _refillButton.gameObject }, new string[] { "OnRefillButtonClick" });
+		WireTaps("OnAddPhysicalButtonClick", "OnCloseButtonClick");
+		// as the prefab filled: its three refill items
+		_items = new MeteorRefillBallItem[3];
+		for (int i = 0; i < _items.Length; i++) { _items[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("MeteorRefillBallItem")).GetComponent<MeteorRefillBallItem>(); _items[i].name = "_item" + i; }
+	}
+
 	[SerializeField] MeteorRefillBallItem[] _items;
 	[SerializeField] Button _refillButton;
 	[SerializeField] PhysicalBar _physicalBar;

@@ -129,6 +129,13 @@ public class MeteorScene : EventStageSceneBase
 		}
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file wired: the got items button and the help button
+		WireTaps("OnGetItemsButtonClick", "OnHelpClick");
+	}
+
 	public override void Init()
 	{
 		base.Init();

@@ -75,6 +75,13 @@ public class MeteorUIController : EventStageUIController, IMeteorSubController
 
     public MeteorSideItems sideItems { get { return _sideItems; } }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: a tap on the cover opens or closes it
+        WireTaps(new GameObject[] { _coverSlide.gameObject }, new string[] { "OnTapCover" });
+    }
+
     public override EventStageState GetState()
     {
         return _state;

@@ -129,6 +129,8 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     UserMeteorBossDropItemListResponse response = metadata.backendResult.responseObject.GetContent<UserMeteorBossDropItemListResponse>();
+                    // the list is a collect too: its reply carries what every meteor reply does
+                    MeteorService.SetCollectData(response);
                     onSuccess(response.userMeteorDropItems, response.pager);
                 }
                 else

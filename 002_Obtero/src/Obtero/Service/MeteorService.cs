@@ -251,6 +251,8 @@ namespace Obtero.Service
                 if (metadata.isSuccess)
                 {
                     UserMeteorDropItemListResponse response = metadata.backendResult.responseObject.GetContent<UserMeteorDropItemListResponse>();
+                    // the list is a collect too: its reply carries what every meteor reply does
+                    SetCollectData(response);
                     onSuccess(response.userMeteorDropItems, response.pager);
                 }
                 else
