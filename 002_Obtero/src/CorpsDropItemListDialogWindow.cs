@@ -107,6 +107,14 @@ public class CorpsDropItemListDialogWindow : WindowSceneRoot
     /// <summary>
     /// Open window
     /// </summary>
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the close button; and filled: the list's row prefab
+        WireTaps("OnTapCloseButton");
+        _listContainer.SetListItemPrefab(Resources.Load<CorpsDropItemListItem>("CorpsDropItemListItem"));
+    }
+
     public static void Open(CompleteDelegate onClose = null)
     {
         var param = new Param();

@@ -20,6 +20,13 @@ public class CorpsHelpWindow : BaseHelpWindow
 
     private bool _isButtonClicked;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired: the event detail button, among the buttons
+        WireTaps("OnTapEventDetailButton"); transform.Find("OnTapEventDetailButton").parent = _buttonsRoot.transform;
+    }
+
     /// <summary>
     /// Open window
     /// </summary>

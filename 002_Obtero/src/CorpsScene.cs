@@ -44,7 +44,7 @@ public class CorpsScene : SceneRoot
   {
     base.Awake();
     // as the scene file wired
-    WireTaps("OnCardButtonClick");
+    WireTaps("OnCardButtonClick", "OnAddPhysicalButtonClick", "OnSelectAbilityButtonClick", "OnAddChanceBallButtonClick", "OnHelpButtonClick", "OnGetItemsButtonClick");
   }
 
   /// <summary>
