@@ -47,8 +47,8 @@ public class TeamShowdownDailyRankingWindow : WindowSceneRoot
     public override void Awake()
     {
         base.Awake();
-        // as the scene file wired: the close button
-        WireTaps("OnCloseButtonClick");
+        // as the scene file wired: the close button and the event detail button
+        WireTaps("OnCloseButtonClick", "OnEventDetailButtonClick");
     }
 
     public override void InitWithParam(object sceneParam)

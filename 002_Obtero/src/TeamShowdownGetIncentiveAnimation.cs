@@ -55,6 +55,12 @@ public class TeamShowdownGetIncentiveAnimation : Beltelio.Scene.BaseScript {
 
 	private bool _isSkip;
 
+	public override void Awake () {
+		base.Awake();
+		// as the prefab wired: a tap on the screen goes on
+		WireTaps("OnScreenTap");
+	}
+
 	/// <summary>
 	/// Must run before Show; it stays hidden and loads the sections for the current showdown event.
 	/// </summary>

@@ -65,6 +65,13 @@ public class TeamShowdownScene : SceneRoot
 	/// </summary>
 	private CompleteDelegate _onSelectAbilityWindowClosed;
 
+	public override void Awake ()
+	{
+		base.Awake ();
+		// as the scene file wired: the add-stamina, card, ability and chance ball buttons
+		WireTaps ("OnAddPhysicalButtonClick", "OnCardButtonClick", "OnSelectAbilityButtonClick", "OnAddChanceBallButtonClick");
+	}
+
 	/// <summary>
 	/// 初期化処理
 	/// </summary>

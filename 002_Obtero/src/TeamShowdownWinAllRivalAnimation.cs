@@ -135,6 +135,13 @@ public class TeamShowdownWinAllRivalAnimation : BaseScript
     /// </summary>
     private bool _isScreenTap;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: a tap on the screen goes on
+        WireTaps("OnScreenTap");
+    }
+
     /// <summary>
     /// Returns every part to its start state. Texts and numbers begin at scale 4 so the tweens in
     /// CoShow can shrink them down to 1.
