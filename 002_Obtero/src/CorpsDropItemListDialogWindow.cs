@@ -104,9 +104,6 @@ public class CorpsDropItemListDialogWindow : WindowSceneRoot
         return (datas != null) ? datas.Count : 0;
     }
 
-    /// <summary>
-    /// Open window
-    /// </summary>
     public override void Awake()
     {
         base.Awake();
@@ -115,6 +112,9 @@ public class CorpsDropItemListDialogWindow : WindowSceneRoot
         _listContainer.SetListItemPrefab(Resources.Load<CorpsDropItemListItem>("CorpsDropItemListItem"));
     }
 
+    /// <summary>
+    /// Open window
+    /// </summary>
     public static void Open(CompleteDelegate onClose = null)
     {
         var param = new Param();

@@ -22,10 +22,6 @@ public class DungeonPauseWindow : WindowSceneRoot
     private static Action _onGiveup;
     private static Action _onBackPracitice;
 
-    /// <summary>
-    /// An atlas load failure shows an error but still finishes init, so the window opens either
-    /// way.
-    /// </summary>
     public override void Awake()
     {
         base.Awake();
@@ -33,6 +29,10 @@ public class DungeonPauseWindow : WindowSceneRoot
         WireTaps("OnGiveUpButtonClick");
     }
 
+    /// <summary>
+    /// An atlas load failure shows an error but still finishes init, so the window opens either
+    /// way.
+    /// </summary>
     public override void InitAsync(Action onComplete)
     {
         this.LoadAssetBundleAtlas((success) => {

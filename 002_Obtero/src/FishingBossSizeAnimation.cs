@@ -151,6 +151,13 @@ public class FishingBossSizeAnimation : BaseGameAnimation
 		return param;
 	}
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: a tap on the screen skips, then closes
+		WireTaps("OnScreenClick");
+	}
+
 	/// <summary>
 	/// Puts every panel in its hidden, pre-animation state. Call this before Play, because CoPlay
 	/// reads _param.

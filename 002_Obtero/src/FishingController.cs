@@ -183,6 +183,12 @@ public class FishingController : Scene.BaseScript {
     // SetUp & StartScene
     //
 
+    public override void Awake () {
+        base.Awake ();
+        // as the scene file wired: the charm's add button (to the event shop)
+        WireTaps ("OnAddAmuletButtonClick");
+    }
+
     public void Setup () {
         // as the scene file wired (the button awakes after this controller)
         UIButtonMessage fishing = footer.fishingButton.GetComponentInChildren<Collider>(true).gameObject.AddComponent<UIButtonMessage>(); fishing.target = gameObject; fishing.functionName = "OnFishingStartButtonClick";

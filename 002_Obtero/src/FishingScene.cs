@@ -37,6 +37,13 @@ public class FishingScene : SceneRoot
     /// </summary>
     public delegate void ClickedButtonDelegate();
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the scene file wired: the add-stamina, card, ability and game item buttons
+        WireTaps("OnAddPhysicalButtonClick", "OnCardButtonClick", "OnSelectAbilityButtonClick", "OnSelectGameItemButtonClick");
+    }
+
     /// <summary>
     /// 初期化。 InitAsync か AddScene による始動、どちらかで一度だけ呼び出される。
     /// InitAsync を使った初期化後は呼び出されない。

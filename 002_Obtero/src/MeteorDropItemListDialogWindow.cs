@@ -86,11 +86,6 @@ public class MeteorDropItemListDialogWindow : WindowSceneRoot
         this._itemListContainer.Clear();
     }
 
-    /// <summary>
-    /// ウィンドウを開く
-    /// <param name="onCloseDelegate">クローズ時に呼ばれるデリゲート</param>
-    /// <param name="onSuccessAPIDelegate">成功時はAPIリクエスト終了後に呼ばれるデリゲート</param>
-    /// </summary>
     public override void Awake()
     {
         base.Awake();
@@ -99,6 +94,11 @@ public class MeteorDropItemListDialogWindow : WindowSceneRoot
         _itemListContainer.SetListItemPrefab(Resources.Load<MeteorDropItemListItem>("MeteorDropItemListItem"));
     }
 
+    /// <summary>
+    /// ウィンドウを開く
+    /// <param name="onCloseDelegate">クローズ時に呼ばれるデリゲート</param>
+    /// <param name="onSuccessAPIDelegate">成功時はAPIリクエスト終了後に呼ばれるデリゲート</param>
+    /// </summary>
     public static void Open(MeteorDropItemListDialogWindow.CloseCompleteDelegate onCloseDelegate = null, MeteorDropItemListDialogWindow.OnSuccessAPIDelegate onSuccessAPIDelegate = null)
     {
         MeteorDropItemListDialogWindow.WindowParam windowParam = new MeteorDropItemListDialogWindow.WindowParam();
