@@ -78,6 +78,13 @@ public class CyclingGetIncevtiveAnimation : BaseScript
 	private Coroutine _startCoroutine;
 	private Coroutine _skipCoroutine;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab wired: a tap on the screen skips the reward animation
+		WireTaps("OnScreenTap");
+	}
+
 	/// <summary>
 	/// Call before PlayPointUp; it resets the skip state and stores the resting positions that
 	/// CoAnimationFinish returns to.

@@ -104,6 +104,8 @@ public class CyclingResultUIController : CyclingUIControllerBase
         this.DisableSkipButton();        
         // as the prefab held it: the talk with its characters' bubbles, deeper than the placeholders reach
         _talkController = FromPrefab(_talkController);
+        // as the prefab wired: the skip button skips the score board
+        WireTaps(new GameObject[] { _skipButton }, new string[] { "OnScreenTap" });
     }
 
     /// <summary>
