@@ -84,6 +84,13 @@ public class BonusSectionListItem : ListItemBase
 
     #region virtual関数
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the item icon opens its detail
+        WireTaps(new GameObject[] { _itemIcon.gameObject }, new string[] { "OnTapItemIcon" });
+    }
+
     /// <summary>
     /// リストに使用されるアイテムのセットアップ
     /// </summary>

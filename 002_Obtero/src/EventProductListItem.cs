@@ -164,6 +164,13 @@ public class EventProductListItem : ListItemBase
 	
 	#region メソッド
 	
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab set: the row's button taps its item icon handler
+		_button.target = gameObject; _button.functionName = "OnTapItemIcon";
+	}
+	
 	/// <summary>
 	/// 高さの取得
 	/// </summary>

@@ -58,6 +58,13 @@ public class ExternalRewardListItem : ListItemBase
     #endregion
 
     
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the banner's button opens the reward's wall
+        WireTaps(new GameObject[] { _button.gameObject }, new string[] { "OnTapDetail" });
+    }
+
     public override void SetUp(ListItemParam listItemParam)
     {
         base.SetUp(listItemParam);

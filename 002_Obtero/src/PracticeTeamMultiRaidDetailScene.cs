@@ -234,6 +234,9 @@ public class PracticeTeamMultiRaidDetailScene : CanFadeSceneRoot {
 		// The scene file's life gauge had no face of its own: the scene shows the raid's face in _icon.
 		DestroyImmediate(_lifeGauge.transform.Find("_iconSprite").gameObject);
 		base.Awake();
+		// as the scene file wired: the next reward's icon and the cheer card button
+		WireTaps(new GameObject[] { _nextIncentiveItemIcon.gameObject }, new string[] { "OnTapNextReward" });
+		WireTaps("OnTapCheerCard");
 	}
 
 	protected override CommonScene.NaviType GetNaviType() {
