@@ -47,6 +47,13 @@ public class TeamShowdownPlayerLevelupTxt : Beltelio.Scene.BaseScript
 
 	private IEnumerator _coShow;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the prefab carried: the level number's flash fades as a colour object (Setup reads it)
+		_levelNumberFlash.gameObject.AddComponent<ColorObject>();
+	}
+
 	/// <summary>
 	/// 初期化して，初期状態に戻す
 	/// </summary>

@@ -138,8 +138,9 @@ public class TeamShowdownWinAllRivalAnimation : BaseScript
     public override void Awake()
     {
         base.Awake();
-        // as the prefab wired: a tap on the screen goes on
+        // as the prefab wired: a tap on the screen goes on; and carried: the four numbers move and fade as motion objects (Setup reads them)
         WireTaps("OnScreenTap");
+        foreach (NumberImage number in new[] { _inTimeNumberImage, _inTimeNumberImageFlash, _outTimeNumberImage, _outTimeNumberImageFlash }) number.gameObject.AddComponent<MotionObject>();
     }
 
     /// <summary>
