@@ -104,6 +104,14 @@ public class CorpsDropItemListDialogWindow : WindowSceneRoot
         return (datas != null) ? datas.Count : 0;
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the close button; and filled: the list's row prefab
+        WireTaps("OnTapCloseButton");
+        _listContainer.SetListItemPrefab(Resources.Load<CorpsDropItemListItem>("CorpsDropItemListItem"));
+    }
+
     /// <summary>
     /// Open window
     /// </summary>

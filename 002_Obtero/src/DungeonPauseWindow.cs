@@ -22,6 +22,13 @@ public class DungeonPauseWindow : WindowSceneRoot
     private static Action _onGiveup;
     private static Action _onBackPracitice;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the give-up button
+        WireTaps("OnGiveUpButtonClick");
+    }
+
     /// <summary>
     /// An atlas load failure shows an error but still finishes init, so the window opens either
     /// way.

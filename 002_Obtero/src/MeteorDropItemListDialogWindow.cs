@@ -86,6 +86,14 @@ public class MeteorDropItemListDialogWindow : WindowSceneRoot
         this._itemListContainer.Clear();
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the close button; and filled: the list's row prefab
+        WireTaps("OnTapCloseButton");
+        _itemListContainer.SetListItemPrefab(Resources.Load<MeteorDropItemListItem>("MeteorDropItemListItem"));
+    }
+
     /// <summary>
     /// ウィンドウを開く
     /// <param name="onCloseDelegate">クローズ時に呼ばれるデリゲート</param>

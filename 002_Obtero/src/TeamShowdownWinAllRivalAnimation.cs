@@ -135,6 +135,14 @@ public class TeamShowdownWinAllRivalAnimation : BaseScript
     /// </summary>
     private bool _isScreenTap;
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: a tap on the screen goes on; and carried: the four numbers move and fade as motion objects (Setup reads them)
+        WireTaps("OnScreenTap");
+        foreach (NumberImage number in new[] { _inTimeNumberImage, _inTimeNumberImageFlash, _outTimeNumberImage, _outTimeNumberImageFlash }) number.gameObject.AddComponent<MotionObject>();
+    }
+
     /// <summary>
     /// Returns every part to its start state. Texts and numbers begin at scale 4 so the tweens in
     /// CoShow can shrink them down to 1.
