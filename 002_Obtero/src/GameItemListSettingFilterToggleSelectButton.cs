@@ -25,12 +25,6 @@ public class GameItemListSettingFilterToggleSelectButton : MonoBehaviour
 		}
 	}
 
-	void Awake()
-	{
-		// as the prefab wired: the toggle's button taps OnTapFilterButton
-		UIButtonMessage m = _toggleButton.button.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapFilterButton";
-	}
-
 	public void Setup( SpriteNameUtil.ColorType colorType, TapDelegate onTap )
 	{
 		_toggleButton.SetColor( colorType );

@@ -21,12 +21,6 @@ public class GameItemListSettingSortToggleSelectButton : MonoBehaviour
 
     public SortType sortType { get { return _sortType; } }
 
-    void Awake()
-    {
-        // as the prefab wired: the toggle's button taps OnTapSortButton
-        UIButtonMessage m = _toggleButton.button.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapSortButton";
-    }
-
     public void SetUp(SpriteNameUtil.ColorType colorType, TapDelegate onTap)
     {
         _toggleButton.SetColor(colorType);
