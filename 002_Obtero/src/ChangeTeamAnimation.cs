@@ -91,6 +91,8 @@ public class ChangeTeamAnimation : BaseScript
 		}
 		// as the prefab filled: the text's background carried its Animation
 		if (_textBG.GetComponent<Animation>() == null) _textBG.AddComponent<Animation>();
+		// as the prefab filled: the player avatar prefab, which outlives the cut-in (the shared avatar pool keeps copying it)
+		_avatarPrefab = Resources.Load<PlayerAvatarAnimation>("PlayerAvatarAnimation");
 		base.Awake();
 	}
 

@@ -80,6 +80,8 @@ public class LiningUpAnimation : SpeedScaleAnimation
 			GameObject container = new GameObject("_avatarContainer" + i); container.transform.parent = transform;
 			_avatarContainers.Add(container); _avatarAnimation.Add(container.AddComponent<Animator>());
 		}
+		// as the scene file filled: the umpire's mob avatar prefab, which outlives the game (the shared mob pool keeps copying it)
+		_mobAvatarPrefab = Resources.Load<MobAvatarAnimation>("MobAvatarAnimation");
 		base.Awake();
 	}
 
