@@ -68,6 +68,8 @@ public class ShopPickupScene : SceneRoot, IDisplayCoinAndGoldScene
         _currentSort = _defaultSort.Clone ();
         // as the scene file wired: the sort button taps OnTapSort
         WireTaps(new GameObject[] { _sortMenuButton.gameObject }, new string[] { "OnTapSort" });
+        // as the scene file filled: the list's item prefab
+        _listContainer.SetListItemPrefab(Resources.Load<OtherItemListItem>("OtherItemListItem"));
     }
 
     public override void InitWithParam (object sceneParam)

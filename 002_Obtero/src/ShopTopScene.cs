@@ -186,6 +186,8 @@ public class ShopTopScene : SceneRoot
 						_shopPickupButton = ObjectUtil.CloneGameObject(op.Result, _shopPickupButtonRoot);
 						ComponentSetupper.FindAndAddComponentInChildren(_shopPickupButton);
 						ComponentSetupper.FindAndSetupButtonInChildren(_shopPickupButton, this.gameObject);
+						// as the pickup bundle's prefab wired: its button taps OnTapPickup
+						WireTaps(new GameObject[] { _shopPickupButton }, new string[] { "OnTapPickup" });
 					}
 				});
 		}
