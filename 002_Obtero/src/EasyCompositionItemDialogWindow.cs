@@ -53,12 +53,7 @@ public class EasyCompositionItemDialogWindow : WindowSceneRoot
 	{
 		base.Awake();
 		// The scene file wired the close and decide buttons and the base and extension items' icons (each named after its handler).
-		foreach (string handler in new string[] { "OnTapCloseButton", "OnTapDecideButton", "OnClickBaseItem", "OnClickExGameItem" })
-		{
-			GameObject button = new GameObject(handler);
-			button.transform.parent = this.transform;
-			UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = this.gameObject; m.functionName = handler;
-		}
+		WireTaps("OnTapCloseButton", "OnTapDecideButton", "OnClickBaseItem", "OnClickExGameItem");
 	}
 
 	public override void InitWithParam(object sceneParam)

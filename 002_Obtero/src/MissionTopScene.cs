@@ -56,12 +56,7 @@ public class MissionTopScene : SceneRoot
         }
         // The scene file held the mission panel hidden until a neighbour is tapped, and wired each button's tap to its handler (the button named after it).
         _missionContent.gameObject.SetActive (false);
-        foreach (string handler in new string[] { "OnTapNeighborListButton", "OnTapExplanationBoardButton", "OnTapRecordPlayerButton" })
-        {
-            GameObject button = new GameObject (handler);
-            button.transform.parent = transform;
-            UIButtonMessage m = button.AddComponent<UIButtonMessage> (); m.target = gameObject; m.functionName = handler;
-        }
+        WireTaps("OnTapNeighborListButton", "OnTapExplanationBoardButton", "OnTapRecordPlayerButton");
         base.Awake ();
     }
 

@@ -69,11 +69,7 @@ public class TrainingSkillScene : TrainingBaseScene
     {
         // The scene file wired the decide button, and the player's and the note's frames, the help and the wiki link to their handlers (each named after it).
         _decideButton.onClicked = OnTapDecide;
-        foreach (string handler in new string[] { "OnTapPlayerSelect", "OnTapNoteSelect", "OnTapHelp", "OnWikiLinkButtonClick" })
-        {
-            UIButtonMessage m = new GameObject(handler).AddComponent<UIButtonMessage>();
-            m.transform.parent = transform; m.target = gameObject; m.functionName = handler;
-        }
+        WireTaps("OnTapPlayerSelect", "OnTapNoteSelect", "OnTapHelp", "OnWikiLinkButtonClick");
         base.Awake();
     }
 

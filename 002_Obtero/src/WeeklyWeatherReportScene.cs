@@ -30,12 +30,7 @@ public class WeeklyWeatherReportScene : SceneRoot
 		relativeScenes = new string[] { "CommonScene", "CharacterSerifScene" };
 		// The scene file wired these: the list's item prefab and each button's tap to its handler (the button named after it).
 		_listContainer.SetListItemPrefab(Resources.Load<WeeklyWeatherItem>("WeeklyWeatherItem"));
-		foreach (string handler in new string[] { "OnMonthlyReportButtonClick", "OnScheduleButtonClick", "OnChangeGameItemButtonClick", "OnFeaturedPlayerButtonClick", "OnHelpButtonClick" })
-		{
-			GameObject button = new GameObject(handler);
-			button.transform.parent = transform;
-			UIButtonMessage m = button.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = handler;
-		}
+		WireTaps("OnMonthlyReportButtonClick", "OnScheduleButtonClick", "OnChangeGameItemButtonClick", "OnFeaturedPlayerButtonClick", "OnHelpButtonClick");
 		base.Awake();
 	}
 
