@@ -30,11 +30,10 @@ namespace Obtero.Tests
 			ToMyPage(dir => data = dir);
 			_game.TapWhenShown("/MyPageMainScene/_presentButton");
 			_game.TapWhenShown("/GiftBoxScene/_giftList/itemContainerTable/GiftListItem00000001");
+			// The box is empty once the gift is taken (the list is fetched again while the result shows): closing the result shows so and leads back to My Page.
+			File.WriteAllText(Path.Combine(data, "gift", "list.json"), "{\"user_gifts\":[],\"has_gift\":0}");
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/gift/receive  {\"user_gift_id\":102,", 100));
-
-			// The box is empty once the gift is taken: closing the result shows so and leads back to My Page.
-			File.WriteAllText(Path.Combine(data, "gift", "list.json"), "{\"user_gifts\":[],\"has_gift\":0}");
 			_game.TapWhenShown("/GiftResultWindow/_closeButton");
 			Assert.True(_game.ScreenShows("gift_all_received_title"));
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab00");
