@@ -142,7 +142,7 @@ public class Scoreboard : MonoBehaviour
         // A row for each team, batting first then fielding first, as the scene file filled the board.
         for (int i = _teamScores.Count; i < 2; i++) _teamScores.Add(new _scoreboardTeam(transform));
         // as the scene file wired: each inning's cell taps its handler (named after it)
-        for (int i = 0; i < 18; i++) { UIButtonMessage m = _teamScores[i / 9].scores[i % 9].gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = (i < 9 ? "OnClickBf" : "OnClickFf") + (i % 9 + 1); m.name = m.functionName; }
+        for (int i = 0; i < 18; i++) { UIButtonMessage m = _teamScores[i / 9].scores[i % 9].gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = i < 9 ? "OnClickBf" + (i + 1) : "OnClickFf" + (i - 8); m.name = m.functionName; }
     }
 
     public void Reset()
