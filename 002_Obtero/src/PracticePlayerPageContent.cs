@@ -27,6 +27,14 @@ public class PracticePlayerPageContent : PageContent
     PageParam _param;
     bool _isAvatarSetUpped;
 
+    public override void Awake()
+    {
+        // as the prefab filled: a row (tapped by its collider) for each of the page's three players
+        _playerItems = new PracticePlayerItemPlayer[maxItem];
+        for (int i = 0; i < maxItem; i++) { _playerItems[i] = Instantiate(Resources.Load<PracticePlayerItemPlayer>("PracticePlayerItemPlayer"), transform); _playerItems[i].name = "_playerItem" + i; _playerItems[i].gameObject.AddComponent<BoxCollider>(); }
+        base.Awake();
+    }
+
     protected override bool Set()
     {
         _param = (PageParam)this.pageParam;
