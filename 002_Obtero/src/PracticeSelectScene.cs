@@ -23,8 +23,9 @@ public class PracticeSelectScene : SceneRoot
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
-		// as the scene file wired: the stamina bar's add button
+		// as the scene file wired: the stamina bar's add button and the change-player button
 		WireTaps("OnAddPhysicalButtonClick");
+		WireTaps(new GameObject[] { _changePlayerButton }, new string[] { "OnChangePlayerButtonClick" });
 	}
 
 	public delegate void OnBackButtonClick();
