@@ -17,6 +17,13 @@ public class DuelNpcTeamBoardScene : SceneRoot
 	[SerializeField]
 	private UILabel _teamName;
 
+	public override void Awake()
+	{
+		base.Awake();
+		// as the scene file wired: the back button
+		WireTaps("OnBackClick");
+	}
+
 	/// <summary>
 	/// Completes init only after the first timeline fetch returns, even if it fails.
 	/// </summary>

@@ -31,8 +31,8 @@ public class DuelScene : EventStageSceneBase {
 
     public override void Awake() {
         base.Awake();
-        // as the scene file wired: the game item button and the clubroom button
-        WireTaps("OnSelectGameItemButtonClick", "OnBushitsuButtonClick");
+        // as the scene file wired: the game item button, the clubroom button and the quit button
+        WireTaps("OnSelectGameItemButtonClick", "OnBushitsuButtonClick", "OnQuitButtonClick");
     }
 
     public override void InitWithParam(object sceneParam) {
