@@ -87,9 +87,16 @@ public class DuelGameListItem : MonoBehaviour
 
     public DuelGameListItem() : base() { }
 
-    public int index { get { return _index; } }
+    // The scene file set each row's index.
+    public int index { get { return _index; } set { _index = value; } }
 
     public SlideObject slide { get { return _slide; } }
+
+    void Awake()
+    {
+        // as the prefab wired: the row's tap
+        UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapPlayGame";
+    }
 
     /// <summary>
     /// Fills one row for a match; a null gameData leaves the row as it was and keeps the previous

@@ -39,6 +39,11 @@ public class DuelTournamentTimer : MonoBehaviour {
     public const string DuelGameRecordFileName = "DuelGameRecord";
     private ReadData _gameRecord;
 
+    void Awake() {
+        // as the scene file wired: the timer's button
+        UIButtonMessage m = gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTournamentTimerButtonClick";
+    }
+
     public void Setup(DuelGameMinimumData previousGame, DuelGameMinimumData nextDuelGame, string npcTeamName) {
         _previousDuelGame = previousGame;
         _nextDuelGame = nextDuelGame;
