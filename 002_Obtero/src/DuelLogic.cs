@@ -235,6 +235,11 @@ public static class DuelLogic
 			param.isResetList = true;
 			SceneManager.Instance.ChangeScene<PracticeSelectScene>(param);
 		}
+		else if (previousMainScene == typeof(DuelGameListScene))
+		{
+			// A game played from the game list goes back to the list, still in the duel: its state stays.
+			SceneManager.Instance.BackScene();
+		}
 		else
 		{
 			Clear();
