@@ -48,6 +48,9 @@ namespace Obtero.Service
                     state.comboGameItemId = response.comboRatioGameItemID;
                     state.bpBreakRatio = response.breakGaugeBpRatio;
                     state.needPhysical = response.needPhysical;
+                    // a run entered again starts at the floor's first battle
+                    state.battleIndex = 0;
+                    state.battleCommandIndex = 0;
                     KeepUpdateInfo(state, response);
                     onSuccess();
                 }
