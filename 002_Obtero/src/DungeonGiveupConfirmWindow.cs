@@ -37,8 +37,8 @@ public class DungeonGiveupConfirmWindow : WindowSceneRoot
 	public override void Awake ()
 	{
 		base.Awake ();
-		// as the prefab wired: the give-up (OK) button
-		WireTaps ("OnOkButtonClick");
+		// as the prefab wired: the give-up (OK) and cancel buttons
+		WireTaps ("OnOkButtonClick", "OnCancelButtonClick");
 	}
 
 	public override void InitWithParam (object sceneParam)

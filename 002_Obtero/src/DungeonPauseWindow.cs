@@ -25,8 +25,8 @@ public class DungeonPauseWindow : WindowSceneRoot
     public override void Awake()
     {
         base.Awake();
-        // as the prefab wired: the give-up button
-        WireTaps("OnGiveUpButtonClick");
+        // as the prefab wired: the give-up and return-to-the-game buttons
+        WireTaps("OnGiveUpButtonClick", "OnBackButtonClick");
     }
 
     /// <summary>

@@ -19,8 +19,8 @@ public class DungeonScene : EventStageSceneBase {
     public override void Awake()
     {
         base.Awake();
-        // as the scene file wired: the waiting screen's start and game item button, and the result's return
-        WireTaps("OnTapStartDungeon", "OnTapReturnWaiting", "OnTapGameItemSelect");
+        // as the scene file wired: the waiting screen's start, game item and quit buttons, and the result's return
+        WireTaps("OnTapStartDungeon", "OnTapReturnWaiting", "OnTapGameItemSelect", "OnQuitButtonClick");
     }
 
     //////////////////////////////////////////////////////////////////////
