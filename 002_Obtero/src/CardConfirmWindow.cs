@@ -138,8 +138,9 @@ public class CardConfirmWindow : WindowSceneRoot
 	public override void Awake()
 	{
 		base.Awake();
-		// as the scene file wired
+		// as the scene file wired: the yes button, and the no button
 		WireTaps(new[] { _yesButton.gameObject }, new[] { "OnYesButtonClick" });
+		WireTaps("OnNoButtonClick");
 	}
 
 	public override void InitWithParam(object sceneParam)

@@ -57,8 +57,9 @@ public class CardWindow : WindowSceneRoot
 	public override void Awake()
 	{
 		base.Awake();
-		// as the scene file wired
+		// as the scene file wired: the use button, and the close button
 		WireTaps(new[] { _buttonUse.gameObject }, new[] { "OnUseButtonClick" });
+		WireTaps("OnCloseButtonClick");
 		// as the scene file filled: the card page's prefab
 		_cardPageMgr.pagePrefab = Resources.Load<GameObject>("CardPageContent");
 	}

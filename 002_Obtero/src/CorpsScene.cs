@@ -44,7 +44,7 @@ public class CorpsScene : SceneRoot
   {
     base.Awake();
     // as the scene file wired
-    WireTaps("OnCardButtonClick", "OnAddPhysicalButtonClick", "OnSelectAbilityButtonClick", "OnAddChanceBallButtonClick", "OnHelpButtonClick", "OnGetItemsButtonClick");
+    WireTaps("OnCardButtonClick", "OnAddPhysicalButtonClick", "OnSelectAbilityButtonClick", "OnAddChanceBallButtonClick", "OnHelpButtonClick", "OnGetItemsButtonClick", "OnQuitButtonClick");
   }
 
   /// <summary>

@@ -46,11 +46,11 @@ public class TeamShowdownCardWindow : WindowSceneRoot
 	public override void Awake()
 	{
 		base.Awake();
-		// as the prefab filled: its two card buttons; and wired: each of them, and the shop button
+		// as the prefab filled: its two card buttons; and wired: each of them, and the shop and no-card (cancel) buttons
 		_buttons = new TeamShowdownCardButton[2];
 		for (int i = 0; i < _buttons.Length; i++) { _buttons[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("TeamShowdownCardButton")).GetComponent<TeamShowdownCardButton>(); _buttons[i].name = "_button" + (i + 1); }
 		WireTaps(new GameObject[] { _buttons[0].gameObject, _buttons[1].gameObject }, new string[] { "OnButton1Click", "OnButton2Click" });
-		WireTaps("OnShopButtonClick");
+		WireTaps("OnShopButtonClick", "OnCancelButtonClick");
 	}
 
 	public override void InitWithParam(object sceneParam)

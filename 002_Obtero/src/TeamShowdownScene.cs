@@ -68,8 +68,8 @@ public class TeamShowdownScene : SceneRoot
 	public override void Awake ()
 	{
 		base.Awake ();
-		// as the scene file wired: the add-stamina, card, ability and chance ball buttons
-		WireTaps ("OnAddPhysicalButtonClick", "OnCardButtonClick", "OnSelectAbilityButtonClick", "OnAddChanceBallButtonClick");
+		// as the scene file wired: the add-stamina, card, ability, chance ball and quit buttons
+		WireTaps ("OnAddPhysicalButtonClick", "OnCardButtonClick", "OnSelectAbilityButtonClick", "OnAddChanceBallButtonClick", "OnQuitButtonClick");
 	}
 
 	/// <summary>
