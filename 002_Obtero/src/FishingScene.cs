@@ -40,8 +40,8 @@ public class FishingScene : SceneRoot
     public override void Awake()
     {
         base.Awake();
-        // as the scene file wired: the add-stamina, card, ability and game item buttons
-        WireTaps("OnAddPhysicalButtonClick", "OnCardButtonClick", "OnSelectAbilityButtonClick", "OnSelectGameItemButtonClick");
+        // as the scene file wired: the add-stamina, card, ability, game item and quit buttons
+        WireTaps("OnAddPhysicalButtonClick", "OnCardButtonClick", "OnSelectAbilityButtonClick", "OnSelectGameItemButtonClick", "OnQuitButtonClick");
     }
 
     /// <summary>

@@ -132,8 +132,8 @@ public class MeteorScene : EventStageSceneBase
 	public override void Awake()
 	{
 		base.Awake();
-		// as the scene file wired: the got items button and the help button
-		WireTaps("OnGetItemsButtonClick", "OnHelpClick");
+		// as the scene file wired: the got items, help and quit buttons
+		WireTaps("OnGetItemsButtonClick", "OnHelpClick", "OnQuitButtonClick");
 	}
 
 	public override void Init()
