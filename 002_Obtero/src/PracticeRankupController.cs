@@ -21,6 +21,12 @@ public class PracticeRankupController : MonoBehaviour
 
     private BaseGameAnimation.OnBaseGameAnimationComplete _onRankupComplete;
 
+    void Awake()
+    {
+        // The prefab's OK button carried the pop that shows it.
+        _okButtonPop = _okButton.gameObject.AddComponent<PopObject>();
+    }
+
 
     /// <summary>
     /// Deactivates the root first, so the child flags only decide what shows on the next Play; the

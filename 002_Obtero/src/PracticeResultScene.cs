@@ -34,6 +34,7 @@ public class PracticeResultScene : SceneRoot
 		base.Awake();
 		// as the scene file wired
 		okButton.onClicked = OkResultClick;
+		WireTaps(new GameObject[] { rankupPanel.GetComponentInChildren<Button>(true).gameObject }, new string[] { "OnRankupOkClick" });
 	}
 
 	public override void Init()

@@ -77,6 +77,7 @@ public class PracticeScene : SceneRoot {
         base.Awake();
         // as the scene file wired
         WireTaps(new[] { practiceController.cardButton.gameObject }, new[] { "OnCardButtonClick" });
+        WireTaps("OnBtnMenuClick");
     }
 
     public override void Init() {
