@@ -135,8 +135,8 @@ public class GameMainScene : SceneRoot
         // The scene file pointed the timeline's scoreboard at the header's, the one shown.
         _gameDTUIController.scoreboard = _gameHeader.scoreboard;
         // as the scene file wired
-        WireTaps(new GameObject[] { _stopButton, _fullSkipButton, _gameTimeScaleButoton.gameObject, _dtBackButton.gameObject, _gameDTUIController.footerSwitchSkillButton.gameObject, _gameDTUIController.footerAboutWaveButton.gameObject },
-            new string[] { "OnSummaryClickPause", "OnSummaryClickFullSkip", "OnSummaryClickTimeScale", "OnDTBackButtonClick", "OnDTClickSwitchSkill", "OnDTClickAboutWave" });
+        WireTaps(new GameObject[] { _stopButton, _gameSummaryUIController.pauseButton.gameObject, _fullSkipButton, _gameTimeScaleButoton.gameObject, _dtBackButton.gameObject, _gameDTUIController.footerSwitchSkillButton.gameObject, _gameDTUIController.footerAboutWaveButton.gameObject },
+            new string[] { "OnSummaryClickPause", "OnSummaryClickPause", "OnSummaryClickFullSkip", "OnSummaryClickTimeScale", "OnDTBackButtonClick", "OnDTClickSwitchSkill", "OnDTClickAboutWave" });
         WireTaps("OnSummaryClickSkip", "OnWikiLinkButtonClick");
 	}
 

@@ -19,6 +19,10 @@ public class GameSummaryUIController : MonoBehaviour {
 	{
 		get { return _footer; }
 	}
+	public Button pauseButton
+	{
+		get { return _pauseButton; }
+	}
 	
 	public BSOCount bsoCount
 	{
