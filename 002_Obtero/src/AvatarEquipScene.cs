@@ -101,7 +101,7 @@ public class AvatarEquipScene : EquipSceneBase
 		// The header, navigation and footer come with this scene, as its scene file named them.
 		relativeScenes = new string[] { "CommonScene" };
 		base.Awake();
-		// The scene file gave the item list its row prefab and wired each slot column's tap and long tap, and the sort button.
+		// The scene file gave the item list its row prefab and wired each slot column's tap and long tap, the sort button and the back button.
 		_itemListContainer.SetListItemPrefab(Resources.Load<EquippedItemIconListItem>("EquippedItemIconListItem"));
 		object[] taps = { _capColumn, "OnTapCap", "OnLongTapCap", _faceColumn, "OnTapFace", "OnLongTapFace", _beltColumn, "OnTapBelt", "OnLongTapBelt",
 			_uniformColumn, "OnTapUniform", "OnLongTapUniform", _emblemColumn, "OnTapEmblem", "OnLongTapEmblem" };
@@ -111,6 +111,7 @@ public class AvatarEquipScene : EquipSceneBase
 			UIPressButtonMessage p = ((Component)taps[i]).gameObject.AddComponent<UIPressButtonMessage>(); p.target = gameObject; p.functionName = (string)taps[i + 2];
 		}
 		WireTaps(new GameObject[] { _sortMenuButton.gameObject }, new string[] { "OnTapSort" });
+		WireTaps("OnTapBack");
 	}
 
 	public override void Init()

@@ -38,9 +38,10 @@ public class CabinetMultiSelectConfirmWindow: WindowSceneRoot
     public override void Awake()
     {
         base.Awake();
-        // as the prefab held and wired: the list's row prefab, and the decide button (its label's object)
+        // as the prefab held and wired: the list's row prefab, the decide button (its label's object) and the close button
         _listContainer.SetListItemPrefab(UnityEngine.Resources.Load<CabinetItemListItem>("CabinetItemListItem"));
         WireTaps(new UnityEngine.GameObject[] { _decideButtonLabel.gameObject }, new string[] { "OnTapDecide" });
+        WireTaps("OnTapClose");
     }
 
     public override void InitWithParam(object sceneParam)

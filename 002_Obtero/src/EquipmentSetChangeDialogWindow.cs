@@ -45,9 +45,10 @@ public class EquipmentSetChangeDialogWindow : WindowSceneRoot
 	public override void Awake()
 	{
 		base.Awake();
-		// as the prefab held and wired: the list's row prefab, and the decide button
+		// as the prefab held and wired: the list's row prefab, and the decide and cancel buttons
 		_listContainer.SetListItemPrefab(Resources.Load<EquipmentSetListItem>("EquipmentSetListItem"));
 		WireTaps(new GameObject[] { _decideButton.gameObject }, new string[] { "OnTapDecide" });
+		WireTaps("OnTapCancel");
 	}
 
 	public override void InitWithParam(object sceneParam)

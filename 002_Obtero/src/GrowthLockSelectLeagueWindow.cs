@@ -35,8 +35,9 @@ public class GrowthLockSelectLeagueWindow : WindowSceneRoot
 	public override void Awake()
 	{
 		base.Awake();
-		// as the prefab held: the league list's row prefab
+		// as the prefab held: the league list's row prefab; and wired: the close button
 		_leagueList.SetListItemPrefab(Resources.Load<TextListItem>("TextListItem"));
+		WireTaps("OnTapClose");
 	}
 
 	public override void InitWithParam(object sceneParam)

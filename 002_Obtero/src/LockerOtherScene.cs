@@ -61,6 +61,7 @@ public class LockerOtherScene : ItemListSceneBase
 
         // Sort fields are set before base.Awake, which presumably reads them.
         base.Awake();
+        WireTaps("OnTapBack"); // as the scene file wired
     }
 
     public override void Init()

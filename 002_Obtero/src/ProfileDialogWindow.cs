@@ -125,10 +125,11 @@ public class ProfileDialogWindow : WindowSceneRoot
 	public override void Awake()
 	{
 		base.Awake();
-		// The scene file wired the admin change set's button, the team button (under its root) and the profile button.
+		// The scene file wired the admin change set's button, the team button (under its root), the profile button and the close button.
 		UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(_adminChangeButtonSetObj); m.name = "OnTapAdminChange"; m.target = gameObject; m.functionName = "OnTapAdminChange";
 		m = NGUITools.AddChild<UIButtonMessage>(_teamButtonRoot); m.name = "OnTapGotoTeam"; m.target = gameObject; m.functionName = "OnTapGotoTeam";
 		WireTaps(new GameObject[] { _gotoProfileButtonObj }, new string[] { "OnTapGotoProfile" });
+		WireTaps("OnTapClose");
 	}
 
 	/// <summary>

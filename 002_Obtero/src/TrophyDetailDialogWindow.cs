@@ -34,6 +34,12 @@ public class TrophyDetailDialogWindow : WindowSceneRoot
 	#endregion
 
 
+	public override void Awake()
+	{
+		base.Awake();
+		WireTaps("OnTapCloseButton"); // as the prefab wired
+	}
+
 	public override void InitWithParam(object sceneParam)
 	{
 		base.InitWithParam(sceneParam);
