@@ -167,6 +167,12 @@ public class CutieSpecialityDetailDialogWindow : WindowSceneRoot
 
 	private bool _isPopUp = true;
 
+	public override void Awake()
+	{
+		base.Awake();
+		WireTaps("OnTapClose"); // as the prefab wired
+	}
+
 	public override void Init()
 	{
 		base.Init();
