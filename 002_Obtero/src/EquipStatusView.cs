@@ -56,6 +56,14 @@ public class EquipStatusView : MonoBehaviour
 
 	public void Awake()
 	{
+		// as the prefab filled: the four current numbers, each with its cap alert icon; and wired: each icon's tap
+		_currentParamNumbers = new NumberImage[4];
+		for (int i = 0; i < _currentParamNumbers.Length; i++)
+		{
+			_currentParamNumbers[i] = NGUITools.AddChild<NumberImage>(gameObject); _currentParamNumbers[i].name = "_currentParamNumber" + i;
+			UIButtonMessage m = NGUITools.AddChild<UIButtonMessage>(gameObject); m.name = "_currentParamAlertIcon" + i; m.target = gameObject; m.functionName = "OnTapAlert";
+			_currentParamAlertIcons.Add(m.gameObject);
+		}
 		Init();
 	}
 
