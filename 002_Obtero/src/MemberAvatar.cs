@@ -71,6 +71,12 @@ public class MemberAvatar : BaseScript {
 	/// </summary>
 	public TeamLargeData teamData { get; set; }
 
+	public override void Awake () {
+		base.Awake();
+		// as the prefab held it: the sleep effect's clip
+		_sleepEffect.clip = new AnimationClip { name = "sleepEffect" };
+	}
+
 	public override void Init () {
 		base.Init();
 		

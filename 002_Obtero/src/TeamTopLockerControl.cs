@@ -65,6 +65,13 @@ public class TeamTopLockerControl : MonoBehaviour
     /// </summary>
     private void Awake()
     {
+        // as the scene file filled: four member avatars a page; and wired: each avatar's tap (the button message it carries)
+        _memberAvatars = new MemberAvatar[4];
+        for (int i = 0; i < _memberAvatars.Length; i++)
+        {
+            _memberAvatars[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("MemberAvatar")).GetComponent<MemberAvatar>(); _memberAvatars[i].name = "_memberAvatar" + i;
+            UIButtonMessage m = _memberAvatars[i].GetComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapMember";
+        }
         var ctrlTargets = new List<TeamTopLockerStateChanger>();
         ctrlTargets.AddRange(_ctrlTargets);
         foreach(var memberAvatar in _memberAvatars)
