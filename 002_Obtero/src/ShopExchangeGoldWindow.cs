@@ -70,6 +70,15 @@ public class ShopExchangeGoldWindow : WindowSceneRoot
         }
     }
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the close button
+        WireTaps("OnTapClose");
+        // as the prefab filled: the list's item prefab
+        _goldList.SetListItemPrefab(Resources.Load<ShopExchangeGoldListItem>("ShopExchangeGoldListItem"));
+    }
+
     /// <summary>
     /// 初期化（初期化しかしない）
     /// </summary>

@@ -84,8 +84,8 @@ public class ShopMultiSellConfirmWindow : WindowSceneRoot
     public override void Awake()
     {
         base.Awake();
-        // as the prefab wired: the decide button
-        WireTaps("OnTapDecide");
+        // as the prefab wired: the close and decide buttons
+        WireTaps("OnTapClose", "OnTapDecide");
         // The prefab gave the selected items' list its item prefab.
         _selectedItemList.SetListItemPrefab(Resources.Load<ShopMultiSellListItem>("ShopMultiSellListItem"));
     }

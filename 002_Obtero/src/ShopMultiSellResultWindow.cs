@@ -35,6 +35,13 @@ public class ShopMultiSellResultWindow : WindowSceneRoot
 
     #region WindowSceneRoot
 
+    public override void Awake()
+    {
+        base.Awake();
+        // as the prefab wired: the close button
+        WireTaps("OnTapCloseButton");
+    }
+
     public override void Init()
     {
         base.Init();

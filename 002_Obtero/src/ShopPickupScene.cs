@@ -66,8 +66,9 @@ public class ShopPickupScene : SceneRoot, IDisplayCoinAndGoldScene
         // Cloned so that OnSelectSort can change _currentSort in place without altering
         // _defaultSort.
         _currentSort = _defaultSort.Clone ();
-        // as the scene file wired: the sort button taps OnTapSort
+        // as the scene file wired: the sort button taps OnTapSort, the back button OnTapBack
         WireTaps(new GameObject[] { _sortMenuButton.gameObject }, new string[] { "OnTapSort" });
+        WireTaps("OnTapBack");
         // as the scene file filled: the list's item prefab
         _listContainer.SetListItemPrefab(Resources.Load<OtherItemListItem>("OtherItemListItem"));
     }

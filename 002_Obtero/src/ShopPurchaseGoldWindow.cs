@@ -181,8 +181,8 @@ public partial class ShopPurchaseGoldWindow : WindowSceneRoot, IDisplayCoinAndGo
     public override void Awake()
     {
         base.Awake();
-        // as the prefab wired: the links to the three agreement texts and the agreement's close button
-        WireTaps("OnTapShowASCT", "OnTapShowASF", "OnTapShowTOS", "OnTapAgreementClose");
+        // as the prefab wired: the links to the three agreement texts, the agreement's close button and the window's close button
+        WireTaps("OnTapShowASCT", "OnTapShowASF", "OnTapShowTOS", "OnTapAgreementClose", "OnTapClose");
     }
 
     public override void Init()

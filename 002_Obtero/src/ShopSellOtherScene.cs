@@ -130,9 +130,9 @@ public class ShopSellOtherScene : ItemListSceneBase
 		// Selection state and positions are reset before base.Awake, so anything the base class
 		// triggers sees an empty batch.
 		base.Awake();
-		// as the scene file wired: the sell mode button, and the bulk sale group's stop and sell buttons
+		// as the scene file wired: the sell mode button, the bulk sale group's stop and sell buttons, and the back button
 		WireTaps(new GameObject[] { _sellModeChangeButton }, new string[] { "OnTapSellModeChangeButton" });
-		WireTaps("OnTapStopMultiSellModeButton", "OnTapMultiSellButton");
+		WireTaps("OnTapStopMultiSellModeButton", "OnTapMultiSellButton", "OnTapBack");
 	}
 
 	public override BgmId bgmId

@@ -37,6 +37,8 @@ public class ShopTryOnSceneBase : ShopTabItemSceneBase
 		base.Awake();
 		// The scene file wired the buy button to OnTapBuy.
 		UIButtonMessage m = _buyButton.gameObject.AddComponent<UIButtonMessage>(); m.target = gameObject; m.functionName = "OnTapBuy";
+		// as the scene file wired: the back button
+		WireTaps("OnTapBack");
 		// as the scene file made it: the buy button sat under the menu buttons' root, hidden with it until an item is chosen
 		_buyButton.parent = _menuButtonsRoot.transform;
 		// as the prefab did: the item name label sat under its root, hidden with it when no item is chosen
