@@ -62,7 +62,8 @@ public class TabController : MonoBehaviour
 	/// <summary>Adds a label tab named after each name, in order, where a scene file held them under this controller.</summary>
 	public void AddLabelTabs(params string[] names)
 	{
-		foreach (string name in names) { GameObject t = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("TabItemLabel")); t.name = name; Add(t.GetComponent<TabItemLabel>()); }
+		// as its prefab had: each tab carries a collider, so it takes taps
+		foreach (string name in names) { GameObject t = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("TabItemLabel")); t.name = name; t.AddComponent<BoxCollider>(); Add(t.GetComponent<TabItemLabel>()); }
 	}
 	public void Clear()
 	{
