@@ -208,11 +208,7 @@ public class CabinetScene : SceneRoot
         // The scene file gave the list its row prefab, held the bat, glove and spike tabs wired to OnSelectTab,
         // and wired the mode change button (its label's object) to OnTapChangeCabinetType.
         _cabinetItemList.SetListItemPrefab(Resources.Load<CabinetItemListItem>("CabinetItemListItem"));
-        for (int i = _tabController.tabsCount; i < 3; i++)
-        {
-            GameObject tab = new GameObject("_tab" + TabIndexToItemType(i)); tab.transform.parent = _tabController.transform;
-            _tabController.Add(tab.AddComponent<TabItemLabel>());
-        }
+        for (int i = _tabController.tabsCount; i < 3; i++) _tabController.AddLabelTabs("_tab" + TabIndexToItemType(i));
         _tabController.SetReceiver(gameObject, "OnSelectTab");
         UIButtonMessage modeChange = _cabinetModeChangeButtonLabel.gameObject.AddComponent<UIButtonMessage>(); modeChange.target = gameObject; modeChange.functionName = "OnTapChangeCabinetType";
         // as the scene file wired: the back, sort and filter buttons, the multi deposit and remove buttons, and the multi select's start and cancel
