@@ -58,6 +58,13 @@ public class RankingJumperWindow : WindowSceneRoot
     SceneManager.Instance.AddScene<RankingJumperWindow>(null, param);
   }
 
+  public override void Awake()
+  {
+    base.Awake();
+    // as the prefab wired: the close button and the own-rank button
+    WireTaps(new GameObject[] { _closeButton.gameObject, _ownRankButton.gameObject }, new string[] { "OnTapClose", "OnTapJumper" });
+  }
+
   public override void Init()
   {
     base.Init();
@@ -160,6 +167,7 @@ public class RankingJumperWindow : WindowSceneRoot
   {
     GameObject obj = NGUITools.AddChild(_table, _jumperButtonPrefab.gameObject);
     RankingJumperButton button = obj.GetComponent<RankingJumperButton>();
+    WireTaps(new GameObject[] { obj }, new string[] { "OnTapJumper" }); // as the prefab wired: each rank button
     _buttonList.Add(button);
     return button;
   }
