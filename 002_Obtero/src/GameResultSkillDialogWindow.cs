@@ -28,6 +28,12 @@ public class GameResultSkillDialogWindow : WindowSceneRoot {
 	/// </summary>
 	private bool _isPopUp = true;
 
+	public override void Awake()
+	{
+		base.Awake();
+		WireTaps("OnTapCloseButton"); // as the prefab wired
+	}
+
 	public override void Init()
 	{
 		base.Init();
