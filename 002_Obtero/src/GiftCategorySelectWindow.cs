@@ -43,6 +43,7 @@ public class GiftCategorySelectWindow : WindowSceneRoot
 			item.name = "_" + category; item.category = category; item.gameObject.AddComponent<BoxCollider>(); return item; });
 		base.Awake();
 		WireTaps(new GameObject[] { _decideButton.gameObject }, new string[] { "OnTapDecide" });
+		WireTaps("OnTapCancel"); // as the prefab wired: the cancel button
 	}
 
 	/// <summary>
