@@ -57,6 +57,7 @@ public class TrainingSkillSelectNoteScene : SceneRoot
         base.Awake();
         // as the scene file wired: the sort and filter buttons
         WireTaps(new GameObject[] { _sortButton.gameObject, _filterButtonSprite.gameObject }, new string[] { "OnTapSort", "OnTapFilter" });
+        WireTaps("OnTapBackButton"); // as the scene file wired: the back button
     }
 
     public static void SetupSkillNoteListSettingInfo()

@@ -50,9 +50,9 @@ public class TrainingSkillSelectOverrideDialogWindow : WindowSceneRoot
             _playerSkills = new PlayerSkillPanel[3]; _selectEffects = new SelectEffect[3];
             for (int i = 0; i < 3; i++) { _playerSkills[i] = NGUITools.AddChild(gameObject, Resources.Load<GameObject>("PlayerSkillPanel")).GetComponent<PlayerSkillPanel>(); _playerSkills[i].name = "_playerSkill" + (i + 1); _selectEffects[i] = NGUITools.AddChild<SelectEffect>(_playerSkills[i].gameObject); }
         }
-        // as the prefab wired: each slot's button and the select button
+        // as the prefab wired: each slot's button, the select button and the close button
         WireTaps(new GameObject[] { _playerSkills[0].button.gameObject, _playerSkills[1].button.gameObject, _playerSkills[2].button.gameObject }, new string[] { "OnSelectItem1", "OnSelectItem2", "OnSelectItem3" });
-        WireTaps("OnTapSelect");
+        WireTaps("OnTapSelect", "OnTapClose");
     }
 
     public override void InitWithParam(object sceneParam)

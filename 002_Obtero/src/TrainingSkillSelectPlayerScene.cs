@@ -34,6 +34,7 @@ public class TrainingSkillSelectPlayerScene : SceneRoot
 		base.Awake();
 		// as the scene file wired: the decide and sort buttons
 		WireTaps(new GameObject[] { _decideButton.gameObject, _sortButton.gameObject }, new string[] { "OnTapDecide", "OnTapSort" });
+		WireTaps("OnTapBackButton"); // as the scene file wired: the back button
 	}
 
 	public override void Init()
