@@ -45,6 +45,7 @@ public class AbilitySelectWindow : WindowSceneRoot {
 			_abilityMeters[i] = Instantiate(Resources.Load<AbilityMeter>("AbilityMeter"), transform); _abilityMeters[i].name = "_abilityMeter" + i;
 		}
 		base.Awake();
+		WireTaps(new GameObject[] { _closeButton }, new string[] { "OnCloseButtonClick" }); // as the scene file wired
 	}
 
 	public override void InitWithParam(object sceneParam) {
