@@ -49,6 +49,7 @@ public class GachaCountDetailDialogWindow : WindowSceneRoot
 		base.Awake();
 		// as the prefab wired: the close and help buttons
 		WireTaps("OnTapClose", "OnTapHelp");
+		_itemNameFormat = "GachaCountDetailItem{0:00000000}"; // as the prefab filled: the rows' names, numbered from 1
 	}
 
 	/// <summary>
