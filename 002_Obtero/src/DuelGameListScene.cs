@@ -35,7 +35,7 @@ public class DuelGameListScene : SceneRoot
 				item.Setup(npcTeam, game, duelPoints.Find(p => p.duelPhase == game.duelPhase), state.nextGameData != null && game.duelPhase == state.nextGameData.duelPhase);
 			}
 			_grid.Reposition();
-			// The selected game's row comes to the list's middle.
+			// The list opens on the selected game: its row is moved to where the first row stands.
 			_grid.transform.localPosition = Vector3.left * _grid.cellWidth * state.gamelistLastSelectIndex;
 			base.InitAsync(onComplete);
 		}, meta => {
