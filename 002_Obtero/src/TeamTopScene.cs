@@ -134,6 +134,8 @@ public class TeamTopScene : SceneRoot {
         // The scene file wired the syllable, ranking and farm invite taps.
         WireTaps("OnTapTeamSyllable", "OnTapTeamRanking");
         WireTaps(new GameObject[] { _inviteFarmButton }, new string[] { "OnTapInviteFarmButton" });
+        // The farm's locker shows only with the farm, as the scene file held it.
+        _lockerCtrl.transform.parent = _farmRoot.transform;
     }
 
     private delegate void OnCompleteSetupBackground();
