@@ -48,6 +48,7 @@ namespace Obtero.Service
                     state.comboGameItemId = response.comboRatioGameItemID;
                     state.bpBreakRatio = response.breakGaugeBpRatio;
                     state.needPhysical = response.needPhysical;
+                    state.serviceState = DungeonSettings.ServiceState.Enter;
                     // a run entered again starts at the floor's first battle
                     state.battleIndex = 0;
                     state.battleCommandIndex = 0;
@@ -101,6 +102,8 @@ namespace Obtero.Service
                     state.comboGameItemId = response.comboRatioGameItemID;
                     state.allyCheerRatio = response.allyPlayerBpRatio;
                     state.bpBreakRatio = response.breakGaugeBpRatio;
+                    state.expiredAt = response.expiredAt;
+                    state.serviceState = DungeonSettings.ServiceState.PrepareStart;
                     KeepUpdateInfo(state, response);
                     onSuccess();
                 }
@@ -122,6 +125,7 @@ namespace Obtero.Service
                 {
                     DungeonStartResponse response = metadata.backendResult.responseObject.GetContent<DungeonStartResponse>();
                     MyUserData.Instance.UpdatePhysical(response.currentPhysical, response.physicalUpdatedAt);
+                    GetState().serviceState = DungeonSettings.ServiceState.Start;
                     onSuccess();
                 }
                 else
@@ -143,6 +147,7 @@ namespace Obtero.Service
                     DungeonCompleteResponse response = metadata.backendResult.responseObject.GetContent<DungeonCompleteResponse>();
                     DungeonState state = GetState();
                     DungeonInfo dungeonInfo = state.dungeonInfo;
+                    state.serviceState = DungeonSettings.ServiceState.Complete;
                     state.dungeonPlayer = response.dungeonPlayer;
                     // the battle works on a copy of it
                     state.tempDungeonPlayer = response.dungeonPlayer.Clone();
@@ -227,6 +232,7 @@ namespace Obtero.Service
                     DungeonInfo dungeonInfo = GetState().dungeonInfo;
                     dungeonInfo.dungeonToken = response.token;
                     dungeonInfo.floorBattleDatas = response.floorBattles;
+                    GetState().serviceState = DungeonSettings.ServiceState.PrepareRevive;
                     onSuccess();
                 }
                 else
@@ -247,6 +253,8 @@ namespace Obtero.Service
                 {
                     DungeonReviveResponse response = metadata.backendResult.responseObject.GetContent<DungeonReviveResponse>();
                     MyUserData.Instance.UpdatePhysical(response.currentPhysical, response.physicalUpdatedAt);
+                    // a revived run is under way again
+                    GetState().serviceState = DungeonSettings.ServiceState.Start;
                     onSuccess();
                 }
                 else
