@@ -89,7 +89,7 @@ public class EquipView : BaseScript
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject c = (GameObject)Instantiate(Resources.Load<GameObject>("EquipColumns"), _slideObject.transform); c.name = "_equipColumns" + i; _equipColumns.Add(c.GetComponent<EquipColumns>());
-			GameObject tab = new GameObject("_tab" + i); tab.transform.parent = _tabController.transform; _tabController.Add(tab.AddComponent<TabItemLabel>());
+			_tabController.AddLabelTabs("_tab" + i);
 		}
 		if (_tabController != null)
 		{

@@ -23,10 +23,7 @@ public class MenuSubPushNotificationItem : MonoBehaviour {
 	public MenuSubPushNotificationItem Setup( PushCategory category ) {
 		_category = category;
 		_tabController = gameObject.AddComponent<TabController>();
-		foreach( string name in new[] { "_off", "_on" } ) {
-			GameObject tab = new GameObject( name ); tab.transform.parent = transform;
-			_tabController.Add( tab.AddComponent<TabItemLabel>() );
-		}
+		_tabController.AddLabelTabs( "_off", "_on" );
 		return this;
 	}
 }

@@ -49,10 +49,7 @@ public class PersonalScoreHistoryScene : SceneRoot {
         relativeScenes = new string[] { "CommonScene" };
         // The scene file filled the list's item prefab and held the batting and pitching tabs wired to OnTabChange.
         _listContainer.SetListItemPrefab(Resources.Load<PersonalScoreListItem>("PersonalScoreListItem"));
-        for (int i = _tabContoroller.tabsCount; i < 2; i++) {
-            GameObject tab = new GameObject("_tab" + (PersonalScoreType)i); tab.transform.parent = _tabContoroller.transform;
-            _tabContoroller.Add(tab.AddComponent<TabItemLabel>());
-        }
+        for (int i = _tabContoroller.tabsCount; i < 2; i++) _tabContoroller.AddLabelTabs("_tab" + (PersonalScoreType)i);
         _tabContoroller.SetReceiver(gameObject, "OnTabChange");
         base.Awake();
     }

@@ -45,6 +45,7 @@ public class ShopOtherScene : ItemListSceneBase
         };
 
         base.Awake();
+        WireTaps("OnTapBack"); // as the scene file wired
     }
 
     /// <summary>
