@@ -225,6 +225,7 @@ namespace Obtero.Service
                     duelInfo.rankingBefore = response.eventUserRanking;
                     duelInfo.startStory = response.story;
                     duelInfo.bonusDamage = response.bonusDamage;
+                    GetState().expiredAt = GetState().GetEventData().endAt;
                     onSuccess();
                 }
                 else
