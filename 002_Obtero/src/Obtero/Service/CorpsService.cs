@@ -78,6 +78,7 @@ namespace Obtero.Service
                     corpsInfo.actionCount = 0;
                     corpsInfo.actionAmount = 5;
                     corpsInfo.miniGameType = Const.MinigameType.Batting;
+                    GetState().expiredAt = response.teamCorpsRaidEnemy.expiredAt;
                     onSuccess();
                 }
                 else
@@ -130,6 +131,8 @@ namespace Obtero.Service
                         state.player = response.player;
                         MyUserData.Instance.UpdatePlayer(response.player);
                     }
+                    // The enemy as the run began: a resumed run has only the saved teamCorpsRaidEnemy.
+                    corpsInfo.beforeTeamCorpsRaidEnemy = corpsInfo.teamCorpsRaidEnemy;
                     corpsInfo.afterTeamCorpsRaidEnemy = response.teamCorpsRaidEnemy;
                     corpsInfo.isDestroyUser = response.isDestroy;
                     corpsInfo.userGifts = response.userGifts;
