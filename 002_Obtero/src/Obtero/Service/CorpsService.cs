@@ -61,7 +61,6 @@ namespace Obtero.Service
                     CorpsPrepareStartResponse response = metadata.backendResult.responseObject.GetContent<CorpsPrepareStartResponse>();
                     CorpsInfo corpsInfo = GetState().corpsInfo;
                     corpsInfo.teamCorpsRaidEnemy = response.teamCorpsRaidEnemy;
-                    corpsInfo.beforeTeamCorpsRaidEnemy = response.teamCorpsRaidEnemy;
                     corpsInfo.corpsToken = response.corpsToken;
                     corpsInfo.startStory = response.startStory;
                     corpsInfo.remainInvokeKillingBlowCount = response.remainInvokeKillingBlowCount;
@@ -131,7 +130,7 @@ namespace Obtero.Service
                         state.player = response.player;
                         MyUserData.Instance.UpdatePlayer(response.player);
                     }
-                    // The enemy as the run began: a resumed run has only the saved teamCorpsRaidEnemy.
+                    // The enemy as the run began, from the saved state, so a resumed run has it too.
                     corpsInfo.beforeTeamCorpsRaidEnemy = corpsInfo.teamCorpsRaidEnemy;
                     corpsInfo.afterTeamCorpsRaidEnemy = response.teamCorpsRaidEnemy;
                     corpsInfo.isDestroyUser = response.isDestroy;
