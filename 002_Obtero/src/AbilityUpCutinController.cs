@@ -14,8 +14,8 @@ public class AbilityUpCutinController : CutinController
   // カットイン開始
   public override void Open(OnCompleteDelegate onComplete = null)
   {
-    // The caller's onComplete is not passed on; null goes to the base instead.
-    base.Open(null);
+    // The caller's onComplete is passed on to the base.
+    base.Open(onComplete);
     if(_practiceController != null)
     {
       // The shield is shown while the cutin plays and hidden once it closes.
