@@ -68,7 +68,7 @@ public class AbilityUpScore
 				// 求めたものをひとつ下のレンジに足すことで最終的な数値を求める
 				_param.point = addition + (int)goodScore;
 			}
-			else if (percent > 0.3f)	// 失敗
+			else if (percent > goodSplit)	// 失敗
 			{
 				_param.resultType = AbilityUpSceneBase.ResultType.Good;
 				// 範囲内における相対距離を求める
