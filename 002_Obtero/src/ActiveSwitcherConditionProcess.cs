@@ -109,7 +109,7 @@ public static class ActiveSwitcherConditionProcess
     private static bool CheckCompare(ActiveSwitcherCondition.ConditionParam[] conditions, bool isOr, out bool isCompareValueNull)
     {
         // The null flag comes from the last replacement done in Compare. A condition that does not
-        // use replacement leaves the previous value of the static _isInfoValueNull in place.
+        // use replacement leaves the static _isInfoValueNull as false.
         isCompareValueNull = false; // 将参考值设为没有值。
         bool isEnable;
         // With an empty conditions array, OR gives false and AND gives true, and the null flag
@@ -166,6 +166,7 @@ public static class ActiveSwitcherConditionProcess
     private static bool Compare(ActiveSwitcherCondition.ConditionParam param)
     {
         bool isEnable;
+        _isInfoValueNull = false;
         string valueA = GetCompareValue(param.compareValueA);
         string valueB = GetCompareValue(param.compareValueB);
 
