@@ -16,9 +16,12 @@ public class AssetBundleTipPageManager : AssetBundlePageWithTabManager
 
     public override void Init()
     {
-        // Loading starts before base.Init counts pages. If the loads are asynchronous, pages that
-        // arrive later are not counted, and TotalPage may still be 0 at the check below.
+        // Loading starts here; base.Init counts pages in FinishInit once every load has completed.
         UpdatePage();
+    }
+
+    void FinishInit()
+    {
         base.Init();
 
         if (TotalPage <= 0)
@@ -30,10 +33,12 @@ public class AssetBundleTipPageManager : AssetBundlePageWithTabManager
     void UpdatePage()
     {
         List<int> ids = Obtero.Models.Data.MyUserData.Instance.showingTipIds;
-        if (ids == null)
+        if (ids == null || ids.Count == 0)
         {
+            FinishInit();
             return;
         }
+        int remaining = ids.Count;
         foreach (var id in ids)
         {
             var asset = AssetInfo.GetTipAtlas(id);
@@ -60,6 +65,10 @@ public class AssetBundleTipPageManager : AssetBundlePageWithTabManager
                         {
                             pageObj.depth = _depthTarget.depth;
                         }
+                    }
+                    if (--remaining == 0)
+                    {
+                        FinishInit();
                     }
                 });
         }
