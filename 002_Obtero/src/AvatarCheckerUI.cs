@@ -29,6 +29,7 @@ public class AvatarCheckerUI : SceneRoot
 	public override void Init() {
 		base.Init ();
 		// Starts bareheaded, so hair top is shown and the cap parts are hidden.
+		_avatarBones.Clear ();
 		_avatarBones.Add ("Cap", false);
 		_avatarBones.Add ("CapEmblem", false);
 		_avatarBones.Add ("BodyEmblem", false);
