@@ -215,9 +215,8 @@ public class AvatarDisplay : BaseScript
 			{
 				avatar.transform.localPosition = _displayPosition;
 			});
-			// The current id becomes the player's id, even though the avatar actually shown may be
-			// stored under a different key.
-			_currentAvatarId = player.id;
+			// The current id becomes the key under which the reused avatar is stored.
+			_currentAvatarId = _playerAvatarAnimations.Keys.First();
 		}
 		else
 		{
