@@ -220,8 +220,8 @@ public class AvatarManager : Singleton<AvatarManager>
 		List<TriggerFrame> frame = new List<TriggerFrame>();
 		for (int i = 0; i < allTriggerFrames.Length; i++)
 		{
-			// Frames of the chosen clip move to index 0. Other frames keep their old index, so a
-			// frame with old index 0 also lands on 0 and gets its bones cloned.
+			// Frames of the chosen clip move to index 0. Frames of other clips are left out.
+			if (allTriggerFrames[i].clipIndex != index) continue;
 			int clonedClipIndex = allTriggerFrames[i].clipIndex == index ? 0 : allTriggerFrames[i].clipIndex;
 			TriggerFrame cloned = new TriggerFrame(clonedClipIndex, allTriggerFrames[i].frame);
 			if (clonedClipIndex == 0)
