@@ -63,8 +63,8 @@ public class AvatarProfileCard : MonoBehaviour
             return;
         }
 
-        // A new render texture is made on every call; calling SetUp twice without Release leaves
-        // the earlier texture referenced by no field.
+        // A new render texture is made on every call; any earlier one is destroyed first.
+        DestroyPlayerAvatarAnimationRenderTexture();
         SetUpPlayerAvatarAnimationRenderTexture();
 
         _contentsRoot.SetActive(true);
