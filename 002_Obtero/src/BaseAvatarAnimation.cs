@@ -824,6 +824,7 @@ public class BaseAvatarAnimation : BaseScript
         if(gameObject.activeInHierarchy) {
             // A coroutine can only start on an active object. When the object is inactive, the
             // wish is recorded in _isAutoWink so that Init can start it.
+            _isAutoWink = true;
             StartCoroutine("AutoWink");
         }
         else {
@@ -1079,8 +1080,11 @@ public class BaseAvatarAnimation : BaseScript
         ba.RestoreOriginalMaterials();
         ba.UnregisterUserTriggerDelegate(OnUserTriggerEvent);
 
-        RestoreSpeed();
-        RestoreWrapModes();
+        if (ba == boneAnimation)
+        {
+            RestoreSpeed();
+            RestoreWrapModes();
+        }
 
         Singleton<AvatarManager>.Instance.ReleaseBoneAnimation(ba);
     }
