@@ -285,8 +285,13 @@ namespace Beltelio.Assets
 
                 if (_options != DownloadOptions.Download &&
                     _sCacheProvider.Contains(_assetBundleName, _version)) {
-                    Complete(null, aorLock);
-                    yield break;
+                    if (_options == DownloadOptions.CacheAndLoad) {
+                        Result = _sCacheProvider.Load(_assetBundleName);
+                    }
+                    if ((_options == DownloadOptions.CacheOnly) || Result != null) {
+                        Complete(null, aorLock);
+                        yield break;
+                    }
                 }
 
                 _www = new WWW(_url);
@@ -357,7 +362,7 @@ namespace Beltelio.Assets
 
                 // ReferenceEquals checks for a true null only, bypassing Unity's overloaded
                 // equality.
-                if (_options == DownloadOptions.CacheAndLoad && object.ReferenceEquals(null, Result)) {
+                if (_options == DownloadOptions.CacheAndLoad && Exception == null && object.ReferenceEquals(null, Result)) {
                     throw new System.IO.FileNotFoundException("Asset bundle file missing, maybe evicted by system.");
                 }
                 _completionStatus = END_INVOKED;
