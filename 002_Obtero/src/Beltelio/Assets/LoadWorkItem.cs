@@ -79,9 +79,11 @@ namespace Beltelio.Assets {
             var reference = ServiceLocator.GetService<AssetReferences>();
             var assetBundleName = Path.GetFileNameWithoutExtension(new Uri(Url).LocalPath);
             UnityEngine.AssetBundle assetBundle;
+            var fromReferences = true;
             // ForceDownload skips any bundle already registered in AssetReferences, so that bundle
             // is fetched again.
             if (force || !reference.TryGetAssetBundle(assetBundleName, out assetBundle)) {
+                fromReferences = false;
                 if (unity) {
                     UnityEngine.WWW download;
                     if (cache) {
@@ -165,6 +167,12 @@ namespace Beltelio.Assets {
                 }
             }
 
+            if (assetBundle == null && (!abOnly || !Options.HasFlag(AssetBundleLoadOptions.PreparingData))) {
+                Status = JobStatus.MissingAssetBundle;
+                Callback(this, null, null);
+                yield break;
+            }
+
             UnityEngine.Object asset = null;
             if (!abOnly) {
                 if (AssetBundleManager.UseAsync) {
@@ -199,16 +207,20 @@ namespace Beltelio.Assets {
                 }
 
                 if (CancellationToken.IsCancellationRequested) {
-                    assetBundle.Unload(true);
+                    if (!fromReferences) {
+                        assetBundle.Unload(true);
+                    }
                     Status = JobStatus.Canceled;
                     Callback(this, null, null);
                     yield break;
                 }
             }
-            // ReleaseCompressedData unloads the bundle but keeps loaded objects, and the callback
-            // then receives a null bundle.
+            // ReleaseCompressedData unloads a bundle this job loaded but keeps loaded objects, and
+            // the callback then receives a null bundle.
             if (unload && assetBundle != null) {
-                assetBundle.Unload(false);
+                if (!fromReferences) {
+                    assetBundle.Unload(false);
+                }
                 assetBundle = null;
             }
             Progress = 1f;
