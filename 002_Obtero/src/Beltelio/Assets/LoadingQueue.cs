@@ -109,6 +109,7 @@ namespace Beltelio.Assets {
                     for (int i = _schedulerIndex; i < _jobs.Count; i++) {
                         Job.Release(_jobs[i]);
                     }
+                    _schedulerIndex = _jobs.Count;
                     _status = LoadingQueueStatus.WaitingForCompletion;
                     yield break;
                 }
