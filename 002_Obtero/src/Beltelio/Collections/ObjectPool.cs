@@ -39,6 +39,7 @@ namespace Beltelio.Collections {
                 }
                 _Factory = factory;
                 _Pool = new ObjectHandle[size];
+                ObjectPool.RegisterShutdown(Shutdown);
             }
         }
 
@@ -102,8 +103,8 @@ namespace Beltelio.Collections {
         }
 
         /// <summary>
-        /// Registered from the static constructor so ObjectPool.ShutdownAll clears every generic
-        /// pool; afterwards Obtain can initialize again through an activator.
+        /// Registered from the static constructor and from each Initialize, so ObjectPool.ShutdownAll
+        /// clears every generic pool, also one initialized again through an activator.
         /// </summary>
         public static void Shutdown() {
             lock (_Lock) {
@@ -178,7 +179,9 @@ namespace Beltelio.Collections {
             if (_ShutdownList == null) {
                 _ShutdownList = new List<Action>();
             }
-            _ShutdownList.Add(action);
+            if (!_ShutdownList.Contains(action)) {
+                _ShutdownList.Add(action);
+            }
         }
 
         public static void ShutdownAll() {
