@@ -276,11 +276,11 @@ namespace Beltelio.Assets
 
             IEnumerator DownloadWorker()
             {
-                // The lock is polled each frame. It is keyed by bundle name, and the cache is
-                // checked again once it is held.
+                // The lock is waited for while another download holds it. It is keyed by bundle
+                // name, and the cache is checked again once it is held.
                 var aorLock = Beltelio.Collections.Parallel.AcquireLock("dl" + _assetBundleName);
-                while (!aorLock.IsAquired) {
-                    yield return null;
+                if (!aorLock.IsAquired) {
+                    yield return ScriptRunner.StartCoroutine(aorLock.Acquire());
                 }
 
                 if (_options != DownloadOptions.Download &&

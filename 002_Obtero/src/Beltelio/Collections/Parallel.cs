@@ -115,9 +115,10 @@ namespace Beltelio.Collections {
 
         public struct Lock {
             private readonly string _name;
+            private readonly bool _owned;
 
             /// <summary>
-            /// Creating a Lock marks the name as held right away, so Acquire on it returns at once.
+            /// Creating a Lock marks the name as held right away when it is free, so Acquire on that Lock returns at once.
             /// </summary>
             public Lock(string name) {
                 if (name == null) {
@@ -127,13 +128,11 @@ namespace Beltelio.Collections {
                 if (_Locks == null) {
                     _Locks = new HashSet<string>();
                 }
-                if (!_Locks.Contains(_name)) {
-                    _Locks.Add(_name);
-                }
+                _owned = _Locks.Add(_name);
             }
-            public bool IsAquired { get { return _Locks.Contains(_name); } }
+            public bool IsAquired { get { return _owned; } }
             public IEnumerator Acquire() {
-                if (IsAquired) {
+                if (_owned) {
                     yield break;
                 }
                 while (_Locks.Contains(_name)) {
