@@ -37,12 +37,15 @@ namespace Beltelio.Logic.Backend
 		
 		public static BackendResult CreateSuccess(int statusCode = 0, Dictionary<string, string> responseHeaders = null)
 		{
-			return new BackendResult()
+			BackendResult result = new BackendResult()
 			{
 				errorCode = Error.NoError,
 				statusCode = statusCode,  
-				_responseHeaders = responseHeaders,
 			};
+			
+			result.SetResponseHeaders(responseHeaders);
+			
+			return result;
 		}
 		
 		public static BackendResult CreateError(Error errorCode, int statusCode = 0, string responseText = null, string errorMessage = null, Dictionary<string, string> responseHeaders = null)
