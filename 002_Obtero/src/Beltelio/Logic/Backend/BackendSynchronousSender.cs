@@ -89,7 +89,9 @@ namespace Beltelio.Logic.Backend
 				if(e.Status == WebExceptionStatus.ProtocolError)
 				{
 					HttpWebResponse response = (HttpWebResponse)e.Response;
-					onSendComplete(BackendResult.CreateError(BackendResult.Error.ConnectionFailed, (int)response.StatusCode));
+					int errorStatusCode = (int)response.StatusCode;
+					response.Close();
+					onSendComplete(BackendResult.CreateError(BackendResult.Error.ConnectionFailed, errorStatusCode));
 				}
 				else
 				{
