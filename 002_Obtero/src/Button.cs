@@ -118,6 +118,7 @@ public class Button : BaseScript
 	public Action onClicked;
 
 	private ButtonParams originalParams;
+	private Dictionary<ColorSelector, string> currentColorNames;
 	private string originalButtonSpriteName;
 
 	private ButtonEffect effect;
@@ -262,6 +263,7 @@ public class Button : BaseScript
 		);
 		originalParams.labelText = label != null ? label.text : null;
 		originalParams.colorNames = colorNames;
+		currentColorNames = colorNames;
 		if (!string.IsNullOrEmpty(this.enableColor))
 		{
 			originalParams.colorName = this.enableColor;
@@ -276,10 +278,15 @@ public class Button : BaseScript
 	public override void Format()
 	{
 		base.Format();
+		bool wasClicked = _isClick;
 		_isClick = false;
-		// Stopping the coroutines can leave the collider disabled, because only SetView (through
-		// IsEnabled) turns it back on; when _resetOnFormat is false that never happens here.
+		// Stopping the coroutines can leave the collider disabled, so it is restored from isEnable
+		// when a click was still pending.
 		StopAllCoroutines();
+		if (wasClicked && GetComponent<Collider>() != null)
+		{
+			GetComponent<Collider>().enabled = this.isEnable;
+		}
 		if (_resetOnFormat)
 		{
 			this.IsEnabled = true;
@@ -361,20 +368,22 @@ public class Button : BaseScript
 		{
 			if (buttonParams.colorNames != null)
 			{
-				// Only the selector list is replaced here; SetView still looks up colours in
-				// originalParams.colorNames, so a selector missing from that dictionary throws
-				// KeyNotFoundException.
+				// The selector list and the colours SetView looks up are both taken from the
+				// given dictionary.
 				colorSelectors.Clear();
 				foreach(ColorSelector key in buttonParams.colorNames.Keys)
 				{
 					colorSelectors.Add(key);
 				}
+				currentColorNames = buttonParams.colorNames;
 			}
 			else if (!string.IsNullOrEmpty(buttonParams.colorName))
 			{
+				currentColorNames = new Dictionary<ColorSelector, string>();
 				foreach (ColorSelector colorSelector in colorSelectors)
 				{
 					colorSelector.ColorName = buttonParams.colorName;
+					currentColorNames[colorSelector] = buttonParams.colorName;
 				}
 			}
 		}
@@ -434,7 +443,7 @@ public class Button : BaseScript
 	}
 
 	/// <summary>
-	/// Colours are chosen from the per-selector originalParams first, then the single colour name,
+	/// Colours are chosen from the current per-selector colours first, then the single colour name,
 	/// and lastly the inspector fields; an empty result falls back to the default colour.
 	/// </summary>
 	protected virtual void SetView()
@@ -452,9 +461,9 @@ public class Button : BaseScript
 			}
 			if (originalParams != null)
 			{
-				if (originalParams.colorNames != null)
+				if (currentColorNames != null)
 				{
-					colorSelector.ColorName = this.IsColorEnable ? originalParams.colorNames[colorSelector] : this.disableColor;
+					colorSelector.ColorName = this.IsColorEnable ? currentColorNames[colorSelector] : this.disableColor;
 				}
 				else if (!string.IsNullOrEmpty(originalParams.colorName))
 				{
