@@ -267,9 +267,9 @@ public class CabinetScene : SceneRoot
         UpdateItemAmount();                                     // 倉庫の所持数、所持上限数の更新
         SetBackgroundsColor();                                  // コンテナの色情報
 
-        _onCompleteInitAsync = onComplete;                      // 倉庫データの取得が完了した際の処理
-        // Changing the tab triggers the list load. For take-out, GetPullOutGameItemList calls
-        // base.InitAsync when the data is ready, while this method also calls it directly below.
+        // The list is loaded only from StartScene, which runs after this signals completion, so
+        // completion is signalled here once for both modes and no callback is kept for later.
+        _onCompleteInitAsync = null;
         _tabController.ChangeTabView(0);                        // 初期アイテム:バットを初期値とする
 
         base.InitAsync(onComplete);
@@ -675,8 +675,8 @@ public class CabinetScene : SceneRoot
 
         CabinetValue currentValue = GetCabinetValue(itemType);
 
-        // 選択中のリストから同じ種類のものの数を確認し、今回の分としてプラス１を行う
-        int selectedCount = _selectedItemList.FindAll(m => m.masterData.type == itemType).Count;
+        // 選択中のリストから対象のものの数（存放は同じ種類、取出は全種類）を確認し、今回の分としてプラス１を行う
+        int selectedCount = _isPutIn ? _selectedItemList.FindAll(m => m.masterData.type == itemType).Count : _selectedItemList.Count;
         // The plus one counts the item now being added. Without it, a cabinet at 49 of 50 with one
         // bat already selected would accept a second bat and reach 51.
         selectedCount += 1;
