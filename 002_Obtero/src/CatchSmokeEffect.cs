@@ -64,7 +64,7 @@ public class CatchSmokeEffect : BaseGameAnimation
 
 	public override void Awake()
 	{
-		StartCoroutine(CoPlayAnimation());
+		base.Awake();
 	}
 
 	private OnBaseGameAnimationComplete _callback = null;
