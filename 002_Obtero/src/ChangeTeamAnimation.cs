@@ -135,6 +135,7 @@ public class ChangeTeamAnimation : BaseScript
 		_avatarContainer[2].transform.localPosition = new Vector3(0.0f, -200.0f, 0.0f);
 
 		_base.SetActive(true);
+		_changeFront.SetActive(true);
 		// The banner and text start 1000 units off to one side, left for the player's own team and
 		// right for the other, and slide to the centre in CoPlayAnimation.
 		if (isMyTeam) {
