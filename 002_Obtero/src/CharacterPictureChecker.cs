@@ -192,6 +192,10 @@ public class CharacterPictureChecker : SceneRoot
 		{
 			www.Dispose();
 		}
+		foreach (var texture in textures)
+		{
+			Destroy(texture);
+		}
 
 		// 角色圖片生成
 		var source = Resources.Load<CharacterPicture>("Prefabs/Talk/CharacterPicture");
