@@ -200,6 +200,8 @@ public class CharacterSerifScene : SceneRoot
 	private bool _useAppearSlide = false;
 
 	private GameObject _optionObject;
+	private int _optionLoadId = 0;
+	private Action _onComplete = null;
 
 	#endregion
 
@@ -267,6 +269,7 @@ public class CharacterSerifScene : SceneRoot
 		}
 
 		//reset components
+		_optionLoadId++;
 		if (_optionObject != null)
 		{
 			Destroy(_optionObject);
@@ -297,6 +300,10 @@ public class CharacterSerifScene : SceneRoot
 						ExpanseBackground();
 						_backgroundSprite.transform.localPosition = _param.backgroundPosition;
 						_backgroundSprite.transform.localScale = _param.backgroundScale;
+						_panel.clipRange = _backgroundPanel.clipRange = new Vector4(0,
+							_backgroundSprite.transform.localPosition.y + _backgroundSprite.height * 0.5f,
+							_backgroundSprite.width,
+							_backgroundSprite.height);
 					}
 				});
 		}
@@ -318,17 +325,18 @@ public class CharacterSerifScene : SceneRoot
 		if (!string.IsNullOrEmpty(_param.backgroundOptionAssetBundleName))
 		{
 			var info = Obtero.Assets.AssetInfo.CharacterSerifBackgroundOption(_param.backgroundOptionAssetBundleName);
+			int loadId = _optionLoadId;
 			this.GetContext().BeginLoad<GameObject>(info.AssetBundleName, info.AssetName)
 				.ContinueWith((op) =>
 					{
-						if (op.Success)
+						if (op.Success && this != null && loadId == _optionLoadId)
 						{
 							GameObject optionPrefab = op.Result;
 							if (optionPrefab != null)
 							{
 								// The clone is created in a later callback. A Setup or Format that
-								// runs before the load finishes cannot destroy it, so the clone
-								// stays in place.
+								// runs before the load finishes discards the result, so no clone
+								// is made.
 								_optionObject = ObjectUtil.CloneGameObject(optionPrefab, _backgroundPanel.transform);
 								_optionObject.transform.localPosition = _param.backgroundPosition;
 								_optionObject.transform.localScale = _param.backgroundScale;
@@ -456,8 +464,8 @@ public class CharacterSerifScene : SceneRoot
 		}
 		else
 		{
-			// A null line still invokes onComplete. In other paths onComplete is not forwarded to
-			// AppearInternal and is never called.
+			// A null line still invokes onComplete. In other paths onComplete is invoked once the
+			// line has played.
 			if (onComplete != null)
 				onComplete();
 		}
@@ -479,6 +487,7 @@ public class CharacterSerifScene : SceneRoot
 		_character.gameObject.SetActive(true);
 		_balloonObj.SetActive(true);
 		_serif = serif;
+		_onComplete = onComplete;
 
 		// The flag is cleared here so that only the first Appear after a changed Setup slides;
 		// later lines wait the same delay without sliding.
@@ -501,9 +510,12 @@ public class CharacterSerifScene : SceneRoot
 
 	private void PlaySerif(float delay = 0f)
 	{
+		Action onComplete = _onComplete;
+		_onComplete = null;
 		character.PlayMessage(_serif, new CharacterTalker.MessageComplete(delegate()
 		{
-			//DO NOTHING
+			if (onComplete != null)
+				onComplete();
 		}), delay);
 	}
 
@@ -537,6 +549,7 @@ public class CharacterSerifScene : SceneRoot
 
 	public override void Format()
 	{
+		_optionLoadId++;
 		if (_optionObject != null)
 		{
 			Destroy(_optionObject);
