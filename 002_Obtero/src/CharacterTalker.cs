@@ -209,9 +209,10 @@ public class CharacterTalker : CharacterImage
 		if( _balloon != null ) {
 			_balloon.SetActive(!string.IsNullOrEmpty(_message));
 		}
-		// With no message, a callback stored by an earlier PlayMessage is fired and cleared; the
-		// onComplete passed in this call is never stored or run.
+		// With no message, the onComplete passed in this call is stored, then fired and cleared at
+		// once.
 		if( string.IsNullOrEmpty(_message) ) {
+			onMessage = onComplete;
 			if( onMessage != null ) {
 				onMessage();
 				onMessage = null;
