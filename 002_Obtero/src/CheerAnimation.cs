@@ -26,8 +26,8 @@ public class CheerAnimation : MonoBehaviour {
     private IEnumerator _coPlay;
 
     /// <summary>
-    /// _prevCount is only ever read here, never assigned, so each Setup measures the cheer count
-    /// from its starting value.
+    /// _prevCount holds the cheer count from the last accepted Setup, so each Setup measures only
+    /// the growth since then.
     /// </summary>
     private int _prevCount;
     private int _currentCount;
@@ -45,7 +45,9 @@ public class CheerAnimation : MonoBehaviour {
         }
 
         _currentCount = info.currentCheerCount;
-        return Setup(_currentCount - _prevCount, 30.0f, isRed);
+        int added = _currentCount - _prevCount;
+        _prevCount = _currentCount;
+        return Setup(added, 30.0f, isRed);
     }
 
 
