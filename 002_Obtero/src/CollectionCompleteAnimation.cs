@@ -145,9 +145,10 @@ public class CollectionCompleteAnimation : BaseGameAnimation {
             _onShowComplete = null;
         }
 
-        // The fade-in makes every container active again, including slots that Play hid because
-        // they had no item.
+        // The fade-in applies only to containers that Play left active; slots hidden because they
+        // had no item stay hidden.
         for( int i=0; i<_goodsContainers.Length; i++ ) {
+            if( !_goodsContainers[ i ].gameObject.activeSelf ) continue;
             _goodsContainers[ i ].gameObject.SetActive( true );
             _goodsContainers[ i ].ChangeAlpha( 1, 0.3f, null, Holoville.HOTween.EaseType.Linear );
         }
