@@ -558,6 +558,11 @@ public class CollectionExchangeAnimation : BaseGameAnimation {
         _itemThrow.SetActive(false);
         _runDirtFront.gameObject.SetActive(false);
         _runDirtFront.Stop();
+        _runDirtBack.gameObject.SetActive(false);
+        _runDirtBack.Stop();
+        _dust.gameObject.SetActive(false);
+        _dustSmoke.gameObject.SetActive(false);
+        _surprise.gameObject.SetActive(false);
 
         _lineEffect.SetActive(false);
 
