@@ -165,7 +165,11 @@ public class CollectionItemPageContent : PageContent
 
         public void Destroy()
         {
-            // Only clears the lists; the cloned GameObjects are not destroyed.
+            // Destroys the cloned GameObjects and clears the lists.
+            foreach (UISprite sprite in _createdSprites)
+            {
+                GameObject.Destroy(sprite.gameObject);
+            }
             _createdSprites.Clear();
             _releasedSprites.Clear();
         }
