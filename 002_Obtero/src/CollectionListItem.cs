@@ -64,6 +64,8 @@ public class CollectionListItem : ListItemBase
 
     protected Param _param;
 
+    private List<CollectionItemData> _shownItemList;
+
     public override void Awake()
     {
         base.Awake();
@@ -115,6 +117,7 @@ public class CollectionListItem : ListItemBase
 
         // Items beyond the number of cells are not shown; e.g. 5 items with 3 cells shows 3, and 2
         // items with 3 cells hides the third cell.
+        _shownItemList = collectionItemList;
         int count = Mathf.Min(collectionItemList.Count, _itemCellList.Count);
         for (int i = 0; i < count; i++)
         {
@@ -146,9 +149,8 @@ public class CollectionListItem : ListItemBase
     /// <param name="index">approach:1-3というデータ上の値ではなく0の値始まりのリスト上のindex</param>
     private void OnClickCollectionItem(int index)
     {
-        // The index is looked up in the collection's own list, not the tutorial list, so in the
-        // tutorial the tapped tile may map to a different item.
-        var collectionItemDataList = _param.collection.GetCollectionItemList();
+        // The index is looked up in the list shown by SetUp, including the tutorial list.
+        var collectionItemDataList = _shownItemList;
         // Out-of-range indexes are ignored instead of throwing.
         if (! (0 <= index && index < collectionItemDataList.Count) ) return;
         var tappedCollectionItemData = collectionItemDataList[index];
