@@ -132,7 +132,10 @@ public class CollectionMedalExchangeScene : SceneRoot
     {
         // UI is hidden only once the fade-in covers the screen, so the swap is not visible.
         _uiRoot.SetActive(false);
-        _collectionScene.ActiveUI(false);
+        if (_collectionScene != null)
+        {
+            _collectionScene.ActiveUI(false);
+        }
 
         // パーツ追加時にメダル数も変わっているので再セットする
         SetCurrentMedal();
@@ -144,7 +147,10 @@ public class CollectionMedalExchangeScene : SceneRoot
     private void OnExchangeFadeOutComplete()
     {
         _uiRoot.SetActive(true);
-        _collectionScene.ActiveUI(true);
+        if (_collectionScene != null)
+        {
+            _collectionScene.ActiveUI(true);
+        }
 
         Singleton<SceneManager>.Instance.AddScene<CommonScene>();
     }

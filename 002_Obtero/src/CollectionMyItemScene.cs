@@ -262,17 +262,21 @@ public class CollectionMyItemScene : SceneRoot
 
 	private void OnExchangeFadeInComplete ()
 	{
-		// The fade-in hides this scene, the parent UI and the common header scene; the fade-out
-		// restores all three in the same set.
+		// The fade-in hides this scene, the parent UI (when one is active) and the common header
+		// scene; the fade-out restores the same set.
 		this._uiRoot.SetActive (false);
-		this._collectionScene.ActiveUI (false);
+		if (this._collectionScene != null) {
+			this._collectionScene.ActiveUI (false);
+		}
 		SceneManager.Instance.RemoveScene<CommonScene>(false);
 	}
 
 	private void OnExchangeFadeOutComplete ()
 	{
 		this._uiRoot.SetActive (true);
-		this._collectionScene.ActiveUI (true);
+		if (this._collectionScene != null) {
+			this._collectionScene.ActiveUI (true);
+		}
 		SceneManager.Instance.AddScene<CommonScene>(null, null, false);
 	}
 
