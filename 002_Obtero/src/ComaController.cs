@@ -483,7 +483,7 @@ public class ComaController : BaseScript
         {
             if (teamType == TeamType.Npc)
             {
-                if(index < _npcsFielders.Count)
+                if(index >= 0 && index < _npcsFielders.Count)
                 {
                     entity = _npcsFielders[index];
                 }else if(_npcsFielders.Count > 0)
@@ -492,7 +492,7 @@ public class ComaController : BaseScript
                 }
             }else
             {
-                if(index < _playersFielders.Count)
+                if(index >= 0 && index < _playersFielders.Count)
                 {
                     entity = _playersFielders[index];
                 }else if (_playersFielders.Count > 0)
