@@ -167,6 +167,8 @@ public class CorpsAvatar : Beltelio.Scene.BaseScript {
             ReleasePoolingObject();
         }
 
+        StopRandomWaitAction();
+        StopCoroutine("CoJump");
         _baseAvatarAnimation = null;
     }
 
