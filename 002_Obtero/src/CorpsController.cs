@@ -58,6 +58,8 @@ public class CorpsController : BaseScript
     /// </summary>
     private float _remainPollingInterval = 0;
     private RealtimeIntervalTimer _pollingTimer = new RealtimeIntervalTimer();
+    // True while the refresh started by an expired boss is in flight.
+    private bool _isBossExpiredUpdating = false;
 
     public long selectedEnemyId { get; set; }
 
@@ -214,6 +216,12 @@ public class CorpsController : BaseScript
         if (IsDestroiedObject(this) || SceneManager.Instance.isChanging)
         {
             return;
+        }
+        if (_isBossExpiredUpdating)
+        {
+            _isBossExpiredUpdating = false;
+            state.corpsStageState = CorpsState.CorpsStageState.None;
+            actionController.isStopped = false;
         }
         CheckError(metadata);
 
@@ -476,8 +484,10 @@ public class CorpsController : BaseScript
 
             _pollingTimer.Stop();
             actionController.StopAction();
+            _isBossExpiredUpdating = true;
             this.UpdateInfo(() =>
             {
+                _isBossExpiredUpdating = false;
                 CheckHaveBossLeft(()=>
                 {
                     state.corpsStageState = CorpsState.CorpsStageState.None;
