@@ -89,8 +89,8 @@ public class CorpsDropItemListDialogWindow : WindowSceneRoot
     /// </summary>
     public void StoreResponse(List<UserCorpsDropItemData> itemList, PagerData pager)
     {
-        // Dictionary.Add throws if the same page number is stored twice.
-        _pages.Add(pager.currentPage, itemList);
+        // Storing the same page number again replaces the cached rows.
+        _pages[pager.currentPage] = itemList;
         _pager = pager;
     }
 
@@ -246,6 +246,10 @@ public class CorpsDropItemListDialogWindow : WindowSceneRoot
     {
         // 0 is the top and 1 the bottom of the scroll range; pages load one at a time and only
         // within _pager's first and last page.
+        if (_pager == null)
+        {
+            return;
+        }
         if (verticalScrollValue <= 0f && _currentHeadPageNo > _pager.firstPage)
         {
             AddHistory(_currentHeadPageNo - 1, keepScrollPosition: true, scrollTargetIndex: 0);
