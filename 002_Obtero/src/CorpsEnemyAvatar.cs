@@ -282,6 +282,7 @@ public class CorpsEnemyAvatar : CorpsAvatar
 
 		// アニメーション優先
 		StopRandomWaitAction();
+		StopCoroutine("CoPlayGetDamage");
 		StartCoroutine(CoRunAway(onComplete));
 	}
 
