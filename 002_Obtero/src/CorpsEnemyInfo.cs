@@ -60,7 +60,7 @@ public class CorpsEnemyInfo : BaseScript
 
 	public void HideHpGauge()
 	{
-		_hpGauge.gameObject.SetActive(true);
+		_hpGauge.gameObject.SetActive(false);
 	}
 
 	private void SetRareIcon(CorpsEnemySpecialityData speciality)
