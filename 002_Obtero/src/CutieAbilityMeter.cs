@@ -22,7 +22,7 @@ public class CutieAbilityMeter : Meter
     [SerializeField]
     private ColorObject currentNumberColor;
     [SerializeField]
-    private NumberImage currentNumberBorderColor;
+    private ColorObject currentNumberBorderColor;
 
     [SerializeField]
     private NumberImage nextNumberImage;
