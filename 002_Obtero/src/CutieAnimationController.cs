@@ -424,9 +424,8 @@ public class CutieAnimationController : CutieSlideComponentBase
 	public Coroutine Touch(string animationName)
 	{
 		StopAnimationCoroutine();
-		// The coroutine is started by reference, so the named StopCoroutine("CoTouch") cannot stop
-		// it.
-		return StartCoroutine(CoTouch(animationName));
+		// Started by name so StopAnimationCoroutine can stop it by the same name.
+		return StartCoroutine("CoTouch", animationName);
 	}
 
 	private IEnumerator CoTouch(string animationName)
@@ -436,8 +435,8 @@ public class CutieAnimationController : CutieSlideComponentBase
 
 		yield return new WaitForEndOfFrame();
 
-		// Uses the stored animation name, not the one passed in, to pick the prop shown.
-		_item.Setup(_cutieAnimationName);
+		// Uses the animation name passed in to pick the prop shown.
+		_item.Setup(animationName);
 
 		yield return new WaitForSeconds(2.5f);
 		
