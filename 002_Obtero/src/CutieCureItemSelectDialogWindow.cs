@@ -197,7 +197,7 @@ public class CutieCureItemSelectDialogWindow : WindowSceneRoot
 				UserCutieGrowthItemProgressData userCutieGrowthItemProgress = MyUserData.Instance.userCutieGrowthItemProgress;
 				// Use is allowed only for an owned item that cures the condition the current
 				// growth progress has.
-				_useButton.IsEnabled = cureItem.havingAmount > 0 && userCutieGrowthItemProgress.cutieConditionType == cureItem.master.targetConditionType;
+				_useButton.IsEnabled = cureItem.havingAmount > 0 && userCutieGrowthItemProgress != null && userCutieGrowthItemProgress.cutieConditionType == cureItem.master.targetConditionType;
 			}
 		}
 	}
