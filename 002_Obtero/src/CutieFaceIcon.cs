@@ -64,7 +64,7 @@ public class CutieFaceIcon : BaseScript
             yield return StartCoroutine(_loadItem.Load());
         }
 
-        if (_loadItem != null)
+        if (_loadItem != null && _loadItem.Result != null)
         {
             List<UISpriteData> spirteData = new List<UISpriteData>();
 
