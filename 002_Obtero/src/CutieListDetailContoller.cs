@@ -228,9 +228,9 @@ public class CutieListDetailContoller : MonoBehaviour
 			{ 
 				_cantSelectByLeague.gameObject.SetActive( true );
 				// The badge sprite is chosen by league id, e.g. league 3 gives
-				// "cutie_select_list_detail_league_3". This uses the cutie argument, so it must
-				// not be null in this branch.
-				_cantSelectByLeague.spriteName = "cutie_select_list_detail_league_"+cutie.leagueId;
+				// "cutie_select_list_detail_league_3". This uses the kept character, so the
+				// argument may be null in this branch.
+				_cantSelectByLeague.spriteName = "cutie_select_list_detail_league_"+_cutie.leagueId;
 				_cantSelectByLeague.MakePixelPerfect();
 			}
 			if(_explanation != null) 
