@@ -28,8 +28,8 @@ public class CutieListScene : SceneRoot
     private Mode _mode;
 
     /// <summary>
-    /// Stays null until the common serif request succeeds; ShowDetail reads its Count, so on a
-    /// failed request the detail view cannot open.
+    /// Stays null until the common serif request succeeds; on a failed request ShowDetail opens
+    /// the detail view without a serif line.
     /// </summary>
     private List<StoryData> _stories;
 
@@ -244,7 +244,7 @@ public class CutieListScene : SceneRoot
         StorySerifLargeData serifData = null;
         var cutiePrimeData = itemData.primaryData;
 
-        if (this._stories.Count > 0)
+        if (this._stories != null && this._stories.Count > 0)
         {
             // Only the first story with the matching id is searched; a duplicate id later in the
             // list is ignored.
