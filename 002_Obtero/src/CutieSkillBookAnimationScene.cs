@@ -285,7 +285,8 @@ public class CutieSkillBookAnimationScene : SceneRoot
 		this._isShowedItem = false;
 		// With no rank change, the rank-up step counts as already done, so the complete button
 		// shows instead of the next button.
-		if (this._sceneParam.oldRank.id == this._sceneParam.newRank.id)
+		if (this._sceneParam.oldRank == null || this._sceneParam.newRank == null
+		    || this._sceneParam.oldRank.id == this._sceneParam.newRank.id)
 		{
 			this._isShowedRankup = true;
 		}
