@@ -113,7 +113,7 @@ public class CutieSpecialityLevelDownScene : SceneRoot {
   private void OnSelectSpeciality(UserCutieLargeData userCutieData, CutieData cutieData, int specialityId) {
     var speciality = MasterDataManager.GetCutieSpeciality(specialityId);
     // Level 0 or below has nothing to lower, so the screen keeps its previous state.
-    if (speciality.level <= 0) return;
+    if (speciality == null || speciality.level <= 0) return;
     _errorReason = ErrorReason.None;
     var unlockSpecialityNum = 0;
     var specialityItems = _detailContoller.specialityItems;
