@@ -399,6 +399,14 @@ public class CutieTopItemListController : CutieSortableContoller
 
 			CutieItemListItem listItem = GetListItem(item);
 			ItemIcon itemIcon = listItem != null ? listItem.itemIcon : null;
+			if (itemIcon == null)
+			{
+				DeselectItem();
+				Hide(false);
+				_topScene.ConsumedCutieGrowthItem(item);
+				Singleton<ShieldManager>.Instance.HideClearShield();
+				return;
+			}
 
 			_topScene.animationController.ConsumeItem
 			(
@@ -443,6 +451,14 @@ public class CutieTopItemListController : CutieSortableContoller
 
 			CutieItemListItem listItem = GetListItem(item);
 			ItemIcon itemIcon = listItem != null ? listItem.itemIcon : null;
+			if (itemIcon == null)
+			{
+				DeselectItem();
+				Hide(false);
+				_topScene.UseGrowthItemComplete(item.GetItemId(), prevCutie, updateinfos, userSkillBookData, tutorialStory);
+				Singleton<ShieldManager>.Instance.HideClearShield();
+				return;
+			}
 
 			_topScene.animationController.ConsumeItem
 			(
