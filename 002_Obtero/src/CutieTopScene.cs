@@ -843,7 +843,7 @@ public class CutieTopScene : SceneRoot
     {
         StopSpeak();
         var serifData = GetCutieTouchMessage();
-        Coroutine co = Speak(serifData, false);
+        Coroutine co = serifData != null ? Speak(serifData, false) : null;
 
         bool isContinuation = false;
         var progressData = MyUserData.Instance.userCutieGrowthItemProgress;

@@ -90,6 +90,16 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /CutieTopScene/_cutieName: 小梅"));
 		}
 
+		/// <summary>A tap on the cutie, who has no touch line in the member's data, leaves her quiet, and the list still opens.</summary>
+		[Fact]
+		public void TappingTheCutieWithNoTouchLineLeavesHerQuiet()
+		{
+			OpenCutieTop();
+			_game.TapWhenShown("/CutieTopScene/OnTapCutie");
+			OpenSecondCutie();
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
 		[Fact]
 		public void ChangingCutieWhileAnItemGrowsIsRefused()
 		{
