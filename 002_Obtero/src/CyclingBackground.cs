@@ -58,16 +58,15 @@ public class CyclingBackground : BaseScript {
 		UpdateData();
 	}
 	/// <summary>
-	/// Called again on state change; the activeSelf checks keep the repeating expiry check from
-	/// being started twice or cancelled when it was never started.
+	/// Called again on state change; the IsInvoking and activeSelf checks keep the repeating expiry
+	/// check from being started twice or cancelled when it was never started.
 	/// </summary>
 	public void UpdateData() {
 		CyclingState state = CyclingLogic.GetState();
 		if (state.IsEnableTeamCheerBonus()) {
 			_expiredAt = state.GetTeamCheerTime().expiredAt;
-			// Checked before SetActive(true) below, so only an off-to-on change starts the
-			// one-second poll.
-			if (!_buleSpring.activeSelf) {
+			// Starts the one-second poll only when it is not already running.
+			if (!IsInvoking("CheckEventCheer")) {
 				InvokeRepeating("CheckEventCheer", 0.1f, 1f);
 			}
 			_buleSpring.SetActive(true);
