@@ -57,6 +57,7 @@ public class CyclingCutieRankingListItem : ListItemBase {
         var master = param.master;
 
         bokumane.SetActive(false);
+        _cantSelectByLeague.gameObject.SetActive(false);
 
         _faceColor.color = Color.white;
 
