@@ -100,6 +100,8 @@ public class CyclingGetHeartEffect : BaseScript {
 	{
 		base.Format();
 
-		_effectsByType.Clear();
+		foreach (var list in _effectsByType.Values) {
+			list.Clear();
+		}
 	}
 }
