@@ -70,6 +70,10 @@ public class CyclingGetIncevtiveAnimation : BaseScript
 	/// Once true, CoSkipPointUp no longer replays the reward sequence.
 	/// </summary>
 	private bool _hasPlayed = false;
+	/// <summary>
+	/// Set once CoAnimationFinish has started; a tap then no longer starts another finish.
+	/// </summary>
+	private bool _isFinishing = false;
 
 	public delegate IEnumerator AnimationFinishDelegate();
 	public delegate void CompleteDelegate();
@@ -123,6 +127,7 @@ public class CyclingGetIncevtiveAnimation : BaseScript
 		}
 
 		_hasPlayed = false;
+		_isFinishing = false;
 		_isSkip = false;
 		_startCoroutine  = null;
 		_skipCoroutine = null;
@@ -588,6 +593,11 @@ public class CyclingGetIncevtiveAnimation : BaseScript
 		}
 		else
 		{
+			if ( _isFinishing )
+			{
+				return;
+			}
+
 			// Stops the point-up run so it cannot finish a second time after CoAnimationFinish.
 			if ( _startCoroutine != null )
 			{
@@ -603,6 +613,7 @@ public class CyclingGetIncevtiveAnimation : BaseScript
 	/// </summary>
 	private IEnumerator CoAnimationFinish()
 	{
+		_isFinishing = true;
 		var time = 0.5f;
 
 		_loveMeter.ShowIncentive( _newLovePointData );
