@@ -27,6 +27,8 @@ public class CyclingLPupCard : MonoBehaviour
 			_cutie.renderQueueAdjuster.targetWidget = _cutieContainer;
 		}
 
+		if ( _cutie == null ) return;
+
 		_cutie.Play( CutieAvatarAnimation.AnimationName.CyclingTalkStay );
 		_cutie.SetUp( data );
 		_schoolSwitch.UpdateCutieSchool( _cutie, MasterDataManager.GetCutie( data.cutieId ) );
@@ -47,7 +49,7 @@ public class CyclingLPupCard : MonoBehaviour
 	{
 		//数字は勝手にアニメ再生される
 		_animtion.Play();
-		_cutie.Play( CutieAvatarAnimation.AnimationName.CyclingLaveup );
+		if ( _cutie != null ) _cutie.Play( CutieAvatarAnimation.AnimationName.CyclingLaveup );
 		while( _animtion.isPlaying )
 		{
 			yield return null;
