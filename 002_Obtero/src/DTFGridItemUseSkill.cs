@@ -317,8 +317,8 @@ public class DTFGridItemUseSkill : DTFGridItemBase
         // 使用ボタンの更新
         if (_useButton != null)
         {
-            // _param is read without a null check, so with a use button and no param this throws.
-            _useButton.IsEnabled = isEnabled && (_param.isGrayout == false);
+            // With no param set yet, only isEnabled decides the button state.
+            _useButton.IsEnabled = isEnabled && (_param == null || _param.isGrayout == false);
         }
     }
 
