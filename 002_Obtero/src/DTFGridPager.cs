@@ -197,7 +197,7 @@ public class DTFGridPager : BaseScript
                     });
                 }
                 //全員スライドが終わるまで待つ
-                while (compCount < _items.Count - 1)
+                while (compCount < _items.Count)
                 {
                     yield return 0;
                 }
