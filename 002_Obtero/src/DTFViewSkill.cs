@@ -835,6 +835,7 @@ public class DTFViewSkill : DTFooterViewBase
                         },
                         delegate(Metadata metadata)
                         {
+                            ShieldManager.Instance.HideClearShield();
                             SystemMessageManager.Instance.HandleError(metadata);
                         });
                 });
