@@ -370,6 +370,10 @@ public class DTListController : GameMainContent
 							avatarParam.animationData = avatar.data;
 							this.Insert(callback, param, startupAlpha, playAddAnimation);
 						}
+						else
+						{
+							this.InsertComplete(callback, param);
+						}
 						return;
 					}
 					this.Insert(callback, param, startupAlpha, playAddAnimation);
