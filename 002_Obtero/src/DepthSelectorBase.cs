@@ -48,7 +48,9 @@ public class DepthSelectorBase : MonoBehaviour
             _uDepth = u.depth;
         }
 
-        children = NewObjects();
+        List<DepthSelectorChild> found = NewObjects();
+        children = SortObjects();
+        children.AddRange(found);
         for (int i = 0; i < children.Count; i++)
         {
             children[i].Setup(rep);
