@@ -143,11 +143,12 @@ public class DialogBase : BaseScript
 
         foreach (Button button in buttons)
         {
-			Debug.Log(button.name);
             if (button != null && button.gameObject != null)
             {
+			    Debug.Log(button.name);
                 // Destroy is deferred to end of frame, so the objects still exist while the list
                 // is cleared.
+                button.transform.parent = null;
                 GameObject.Destroy(button.gameObject);
             }
         }
