@@ -188,6 +188,10 @@ public class DuelAllyAvatar : DuelAvatar
 			break;
 		default:
 			Debug.LogError("invalid status for enter: " + this.status);
+			if (onComplete != null)
+			{
+				onComplete();
+			}
 			return;
 		}
 
@@ -262,6 +266,20 @@ public class DuelAllyAvatar : DuelAvatar
 			return;
 		}
 		this.status = Status.Playing;
+
+		// An action still running is marked Played and its total refreshed before it is replaced.
+		if (_playingUserAction != null && _playingUserAction != userAction)
+		{
+			_playingUserAction.playingStatus = UserDuelActionData.PlayingStatus.Played;
+			if (_playingUserAction.battingPoint != 0)
+			{
+				_duelController.uiController.UpdateTeamBattingPoint(true, true);
+			}
+			else if (_playingUserAction.pitchingPoint != 0)
+			{
+				_duelController.uiController.UpdateTeamPitchingPoint(true, true);
+			}
+		}
 
 		_playingUserAction = userAction;
 
