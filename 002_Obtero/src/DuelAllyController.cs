@@ -152,7 +152,7 @@ public class DuelAllyController : BaseScript {
             }
 
             var position = GetEmptyPosition();
-            if (position == null) {
+            if (position == null && !_allyAvatars.ContainsKey(player.userId)) {
                 continue;
             }
 
@@ -169,6 +169,9 @@ public class DuelAllyController : BaseScript {
                     // recreated.
                     case DuelAllyAvatar.Status.Leaving:
                         isCreateNewAvatar = false;
+                        if (position == null) {
+                            break;
+                        }
                         // Here the setup callback is not passed, so _setupCount is not changed.
                         position.isUsed = true;
                         ally.Setup(player, position, _duelController);
@@ -181,7 +184,7 @@ public class DuelAllyController : BaseScript {
                 }
             }
 
-            if (isCreateNewAvatar) {
+            if (isCreateNewAvatar && position != null) {
                 _setupCount++;
                 position.isUsed = true;
                 var ally = AddAllyAvatar(player, position);
