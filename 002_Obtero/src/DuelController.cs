@@ -427,10 +427,19 @@ public class DuelController : BaseScript
         _rivalController.EnableChangeButton();
         PlayBGM();
 
-        UpdateInfo(true, () => {
+        _pollingTimer.Stop();
+        DuelLogic.UpdateInfo(true,
+        () => {
+            UpdateInfoSuccess(() => {
+                StartShowInternal();
+                _rivalController.UpdateRivals();
+                OnUpdateInfo();
+            });
+        },
+        (meta) => {
+            UpdateInfoFailure(meta);
+            if (IsDestroiedObject(this) || SceneManager.Instance.isChanging) return;
             StartShowInternal();
-            _rivalController.UpdateRivals();
-            OnUpdateInfo();
         });
     }
 
@@ -556,6 +565,7 @@ public class DuelController : BaseScript
         },
         (meta) => {
             UpdateInfoFailure(meta);
+            _state.gameState = EventStageState.GameState.None;
         });
     }
 
