@@ -122,8 +122,8 @@ public class DuelGameListItem : MonoBehaviour
         _nextRoot.gameObject.SetActive(isNextGame);
 
         _enemyName.text = npcTeam.name;
-        // Row 0 always shows a level, so a missing npcTeamLevel there would throw on .Value.
-        if (index > 0 && !gameData.npcTeamLevel.HasValue)
+        // A missing npcTeamLevel shows the undefined-level sprite on every row.
+        if (!gameData.npcTeamLevel.HasValue)
         {
             _enemyLebel.gameObject.SetActive(false);
             _enemyLevelUndefined.gameObject.SetActive(true);

@@ -136,6 +136,24 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void DuelGameListShowsAFirstGameWhoseRivalLevelIsNotKnownYet()
+		{
+			// No game played yet, and the first game's rival has no level in the reply.
+			OpenSpecialPractice(server => {
+				string list = Path.Combine(server, "member", "duel", "game_list.json");
+				string text = File.ReadAllText(list);
+				text = Regex.Replace(text, "\"previous_duel_game\": \\{[^}]*\\}", "\"previous_duel_game\": null");
+				File.WriteAllText(list, text.Replace("\"duel_phase\": 1, \"npc_team_level\": 1, ", "\"duel_phase\": 1, "));
+			});
+			EnterDuel();
+			_game.TapWhenShown("/DuelScene/_duelController/_uiController/_tournamentTimer");
+			Assert.True(_game.ScreenShows("label /DuelGameListScene/_grid/DuelGameListItem0/_enemyName: 紅星隊"));
+			// The row shows the unknown level's mark, and no level number.
+			Assert.False(_game.ScreenShows("number /DuelGameListScene/_grid/DuelGameListItem0/_enemyLebel", 5));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
 		public void DuelStartWithTooLittleStaminaOpensTheRecovery()
 		{
 			AssertStartRefusedForStamina("duel", () => {
