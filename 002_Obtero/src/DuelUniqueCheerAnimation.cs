@@ -208,6 +208,7 @@ public class DuelUniqueCheerAnimation : DuelSingleAnimation
         }
 
         // 終了処理
+        StopCoroutine("CoAvatarAnimation");
         if (_cheerCoroutine != null)
         {
             StopCoroutine(_cheerCoroutine);
@@ -217,6 +218,8 @@ public class DuelUniqueCheerAnimation : DuelSingleAnimation
         if (_tweener != null)
         {
             HOTween.Kill(_tweener);
+            _tweener = null;
+            Singleton<SoundManager>.Instance.StopLoopSE();
         }
 
         // 初期設定
