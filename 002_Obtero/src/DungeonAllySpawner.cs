@@ -32,6 +32,9 @@ public class DungeonAllySpawner : MonoBehaviour
 	/// </summary>
 	private Dictionary<AllyRootType, Dictionary<long, DungeonAllyController>> _allyLists = new Dictionary<AllyRootType, Dictionary<long, DungeonAllyController>> ();
 
+	// 各アバターが現在使っている位置
+	private Dictionary<DungeonAllyController, DungeonAvatarPosition> _avatarPositions = new Dictionary<DungeonAllyController, DungeonAvatarPosition> ();
+
 	public void Awake ()
 	{
 		_allyLists.Add (AllyRootType.Cheer, new Dictionary<long, DungeonAllyController> ());
@@ -65,6 +68,7 @@ public class DungeonAllySpawner : MonoBehaviour
 
 		// 位置セット
 		list [allyData.userId].SetAvatar (allyData, emptyPosition);
+		_avatarPositions [list [allyData.userId]] = emptyPosition;
 
 		return list [allyData.userId];
 	}
@@ -100,6 +104,7 @@ public class DungeonAllySpawner : MonoBehaviour
 		if (!toList.ContainsKey (allyData.userId)) {
 			toList.Add (allyData.userId, fromList [allyData.userId]);
 			toList [allyData.userId].SetAvatar (allyData, emptyPosition);
+			_avatarPositions [toList [allyData.userId]] = emptyPosition;
 		}
 
 		fromList.Remove (allyData.userId);
@@ -119,6 +124,7 @@ public class DungeonAllySpawner : MonoBehaviour
 
 		foreach (var avatar in list.Values) {
 			avatar.Release ();
+			_avatarPositions.Remove (avatar);
 			Destroy (avatar.gameObject);
 		}
 
@@ -137,7 +143,7 @@ public class DungeonAllySpawner : MonoBehaviour
 	// 出現位置を返す
 	private DungeonAvatarPosition GetEmptyAvatarPosition (AllyRootType rootType)
 	{
-		// The next free slot is the one at the current count, so slots fill in order; Encounter
+		// The next free slot is the first one not used by an avatar in the group; Encounter
 		// always uses its single position.
 		DungeonAvatarPosition emptyPosition = null;
 
@@ -146,12 +152,12 @@ public class DungeonAllySpawner : MonoBehaviour
 		case AllyRootType.Waiting:
 			// 空きがあったらそこ
 			if (list.Count < _waitingAllyPositions.Count) {
-				emptyPosition = _waitingAllyPositions [list.Count];
+				emptyPosition = FindFreePosition (_waitingAllyPositions, list);
 			}
 			break;
 		case AllyRootType.Cheer:
 			if (list.Count < _cheerAllyPositions.Count) {
-				emptyPosition = _cheerAllyPositions [list.Count];
+				emptyPosition = FindFreePosition (_cheerAllyPositions, list);
 			}
 			break;
 		case AllyRootType.Encounter:
@@ -162,5 +168,24 @@ public class DungeonAllySpawner : MonoBehaviour
 		}
 
 		return emptyPosition;
+	}
+
+	// 誰も使っていない最初の位置を返す
+	private DungeonAvatarPosition FindFreePosition (List<DungeonAvatarPosition> positions, Dictionary<long, DungeonAllyController> list)
+	{
+		foreach (var position in positions) {
+			bool used = false;
+			foreach (var avatar in list.Values) {
+				DungeonAvatarPosition current;
+				if (_avatarPositions.TryGetValue (avatar, out current) && current == position) {
+					used = true;
+					break;
+				}
+			}
+			if (!used) {
+				return position;
+			}
+		}
+		return null;
 	}
 }
