@@ -215,6 +215,8 @@ public class DungeonChecker : SceneRoot
             _animationButtons.Clear();
         }
 
+        _enemyDictionary.TryGetValue(id.ToString(), out _selectAvatar);
+
         if ( _selectAvatar != null )
         {
             _logRoot.SetActive(false);
