@@ -71,14 +71,13 @@ public class DungeonHelpWindow : WindowSceneRoot
             _totalPageNo = textureParams.Length;
         }
 
-        // Every page texture is hidden once it loads, including page 0. If page 0 finishes loading
-        // after InitWithParam has shown it, it ends up hidden.
+        // Every page texture is hidden once it loads, except the page currently being shown.
         foreach(var content in textureParams) {
             var info = AssetInfo.FromExplanationName(content.TextureName);
             content.contentTexture.Show(info.AssetBundleName, info.AssetName).OnCompleted(op => {
                 if (op.Success) {
                     content.contentTexture.MakePixelPerfect ();
-                    content.contentTexture.gameObject.SetActive(false);
+                    content.contentTexture.gameObject.SetActive(content.contentTexture == textureParams[_currentPageNo].contentTexture);
                 }
             });
         }
