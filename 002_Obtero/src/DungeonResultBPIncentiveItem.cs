@@ -92,7 +92,7 @@ public class DungeonResultBPIncentiveItem : MonoBehaviour
     // With no section list this item has nothing to show and the animation finishes at once.
     _sectionList = MasterDataManager.GetEventPointIncentiveSections(_eventId, Obtero.Const.EventPointType.BP);
 
-    if (_sectionList == null)
+    if (_sectionList == null || _sectionList.Count == 0)
     {
       isNoneNextIncentive = true;
       return;
