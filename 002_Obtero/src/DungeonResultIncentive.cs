@@ -698,7 +698,15 @@ public class DungeonResultIncentive : MonoBehaviour
 
   public void PlayBPBreakMeterAnimation(CompleteDelegate breakGaugeComplete = null)
   {
-    // The gauge animates if the fever has not expired, or if it was below full before the run. It
+    if (this.state.teamEventFever == null)
+    {
+      if (breakGaugeComplete != null)
+      {
+        breakGaugeComplete();
+      }
+      return;
+    }
+    // The gauge animates if the fever has expired, or if it was below full before the run. It
     // is skipped when it was already full before and after.
     var isFinishAnimation = !this.state.teamEventFever.IsExpired();
     var beforeFeverPercent = this.GetFeverGagePercentFromData(this.state.dungeonInfo.beforeTeamFever);
@@ -801,6 +809,7 @@ public class DungeonResultIncentive : MonoBehaviour
     }
     else
     {
+      this._isPlayingSmashGauge = true;
       this.PlayBPBreakMeterAnimation(() =>
       {
         this._isPlayingSmashGauge = false;
