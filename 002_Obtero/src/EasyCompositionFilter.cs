@@ -192,10 +192,11 @@ public class EasyCompositionFilter
 
             // ユニークにスキルだけ
             List<UserExtensionLargeData> uniqueExtensionItems = new List<UserExtensionLargeData>();
-            // Only the first material of each SameItem group is kept, so an identical material
+            // Only the first unlocked material of each SameItem group is kept, so an identical material
             // never produces more than one row for the same base.
             foreach (UserExtensionLargeData extension in extensionItems)
             {
+                if (extension.isLocked) continue;
                 UserExtensionLargeData extensionData = uniqueExtensionItems.Find(m => (m != null && m.SameItem(extension)));
                 if (extensionData != null) continue;
 

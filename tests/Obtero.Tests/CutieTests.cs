@@ -189,6 +189,26 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void EasyCompositionListsTheUnlockedOneOfTwoIdenticalExtensions()
+		{
+			// A copy of extension 1 as extension 3, and extension 1 locked: the bat's rows are still with extension 3 and with extension 2.
+			LogIn(EditUserInfo(info => {
+				var extensions = (Newtonsoft.Json.Linq.JArray)info["user_extensions"];
+				var copy = extensions[0].DeepClone();
+				copy["id"] = 3;
+				extensions.Add(copy);
+				info["locked_user_extension_ids"] = new Newtonsoft.Json.Linq.JArray(1);
+			}));
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_extensionButton");
+			_game.TapWhenShown("/TrainingTopScene/_extensionButton");
+			_game.TapWhenShown("/TrainingRoomTopScene/_easyCompositionButton");
+			_game.TapWhenShown("/ExplanationBoardHelpWindow/_closeButton");
+			_game.TapWhenShown("/EasyCompositionItemSelectScene/_listButton");
+			Assert.True(_game.ScreenShows("label /EasyCompositionItemSelectScene/_itemList/itemContainerTable/EasyCompositionItemListItem00000001/_baseItemName: 木製球棒"));
+		}
+
+		[Fact]
 		public void EasyCompositionShortOfCoinsIsRefused()
 		{
 			DecideEasyComposition(EditUserInfo(info => info["user"]["coin"] = 50));
