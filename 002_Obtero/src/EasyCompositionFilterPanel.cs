@@ -168,25 +168,25 @@ public class EasyCompositionFilterPanel : Beltelio.Scene.BaseScript
                     findSkillName.Add(gameItem.activeSkillData.name);
                 }
 
-                // Each branch below checks the material's skills, but the names added come from
-                // the base item's skills.
+                // Each branch below checks the material's skills and adds the material's skill
+                // names.
                 if (newSet.extensionData != null)
                 {
                     UserExtensionLargeData extensionGameItem = newSet.extensionData;
                     if (extensionGameItem.activeSkillData != null && _currentFilter.skillMatchingType == EasyCompositionFilter.SkillMatchingType.ActiveMatch)
                     {
-                        findSkillName.Add(gameItem.activeSkillData.name);
+                        findSkillName.Add(extensionGameItem.activeSkillData.name);
                     }
 
                     if (extensionGameItem.normalSkillData != null && _currentFilter.skillMatchingType == EasyCompositionFilter.SkillMatchingType.NormalMatch)
                     {
-                        findSkillName.Add(gameItem.normalSkillData.name);
+                        findSkillName.Add(extensionGameItem.normalSkillData.name);
                     }
                         
                     if (extensionGameItem.activeSkillData != null  && extensionGameItem.normalSkillData != null  && _currentFilter.skillMatchingType == EasyCompositionFilter.SkillMatchingType.FullMatch)
                     {
-                        findSkillName.Add(gameItem.normalSkillData.name);
-                        findSkillName.Add(gameItem.activeSkillData.name);
+                        findSkillName.Add(extensionGameItem.normalSkillData.name);
+                        findSkillName.Add(extensionGameItem.activeSkillData.name);
                     }
                 }
 
@@ -195,23 +195,23 @@ public class EasyCompositionFilterPanel : Beltelio.Scene.BaseScript
                     UserGameItemLargeData extensionGameItem = newSet.extensionGameItem;
                     if (extensionGameItem.activeSkillData != null && _currentFilter.skillMatchingType == EasyCompositionFilter.SkillMatchingType.ActiveMatch)
                     {
-                        findSkillName.Add(gameItem.activeSkillData.name);
+                        findSkillName.Add(extensionGameItem.activeSkillData.name);
                     }
 
                     if (extensionGameItem.normalSkillData != null && _currentFilter.skillMatchingType == EasyCompositionFilter.SkillMatchingType.NormalMatch)
                     {
-                        findSkillName.Add(gameItem.normalSkillData.name);
+                        findSkillName.Add(extensionGameItem.normalSkillData.name);
                     }
 
                     if (_currentFilter.skillMatchingType == EasyCompositionFilter.SkillMatchingType.FullMatch)
                     {
                         if (extensionGameItem.normalSkillData != null)
                         {
-                            findSkillName.Add(gameItem.normalSkillData.name);
+                            findSkillName.Add(extensionGameItem.normalSkillData.name);
                         }
                         if (extensionGameItem.activeSkillData != null)
                         {
-                            findSkillName.Add(gameItem.activeSkillData.name);
+                            findSkillName.Add(extensionGameItem.activeSkillData.name);
                         }
                     }
                 }
