@@ -294,7 +294,7 @@ public class EasyCompositionItemListItem : ListItemBase
 		{
 			this.ShowGameItemDetail(param.extensionGameItem);
 		}
-		else
+		else if (param.extensionData != null)
 		{
 			ExtensionDialogWindow.WindowParam windowParam = new ExtensionDialogWindow.WindowParam(SpriteNameUtil.ColorType.Default, false, false, null)
 			{
