@@ -57,10 +57,12 @@ public class EquipSceneBase : SceneRoot
 			_rightButtonBasePosition = _rightButtonRoot.transform.localPosition;
 		}
 		// Collects the right-side buttons, inactive ones included, so that ShowMenu can enable or
-		// disable all of them. This runs even when _rightButtonRoot is null, so that field must be
-		// assigned.
-		Button[] componentsInChildren = _rightButtonRoot.GetComponentsInChildren<Button>(true);
-		_rightButtons = componentsInChildren;
+		// disable all of them. This is skipped when _rightButtonRoot is not assigned.
+		if (_rightButtonRoot != null)
+		{
+			Button[] componentsInChildren = _rightButtonRoot.GetComponentsInChildren<Button>(true);
+			_rightButtons = componentsInChildren;
+		}
 		// Starts with the menu hidden and the change-set button visible, and clears the shown
 		// flags so the first ShowMenu plays the slide-in.
 		HideMenu();
