@@ -154,10 +154,11 @@ public class EquipStatusView : MonoBehaviour
 		// The array length follows the position's ability list, so a pitcher and a fielder may
 		// show different counts.
 		_currentParams = new int[abilityTypeList.Length];
+		_isCappedCurrentParams = null;
 		for (int i = 0; i < abilityTypeList.Length; i++)
 		{
-			// Only current values are refreshed here. The caps array from any earlier call is
-			// kept, so its flags still apply to the same indices.
+			// Only current values are set here. The caps array from any earlier call is
+			// cleared, so no flags apply.
 			_currentParams[i] = ability.GetAbilityValue(abilityTypeList[i]);
 		}
 		ShowCurrentParams();
