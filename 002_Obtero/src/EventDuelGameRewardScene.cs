@@ -270,7 +270,7 @@ public class EventDuelGameRewardScene :
 		EventDuelGameRewardSection prevEventSection = null;
 		foreach (var incentive in winner_incentives)
 		{
-			if (incentive.eventId == eventId)
+			if (incentive.eventId == eventId && !sections.Exists(s => ((EventDuelGameRewardSection)s).incentive.npcTeamLevel == incentive.npcTeamLevel))
 			{
 				var eventSection = new EventDuelGameRewardSection();
 				eventSection.SetIncentiveData(incentive);
