@@ -57,6 +57,7 @@ public class EventGiftItemWindow : WindowSceneRoot
 	{
 		base.InitWithParam(windowParams);
 		_userGift = windowParams.userGift;
+		_onClose = windowParams.onClose;
 	}
 
 	public override void StartScene()
