@@ -150,8 +150,16 @@ public class EventRewardAccessListItem : ListItemBase
                         // The left icon takes position 1 and the right icon takes position 2. Both
                         // ITEM rows are required.
                         data = _param.dataLists.Find(e => (e.category == (int)RewardListType.ITEM && e.iconPosition == 1));
+                        if(_leftItemIcon == null)
+                        {
+                            _leftItemIcon = Beltelio.Util.ObjectUtil.CloneGameObject(_itemIconPrefab, _leftIconItemIconRoot);
+                        }
                         SetUpIcon(_leftItemIcon, data, _leftIconItemIconRoot);
                         data = _param.dataLists.Find(e => (e.category == (int)RewardListType.ITEM && e.iconPosition == 2));
+                        if(_rightItemIcon == null)
+                        {
+                            _rightItemIcon = Beltelio.Util.ObjectUtil.CloneGameObject(_itemIconPrefab, _rightIconItemIconRoot);
+                        }
                         SetUpIcon(_rightItemIcon, data, _rightIconItemIconRoot);
                         break;
                     }
@@ -186,6 +194,10 @@ public class EventRewardAccessListItem : ListItemBase
                 {
                     case (int)RewardListType.ITEM:
                     {
+                        if(_oneItemIcon == null)
+                        {
+                            _oneItemIcon = Beltelio.Util.ObjectUtil.CloneGameObject(_itemIconPrefab, _oneItemIconRoot);
+                        }
                         SetUpIcon(_oneItemIcon, data, _oneItemIconRoot);
                         break;
                     }
@@ -206,8 +218,8 @@ public class EventRewardAccessListItem : ListItemBase
     }
 
     /// <summary>
-    /// Assigning icon only changes the local copy, so the field passed in stays null. A new clone
-    /// is made under itemRoot on every call.
+    /// Callers create and store the icon before calling. Assigning icon here only changes the
+    /// local copy, so a clone is made under itemRoot only when icon is null.
     /// </summary>
     private void SetUpIcon(ItemIcon icon, EventRewardListData data, Transform itemRoot)
     {
