@@ -361,6 +361,7 @@ public class EventRivalRewardScene : EventSceneBase
 			// requires a current rival to be set.
 			if (incentive.eventId == eventId && incentive.rivalData.minigameType == currentRival.minigameType && incentive.rivalData.type == RivalData.Type.Normal)
 			{
+				if (sections.Exists(s => ((EventRivalRewardSection)s).incentive.level == incentive.level)) continue;
 				var section = new EventRivalRewardSection();
 				section.SetRivalLevelIncentiveData(incentive);
 				sections.Add(section);
