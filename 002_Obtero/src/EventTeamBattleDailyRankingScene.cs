@@ -312,6 +312,11 @@ public class EventTeamBattleDailyRankingScene : EventSceneBase
 
         var paramList = new List<ListItemParam>();
 
+        if (eventDailyTeamRankings == null)
+        {
+            eventDailyTeamRankings = new List<TeamEventDailyGroupDetailData>();
+        }
+
         // Sorts ascending by rank; an equal rank keeps no fixed order.
         eventDailyTeamRankings.Sort((TeamEventDailyGroupDetailData a, TeamEventDailyGroupDetailData b) =>
         {
