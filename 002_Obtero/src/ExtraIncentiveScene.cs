@@ -263,10 +263,7 @@ public class ExtraIncentiveScene : SceneRoot
 
 	private void InitAnimation()
 	{
-		if (_gifts != null && _gifts.Count > 0)
-		{
-			_extraAnime.Setup(_gifts, _standingStory, null, OnAnimeComplete);
-		}
+		_extraAnime.Setup(_gifts, _standingStory, null, OnAnimeComplete);
 	}
 
 	private void PlayAnimation()

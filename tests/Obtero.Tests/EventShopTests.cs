@@ -58,5 +58,25 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("tap /TodayNewsDialogWindow/_closeButton"));
 			Assert.Single(System.Text.RegularExpressions.Regex.Matches(_game.ServerLog.ToString(), "login/incentive_info"));
 		}
+
+		[Fact]
+		public void AnExtraIncentiveWithNoGiftsStillBringsItsCompleteButton()
+		{
+			_game.Launch(member: true, edit: server =>
+			{
+				Replace("login.json", "\"incentive_ids\": []", "\"incentive_ids\": [7]")(server);
+				string info = Path.Combine(server, "member", "login", "incentive_info.json");
+				var reply = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(info));
+				reply["user_gifts"] = new Newtonsoft.Json.Linq.JArray();
+				File.WriteAllText(info, reply.ToString());
+			});
+			_game.TapWhenShown("/TopScene/_tapToStart");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/login/incentive_info incentive_id=7&", 600));
+
+			// The standing story's line waits for the skip tap; with no gift to slide in, the complete button follows it.
+			_game.TapWhenShown("/ExtraIncentiveScene/_extraAnime/_skipButtonObj");
+			_game.TapWhenShown("/ExtraIncentiveScene/_completeButton");
+			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite", 120);
+		}
 	}
 }
