@@ -243,6 +243,7 @@ public class FadeObject : BaseScript
 		// Hide.
 		tweenAlpha = 0.0f;
 		tweenPosition = GetShowPosition();
+		HOTween.Kill(this);
 		HOTween.To(
 			this,
 			_showDuration,
@@ -282,6 +283,7 @@ public class FadeObject : BaseScript
 		
 		_onHideComplete = onComplete;
 		Vector3 outPosition = GetHidePosition();
+		HOTween.Kill(this);
 		HOTween.To(
 			this,
 			_hideDuration,
