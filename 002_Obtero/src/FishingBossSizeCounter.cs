@@ -46,6 +46,8 @@ public class FishingBossSizeCounter : BaseScript
 
 	private GameObject _numberEffect;
 
+	private Coroutine _playCoroutine;
+
 	public bool isCounting
 	{
 		get;
@@ -76,7 +78,7 @@ public class FishingBossSizeCounter : BaseScript
 	{
 		this.isCounting = true;
 		this.isPlaying = true;
-		base.StartCoroutine(this.CoPlay(time));
+		this._playCoroutine = base.StartCoroutine(this.CoPlay(time));
 	}
 
 	private IEnumerator CoPlay(float time)
@@ -159,6 +161,11 @@ public class FishingBossSizeCounter : BaseScript
 	/// </summary>
 	public void Complete()
 	{
+		if (this._playCoroutine != null)
+		{
+			base.StopCoroutine(this._playCoroutine);
+			this._playCoroutine = null;
+		}
 		this._countUpNumber.Complete();
 		this._newIcon.Complete();
 		this._scaleAnimation.Stop();
