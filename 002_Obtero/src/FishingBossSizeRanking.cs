@@ -66,8 +66,8 @@ public class FishingBossSizeRanking : Beltelio.Scene.BaseScript
 		this._teamRank.Play();
 		yield return new WaitForSeconds(0.05f);
 		this._playerRank.Play();
-		// Leaves the wait as soon as either row has finished, then pauses 0.2 s.
-		while (this._playerRank.isPlaying && this._teamRank.isPlaying)
+		// Leaves the wait once both rows have finished, then pauses 0.2 s.
+		while (this._playerRank.isPlaying || this._teamRank.isPlaying)
 		{
 			yield return 0;
 		}
