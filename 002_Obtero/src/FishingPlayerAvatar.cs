@@ -665,6 +665,8 @@ public class FishingPlayerAvatar : FishingAvatar
             Idle(true, false);
         }
 
+        _isStartedBoss = false;
+
         _fishStatus = FishingStatus.Idle;
 
     }
