@@ -324,8 +324,12 @@ public class FishingTeammateAvatarController : BaseScript
 			if (player.IsExpired()) continue;
 
 			var emptyAvatarPosition = GetEmptyAvatarPosition();
-			// With no free slot the player is skipped this update and tried again on a later one.
-			if (emptyAvatarPosition == null) continue;
+			FishingTeammateAvatar presentAvatar;
+			bool holdsSlot = _teammateAvatars.TryGetValue(player.userId, out presentAvatar)
+				&& presentAvatar.status != FishingAvatar.Status.Disabled
+				&& presentAvatar.status != FishingAvatar.Status.Leaving;
+			// With no free slot a player without one is skipped this update and tried again on a later one.
+			if (emptyAvatarPosition == null && holdsSlot == false) continue;
 
 			bool addTeammateAvatar = true;
 			if (_teammateAvatars.ContainsKey(player.userId)) {
