@@ -333,7 +333,7 @@ public class FlickObject : MonoBehaviour
 			if( ScreenToLocal( from, out localFrom ) &&
 			ScreenToLocal( to, out localTo ) )
 			{
-				delta = from - to;
+				delta = localFrom - localTo;
 			}
 		}
 		else
