@@ -90,10 +90,8 @@ public class FriendListItem : PlayerAvatarListItemBase
 		}
 
 		
-		if (_itemParam.user != null)
+		if (_itemParam.player != null)
 		{
-			// The name comes from player but is guarded by user, so a null player with a non-null
-			// user throws.
 			_userNameLabel.text = _itemParam.player.name;
 		}
 
@@ -101,12 +99,12 @@ public class FriendListItem : PlayerAvatarListItemBase
 		{
 			_teamNameLabel.text = _itemParam.team.fullName;
 			_leagueIcon.spriteName = SpriteNameUtil.GetLeagueIcon(_itemParam.team.GetLeagueId());
+			_leagueIcon.gameObject.SetActive(true);
 		}
 		else
 		{
 			_teamNameLabel.text = Localization.instance.Get("friend_list_no_team_name");
-			// The icon is only hidden here and never shown again, so a reused row that later gets
-			// a team keeps it hidden.
+			// The icon is hidden here and shown again when a reused row later gets a team.
 			_leagueIcon.gameObject.SetActive(false);
 		}
 
