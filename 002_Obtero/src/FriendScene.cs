@@ -251,6 +251,10 @@ public class FriendScene : SceneRoot
                 GetCurrentSortColumn(),
                 (friendNumInfo, dataList, pager) =>
                 {
+                    if (_currentListType != FriendListType.Friend)
+                    {
+                        return;
+                    }
                     // Updated on every reply so OnDragFinished stops asking for more once the
                     // server reports the last page.
                     _isLastPage = pager.isLastPage;
@@ -287,8 +291,18 @@ public class FriendScene : SceneRoot
                 (metadata) =>
                 {
                     Beltelio.Singleton<SystemMessageManager>.Instance.HandleError(metadata);
-                    // On failure the list is emptied so the matching empty-state label shows
-                    // instead of stale rows.
+                    if (_currentListType != FriendListType.Friend)
+                    {
+                        return;
+                    }
+                    // A later page failing keeps the rows already shown and steps the page back.
+                    if (1 < _currentPage)
+                    {
+                        _currentPage--;
+                        return;
+                    }
+                    // On a first-page failure the list is emptied so the matching empty-state
+                    // label shows instead of stale rows.
                     _paramList.Clear();
                     SetList();
                 }
@@ -303,6 +317,10 @@ public class FriendScene : SceneRoot
                 GetCurrentSortColumn(),
                 (friendNumInfo, dataList, pager) =>
                 {
+                    if (_currentListType != FriendListType.MyRequest)
+                    {
+                        return;
+                    }
                     _isLastPage = pager.isLastPage;
 
                     foreach (var data in dataList)
@@ -331,6 +349,15 @@ public class FriendScene : SceneRoot
                 (metadata) =>
                 {
                     Beltelio.Singleton<SystemMessageManager>.Instance.HandleError(metadata);
+                    if (_currentListType != FriendListType.MyRequest)
+                    {
+                        return;
+                    }
+                    if (1 < _currentPage)
+                    {
+                        _currentPage--;
+                        return;
+                    }
                     _paramList.Clear();
                     SetList();
                 }
@@ -345,6 +372,10 @@ public class FriendScene : SceneRoot
                 GetCurrentSortColumn(),
                 (friendNumInfo, dataList, pager) =>
                 {
+                    if (_currentListType != FriendListType.OtherRequest)
+                    {
+                        return;
+                    }
                     _isLastPage = pager.isLastPage;
 
                     foreach (var data in dataList)
@@ -374,6 +405,15 @@ public class FriendScene : SceneRoot
                 (metadata) =>
                 {
                     Beltelio.Singleton<SystemMessageManager>.Instance.HandleError(metadata);
+                    if (_currentListType != FriendListType.OtherRequest)
+                    {
+                        return;
+                    }
+                    if (1 < _currentPage)
+                    {
+                        _currentPage--;
+                        return;
+                    }
                     _paramList.Clear();
                     SetList();
                 }
