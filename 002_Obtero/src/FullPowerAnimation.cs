@@ -87,6 +87,7 @@ public class FullPowerAnimation : BaseGameAnimation
 		if (_characterPicture == null)
 		{
 			GameObject prefab = (GameObject)Resources.Load(string.Format("Prefabs/Talk/CharacterPicture{0:000}", characterId));
+			if (prefab == null) return;
 			CharacterPicture chara = prefab.GetComponent<CharacterPicture>();
 			_characterPicture = Beltelio.Util.ObjectUtil.CloneGameObject<CharacterPicture>(chara, characterContainer.transform);
 			_characterPicture.transform.localPosition = Vector3.zero;
