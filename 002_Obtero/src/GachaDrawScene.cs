@@ -27,8 +27,8 @@ public class GachaDrawScene : SceneRoot
             this.oldDrawActionCount = oldDrawActionCount;
             this.gachaGroupInfo = gachaGroupInfo;
             this.gachaInfo = gachaInfo;
-            // The featured check is applied the same way to both sources. User items compare their
-            // own id, while gifts compare the game item id.
+            // The featured check is applied the same way to both sources. User items and gifts
+            // both compare the game item id.
             int? featuredGameItemId = gachaInfo.GetFeaturedGameItemId();
 
             gachaGameItems = new List<GachaGameItemData>();
@@ -42,7 +42,7 @@ public class GachaDrawScene : SceneRoot
                         typeImageNumber = item.typeImageNumber,
                         normalSkillId = item.normalSkillId,
                         activeSkillId = item.activeSkillId,
-                        isFeatured = featuredGameItemId.HasValue && item.id == featuredGameItemId.Value,
+                        isFeatured = featuredGameItemId.HasValue && item.gameItemId == featuredGameItemId.Value,
                     });
                 }
             }
