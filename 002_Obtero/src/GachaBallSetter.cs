@@ -48,7 +48,7 @@ public class GachaBallSetter : BaseScript
 			foreach (var oddsData in ballOddsData)
 			{
 				// 0%は出ないはずな項目があるので表現上からも無くしておく
-				if (float.Parse(oddsData.percent) == 0)
+				if (float.Parse(oddsData.percent, System.Globalization.CultureInfo.InvariantCulture) == 0)
 				{
 					continue;
 				}
@@ -108,7 +108,7 @@ public class GachaBallSetter : BaseScript
 	private int PercentToBallAmount(string percent)
 	{
 		// パーセントから計算して
-		var ballAmount = float.Parse(percent) * _rankBalls.Length * 0.01f;
+		var ballAmount = float.Parse(percent, System.Globalization.CultureInfo.InvariantCulture) * _rankBalls.Length * 0.01f;
 
 		// 計算結果override
 		return 1 < ballAmount ? Mathf.RoundToInt(ballAmount) : 1;

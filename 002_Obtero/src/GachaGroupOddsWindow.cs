@@ -161,7 +161,7 @@ public class GachaGroupOddsWindow : WindowSceneRoot
 			float dummy = 0.0f;
 			// Grades whose percent fails to parse or is 0 or less are dropped together with all of
 			// their items.
-			if (!float.TryParse(j.percent, out dummy) || dummy <= 0)
+			if (!float.TryParse(j.percent, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dummy) || dummy <= 0)
 			{
 				// アイテムグレード抽選確率が存在しない、もしくは0以下の場合。
 				continue;
@@ -182,7 +182,7 @@ public class GachaGroupOddsWindow : WindowSceneRoot
 		{
 			float dummy = 0.0f;
 			// Items whose percent fails to parse or is 0 or less are not listed.
-			if(!float.TryParse(j.percent, out dummy) || dummy <= 0)
+			if(!float.TryParse(j.percent, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dummy) || dummy <= 0)
 			{
 				// アイテム抽選確率が存在しない、もしくは0以下の場合。
 				continue;

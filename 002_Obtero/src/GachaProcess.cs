@@ -362,9 +362,9 @@ public class GachaProcess
         
         foreach (var gachaOddsData in oddsList)
         {
-            // Entries at 0% are left out. The percent text must parse as a float in the current
+            // Entries at 0% are left out. The percent text must parse as a float in the invariant
             // culture, or Parse throws.
-            if (float.Parse(gachaOddsData.percent) == 0f)
+            if (float.Parse(gachaOddsData.percent, System.Globalization.CultureInfo.InvariantCulture) == 0f)
             {
                 continue;
             }
