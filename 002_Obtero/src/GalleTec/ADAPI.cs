@@ -78,6 +78,7 @@ namespace GalleTec
                 rewardVideoAd.OnAdLoaded += OnVideoAdLoaded;
                 rewardVideoAd.OnAdFailedToLoad += OnVideoAdFailedToLoad;
                 rewardVideoAd.OnAdRewarded += OnVideoAdRewarded;
+                rewardVideoAd.OnAdClosed += OnVideoAdClosed;
 
                 IsAdInitialized = true;
             }
@@ -143,6 +144,8 @@ namespace GalleTec
 			}
 			
 			Utilities.DebugLog("OnVideoAdFailedToLoad No AD");
+
+			isFirstAd = false;
 			
 			ListenPack p = GetListenPack(_callbackType);
 			object userData = p != null ? p.userData : null;
@@ -150,6 +153,17 @@ namespace GalleTec
             mVideoAdRewardInfo.error = "No Ad";
 			CallAction(p, false, userData);
 		}
+
+        private void OnVideoAdClosed(object sender, EventArgs args)
+        {
+            ListenPack p = GetListenPack(_callbackType);
+            if (p != null)
+            {
+                mVideoAdRewardInfo = new VideoAdRewardInfo();
+                mVideoAdRewardInfo.error = "Ad Close";
+                CallAction(p, false, p.userData);
+            }
+        }
 
         private void OnVideoAdRewarded(object sender, Reward args)
         {
