@@ -58,6 +58,7 @@ namespace GalleTec
 		/// </summary>
 		public static void RegisteriOSSwitchCallback(OnCallback callBack, object userData = null)
 		{
+			Instance().createListenPack(callBack, CallbackType.RegisterCallback, userData);
 			switch(Application.platform)
 			{
 				case RuntimePlatform.IPhonePlayer:	
@@ -405,7 +406,7 @@ namespace GalleTec
 			        break;
 		        case RuntimePlatform.IPhonePlayer:
 #if UNITY_IPHONE || UNITY_IOS
-					GalleTecIOSClient.addStarRating(GAME_OBJECT_NAME, "OnStarRating",screenOrientation, serverID, roleID);
+					GalleTecIOSClient.addStarRating(GAME_OBJECT_NAME, "OnNewStarRating",screenOrientation, serverID, roleID);
 #endif			        
 			        break;
 		        default:
@@ -501,6 +502,7 @@ namespace GalleTec
                 	}
 				break;
 				case RuntimePlatform.IPhonePlayer:	
+					Instance().CallAction(pack, false, userData);
 				break;
 				default:	
 					Utilities.DebugLog("StarRating only works on mobile devices");
