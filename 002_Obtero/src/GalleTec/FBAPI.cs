@@ -398,12 +398,12 @@ namespace GalleTec
 			{
 				mFBLoginInfo.error = result.Error;
 				Utilities.DebugLog(result.Error);
-				CallAction(pack, false, userData);
+				CallLoginFailure(pack, userData);
 			}
 			else if (result.Cancelled)
 			{
 				Utilities.DebugLog("User Cancelled");
-				CallAction(pack, false, userData);
+				CallLoginFailure(pack, userData);
 			}
 			else if (!string.IsNullOrEmpty(result.RawResult))
 			{
@@ -434,6 +434,9 @@ namespace GalleTec
 							OnCallback NiceAuthcallback = tableUserData["callBack"] as OnCallback;
 							NiceAuthcallback(true, userData);
 							break;
+						default:
+							CallLoginFailure(pack, userData);
+							break;
 						}
 					}
 					else
@@ -454,7 +457,7 @@ namespace GalleTec
 			else
 			{
 				Utilities.DebugLog("Unknown Error");
-				CallAction(pack, false, userData);
+				CallLoginFailure(pack, userData);
 			}
 		}
 
@@ -510,7 +513,7 @@ namespace GalleTec
 			if ((result.Error != null) && (result.Error != string.Empty))
 			{
 				Utilities.DebugLog("OnFBUserInfo Error : " + result.Error);
-				pack.callNoAction();
+				CallLoginFailure(pack, userData);
 			}
 			else
 			{
@@ -1147,6 +1150,31 @@ namespace GalleTec
 			if (pack != null)
 			{
 				pack.callAction (isSuccess, userData); 
+			}
+		}
+
+		private void CallLoginFailure(ListenPack pack, object userData)
+		{
+			Hashtable tableUserData = (pack != null) ? pack.userData as Hashtable : null;
+			string type = (tableUserData != null) ? Utilities.LoadString(tableUserData["type"], string.Empty) : string.Empty;
+			if (type == "FeedShare" || type == "AppRequest")
+			{
+				pack.callNoAction ();
+				object deferredData = tableUserData["userData"];
+				Hashtable nested = deferredData as Hashtable;
+				if (type == "FeedShare" && nested != null && nested.ContainsKey("wasLoggedIn"))
+				{
+					deferredData = nested["userData"];
+				}
+				OnCallback deferredCallback = tableUserData["callBack"] as OnCallback;
+				if (deferredCallback != null)
+				{
+					deferredCallback (false, deferredData);
+				}
+			}
+			else
+			{
+				CallAction(pack, false, userData);
 			}
 		}
 			
