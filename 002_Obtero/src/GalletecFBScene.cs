@@ -106,7 +106,7 @@ public class GalletecFBScene : SceneRoot
     private void OnFbRequestQueryRespone(bool isSuccess, object userData)
     {
         Debug.Log("OnFbRequestQueryRespone");
-        // On a failed query nothing further runs, so base.StartScene is never reached.
+        // On a failed query an error is shown and the screen is filled from the bind result alone.
         if (isSuccess)
         {
             GalleTec.FBAPI.FBAppRequestQueryInfo fbRequestIDs = GalleTec.FBAPI.GetFBAppRequestQueryInfo();
@@ -149,6 +149,11 @@ public class GalletecFBScene : SceneRoot
                 // the same way.
                 SendFBRequestUsersResponse();
             }
+        }
+        else
+        {
+            DialogWindow.Open(Localization.instance.Get("Fb_error_title"), Localization.instance.Get("connection_error_title"));
+            SendFBRequestUsersResponse();
         }
     }
 
