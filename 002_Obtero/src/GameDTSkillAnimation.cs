@@ -274,9 +274,10 @@ public class GameDTSkillAnimation : BaseGameAnimation
 
 		if (_callback != null)
 		{
-			_callback.Invoke();
+			BaseGameAnimation.OnBaseGameAnimationComplete callback = _callback;
 			// Clears the callback so it fires once per play.
 			_callback = null;
+			callback.Invoke();
 		}
 	}
 
