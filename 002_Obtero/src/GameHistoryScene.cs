@@ -251,6 +251,7 @@ public class GameHistoryScene : SceneRoot
 									},
 									(meta) =>
 									{
+										_isTransition = false;
 										SystemMessageManager.Instance.HandleError(meta);
 									}
 								);
@@ -267,6 +268,7 @@ public class GameHistoryScene : SceneRoot
 						},
 						(meta) =>
 						{
+							_isTransition = false;
 							SystemMessageManager.Instance.HandleError(meta);
 						}
 					);
