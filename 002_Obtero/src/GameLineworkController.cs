@@ -282,9 +282,8 @@ public class GameLineworkController : MonoBehaviour
         StopAllCoroutines();
         _trailLinework.Stop();
         
-        var trail = _curveTrail.GetComponent<CurveTrail>();
         var line = _curveTrail.GetComponent<LineRenderer>();
-        if (trail != null)
+        foreach (var trail in _curveTrail.GetComponents<CurveTrail>())
         {
             Destroy(trail);
         }
