@@ -238,6 +238,8 @@ public class GameListScene : SceneRoot
 									},
 									(meta) =>
 									{
+										_isTransition = false;
+										_isTimer = true;
 										SystemMessageManager.Instance.HandleError(meta);
 									}
 								);
@@ -254,6 +256,8 @@ public class GameListScene : SceneRoot
 						},
 						(meta) =>
 						{
+							_isTransition = false;
+							_isTimer = true;
 							SystemMessageManager.Instance.HandleError(meta);
 						}
 					);
