@@ -60,7 +60,7 @@ public class GameProgressScene : SceneRoot
         if (_param != null)
         {
             OnClickScore(_param.type, _param.inning);
-            _onCloseAction = _param.onClose;
+            _onCloseAction = _param.onClose ?? (() => { });
         }
     }
 
