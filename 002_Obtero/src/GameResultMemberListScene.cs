@@ -120,6 +120,10 @@ public class GameResultMemberListScene : SceneRoot
 
     private void MemberScoreListSetUp()
     {
+        if (_detail == null)
+        {
+            return;
+        }
         // Tab 0 is this user's team and any other tab is the opponent, matching _teamNames.
         List<GamePlayerData> list = ((_tabController.CurrentTab == 0) ? _detail.GetParticipantMember(_detail.identityGameInningType) : _detail.GetParticipantMember(_detail.identityGameInningType.Reverse()));
         _memberScoreList.RefreshList(_detail.data, list);
