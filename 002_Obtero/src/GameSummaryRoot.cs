@@ -235,9 +235,9 @@ public class GameSummaryRoot : GameMainViewBase
 		}
 		
 		_battingOrder.gameObject.SetActive(true);
-		// TouchStart is offered when innings remain to play after this one. Otherwise only
+		// TouchStart is offered when at least one inning remains to play. Otherwise only
 		// TouchNext is offered.
-		yield return StartCoroutine(_battingOrder.CoShowBattingOrder((_current.playStartInning < _current.playEndInning ? TouchButton.ButtonType.TouchStart : TouchButton.ButtonType.TouchNext)));
+		yield return StartCoroutine(_battingOrder.CoShowBattingOrder((_current.playStartInning <= _current.playEndInning ? TouchButton.ButtonType.TouchStart : TouchButton.ButtonType.TouchNext)));
 		// Recorded as shown up to inning 0, meaning the batting order has been seen but no inning
 		// has.
 		MyUserData.Instance.gameReadData.ShownGame(_current.gameId, 0);

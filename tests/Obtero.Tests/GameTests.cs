@@ -175,6 +175,25 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void TheReplayOfAGamesOnlyInningPlaysItFromTheBattingOrder()
+		{
+			// The game is in its first inning (game/teams): the result's replay of the first phase has that inning to play.
+			OpenYesterdaysResult(dir =>
+			{
+				string path = Path.Combine(dir, "member", "game", "teams.json");
+				File.WriteAllText(path, File.ReadAllText(path).Replace("\"status\": 1,", "\"status\": 3,").Replace("\"current_inning\": 0,", "\"current_inning\": 1,"));
+			});
+			_game.TapWhenShown("/GameResultScene/OnTapGameProgressButton");
+			_game.TapWhenShown("/GameResultProgressScene/OnTapReplayButton");
+			// The batting order's button starts the inning, which plays to its end instead of going back to the timeline.
+			Assert.True(_game.ScreenShows("label /GameMainSummaryScene/_summaryRoot/_battingOrder/_gameNumber: "));
+			_game.Send("frames 150");
+			_game.TapWhenShown("/GameMainSummaryScene/_summaryRoot/_battingOrder/_battingOrderButtons/_message");
+			Assert.True(_game.ScreenShows("label /GameMainSummaryScene/_summaryRoot/_animeController/_gameNext/GameNextAnimaton(Clone)/_inningName: 1下半場結束"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
 		public void AnotherTeamsGameResultIsRefused()
 		{
 			OpenYesterdaysResult(dir =>
