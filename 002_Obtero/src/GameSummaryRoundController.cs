@@ -1607,7 +1607,7 @@ public class GameSummaryRoundController : MonoBehaviour
                     if (minus != 0) {
                         UseSkillAvatarEffect.Param param = new UseSkillAvatarEffect.Param();
                         SetPlayerParameters(ref param, playerId, data, current, scorebook, runners, attackTeamId);
-                        param.directType = SkillDirectType.Plus;
+                        param.directType = SkillDirectType.Minus;
                         param.parameter = minus;
                         minusParams.Add(playerId, param);
                     }
