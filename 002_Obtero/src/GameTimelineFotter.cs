@@ -280,6 +280,11 @@ public class GameTimelineFotter : GameMainContent
 		base.Format();
 		base.CompleteTweeners();
 		base.StopAllCoroutines();
+		if (this._isChangingView)
+		{
+			this._isChangingView = false;
+			Singleton<ShieldManager>.Instance.HideClearShield(null);
+		}
 		if (this._input != null)
 		{
 			EventDelegate.Remove(this._input.onDeselect, new EventDelegate.Callback(this.OnDeselectInput));
