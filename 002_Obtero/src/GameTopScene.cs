@@ -417,8 +417,7 @@ public class GameTopScene : TransitionSceneRoot
         _offseasonRoot.gameObject.SetActive(gameState.scheduleStatus == GameData.ScheduleStatus.Offseason);
         _beforeMatchingRoot.gameObject.SetActive(gameState.scheduleStatus == GameData.ScheduleStatus.BeforeMatching);
         _membershortageRoot.gameObject.SetActive(gameState.scheduleStatus == GameData.ScheduleStatus.AfterMatching && gameData == null);
-        // gameState.games is checked for null here, but the AfterMatching case below reads
-        // games.Count without that check.
+        // gameState.games is checked for null here and in the AfterMatching case below.
         _gameRoot.gameObject.SetActive(gameState.scheduleStatus == GameData.ScheduleStatus.AfterMatching && gameData != null && gameState.games != null && gameState.games.Count > 0);
         _nogameRoot.gameObject.SetActive(gameState.scheduleStatus == GameData.ScheduleStatus.AfterMatching && gameData != null && gameState.games != null && gameState.games.Count == 0);
         Debug.Log("ScheduleStatus" + gameState.scheduleStatus);
@@ -451,7 +450,7 @@ public class GameTopScene : TransitionSceneRoot
 
             case GameData.ScheduleStatus.AfterMatching:
                 
-                if (gameState.games.Count > 0 && gameData != null)
+                if (gameState.games != null && gameState.games.Count > 0 && gameData != null)
                 {
                     if (gameData != null)
                     {
@@ -844,9 +843,9 @@ public class GameTopScene : TransitionSceneRoot
         GameState gameState = GameService.New().GetState();
         KoshienData koshienData = gameState.koshienData;
         GameData gameData = gameState.GetInSessionGameCheckTime();
-        // Falls back to section 0, the final tournament, when today's game is not a tournament
-        // game; gameData itself is assumed non-null.
-        koshienData.section = (gameData.koshienGame != null) ? gameData.koshienGame.section : 0;
+        // Falls back to section 0, the final tournament, when there is no game today or it is
+        // not a tournament game.
+        koshienData.section = (gameData != null && gameData.koshienGame != null) ? gameData.koshienGame.section : 0;
 
         ChangeKoshienBlockScene();
     }
@@ -886,10 +885,10 @@ public class GameTopScene : TransitionSceneRoot
         else
         {
 
-            // gameData is non-null here because CanShowKoshienBlock returns false for null, which
-            // leads into this branch.
-            koshienData.seasonId = gameData.seasonId;
-            koshienData.leagueId = gameData.leagueId;
+            // gameData can be null here because CanShowKoshienBlock returns false for null; the
+            // current season and the user's league are then shown.
+            koshienData.seasonId = (gameData != null) ? gameData.seasonId : MasterDataManager.currentSeason.id;
+            koshienData.leagueId = (gameData != null) ? gameData.leagueId : MyUserData.Instance.league.id;
 
             ChangeSceneFromGameTop(typeof(KoshienBlockScene));
         }
