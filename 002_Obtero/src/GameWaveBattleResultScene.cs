@@ -128,6 +128,11 @@ public class GameWaveBattleResultScene : SceneRoot
 	{
 		base.StartScene();
 
+		if (_current == null)
+		{
+			return;
+		}
+
 		// 自チームの攻撃ウェーブ数
 		var current = _current.identityWaveCount;
 		var enemy = _current.enemyWaveCount;
