@@ -179,6 +179,11 @@ public class GameYellBattleResultScene : SceneRoot
 	{
 		base.StartScene();
 
+		if (_gameDetailData == null)
+		{
+			return;
+		}
+
 		GameInningType attackType = _gameDetailData.identityGameInningType;
 		GameInningType defenseType = _gameDetailData.identityGameInningType.Reverse();
 
@@ -326,7 +331,7 @@ public class GameYellBattleResultScene : SceneRoot
 				TimelineListItem.AvatarParam avatarParam = (TimelineListItem.AvatarParam)v.characterParam;
 				avatarParam.onClickFaceIcon = OnClickFaceIcon;
 
-				// Faces are attached only once. GetAvatar throws KeyNotFoundException when a
+				// Faces are attached only once. GetAvatar returns null when a
 				// sender was not in either team's member list.
 				if (avatarParam.animationData == null && data != null) {
 					avatarParam.animationData = GetAvatar (data.senderId.Value);
@@ -341,9 +346,9 @@ public class GameYellBattleResultScene : SceneRoot
 	// 全画面表示するフラグでタイムラインの長さを調整
 	private void timeline_onDragWillStart()
 	{
-		// While the view is Show, a drag changes nothing; the view only switches between Full and
-		// Show elsewhere.
-		if (timelineView != YellTimelineView.Show)
+		// While the view is Show, a drag switches it to Full; the view goes back to Show
+		// elsewhere.
+		if (timelineView == YellTimelineView.Show)
 		{
 			timelineView = YellTimelineView.Full;
 			_toTopButton.position = DTToTopButton.Position.Show;
@@ -447,8 +452,9 @@ public class GameYellBattleResultScene : SceneRoot
 
 	public PlayerAvatarAnimationData GetAvatar(long id)
 	{
-		// This throws for ids not added by CoLoadAvatars.
-		return _avatarDictionary[id];
+		// This returns null for ids not added by CoLoadAvatars.
+		PlayerAvatarAnimationData data;
+		return _avatarDictionary.TryGetValue(id, out data) ? data : null;
 	}
 
 	public Dictionary<long, PlayerAvatarAnimationData> GetAvatarDictinary()
