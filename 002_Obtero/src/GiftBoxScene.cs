@@ -79,7 +79,7 @@ public class GiftBoxScene : SceneRoot
 		// プレゼント一覧情報を取る
 		_svc = GiftServiceGenerated.New();
 		// base.InitAsync runs whether or not the fetch succeeded; on failure _userGifts may still
-		// be null when StartScene reads Count.
+		// be null when StartScene runs.
 		this.GetList(delegate(bool success) {
 				base.InitAsync(onComplete);
 		});
@@ -107,8 +107,11 @@ public class GiftBoxScene : SceneRoot
         //(@note JP-4913 プレゼントボックスリスト初期化)
 		base.StartScene ();		
 		// The receive-all button is enabled only when the fetched list has at least one gift.
-		_receiveAllButton.IsEnabled = 0 < _userGifts.Count;
-		_giftList.RefreshList(_userGifts);
+		_receiveAllButton.IsEnabled = _userGifts != null && 0 < _userGifts.Count;
+		if (_userGifts != null)
+		{
+			_giftList.RefreshList(_userGifts);
+		}
 	}
 
     //(@note JP-4913 プレゼントボックスリスト初期化)
