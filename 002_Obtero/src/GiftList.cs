@@ -39,6 +39,7 @@ public class GiftList : ListContainerBase {
 			// An inactive object cannot run coroutines, so the items are rebuilt right away
 			// without the slide-in.
 			base.Clear();
+			if (gifts != null)
 			foreach( Obtero.Models.Data.UserGiftDetailData gift in gifts )
 			{
 				base.CreateListItem<GiftListItem>(true).SetUp(gift, OnSelectHook);
@@ -50,6 +51,7 @@ public class GiftList : ListContainerBase {
 		Clear();
 		// Waits one frame after Clear before creating new items, so the old items are gone first.
 		yield return 0;
+		if (gifts != null)
 		foreach( Obtero.Models.Data.UserGiftDetailData gift in gifts )
 		{
 			this.CreateListItem<GiftListItem>(false).SetUp(gift, OnSelectHook);
