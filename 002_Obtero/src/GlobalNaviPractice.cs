@@ -156,7 +156,7 @@ public class GlobalNaviPractice : Beltelio.Scene.BaseScript
 		{
 			// This drops a result that is stale: a newer bundle name has replaced it, or Format or
 			// the empty branch has cleared the name.
-			if (this.isDestroiedObject || PrefabLoadedPromise.Result == null || _prevEventUniqueCheerNotificationAssetBundleName != assetbundleName)
+			if (this.isDestroiedObject || PrefabLoadedPromise.Result == null || _prevEventUniqueCheerNotificationAssetBundleName != assetbundleName || _prevEventUniqueCheerNotification != null)
 			{
 				return;
 			}
