@@ -257,6 +257,7 @@ public class GroundAnimation : Beltelio.Scene.BaseScript
     if (_npcAvatar != null)
     {
       _npcAvatar.Release();
+      _npcAvatar = null;
     }
     base.Format();
   }
