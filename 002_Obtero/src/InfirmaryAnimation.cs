@@ -100,6 +100,8 @@ public class InfirmaryAnimation : BaseGameAnimation
 						// With no avatar assigned, the main player avatar is adopted, which also
 						// reparents it through the setter.
 						playerAvatar = Singleton<AvatarManager>.Instance.mainPlayerAvatar;
+				} else if (playerAvatar.transform.parent != _playerAvatarContainer.transform) {
+						playerAvatar = playerAvatar;
 				}
 				playerAvatar.Play(PlayerAvatarAnimation.AnimationName.YellJoy);
 				playerAvatar.direction = BaseAvatarAnimation.Direction.FrontRight;
@@ -164,8 +166,9 @@ public class InfirmaryAnimation : BaseGameAnimation
 				_lightAnimation.ChangeAlpha(0f, 0.5f, null, Holoville.HOTween.EaseType.Linear);
 				_textAnimAll.ChangeAlpha(0f, 0.2f, null, Holoville.HOTween.EaseType.Linear);
 				// The avatar is restored and the callback fires while the fade tweens are still
-				// running. isPlaying stays true here, so a later click still runs Stop and fires
+				// running. isPlaying is cleared first, so a later click does not run Stop and fire
 				// the callback again.
+				isPlaying = false;
 				PlayerAvatarRestore();
 				if (_callback != null) {
 						_callback();
