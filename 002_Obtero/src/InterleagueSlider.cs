@@ -114,6 +114,12 @@ public class InterleagueSlider : MonoBehaviour
         if (_yellowSpark != null) _yellowSpark.SetActive(true);
     }
 
+    private void OnDisable()
+    {
+        // Deactivation stops the fill coroutine, so its flag is released here.
+        _isPlayingFillAnimation = false;
+    }
+
     public Coroutine PlaySliderFillAnimation()
     {
         // Clearing the target stops Update from resuming the old easing after the fill ends.
