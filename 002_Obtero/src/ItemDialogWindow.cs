@@ -250,8 +250,8 @@ public class ItemDialogWindow: WindowSceneRoot
             // The caller's callback is stored and swapped for OnTapAnother so the window closes
             // first and the callback runs from OnClose.
             _onTapAnother = anothorBtnParams.onClicked;
-            // This overwrites onClicked on the caller's params object, so the same params reused
-            // for a second window would wrap OnTapAnother instead of the original callback.
+            // This overwrites onClicked on the caller's params object; OnClose puts the original
+            // callback back so the same params can open the window again.
             anothorBtnParams.onClicked = OnTapAnother;
             _anotherActionButton.gameObject.SetActive(true);
             _anotherActionButton.SetUp(anothorBtnParams);
@@ -303,6 +303,20 @@ public class ItemDialogWindow: WindowSceneRoot
     protected override void OnClose()
     {
         base.OnClose();
+
+        // The caller's callbacks are put back on the params so they can open the window again.
+        if (_windowParams != null)
+        {
+            Button.ButtonParams actionParams = _windowParams.actionButtonParams;
+            if (actionParams != null && actionParams.onClicked == (System.Action)OnTapAnother)
+            {
+                actionParams.onClicked = _onTapAnother;
+            }
+            if (_windowParams.closeButtonParams.onClicked == (System.Action)OnTapClose)
+            {
+                _windowParams.closeButtonParams.onClicked = _onTapClose;
+            }
+        }
 
         // The callback is cleared after one call so a second close cannot run it again.
         if (_onCloseAction != null)
