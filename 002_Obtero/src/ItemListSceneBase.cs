@@ -184,7 +184,9 @@ public class ItemListSceneBase : SceneRoot, IDisplayCoinAndGoldScene {
 
 			if (split.Length < 3 || split.Length > 7) {
 				Debug.LogError("scene parameter is too many or few.");
-				// On this path _param stays null, so the later SetupTab would fail on it.
+				// On this path _param is left with an empty list, so the scene opens with no tabs.
+				_param = new ItemListSceneParam();
+				_param.listTypeList = new List<ListType>();
 				return;
 			}
 
