@@ -92,6 +92,7 @@ public class KoshienHistoryListItem : FilterableListItem
 			}
 
 			// Loading may be skipped here if the thumbnail is inactive; Init retries it.
+			isLoaded = false;
 			LoadThumb ();
 		}
 	}
