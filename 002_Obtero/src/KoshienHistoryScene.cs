@@ -724,17 +724,19 @@ public class KoshienHistoryScene : SceneRoot
 	/// <summary>
 	/// A drag that ends at the top loads the page before the head, and one at the bottom loads the
 	/// page after the tail. Paging is skipped while a scene change is in progress. The page bounds
-	/// are always read from the Koshien pager, even for interleague history.
+	/// are read from the pager of the history type being shown.
 	/// </summary>
 	private void OnDragFinished(float verticalScrollValue, float horizontalScrollValue)
 	{
 		if (Singleton<SceneManager>.Instance.isChanging) return;
 
-		if (verticalScrollValue <= 0.0f && _currentHeadPageNo > KoshienServiceGenerated.New().GetState().koshienHistoryData.historyPager.firstPage)
+		bool isKoshien = GameServiceGenerated.New().GetState().historyType == HistoryType.Koshien;
+
+		if (verticalScrollValue <= 0.0f && _currentHeadPageNo > (isKoshien ? KoshienServiceGenerated.New().GetState().koshienHistoryData.historyPager.firstPage : InterleagueServiceGenerated.New().GetState().championHistoryData.historyPager.firstPage))
 		{
 			AddHistory(_currentHeadPageNo - 1, true, 0);
 		}
-		else if (verticalScrollValue >= 1.0f && _currentTailPageNo < KoshienServiceGenerated.New().GetState().koshienHistoryData.historyPager.lastPage)
+		else if (verticalScrollValue >= 1.0f && _currentTailPageNo < (isKoshien ? KoshienServiceGenerated.New().GetState().koshienHistoryData.historyPager.lastPage : InterleagueServiceGenerated.New().GetState().championHistoryData.historyPager.lastPage))
 		{
 			AddHistory(_currentTailPageNo + 1, true, 0);
 		}
