@@ -187,6 +187,8 @@ public class KoshienTournamentViewController : Beltelio.Scene.BaseScript
 				// null items.
 				if ( i < sectionTeams.Count ) {
 					tournamentItems.Add ( sectionTeams[i].GetTournamentItemParam ( koshienData, teamCount ) );
+				} else {
+					tournamentItems.Add ( null );
 				}
 			}
 			// L2 ~: ゲーム結果がはいる
