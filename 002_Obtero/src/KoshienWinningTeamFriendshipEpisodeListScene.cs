@@ -48,6 +48,7 @@ public class KoshienWinningTeamFriendshipEpisodeListScene : SceneRoot
     {
         this._listContainer.onDragFinished -= this.OnDragFinished;
         this._listContainer.Clear();
+        this._pageData.Clear();
         this._initTargetEpisodeId = null;
         base.Format();
     }
