@@ -214,7 +214,7 @@ public class LiningUpAnimation : SpeedScaleAnimation
 		// renders a half-built line-up.
 		this._coma3Camera.camera.enabled = false;
 		yield return 0;
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < 9; i++)
 		{
 			this._players[i].direction = BaseAvatarAnimation.Direction.FrontRight;
 			this._coma1Camera.AddRenderQueueAdjuster(this._players[i].renderQueueAdjuster);
@@ -413,7 +413,7 @@ public class LiningUpAnimation : SpeedScaleAnimation
 		this._coma3Camera.camera.enabled = true;
 		// The adjusters move from the first two panels' cameras to the third, and the avatars are
 		// moved onto its layer, so they draw only in the last panel.
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < 9; i++)
 		{
 			this._coma1Camera.RemoveRenderQueueAdjuster(this._players[i].renderQueueAdjuster);
 			this._coma3Camera.AddRenderQueueAdjuster(this._players[i].renderQueueAdjuster);
@@ -465,6 +465,7 @@ public class LiningUpAnimation : SpeedScaleAnimation
 		// The player list is cleared, so the next Play either needs SetUpAvatars again or takes a
 		// new batch from the pool.
 		this._players.Clear();
+		this._players = null;
 		// The umpire goes back to layer 0, which takes it out of the third panel's layer.
 		NGUITools.SetLayer(this._umpireAvatar.gameObject, 0);
 		// The callback fires once, after every layer has been restored.
