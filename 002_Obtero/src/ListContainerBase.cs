@@ -364,9 +364,9 @@ public abstract class ListContainerBase : BaseScript
 				current.gameObject.SetActive(false);
 			}
 			// If deactivation hid every item, one item at the reached end is turned back on and
-			// isDirty is set so the next check pass runs forced. The index access assumes
-			// listItems is not empty here.
-			if (!this.listItems.Exists((ListItemBase o) => o.gameObject.activeSelf))
+			// isDirty is set so the next check pass runs forced. Skipped when listItems is
+			// empty.
+			if (this.listItems.Count > 0 && !this.listItems.Exists((ListItemBase o) => o.gameObject.activeSelf))
 			{
 				Vector2 scrollValues = this.GetScrollValues();
 				if (this.scrollView.movement == UIScrollView.Movement.Horizontal)
@@ -781,8 +781,8 @@ public abstract class ListContainerBase : BaseScript
 		// not after it.
 		if (to >= this.listItems.Count)
 		{
-			// With an empty list this yields -1 and the insert below would throw.
-			to = this.listItems.Count - 1;
+			// With an empty list the target is index 0.
+			to = Math.Max(this.listItems.Count - 1, 0);
 		}
 		List<T> list = new List<T>();
 		for (int i = 0; i < count; i++)
