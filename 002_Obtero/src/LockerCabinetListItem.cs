@@ -220,6 +220,10 @@ public class LockerCabinetListItem : ListItemBase
                 _leagueLimitRoot.SetActive(true);
                 _leagueLimitLabel.text = string.Format(Localization.instance.Get("locker_cabinet_not_available_message"), MasterDataManager.GetLeagueData(_param.availableLeagueId).name);
             }
+            else
+            {
+                _leagueLimitRoot.SetActive(false);
+            }
         }
     }
 
