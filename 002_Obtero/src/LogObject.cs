@@ -9,7 +9,7 @@ public class LogObject {
     }
 
     /// <summary>
-    /// Lists public instance properties only, one "name: value" line each; fields are skipped, and
+    /// Lists public non-indexed instance properties only, one "name: value" line each; fields are skipped, and
     /// a getter that throws propagates out.
     /// </summary>
     public static string Serialize(System.Object obj) {
@@ -19,6 +19,7 @@ public class LogObject {
             PropertyInfo[] properties = GetProperties(obj);
 
             foreach (PropertyInfo pi in properties) {
+                if (pi.GetIndexParameters().Length > 0) continue;
                 string name = pi.Name;
                 object value = pi.GetValue(obj,null);
 
