@@ -94,7 +94,7 @@ public class MenuSubOther : Beltelio.Scene.BaseScript
     {
         string uid = GalleTec.API.GetUserInfo().uid;
         string[] temp = uid.Split('_');
-        GalleTec.API.NewStarRating(1, "0", temp + "", OnNewRatingCallback);
+        GalleTec.API.NewStarRating(1, "0", temp[temp.Length - 1], OnNewRatingCallback);
     }
 
     private void OnTapSupport()

@@ -184,7 +184,7 @@ public class PlayerRankupPopupWindow : WindowSceneRoot
             string uid = GalleTec.API.GetUserInfo().uid.ToString();
             string[] strArray = uid.Split("_"[0]);
 
-            GalleTec.API.NewStarRating((int)1, "0", strArray.ToString(), OnNewRatingCallback);
+            GalleTec.API.NewStarRating((int)1, "0", strArray[strArray.Length - 1], OnNewRatingCallback);
 
             if (checkRank == 5)
             {

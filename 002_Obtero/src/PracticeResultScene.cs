@@ -532,7 +532,7 @@ public class PracticeResultScene : SceneRoot
 			string uid = GalleTec.API.GetUserInfo ().uid.ToString();
 			// "_"[0] takes the char '_' for the Split overload.
 			string[] uids = uid.Split ("_" [0]);
-			GalleTec.API.NewStarRating (1, "0", ""+uids, OnNewRatingCallback);
+			GalleTec.API.NewStarRating (1, "0", uids[uids.Length - 1], OnNewRatingCallback);
 			if (checkRank == 5) {
 				StickyPlayerPrefs.SetInt("ns_rating_five", 1);
 			} else {
