@@ -437,8 +437,10 @@ public class MeteorController : BaseScript
         yield return _chanceEffect.FireBurst();
         // The state may have changed during the effect; if a shot is no longer allowed the gate is
         // reopened without spending a ball.
+        _canShot = true;
         if (IsCanShot())
         {
+            _canShot = false;
             ExecuteShot(tapDirection, true, isCritical);
         }
         else
