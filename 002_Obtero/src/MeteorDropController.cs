@@ -386,10 +386,15 @@ public class MeteorDropController : BaseScript, IMeteorSubController
     /// </summary>
     private IEnumerator CoCollectDrops(long beforePoint, bool reinitRequired, List<long> mks, bool isSkip)
     {
-        // During a scene change or a skipped collection this returns early and leaves
-        // _collectingCount raised.
+        // During a scene change or a skipped collection this returns early, releasing
+        // _collectingCount first.
         if (Singleton<SceneManager>.Instance.isChanging || isSkip)
         {
+            _collectingCount--;
+            if (_collectingCount < 0)
+            {
+                _collectingCount = 0;
+            }
             yield break;
         }
 
