@@ -37,6 +37,7 @@ public class MeteorDropItem : BaseScript {
 	private Holoville.HOTween.Tweener	_positionTweener;		/*!< 位置のトゥイーン */
 	private Holoville.HOTween.Tweener	_scaleTweener;			/*!< スケールのトゥイーン */
 	private MeteorDropData				_dropData;				/*!< ドロップデータ */
+	private Coroutine					_shootCoroutine;		/*!< 発射中のコルーチン */
 
 	private Vector3						_startShootPosition		= Vector3.zero;
 
@@ -172,7 +173,12 @@ public class MeteorDropItem : BaseScript {
 
 	public Coroutine ShootItem(Transform target, MeteorUIBase.OnHit onHit, long? max = null)
 	{
-		return (StartCoroutine(CoShootItem(target, onHit, max)));
+		if (_shootCoroutine != null)
+		{
+			StopCoroutine(_shootCoroutine);
+		}
+		_shootCoroutine	= StartCoroutine(CoShootItem(target, onHit, max));
+		return (_shootCoroutine);
 	}
 
 //==========================================================================================
