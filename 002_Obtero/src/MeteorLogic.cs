@@ -577,8 +577,8 @@ public class MeteorLogic
 
     /// <summary>
     /// Collects repeatedly until no drop is left, since each request sends at most
-    /// sendableMaxBrickCount bricks. If a round removes nothing while boss drops are held back (the
-    /// skip path), HasDrop stays true and the recursion does not end.
+    /// sendableMaxBrickCount bricks. If a round is skipped because boss drops are held back, the
+    /// loop stops there and completes.
     /// </summary>
     public static void CollectAllDrops(SuccessDelegate onComplete)
     {
@@ -588,7 +588,11 @@ public class MeteorLogic
         {
             MeteorLogic.CollectDrops(delegate(long beforePoint, bool reinitRequired, List<long> destroyedBrickNumbers, bool isSkip)
             {
-                if (meteorInfo.HasDrop())
+                if (destroyedBrickNumbers != null)
+                {
+                    meteorInfo.collectedDrops.RemoveAll((MeteorDropData m) => destroyedBrickNumbers.Exists((long n) => m != null && n == m.mk));
+                }
+                if (!isSkip && meteorInfo.HasDrop())
                 {
                     MeteorLogic.CollectAllDrops(onComplete);
                 }
