@@ -43,6 +43,7 @@ public class Meter :  MonoBehaviour {
 
 	public virtual void ChangeInTime(int n, Action callback = null, float time = 0.3f)
 	{
+		iTween.Stop(gameObject);
 		completeCallback = callback;
 		isUpdating = true;
 		iTween.ValueTo(gameObject, iTween.Hash (
@@ -58,6 +59,7 @@ public class Meter :  MonoBehaviour {
 
 	public virtual void ChangeInSpeed(int n, Action callback = null, float speed = 100f)
 	{
+		iTween.Stop(gameObject);
 		completeCallback = callback;
 		isUpdating = true;
 		iTween.ValueTo(gameObject, iTween.Hash (
