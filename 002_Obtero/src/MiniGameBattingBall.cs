@@ -259,6 +259,7 @@ public class MiniGameBattingBall : BaseScript {
 			// Speed is only set when the hit clip exists; Play still runs either way.
 			if (this._animation[animationName] != null) {
 				this._animation [animationName].speed = animationSpeed;
+				this._lastAnimationName = animationName;
 			}
 
 			this._animation.Play(animationName);
@@ -284,7 +285,7 @@ public class MiniGameBattingBall : BaseScript {
 
         this._target.gameObject.SetActive(false);
 
-        while (this._animation.isPlaying) {
+        while (this._animation.isPlaying || this.isPause) {
             yield return new WaitForEndOfFrame();
         }
 
