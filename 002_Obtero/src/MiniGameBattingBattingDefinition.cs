@@ -20,7 +20,7 @@ public class MiniGameBattingBattingDefinition : BaseScript {
 	private MiniGameBattingBattingDefinitionItem[]	usedBattingDefinitions {
 		get {
 			if (this.battingMode == MinigameBattingMode.Precision) {
-				return this.battinghardDefinitions == null ? this.battingDefinitions : this.battinghardDefinitions;
+				return (this.battinghardDefinitions == null || this.battinghardDefinitions.Length == 0) ? this.battingDefinitions : this.battinghardDefinitions;
 			} else {
 				return battingDefinitions;
 			}
