@@ -1476,8 +1476,8 @@ public class MiniGameController : Beltelio.Scene.BaseScript
     protected virtual void OnRecoveryPhysicalFailure(Obtero.Models.Data.Metadata metadata)
     {
         Singleton<SystemMessageManager>.Instance.HandleError(metadata);
-        cameraController.animationCamera.enabled = true;
-        cameraController.uiCamera.enabled = true;
+        cameraController.animationCamera.gameObject.SetActive(true);
+        cameraController.uiCamera.gameObject.SetActive(true);
     }
 
     protected virtual void OnLeaveForRecoveryPhysical()
