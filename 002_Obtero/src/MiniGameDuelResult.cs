@@ -248,7 +248,7 @@ public class MiniGameDuelResult : MiniGameResultBase
             if (nextUserRival.remainLife <= 0)
             {
                 var getData = MasterDataManager.GetBeforeRivalLevelIncentiveProducts(duelInfo.eventId, nextLevelData.rivalId, nextLevelData.level);
-                _resultRewardItem.Setup(getData, getData.GetConditionText(), true, nextIncentive, nextIncentive.GetConditionText());
+                _resultRewardItem.Setup(getData, getData.GetConditionText(), true, nextIncentive, nextIncentive != null ? nextIncentive.GetConditionText() : string.Empty);
             }
             else
             {
