@@ -167,9 +167,9 @@ public class MiniGameHomerunController : MiniGameBattingController {
 		PracticeDerbyInfo homerunObject = state.derbyInfo;
 
 		if (_isHomerun) {
-			// Post-increment: the service receives the count before this home run, while
-			// homerunSumCount itself goes up by one.
-			homerunObject.userDerby.UpdateSuccessCount (homerunObject.homerunSumCount++);
+			// Pre-increment: homerunSumCount goes up by one and the service receives the count
+			// including this home run.
+			homerunObject.userDerby.UpdateSuccessCount (++homerunObject.homerunSumCount);
 		}
 	}
 
