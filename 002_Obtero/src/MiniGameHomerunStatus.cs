@@ -112,10 +112,14 @@ public class MiniGameHomerunStatus : BaseScript {
 	/// <param name="addPoint">加算ポイント</param>
 	public void Add(int addPoint, float time = 0.4f, OnCompleteDelegate callback = null)
 	{
-		// Killing the previous tween keeps only one add running at a time. The next target is
-		// taken from the displayed value, which may still be mid-count.
+		// Killing the previous tween keeps only one add running at a time. The previous count is
+		// finished first, so the next target starts from its final value.
 		if (_tweener != null)
 		{
+			if (!_tweener.isComplete)
+			{
+				_tweener.Complete();
+			}
 			_tweener.Kill();
 		}
 
