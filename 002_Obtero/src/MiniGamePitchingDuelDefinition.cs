@@ -111,9 +111,9 @@ public class MiniGamePitchingDuelDefinition : BaseScript
 	/// </summary>
 	private float GetDistance( UISprite ball, UISprite zone ) {
 		// Both points are in the zone's frame: the ball's world position brought in, and the
-		// zone's local position used as is.
+		// zone's world position brought in the same way.
 		var targetInTarget = zone.transform.InverseTransformPoint( _ballTarget.transform.position );
-		var zoneInTarget = zone.transform.localPosition;
+		var zoneInTarget = zone.transform.InverseTransformPoint( zone.transform.position );
 		return Vector3.Distance( targetInTarget, zoneInTarget );
 	}
 
