@@ -77,6 +77,11 @@ public class MiniGamePointObject : Beltelio.Scene.BaseScript {
 		// 表示されてないなら演出を飛ばす
 		if (gameObject.activeInHierarchy) {
 			_playCoroutine = StartCoroutine (CoSetNumber (current, time, onComplete));
+		} else {
+			currentPoint = current;
+			if (onComplete != null) {
+				onComplete ();
+			}
 		}
 	}
 
