@@ -113,7 +113,7 @@ public class MiniGameResultItem : BaseScript
 	private IEnumerator CoPlay()
 	{
 		// Stays true until the last step and the shield fade have started; PlayComplete stops this
-		// coroutine, so isPlaying can remain true after a forced finish.
+		// coroutine and clears the flag itself after a forced finish.
 		this._isPlaying = true;
 
 		// 報酬情報があれば
@@ -169,7 +169,7 @@ public class MiniGameResultItem : BaseScript
 				// Started without yield and polled through isPlaying, because the controller ends
 				// its own coroutines from inside the Complete methods, which would cut off a
 				// yielded wait.
-				StartCoroutine(this._animationController.CoGetBefore(i, j));
+				this._animationController.StartCoroutine(this._animationController.CoGetBefore(i, j));
 				while (this._animationController.isPlaying)
 				{
 					yield return new WaitForEndOfFrame();
@@ -177,7 +177,7 @@ public class MiniGameResultItem : BaseScript
 
 				yield return new WaitForSeconds(0.5f);
 
-				StartCoroutine(this._animationController.CoGetAfter(i, j));
+				this._animationController.StartCoroutine(this._animationController.CoGetAfter(i, j));
 				while (this._animationController.isPlaying)
 				{
 					yield return new WaitForEndOfFrame();
@@ -191,7 +191,7 @@ public class MiniGameResultItem : BaseScript
 	/// <returns>次の報酬演出コルーチン</returns>
 	private IEnumerator CoNext()
 	{
-		StartCoroutine(this._animationController.CoNextBefore());
+		this._animationController.StartCoroutine(this._animationController.CoNextBefore());
 		while (this._animationController.isPlaying)
 		{
 			yield return new WaitForEndOfFrame();
@@ -199,7 +199,7 @@ public class MiniGameResultItem : BaseScript
 
 		yield return new WaitForSeconds(0.5f);
 
-		StartCoroutine(this._animationController.CoNextAfter());
+		this._animationController.StartCoroutine(this._animationController.CoNextAfter());
 		while (this._animationController.isPlaying)
 		{
 			yield return new WaitForEndOfFrame();
@@ -211,7 +211,7 @@ public class MiniGameResultItem : BaseScript
 	/// <returns>カウントストップ演出コルーチン</returns>
 	private IEnumerator CoCountStop()
 	{
-		StartCoroutine(this._animationController.CoCountStopBefore());
+		this._animationController.StartCoroutine(this._animationController.CoCountStopBefore());
 		while (this._animationController.isPlaying)
 		{
 			yield return new WaitForEndOfFrame();
@@ -219,7 +219,7 @@ public class MiniGameResultItem : BaseScript
 
 		yield return new WaitForSeconds(0.5f);
 
-		StartCoroutine(this._animationController.CoCountStopAfter());
+		this._animationController.StartCoroutine(this._animationController.CoCountStopAfter());
 		while (this._animationController.isPlaying)
 		{
 			yield return new WaitForEndOfFrame();
@@ -276,5 +276,6 @@ public class MiniGameResultItem : BaseScript
 		// Clearing both flags keeps a later Play from replaying steps over the finished layout.
 		this._isSetGet = false;
 		this._isSetNext = false;
+		this._isPlaying = false;
 	}
 }
