@@ -146,6 +146,7 @@ public class MiniGameResultItemPostit : BaseScript
 		}
 
 		this.transform.position = this.centerPosition;
+		this.transform.localScale = MiniGameResultItemPostit.defaultScale;
 	}
 	/// <summary>
 	/// マス目を親にくっつける処理
