@@ -109,6 +109,8 @@ public class MiniGameScene : SceneRoot
                 break;
         }
         // A background id of zero means keep the default background atlas, so no load is queued.
+        _replaceBackgroundAtlas = null;
+        _backgroundAtlas.replacement = null;
         if (backgroundId != 0)
         {
             isLoad = true;
