@@ -52,6 +52,7 @@ public class MiniGameSnowBallFightAvatarFriend : Beltelio.Scene.BaseScript
     else if( _avatar != null && avatarData == null )
     {
       Singleton<PoolingManager>.Instance.ReleasePoolingObject<PlayerAvatarAnimation>( _avatar );
+      _avatar = null;
     }
   }
 
