@@ -155,6 +155,7 @@ public class MiniGameSnowBallFightAvatarRival : MiniGameSnowBallFightAvatarEnemy
             // Tilts the whole container by the angle for this combo step, taken from
             // _rotationList.
             _container.transform.localRotation = Quaternion.Euler(_rotationList[_hitComboCount]);
+            _hitComboCount = isLast ? 0 : (_hitComboCount + 1) % _rotationList.Count;
 
             _motion.Setup();
 
