@@ -222,27 +222,23 @@ public class AvatarManager : Singleton<AvatarManager>
 		{
 			// Frames of the chosen clip move to index 0. Frames of other clips are left out.
 			if (allTriggerFrames[i].clipIndex != index) continue;
-			int clonedClipIndex = allTriggerFrames[i].clipIndex == index ? 0 : allTriggerFrames[i].clipIndex;
-			TriggerFrame cloned = new TriggerFrame(clonedClipIndex, allTriggerFrames[i].frame);
-			if (clonedClipIndex == 0)
+			TriggerFrame cloned = new TriggerFrame(0, allTriggerFrames[i].frame);
+			cloned.triggerFrameBones = new List<TriggerFrameBone>();
+			for (int j = 0; j < allTriggerFrames[i].triggerFrameBones.Count; j++)
 			{
-				cloned.triggerFrameBones = new List<TriggerFrameBone>();
-				for (int j = 0; j < allTriggerFrames[i].triggerFrameBones.Count; j++)
+				TriggerFrameBone clonedFrameBones;
+				// Only bones whose texture can be swapped get their own TriggerFrameBone copy,
+				// so that swapping one avatar's texture does not change others. All other
+				// bones stay shared with the cached frames.
+				if (swappableBoneIndexSet.Contains(allTriggerFrames[i].triggerFrameBones[j].boneNodeIndex))
 				{
-					TriggerFrameBone clonedFrameBones;
-					// Only bones whose texture can be swapped get their own TriggerFrameBone copy,
-					// so that swapping one avatar's texture does not change others. All other
-					// bones stay shared with the cached frames.
-					if (swappableBoneIndexSet.Contains(allTriggerFrames[i].triggerFrameBones[j].boneNodeIndex))
-					{
-						clonedFrameBones = new TriggerFrameBone(allTriggerFrames[i].triggerFrameBones[j]);
-					}
-					else
-					{
-						clonedFrameBones = allTriggerFrames[i].triggerFrameBones[j];
-					}
-					cloned.triggerFrameBones.Add(clonedFrameBones);
+					clonedFrameBones = new TriggerFrameBone(allTriggerFrames[i].triggerFrameBones[j]);
 				}
+				else
+				{
+					clonedFrameBones = allTriggerFrames[i].triggerFrameBones[j];
+				}
+				cloned.triggerFrameBones.Add(clonedFrameBones);
 			}
 			frame.Add(cloned);
 		}

@@ -149,7 +149,6 @@ public class CollectionCompleteAnimation : BaseGameAnimation {
         // had no item stay hidden.
         for( int i=0; i<_goodsContainers.Length; i++ ) {
             if( !_goodsContainers[ i ].gameObject.activeSelf ) continue;
-            _goodsContainers[ i ].gameObject.SetActive( true );
             _goodsContainers[ i ].ChangeAlpha( 1, 0.3f, null, Holoville.HOTween.EaseType.Linear );
         }
 

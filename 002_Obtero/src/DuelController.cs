@@ -160,7 +160,7 @@ public class DuelController : BaseScript
         }
     }
 
-    void UpdateInfo(bool showLoading, CompleteDelegate onComplete)
+    void UpdateInfo(bool showLoading, CompleteDelegate onComplete, CompleteDelegate onFailure = null)
     {
         // Stopped before the request so the timer cannot fire again until a success or failure
         // handler restarts it.
@@ -172,6 +172,8 @@ public class DuelController : BaseScript
         },
         (meta) => {
             UpdateInfoFailure(meta);
+            if (onFailure == null || IsDestroiedObject(this) || SceneManager.Instance.isChanging) return;
+            onFailure();
         });
     }
 
@@ -427,20 +429,11 @@ public class DuelController : BaseScript
         _rivalController.EnableChangeButton();
         PlayBGM();
 
-        _pollingTimer.Stop();
-        DuelLogic.UpdateInfo(true,
-        () => {
-            UpdateInfoSuccess(() => {
-                StartShowInternal();
-                _rivalController.UpdateRivals();
-                OnUpdateInfo();
-            });
-        },
-        (meta) => {
-            UpdateInfoFailure(meta);
-            if (IsDestroiedObject(this) || SceneManager.Instance.isChanging) return;
+        UpdateInfo(true, () => {
             StartShowInternal();
-        });
+            _rivalController.UpdateRivals();
+            OnUpdateInfo();
+        }, StartShowInternal);
     }
 
     System.Collections.IEnumerator RestartMinigame(){

@@ -32,9 +32,6 @@ public class DungeonAllySpawner : MonoBehaviour
 	/// </summary>
 	private Dictionary<AllyRootType, Dictionary<long, DungeonAllyController>> _allyLists = new Dictionary<AllyRootType, Dictionary<long, DungeonAllyController>> ();
 
-	// 各アバターが現在使っている位置
-	private Dictionary<DungeonAllyController, DungeonAvatarPosition> _avatarPositions = new Dictionary<DungeonAllyController, DungeonAvatarPosition> ();
-
 	public void Awake ()
 	{
 		_allyLists.Add (AllyRootType.Cheer, new Dictionary<long, DungeonAllyController> ());
@@ -68,7 +65,6 @@ public class DungeonAllySpawner : MonoBehaviour
 
 		// 位置セット
 		list [allyData.userId].SetAvatar (allyData, emptyPosition);
-		_avatarPositions [list [allyData.userId]] = emptyPosition;
 
 		return list [allyData.userId];
 	}
@@ -104,7 +100,6 @@ public class DungeonAllySpawner : MonoBehaviour
 		if (!toList.ContainsKey (allyData.userId)) {
 			toList.Add (allyData.userId, fromList [allyData.userId]);
 			toList [allyData.userId].SetAvatar (allyData, emptyPosition);
-			_avatarPositions [toList [allyData.userId]] = emptyPosition;
 		}
 
 		fromList.Remove (allyData.userId);
@@ -124,7 +119,6 @@ public class DungeonAllySpawner : MonoBehaviour
 
 		foreach (var avatar in list.Values) {
 			avatar.Release ();
-			_avatarPositions.Remove (avatar);
 			Destroy (avatar.gameObject);
 		}
 
@@ -176,8 +170,8 @@ public class DungeonAllySpawner : MonoBehaviour
 		foreach (var position in positions) {
 			bool used = false;
 			foreach (var avatar in list.Values) {
-				DungeonAvatarPosition current;
-				if (_avatarPositions.TryGetValue (avatar, out current) && current == position) {
+				// SetAvatar puts each avatar under its slot.
+				if (avatar.transform.parent == position.transform) {
 					used = true;
 					break;
 				}

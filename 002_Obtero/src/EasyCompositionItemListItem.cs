@@ -298,7 +298,7 @@ public class EasyCompositionItemListItem : ListItemBase
 		{
 			ExtensionDialogWindow.WindowParam windowParam = new ExtensionDialogWindow.WindowParam(SpriteNameUtil.ColorType.Default, false, false, null)
 			{
-				userExtension = ((param.extensionData != null) ? param.extensionData : param.extensionGameItem.GetExtensionData()),
+				userExtension = param.extensionData,
 				positionType = MyUserData.Instance.mainPlayer.fieldingPositionType
 			};
 			SceneManager.Instance.AddScene<ExtensionDialogWindow>(null, windowParam, false);

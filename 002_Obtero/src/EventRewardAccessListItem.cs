@@ -150,17 +150,9 @@ public class EventRewardAccessListItem : ListItemBase
                         // The left icon takes position 1 and the right icon takes position 2. Both
                         // ITEM rows are required.
                         data = _param.dataLists.Find(e => (e.category == (int)RewardListType.ITEM && e.iconPosition == 1));
-                        if(_leftItemIcon == null)
-                        {
-                            _leftItemIcon = Beltelio.Util.ObjectUtil.CloneGameObject(_itemIconPrefab, _leftIconItemIconRoot);
-                        }
-                        SetUpIcon(_leftItemIcon, data, _leftIconItemIconRoot);
+                        SetUpIcon(ref _leftItemIcon, data, _leftIconItemIconRoot);
                         data = _param.dataLists.Find(e => (e.category == (int)RewardListType.ITEM && e.iconPosition == 2));
-                        if(_rightItemIcon == null)
-                        {
-                            _rightItemIcon = Beltelio.Util.ObjectUtil.CloneGameObject(_itemIconPrefab, _rightIconItemIconRoot);
-                        }
-                        SetUpIcon(_rightItemIcon, data, _rightIconItemIconRoot);
+                        SetUpIcon(ref _rightItemIcon, data, _rightIconItemIconRoot);
                         break;
                     }
                     case (int)RewardListType.NAME:
@@ -194,11 +186,7 @@ public class EventRewardAccessListItem : ListItemBase
                 {
                     case (int)RewardListType.ITEM:
                     {
-                        if(_oneItemIcon == null)
-                        {
-                            _oneItemIcon = Beltelio.Util.ObjectUtil.CloneGameObject(_itemIconPrefab, _oneItemIconRoot);
-                        }
-                        SetUpIcon(_oneItemIcon, data, _oneItemIconRoot);
+                        SetUpIcon(ref _oneItemIcon, data, _oneItemIconRoot);
                         break;
                     }
                     case (int)RewardListType.NAME:
@@ -218,10 +206,10 @@ public class EventRewardAccessListItem : ListItemBase
     }
 
     /// <summary>
-    /// Callers create and store the icon before calling. Assigning icon here only changes the
-    /// local copy, so a clone is made under itemRoot only when icon is null.
+    /// A clone is made under itemRoot only when the field passed in is still null, and is kept in
+    /// that field for the row's later setups.
     /// </summary>
-    private void SetUpIcon(ItemIcon icon, EventRewardListData data, Transform itemRoot)
+    private void SetUpIcon(ref ItemIcon icon, EventRewardListData data, Transform itemRoot)
     {
         if(icon == null)
         {

@@ -288,24 +288,7 @@ public class FriendScene : SceneRoot
                     SetList();
                     SetFriendNum(friendNumInfo);
                 }, 
-                (metadata) =>
-                {
-                    Beltelio.Singleton<SystemMessageManager>.Instance.HandleError(metadata);
-                    if (_currentListType != FriendListType.Friend)
-                    {
-                        return;
-                    }
-                    // A later page failing keeps the rows already shown and steps the page back.
-                    if (1 < _currentPage)
-                    {
-                        _currentPage--;
-                        return;
-                    }
-                    // On a first-page failure the list is emptied so the matching empty-state
-                    // label shows instead of stale rows.
-                    _paramList.Clear();
-                    SetList();
-                }
+                (metadata) => OnListFailure(FriendListType.Friend, metadata)
         );
     }
 
@@ -346,21 +329,7 @@ public class FriendScene : SceneRoot
                     SetList();
                     SetFriendNum(friendNumInfo);
                 },
-                (metadata) =>
-                {
-                    Beltelio.Singleton<SystemMessageManager>.Instance.HandleError(metadata);
-                    if (_currentListType != FriendListType.MyRequest)
-                    {
-                        return;
-                    }
-                    if (1 < _currentPage)
-                    {
-                        _currentPage--;
-                        return;
-                    }
-                    _paramList.Clear();
-                    SetList();
-                }
+                (metadata) => OnListFailure(FriendListType.MyRequest, metadata)
         );
     }
 
@@ -402,22 +371,29 @@ public class FriendScene : SceneRoot
                     SetList();
                     SetFriendNum(friendNumInfo);
                 },
-                (metadata) =>
-                {
-                    Beltelio.Singleton<SystemMessageManager>.Instance.HandleError(metadata);
-                    if (_currentListType != FriendListType.OtherRequest)
-                    {
-                        return;
-                    }
-                    if (1 < _currentPage)
-                    {
-                        _currentPage--;
-                        return;
-                    }
-                    _paramList.Clear();
-                    SetList();
-                }
+                (metadata) => OnListFailure(FriendListType.OtherRequest, metadata)
             );
+    }
+
+    /// <summary>
+    /// A failed page of the list still shown: a later page keeps the rows already shown and steps
+    /// the page back; on a first-page failure the list is emptied so the matching empty-state label
+    /// shows instead of stale rows. A reply for a tab no longer shown changes no list.
+    /// </summary>
+    private void OnListFailure(FriendListType listType, Metadata metadata)
+    {
+        Beltelio.Singleton<SystemMessageManager>.Instance.HandleError(metadata);
+        if (_currentListType != listType)
+        {
+            return;
+        }
+        if (1 < _currentPage)
+        {
+            _currentPage--;
+            return;
+        }
+        _paramList.Clear();
+        SetList();
     }
 
     private void OnDragFinished(float verticalScrollValue, float horizontalScrollValue)

@@ -730,13 +730,13 @@ public class KoshienHistoryScene : SceneRoot
 	{
 		if (Singleton<SceneManager>.Instance.isChanging) return;
 
-		bool isKoshien = GameServiceGenerated.New().GetState().historyType == HistoryType.Koshien;
+		PagerData pager = (GameServiceGenerated.New().GetState().historyType == HistoryType.Koshien) ? KoshienServiceGenerated.New().GetState().koshienHistoryData.historyPager : InterleagueServiceGenerated.New().GetState().championHistoryData.historyPager;
 
-		if (verticalScrollValue <= 0.0f && _currentHeadPageNo > (isKoshien ? KoshienServiceGenerated.New().GetState().koshienHistoryData.historyPager.firstPage : InterleagueServiceGenerated.New().GetState().championHistoryData.historyPager.firstPage))
+		if (verticalScrollValue <= 0.0f && _currentHeadPageNo > pager.firstPage)
 		{
 			AddHistory(_currentHeadPageNo - 1, true, 0);
 		}
-		else if (verticalScrollValue >= 1.0f && _currentTailPageNo < (isKoshien ? KoshienServiceGenerated.New().GetState().koshienHistoryData.historyPager.lastPage : InterleagueServiceGenerated.New().GetState().championHistoryData.historyPager.lastPage))
+		else if (verticalScrollValue >= 1.0f && _currentTailPageNo < pager.lastPage)
 		{
 			AddHistory(_currentTailPageNo + 1, true, 0);
 		}

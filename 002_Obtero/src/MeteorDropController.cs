@@ -353,11 +353,7 @@ public class MeteorDropController : BaseScript, IMeteorSubController
             // decrements it never starts.
             MeteorLogic.HandleError(meta);
             isWaiting = false;
-            _collectingCount--;
-            if (_collectingCount < 0)
-            {
-                _collectingCount = 0;
-            }
+            ReleaseCollecting();
         }, true);
 
         // Holding this coroutine until either callback runs lets a caller yield on the returned
@@ -390,11 +386,7 @@ public class MeteorDropController : BaseScript, IMeteorSubController
         // _collectingCount first.
         if (Singleton<SceneManager>.Instance.isChanging || isSkip)
         {
-            _collectingCount--;
-            if (_collectingCount < 0)
-            {
-                _collectingCount = 0;
-            }
+            ReleaseCollecting();
             yield break;
         }
 
@@ -499,8 +491,15 @@ public class MeteorDropController : BaseScript, IMeteorSubController
         // is always released here.
         long afterPoint = state.meteorInfo.GetTotalPoint(EventPointType.BP);
         _controller.uiController.PlaySide(beforePoint, afterPoint, state.meteorInfo.rankingBefore, state.meteorInfo.rankingAfter, state.meteorInfo.teamRankingBefore, state.meteorInfo.teamRankingAfter, state.beforePlayer, state.player);
-        // The counter is clamped at zero so an unbalanced decrement cannot leave isCollecting
-        // wrongly true or push the count negative.
+        ReleaseCollecting();
+    }
+
+    /// <summary>
+    /// The counter is clamped at zero so an unbalanced decrement cannot leave isCollecting wrongly
+    /// true or push the count negative.
+    /// </summary>
+    private void ReleaseCollecting()
+    {
         _collectingCount--;
         if (_collectingCount < 0)
         {

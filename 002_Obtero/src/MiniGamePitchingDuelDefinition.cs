@@ -111,10 +111,9 @@ public class MiniGamePitchingDuelDefinition : BaseScript
 	/// </summary>
 	private float GetDistance( UISprite ball, UISprite zone ) {
 		// Both points are in the zone's frame: the ball's world position brought in, and the
-		// zone's world position brought in the same way.
+		// zone itself at that frame's origin.
 		var targetInTarget = zone.transform.InverseTransformPoint( _ballTarget.transform.position );
-		var zoneInTarget = zone.transform.InverseTransformPoint( zone.transform.position );
-		return Vector3.Distance( targetInTarget, zoneInTarget );
+		return Vector3.Distance( targetInTarget, Vector3.zero );
 	}
 
 	/// <summary>
