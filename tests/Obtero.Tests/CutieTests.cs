@@ -162,8 +162,8 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/CutieTopScene/_completeButton");
 		}
 
-		/// <summary>Town, the training room's easy composition, the list of the filter's bats with the extensions that fit them, the first row's dialog and its decide.</summary>
-		void DecideEasyComposition(Action<string> edit = null)
+		/// <summary>Town, the training room's easy composition and the list of the filter's bats with the extensions that fit them.</summary>
+		void OpenEasyCompositionList(Action<string> edit)
 		{
 			LogIn(edit);
 			_game.TapWhenShown("/CommonScene/_townTab");
@@ -172,6 +172,12 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/TrainingRoomTopScene/_easyCompositionButton");
 			_game.TapWhenShown("/ExplanationBoardHelpWindow/_closeButton");
 			_game.TapWhenShown("/EasyCompositionItemSelectScene/_listButton");
+		}
+
+		/// <summary>The easy composition's list, the first row's dialog and its decide.</summary>
+		void DecideEasyComposition(Action<string> edit = null)
+		{
+			OpenEasyCompositionList(edit);
 			Assert.True(_game.ScreenShows("label /EasyCompositionItemSelectScene/_itemList/itemContainerTable/EasyCompositionItemListItem00000000/_baseItemName: 木製球棒"));
 			_game.TapWhenShown("/EasyCompositionItemSelectScene/_itemList/itemContainerTable/EasyCompositionItemListItem00000000");
 			_game.TapWhenShown("/EasyCompositionItemDialogWindow/OnTapDecideButton");
@@ -192,19 +198,13 @@ namespace Obtero.Tests
 		public void EasyCompositionListsTheUnlockedOneOfTwoIdenticalExtensions()
 		{
 			// A copy of extension 1 as extension 3, and extension 1 locked: the bat's rows are still with extension 3 and with extension 2.
-			LogIn(EditUserInfo(info => {
+			OpenEasyCompositionList(EditUserInfo(info => {
 				var extensions = (Newtonsoft.Json.Linq.JArray)info["user_extensions"];
 				var copy = extensions[0].DeepClone();
 				copy["id"] = 3;
 				extensions.Add(copy);
 				info["locked_user_extension_ids"] = new Newtonsoft.Json.Linq.JArray(1);
 			}));
-			_game.TapWhenShown("/CommonScene/_townTab");
-			_game.TapWhenShown("/TownScene/_extensionButton");
-			_game.TapWhenShown("/TrainingTopScene/_extensionButton");
-			_game.TapWhenShown("/TrainingRoomTopScene/_easyCompositionButton");
-			_game.TapWhenShown("/ExplanationBoardHelpWindow/_closeButton");
-			_game.TapWhenShown("/EasyCompositionItemSelectScene/_listButton");
 			Assert.True(_game.ScreenShows("label /EasyCompositionItemSelectScene/_itemList/itemContainerTable/EasyCompositionItemListItem00000001/_baseItemName: 木製球棒"));
 		}
 

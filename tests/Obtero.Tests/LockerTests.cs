@@ -82,16 +82,10 @@ namespace Obtero.Tests
 		[Fact]
 		public void AFullCabinetRefusesADeposit()
 		{
-			_game.Launch(member: true, edit: dir => {
-				MoveToBlock2(dir);
+			OpenCabinetList(dir => {
 				string cabinets = Path.Combine(dir, "member", "cabinet", "list.json");
 				File.WriteAllText(cabinets, File.ReadAllText(cabinets).Replace("\"content_amount_bat\": 1,", "\"content_amount_bat\": 2,"));
 			});
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
-			_game.TapWhenShown("/MyPageMainScene/_lockerButton");
-			_game.TapWhenShown("/LockerScene/_slideRoot/_cabinetButton");
-			_game.TapWhenShown("/CheckBoxWindow/_buttonYes");
 			_game.TapWhenShown("/LockerScene/_cabinetList/itemContainerTable/LockerCabinetListItem00000000/_cabinetRoot/_depositButton");
 			_game.TapWhenShown("/CabinetScene/_cabinetItemList/itemContainerTable/CabinetItemListItem00000000");
 			_game.TapWhenShown("/EquipItemDialogWindow/_anotherActionButton");
@@ -103,19 +97,13 @@ namespace Obtero.Tests
 		[Fact]
 		public void TakingOutCountsTheSelectedItemsOfEveryTypeAgainstTheHoldingLimit()
 		{
-			_game.Launch(member: true, edit: dir => {
-				MoveToBlock2(dir);
+			OpenCabinetList(dir => {
 				// The member holds 5 items and may hold 6; the cabinet holds a bat and a glove.
 				string startup = Path.Combine(dir, "android", "startup.json");
 				File.WriteAllText(startup, File.ReadAllText(startup).Replace("\"max_item_having_amount\": 999", "\"max_item_having_amount\": 6"));
 				string items = Path.Combine(dir, "member", "cabinet", "game_item_list.json");
 				File.WriteAllText(items, File.ReadAllText(items).Replace("\"user_cabinet_game_items\": [", "\"user_cabinet_game_items\": [\n\t\t{ \"id\": 106, \"user_id\": 1, \"game_item_id\": 20001, \"experience_point\": 0, \"extension_slot\": 0, \"sale_coin\": 10, \"recycle_sale_coin\": 0, \"is_deleted\": 0, \"is_equipped\": 0, \"priority\": 0, \"power\": 2, \"meet\": 2, \"fielding\": 2, \"run\": 2, \"velocity\": 2, \"control\": 2, \"breaking_ball\": 2, \"created_at\": \"2017-01-01 00:00:00\", \"updated_at\": \"2017-01-01 00:00:00\" },"));
 			});
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
-			_game.TapWhenShown("/MyPageMainScene/_lockerButton");
-			_game.TapWhenShown("/LockerScene/_slideRoot/_cabinetButton");
-			_game.TapWhenShown("/CheckBoxWindow/_buttonYes");
 			_game.TapWhenShown("/LockerScene/_cabinetList/itemContainerTable/LockerCabinetListItem00000000/_cabinetRoot/_removeButton");
 			_game.TapWhenShown("/CabinetScene/OnTapMultiSelect");
 			_game.TapWhenShown("/CabinetScene/_cabinetItemList/itemContainerTable/CabinetItemListItem00000000");
@@ -123,6 +111,20 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/CabinetScene/_cabinetItemList/itemContainerTable/CabinetItemListItem00000001");
 			Assert.True(_game.ScreenShows("cabinet_max_having_amount_error_message"));
 			Assert.DoesNotContain("cabinet/pull_out", _game.ServerLog.ToString());
+		}
+
+		/// <summary>A member of block 2 logs in with the data copy edited, and opens the locker's cabinet list past its help.</summary>
+		void OpenCabinetList(Action<string> edit)
+		{
+			_game.Launch(member: true, edit: dir => {
+				MoveToBlock2(dir);
+				edit(dir);
+			});
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/MyPageMainScene/_lockerButton");
+			_game.TapWhenShown("/LockerScene/_slideRoot/_cabinetButton");
+			_game.TapWhenShown("/CheckBoxWindow/_buttonYes");
 		}
 
 		/// <summary>The member's team moves to block 2, of the middle league, whose members may use the cabinet.</summary>
