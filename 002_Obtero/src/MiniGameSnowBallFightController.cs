@@ -135,10 +135,11 @@ public class MiniGameSnowBallFightController : MiniGameTeamMultiRaidController
         uiController.common.DisableTapButton();
         
         // In chance time the player throws automatically at the end of the window, and
-        // OnClickButton stops this coroutine, so the lines after it run only in normal play.
+        // this coroutine ends there, so the lines after it run only in normal play.
         if (isChanceTimeRun)
         {
             OnClickButton();
+            yield break;
         }
         else
         {
