@@ -32,6 +32,7 @@ public class MiniGameTalkCharacterBase : TalkCharacter
     private PlayerAvatarAnimation _playerAvatar;
     private bool _isShowing;
     private Transform _currentAnimationContainer;
+    private HideCompleteDelegate _avatarHideCallback;
 
     public enum CutinType
     {
@@ -177,7 +178,8 @@ public class MiniGameTalkCharacterBase : TalkCharacter
         {
             case CharacterType.Avatar:
                 // The avatar has no speech, so the balloon is hidden and the slide-out runs
-                // directly, without the base hide path; the callback is not stored here.
+                // directly, without the base hide path; the callback is kept for the slide-out end.
+                _avatarHideCallback = callback;
                 _fukidashi.Hide(null, true);
                 HideAnimation();
                 break;
@@ -198,6 +200,12 @@ public class MiniGameTalkCharacterBase : TalkCharacter
                 .OnComplete(() => {
                     _container.gameObject.SetActive(false);
                     HideComplete();
+                    var hideCallback = _avatarHideCallback;
+                    _avatarHideCallback = null;
+                    if (hideCallback != null)
+                    {
+                        hideCallback();
+                    }
                 }));
     }
 }
