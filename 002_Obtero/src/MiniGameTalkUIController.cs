@@ -45,7 +45,7 @@ public class MiniGameTalkUIController : Beltelio.Scene.BaseScript
 		}
 		
 		_currentChara.gameObject.SetActive(true);
-		// CompleteShowCharacter fires the stored callback and then clears it, so it runs at most
+		// CompleteShowCharacter clears the stored callback and then fires it, so it runs at most
 		// once per ShowCharacter.
 		_currentChara.Show(storyData.actualCharacterId, storyData.expression, storyData.cheek, CompleteShowCharacter);
 	}
@@ -60,25 +60,29 @@ public class MiniGameTalkUIController : Beltelio.Scene.BaseScript
 			return;
 		}
 
+		TalkCharacter hidingChara = _currentChara;
 		_currentChara.Hide(() => {
+			if (_currentChara == hidingChara) {
+				_currentChara = null;
+			}
 			if (callback != null) {
 				callback();
 			}
 
-			// _currentChara is read again after the callback runs. Null or destroyed objects are
-			// not touched.
-			if (_currentChara != null && !_currentChara.isDestroiedObject) {
-				_currentChara.gameObject.SetActive(false);
+			// The hidden character is deactivated unless the callback showed it again. Null or
+			// destroyed objects are not touched.
+			if (_currentChara != hidingChara && hidingChara != null && !hidingChara.isDestroiedObject) {
+				hidingChara.gameObject.SetActive(false);
 			}
-			_currentChara = null;
 		});
 	}
     
 	public void CompleteShowCharacter()
 	{
 		if (_showComplete != null) {
-			_showComplete();
+			TalkCharacter.ShowCompleteDelegate complete = _showComplete;
 			_showComplete = null;
+			complete();
 		}
 	}
 
