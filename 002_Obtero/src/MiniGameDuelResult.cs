@@ -478,6 +478,7 @@ public class MiniGameDuelResult : MiniGameResultBase
             ShowAlphaShield();
 
             bool isPlayingRankup = true;
+            _progression = Progression.AfterPlayRankup;
             PlayerRankupPopupWindow.Open(_state.beforePlayer, _state.player, () =>
             {
                 isPlayingRankup = false;

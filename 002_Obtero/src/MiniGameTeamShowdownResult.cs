@@ -314,13 +314,14 @@ public class MiniGameTeamShowdownResult : MiniGameResultBase {
 
             // ランクアップ演出
             bool isPlayingRankup = true;
+            _progression = Progression.AfterPlayRankup;
             PlayerRankupPopupWindow.Open(_state.beforePlayer, _state.player, delegate() {
                 isPlayingRankup = false;
             }, new Vector3(-1000, -1000, 0));
             while (isPlayingRankup) {
                 yield return null;
             }
-            // Once the rank-up popup has been seen, Skip is ignored, so the popup is never opened
+            // Once the rank-up popup has been opened, Skip is ignored, so the popup is never opened
             // a second time.
             _progression = Progression.AfterPlayRankup;
 

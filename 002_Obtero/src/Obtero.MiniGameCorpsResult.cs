@@ -451,6 +451,7 @@ public class MiniGameCorpsResult : MiniGameResultBase
 			ShowAlphaShield();
 
 			var isPlayingRankup = true;
+			_progression = Progression.AfterPlayRankup;
 
 			PlayerRankupPopupWindow.Open(_state.beforePlayer, _state.player, () =>
 				{
