@@ -52,7 +52,7 @@ public class MissionNpcFaceIcon : Beltelio.Scene.BaseScript
         if (_loadItem.Result == null && !isDestroiedObject && gameObject.activeInHierarchy)
             yield return StartCoroutine (_loadItem.Load ());
 
-        if (_loadItem != null)
+        if (_loadItem != null && _loadItem.Result != null)
         {
             var spriteList = new System.Collections.Generic.List<UISpriteData> ();
             for (var j = 0; j < _textureAtlas.textureNames.Count; j++)
