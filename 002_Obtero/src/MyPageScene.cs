@@ -208,12 +208,14 @@ public class MyPageScene : SceneRoot
 							callback.onFinish (Metadata.CreateSuccess ());
 							ApplicationManager.Instance.onPause += OnPause;
 						} else  if (MyUserData.Instance.headIncentiveId > 0) {
-							// This branch neither calls callback.onFinish nor re-attaches the
-							// pause handler.
+							// The extra incentive scene gets no response; its callback removes
+							// this root scene.
 							SceneManager.Instance.AddScene<ExtraIncentiveScene> (delegate {
 								LoadingManager.Instance.HideLoading ();
 								Remove (false);
 							});
+							callback.onFinish (Metadata.CreateSuccess ());
+							ApplicationManager.Instance.onPause += OnPause;
 						} else {
 						// When the social-service login flag is set, the resume goes to the
 						// GalletecFB scene instead of rebuilding the main page.
