@@ -157,8 +157,11 @@ public class MyPageSeasonViewController : MonoBehaviour
 
 					// The result label is shown once the team has won the whole tournament and
 					// that game was seen, or once it is out with no game left to show.
-					if ((isShownCompleteGame && _koshienTeamData.winCount >= KoshienData.tournamentTopWinCount)
-					    || (!hasCandidateGame && !_koshienTeamData.isAlive)) {
+					bool isOver = (isShownCompleteGame && _koshienTeamData.winCount >= KoshienData.tournamentTopWinCount)
+					    || (!hasCandidateGame && !_koshienTeamData.isAlive);
+					if (isOver && _blockData == null) {
+						_koshienResult.gameObject.SetActive (false);
+					} else if (isOver) {
 						// 負け時
 						int teamCount = KoshienData.GetEntryTeamCount (_seasonData.id, _blockData.leagueId);
 
