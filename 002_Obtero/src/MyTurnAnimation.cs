@@ -61,6 +61,7 @@ public class MyTurnAnimation : Beltelio.Scene.BaseScript
 		_player.Play(PlayerAvatarAnimation.AnimationName.Stand);
 
 		_base.SetActive(true);
+		_changeFront.SetActive(true);
 		// Starts off to the left so the first tween slides it in to zero.
 		_base.transform.localPosition = new Vector3(-1000, 0f, 0f);
 		_changeFront.transform.localPosition = new Vector3(-1000, 0f, 0f);
