@@ -120,7 +120,7 @@ public class NeighborLevel : BaseScript
                 // 120 gives 0.5, about 0.42 seconds.
                 float diffTime = (float)diff/ (float)border;
                 float toValue =(float) _afterData.userNeighbor.experiencePoint / (float)border;
-                _tweener = HOTween.To(_gauge, diffTime / GaugeParSecond, new TweenParms().Prop("value", toValue)
+                _tweener = HOTween.To(_isBulk ? _gaugeForBulk : _gauge, diffTime / GaugeParSecond, new TweenParms().Prop("value", toValue)
                         //ゲージ移動完了
                         .OnComplete(delegate ()
                         {
@@ -199,10 +199,8 @@ public class NeighborLevel : BaseScript
                     .OnComplete(delegate ()
                                 {
                                     SoundManager.Instance.PlaySE(SeId.GaugeUp, 2);
-                                    // The level-up animation starts here and _onComplete will also
-                                    // run from it, in addition to any call from the follow-up
+                                    // The level-up animation and _onComplete run from the follow-up
                                     // ShowProgressInternal.
-                                    StartCoroutine(CoPlayLevelUp());
                                     float waitDuration = _isSkipState ? WaitDurationOnGaugeUp : 0f;
                                     StartCoroutine(CoWait(waitDuration, delegate ()
                                                           {
@@ -218,9 +216,8 @@ public class NeighborLevel : BaseScript
         }
         else
         {
-            // With no ranks to gain, max rank is shown and celebrated only if the after rank
-            // equals the max rank.
-            if (_afterData.userNeighbor.rank == MasterDataManager.GetNeighborMaxRank(growthType))
+            // Max rank is shown and celebrated only if the rank actually rose to the max rank.
+            if (_beforeData.userNeighbor.rank < _afterData.userNeighbor.rank && _afterData.userNeighbor.rank == MasterDataManager.GetNeighborMaxRank(growthType))
             {
 				SoundManager.Instance.StopLoopSE();
                 SetMaxLevel();
