@@ -118,6 +118,7 @@ public class Notification : BaseScript
         {
             // Stops every running coroutine, including a slide still in progress.
             StopAllCoroutines();
+            HOTween.Kill(this.transform);
             Dismiss();
         }
     }
