@@ -46,9 +46,13 @@ public class NpcSquare : AvatarSquare {
 			return;
 		}
 
-		// Casts to NpcAvatarAnimation, so this release expects an NPC avatar.
-		var avatar	= (NpcAvatarAnimation)_avatar;
-		Singleton<PoolingManager>.Instance.ReleasePoolingObject(avatar);
+		// Casts to the concrete avatar type so the matching pool receives it.
+		if (_avatar is CutieAvatarAnimation) {
+			Singleton<PoolingManager>.Instance.ReleasePoolingObject((CutieAvatarAnimation)_avatar);
+		} else {
+			var avatar	= (NpcAvatarAnimation)_avatar;
+			Singleton<PoolingManager>.Instance.ReleasePoolingObject(avatar);
+		}
 		// Returned to the pool before Release is called, then cleared so a second call returns
 		// early.
 		_avatar.Release();
