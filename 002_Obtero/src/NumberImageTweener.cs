@@ -101,13 +101,14 @@ public class NumberImageTweener : NumberImageResizer
         // Sets the exact target, since the truncating cast alone could leave the last step short.
         number = _toNumber;
         _numberTweener = null;
-        if (_onComplete != null)
-        {
-            _onComplete.Invoke();
-        }
-        // Callbacks are cleared after the call so they run once per tween.
+        CompleteDelegate onComplete = _onComplete;
+        // Callbacks are cleared before the call so they run once per tween.
         _onUpdate = null;
         _onComplete = null;
+        if (onComplete != null)
+        {
+            onComplete.Invoke();
+        }
     }
 
     /// <summary>
