@@ -557,10 +557,9 @@ namespace Obtero.Assets
         {
             // Tip 5 gives bundle "tips_img_05", and the same string is also the asset name.
             var assetBundleName = string.Format("tips_img_{0:00}", tipId);
-            // The padded bundle name is joined in before formatting and already holds the prefix,
-            // so tip 5 gives "Tips/tips_img_tips_img_05/tips_img_05". The tip id argument fills no
-            // placeholder.
-            var path = string.Format("Tips/tips_img_" + assetBundleName + "/" + assetBundleName, tipId);
+            // The padded bundle name is joined in before formatting, and the tip id fills only the
+            // directory part, so tip 5 gives "Tips/tips_img_05/tips_img_05".
+            var path = string.Format("Tips/tips_img_{0:00}/" + assetBundleName, tipId);
             return new AssetInfo(assetBundleName, assetBundleName, path);
         }
 
