@@ -75,6 +75,7 @@ namespace Obtero.Assets
         {
             // Reset first so calling this again recomputes the total rather than adding to it.
             _downloadSize = 0;
+            _sAssetBundles.Clear();
             var options = AssetBundleLoadOptions.PreparingData;
 
             for (int i = 0; i < assetbundles.Count; ++i)
