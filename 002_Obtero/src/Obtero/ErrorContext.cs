@@ -49,6 +49,7 @@ namespace Obtero
 						// Without Retry a fault finishes the loop, yielding the default result.
 						if( context._retry )
 						{
+							invokeState = context._invokeState;
 							done = false;
 						}
 					}
