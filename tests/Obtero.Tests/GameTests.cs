@@ -43,6 +43,16 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void TodaysKoshienTournamentGameOpensTheGameTop()
+		{
+			// The member's cutie has no line for the tournament round.
+			OpenFromTown("_gameButton", Replace("member/game/list.json", "\"koshien_game\": null,", "\"koshien_game\": { \"id\": 1, \"season_id\": 1, \"round\": 2, \"section\": 1, \"tournament_index\": 0, \"game_id\": 1001, \"team_ids\": [1, 2] },"));
+			_game.Send("frames 60");
+			Assert.True(_game.ScreenShows("label /GameTopScene/_gameListItem/_koshienNumLabel: 2"));
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
 		public void BackFromTheGameTopLandsInTownAtOnce()
 		{
 			OpenFromTown("_gameButton");

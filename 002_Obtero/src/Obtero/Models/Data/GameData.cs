@@ -363,9 +363,12 @@ namespace Obtero.Models.Data
                                     }
                                 }
 
-                                serifParam = GameData.SetCutieSerifParam("game_top_koshien_tournament");
-                                // The line text is a format that takes the round number as {0}.
-                                serifParam.serif = string.Format(serifParam.serif, gameData.koshienGame.round);
+                                CharacterSerifScene.SerifParam tournamentParam = GameData.SetCutieSerifParam("game_top_koshien_tournament");
+                                if (tournamentParam != null) {
+                                    // The line text is a format that takes the round number as {0}.
+                                    tournamentParam.serif = string.Format(tournamentParam.serif, gameData.koshienGame.round);
+                                    serifParam = tournamentParam;
+                                }
                             }
                         } else {
                             if (MyUserData.Instance.gameListResponse.isConsecutivePitching) {
