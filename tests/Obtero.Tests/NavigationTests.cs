@@ -30,5 +30,15 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/LoginBonusScene/_trailer/_startSprite");
 			Assert.True(_game.ScreenShows("tap /MyPageMainScene/_mailButton"));
 		}
+
+		[Fact]
+		public void ABannerLinkingOnlyAWebPageOpensIt()
+		{
+			_game.Launch(member: true, edit: Replace("android/startup.json", "\"link\": \"GachaTopScene\",", "\"link\": \"{\\\"url\\\": \\\"https://example.com/\\\", \\\"scene\\\": null}\","));
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton");
+			_game.TapWhenShown("/MyPageMainScene/_pageManager/BannerPageContent_000");
+			Assert.True(GameSession.WaitFor(_game.Log, "[Application.OpenURL] https://example.com/"));
+		}
 	}
 }

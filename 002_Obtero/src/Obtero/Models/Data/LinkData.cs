@@ -69,7 +69,13 @@ namespace Obtero.Models.Data
 				_scene = value;
 
 				string sceneName = null;
-				// A null scene throws here because Regex.Match rejects null input.
+				// A null scene clears the parsed values, since Regex.Match rejects null input.
+				if (_scene == null)
+				{
+					sceneParam = null;
+					sceneType = null;
+					return;
+				}
 				var match = _sceneRegex.Match(_scene);
 				if (match.Success)
 				{
