@@ -8,9 +8,9 @@ namespace Obtero.Tests
 	{
 		const string Panel = "/MissionTopScene/_missionContent";
 
-		void OpenCafe()
+		void OpenCafe(Action<string> edit = null)
 		{
-			_game.Launch(member: true);
+			_game.Launch(member: true, edit: edit);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/CommonScene/_townTab");
@@ -33,6 +33,14 @@ namespace Obtero.Tests
 			for (int i = 0; i < 5 && !_game.ScreenShows(Panel + "/_neighborLevel/_name", 5); i++) _game.TapWhenShown(Panel + "/_awardItem");
 			Assert.True(_game.ScreenShows("label " + Panel + "/_neighbor/_fukidashi/serifText/label: 謝謝你！下次也拜託了。"));
 			Assert.DoesNotContain("Exception:", _game.Log.ToString());
+		}
+
+		[Fact]
+		public void AnUnreadMissionWithOnlyAOneTimeStoryTellsIt()
+		{
+			OpenCafe(Replace("member/mission/list.json", "\"one_time_story\": null,\n\t\t\t\"story\": { \"id\": 2,", "\"story\": null,\n\t\t\t\"one_time_story\": { \"id\": 2,"));
+			_game.TapWhenShown("/MissionTopScene/_neighbor2");
+			Assert.True(_game.ScreenShows("label " + Panel + "/_neighbor/_fukidashi/serifText/label: 去轉一次扭蛋吧！"));
 		}
 
 		[Fact]

@@ -55,7 +55,7 @@ namespace Obtero.Models.Data
 
             // This builds a new StoryData, so the cached story objects are never modified.
             StoryData data = new StoryData();
-            data.id = story.id;
+            data.id = (story ?? oneTimeStory ?? data).id;
             data.storySerifs = new List<StorySerifLargeData>();
 
             if (oneTimeStory != null) {
