@@ -24,8 +24,8 @@ namespace Obtero.Models.Data
         /// <summary>守備側ポイント装飾</summary>
         [JsonProperty("pitching_point_decoration_type") ] public PointDecorationType pitchingPointDecorationType;
         /// <summary>
-        /// This is a lazy cache of master data keyed by eventId and duelPhase; it is not reset when
-        /// those values change through Merge or the setters.
+        /// This is a lazy cache of master data keyed by eventId and duelPhase; it is reset by Merge
+        /// but not when those values change through the setters.
         /// </summary>
         EventDuelPhaseLargeData _phaseData = null;
         /// <summary>
@@ -39,7 +39,7 @@ namespace Obtero.Models.Data
         public virtual void Merge(TeamEventDuelPointData data)
         {
             // Every base field is copied, including the audit timestamps, but the decoration types
-            // and the cached phase are kept.
+            // are kept; the cached phase is cleared.
             this.id = data.id;
 			this.eventId = data.eventId;
 			this.duelPhase = data.duelPhase;
@@ -48,6 +48,7 @@ namespace Obtero.Models.Data
 			this.createdAt = data.createdAt;
 			this.updatedAt = data.updatedAt;
 			this.teamId = data.teamId;
+			_phaseData = null;
         }
         /// <summary>フェーズデータ</summary>
         [JsonIgnore] public EventDuelPhaseLargeData phaseData
