@@ -43,6 +43,17 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void AStaminaRecoveryWithNoSenderIsListedInTheTimeline()
+		{
+			OpenFromTown("_gameButton", Replace("member/game/timeline/submit.json", "\"weather_attribute\": 0 }\n", "\"weather_attribute\": 0 },\n\t\t{ \"id\": 2, \"game_phase\": 0, \"seq_number\": 2, \"action_type\": 10, \"action_id\": 0, \"sender_id\": null, \"target_id\": null, \"message\": \"青空的體力回復了\", \"team_id\": 1, \"face_type\": 0, \"created_at\": \"2017-01-08 19:01:00\", \"updated_at\": \"2017-01-08 19:01:00\", \"weather_attribute\": 0 }\n"));
+			_game.TapWhenShown("/GameTopScene/_gameListItem/_showGameRoot");
+			Assert.True(_game.ScreenShows("input /GameMainTimelineScene/_dtRoot/_dtFooter/_input"));
+			_game.Send("frames 90");
+			_game.Send("type /GameMainTimelineScene/_dtRoot/_dtFooter/_input 加油！青空！");
+			Assert.True(_game.ScreenShows("青空的體力回復了"));
+		}
+
+		[Fact]
 		public void TodaysKoshienTournamentGameOpensTheGameTop()
 		{
 			// The member's cutie has no line for the tournament round.
