@@ -246,11 +246,12 @@ namespace Obtero.Service
 		}
 		
 		/// <summary>
-		/// Fetches teams, then innings, in sequence. onFailure is never called from here, and
-		/// onSuccess is registered through task.OnFinish whether or not either step failed.
+		/// Fetches teams, then innings, in sequence. When task.OnFinish fires, onFailure is called
+		/// with the last failed step's metadata, otherwise onSuccess is called.
 		/// </summary>
 		public virtual void Detail(long gameId, int playAtInning, GameServiceGenerated.OnSuccessList onSuccess, AbstractService.OnFailure onFailure)
 		{
+			Metadata failedMetadata = null;
 			Task<string> task = new Task<string>();
 			task.Add((Task<string>.Callbacks callbacks, string lastResult) =>
 			         {
@@ -260,6 +261,7 @@ namespace Obtero.Service
 					callbacks.onFinish(Metadata.CreateSuccess());
 				},(Metadata metadata) =>
 				      {
+					failedMetadata = metadata;
 					callbacks.onFinish(metadata);
 				});
 			});
@@ -271,11 +273,17 @@ namespace Obtero.Service
 					callbacks.onFinish(Metadata.CreateSuccess());
 				}, (Metadata metadata) =>
 				        {
+					failedMetadata = metadata;
 					callbacks.onFinish(metadata);
 				});
 			});
 			task.OnFinish(() =>
 			              {
+				if (failedMetadata != null)
+				{
+					onFailure.Invoke(failedMetadata);
+					return;
+				}
 				onSuccess.Invoke();
 			});
 			task.Start();
