@@ -30,7 +30,7 @@ namespace Obtero.Service
 					var response = metadata.backendResult.responseObject.GetContent<WeatherReportListResponse>();
 					MasterDataManager.UpdateWeatherReport(response);
 					
-					onSuccess();
+					if(onSuccess != null) onSuccess();
 				}
 				else
 				{
