@@ -154,9 +154,10 @@ public class OpinionBoxFormScene : SceneRoot
         {
             checkBoxAndCategory.label.text = CategoryToLabelText(checkBoxAndCategory.category);
             // Clears handlers that the category toggles were set up with. Inquiry's handler is
-            // added in Init, so it is lost if StartScene runs after Init.
+            // added again after this loop.
             checkBoxAndCategory.checkBox.onChange.Clear();
         }
+        EventDelegate.Add(inquiryCheckBox.onChange, OnChangeInquiryCheck);
 
         StartCoroutine(CoStartScene());
     }
