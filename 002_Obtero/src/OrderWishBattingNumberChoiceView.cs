@@ -86,8 +86,8 @@ public class OrderWishBattingNumberChoiceView : BaseScript {
     /// リストアイテムのタップ callback.
     /// </summary>
     private void OnTapItem( OrderWishBattingNumberChoiceViewListItem item ) {
-        // The previous item is not un-highlighted here, so callers are expected to call
-        // ResetChoice before another tap.
+        // The previous item is un-highlighted before the tapped item is highlighted.
+        ResetChoice();
         _currentItem = item;
         _currentItem.UpdateViewChoice( true );
         if( _onChoice != null ) {
