@@ -42,11 +42,14 @@ public class OrderWishSummaryCell : BaseScript {
 			// A sprite tween killed before its midpoint would never apply the staged data, so it
 			// is applied here.
 			this.UpdateCellView();
+			_sprite.transform.localScale = Vector3.one;
+			_sprite.color = Color.white;
 		}
 		if (_labelTweener != null)
 		{
 			_labelTweener.Kill();
 			_labelTweener = null;
+			_label.alpha = 1.0f;
 		}
 	}
 
