@@ -47,6 +47,7 @@ public class OtherPlayerSkillList : BaseScript
 			{
 				OtherPlayerSkillListItem item2 = ObjectUtil.CloneGameObject(_otherPlayerSkillListItemPrefab, _table.transform);
 				item2.SetUp(playerName, MasterDataManager.GetSkillData(skillId).name);
+				_listItems.Add(item2);
 			}
 		}
 		// Asks the table to lay out the new rows on its next update.
