@@ -432,7 +432,7 @@ public class PageManager : BaseScript
             var pagePosX = trans.localPosition.x + this.moveTarget.localPosition.x;
             // Beyond half the page width, the view turns to the page it was dragged toward;
             // otherwise it snaps back.
-            if (Mathf.Abs(pagePosX) > relidth)
+            if (this._isEnable && Mathf.Abs(pagePosX) > relidth)
             {
                 if (pagePosX < 0)
                 {
@@ -450,7 +450,11 @@ public class PageManager : BaseScript
 
     protected virtual void FastSlide(float speed, Vector3 curPosition)
     {
-        if (curPosition.x < this.mLastLocalPos.x)
+        if (!this._isEnable)
+        {
+            this.FixPosition();
+        }
+        else if (curPosition.x < this.mLastLocalPos.x)
         {
             this.NextPage();
         }
