@@ -164,7 +164,7 @@ public class PersonalScoreHistoryScene : SceneRoot {
                 // Hidden on the batting tab so the no-data mark from the pitching tab does not
                 // stay visible.
                 _noPitchingData.SetActive(false);
-                if (null != _playerSeasonScore.battingScores) {
+                if (null != _playerSeasonScore && null != _playerSeasonScore.battingScores) {
                     foreach (SeasonBattingScoreDetailData b in _playerSeasonScore.battingScores) {
                         var t = new PersonalScoreListItem.PersonalScoreListItemParam(b);
                         itemList.Add(t);
@@ -173,7 +173,7 @@ public class PersonalScoreHistoryScene : SceneRoot {
 
                 break;
             case PersonalScoreType.Pitcher:
-                if (null != _playerSeasonScore.pitchingScores) {
+                if (null != _playerSeasonScore && null != _playerSeasonScore.pitchingScores) {
                     _noPitchingData.SetActive(false);
                     foreach (SeasonPitchingScoreDetailData pf in _playerSeasonScore.pitchingScores) {
                         var t = new PersonalScoreListItem.PersonalScoreListItemParam(pf);

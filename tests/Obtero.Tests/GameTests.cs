@@ -281,6 +281,19 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void AScoreHistoryWithNoSeasonScoresStillOpens()
+		{
+			OpenFromMyPage(dir => File.WriteAllText(Path.Combine(dir, "member", "profile", "score.json"), "{\"player_season_scores\": null}"),
+				"/MyPageMainScene/_profileButton", "/CharaListScene/_charaListPager/_grid/Item_0");
+			Assert.True(_game.ScreenShows("label /ProfilePlayerScene/_personalProfile/_playerName: 山田太郎"));
+			_game.Send("tap /ProfilePlayerScene/_tabController/_tabScore");
+			_game.TapWhenShown("/ProfilePlayerScene/_personalScore/_scoreHistoryButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/profile/score player_id=10", 300));
+			_game.TapWhenShown("/PersonalScoreHistoryScene/_tabContoroller/_tabBatter");
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
 		public void TheLibrarysNewspapersListTheSeasonsArchive()
 		{
 			OpenFromTown("_schoolButton");
