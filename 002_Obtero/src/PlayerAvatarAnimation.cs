@@ -54,6 +54,7 @@ public class PlayerAvatarAnimation : BaseAvatarAnimation {
 	[SerializeField] private Color _color = Color.white;
 
 	private bool _needPauseAvatar = false;
+	private AnimationName _pauseAnimationName = AnimationName.Stand;
 	private bool _wearHelmet = false;
 	private HelmetColor _helmetColor = HelmetColor.Blue;
 
@@ -353,7 +354,7 @@ public class PlayerAvatarAnimation : BaseAvatarAnimation {
 		// A pause asked for while inactive is carried out here, because coroutines cannot start on
 		// an inactive object.
 		if (_needPauseAvatar) {
-			StartCoroutine(CoPlayThenPause(AnimationName.Stand));
+			StartCoroutine(CoPlayThenPause(_pauseAnimationName));
 		}
 	}
 
@@ -530,6 +531,7 @@ public class PlayerAvatarAnimation : BaseAvatarAnimation {
 	public void PlayThenPause(AnimationName animationName)
 	{
 		_needPauseAvatar = true;
+		_pauseAnimationName = animationName;
 		// If the object is inactive, the flag stays set and Init starts the pause later.
 		if(gameObject.activeInHierarchy)
 		{
