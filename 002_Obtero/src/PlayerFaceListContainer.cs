@@ -60,7 +60,7 @@ public class PlayerFaceListContainer : ListContainer
         // ready.
         Beltelio.Singleton<RenderManager>.Instance.RenderAvatarFaces(faceAtlas => {
             foreach (var item in showFaceItems) {
-                if (item != null) {
+                if (item != null && item is PlayerFaceListItemBase) {
                     (item as PlayerFaceListItemBase).ShowFace(faceAtlas, BaseAvatarAnimation.Face.Normal);
                 }
             }
