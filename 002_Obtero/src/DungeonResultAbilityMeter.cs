@@ -129,12 +129,12 @@ public class DungeonResultAbilityMeter : Meter
     _gaugeFullEffect.SetActive(false);
     _abilityMeterThumb.SetActive(false);
 
-    // Past the cap the value is clamped and the gauge drops its fraction, so the tween ends on a
-    // whole number and no partial bar shows beyond the max.
+    // Past the cap the value is clamped and the gauge drops its fraction, no larger than the
+    // remaining levels, so the tween ends on a whole number and no partial bar shows beyond the max.
     if (_newAbilityValue > _abilityValueMax)
     {
       _newAbilityValue = _abilityValueMax;
-      _newAbilityGauge = Mathf.FloorToInt(_newAbilityGauge);
+      _newAbilityGauge = Mathf.Min(Mathf.FloorToInt(_newAbilityGauge), _abilityValueMax - _oldAbilityValue);
     }
 
     _abilityIcon.spriteName = SpriteNameUtil.GetAbilityIcon(_abilityType);

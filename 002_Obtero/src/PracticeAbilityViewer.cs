@@ -128,12 +128,12 @@ public class PracticeAbilityViewer : MonoBehaviour
 		_gaugeFullEffect.SetActive( false );
 		_newAbilitySliderThumb.SetActive( false );
 
-		// Capped at the max level, the target gauge is floored to a whole number so the tween
-		// stops at the last fill and never goes past it.
+		// Capped at the max level, the target gauge is floored to a whole number no larger than the
+		// remaining levels so the tween stops at the last fill and never goes past it.
 		if( _newAbilityValue > _abilityValueMax )
         {
 			_newAbilityValue = _abilityValueMax;
-			_newAbilityGauge = Mathf.FloorToInt( _newAbilityGauge );
+			_newAbilityGauge = Mathf.Min( Mathf.FloorToInt( _newAbilityGauge ), _abilityValueMax - _oldAbilityValue );
 		}
 
 		//icon

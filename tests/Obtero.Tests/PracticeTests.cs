@@ -93,6 +93,23 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void AGainPastTheAbilitysUpperLimitStopsTheResultsLevelAtTheLimit()
+		{
+			// The member's velocity, 10, may reach 12; the practice's result raises it to 15.
+			OpenStages(data =>
+			{
+				Replace("member/userinfo.json", "\"upper_velocity\": 50,", "\"upper_velocity\": 12,")(data);
+				Replace("practice/complete.json", "\"velocity\": 10,", "\"velocity\": 15,")(data);
+			});
+			StartBoard();
+			RollTheDie();
+			_game.TapWhenShown("/PracticeScene/practiceController/rouletteButton");
+			Assert.True(_game.ScreenShows("label /TalkScene/_talk/center/_fukidashi/serifText/label: 練習辛苦了！", 120));
+			Assert.True(_game.ScreenShows("number /PracticeResultScene/resultPanel/PracticeAbilityViewer(Clone)/_abilityNumber: 12\n"));
+			Assert.False(_game.ScreenShows("/PracticeAbilityViewer(Clone)/_abilityNumber: 15\n", 5));
+		}
+
+		[Fact]
 		public void AFacilitySquaresGaugeTappedInItsCutInRaisesTheFacilitysAbility()
 		{
 			// The stage's squares where the die can land are the batting machine's (user facility 11, fielding).
