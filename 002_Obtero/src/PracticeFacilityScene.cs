@@ -103,6 +103,7 @@ public class PracticeFacilityScene : CanFadeSceneRoot
 	private void InitAfterLoadAtlas(Action onComplete)
 	{
 		this._nextScene = PracticeFacilityScene.NextScene.None;
+		this._selectedUserFacilityList = new List<UserFacilityLargeData>();
 		this._kantokuFukidashi.gameObject.SetActive(false);
 		// With a fade-in, the next button and the event cheer stay hidden until OnFadeInComplete
 		// shows them.
