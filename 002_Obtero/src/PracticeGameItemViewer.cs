@@ -94,7 +94,7 @@ public class PracticeGameItemViewer : MonoBehaviour
 		//ゲームアイテム固有のフラグ
 		_isExperienceMax = CheckExperienceMax( _gameItemData, 0 );
 		_isOldExperienceMax = CheckExperienceMax( _gameItemData, grewUpExperience );
-		_oldExperiencePoint = GetOldExperiencePoint( gameItemData );
+		_oldExperiencePoint = GetOldExperiencePoint( gameItemData, grewUpExperience );
 		_oldExperienceGaugeValue = GetOldExperienceGaugeValue( gameItemData, grewUpExperience );
 		_newExperienceGaugeValue = GetNewExperienceGaugeValue( gameItemData );
 		_experiencePoint = _oldExperiencePoint;
@@ -229,15 +229,14 @@ public class PracticeGameItemViewer : MonoBehaviour
 		return ( checkExpPoint >= userGameItem.gameItem.maxExperiencePoint );
 	}
 	
-	int GetOldExperiencePoint( UserGameItemLargeData userGameItem )
+	int GetOldExperiencePoint( UserGameItemLargeData userGameItem, int grewUpExpPoint )
 	{
 		if ( userGameItem == null ) {
 			return 0;
 		}
 		
-		// Subtracts the field's value at the time of the call, which Set has not yet updated; a
-		// negative result is clamped to 0.
-		int checkExpPoint =  userGameItem.experiencePoint - _oldExperiencePoint;
+		// Experience before growth; a negative result is clamped to 0.
+		int checkExpPoint =  userGameItem.experiencePoint - grewUpExpPoint;
 		return ( checkExpPoint >= 0 ) ? checkExpPoint : 0;
 	}
 	
