@@ -31,7 +31,10 @@ public class PracticeListEventAreaItem : PracticeListAreaItemBase
 
 		// Hidden first; SetEventCheer makes it visible again only through Setup when cheer data is
 		// found.
-		_eventCheer.gameObject.SetActive( false );
+		if( _eventCheer != null )
+		{
+			_eventCheer.gameObject.SetActive( false );
+		}
 
 		UpdateEventCheer();
 		UpdateUserEventCheer();
