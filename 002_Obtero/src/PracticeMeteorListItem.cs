@@ -334,7 +334,7 @@ public class PracticeMeteorListItem : PracticeListEventAreaItem
 		RefreshEventTime ();
 		RefreshEventCheerRemainTime ();
 
-		if (_bossMeteorData != null)
+		if (_bossMeteorData != null && _bossRemainRoot.activeSelf)
 		{
 			_bossFeverGaugeRoot.SetActive (false);
 			RefreshBossTime ();
