@@ -134,6 +134,7 @@ public class PracticePlayerPageContent : PageContent
             _playerItems[i].Release();
         }
         _param = null;
+        _isAvatarSetUpped = false;
         base.Release();
     }
 }
