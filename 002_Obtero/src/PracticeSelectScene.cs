@@ -308,6 +308,10 @@ public class PracticeSelectScene : SceneRoot
 				_npcAvatar.SetUp(_npcAvatarData);
 			}
 		}
+		else
+		{
+			_npcAvatar.SetUp(_npcAvatarData);
+		}
 		if (_cutieAvatar == null)
 		{
 			_cutieAvatar = Singleton<PoolingManager>.Instance.GetPoolingObject<CutieAvatarAnimation>();
