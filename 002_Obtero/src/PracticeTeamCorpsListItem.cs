@@ -221,9 +221,9 @@ public class PracticeTeamCorpsListItem : PracticeListEventAreaItem
 	private void RefreshRemainTime()
 	{
 		RefreshEventTime();
-		// _bossData is the raw enemy data, so a boss with no life left still takes this branch and
-		// never shows hunt time or fever.
-		if (_bossData != null)
+		// _bossData is the raw enemy data, so a boss with no life left is treated as the normal view
+		// and shows hunt time or fever.
+		if (_bossData != null && _bossData.remainLife > 0)
 		{
 			RefreshBossRemainTime();
 		}
