@@ -121,6 +121,9 @@ public class PracticeTeamFishingListItem : PracticeListEventAreaItem
         SetAreaImage(false);
         _areaName.text = Localization.instance.Get("practice_list_team_fishing_name");
 
+        _nushiHitPointGauge.gameObject.SetActive(false);
+        _nushiRemainTimeRoot.gameObject.SetActive(false);
+
     }
 
     /// <summary>
