@@ -193,6 +193,7 @@ public class ProfileScene : SceneRoot {
 
 	public override void Format()
 	{
+		_param = null;
 		_userData = null;
 		_teamId = null;
 		_currentMessage = null;
