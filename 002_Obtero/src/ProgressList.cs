@@ -247,11 +247,11 @@ public class ProgressList : BaseScript
 					// the bottom half.
 					int wScore = inningType == GameInningType.BattingFirst
 						? inningTotalScore + ribby
-							: _detail.GetInningTotalScore (GameInningType.BattingFirst, inning + 1);
+							: Mathf.Max (0, _detail.GetInningTotalScore (GameInningType.BattingFirst, inning + 1));
 
 					int lScore = inningType == GameInningType.FieldFirst
 						? inningTotalScore + ribby
-							: _detail.GetInningTotalScore (GameInningType.FieldFirst, inning);
+							: Mathf.Max (0, _detail.GetInningTotalScore (GameInningType.FieldFirst, inning));
 
 					ProgressPointListItem pointListItem;
 
