@@ -50,7 +50,7 @@ public class ServerProtocol
                 // Runs only on success; on error the callback is never invoked, so callers must
                 // not wait on it.
                 var meta = Metadata.CreateFromBackendResult(result);
-				string responseText = meta.backendResult.responseText.Substring(50);
+				string responseText = meta.backendResult.responseText.Length >= 50 ? meta.backendResult.responseText.Substring(50) : string.Empty;
 				// The whole response text is deserialized here; the substring above is not used.
 				ReDirectResponse response = GetJSon<ReDirectResponse>(meta.backendResult.responseText);
 
