@@ -380,6 +380,7 @@ public class RecoveryPhysicalWindow : WindowSceneRoot {
 	private void OnAdVideoFailed(bool isClientError)
 	{
 		Debug.LogFormat("播放失敗 isClientError: {0}", isClientError);
+		Format(false);
 	}
 
 	[SerializeField] private DialogBase _dialog;
