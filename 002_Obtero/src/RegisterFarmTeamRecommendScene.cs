@@ -69,7 +69,10 @@ public class RegisterFarmTeamRecommendScene : SceneRoot
 					}
 				}
 				OnGetTeamsFinish (onComplete, teams);
-			}), new AbstractService.OnFailure (Singleton<SystemMessageManager>.Instance.HandleError));
+			}), new AbstractService.OnFailure ((Metadata metadata) => {
+				base.InitAsync (onComplete);
+				Singleton<SystemMessageManager>.Instance.HandleError (metadata);
+			}));
 		} else {
 			RegisterServiceGenerated.New ().TeamRecommend (MyUserData.Instance.mainPlayer.positionType, new RegisterServiceGenerated.OnSuccessTeamRecommend ((List<TeamLargeData> teams) => {
 				OnGetTeamsFinish (onComplete, teams);
