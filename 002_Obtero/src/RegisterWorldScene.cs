@@ -210,9 +210,6 @@ public class RegisterWorldScene : SceneRoot {
 			RegisterCode();
 		}
 		else {
-			TutorialService.New().SetWorldId(_currentWorldId);
-			this.SlideToScene<RegisterAvatarConfirmScene>(SlideObject.SlideDirection.Left);
-
 			TutorialService.New().SetInviteCode(string.Empty);
 			TutorialService.New().SetWorldId(_currentWorldId);
 			this.SlideToScene<RegisterAvatarConfirmScene>(SlideObject.SlideDirection.Left);
