@@ -127,7 +127,7 @@ public class RemainingTimeViewer : BaseScript
 		if (!_isPause)
 		{
 			SetRemainTime();
-			if (isExpired)
+			if (isExpired && base.enabled)
 			{
 				Expire();
 			}
@@ -136,8 +136,8 @@ public class RemainingTimeViewer : BaseScript
 
 	protected virtual void Expire()
 	{
-		// Disabling the component does not stop InvokeRepeating, so Expire fires again on every
-		// later tick; the isTweenHiding and isTweening checks stop a second hide from starting.
+		// Disabling the component keeps later ticks from calling Expire again; the isTweenHiding
+		// and isTweening checks stop a second hide from starting.
 		base.enabled = false;
 		switch (expiredAction)
 		{
