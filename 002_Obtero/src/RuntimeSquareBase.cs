@@ -244,7 +244,7 @@ public abstract class RuntimeSquareBase : SquareBase
     public virtual int GetOptionAvatarDepth()
     {
         if (nextDirection == BaseAvatarAnimation.Direction.BackLeft
-        || nextDirection == BaseAvatarAnimation.Direction.FrontRight
+        || nextDirection == BaseAvatarAnimation.Direction.FrontLeft
            )
         {
             return GetFrontAvatarDepth();
