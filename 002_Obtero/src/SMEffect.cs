@@ -16,6 +16,7 @@ public class SMEffect : MonoBehaviour
         }
     }
     private BoneAnimation _boneAnimation;
+    private Quaternion? _baseRotation;
 
     /// <summary>
     /// Starts hidden and hides itself again when the animation fires the user trigger tagged
@@ -34,8 +35,9 @@ public class SMEffect : MonoBehaviour
 
         this.boneAnimation.Play(type);
 
-        // The 90 degrees add up on every Play, so the turn builds from call to call.
-        this.boneAnimation.transform.Rotate(0.0f, 0.0f, 90.0f); // 原点を左下にしているため調整
+        // The 90 degrees are applied to the rotation from before the first Play, so the turn stays the same from call to call.
+        if (_baseRotation == null) _baseRotation = this.boneAnimation.transform.localRotation;
+        this.boneAnimation.transform.localRotation = _baseRotation.Value * Quaternion.Euler(0.0f, 0.0f, 90.0f); // 原点を左下にしているため調整
     }
 
     public void Stop()
