@@ -322,8 +322,8 @@ public class SceneManager : Singleton<SceneManager> {
     private void ChangeSceneInternal(Type sceneType, object sceneParam = null)
     {
         // Every validator in the invocation list is called one by one, since invoking a multicast
-        // delegate directly would return only the last result. A single false discards every
-        // pending one-shot callback, including the ones that ChangeScene or BackScene just queued.
+        // delegate directly would return only the last result. A single false discards only the
+        // one-shot callback that ChangeScene or BackScene just queued.
         if (_onValidateChangeScene != null)
         {
             //　バリデートが一つでもFalseを返したら中断する
@@ -332,16 +332,19 @@ public class SceneManager : Singleton<SceneManager> {
                 if (!((OnValidateChangeScene)validate)(sceneType))
                 {
                     Debug.Log("The scene change is prohibited: " + sceneType.Name);
-                    _onFinishLoadingOnce = null;
+                    RemoveLastFinishLoadingOnce();
                     return;
                 }
             }
         }
 
-        // This check comes after the validators, so while a change is already running, the
-        // callbacks queued by the caller are not cleared. They run when the current load finishes.
+        // This check comes after the validators. While a change is already running, the callback
+        // queued by the caller is removed, so it does not run when the current load finishes.
         if (isChanging)
+        {
+            RemoveLastFinishLoadingOnce();
             return;
+        }
 
         isChanging = true;
 
@@ -398,6 +401,15 @@ public class SceneManager : Singleton<SceneManager> {
 
         if (_onStartChangeScene != null) _onStartChangeScene();
         StartCoroutine(ActivateScene(sceneType, sceneParam));
+    }
+
+    // 直前に追加された1回限りのコールバックを取り除く
+    private void RemoveLastFinishLoadingOnce()
+    {
+        if (_onFinishLoadingOnce == null)
+            return;
+        Delegate[] list = _onFinishLoadingOnce.GetInvocationList();
+        _onFinishLoadingOnce = (OnFinishLoadingOnce)Delegate.Remove(_onFinishLoadingOnce, list[list.Length - 1]);
     }
 
     private struct SceneHistoryItem
@@ -575,10 +587,12 @@ public class SceneManager : Singleton<SceneManager> {
         if (sceneType == null || !_sceneRoots.ContainsKey(sceneType) || _removingSceneSet.Contains(sceneType))
             return;
 
-        _removingSceneSet.Add(sceneType);
         SceneRootBase s = _sceneRoots[sceneType];
         if (s.gameObject.activeSelf)
+        {
+            _removingSceneSet.Add(sceneType);
             s.Remove(isChangeScene);
+        }
     }
 
     /// <summary>コンテンツシーンを起動から削除する</summary>
