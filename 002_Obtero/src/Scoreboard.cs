@@ -119,14 +119,14 @@ public class Scoreboard : MonoBehaviour
         }
     }
     /// <summary>
-    /// Clicks are only allowed while the shield object is hidden. The getter returns the shield's
-    /// state, which is the opposite of what the setter takes.
+    /// Clicks are only allowed while the shield object is hidden. The getter returns the opposite
+    /// of the shield's state, matching what the setter takes.
     /// </summary>
     public bool clickable
     {
         get
         {
-            return _shield.activeSelf;
+            return !_shield.activeSelf;
         }
         set
         {
