@@ -160,6 +160,7 @@ public class ScoreboardTextPart : Beltelio.Scene.BaseScript {
                 .OnComplete(() => {
                 _shrinkTweener = null;
                 shrink.gameObject.SetActive(false); // 元の数値を非表示にして、
+                stretch.gameObject.SetActive(true);
 
                     // 伸ばすゲームオブジェクトを表示する
                     _stretchTweener = HOTween.To(stretch.transform, duration, new TweenParms()
