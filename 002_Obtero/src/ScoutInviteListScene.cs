@@ -165,6 +165,10 @@ public class ScoutInviteListScene : SceneRoot
                 return;
             }
 
+            if (_page > 1)
+            {
+                _page--;
+            }
             SystemMessageManager.Instance.HandleError(metadata);
         });
     }
