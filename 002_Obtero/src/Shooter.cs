@@ -67,6 +67,7 @@ public class Shooter : MonoBehaviour
 	private void ShootActioin()
 	{
 		this.bullets[this.shootCount].SetActive(true);
+		this.lastGo = this.bullets[this.shootCount];
 		this.bullets[this.shootCount].transform.position = base.transform.position;
 		iTween.MoveTo(this.bullets[this.shootCount], iTween.Hash(new object[]
 		{
