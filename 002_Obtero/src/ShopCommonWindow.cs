@@ -545,13 +545,13 @@ public class ShopCommonWindow : WindowSceneRoot
             {
                 _unitAmountNumber.gameObject.SetActive(false);
             }
-            // The requested amount is applied only for single items. Multi items keep the previous
-            // _requireAmount, which starts at 1.
+            // The requested amount is applied for single items here and for multi items below.
             _requireAmount = value.amount;
             _amountUnit.gameObject.SetActive(true);
         }
         else
         {
+            _requireAmount = value.amount;
             _amountNumber.gameObject.SetActive(false);
             _unitAmountNumber.gameObject.SetActive(false);
             _amountUnit.gameObject.SetActive(false);
