@@ -298,14 +298,14 @@ public class ShopConfirmWindow : WindowSceneRoot
 	{
 		_requestAmountsTitle.text = "賣出數";
 		// The stepper range is 1 to the held amount, capped at 20. With 35 held, the held count
-		// shows 20 and the stepper allows 1 to 20.
+		// shows 35 and the stepper allows 1 to 20.
 		var currentAmount = _params.currentAmount;
 		if (currentAmount > MaxSellRequestAmountNum)
 		{
 			currentAmount = MaxSellRequestAmountNum;
 		}
 
-		_currentAmount.SetNumber(currentAmount);
+		_currentAmount.SetNumber(_params.currentAmount);
 		_requestAmounts.SetUpControlValues(1, currentAmount, 1);
 
 		var coinValue = 0;

@@ -213,7 +213,7 @@ public class ShopCutieItemConfirmWindow : WindowSceneRoot
 			currentAmount = MaxSellRequestAmountNum;
 		}
 
-		_currentAmount.SetNumber(currentAmount);
+		_currentAmount.SetNumber(_params.currentAmount);
 		_requestAmounts.SetUpControlValues(1, currentAmount, 1);
 
 		var coinValue = 0;

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Obtero.Models.Data;
 using Xunit;
 
@@ -12,9 +13,9 @@ namespace Obtero.Tests
 		const string Buy = "/ShopAvatarItemScene/_menuButtonsRoot/_buyButton";
 		const string Exchanges = "/ShopExchangeGoldScene/_goldList/itemContainerTable/ShopExchangeGoldListItem0000000";
 
-		void OpenTownShop()
+		void OpenTownShop(Action<string> edit = null)
 		{
-			_game.Launch(member: true);
+			_game.Launch(member: true, edit: edit);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/CommonScene/_townTab");
@@ -97,6 +98,25 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/shop/sale  {\"user_item_id\":210,\"amount\":1,"));
 			Assert.True(_game.ScreenShows("shop_common_sell_result_serif"));
 			Assert.True(_game.ScreenShows("number /ShopSellAvatarItemScene/currentCoinNumber: 1050"));
+		}
+
+		/// <summary>Past the sell cap of 20, the sell confirmations show the 25 drinks and cakes held.</summary>
+		[Fact]
+		public void TheSellConfirmationsShowTheAmountHeldPastTheSellCap()
+		{
+			OpenTownShop(dir => {
+				string userinfo = Path.Combine(dir, "member", "userinfo.json");
+				File.WriteAllText(userinfo, File.ReadAllText(userinfo)
+					.Replace("\"item_id\": 10001,\n\t\t\t\"having_amount\": 3", "\"item_id\": 10001,\n\t\t\t\"having_amount\": 25")
+					.Replace("\"cutie_growth_item_id\": 1,\n\t\t\t\"having_amount\": 3", "\"cutie_growth_item_id\": 1,\n\t\t\t\"having_amount\": 25"));
+			});
+			Choose("Sell", "Other");
+			const string SellRows = "/ShopSellOtherScene/_listContainer/itemContainerTable/OtherItemListItem0000000";
+			_game.TapWhenShown(SellRows + "5");
+			Assert.True(_game.ScreenShows("number /ShopConfirmWindow/_currentAmount: 25"));
+			_game.TapWhenShown("/ShopConfirmWindow/_closeButton");
+			_game.TapWhenShown(SellRows + "2");
+			Assert.True(_game.ScreenShows("number /ShopCutieItemConfirmWindow/_currentAmount: 25"));
 		}
 
 		[Fact]
