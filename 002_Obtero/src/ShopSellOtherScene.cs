@@ -477,7 +477,7 @@ public class ShopSellOtherScene : ItemListSceneBase
 				if(_paramList[i].val != null && _paramList[i].val is UserExtensionLargeData &&
 				   (UserExtensionLargeData)_paramList[i].val == userExtension)
 				{
-					OtherItemListItem otherItemListItem = (OtherItemListItem)_listContainer.GetItemAt(i);
+					OtherItemListItem otherItemListItem = (OtherItemListItem)_listContainer.GetItemAt(i % _listContainer.Count);
 					if(otherItemListItem != null)
 					{
 						otherItemListItem.isSelectedMultiSell = false;
@@ -536,7 +536,7 @@ public class ShopSellOtherScene : ItemListSceneBase
 			{
 				if(_paramList[i] != null && (UserExtensionLargeData)_paramList[i].val == removeTarget)
 				{
-					OtherItemListItem item = (OtherItemListItem)_listContainer.GetItemAt(i);
+					OtherItemListItem item = (OtherItemListItem)_listContainer.GetItemAt(i % _listContainer.Count);
 					if(item != null)
 					{
 						item.isSelectedMultiSell = false;
