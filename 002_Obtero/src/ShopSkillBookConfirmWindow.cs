@@ -119,7 +119,7 @@ public class ShopSkillBookConfirmWindow : SkillBookDialogWindowBase
             max = MaxSellRequestAmountNum;
         }
 
-        _currentAmount.SetNumber(max);
+        _currentAmount.SetNumber(userSkillBook.havingAmount);
         _requestAmounts.SetUpControlValues(1L, max, 1L);
         _decideButton.SetUp(
             new Button.ButtonParams(
