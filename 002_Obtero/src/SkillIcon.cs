@@ -324,11 +324,11 @@ public class SkillIcon : ColorEnableButton {
 	}
 
 	/// <summary>
-	/// The ability argument is not passed on; this overload always checks without an ability.
+	/// The ability argument is passed on to the skill data overload.
 	/// </summary>
 	public static bool CheckIsGrayoutSkill( int skillId, FieldingPositionType positionType, AbilityEntity abilityData=null )
 	{
-		return CheckIsGrayoutSkill( MasterDataManager.GetSkillData( skillId ), positionType, null );
+		return CheckIsGrayoutSkill( MasterDataManager.GetSkillData( skillId ), positionType, abilityData );
 	}
 
 	public static bool CheckIsGrayoutSkill( SkillData skillData, FieldingPositionType positionType, AbilityEntity abilityData=null )
@@ -340,9 +340,9 @@ public class SkillIcon : ColorEnableButton {
 			isGrayoutPlayerType = !ConstSkillExt.CanUse( skillData.playerType, positionType );
 		}
 		// 特性がついている場合は、CanUse
-		if( !isGrayoutPlayerType && abilityData != null ) {
+		if( !isGrayoutPlayerType && abilityData != null && skillData != null ) {
 			SkillAbilityConditionData skillAbilityCondition = skillData.GetSkillAbilityConditionData();
-			return skillAbilityCondition.CanUse( abilityData );
+			return skillAbilityCondition != null && !skillAbilityCondition.CanUse( abilityData );
 		}
 		return isGrayoutPlayerType;
 	}
