@@ -46,9 +46,9 @@ public class SkillItem : BaseScript
 		}
 		set {
 			_level = value;
-			// Level 0, or a level not below the image array length, is shown as no skill and
+			// Level 0, or a level above the image array length, is shown as no skill and
 			// clears the name; level n uses image n-1.
-			if (_level == 0 || _level >= _levelBackImageNames.Length) {
+			if (_level == 0 || _level > _levelBackImageNames.Length) {
 				_levelBackImage.spriteName = _noneSkillBackImageName;
 				_levelStars.level = 0;
 				_skillName.text = string.Empty;
