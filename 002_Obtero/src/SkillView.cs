@@ -81,9 +81,9 @@ public class SkillView : MonoBehaviour {
 				i++;
 			}
 			if( skillIcon != null && skillEmpty != null ) {
-				// isWorking is always false here, so every used slot keeps its icon hidden and its
-				// placeholder shown.
-				bool isWorking = false;
+				// isWorking is true when the equipped skill is enabled; then the slot shows its icon
+				// instead of its placeholder.
+				bool isWorking = enabledSkill.Contains( equippedSkills[eid] );
 				skillIcon.gameObject.SetActive( isWorking );
 				skillEmpty.gameObject.SetActive( !isWorking );
 			}
