@@ -122,12 +122,9 @@ public class SortSettingMenuWindow : WindowSceneRoot
 
         SetUpSortTypeButtons();
 
-        // The working sort is cloned from the default only once and is kept across later openings,
+        // The working sort is cloned from the default on every opening,
         // so the caller's default is never changed.
-        if (_currentSortInfo == null)
-        {
-            _currentSortInfo = _windowParam.defaultSort.Clone();
-        }
+        _currentSortInfo = _windowParam.defaultSort.Clone();
 
         // Reuses the tap handler to disable the button of the current type.
         OnTapSortTypeButton(_currentSortInfo.type);
@@ -209,7 +206,7 @@ public class SortSettingMenuWindow : WindowSceneRoot
             return;
         }
 
-        // The SortInfo is changed in place, and the same object is handed to onTapSort.
+        // The SortInfo is changed in place, and a copy of it is handed to onTapSort.
         _currentSortInfo.type = sortType;
 
         foreach (SortSettingMenuButton button in _sortButtonList)
@@ -266,7 +263,7 @@ public class SortSettingMenuWindow : WindowSceneRoot
             && _windowParam.onTapSort != null
             && _isSortRun)
         {
-            _windowParam.onTapSort(_currentSortInfo);
+            _windowParam.onTapSort(_currentSortInfo.Clone());
         }
     }
 

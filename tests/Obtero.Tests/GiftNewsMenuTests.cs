@@ -71,6 +71,30 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void ACancelledFriendSortIsNotSentOnTheNextSort()
+		{
+			ToMyPage();
+			_game.TapWhenShown("/CommonScene/_townTab");
+			_game.TapWhenShown("/TownScene/_schoolButton");
+			_game.TapWhenShown("/SchoolScene/_friendButton");
+			_game.TapWhenShown("/ExplanationBoardScene/_buttonRoot");
+			// The school name is picked and the window closed without sorting; the next sort keeps the list's login order.
+			_game.TapWhenShown("/FriendScene/_sortMenuButton");
+			_game.TapWhenShown("/SortSettingMenuWindow/_sortTypeButtonsRoot/SortSettingMenuButton001/_sortTypeButton/_button");
+			_game.TapWhenShown("/SortSettingMenuWindow/_closeButton");
+			_game.TapWhenShown("/FriendScene/_sortMenuButton");
+			_game.TapWhenShown("/SortSettingMenuWindow/OnTapSortButton");
+			string log = "";
+			for (int i = 0; i < 300 && log.Split("GET /api/friend/list ").Length < 3; i++)
+			{
+				System.Threading.Thread.Sleep(100);
+				lock (_game.ServerLog) log = _game.ServerLog.ToString();
+			}
+			Assert.Equal(3, log.Split("sort_order=2&sort_column=1&").Length);
+			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+
+		[Fact]
 		public void MemberAcceptsAFriendRequestSendsAnOrderWishAndReadsAHelpPage()
 		{
 			ToMyPage();
