@@ -41,6 +41,7 @@ public class SoundManager : Singleton<SoundManager>
 	private long _lastPlayCharacterVoiceTicks;
 
   private Coroutine _coNextBGM = null;
+	private Coroutine _coStopFadeLoopSE = null;
 
 	public bool isFading { get { return _isFadingOut || _isCrossfading; } }
 
@@ -441,6 +442,10 @@ public class SoundManager : Singleton<SoundManager>
 				_isCrossfading = true;
 				StartCoroutine(CoCrossfade(audioClip, duration, callback));
 			}
+			else if (callback != null)
+			{
+				callback();
+			}
 		});
 	}
 
@@ -543,6 +548,7 @@ public class SoundManager : Singleton<SoundManager>
 	{
 		if (CheckPlaySE(clipName))
 		{
+			_primarySESource.pitch = 1f;
 			_primarySESource.PlayOneShot(_loadingItems[clipName].Result);
 		}
 	}
@@ -551,6 +557,7 @@ public class SoundManager : Singleton<SoundManager>
 	{
 		if (clip != null)
 		{
+			_primarySESource.pitch = 1f;
 			_primarySESource.PlayOneShot(clip);
 		}
 	}
@@ -593,6 +600,12 @@ public class SoundManager : Singleton<SoundManager>
 	{
 		if (CheckPlaySE(clipName))
 		{
+			if (_coStopFadeLoopSE != null)
+			{
+				StopCoroutine(_coStopFadeLoopSE);
+				_coStopFadeLoopSE = null;
+				_loopSESource.volume = volumeSE;
+			}
 			if (IsPlayingClip(_loopSESource, clipName))
 			{
 				return;
@@ -616,15 +629,14 @@ public class SoundManager : Singleton<SoundManager>
 	
 	public void StopFadeLoopSE(float duration = 0.3f)
 	{
-		StartCoroutine(CoStopFadeLoopSE(duration));
+		_coStopFadeLoopSE = StartCoroutine(CoStopFadeLoopSE(duration));
 	}
 	
 	private IEnumerator CoStopFadeLoopSE(float duration = 0.3f)
 	{
 		_loopSESource.volume = volumeSE;
 		var perVolume = volumeSE / duration;
-		// Nothing stops this coroutine, so it runs alongside a fade-in or a new loop started
-		// during it.
+		// PlayLoopSE stops this coroutine, so a loop started during it is not faded out and stopped.
 		while (_loopSESource.volume > 0)
 		{
 			_loopSESource.volume -= perVolume * Time.deltaTime;
@@ -670,6 +682,7 @@ public class SoundManager : Singleton<SoundManager>
 	{
 		LoadJIN(clipName, (audioClip) =>
 		{
+			_primarySESource.pitch = 1f;
 			_primarySESource.PlayOneShot(audioClip);
 		});
 	}
