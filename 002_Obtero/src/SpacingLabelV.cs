@@ -28,7 +28,7 @@ public class SpacingLabelV : MonoBehaviour
 		// あらかじめテキストが設定されていたら整形して呼ばれるように。
 		if (_text.Length > 0)
 		{
-			Apply();
+			text = _text;
 		}
 	}
 	#endregion
