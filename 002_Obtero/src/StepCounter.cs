@@ -148,9 +148,7 @@ public class StepCounter : BaseScript
 			_currentValue = minValue;
 		}
 		
-		Validation ();
-		UpdateValueDisplay();
-		UpdateButtons ();
+		SetUp (_currentValue);
 	}
 		
 	protected virtual void OnTapMinus()

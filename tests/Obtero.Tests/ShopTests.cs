@@ -60,6 +60,18 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void ATypedSellAmountShowsItsTotal()
+		{
+			OpenTownShop();
+			Choose("Sell", "Other");
+			// 體力飲料 sells for 50 a bottle; two typed into the amount show 100.
+			_game.TapWhenShown("/ShopSellOtherScene/_listContainer/itemContainerTable/OtherItemListItem00000005");
+			Assert.True(_game.ScreenShows("number /ShopConfirmWindow/_valueLabelForItem: 50"));
+			_game.Send("type /ShopConfirmWindow/_requestAmounts/_currentValueLabel 2");
+			Assert.True(_game.ScreenShows("number /ShopConfirmWindow/_valueLabelForItem: 100"));
+		}
+
+		[Fact]
 		public void MemberBuysAndSellsTheChosenCap()
 		{
 			OpenTownShop();
