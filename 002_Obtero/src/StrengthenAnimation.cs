@@ -463,7 +463,7 @@ public class StrengthenAnimation : BaseScript
         {
             // This is awaited here, so the buttons appear only after the level-up text and the
             // description.
-            yield return StartCoroutine(CoLevelUpAnimation());
+            yield return CoLevelUpAnimation();
         }
 
         yield return new WaitForSeconds(0.3f);
