@@ -72,9 +72,11 @@ public class Monologue : TalkBase
 		// Task_ReqFukidashi内で処理が走る
 		if( _callback != null )
 		{
-			_callback();
-			// Cleared so a second completion does not call it again.
+			// Cleared before the call, so a second completion does not call it again and a
+			// TalkPlay inside it keeps its new callback.
+			var callback = _callback;
 			_callback = null;
+			callback();
 		}
 	}
 	

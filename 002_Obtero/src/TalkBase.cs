@@ -97,10 +97,11 @@ public class TalkBase : BaseScript {
 
 		//コールバック
 		if (_callback != null) {
-			// The callback is cleared only after it runs. A TalkPlay inside it that sets a new
-			// callback would have that callback erased.
-			_callback();
+			// The callback is cleared before it runs, so a TalkPlay inside it may set a new
+			// callback that is kept.
+			var callback = _callback;
 			_callback = null;
+			callback();
 		}
 	}
 
