@@ -34,6 +34,8 @@ public class TalkCharacter : BaseScript
 
     private Dictionary<int, CharacterPicture> _characterPictures = new Dictionary<int, CharacterPicture>();
 
+    private int _speakSerial = 0;
+
     protected CharacterPicture _characterShowing = null;
     private bool _currentCheek = false;
     public bool existCharacterPicture { get { return _characterShowing != null; } }
@@ -330,6 +332,7 @@ public class TalkCharacter : BaseScript
         // Set before Show, so CompleteSpeaking or StopSpeaking can consume it while the character
         // is still appearing.
         _speakCallback = speakCallback;
+        _speakSerial++;
 
 		Show(characterId, expression, cheek, () =>
 		{
@@ -365,9 +368,10 @@ public class TalkCharacter : BaseScript
 
     private IEnumerator CoSpeak(float duration)
     {
+        int serial = _speakSerial;
         yield return new WaitForSeconds(duration);
         // Cleared after the call so each speak callback fires at most once.
-        if (_speakCallback != null) {
+        if (serial == _speakSerial && _speakCallback != null) {
             _speakCallback();
             _speakCallback = null;
         }
