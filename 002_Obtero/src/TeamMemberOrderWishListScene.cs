@@ -120,7 +120,8 @@ public class TeamMemberOrderWishListScene : SceneRoot
         (metadata) =>
         {
             // On error the scene still completes its init so loading does not hang; _memberList
-            // stays null, so a later tab switch would fail in SetList.
+            // is left empty, so a later tab switch shows the empty state.
+            _memberList = new List<TeamMemberOrderWishData>();
             base.InitAsync(onComplete);
             SystemMessageManager.Instance.HandleError(metadata);
         }
