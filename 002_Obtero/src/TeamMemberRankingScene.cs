@@ -74,7 +74,7 @@ public class TeamMemberRankingScene : SceneRoot
     public override void StartScene()
     {
         base.StartScene();
-        SetRanking();
+        if (_rankings != null) { SetRanking(); }
     }
 
     public override void Format()
