@@ -528,7 +528,7 @@ public class TeamRankingScene : SceneRoot {
         }
         // 値
         if ((_teamId.HasValue && MyUserData.Instance.teamId != _teamId.Value) || 
-            (_blockId.HasValue && MyUserData.Instance.team.blockId != _blockId.Value)) {
+            (_blockId.HasValue && (MyUserData.Instance.team == null || MyUserData.Instance.team.blockId != _blockId.Value))) {
             value = Localization.instance.Get("other_league_ranking");
         } else if (ownBlockRank.rank <= 0) {
             value = Localization.instance.Get("out_of_ranking");    // 「圏外」
@@ -846,26 +846,6 @@ public class TeamRankingScene : SceneRoot {
             // The jumper offers "own rank" only when the player's own block is shown, the player's
             // team is ranked (rank 1 or more), and either no team was passed in or the passed team
             // is the player's own. Otherwise -1 is passed instead of a sort order.
-            if(MyUserData.Instance.GetBlockData() != null &&
-               _blockId == MyUserData.Instance.GetBlockData().id &&
-               ownTeamRanking != null && ownTeamRanking.rank >= 1 &&
-               (_teamData == null || MyUserData.Instance.team == _teamData)) {
-                RankingJumperWindow.Open(
-                    new RankingJumperWindow.Param(
-                        totalEntries,
-                        ownTeamRanking.GetSortOrder(),
-                        new RankingJumperWindow.OnJumpToDelegate(this.OnJumpTo)
-                    )
-                );
-            } else {
-                RankingJumperWindow.Open(
-                    new RankingJumperWindow.Param(
-                        totalEntries,
-                        -1,
-                        new RankingJumperWindow.OnJumpToDelegate(this.OnJumpTo)
-                    )
-                );
-            }
             if(MyUserData.Instance.GetBlockData() != null &&
                _blockId == MyUserData.Instance.GetBlockData().id &&
                ownTeamRanking != null && ownTeamRanking.rank >= 1 &&
