@@ -143,9 +143,10 @@ public class TeamSearchResultScene : SceneRoot
 		if (_hasNextPage) {
 			SearchTeamName(1, teams =>
 			{
-				// Replaces the loaded pages, but _tailPage and _hasNextPage keep their earlier
-				// values.
+				// Replaces the loaded pages and restarts paging from page 1.
 				_searchData.result = new List<TeamLargeData>(teams);
+				_tailPage = 1;
+				_hasNextPage = teams.Count == 30;
 				RefreshList();
 			});
 		}
@@ -191,10 +192,16 @@ public class TeamSearchResultScene : SceneRoot
 	private void NextPage(){
 		if(!_hasNextPage) return;
 
-		SearchTeamName(_tailPage + 1, teams => {
+		int page = _tailPage + 1;
+		SearchTeamName(page, teams => {
 			// Unity's overloaded == is true for a destroyed scene, so a late response after
 			// leaving is dropped.
 			if(this == null) {
+				return;
+			}
+
+			// A reply for a page that is no longer the next one is dropped.
+			if(page != _tailPage + 1) {
 				return;
 			}
 
