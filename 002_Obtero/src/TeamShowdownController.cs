@@ -633,7 +633,7 @@ public class TeamShowdownController : BaseScript
         // game do not carry into the next.
         state.cacheTeamEventCheer = null;
         state.cacheUserExperienceImprovement = null;
-        bool isWinAllRivals = state.userShowdown.IsWinAllRivals();
+        bool isWinAllRivals = state.userShowdown != null && state.userShowdown.IsWinAllRivals();
         if (state.reentryRequired || isWinAllRivals)
         {
             // Winning against every rival also goes through reentry. In that case the new-opponent
