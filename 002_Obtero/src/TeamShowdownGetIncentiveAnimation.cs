@@ -218,7 +218,7 @@ public class TeamShowdownGetIncentiveAnimation : Beltelio.Scene.BaseScript {
 				yield return 0;
 			}
 
-			if (isLastItem) {
+			if (isLastItem && product == products[products.Count - 1]) {
 				break;
 			}
 
