@@ -111,7 +111,7 @@ public class TeamShowdownMiniGameStart : Beltelio.Scene.BaseScript {
 				_npcIdEnemy = null;
 			}
 			// _depthTargetは必ず指定しないとダメ。
-			_enemy.renderQueueAdjuster.targetWidget = _playerDepthTarget;
+			_enemy.renderQueueAdjuster.targetWidget = _enemyDepthTarget;
 		}
 		// player and npcid
 		if (npcIdOpoonent != null) {
