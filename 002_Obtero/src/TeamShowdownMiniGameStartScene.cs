@@ -26,6 +26,8 @@ public class TeamShowdownMiniGameStartScene : SceneRoot
 
 	private Param _param;
 
+	private Coroutine _playRoutine;
+
 	/// <summary>
 	/// Reuses an already open start scene and replays with the new data instead of adding a second
 	/// one.
@@ -79,7 +81,11 @@ public class TeamShowdownMiniGameStartScene : SceneRoot
 	private void Play(Param param)
 	{
 		_param = param;
-		StartCoroutine(CoPlay());
+		if (_playRoutine != null)
+		{
+			StopCoroutine(_playRoutine);
+		}
+		_playRoutine = StartCoroutine(CoPlay());
 	}
 
 	/// <summary>
