@@ -29,6 +29,7 @@ public class TeamShowdownNpcIdPlayerAvatar : TeamShowdownRivalAvatar
 
     private NpcAvatarAnimation _npcAvatarAnimation;
     private ParticleSystem _darkShadow;
+    private IEnumerator _coReady;
 
     private ParticleSystem darkShadow
     {
@@ -140,9 +141,14 @@ public class TeamShowdownNpcIdPlayerAvatar : TeamShowdownRivalAvatar
 
     public override void Ready(CompleteDelegate onComplete = null)
     {
-        // A fresh enumerator is passed here, so this stop does not end a CoReady already running.
-        StopCoroutine(CoReady(onComplete));
-        StartCoroutine(CoReady(onComplete));
+        // Ends a CoReady already running, along with its move tween.
+        if (_coReady != null)
+        {
+            StopCoroutine(_coReady);
+            HOTween.Kill(_cacheTransform);
+        }
+        _coReady = CoReady(onComplete);
+        StartCoroutine(_coReady);
     }
 
     private IEnumerator CoReady(CompleteDelegate onComplete)
@@ -171,6 +177,7 @@ public class TeamShowdownNpcIdPlayerAvatar : TeamShowdownRivalAvatar
             yield return new WaitForSeconds(time);
         }
 
+        _coReady = null;
         Idle();
 
         if (onComplete != null)
