@@ -274,10 +274,12 @@ public class TeamShowdownPlayerWinAnimation : Beltelio.Scene.BaseScript
 
 		// ---- 完了 ----
 
-		// 完了時コールバックを破棄
+		// 完了時コールバックを呼び出して破棄
 		if (_onComplete != null)
 		{
+			var onComplete = _onComplete;
 			_onComplete = null;
+			onComplete();
 		}
 
 		// Deactivating the object ends this coroutine and any later Play must reactivate it.
