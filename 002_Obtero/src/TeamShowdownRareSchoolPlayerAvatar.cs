@@ -167,8 +167,8 @@ public class TeamShowdownRareSchoolPlayerAvatar : TeamShowdownRivalPlayerAvatar
 	/// </summary>
 	public void PlayParticalEffect()
 	{
-		// The particle object is turned on and restarted, then the effect root is turned off
-		// again, so only the particle system stays visible.
+		// The particle object is turned on and restarted, and the effect root is kept active
+		// so the particle system stays visible.
 		_darkShadow.gameObject.SetActive(true);
 
 		// 円影の作成
@@ -179,7 +179,7 @@ public class TeamShowdownRareSchoolPlayerAvatar : TeamShowdownRivalPlayerAvatar
 		_darkShadow.Clear();
 		_darkShadow.Play();
 
-		_darkShadowEffect.gameObject.SetActive(false);
+		_darkShadowEffect.gameObject.SetActive(true);
 	}
 
 	/// <summary>
