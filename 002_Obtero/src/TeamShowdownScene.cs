@@ -636,7 +636,7 @@ public class TeamShowdownScene : SceneRoot
 		Button.ButtonParams cancelButton = new Button.ButtonParams (
 			                                   Button.CommonButtonSpriteName.No,
 			                                   () => {
-				FishingState state = FishingLogic.GetState ();
+				TeamShowdownState state = TeamShowdownLogic.GetState ();
 				state.isFirstUseBpCard = true;
 				OnEnterGame ();
 			},
