@@ -235,11 +235,15 @@ public class TeamShowdownTeammateAvatarController : BaseScript
 				continue;
 			}
 
-			// Looks up a free slot before checking for an existing avatar, so a known teammate is
-			// skipped too when every slot is taken.
+			// Looks up a free slot before checking for an existing avatar; a known teammate that
+			// still holds a slot is updated even when every slot is taken.
 			TeamShowdownAvatarPosition position = GetEmptyAvatarPosition();
+			TeamShowdownTeammateAvatar current;
+			bool holdsPosition = _teammateAvatars.TryGetValue(ally.userId, out current)
+				&& current.status != TeamShowdownTeammateAvatar.Status.Disabled
+				&& current.status != TeamShowdownTeammateAvatar.Status.Leaving;
 			// 場所がもういっぱいで空いてなかったらスキップ。
-			if (position == null) {
+			if (position == null && !holdsPosition) {
 				continue;
 			}
 
