@@ -314,6 +314,11 @@ public class DTFooter : GameMainContent
         base.Format();
         CompleteTweeners();
         StopAllCoroutines();
+        if (_isChangingView)
+        {
+            _isChangingView = false;
+            ShieldManager.Instance.HideClearShield();
+        }
         if (_input != null)
         {
             EventDelegate.Remove(_input.onDeselect, OnDeselectInput);

@@ -138,6 +138,11 @@ public class TeamTimelineFooter : GameMainContent
 		base.Format();
 		CompleteTweeners();
 		StopAllCoroutines();
+		if (_isChangingView)
+		{
+			_isChangingView = false;
+			Beltelio.Singleton<ShieldManager>.Instance.HideClearShield();
+		}
 		EventDelegate.Remove(_input.onDeselect, new EventDelegate.Callback(this.OnSelectInput));
 		EventDelegate.Remove(_input.onSelect, new EventDelegate.Callback(this.OnSelectInput));
 	}
