@@ -127,7 +127,7 @@ public class KoshienResultPaperScene : SceneRoot
 	        _texture.mainTexture = www.texture;
 	        // The scale is set to the image's pixel size, so the texture shows at its native
 	        // resolution.
-	        _texture.transform.localScale = new Vector3(www.texture.width, www.texture.height, 1);
+	        _texture.transform.localScale = new Vector3(_texture.mainTexture.width, _texture.mainTexture.height, 1);
 	        _texture.MakePixelPerfect();
 	        _texture.depth = 1;
 			

@@ -194,9 +194,10 @@ public class TextureAsSprite : BaseScript
         //WWWエラーチェック
         if (www.error == null)
         {
-            if (www.texture != null)
+            var texture = www.texture;
+            if (texture != null)
             {
-                this.mainTexture = www.texture;
+                this.mainTexture = texture;
             }
             else if (_sprite != null)
             {

@@ -65,13 +65,13 @@ public class XMLItem : MonoBehaviour {
 		this.image.mainTexture = www.texture;
 		// The image is scaled to the texture's pixel size; with no panel width it is centred on
 		// its own width instead.
-		image.transform.localScale = new Vector3(www.texture.width, www.texture.height, 1);
+		image.transform.localScale = new Vector3(this.image.mainTexture.width, this.image.mainTexture.height, 1);
 		int positionX = labelWidth / 2;
 		if(positionX <= 0)
 		{
-			positionX = www.texture.width / 2;
+			positionX = this.image.mainTexture.width / 2;
 		}
-		image.transform.localPosition = new Vector3(positionX, www.texture.height / 2, image.transform.localPosition.z);
+		image.transform.localPosition = new Vector3(positionX, this.image.mainTexture.height / 2, image.transform.localPosition.z);
 		image.MakePixelPerfect();
 		image.depth = 1;
 		if(callback != null) callback();
