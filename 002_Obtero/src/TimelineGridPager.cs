@@ -171,6 +171,10 @@ public class TimelineGridPager : Beltelio.Scene.BaseScript
 
         // Earlier checks in this method use the previous list; the new list is stored only here.
         dataList = list;
+        if (dataList == null || _index >= dataList.Count)
+        {
+            _index = 0;
+        }
         if (isUpdateContent == true)
         {
             this.UpdateContent(false, TimelineGridItemBase.SlideDirection.Right, callback);
@@ -268,6 +272,13 @@ public class TimelineGridPager : Beltelio.Scene.BaseScript
                 _leftButton.gameObject.SetActive(dataList.Count > _showCount);
             if (_rightButton != null)
                 _rightButton.gameObject.SetActive(dataList.Count > _showCount);
+        }
+        else
+        {
+            for (int i = 0; i < _items.Count; i++)
+            {
+                _items[i].gameObject.SetActive(false);
+            }
         }
 
         if (_ballPrefab != null && _ballTable != null)
