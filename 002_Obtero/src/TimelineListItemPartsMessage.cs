@@ -135,7 +135,8 @@ public class TimelineListItemPartsMessage : TimelineListItemPartsBase
     #region Override
     public override int GetHeight()
     {
-        return (int)transform.localPosition.y + _backgroundSprite.height;
+        var sprite = balloonBodySprite != null ? balloonBodySprite : _backgroundSprite;
+        return (int)transform.localPosition.y + sprite.height;
     }
 
     /// <summary>
