@@ -842,7 +842,7 @@ public class TopScene : SceneRoot
 		// 現在のバージョン取得
 		string currentVersion = Const.GetVersionString();
 
-		if(currentVersion.CompareTo(ApplicationLogic.Instance.latestVersion) < 0)
+		if(CompareVersion(currentVersion, ApplicationLogic.Instance.latestVersion) < 0)
 		{
 			string message = Localization.instance.Get("application_update_message_android");
 
@@ -882,6 +882,31 @@ public class TopScene : SceneRoot
 		{
 			onSuccess();
 		}
+	}
+
+	internal static int CompareVersion(string a, string b)
+	{
+		if(a == null || b == null)
+		{
+			return string.Compare(a, b);
+		}
+
+		string[] x = a.Split('.');
+		string[] y = b.Split('.');
+		for(int i = 0; i < Math.Max(x.Length, y.Length); i++)
+		{
+			string sx = i < x.Length ? x[i] : "0";
+			string sy = i < y.Length ? y[i] : "0";
+			int px, py;
+			int result = (int.TryParse(sx, out px) && int.TryParse(sy, out py))
+				? px.CompareTo(py)
+				: string.CompareOrdinal(sx, sy);
+			if(result != 0)
+			{
+				return result;
+			}
+		}
+		return 0;
 	}
 
 	private void OnFailureBootstrap(Metadata metadata)

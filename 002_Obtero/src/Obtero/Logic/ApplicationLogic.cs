@@ -449,7 +449,7 @@ namespace Obtero.Logic
 					this.latestVersion = latestVersion ?? string.Empty;
 					this.isAppleGuard = !string.IsNullOrEmpty(appleGuardVersion) && currentVersion == appleGuardVersion;
 
-					if (!string.IsNullOrEmpty(requiredVersion) && currentVersion.CompareTo(requiredVersion) < 0)
+					if (!string.IsNullOrEmpty(requiredVersion) && TopScene.CompareVersion(currentVersion, requiredVersion) < 0)
 					{
 						onFailure(Metadata.CreateError(ErrorData.ErrorId.ClientAppVersionError));
 						return;
