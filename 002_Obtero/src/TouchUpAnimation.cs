@@ -46,14 +46,17 @@ public class TouchUpAnimation : BaseScript
         , PlayerAvatarAnimationData defender, PlayerAvatarAnimationData runner)
     {
 
-        // Both avatars are pooled once and kept. Index 0 is always the defender and index 1 is
+        // The pool is registered once and both avatars are fetched again after each release. Index 0 is always the defender and index 1 is
         // always the runner, because the lists _avatarContainer and _playerDepth are indexed the
         // same way.
         if (_player == null)
         {
             PoolingManager.Instance.AddPoolingObject(_avatarPrefab, 1, PoolingManager.ShortageBehaviour.Add);
             _player     = new List<PlayerAvatarAnimation>();
-            
+        }
+
+        if (_player.Count == 0)
+        {
             for (var i = 0; i < 2; i++)
             {
                 _player.Add(PoolingManager.Instance.GetPoolingObject<PlayerAvatarAnimation>());   
@@ -207,6 +210,7 @@ public class TouchUpAnimation : BaseScript
         {
             _player[i].Release();   
         }
+        _player.Clear();
     }
 
     private void Move(Transform target, float duration, Vector3 targetPosition, 
