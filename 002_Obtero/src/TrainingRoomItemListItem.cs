@@ -36,7 +36,7 @@ public class TrainingRoomItemListItem : ListItemBase {
 
     public void SetUp(UserGameItemLargeData gameItem, System.Action<object> callback, bool isFromChange) {
         _isChangeItemList = isFromChange;
-        SetUp(new ListItemParam(gameItem, callback, null));
+        SetUp(new Param(gameItem, isFromChange, callback, null));
     }
     #region ListItemBase
     public override void SetUp(ListItemParam listItemParam) {
