@@ -133,6 +133,7 @@ public class TrainingSkillAnimation : Beltelio.Scene.BaseScript
 		// The avatar starts at x=-350 and runs to x=0 when the animation begins.
 		_playerContainer.transform.localPosition = new Vector3(-350, 0, 0);
 		_skillNoteContainer.localPosition = Vector3.zero;
+		_skillNoteContainer.gameObject.SetActive(true);
 	}
 
 	/// <summary>
