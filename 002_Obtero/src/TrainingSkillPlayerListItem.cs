@@ -129,13 +129,11 @@ public class TrainingSkillPlayerListItem : ListItemBase
         else
         StopSelect();
 
-        // This reads param.player before the null check below, so a content row must always carry
-        // a player.
-        _playerIcon.SetAvatarData(param.player.avatarId);
-
+        // The avatar is set only when the row carries a player.
         PlayerLargeData player = param.player;
         if (player != null)
         {
+            _playerIcon.SetAvatarData(player.avatarId);
             _playerName.text = player.name;
             _positionIcon.gameObject.SetActive(true);
             _positionIcon.spriteName =
