@@ -22,9 +22,9 @@ public class TutorialMovieController : Beltelio.Scene.BaseScript
 
 	MediaPlayerCtrl.MEDIAPLAYER_STATE state = _mediPlayerCtrl.GetCurrentState();
 	
-	// Polls every frame until the player reports NOT_READY or ERROR, then calls onComplete in
-	// either case.
-	while((state != MediaPlayerCtrl.MEDIAPLAYER_STATE.NOT_READY) && (state != MediaPlayerCtrl.MEDIAPLAYER_STATE.ERROR))
+	// Polls every frame while the player reports NOT_READY, then calls onComplete once it is ready
+	// or has reported ERROR.
+	while(state == MediaPlayerCtrl.MEDIAPLAYER_STATE.NOT_READY)
 	{
 	yield return null;
 	

@@ -23,7 +23,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 		return state;
 	}
 
-	/// <summary>A "file://" path or a plain path: NOT_READY when the file is there (it is never decoded), ERROR when not.</summary>
+	/// <summary>A "file://" path or a plain path: READY when the file is there (it is never decoded), ERROR when not.</summary>
 	public void Load(string path)
 	{
 		loadedPath = path;
@@ -32,7 +32,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 		{
 			file = file.Substring("file://".Length);
 		}
-		state = (file != null && System.IO.File.Exists(file)) ? MEDIAPLAYER_STATE.NOT_READY : MEDIAPLAYER_STATE.ERROR;
+		state = (file != null && System.IO.File.Exists(file)) ? MEDIAPLAYER_STATE.READY : MEDIAPLAYER_STATE.ERROR;
 	}
 
 	/// <summary>Nothing is drawn: the movie ends at once.</summary>
