@@ -140,9 +140,9 @@ public class UserEventFeverGaugeUI : BaseScript
         }
         else
         {
-            // Without the effect the target is left as it was, so Update may move the gauge back
-            // to an older target.
-            gaugeValue = percent;
+            // Without the effect the shown value and the target are set together, so Update does
+            // not animate it.
+            targetGaugeValue = gaugeValue = percent;
         }
 
         if(_normalRoot.activeSelf && _normalSpark != null && useEffect)
