@@ -161,6 +161,7 @@ public class UserInputLimitWindow : WindowSceneRoot
         if (_windowParam.submitButtonParams != null)
         {
             _submitButtonByInput = _dialog.buttons[_dialog.buttons.Count - 1];
+            OnChangeInput();
         }
     }
 

@@ -40,6 +40,21 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void ThePlayersEmptyMottoCannotBeSubmitted()
+		{
+			_game.Launch(member: true);
+			_game.LogIn();
+			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
+			_game.TapWhenShown("/MyPageMainScene/_profileButton");
+			_game.TapWhenShown("/CharaListScene/_charaListPager/_grid/Item_0");
+			// The member's player has no motto yet: the window opens with its change button off.
+			_game.TapWhenShown("/ProfilePlayerScene/OnTapSyllableButton");
+			Assert.True(_game.ScreenShows("input /UserInputLimitWindow/_input"));
+			_game.Send("tap /UserInputLimitWindow/_dialog/buttonContainerTable/buttonPrefab01");
+			Assert.True(GameSession.WaitFor(_game.Output, "not tappable now: /UserInputLimitWindow/_dialog/buttonContainerTable/buttonPrefab01", 100));
+		}
+
+		[Fact]
 		public void MemberAddsAFielderWithATypedNameAndAnEmptyNameIsRefused()
 		{
 			_game.Launch(member: true);
