@@ -201,7 +201,7 @@ public class XMLTextPanel : Beltelio.Scene.BaseScript
                         OnCompleteAddNode();
                         break;
                     // AddPrefab must complete the node for each type it handles; an unknown type
-                    // does not decrement the counter.
+                    // is completed at once.
                     case "prefab":
                         AddPrefab(body, node);
                         break;
@@ -466,6 +466,7 @@ public class XMLTextPanel : Beltelio.Scene.BaseScript
                 break;
             default:
                 Debug.Log(string.Format("<prefab> TAG的 type={0} 未定義", type));
+                OnCompleteAddNode();
                 break;
         }
     }
