@@ -431,7 +431,10 @@ public class PracticeResultScene : SceneRoot
 	{
 		if( okButton.gameObject.activeInHierarchy )
 		{
-			OkResultClick();
+			if( okButton.IsEnabled )
+			{
+				OkResultClick();
+			}
 		}
 		else if( rankupPanel.gameObject.activeInHierarchy )
 		{

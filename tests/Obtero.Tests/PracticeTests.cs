@@ -93,6 +93,21 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void TheBackKeyWhileTheResultStillCountsUpLeavesTheResultOpen()
+		{
+			OpenStages();
+			StartBoard();
+			RollTheDie();
+			_game.TapWhenShown("/PracticeScene/practiceController/rouletteButton");
+			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/practice/complete ", 900));
+			// The result's OK button takes no tap until the coins are counted up: the back key does not leave either.
+			Assert.True(_game.ScreenShows("number /PracticeResultScene/resultPanel/_getCoinNumber: 0\n"));
+			_game.Send("back");
+			Assert.True(_game.ScreenShows("label /TalkScene/_talk/center/_fukidashi/serifText/label: 練習辛苦了！"));
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(_game.ServerLog.ToString(), "POST /api/practice/list "));
+		}
+
+		[Fact]
 		public void AGainPastTheAbilitysUpperLimitStopsTheResultsLevelAtTheLimit()
 		{
 			// The member's velocity, 10, may reach 12; the practice's result raises it to 15.
