@@ -103,8 +103,7 @@ public class ShopTopScene : SceneRoot
 		_mainRoot = (isEvent ? _eventRoot : _topMenuRoot);
 		_eventRoot.SetActive(isEvent);
 		_topMenuRoot.SetActive(!isEvent);
-		// Init always resets the state to Top, which overwrites the value InitWithParam took from
-		// the scene parameter.
+		// InitWithParam runs after Init, so the state it takes from the scene parameter replaces this reset.
 		this._state = ShopTopScene.State.Top;
 		// The event button shows the love-card art when any love-card shop items are returned, and
 		// the generic event-shop art otherwise.
