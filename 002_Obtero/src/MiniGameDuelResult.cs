@@ -478,15 +478,13 @@ public class MiniGameDuelResult : MiniGameResultBase
             ShowAlphaShield();
 
             bool isPlayingRankup = true;
+            // From here Skip is ignored and ShowComplete will not reopen the rank-up popup.
             _progression = Progression.AfterPlayRankup;
             PlayerRankupPopupWindow.Open(_state.beforePlayer, _state.player, () =>
             {
                 isPlayingRankup = false;
             }, new Vector3(-1000f, -1000f, 0));
             while (isPlayingRankup) { yield return null; }
-
-            // From here Skip is ignored and ShowComplete will not reopen the rank-up popup.
-            _progression = Progression.AfterPlayRankup;
 
             yield return new WaitForSeconds(0.2f);
 

@@ -314,6 +314,8 @@ public class MiniGameTeamShowdownResult : MiniGameResultBase {
 
             // ランクアップ演出
             bool isPlayingRankup = true;
+            // Once the rank-up popup has been opened, Skip is ignored, so the popup is never opened
+            // a second time.
             _progression = Progression.AfterPlayRankup;
             PlayerRankupPopupWindow.Open(_state.beforePlayer, _state.player, delegate() {
                 isPlayingRankup = false;
@@ -321,9 +323,6 @@ public class MiniGameTeamShowdownResult : MiniGameResultBase {
             while (isPlayingRankup) {
                 yield return null;
             }
-            // Once the rank-up popup has been opened, Skip is ignored, so the popup is never opened
-            // a second time.
-            _progression = Progression.AfterPlayRankup;
 
             yield return new WaitForSeconds(0.2f);
 

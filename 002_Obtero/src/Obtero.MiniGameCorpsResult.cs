@@ -463,9 +463,6 @@ public class MiniGameCorpsResult : MiniGameResultBase
 				yield return null;
 			}
 
-			_progression = Progression.AfterPlayRankup;
-
-
 			yield return new WaitForSeconds(0.2f);
 
 			HideAlphaShield();

@@ -46,9 +46,9 @@ public class TouchUpAnimation : BaseScript
         , PlayerAvatarAnimationData defender, PlayerAvatarAnimationData runner)
     {
 
-        // The pool is registered once and both avatars are fetched again after each release. Index 0 is always the defender and index 1 is
-        // always the runner, because the lists _avatarContainer and _playerDepth are indexed the
-        // same way.
+        // The pool is registered once and both avatars are fetched again after each release. Index
+        // 0 is always the defender and index 1 is always the runner, because the lists
+        // _avatarContainer and _playerDepth are indexed the same way.
         if (_player == null)
         {
             PoolingManager.Instance.AddPoolingObject(_avatarPrefab, 1, PoolingManager.ShortageBehaviour.Add);
