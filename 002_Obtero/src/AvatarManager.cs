@@ -222,28 +222,33 @@ public class AvatarManager : Singleton<AvatarManager>
 		{
 			// Frames of the chosen clip move to index 0. Frames of other clips are left out.
 			if (allTriggerFrames[i].clipIndex != index) continue;
-			TriggerFrame cloned = new TriggerFrame(0, allTriggerFrames[i].frame);
-			cloned.triggerFrameBones = new List<TriggerFrameBone>();
-			for (int j = 0; j < allTriggerFrames[i].triggerFrameBones.Count; j++)
-			{
-				TriggerFrameBone clonedFrameBones;
-				// Only bones whose texture can be swapped get their own TriggerFrameBone copy,
-				// so that swapping one avatar's texture does not change others. All other
-				// bones stay shared with the cached frames.
-				if (swappableBoneIndexSet.Contains(allTriggerFrames[i].triggerFrameBones[j].boneNodeIndex))
-				{
-					clonedFrameBones = new TriggerFrameBone(allTriggerFrames[i].triggerFrameBones[j]);
-				}
-				else
-				{
-					clonedFrameBones = allTriggerFrames[i].triggerFrameBones[j];
-				}
-				cloned.triggerFrameBones.Add(clonedFrameBones);
-			}
-			frame.Add(cloned);
+			frame.Add(CloneTriggerFrame(allTriggerFrames[i], 0, swappableBoneIndexSet));
 		}
 
 		return frame.ToArray();
+	}
+
+	static TriggerFrame CloneTriggerFrame(TriggerFrame source, int clipIndex, HashSet<int> swappableBoneIndexSet)
+	{
+		TriggerFrame cloned = new TriggerFrame(clipIndex, source.frame);
+		cloned.triggerFrameBones = new List<TriggerFrameBone>();
+		for (int j = 0; j < source.triggerFrameBones.Count; j++)
+		{
+			TriggerFrameBone clonedFrameBones;
+			// Only bones whose texture can be swapped get their own TriggerFrameBone copy,
+			// so that swapping one avatar's texture does not change others. All other
+			// bones stay shared with the cached frames.
+			if (swappableBoneIndexSet.Contains(source.triggerFrameBones[j].boneNodeIndex))
+			{
+				clonedFrameBones = new TriggerFrameBone(source.triggerFrameBones[j]);
+			}
+			else
+			{
+				clonedFrameBones = source.triggerFrameBones[j];
+			}
+			cloned.triggerFrameBones.Add(clonedFrameBones);
+		}
+		return cloned;
 	}
 
 	/// <summary>
@@ -315,24 +320,7 @@ public class AvatarManager : Singleton<AvatarManager>
 			TriggerFrame[] cloneTriggerFrames = new TriggerFrame[copyTriggerFrames.Length];
 			for (int i = 0; i < copyTriggerFrames.Length; i++)
 			{
-				TriggerFrame cloned = new TriggerFrame(copyTriggerFrames[i].clipIndex, copyTriggerFrames[i].frame);
-				cloned.triggerFrameBones = new List<TriggerFrameBone>();
-				for (int j = 0; j < copyTriggerFrames[i].triggerFrameBones.Count; j++)
-				{
-					TriggerFrameBone clonedFrameBones;
-					if (swappableBoneIndexSet.Contains(copyTriggerFrames[i].triggerFrameBones[j].boneNodeIndex))
-					{
-						clonedFrameBones = new TriggerFrameBone(copyTriggerFrames[i].triggerFrameBones[j]);
-					}
-					else
-					{
-						clonedFrameBones = copyTriggerFrames[i].triggerFrameBones[j];
-					}
-					
-					cloned.triggerFrameBones.Add(clonedFrameBones);
-				}
-
-				cloneTriggerFrames[i] = cloned;
+				cloneTriggerFrames[i] = CloneTriggerFrame(copyTriggerFrames[i], copyTriggerFrames[i].clipIndex, swappableBoneIndexSet);
 			}
 
 			boneAnimation.triggerFrames = cloneTriggerFrames;
