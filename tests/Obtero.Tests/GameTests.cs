@@ -199,11 +199,7 @@ namespace Obtero.Tests
 		public void AYellFromATeammateOutOfTheGameIsListedInItsYellHistory()
 		{
 			// The yell came from a teammate (player 30) who played no part in the game.
-			OpenYesterdaysResult(dir =>
-			{
-				string path = Path.Combine(dir, "member", "game", "timeline", "yell_history.json");
-				File.WriteAllText(path, File.ReadAllText(path).Replace("\"sender_id\": 10,", "\"sender_id\": 30,"));
-			});
+			OpenYesterdaysResult(Replace("member/game/timeline/yell_history.json", "\"sender_id\": 10,", "\"sender_id\": 30,"));
 			_game.TapWhenShown("/GameResultScene/OnCommandHistory");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/timeline/yell_history", 300));
 			Assert.True(_game.ScreenShows("tap /GameYellBattleResultScene/_timelineListController/_timeline/itemContainerTable/TimelineListItem00000000"));

@@ -99,10 +99,8 @@ namespace Obtero.Tests
 		{
 			OpenCabinetList(dir => {
 				// The member holds 5 items and may hold 6; the cabinet holds a bat and a glove.
-				string startup = Path.Combine(dir, "android", "startup.json");
-				File.WriteAllText(startup, File.ReadAllText(startup).Replace("\"max_item_having_amount\": 999", "\"max_item_having_amount\": 6"));
-				string items = Path.Combine(dir, "member", "cabinet", "game_item_list.json");
-				File.WriteAllText(items, File.ReadAllText(items).Replace("\"user_cabinet_game_items\": [", "\"user_cabinet_game_items\": [\n\t\t{ \"id\": 106, \"user_id\": 1, \"game_item_id\": 20001, \"experience_point\": 0, \"extension_slot\": 0, \"sale_coin\": 10, \"recycle_sale_coin\": 0, \"is_deleted\": 0, \"is_equipped\": 0, \"priority\": 0, \"power\": 2, \"meet\": 2, \"fielding\": 2, \"run\": 2, \"velocity\": 2, \"control\": 2, \"breaking_ball\": 2, \"created_at\": \"2017-01-01 00:00:00\", \"updated_at\": \"2017-01-01 00:00:00\" },"));
+				Replace("android/startup.json", "\"max_item_having_amount\": 999", "\"max_item_having_amount\": 6")(dir);
+				Replace("member/cabinet/game_item_list.json", "\"user_cabinet_game_items\": [", "\"user_cabinet_game_items\": [\n\t\t{ \"id\": 106, \"user_id\": 1, \"game_item_id\": 20001, \"experience_point\": 0, \"extension_slot\": 0, \"sale_coin\": 10, \"recycle_sale_coin\": 0, \"is_deleted\": 0, \"is_equipped\": 0, \"priority\": 0, \"power\": 2, \"meet\": 2, \"fielding\": 2, \"run\": 2, \"velocity\": 2, \"control\": 2, \"breaking_ball\": 2, \"created_at\": \"2017-01-01 00:00:00\", \"updated_at\": \"2017-01-01 00:00:00\" },")(dir);
 			});
 			_game.TapWhenShown("/LockerScene/_cabinetList/itemContainerTable/LockerCabinetListItem00000000/_cabinetRoot/_removeButton");
 			_game.TapWhenShown("/CabinetScene/OnTapMultiSelect");

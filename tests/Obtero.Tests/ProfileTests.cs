@@ -6,13 +6,19 @@ namespace Obtero.Tests
 	/// <summary>The profile and the players: a member renames the user, opens a player's ranking and trophies, and adds a player.</summary>
 	public sealed class ProfileTests : GameTest
 	{
-		[Fact]
-		public void MemberRenamesAndOpensAPlayersRankingAndTrophies()
+		/// <summary>The member logs in and opens the list of the user's players from My Page.</summary>
+		void OpenCharaList()
 		{
 			_game.Launch(member: true);
 			_game.LogIn();
 			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
 			_game.TapWhenShown("/MyPageMainScene/_profileButton");
+		}
+
+		[Fact]
+		public void MemberRenamesAndOpensAPlayersRankingAndTrophies()
+		{
+			OpenCharaList();
 			_game.TapWhenShown("/CharaListScene/_profileButton");
 			_game.TapWhenShown("/ProfileScene/_nameEditButton");
 			Assert.True(_game.ScreenShows("input /UserInputLimitWindow/_input"));
@@ -42,10 +48,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void ThePlayersEmptyMottoCannotBeSubmitted()
 		{
-			_game.Launch(member: true);
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
-			_game.TapWhenShown("/MyPageMainScene/_profileButton");
+			OpenCharaList();
 			_game.TapWhenShown("/CharaListScene/_charaListPager/_grid/Item_0");
 			// The member's player has no motto yet: the window opens with its change button off.
 			_game.TapWhenShown("/ProfilePlayerScene/OnTapSyllableButton");
@@ -57,10 +60,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void MemberAddsAFielderWithATypedNameAndAnEmptyNameIsRefused()
 		{
-			_game.Launch(member: true);
-			_game.LogIn();
-			_game.TapWhenShown("/TodayNewsDialogWindow/_closeButton", 120);
-			_game.TapWhenShown("/MyPageMainScene/_profileButton");
+			OpenCharaList();
 			_game.TapWhenShown("/CharaListScene/_charaListPager/_grid/Item_1");
 			_game.TapWhenShown("/CharaListScene/_avatarProfileCard/_createButton");
 			_game.TapWhenShown("/AddPlayerPositionScene/_fielderButton");
