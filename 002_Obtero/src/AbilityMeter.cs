@@ -252,8 +252,8 @@ public class AbilityMeter : Meter
 		yield return particle.Play ();
 		level++;
 
-		currentNumberImage.SetNumber ((int)level);
-		nextNumberImage.SetNumber ((int)level);
+		currentNumberImage.SetNumber (level);
+		nextNumberImage.SetNumber (level);
 		nextNumberColor.gameObject.SetActive (true);
 		_tweenerNumberBase = HOTween.To (currentNumberColor.transform, 0.2f, new TweenParms ().Prop ("localScale", Vector3.one * 2f).Ease (EaseType.EaseOutBack));
 		_tweenerNumberLight = HOTween.To (nextNumberColor.transform, 0.2f, new TweenParms ().Prop ("localScale", Vector3.one * 2f).Ease (EaseType.EaseOutBack));
@@ -425,7 +425,7 @@ public class AbilityMeter : Meter
 		collider.center = Vector3.zero;
 		// The duration is scaled to how far the cover has moved. Example: a cover at y -60 of 120
 		// takes 0.1 s instead of 0.2 s.
-		HOTween.To (_coverObject.transform, (float)(-0.2f * _coverObject.transform.localPosition.y / _coverMove), new TweenParms ()
+		HOTween.To (_coverObject.transform, -0.2f * _coverObject.transform.localPosition.y / _coverMove, new TweenParms ()
 			.Prop ("localPosition", Vector3.zero).Ease (EaseType.EaseOutCubic)
 			.OnComplete(() => {
 				_insideObject.SetActive(false);

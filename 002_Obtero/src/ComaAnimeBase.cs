@@ -234,7 +234,7 @@ public class ComaAnimeBase : BaseScript
     {
         var animation = Singleton<PoolingManager>.Instance.GetPoolingObject<CutieAvatarAnimation>();
 
-        var avatar = (CutieAvatarAnimation)animation;
+        var avatar = animation;
         NGUITools.SetLayer(avatar.gameObject, gameObject.layer);
         avatars.Add(avatar);
         return avatar;

@@ -241,7 +241,7 @@ public class CutieAbilityMeter : Meter
         // Converts both states to a flat point total, level * nextNum + number. For example, with
         // nextNum 100, going from level 2 / 30 to level 3 / 10 gives 310 - 230 = 80 points. A
         // target at or below the current total does nothing.
-        float n = (float)(level * this.nextNum + number - (this.level * this.nextNum + this.number));
+        float n = level * this.nextNum + number - (this.level * this.nextNum + this.number);
         if (n <= 0f)
         {
             return;
@@ -702,7 +702,7 @@ public class CutieAbilityMeter : Meter
             // A zero within-level amount or a zero span gives an empty preview fill. This also
             // avoids dividing by zero.
             if( nowAbilityScale != 0 && needScale != 0){
-                previewVal = GetFillAmount((float)nowAbilityScale / (float)needScale);
+                previewVal = GetFillAmount(nowAbilityScale / needScale);
             }else{
                 previewVal = 0;
             }

@@ -516,7 +516,7 @@ public class CyclingController : BaseScript {
 	/// <returns>コルーチン</returns>
 	private IEnumerator CoChangeTime() {
 		// 木の後退開始
-		var time = (float)(_treeMoveLength + _startPosition.x) / stageSpeed;
+		var time = (_treeMoveLength + _startPosition.x) / stageSpeed;
 		_treeRoot.transform.localPosition = new Vector3(_startPosition.x + _treeMoveLength, 0f, 0f);
 		HOTween.To(_treeRoot.transform, time, new TweenParms()
 			.Prop("localPosition", Vector3.zero)
@@ -526,7 +526,7 @@ public class CyclingController : BaseScript {
 		yield return new WaitForSeconds(time);
 
 		//　木の後退開始
-		time = (float)(_treeMoveLength - _startPosition.x) / stageSpeed;
+		time = (_treeMoveLength - _startPosition.x) / stageSpeed;
 		HOTween.To(_treeRoot.transform, time, new TweenParms()
 			.Prop("localPosition", new Vector3(_startPosition.x - _treeMoveLength, 0f, 0f))
 			.Ease(EaseType.Linear));

@@ -173,7 +173,7 @@ public class CyclingStageEditor : MonoBehaviour
 			c = (int)(a.position.y - b.position.y);
 		}
 
-		return (int)c;
+		return c;
 	}
 
 	int SortByPosition(CyclingEditorObject a, CyclingEditorObject b)

@@ -826,7 +826,7 @@ public class DTFViewSkill : DTFooterViewBase
 							//スキルを使った後にAPIにプレイ記録情報を投げる
 							TutorialServiceGenerated.New().GameDTUpdateSkill( );
 							
-							List<TimelineListItem.TimelineListItemParam> newlyArrivedTimeline = detail.GetTimelineNewlyArrived((int)detail.playStartInning);
+							List<TimelineListItem.TimelineListItemParam> newlyArrivedTimeline = detail.GetTimelineNewlyArrived(detail.playStartInning);
                     
 							StartCoroutine(
 								CoPlaySkillEffect(newlyArrivedTimeline,
@@ -845,7 +845,7 @@ public class DTFViewSkill : DTFooterViewBase
                 // 演出
                 GameSetSkillResponse content = TutorialServiceGenerated.New().GameSetSkill();
                 TutorialServiceGenerated.New().GameDTUpdateSkill();
-                List<TimelineListItem.TimelineListItemParam> newlyArrivedTimeline = detail.GetTimelineNewlyArrived((int)detail.playStartInning);
+                List<TimelineListItem.TimelineListItemParam> newlyArrivedTimeline = detail.GetTimelineNewlyArrived(detail.playStartInning);
                 StartCoroutine(
                     CoPlaySkillEffect(newlyArrivedTimeline,
                     content)

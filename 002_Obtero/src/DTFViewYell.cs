@@ -689,7 +689,7 @@ public class DTFViewYell : DTFooterViewBase
             }
 
             _staminaSliderRoot.gameObject.SetActive(true);
-            var num = (int)SpriteNameUtil.GetStaminaIconNumber(_current.yellParam.data.stamina);
+            var num = SpriteNameUtil.GetStaminaIconNumber(_current.yellParam.data.stamina);
             _staminaSlider.SetStamina(_current.yellParam.data.stamina, _current.yellParam.data.maxStamina, 0);
             _confirmRoot.SetActive(true);
             SetConfirmPosition(_current);
@@ -1016,7 +1016,7 @@ public class DTFViewYell : DTFooterViewBase
 
         if (_current != null)
         {
-            var num = (int)SpriteNameUtil.GetStaminaIconNumber(_current.yellParam.data.stamina);
+            var num = SpriteNameUtil.GetStaminaIconNumber(_current.yellParam.data.stamina);
             animationB.Play(selectAnimationNames[num]);
             for (int i = 0, length2 = _yellAnimation.effect.Count; i < length2; i++)
             {

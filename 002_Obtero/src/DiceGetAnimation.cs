@@ -135,7 +135,7 @@ public class DiceGetAnimation : BaseScript
 						Singleton<SoundManager>.Instance.PlaySE(SeId.GetDicePopup);
 						// The die index is passed as a tween parameter rather than captured,
 						// because the loop variable i is shared.
-						int x = (int)((object[])((TweenEvent)d).parms)[0];
+						int x = (int)((object[])d.parms)[0];
 						_dices[x].SetActive(true);
 					}, i)
 				);

@@ -165,9 +165,9 @@ public class DungeonResultIncentive : MonoBehaviour
     // total of 3,000,000,000 shows as 2,147,483,647.
     var beforeFever = this.state.dungeonInfo.beforeTeamFever;
     var afterFever = this.state.teamEventFever;
-    var beforeValue = (long) (beforeFever != null ? beforeFever.point : 0);
-    var maxValue = (long) (beforeFever != null ? beforeFever.maxPoint : 0);
-    var afterValue = (long) (afterFever != null ? afterFever.point : 0);
+    var beforeValue = beforeFever != null ? beforeFever.point : 0;
+    var maxValue = beforeFever != null ? beforeFever.maxPoint : 0;
+    var afterValue = afterFever != null ? afterFever.point : 0;
     var currentValue = (int) (beforeValue > (long) int.MaxValue ? int.MaxValue : beforeValue);
     var max = (int) (maxValue > (long) int.MaxValue ? int.MaxValue : maxValue);
     // If the points dropped after the run, the gauge is taken to have been consumed and reset, so
@@ -229,7 +229,7 @@ public class DungeonResultIncentive : MonoBehaviour
     // BPランキング
     isWaiting = true;
     this._personalBPRanking.PlayPointAnimation(
-      (long)this.state.dungeonInfo.GetTermTotalPoint(EventPointType.BP, term.termNumber),
+      this.state.dungeonInfo.GetTermTotalPoint(EventPointType.BP, term.termNumber),
       this._numberAnimTime,
       (() =>
       {
@@ -256,7 +256,7 @@ public class DungeonResultIncentive : MonoBehaviour
     // BPチーム全体順位
     isWaiting = true;
     this._teamBPRanking.PlayPointAnimation(
-      (long)this.state.dungeonInfo.GetTeamTermTotalPoint(EventPointType.BP, term.termNumber),
+      this.state.dungeonInfo.GetTeamTermTotalPoint(EventPointType.BP, term.termNumber),
       this._numberAnimTime,
       (() =>
       {
@@ -615,7 +615,7 @@ public class DungeonResultIncentive : MonoBehaviour
 
   public void UpdateIncentiveItem()
   {
-    this._incentiveItem.Setup(this.state.eventId.Value, (long)this.state.dungeonInfo.initTotalUserPoint, (long)this.state.dungeonInfo.totalUserPoint);
+    this._incentiveItem.Setup(this.state.eventId.Value, this.state.dungeonInfo.initTotalUserPoint, this.state.dungeonInfo.totalUserPoint);
   }
 
   public void SetupGotBP()
@@ -629,7 +629,7 @@ public class DungeonResultIncentive : MonoBehaviour
   {
     var term = this.state.dungeonInfo.GetLastOpenTermData();
     // Points gained this run = term BP total minus the points held before the run.
-    var value = (long) this.state.dungeonInfo.GetTermTotalPoint(EventPointType.BP, term.termNumber) -
+    var value = this.state.dungeonInfo.GetTermTotalPoint(EventPointType.BP, term.termNumber) -
                 this.state.dungeonInfo.initUserPoint;
     this._gotBP.TweenTo(value, this._numberAnimTime, EaseType.Linear, NumberImageTweener.ResetType.Complete, () =>
     {
@@ -643,7 +643,7 @@ public class DungeonResultIncentive : MonoBehaviour
   private void SetGotBPResult()
   {
     this._gotBP.Stop();
-    this._gotBP.SetNumber((long)this.state.dungeonInfo.gotUserPoint);
+    this._gotBP.SetNumber(this.state.dungeonInfo.gotUserPoint);
   }
 
   public void UpdatePersonalBPRanking()
@@ -655,9 +655,9 @@ public class DungeonResultIncentive : MonoBehaviour
     }
     var prevRanking = this.state.dungeonInfo.rankingBefore;
     var ranking = this.state.dungeonInfo.rankingAfter;
-    var prevRank = (long) (prevRanking != null ? prevRanking.rank : 0);
-    var rank = (long) (ranking != null ? ranking.rank : 0);
-    var point = (long) this.state.dungeonInfo.initUserPoint;
+    var prevRank = prevRanking != null ? prevRanking.rank : 0;
+    var rank = ranking != null ? ranking.rank : 0;
+    var point = this.state.dungeonInfo.initUserPoint;
     this._personalBPRanking.SetUp(prevRank, rank, point);
   }
 
@@ -670,9 +670,9 @@ public class DungeonResultIncentive : MonoBehaviour
     }
     var prevRanking = this.state.dungeonInfo.teamRanking;
     var ranking = this.state.dungeonInfo.teamRankingAfter;
-    var prevRank = (long) (prevRanking != null ? prevRanking.rank : 0);
-    var rank = (long) (ranking != null ? ranking.rank : 0);
-    var point = (long) this.state.dungeonInfo.initTeamPoint;
+    var prevRank = prevRanking != null ? prevRanking.rank : 0;
+    var rank = ranking != null ? ranking.rank : 0;
+    var point = this.state.dungeonInfo.initTeamPoint;
     this._teamBPRanking.SetUp(prevRank, rank, point);
   }
 
@@ -685,9 +685,9 @@ public class DungeonResultIncentive : MonoBehaviour
     }
     var prevRanking = this.state.dungeonInfo.beforeFloorRanking;
     var ranking = this.state.dungeonInfo.afterFloorRanking;
-    var prevRank = (long) (prevRanking != null ? prevRanking.rank : 0);
-    var rank = (long) (ranking != null ? ranking.rank : 0);
-    var point = (long) (ranking != null ? ranking.point : 0);
+    var prevRank = prevRanking != null ? prevRanking.rank : 0;
+    var rank = ranking != null ? ranking.rank : 0;
+    var point = ranking != null ? ranking.point : 0;
     this._floorRanking.SetUp(prevRank, rank, point);
   }
 
@@ -742,7 +742,7 @@ public class DungeonResultIncentive : MonoBehaviour
     this.StopCoroutine("CoShowResult");
     this.StopCoroutine("CoPlayChestOpen");
     var term = this.state.dungeonInfo.GetLastOpenTermData();
-    var value = (long) this.state.dungeonInfo.GetTermTotalPoint(EventPointType.BP, term.termNumber) -
+    var value = this.state.dungeonInfo.GetTermTotalPoint(EventPointType.BP, term.termNumber) -
                 this.state.dungeonInfo.initUserPoint;
     this._gotBP.Stop();
     this._gotBP.SetNumber(value);

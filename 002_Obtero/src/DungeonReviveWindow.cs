@@ -124,7 +124,7 @@ public class DungeonReviveWindow : WindowSceneRoot {
 	{
 		for (int i = 0; i < _recoveryItems.Length; i++)
 		{
-			int itemId = (int)Const.recoveryItemIds[i];
+			int itemId = Const.recoveryItemIds[i];
 			int amount = MyUserData.Instance.GetItemHavingAmount(itemId);
 			
 			_recoveryItems[i].Setup(i, itemId, amount);
@@ -164,7 +164,7 @@ public class DungeonReviveWindow : WindowSceneRoot {
 	
 	private void OnSelectRecoveryItem(int index)
 	{
-		int itemId = (int)Const.recoveryItemIds[index];
+		int itemId = Const.recoveryItemIds[index];
 		// The stored id comes from the same index table used in UpdateRecoveryItems, so the slot
 		// and the id stay in step.
 		_selectedItemId = itemId;

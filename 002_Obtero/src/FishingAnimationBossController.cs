@@ -57,7 +57,7 @@ public class FishingAnimationBossController : FishingAnimationController
 
 		_fishingController.footer.Hide ();
 
-		int chanceAmuletAmount = (int)fishingState.GetChanceAmuletAmount ();
+		int chanceAmuletAmount = fishingState.GetChanceAmuletAmount ();
 		// The amulet animation plays only when the toggle is on. The loop waits for its completion
 		// callback.
 		if (fishingState.IsAmuletEnabled) {

@@ -575,7 +575,7 @@ public class GameResultScene : SceneRoot {
 			{
 				// Maps index to consecutive enum values starting at R1: gameIndex 1 gives R1,
 				// gameIndex 4 gives R1 plus 3. The enum must keep these kinds contiguous.
-				_kind = (GalletecFb.EShareKind)(GalletecFb.EShareKind.R1 + ((int)detail.data.gameIndex - 1) );
+				_kind = GalletecFb.EShareKind.R1 + (detail.data.gameIndex - 1);
 			}
 			else
 			{

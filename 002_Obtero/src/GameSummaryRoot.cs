@@ -75,7 +75,7 @@ public class GameSummaryRoot : GameMainViewBase
 
 		_shieldMaxAlpha = ShieldManager.Instance.windowShield.maxAlpha;
 		
-		GameState gameService = (GameState)GameServiceGenerated.New().GetState();
+		GameState gameService = GameServiceGenerated.New().GetState();
 		_current = gameService.selectedGame;
 
 		// The replay seeds Unity's random generator from the game id, so the same game always
@@ -527,7 +527,7 @@ public class GameSummaryRoot : GameMainViewBase
 
 		if(resultScene == typeof(KoshienResultScene))
 		{
-			GameState gameService = (GameState)GameServiceGenerated.New().GetState();
+			GameState gameService = GameServiceGenerated.New().GetState();
 			gameService.koshienData.seasonId = _current.data.seasonId;
 			gameService.koshienData.leagueId = _current.data.leagueId;
 		}
@@ -557,7 +557,7 @@ public class GameSummaryRoot : GameMainViewBase
 			// happens.
 			if(_current.data.koshienGame != null && _current.data.koshienGame.seasonId == MasterDataManager.currentSeason.id)
 			{
-				GameState gameService = (GameState)GameServiceGenerated.New().GetState();
+				GameState gameService = GameServiceGenerated.New().GetState();
 				KoshienServiceGenerated.New().KoshienTournament(_current.data.seasonId, _current.data.leagueId,
 					delegate(KoshienTournamentResponse content) {
 						gameService.koshienData.seasonId = _current.data.seasonId;
@@ -579,7 +579,7 @@ public class GameSummaryRoot : GameMainViewBase
 		{
 			if(_current.data.koshienGame != null && _current.data.koshienGame.seasonId == MasterDataManager.currentSeason.id)
 			{
-				GameState gameService = (GameState)GameServiceGenerated.New().GetState();
+				GameState gameService = GameServiceGenerated.New().GetState();
 				KoshienServiceGenerated.New().KoshienTournament(_current.data.seasonId, _current.data.leagueId,
 					delegate(KoshienTournamentResponse content) {
 						gameService.koshienData.seasonId = _current.data.seasonId;

@@ -78,24 +78,24 @@ public class GameSummaryRoundController : MonoBehaviour
         // Each half-inning is one enum value, handled in enum order. None is not a half.
         foreach (GameInningType type in System.Enum.GetValues(typeof(GameInningType)))
         {
-            if ((GameInningType)type == GameInningType.None)
+            if (type == GameInningType.None)
             {
                 continue;
             }
-            bool isBattingFirst = ((GameInningType)type == GameInningType.BattingFirst);
-            List<ScorebookData> batters = current.GetScorebookDataList((GameInningType)type, inning);
+            bool isBattingFirst = (type == GameInningType.BattingFirst);
+            List<ScorebookData> batters = current.GetScorebookDataList(type, inning);
 
             // null = 不正なデータ
             if (batters == null) {
                 // Invalid data ends the whole replay. The second half is marked X, and the score
                 // cell still gets an empty add so its animation runs.
-                if ((GameInningType)type == GameInningType.FieldFirst) {
-                    uiController.SetScoreX((GameInningType)type, inning);
+                if (type == GameInningType.FieldFirst) {
+                    uiController.SetScoreX(type, inning);
                 }
                 Debug.Log("無法取得得分紀錄表");
                 // isStopPlaying 会触发此方法的外部停止播放
                 _summaryRoot.isStopPlaying = true;
-                uiController.AddScore((GameInningType)type, inning, 0);
+                uiController.AddScore(type, inning, 0);
                 
                 // ポーズ待ち
                 while (_summaryRoot.isPause)
@@ -117,13 +117,13 @@ public class GameSummaryRoundController : MonoBehaviour
             // While skipping, the BGM is left unchanged until the skip is released.
             if (!_summaryRoot.isSkip)
             {
-                SetCurrentBGM(current, (GameInningType)type);
+                SetCurrentBGM(current, type);
             }
             
             // ランナーを初期化
             _avatarController.ResetRunner();
             
-            uiController.SetInning((GameInningType)type, inning);
+            uiController.SetInning(type, inning);
             
             // スキップ状態ならアニメを解除
             if (_summaryRoot.isSkip && !_summaryRoot.isFullSkip) {
@@ -138,7 +138,7 @@ public class GameSummaryRoundController : MonoBehaviour
             
             // 選手全員を移動させる
             if (inning >= current.playStartInning) {
-                yield return StartCoroutine(_avatarController.CoMoveAllInGamePlayer(current, (GameInningType)type, inning, 0f, 4f * _timeScaleController.timeScale));
+                yield return StartCoroutine(_avatarController.CoMoveAllInGamePlayer(current, type, inning, 0f, 4f * _timeScaleController.timeScale));
             }
             
             // The team-change cut-in is skipped for the top half of the first played inning. Every
@@ -148,7 +148,7 @@ public class GameSummaryRoundController : MonoBehaviour
                 if (!_summaryRoot.isFullSkip && _summaryRoot.isSkip && inning >= current.playStartInning) {
                     _summaryRoot.HideShield(0.2f);
                     _summaryRoot.isSkip = false;
-                    SetCurrentBGM(current, (GameInningType)type);
+                    SetCurrentBGM(current, type);
                 }
                 
                 // 選手欄の初期化
@@ -157,7 +157,7 @@ public class GameSummaryRoundController : MonoBehaviour
                 // 交代カットイン
                 if (!_summaryRoot.isSkip && batters.Count > 0) {
                     string inningName = inning.ToString() + "回";
-                    inningName += ((GameInningType)type == GameInningType.BattingFirst)? "上半場" : "下半場";
+                    inningName += (type == GameInningType.BattingFirst)? "上半場" : "下半場";
                     List<PlayerAvatarAnimationData> changeBatters = new List<PlayerAvatarAnimationData>();
                     // The cut-in lists the next batters after the first recorded one.
                     int topOrder = batters[0].orderNum + 1;
@@ -170,15 +170,15 @@ public class GameSummaryRoundController : MonoBehaviour
                         }
                         // Phase numbers from GetPhase are one-based here. Missing players are left
                         // out, so the cut-in can show fewer avatars.
-                        GamePlayerData player = current.GetPhaseMemberByOrderNumber((GameInningType)type, GameState.GetPhase(inning) - 1, orderNumber);
+                        GamePlayerData player = current.GetPhaseMemberByOrderNumber(type, GameState.GetPhase(inning) - 1, orderNumber);
                         if (player != null) {
                             changeBatters.Add(player.playerAvatarAnimationData);
                         }
                     }
                     bool isPlaying = true;
                     GameCutinScene.PlayChangeTeam(new GameCutinScene.GameCutinCallback(() => { isPlaying = false; }), 
-                                                  ((GameInningType)type == current.identityGameInningType), 
-                                                  inningName, current.GetTeamName((GameInningType)type), changeBatters);   
+                                                  (type == current.identityGameInningType), 
+                                                  inningName, current.GetTeamName(type), changeBatters);   
                     while (isPlaying) {
                         yield return 0;
                     }
@@ -283,7 +283,7 @@ public class GameSummaryRoundController : MonoBehaviour
                         }
                     }
                     // Players are moved again, so substitutes take their new positions.
-                    yield return StartCoroutine(_avatarController.CoMoveAllInGamePlayer(current, (GameInningType)type, inning, 0f, 4f * _timeScaleController.timeScale));
+                    yield return StartCoroutine(_avatarController.CoMoveAllInGamePlayer(current, type, inning, 0f, 4f * _timeScaleController.timeScale));
                 }
             }
 
@@ -291,10 +291,10 @@ public class GameSummaryRoundController : MonoBehaviour
             ScorebookData lastScorebook = null;
             ScorebookData scorebook = null;
             
-            uiController.SetActive((GameInningType)type, inning);
+            uiController.SetActive(type, inning);
             
             // 得点をリセットする
-            uiController.SetScoreHyphen((GameInningType)type, inning);
+            uiController.SetScoreHyphen(type, inning);
             
             bool hasMyScorebook = false;
             if (inning >= current.playStartInning) {
@@ -319,10 +319,10 @@ public class GameSummaryRoundController : MonoBehaviour
                 // シークされた時のチーム表示で自チームの選手が出ない場合は終了
                 if (!hasMyScorebook && _summaryRoot.isSkip) {
                     lastScorebook = batters[batters.Count - 1];
-                    uiController.OverrideScore((GameInningType)type, inning, current.GetInningScore((GameInningType)type, inning));
-                    uiController.OverrideHitCount((GameInningType)type, current.GetInningHitTotal((GameInningType)type, inning));
+                    uiController.OverrideScore(type, inning, current.GetInningScore(type, inning));
+                    uiController.OverrideHitCount(type, current.GetInningHitTotal(type, inning));
                     // Errors are counted for the fielding side, hence Reverse.
-                    uiController.OverrideErrorCount(((GameInningType)type).Reverse(), current.GetInningErrorTotal((GameInningType)type, inning));
+                    uiController.OverrideErrorCount(type.Reverse(), current.GetInningErrorTotal(type, inning));
                     break;
                 }
                 
@@ -334,7 +334,7 @@ public class GameSummaryRoundController : MonoBehaviour
                 // type.
                 GameInningType pitcherInningType = (isBattingFirst)? GameInningType.FieldFirst : GameInningType.BattingFirst;
                 uiController.SetPitcher(pitcherInningType, pitcher);
-                uiController.SetBatter((GameInningType)type, batter);
+                uiController.SetBatter(type, batter);
                 
                 // アバター情報取得
                 PlayerAvatarAnimation pitcherAnimation = _summaryRoot.GetAvatar(pitcher.playerId);
@@ -344,9 +344,9 @@ public class GameSummaryRoundController : MonoBehaviour
                 // final totals, as in a skip.
                 if (pitcherAnimation == null || batterAnimation == null) {
                     lastScorebook = batters[batters.Count - 1];
-                    uiController.OverrideScore((GameInningType)type, inning, current.GetInningScore((GameInningType)type, inning));
-                    uiController.OverrideHitCount((GameInningType)type, current.GetInningHitTotal((GameInningType)type, inning));
-                    uiController.OverrideErrorCount(((GameInningType)type).Reverse(), current.GetInningErrorTotal((GameInningType)type, inning));
+                    uiController.OverrideScore(type, inning, current.GetInningScore(type, inning));
+                    uiController.OverrideHitCount(type, current.GetInningHitTotal(type, inning));
+                    uiController.OverrideErrorCount(type.Reverse(), current.GetInningErrorTotal(type, inning));
                     break;
                 }
 
@@ -356,7 +356,7 @@ public class GameSummaryRoundController : MonoBehaviour
                     // 自選手のスキップを解除
                     if (!_summaryRoot.isFullSkip && _summaryRoot.isSkip && inning >= current.playStartInning) {
                         Debug.Log ("skip解除");
-                        yield return StartCoroutine(_avatarController.CoMoveAllInGamePlayer(current, (GameInningType)type, inning, 0f, 4f * _timeScaleController.timeScale));
+                        yield return StartCoroutine(_avatarController.CoMoveAllInGamePlayer(current, type, inning, 0f, 4f * _timeScaleController.timeScale));
 
                         if (lastScorebook != null) {
                             for (int j = 0; j < 3; j++) {
@@ -377,7 +377,7 @@ public class GameSummaryRoundController : MonoBehaviour
                      
                         _summaryRoot.HideShield(0.0f);
                         _summaryRoot.isSkip = false;
-                        SetCurrentBGM(current, (GameInningType)type);
+                        SetCurrentBGM(current, type);
                     }
                     
                     bool isPlaying = true;
@@ -432,7 +432,7 @@ public class GameSummaryRoundController : MonoBehaviour
                 bool isSteal = (ScoreBookResult.Steal_success <= result && result <= ScoreBookResult.Double_steal_third_fail);
                 
                 if (!_summaryRoot.isSkip) {
-                    yield return StartCoroutine(CoPlaySkillEffect(current, current.GetGameInningData((GameInningType)type, inning), scorebook, _avatarController.basePlayer, batter.teamId));
+                    yield return StartCoroutine(CoPlaySkillEffect(current, current.GetGameInningData(type, inning), scorebook, _avatarController.basePlayer, batter.teamId));
                     pitcherAnimation.Play(PlayerAvatarAnimation.AnimationName.PitchingReady);
                     batterAnimation.Play(PlayerAvatarAnimation.AnimationName.BattingSummaryReady);
                     yield return new WaitForSeconds(0.7f);
@@ -977,7 +977,7 @@ public class GameSummaryRoundController : MonoBehaviour
 
                 // UI表示の変更
                 if (result == ScoreBookResult.Error) { // エラー
-                    uiController.AddErrorCount(((GameInningType)type).Reverse(), 1);
+                    uiController.AddErrorCount(type.Reverse(), 1);
                 } else if (result == ScoreBookResult.Hit_single ||            // ヒット
                            result == ScoreBookResult.Hit_double ||
                            result == ScoreBookResult.Hit_triple ||
@@ -988,7 +988,7 @@ public class GameSummaryRoundController : MonoBehaviour
                            result == ScoreBookResult.Back_home_success ||
                            result == ScoreBookResult.Back_home_fail)
                 {
-                    uiController.AddHitCount((GameInningType)type, 1);
+                    uiController.AddHitCount(type, 1);
                 }
 
                 // ストライク、ボールを増やす
@@ -1038,7 +1038,7 @@ public class GameSummaryRoundController : MonoBehaviour
                 _lineWork.Hide();
                 
                 // 内外野を元の場所へ移動させる
-                _avatarController.MoveDefencePlayer(current, (GameInningType)type, inning, 0.0f, () => {});
+                _avatarController.MoveDefencePlayer(current, type, inning, 0.0f, () => {});
                 
                 yield return new WaitForSeconds(0.1f * _timeScaleController.timeScale);
 
@@ -1052,7 +1052,7 @@ public class GameSummaryRoundController : MonoBehaviour
                     string defenderName = isBattingFirst? current.GetTeamShortName(GameInningType.FieldFirst) : current.GetTeamShortName(GameInningType.BattingFirst);
                     
                     if (!_summaryRoot.isSkip) {
-                        _animeController.pointGet.SetUp((GameInningType)type, (type == current.identityGameInningType), scoreName, defenderName, before, after, defender);
+                        _animeController.pointGet.SetUp(type, (type == current.identityGameInningType), scoreName, defenderName, before, after, defender);
                         _animeController.pointGet.gameObject.SetActive(true);
                         _animeController.pointGet.Play();
                         if (type == current.identityGameInningType) {
@@ -1074,7 +1074,7 @@ public class GameSummaryRoundController : MonoBehaviour
                 // 得点
                 if (scorebook.ribby > 0)
                 {
-                    uiController.AddScore((GameInningType)type, inning, scorebook.ribby);
+                    uiController.AddScore(type, inning, scorebook.ribby);
                 }
 
                 // ポーズ待ち
@@ -1095,7 +1095,7 @@ public class GameSummaryRoundController : MonoBehaviour
                 _avatarController.FixAllAnimation();
 
                 // 内外野を元の場所へ移動させる
-                _avatarController.MoveDefencePlayer(current, (GameInningType)type, inning, 0.0f, () => {});
+                _avatarController.MoveDefencePlayer(current, type, inning, 0.0f, () => {});
 
                 // ランナー入れ替え
                 bool isSinrui = false;
@@ -1125,11 +1125,11 @@ public class GameSummaryRoundController : MonoBehaviour
             
             // 後攻で3アウトにならなかった場合、スコアをXにする
             if (type == GameInningType.FieldFirst && lastScorebook != null && lastScorebook.outCount < 3) {
-                uiController.AddScoreX((GameInningType)type,inning);
+                uiController.AddScoreX(type,inning);
             }
             
             // Adds zero so that the score cell still plays its animation.
-            uiController.AddScore((GameInningType)type, inning, 0); //　アニメ用空回し
+            uiController.AddScore(type, inning, 0); //　アニメ用空回し
             
             // ポーズ待ち
             while (_summaryRoot.isPause)
@@ -1159,7 +1159,7 @@ public class GameSummaryRoundController : MonoBehaviour
     {
         // Attack music plays while the user's team bats, defence music otherwise. The same track
         // is not restarted.
-        BgmId nextBGM = (BgmId)((current.identityGameInningType == type)? BgmId.GameMyTeam : BgmId.GameEnemyTeam);
+        BgmId nextBGM = (current.identityGameInningType == type)? BgmId.GameMyTeam : BgmId.GameEnemyTeam;
         if (_currentBGM != nextBGM)
         {
             _currentBGM = nextBGM;
@@ -1356,7 +1356,7 @@ public class GameSummaryRoundController : MonoBehaviour
 
         // 投げる
         if (!isWalking) {
-            long defenderId = _avatarController.GetDefenderPlayerId((int)course);
+            long defenderId = _avatarController.GetDefenderPlayerId(course);
             PlayerAvatarAnimation defender = _summaryRoot.GetAvatar(defenderId);
             defender.Play(throwAnim, throwDir);
             

@@ -496,7 +496,7 @@ public class LiningUpAnimation : SpeedScaleAnimation
 	/// </summary>
 	protected T IntoContainer<T>(object obj, GameObject container, UIWidget targetDepth) where T : BaseAvatarAnimation
 	{
-		T result = (T)((object)obj);
+		T result = (T)obj;
 		result.transform.parent = container.transform;
 		result.transform.localPosition = Vector3.zero;
 		result.transform.localScale = Vector3.one;

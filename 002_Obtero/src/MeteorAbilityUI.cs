@@ -74,7 +74,7 @@ public class MeteorAbilityUI : MeteorUIBase
 				// span.
 				currentValue = abilityValue + percent;
 				_currentUpperValue = state.player.GetUpperAbility(state.abilityType.Value) + state.player.GetUpperAbilityBonus();
-				UpdateGaugeMax((int)abilityValue);
+				UpdateGaugeMax(abilityValue);
 			}
 		}
 	}

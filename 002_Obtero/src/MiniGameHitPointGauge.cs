@@ -161,8 +161,8 @@ public class MiniGameHitPointGauge : MiniGameHitPointMultiLayerGauge
 			// life minus 130 action points gives -30.
 			remainLife -= miniGameState.miniGame.actionPoint;
 		}
-		_realPoint = (int)remainLife;
-		currentPoint = (int)remainLife;
+		_realPoint = remainLife;
+		currentPoint = remainLife;
 		// At zero or below the bar is emptied and the overflow is shown as an absolute value, so
 		// -30 shows 30.
 		if (_realPoint <= 0)

@@ -205,7 +205,7 @@ public class NumberImage : UIWidgetGroup
         string numberFormat = null;
         if (!string.IsNullOrEmpty(format))
         {
-            numberFormat = string.Format(format, (float)number);
+            numberFormat = string.Format(format, number);
         }
         else
         {

@@ -504,7 +504,7 @@ public class PageManager : BaseScript
     {
         this.OnPreDrag (direction);
         // Dragging left reveals the next page. A valid neighbour always permits the drag.
-        var nextPageIndex = (int)(direction == SIDE.LEFT ? this.curPage + 1 : this.curPage - 1);
+        var nextPageIndex = direction == SIDE.LEFT ? this.curPage + 1 : this.curPage - 1;
         if (nextPageIndex >= 0 && nextPageIndex < this.TotalPage)
         {
             return true;

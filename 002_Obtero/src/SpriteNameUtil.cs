@@ -100,7 +100,7 @@ public static class SpriteNameUtil
     
     public static string GetCardItemThumbName(int imageNumber)
     {
-        return string.Format("card_{0}", (int)imageNumber);
+        return string.Format("card_{0}", imageNumber);
     }
 
     public static string GetGameItemSortTypeSpriteName(SortType type)

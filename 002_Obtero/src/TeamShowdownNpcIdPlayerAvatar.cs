@@ -92,7 +92,7 @@ public class TeamShowdownNpcIdPlayerAvatar : TeamShowdownRivalAvatar
         }
 
         // Faces left when the avatar is right of its target in world space, otherwise right.
-        _npcAvatarAnimation.direction = (BaseAvatarAnimation.Direction)(_cacheTransform.position.x > avatarPosition.transform.position.x ? BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight);
+        _npcAvatarAnimation.direction = _cacheTransform.position.x > avatarPosition.transform.position.x ? BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight;
         _npcAvatarAnimation.Play(NpcAvatarAnimation.AnimationName.Run);
 
         StartCoroutine(CoEnter(onComplete));
@@ -116,7 +116,7 @@ public class TeamShowdownNpcIdPlayerAvatar : TeamShowdownRivalAvatar
         var distance = Vector3.Distance(_cacheTransform.localPosition, _cacheTransform.parent.InverseTransformPoint(avatarPosition.transform.position));
         float Duration = distance / Speed;
 
-        _npcAvatarAnimation.direction = (BaseAvatarAnimation.Direction)(_cacheTransform.position.x > avatarPosition.transform.position.x ? BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight);
+        _npcAvatarAnimation.direction = _cacheTransform.position.x > avatarPosition.transform.position.x ? BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight;
         var tweener = HOTween.To(_cacheTransform, Duration, new TweenParms()
             .Prop("position", avatarPosition.transform.position)
             .Prop("localScale", avatarPosition.transform.localScale)
@@ -164,7 +164,7 @@ public class TeamShowdownNpcIdPlayerAvatar : TeamShowdownRivalAvatar
         if (_cacheTransform.position != playPosition.position || _cacheTransform.localScale != playPosition.localScale)
         {
             _npcAvatarAnimation.Play(NpcAvatarAnimation.AnimationName.Run);
-            _npcAvatarAnimation.direction = (BaseAvatarAnimation.Direction)(_cacheTransform.position.x > playPosition.position.x ? BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight);
+            _npcAvatarAnimation.direction = _cacheTransform.position.x > playPosition.position.x ? BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight;
 
             var targetPosition = _cacheTransform.parent.InverseTransformPoint(playPosition.position);
             var distance = (_cacheTransform.localPosition - targetPosition).magnitude;
@@ -268,7 +268,7 @@ public class TeamShowdownNpcIdPlayerAvatar : TeamShowdownRivalAvatar
     /// </summary>
     private System.Collections.IEnumerator CoMove(float duration, Vector3 targetPosition, Vector3 targetScale)
     {
-        _npcAvatarAnimation.direction = (BaseAvatarAnimation.Direction)(_cacheTransform.localPosition.x > targetPosition.x ? BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight);
+        _npcAvatarAnimation.direction = _cacheTransform.localPosition.x > targetPosition.x ? BaseAvatarAnimation.Direction.FrontLeft : BaseAvatarAnimation.Direction.FrontRight;
 
         var tweener = HOTween.To(_cacheTransform, duration, new TweenParms()
             .Prop("localPosition", targetPosition)
@@ -385,9 +385,9 @@ public class TeamShowdownNpcIdPlayerAvatar : TeamShowdownRivalAvatar
         }
 
         // Faces backward, left or right, toward the gate.
-        _npcAvatarAnimation.direction = (BaseAvatarAnimation.Direction)(_cacheTransform.position.x > avatarPosition.gatePoint.position.x
+        _npcAvatarAnimation.direction = _cacheTransform.position.x > avatarPosition.gatePoint.position.x
                                                      ? BaseAvatarAnimation.Direction.BackLeft
-                                                     : BaseAvatarAnimation.Direction.BackRight);
+                                                     : BaseAvatarAnimation.Direction.BackRight;
         _npcAvatarAnimation.Play(NpcAvatarAnimation.AnimationName.Run);
 
         var distance = Vector3.Distance(_cacheTransform.localPosition, _cacheTransform.parent.InverseTransformPoint(avatarPosition.gatePoint.position));

@@ -65,7 +65,7 @@ public class TeamShowdownTeamRankingBoard : Beltelio.Scene.BaseScript
 				EventTeamDailyRankingDetailData ranking = rankings[i];
 
 				item.gameObject.SetActive (true);
-				item.Setup (ranking.team.fullName, (long)ranking.point);
+				item.Setup (ranking.team.fullName, ranking.point);
 			}
 			else
 			{

@@ -38,7 +38,7 @@ public class TextureGauge : Beltelio.Scene.BaseScript
 			var	value2 = Mathf.Clamp( value, 0, 1 );
 			
 			// 初期設定がまだなら必ず初期設定したいので、その場合は更新を行う
-			if( !_initSetGaugeValue || _gaugeValue != ( float )value2 ) 
+			if( !_initSetGaugeValue || _gaugeValue != value2 ) 
 			{
 				UpdateBarWidth( value2 );
 			}

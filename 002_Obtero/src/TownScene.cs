@@ -522,11 +522,11 @@ public class TownScene : TransitionSceneRoot {
                         // round, and index 0 is an empty name.
                         int teamNum = KoshienData.GetEntryTeamCount(season.id, league.id);
                         if (teamNum > Obtero.Const.koshienRound6EntryNum) {
-                            koshienRoundSpriteName = koshienRoundSprite128[(int)gameData.koshienGame.round];
+                            koshienRoundSpriteName = koshienRoundSprite128[gameData.koshienGame.round];
                         } else if (teamNum > Obtero.Const.koshienRound5EntryNum) {
-                            koshienRoundSpriteName = koshienRoundSprite64[(int)gameData.koshienGame.round];
+                            koshienRoundSpriteName = koshienRoundSprite64[gameData.koshienGame.round];
                         } else {
-                            koshienRoundSpriteName = koshienRoundSprite32[(int)gameData.koshienGame.round];
+                            koshienRoundSpriteName = koshienRoundSprite32[gameData.koshienGame.round];
                         }
                         _koshienRoundSprite.spriteName = koshienRoundSpriteName;
                     }

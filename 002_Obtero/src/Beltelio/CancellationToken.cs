@@ -43,7 +43,7 @@ namespace Beltelio
             this.IsCancellationRequested = true;
             // invoke callback
             while (callbacks != null && callbacks.Count > 0) {
-                var item = (Action)callbacks.Pop();
+                var item = callbacks.Pop();
                 item();
             }
             callbacks = null;

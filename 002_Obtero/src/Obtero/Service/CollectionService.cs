@@ -217,8 +217,8 @@ namespace Obtero.Service
 			// on a null int? throws before the request is sent. With sorting disabled, the filters
 			// and sort values are not sent at all.
 			if (Obtero.Logic.ApplicationLogic.IsEnableGameFunction(ApplicationLogic.GameFunction.Enable_Collection_Sort)) {
-				request.parameters.Add("team_filter", (int)teamFilter.Value);
-				request.parameters.Add("friend_filter", (int)friendFilter.Value);
+				request.parameters.Add("team_filter", teamFilter.Value);
+				request.parameters.Add("friend_filter", friendFilter.Value);
 				request.parameters.Add("sort_column", (int)sortColumn);
 				request.parameters.Add("sort_order", (int)sortOrder);
 			}

@@ -394,7 +394,7 @@ namespace Obtero.Service {
             int haveCoin = MyUserData.Instance.coin;
 
 			var request = new ShopExtensionSaleRequest ();
-			request.parameters.Add ("user_extension_id", (long)userExtensionId);
+			request.parameters.Add ("user_extension_id", userExtensionId);
 
 			ApplicationLogic.Instance.Execute (request, delegate(Metadata metadata) {
 				if (metadata.isSuccess) {

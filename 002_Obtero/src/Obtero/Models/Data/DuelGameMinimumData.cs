@@ -58,7 +58,7 @@ namespace Obtero.Models.Data
 				// Gives 0 when no phase data is found.
 				if (this.phaseData != null)
 				{
-					return (int)this.phaseData.gameNumber;
+					return this.phaseData.gameNumber;
 				}
 				else
 				{

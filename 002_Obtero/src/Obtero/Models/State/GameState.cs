@@ -998,7 +998,7 @@ namespace Obtero.Models.State {
                     default:
                         /// とりあえず他はみんなアイコン持ち
                         TimelineListItem.AvatarParam avatarParam = new TimelineListItem.AvatarParam(
-                            (long)timelineData.senderId.GetValueOrDefault(),
+                            timelineData.senderId.GetValueOrDefault(),
                             nameString, timelineData.GetFaceType(), userOrderNumber, defencePosition, isFarm);
                         param = new TimelineListItem.TimelineListItemParam(
                             timelineData.seqNumber,
