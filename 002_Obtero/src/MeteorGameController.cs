@@ -917,9 +917,7 @@ public class MeteorGameController : BaseScript
             }
         }
         
-        int result = Mathf.CeilToInt(currentTotalDamage);
-
-        return result;
+        return Mathf.CeilToInt(currentTotalDamage);
     }
 
     /// <summary>

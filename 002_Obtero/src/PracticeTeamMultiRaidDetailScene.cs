@@ -255,9 +255,7 @@ public class PracticeTeamMultiRaidDetailScene : CanFadeSceneRoot {
 	{
 		RaidTeamState state = RaidTeamServiceGenerated.New().GetState();
 
-		string result = string.Format(Localization.instance.Get("header_practice_team_multi_raid_detail"), state.teamMultiRaid.multiRaid.name);
-
-		return result;
+		return string.Format(Localization.instance.Get("header_practice_team_multi_raid_detail"), state.teamMultiRaid.multiRaid.name);
 	}
 
 	public override void Init() {

@@ -291,14 +291,12 @@ public class ShopItemList : AutoLoadListContainer
     {
         // Assumes every item is a ShopItemListItem; any other type would throw on the null result
         // of the cast.
-        ShopItemListItem result = (ShopItemListItem)items.Find((ListItemBase o) => (o as ShopItemListItem).EqualData(data));
-        return result;
+        return (ShopItemListItem)items.Find((ListItemBase o) => (o as ShopItemListItem).EqualData(data));
     }
 
     public ShopItemListItem GetListItem(UserItemBase data)
     {
-        ShopItemListItem result = (ShopItemListItem)items.Find((ListItemBase o) => (o as ShopItemListItem).EqualData(data));
-        return result;
+        return (ShopItemListItem)items.Find((ListItemBase o) => (o as ShopItemListItem).EqualData(data));
     }
 
     public Vector3 GetItemPositionFromData(ShopItemDataEntity data)

@@ -273,9 +273,7 @@ public class ShopPickupScene : SceneRoot, IDisplayCoinAndGoldScene
                 var a = (OtherItemListItem.Param)paramA;
                 var b = (OtherItemListItem.Param)paramB;
 
-                var result = currentDelegate(a, b, currentOrder);
-
-                return result;
+                return currentDelegate(a, b, currentOrder);
             });
         }
     }

@@ -47,13 +47,12 @@ public class ShopSellGameItemScene : ShopTabSellItemSceneBase
     private List<UserGameItemLargeData> GetUserGameItems()
     {
         var items = MyUserData.Instance.userGameItems;
-        var result = items.FindAll((ugi) =>
+        return items.FindAll((ugi) =>
         {
             // Default items are never offered for sale.
             return ugi.gameItem.type == _currentTabItemType
                 && !ugi.isDefaultItem;
         });
-        return result;
     }
         
 

@@ -280,8 +280,7 @@ public static class SortUtil {
         } else {
             list.Sort(
                 (a,b) => {
-                    int ret = sortFuncCurrent((ShopItemDataEntity)a, (ShopItemDataEntity)b, orderCurrent);
-                    return ret;
+                    return sortFuncCurrent((ShopItemDataEntity)a, (ShopItemDataEntity)b, orderCurrent);
                 }
             );
         }
@@ -306,8 +305,7 @@ public static class SortUtil {
         } else {
             list.Sort(
                 (a,b) => {
-                    int ret = sortFuncCurrent((UserCutieGrowthItemData)a, (UserCutieGrowthItemData)b, orderCurrent);
-                    return ret;
+                    return sortFuncCurrent((UserCutieGrowthItemData)a, (UserCutieGrowthItemData)b, orderCurrent);
                 }
             );
         }

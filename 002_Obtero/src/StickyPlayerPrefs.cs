@@ -29,8 +29,7 @@ public class StickyPlayerPrefs
     }
     public static int GetInt(string key, int defaultValue = 0)
     {
-        int ret = PlayerPrefs.GetInt(key, defaultValue);
-        return ret;
+        return PlayerPrefs.GetInt(key, defaultValue);
     }
 
     public static void SetFloat(string key, float value)
@@ -39,8 +38,7 @@ public class StickyPlayerPrefs
     }
     public static float GetFloat(string key, float defaultValue = 0)
     {
-        float ret = PlayerPrefs.GetFloat(key, defaultValue);
-        return ret;
+        return PlayerPrefs.GetFloat(key, defaultValue);
     }
 
     public static void SetString(string key, string value)
@@ -49,8 +47,7 @@ public class StickyPlayerPrefs
     }
     public static string GetString(string key, string defaultValue = "")
     {
-        string ret = PlayerPrefs.GetString(key, defaultValue);
-        return ret;
+        return PlayerPrefs.GetString(key, defaultValue);
     }
 
     public static bool HasKey(string key)
@@ -60,8 +57,7 @@ public class StickyPlayerPrefs
     public static bool HasStickyKey(string key)
     {
         // Always false whatever the key.
-        bool ret = false;
-        return ret;
+        return false;
     }
 
 
@@ -84,8 +80,7 @@ public class StickyPlayerPrefs
     public static string ShowStickyAll()
     {
         // Always returns an empty string.
-        string ret = string.Empty;
-        return ret;
+        return string.Empty;
     }
 
     public static void FixAccessibility()

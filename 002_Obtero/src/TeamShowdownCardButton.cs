@@ -51,8 +51,7 @@ public class TeamShowdownCardButton : BaseScript
 	private int GetCheerCardAmount(UserItemLargeData data)
 	{
 		// No owned-item data counts as 0 cards held.
-		int num = ((data == null) ? 0 : data.havingAmount);
-		return num;
+		return (data == null) ? 0 : data.havingAmount;
 	}
 
 	public void Select()

@@ -2131,9 +2131,7 @@ namespace Obtero.Models.Data
 			// one: (max - stored) * speed - elapsed. With stored 10, max 50, speed 300 and 1000
 			// seconds elapsed this is 11000 seconds, about 3 hours 3 minutes. The result goes
 			// negative once that time has passed.
-			TimeSpan ret = new TimeSpan(0, 0, (int)(((maxPhysical - currentPhysical) * recoverySpeed) - pastSec));
-
-			return ret;
+			return new TimeSpan(0, 0, (int)(((maxPhysical - currentPhysical) * recoverySpeed) - pastSec));
 		}
 
 		public void UpdateRemainStaminaRecoveryCount(int remainCount)
