@@ -70,7 +70,7 @@ public class DuelController : BaseScript
         _playerAvatar.Setup(_state.player);
         ReadyForBattle(_state.currentMinigameType);
 
-        // STEP 3.3: ボーナスタイムの設定
+        // ボーナスタイムの設定
         DuelAvatar tireAvatar = null;
         if( !_state.IsBonusTimePointMax() ) {
             tireAvatar = _rivalController.bonusAvatar;

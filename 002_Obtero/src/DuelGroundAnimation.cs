@@ -59,7 +59,7 @@ public class DuelGroundAnimation : BaseScript
             _singleAnimations[i].Play();
         }
 
-        // STEP 3.3: ボーナスタイムの設定
+        // ボーナスタイムの設定
         if(_tireAvatar != null) {
             _tireRunningAnimaion.Setup(_tireAvatar);
             _tireRunningAnimaion.Play();

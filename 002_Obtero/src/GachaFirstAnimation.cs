@@ -140,7 +140,7 @@ public class GachaFirstAnimation : Beltelio.Scene.BaseScript
         this._avatar.transform.localPosition = Vector3.zero;
         this._avatar.transform.localScale = Vector3.one * 1.5f;
         this._avatar.transform.localRotation = Quaternion.Euler(Vector3.zero);
-        // #37: depth調整用のターゲットを設定して、アバターのdepthを変動させる
+        // depth調整用のターゲットを設定して、アバターのdepthを変動させる
         this._avatar.renderQueueAdjuster.targetWidget = this._avatarDepthTarget;
 
         // 汗の初期化

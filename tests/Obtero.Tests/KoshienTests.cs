@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Obtero.Tests
 {
-	/// <summary>Koshien, interleague and league change (job 5).</summary>
+	/// <summary>Koshien, interleague and league change.</summary>
 	public sealed class KoshienTests : GameTest
 	{
 		/// <summary>The member logs in and opens the game top in Town.</summary>
