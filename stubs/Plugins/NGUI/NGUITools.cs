@@ -6,7 +6,7 @@ public static class NGUITools
 	// Clones the prefab under the parent, at the parent's origin and on the parent's layer.
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = Object.Instantiate(prefab) as GameObject;
+		GameObject go = Object.Instantiate(prefab);
 		if (go != null && parent != null)
 		{
 			Attach(parent, go);

@@ -153,7 +153,7 @@ namespace At.Pkgs.Logging.Rule
 	{
 		public static LogLevelResolver LogMatches(LogMatcher matcher, LogLevel level)
 		{
-			return name => matcher(name) ? level : (LogLevel?)null;
+			return name => matcher(name) ? level : null;
 		}
 	}
 }
