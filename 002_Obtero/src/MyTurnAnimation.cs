@@ -40,8 +40,8 @@ public class MyTurnAnimation : Beltelio.Scene.BaseScript
 	}
 
 	/// <summary>
-	/// The avatar is taken from the pool once and reused on later Setups; Play returns it to the
-	/// pool at the end.
+	/// The avatar is taken from the pool once and reused on later Setups; Play releases its bone
+	/// animation at the end, and the avatar stays for the next Setup.
 	/// </summary>
 	public void Setup(string myName, PlayerAvatarAnimationData playerAvatarData)
 	{

@@ -40,8 +40,8 @@ public class SwitchPlayerConfirmWindow : WindowSceneRoot
 
     public override void Init()
     {
-        // The pooled avatar is taken only once and reused across openings; Format releases it back
-        // to the pool.
+        // The pooled avatar is taken only once and reused across openings; Format releases its bone
+        // animation, and the avatar stays for the next opening.
         if (_avatar == null)
         {
             _avatar = Singleton<PoolingManager>.Instance.GetPoolingObject<PlayerAvatarAnimation>();
