@@ -260,7 +260,7 @@ public class GameItemListSettingInfo : IExportable
     public List<UserGameItemLargeData> GetList(List<UserGameItemLargeData> list)
     {
         // Filtering happens first. An empty result is returned at once, without sorting.
-        var outList = list.FindAll(o => IsFilterMatch((o as UserGameItemLargeData)));
+        var outList = list.FindAll(o => IsFilterMatch(o));
         if (outList.Count <= 0)
             return outList;
 

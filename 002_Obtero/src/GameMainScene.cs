@@ -931,7 +931,7 @@ public class GameMainScene : SceneRoot
         PlayerAvatarAnimation animation = null;
         if (_avatarDictionary.ContainsKey(data.playerId))
         {
-            animation = _avatarDictionary[data.playerId] as PlayerAvatarAnimation;
+            animation = _avatarDictionary[data.playerId];
             if (animation != null)
             {
                 // An avatar whose data is unchanged is reused: only scale, direction and helmet

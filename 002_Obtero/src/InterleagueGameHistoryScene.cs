@@ -127,7 +127,7 @@ public class InterleagueGameHistoryScene : SceneRoot
 			foreach (GameData data in state.historys) {
 
 				// The game data is passed both as the row data and as the callback argument.
-				ShowcaseGameListItem.Param listItem = new ShowcaseGameListItem.Param (data, OnClickDataListButton, data) as ShowcaseGameListItem.Param;
+				ShowcaseGameListItem.Param listItem = new ShowcaseGameListItem.Param (data, OnClickDataListButton, data);
 				items.Add (listItem);
 			}
 		}

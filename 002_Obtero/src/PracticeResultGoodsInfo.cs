@@ -24,7 +24,7 @@ public class PracticeResultGoodsInfo : BaseScript
 	{
 		// Each icon is a clone parented to the panel; Format clears only the transform list, not
 		// the clones.
-		UISprite sprite	= Beltelio.Util.ObjectUtil.CloneGameObject(_goodsIconPrefab, _goodsSpritePanel.transform) as UISprite;
+		UISprite sprite	= Beltelio.Util.ObjectUtil.CloneGameObject(_goodsIconPrefab, _goodsSpritePanel.transform);
 		sprite.name		= "GoodsIcon_" + _iconTransforms.Count;
 
 		// Depth 0 for every icon, so among themselves their draw order is not set by depth.
