@@ -103,11 +103,11 @@ public class AvatarChecker : AvatarCheckerBase
 		for (int i = 0; i < inNum; i++)
 		{
 			GameObject gameObject = Object.Instantiate(this._avatarPrefab);
-			AvatarCheckerAvatar component = gameObject.GetComponent<AvatarCheckerAvatar>();
-			component.Init(this._targetWidget, "avatar_" + i);
-			component.name = "avatarprefab_" + i;
-			component.SetOnClick(OnClickAvatar);
-			list.Add(component);
+			AvatarCheckerAvatar newAvatar = gameObject.GetComponent<AvatarCheckerAvatar>();
+			newAvatar.Init(this._targetWidget, "avatar_" + i);
+			newAvatar.name = "avatarprefab_" + i;
+			newAvatar.SetOnClick(OnClickAvatar);
+			list.Add(newAvatar);
 		}
 		return list;
 	}

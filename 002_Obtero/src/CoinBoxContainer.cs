@@ -46,12 +46,12 @@ public class CoinBoxContainer : BoxContainer
         _target = target;
         this.depth = depth;
         
-        var array = new int[numberList.Length];
-        numberList.CopyTo(array, 0);
-        System.Array.Sort(array);
+        var sortedNumbers = new int[numberList.Length];
+        numberList.CopyTo(sortedNumbers, 0);
+        System.Array.Sort(sortedNumbers);
         // Sorting a copy finds the largest value while leaving the caller's order, which the reel
         // spins through, untouched. numberList must not be empty.
-        _maxNumber = array[numberList.Length - 1];
+        _maxNumber = sortedNumbers[numberList.Length - 1];
         _isBand = isBand;
 
         // Sprite names are built from the box type, such as "normal_top" or "special_front_band".

@@ -344,8 +344,8 @@ public class CollectionFriendWishlistScene : SceneRoot
 			if (param.userWishlistData.restAmount.HasValue)
 			{
 				UserCollectionWishlistDetailData userCollectionWishlistDetailData = param.userWishlistData;
-				int? num = userCollectionWishlistDetailData.restAmount;
-				userCollectionWishlistDetailData.restAmount = ((!num.HasValue) ? null : new int?(num.GetValueOrDefault() - grantResultAmount));
+				int? previousRestAmount = userCollectionWishlistDetailData.restAmount;
+				userCollectionWishlistDetailData.restAmount = ((!previousRestAmount.HasValue) ? null : new int?(previousRestAmount.GetValueOrDefault() - grantResultAmount));
 			}
 			UpdateItemHavingAmount();
 			if (grantResultAmount > 0)
@@ -490,13 +490,13 @@ public class CollectionFriendWishlistScene : SceneRoot
 		collectionService.GetState().friendWishlistList = new List<UserCollectionWishlistDetailData>();
 		CollectionServiceGenerated.New().WishlistFriendListInfo(1, (int)GetCurrentFilterParam().teamFilter, (int)GetCurrentFilterParam().friendFilter, GetCurrentSortColumn(), MyUserData.Instance.collectionWishlistSort.order, delegate
 		{
-			bool flag = collectionService.GetState().friendWishlistList.Count != 0;
+			bool hasWishes = collectionService.GetState().friendWishlistList.Count != 0;
 			_listContainer.Clear();
-			if (flag)
+			if (hasWishes)
 			{
 				StartCoroutine(CoSetThenSlideList());
 			}
-			_noItemRoot.SetActive(!flag);
+			_noItemRoot.SetActive(!hasWishes);
 		}, delegate(Metadata metadata)
 		{
 			Singleton<SystemMessageManager>.Instance.HandleError(metadata);

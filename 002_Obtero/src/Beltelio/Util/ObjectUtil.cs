@@ -108,40 +108,40 @@ namespace Beltelio.Util
 		{
 			Transform relative = trans.parent != null ? trans.parent : trans;
 			var a = NGUIMath.CalculateRelativeWidgetBounds(relative, trans, considerInactive);
-			var b = a.center;
+			var boundsCenter = a.center;
 			var localPosition = trans.localPosition;
 			switch (pivot)
 			{
 				case UIWidget.Pivot.Center:
-					localPosition = b;
+					localPosition = boundsCenter;
 					break;
 				case UIWidget.Pivot.Top:
-					localPosition.y = b.y + a.size.y / 2;
+					localPosition.y = boundsCenter.y + a.size.y / 2;
 					break;
 				case UIWidget.Pivot.Bottom:
-					localPosition.y = b.y - a.size.y / 2;
+					localPosition.y = boundsCenter.y - a.size.y / 2;
 					break;
 				case UIWidget.Pivot.Left:
-					localPosition.x = b.x - a.size.x / 2;
+					localPosition.x = boundsCenter.x - a.size.x / 2;
 					break;
 				case UIWidget.Pivot.Right:
-					localPosition.x = b.x + a.size.x / 2;
+					localPosition.x = boundsCenter.x + a.size.x / 2;
 					break;
 				case UIWidget.Pivot.TopLeft:
-					localPosition.y = b.y + a.size.y / 2;
-					localPosition.x = b.x - a.size.x / 2;
+					localPosition.y = boundsCenter.y + a.size.y / 2;
+					localPosition.x = boundsCenter.x - a.size.x / 2;
 					break;
 				case UIWidget.Pivot.TopRight:
-					localPosition.y = b.y + a.size.y / 2;
-					localPosition.x = b.x + a.size.x / 2;
+					localPosition.y = boundsCenter.y + a.size.y / 2;
+					localPosition.x = boundsCenter.x + a.size.x / 2;
 					break;
 				case UIWidget.Pivot.BottomLeft:
-					localPosition.y = b.y - a.size.y / 2;
-					localPosition.x = b.x - a.size.x / 2;
+					localPosition.y = boundsCenter.y - a.size.y / 2;
+					localPosition.x = boundsCenter.x - a.size.x / 2;
 					break;
 				case UIWidget.Pivot.BottomRight:
-					localPosition.y = b.y - a.size.y / 2;
-					localPosition.x = b.x + a.size.x / 2;
+					localPosition.y = boundsCenter.y - a.size.y / 2;
+					localPosition.x = boundsCenter.x + a.size.x / 2;
 					break;
 				default:
 					break;
