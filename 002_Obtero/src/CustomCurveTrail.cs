@@ -116,12 +116,12 @@ public class CustomCurveTrail : CurveTrail
 
                     // For example, DetailLevel 3 gives 12 samples spread evenly from 0 to the
                     // total length.
-                    int num = (this.DetailLevel < 1 ? 1 : this.DetailLevel) * 4;
-                    float inv = length / (num - 1);
+                    int sampleCount = (this.DetailLevel < 1 ? 1 : this.DetailLevel) * 4;
+                    float inv = length / (sampleCount - 1);
 
-                    lineRenderer.positionCount = num;
+                    lineRenderer.positionCount = sampleCount;
 
-                    for (int i = 0; i < num; ++i) 
+                    for (int i = 0; i < sampleCount; ++i) 
                     {
                         float index = inv * i;
                         Vector3 v;

@@ -689,7 +689,7 @@ public class DTFViewYell : DTFooterViewBase
             }
 
             _staminaSliderRoot.gameObject.SetActive(true);
-            var num = SpriteNameUtil.GetStaminaIconNumber(_current.yellParam.data.stamina);
+            var staminaIconNumber = SpriteNameUtil.GetStaminaIconNumber(_current.yellParam.data.stamina);
             _staminaSlider.SetStamina(_current.yellParam.data.stamina, _current.yellParam.data.maxStamina, 0);
             _confirmRoot.SetActive(true);
             SetConfirmPosition(_current);
@@ -721,14 +721,14 @@ public class DTFViewYell : DTFooterViewBase
             animation.transform.localScale = _avatarScale;
             _dtFooter.avatarController.TweenToAvatarSetting(null, false, animation.transform, .2f,
             _avatarPosition, _avatarScale, EaseType.EaseOutBack, EaseType.EaseInOutCubic);
-            animation.Play(selectAnimationNames[num]);
+            animation.Play(selectAnimationNames[staminaIconNumber]);
 
             var length = _yellAnimation.effect.Count;
             for (int i = 0; i < length; i++)
             {
                 if (_yellAnimation.effect[i] != null)
                 {
-                    _yellAnimation.effect[i].SetActive(i == num);
+                    _yellAnimation.effect[i].SetActive(i == staminaIconNumber);
                 }
             }
 
@@ -1016,13 +1016,13 @@ public class DTFViewYell : DTFooterViewBase
 
         if (_current != null)
         {
-            var num = SpriteNameUtil.GetStaminaIconNumber(_current.yellParam.data.stamina);
-            animationB.Play(selectAnimationNames[num]);
+            var iconNumber = SpriteNameUtil.GetStaminaIconNumber(_current.yellParam.data.stamina);
+            animationB.Play(selectAnimationNames[iconNumber]);
             for (int i = 0, length2 = _yellAnimation.effect.Count; i < length2; i++)
             {
                 if (_yellAnimation.effect[i] != null)
                 {
-                    _yellAnimation.effect[i].SetActive(i == num);
+                    _yellAnimation.effect[i].SetActive(i == iconNumber);
                 }
             }
         }

@@ -53,16 +53,16 @@ public class DTToTopButton : GameMainContent
 	/// </summary>
 	public Vector3 GetPosition()
 	{
-		Vector3 vector = (!CameraManager.hasSafeArea) ? Vector3.zero : new Vector3(0f, 20f, 0f);
+		Vector3 safeAreaOffset = (!CameraManager.hasSafeArea) ? Vector3.zero : new Vector3(0f, 20f, 0f);
 		DTToTopButton.Position position = this._position;
 		if (position == DTToTopButton.Position.Show)
 		{
-			return this._showPosition + vector;
+			return this._showPosition + safeAreaOffset;
 		}
 		if (position != DTToTopButton.Position.Hide)
 		{
 			return Vector3.zero;
 		}
-		return this._hidePosition + vector;
+		return this._hidePosition + safeAreaOffset;
 	}
 }

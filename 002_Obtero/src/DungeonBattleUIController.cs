@@ -337,8 +337,8 @@ public class DungeonBattleUIController : MonoBehaviour, IDungeonUIController
 	{
 		// Each call spawns a new effect and overwrites the stored reference, so Hide only destroys
 		// the most recent one.
-		var obj = ObjectUtil.CloneGameObject(_bpEffectPrefab, _bpEffectRoot);
-		_bpAnimationController = obj.GetComponent<DungeonBattleBpAnimationController>();
+		var bpEffect = ObjectUtil.CloneGameObject(_bpEffectPrefab, _bpEffectRoot);
+		_bpAnimationController = bpEffect.GetComponent<DungeonBattleBpAnimationController>();
 
 		_bpAnimationController.InitialBpAnimation();
 		// When the effect finishes, the final BP is added to the running total meter.

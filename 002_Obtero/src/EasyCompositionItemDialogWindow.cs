@@ -108,7 +108,7 @@ public class EasyCompositionItemDialogWindow : WindowSceneRoot
 		this._convertIcon.backgroundColor = a;
 		this._convertIcon.extensionsColor = a;
 		this._convertIcon.gradeStarsColor = a;
-		bool flag = true;
+		bool showEquipLabel = true;
 		if (gameItem.isEquipped)
 		{
 			if (gameItem.IsMainEquiped())
@@ -128,11 +128,11 @@ public class EasyCompositionItemDialogWindow : WindowSceneRoot
 		}
 		else
 		{
-			flag = false;
+			showEquipLabel = false;
 		}
 		// The label is hidden when the item is neither equipped nor in an equipment set.
-		this._equipedSprite.gameObject.SetActive(flag);
-		bool flag2 = true;
+		this._equipedSprite.gameObject.SetActive(showEquipLabel);
+		bool showExtensionEquipLabel = true;
 		if (this._param.extensionGameItem != null && this._param.extensionGameItem.isEquipped)
 		{
 			if (this._param.extensionGameItem != null && this._param.extensionGameItem.IsMainEquiped())
@@ -152,9 +152,9 @@ public class EasyCompositionItemDialogWindow : WindowSceneRoot
 		}
 		else
 		{
-			flag2 = false;
+			showExtensionEquipLabel = false;
 		}
-		this._equipedExSprite.gameObject.SetActive(flag2);
+		this._equipedExSprite.gameObject.SetActive(showExtensionEquipLabel);
 		// Shows held coins next to the cost; this dialog does not compare them or block the decide
 		// button.
 		this._totalCoinNum.SetNumber((long)MyUserData.Instance.coin);
