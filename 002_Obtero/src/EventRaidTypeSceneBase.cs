@@ -55,13 +55,13 @@ abstract public class EventRaidTypeSceneBase : EventSceneBase
 		}
 		else if (sceneParam is string)
 		{
-			var str = ((string)sceneParam);
+			var paramText = ((string)sceneParam);
 			// A plain number is only an event id; the two formats below are tried only if it
 			// fails.
-			if(!int.TryParse(str, out eventId))
+			if(!int.TryParse(paramText, out eventId))
 			{
-				var regexMatch = _sceneParamRegex.Match(str);
-				var loveRegexMatch = _sceneParamLovePointRegex.Match(str);
+				var regexMatch = _sceneParamRegex.Match(paramText);
+				var loveRegexMatch = _sceneParamLovePointRegex.Match(paramText);
 				if (regexMatch.Success)
 				{
 					eventId = int.Parse(regexMatch.Groups["event_id"].Value);

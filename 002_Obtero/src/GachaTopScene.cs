@@ -474,9 +474,9 @@ public class GachaTopScene : SceneRoot
 		// Gold-only objects are hidden on every other lottery type.
 		bool isGoldType = (gachaType == GachaGroupData.GachaType.Gold);
 
-		foreach (GameObject obj in _activeObjectsWhenGold)
+		foreach (GameObject goldOnlyObject in _activeObjectsWhenGold)
 		{
-			obj.SetActive(isGoldType);
+			goldOnlyObject.SetActive(isGoldType);
 		}
 
 		NaviTab tab;

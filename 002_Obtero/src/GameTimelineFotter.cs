@@ -367,9 +367,9 @@ public class GameTimelineFotter : GameMainContent
 	/// </summary>
 	public Coroutine Setup()
 	{
-		foreach (object obj in Enum.GetValues(typeof(GameTimelineFotter.View)))
+		foreach (object viewValue in Enum.GetValues(typeof(GameTimelineFotter.View)))
 		{
-			GameTimelineFotter.View view = (GameTimelineFotter.View)((int)obj);
+			GameTimelineFotter.View view = (GameTimelineFotter.View)((int)viewValue);
 			TimelineFooterViewBase view2 = this.GetView(view);
 			if (view2 != null)
 			{
