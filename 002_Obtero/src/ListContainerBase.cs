@@ -279,51 +279,51 @@ public abstract class ListContainerBase : BaseScript
 		this.deactivateTargets.Clear();
 		Ray ray = CameraManager.uiCamera.ScreenPointToRay(Input.mousePosition);
 		RaycastHit raycastHit = default(RaycastHit);
-		bool flag = false;
-		bool flag2 = false;
-		int num = -1;
+		bool pointerItemActivated = false;
+		bool skipClipTest = false;
+		int lastVisibleIndex = -1;
 		int count = this.listItems.Count;
 		Vector2 scrollValues = this.GetScrollValues();
 		// When scrolled past halfway, items are walked from the end so the side nearer the view is
 		// visited first.
-		bool flag3 = false;
+		bool walkFromEnd = false;
 		if (this.scrollView.movement == UIScrollView.Movement.Horizontal && scrollValues.x >= 0.5f)
 		{
-			flag3 = true;
+			walkFromEnd = true;
 		}
 		else if (this.scrollView.movement == UIScrollView.Movement.Vertical && scrollValues.y >= 0.5f)
 		{
-			flag3 = true;
+			walkFromEnd = true;
 		}
 		if (this.useCheckWithInBounds)
 		{
 			this.panel.IsVisible(this.panel.cachedTransform.position);
 			for (int i = 0; i < count; i++)
 			{
-				ListItemBase listItemBase = (!flag3) ? this.listItems[i] : this.listItems[count - i - 1];
+				ListItemBase listItemBase = (!walkFromEnd) ? this.listItems[i] : this.listItems[count - i - 1];
 				// The first inactive item under the pointer is re-enabled so its collider can take
 				// input, even if it lies outside the clip rect.
-				if (!flag && !listItemBase.gameObject.activeSelf && listItemBase.collider.Raycast(ray, out raycastHit, float.PositiveInfinity))
+				if (!pointerItemActivated && !listItemBase.gameObject.activeSelf && listItemBase.collider.Raycast(ray, out raycastHit, float.PositiveInfinity))
 				{
-					flag = true;
+					pointerItemActivated = true;
 					listItemBase.gameObject.SetActive(true);
 				}
 				else
 				{
-					bool flag4 = false;
-					if (!flag2)
+					bool isInClip = false;
+					if (!skipClipTest)
 					{
 						Transform transform = listItemBase.transform;
 						Vector3 point = this.panel.worldToLocal.MultiplyPoint3x4(transform.position);
-						flag4 = this.CheckItemInClip(listItemBase, this.calcClipRect, point);
+						isInClip = this.CheckItemInClip(listItemBase, this.calcClipRect, point);
 					}
-					if (!flag4)
+					if (!isInClip)
 					{
-						// This condition can only be true when flag2 is already true, so flag2
+						// This condition can only be true when skipClipTest is already true, so skipClipTest
 						// stays false and every item is clip-tested.
-						if (num >= 0 && flag2)
+						if (lastVisibleIndex >= 0 && skipClipTest)
 						{
-							flag2 = true;
+							skipClipTest = true;
 						}
 						if (listItemBase.gameObject.activeSelf)
 						{
@@ -334,10 +334,10 @@ public abstract class ListContainerBase : BaseScript
 					}
 					else
 					{
-						num = i;
+						lastVisibleIndex = i;
 						listItemBase.gameObject.SetActive(true);
 					}
-					listItemBase.OnCheckWithInBounds(flag4);
+					listItemBase.OnCheckWithInBounds(isInClip);
 				}
 			}
 		}
@@ -406,34 +406,34 @@ public abstract class ListContainerBase : BaseScript
 
 	private bool CheckItemInClip(ListItemBase item, Rect calcClipRect, Vector3 posInPanel)
 	{
-		Vector2 vector = calcClipRect.center;
-		float num = calcClipRect.width * 0.5f;
-		float num2 = calcClipRect.height * 0.5f;
-		bool flag = false;
+		Vector2 clipCenter = calcClipRect.center;
+		float halfWidth = calcClipRect.width * 0.5f;
+		float halfHeight = calcClipRect.height * 0.5f;
+		bool isVisible = false;
 		// An item still tweening always counts as visible so it is not switched off mid-animation.
-		flag = item.isTweening;
+		isVisible = item.isTweening;
 		Vector3 point = posInPanel;
-		if (!flag)
+		if (!isVisible)
 		{
-			flag = calcClipRect.Contains(posInPanel);
+			isVisible = calcClipRect.Contains(posInPanel);
 		}
-		if (!flag && (this.scrollView.movement == UIScrollView.Movement.Horizontal || this.scrollView.movement == UIScrollView.Movement.Unrestricted))
+		if (!isVisible && (this.scrollView.movement == UIScrollView.Movement.Horizontal || this.scrollView.movement == UIScrollView.Movement.Unrestricted))
 		{
 			// Moves the test point half a clip width toward the center and onto the rect's bottom
 			// edge, so an item whose pivot is just outside still counts when it overlaps the edge.
-			point.x += ((posInPanel.x <= vector.x) ? num : (-num));
+			point.x += ((posInPanel.x <= clipCenter.x) ? halfWidth : (-halfWidth));
 			point.y = calcClipRect.y;
-			flag |= calcClipRect.Contains(point);
+			isVisible |= calcClipRect.Contains(point);
 		}
-		if (!flag && (this.scrollView.movement == UIScrollView.Movement.Vertical || this.scrollView.movement == UIScrollView.Movement.Unrestricted))
+		if (!isVisible && (this.scrollView.movement == UIScrollView.Movement.Vertical || this.scrollView.movement == UIScrollView.Movement.Unrestricted))
 		{
 			// Same half-height shift toward the center for vertical movement, with x pinned to the
 			// rect's left edge.
-			point.y += ((posInPanel.y <= vector.y) ? num2 : (-num2));
+			point.y += ((posInPanel.y <= clipCenter.y) ? halfHeight : (-halfHeight));
 			point.x = calcClipRect.x;
-			flag |= calcClipRect.Contains(point);
+			isVisible |= calcClipRect.Contains(point);
 		}
-		return flag;
+		return isVisible;
 	}
 
 	/// <summary>
@@ -459,8 +459,8 @@ public abstract class ListContainerBase : BaseScript
 				ListItemBase listItemBase = this.listItems[i];
 				Transform transform = listItemBase.transform;
 				Vector3 point = this.panel.cachedTransform.InverseTransformPoint(transform.position);
-				bool flag = this.CheckItemInClip(listItemBase, rect, point);
-				if (!flag)
+				bool isInView = this.CheckItemInClip(listItemBase, rect, point);
+				if (!isInView)
 				{
 					listItemBase.gameObject.SetActive(false);
 				}
@@ -468,7 +468,7 @@ public abstract class ListContainerBase : BaseScript
 				{
 					listItemBase.gameObject.SetActive(true);
 				}
-				listItemBase.OnCheckWithInBounds(flag);
+				listItemBase.OnCheckWithInBounds(isInView);
 			}
 		}
 	}
@@ -635,13 +635,13 @@ public abstract class ListContainerBase : BaseScript
 			return false;
 		}
 		ListItemBase listItemBase = null;
-		int num = -1;
+		int nonSpacerIndex = -1;
 		for (int i = 0; i < this.listItems.Count; i++)
 		{
 			if (!this.listItems[i].isSpacer)
 			{
-				num++;
-				if (index == num)
+				nonSpacerIndex++;
+				if (index == nonSpacerIndex)
 				{
 					listItemBase = this.listItems[i];
 					break;
@@ -656,8 +656,8 @@ public abstract class ListContainerBase : BaseScript
 		{
 			// Removes the run of spacers directly before the item, stopping at the first real
 			// item, so spacer and item go together.
-			int num2 = this.listItems.IndexOf(listItemBase) - 1;
-			for (int j = num2; j >= 0; j--)
+			int indexBefore = this.listItems.IndexOf(listItemBase) - 1;
+			for (int j = indexBefore; j >= 0; j--)
 			{
 				ListItemBase listItemBase2 = this.listItems[j];
 				if (!listItemBase2.isSpacer)
@@ -701,13 +701,13 @@ public abstract class ListContainerBase : BaseScript
 			else
 			{
 				bool inserted = false;
-				int num = -1;
+				int nonSpacerPosition = -1;
 				for (int i = 0; i < this.listItems.Count; i++)
 				{
 					if (!this.listItems[i].isSpacer)
 					{
-						num++;
-						if (num == to)
+						nonSpacerPosition++;
+						if (nonSpacerPosition == to)
 						{
 							this.listItems.Insert(i, t);
 							inserted = true;
@@ -745,13 +745,13 @@ public abstract class ListContainerBase : BaseScript
 			else
 			{
 				bool inserted = false;
-				int num = -1;
+				int realItemIndex = -1;
 				for (int i = 0; i < this.listItems.Count; i++)
 				{
 					if (!this.listItems[i].isSpacer)
 					{
-						num++;
-						if (num == to)
+						realItemIndex++;
+						if (realItemIndex == to)
 						{
 							this.listItems.Insert(i, t);
 							inserted = true;
@@ -816,8 +816,8 @@ public abstract class ListContainerBase : BaseScript
 		}
 		else if (countWithoutSpacer < targetCount)
 		{
-			int num = targetCount - countWithoutSpacer;
-			for (int i = 0; i < num; i++)
+			int missingCount = targetCount - countWithoutSpacer;
+			for (int i = 0; i < missingCount; i++)
 			{
 				this.CreateListItem<T>(false);
 			}
@@ -926,18 +926,18 @@ public abstract class ListContainerBase : BaseScript
 		}
 		else if (countWithoutSpacer < targetCount)
 		{
-			int num = targetCount - countWithoutSpacer;
+			int addCount = targetCount - countWithoutSpacer;
 			// A spacer goes before each new item except the very first in an empty list, so
 			// spacers only ever sit between items.
-			bool flag = countWithoutSpacer > 0;
-			for (int i = 0; i < num; i++)
+			bool needSpacer = countWithoutSpacer > 0;
+			for (int i = 0; i < addCount; i++)
 			{
-				if (flag)
+				if (needSpacer)
 				{
 					this.CreateSpacer<TSpacer>(false);
 				}
 				this.CreateListItem<TIteam>(false);
-				flag = true;
+				needSpacer = true;
 			}
 		}
 		if (this.CountWithoutSpacer != countWithoutSpacer && reposition)
@@ -1179,73 +1179,73 @@ public abstract class ListContainerBase : BaseScript
 	/// </summary>
 	public virtual Vector2 GetScrollValues()
 	{
-		float num = -1f;
-		float num2 = -1f;
+		float verticalValue = -1f;
+		float horizontalValue = -1f;
 		if (this.itemContainerTable != null)
 		{
 			if (this.scrollView.verticalScrollBar != null)
 			{
-				num = this.scrollView.verticalScrollBar.value;
+				verticalValue = this.scrollView.verticalScrollBar.value;
 			}
 			if (this.scrollView.horizontalScrollBar != null)
 			{
-				num2 = this.scrollView.horizontalScrollBar.value;
+				horizontalValue = this.scrollView.horizontalScrollBar.value;
 			}
 			if (this.panel != null && this.panel.clipping != UIDrawCall.Clipping.None)
 			{
-				if (num < 0f)
+				if (verticalValue < 0f)
 				{
-					float num3 = this.panel.clipRange.y - this.defaultPanelClippingRange.y;
-					if (num3 < 0f)
+					float verticalOffset = this.panel.clipRange.y - this.defaultPanelClippingRange.y;
+					if (verticalOffset < 0f)
 					{
-						num3 *= -1f;
+						verticalOffset *= -1f;
 					}
-					float num4 = this.itemContainerTableBounds.size.y - this.defaultPanelClippingRange.w;
+					float verticalSpan = this.itemContainerTableBounds.size.y - this.defaultPanelClippingRange.w;
 					// Content no bigger than the panel cannot scroll and reads as 0 rather than
 					// dividing by zero or a negative span.
-					num = ((num4 <= 0f) ? 0f : (num3 / num4));
+					verticalValue = ((verticalSpan <= 0f) ? 0f : (verticalOffset / verticalSpan));
 				}
-				if (num2 < 0f)
+				if (horizontalValue < 0f)
 				{
-					float num5 = this.panel.clipRange.x - this.defaultPanelClippingRange.x;
-					if (num5 < 0f)
+					float horizontalOffset = this.panel.clipRange.x - this.defaultPanelClippingRange.x;
+					if (horizontalOffset < 0f)
 					{
-						num5 *= -1f;
+						horizontalOffset *= -1f;
 					}
-					float num6 = this.itemContainerTableBounds.size.x - this.defaultPanelClippingRange.z;
-					num2 = ((num6 <= 0f) ? 0f : (num5 / num6));
+					float horizontalSpan = this.itemContainerTableBounds.size.x - this.defaultPanelClippingRange.z;
+					horizontalValue = ((horizontalSpan <= 0f) ? 0f : (horizontalOffset / horizontalSpan));
 				}
 			}
 		}
-		if (num > 1f)
+		if (verticalValue > 1f)
 		{
-			num = 1f;
+			verticalValue = 1f;
 		}
-		else if (num < 0f)
+		else if (verticalValue < 0f)
 		{
-			num = 0f;
+			verticalValue = 0f;
 		}
-		if (num2 > 1f)
+		if (horizontalValue > 1f)
 		{
-			num2 = 1f;
+			horizontalValue = 1f;
 		}
-		else if (num2 < 0f)
+		else if (horizontalValue < 0f)
 		{
-			num2 = 0f;
+			horizontalValue = 0f;
 		}
 		// Both axes at the same end collapse to the shared constant, zero or one.
-		if (num == num2)
+		if (verticalValue == horizontalValue)
 		{
-			if (num == 0f)
+			if (verticalValue == 0f)
 			{
 				return Vector2.zero;
 			}
-			if (num == 1f)
+			if (verticalValue == 1f)
 			{
 				return Vector2.one;
 			}
 		}
-		return new Vector2(num2, num);
+		return new Vector2(horizontalValue, verticalValue);
 	}
 
 	public virtual ListItemBase GetItemAt(int index, bool ignoreSpacer = true)
@@ -1258,13 +1258,13 @@ public abstract class ListContainerBase : BaseScript
 		{
 			return this.listItems[index];
 		}
-		int num = -1;
+		int countedIndex = -1;
 		for (int i = 0; i < this.listItems.Count; i++)
 		{
 			if (!this.listItems[i].isSpacer)
 			{
-				num++;
-				if (num == index)
+				countedIndex++;
+				if (countedIndex == index)
 				{
 					return this.listItems[i];
 				}
@@ -1282,28 +1282,28 @@ public abstract class ListContainerBase : BaseScript
 		Vector2 scrollValues = this.GetScrollValues();
 		Bounds bounds = this.itemContainerTableBounds;
 		// Turns the scroll fractions back into a content offset by scaling the scrollable span.
-		Vector2 vector = new Vector2((bounds.size.x - this.defaultPanelClippingRange.z) * scrollValues.x, (bounds.size.y - this.defaultPanelClippingRange.w) * scrollValues.y);
-		int num = -1;
+		Vector2 scrollOffset = new Vector2((bounds.size.x - this.defaultPanelClippingRange.z) * scrollValues.x, (bounds.size.y - this.defaultPanelClippingRange.w) * scrollValues.y);
+		int headIndex = -1;
 		if (this.itemContainerTable.columns > 1)
 		{
-			int num2 = Mathf.CeilToInt((float)this.listItems.Count / (float)this.itemContainerTable.columns);
-			int num3 = Mathf.FloorToInt(vector.x / (bounds.size.x / (float)this.itemContainerTable.columns));
+			int rowCount = Mathf.CeilToInt((float)this.listItems.Count / (float)this.itemContainerTable.columns);
+			int headColumn = Mathf.FloorToInt(scrollOffset.x / (bounds.size.x / (float)this.itemContainerTable.columns));
 			// Rows round up while columns round down, so in a grid the result can land one row
 			// past the item at the top.
-			int num4 = Mathf.CeilToInt(vector.y / (bounds.size.y / (float)num2));
-			num = num4 * this.itemContainerTable.columns + num3;
+			int headRow = Mathf.CeilToInt(scrollOffset.y / (bounds.size.y / (float)rowCount));
+			headIndex = headRow * this.itemContainerTable.columns + headColumn;
 		}
 		else
 		{
-			num = Mathf.FloorToInt(vector.y / (bounds.size.y / (float)this.listItems.Count));
+			headIndex = Mathf.FloorToInt(scrollOffset.y / (bounds.size.y / (float)this.listItems.Count));
 		}
-		if (num < 0 && this.listItems.Count > 0)
+		if (headIndex < 0 && this.listItems.Count > 0)
 		{
 			return this.listItems[0];
 		}
-		if (num < this.listItems.Count)
+		if (headIndex < this.listItems.Count)
 		{
-			return this.listItems[num];
+			return this.listItems[headIndex];
 		}
 		return null;
 	}
@@ -1331,22 +1331,22 @@ public abstract class ListContainerBase : BaseScript
 		Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(this.itemContainerTable.transform);
 		// The scrollable span is the content size minus the panel size; a span of zero or less
 		// makes the division below non-finite.
-		Vector2 vector = new Vector2(bounds.size.x - this.defaultPanelClippingRange.z, bounds.size.y - this.defaultPanelClippingRange.w);
+		Vector2 scrollableSize = new Vector2(bounds.size.x - this.defaultPanelClippingRange.z, bounds.size.y - this.defaultPanelClippingRange.w);
 		Vector2 zero = Vector2.zero;
 		if (this.itemContainerTable.columns > 1)
 		{
-			int num = Mathf.CeilToInt((float)this.listItems.Count / (float)this.itemContainerTable.columns);
-			int num2 = itemIndex % this.itemContainerTable.columns;
-			int num3 = itemIndex / this.itemContainerTable.columns;
-			float num4 = bounds.size.y / (float)num;
+			int gridRowCount = Mathf.CeilToInt((float)this.listItems.Count / (float)this.itemContainerTable.columns);
+			int targetColumn = itemIndex % this.itemContainerTable.columns;
+			int targetRow = itemIndex / this.itemContainerTable.columns;
+			float rowHeight = bounds.size.y / (float)gridRowCount;
 			// The horizontal fraction is set from the column, so the last column maps to 1.
-			zero.x = (float)(num2 + 1) / (float)this.itemContainerTable.columns;
-			zero.y = num4 * (float)num3 / vector.y;
+			zero.x = (float)(targetColumn + 1) / (float)this.itemContainerTable.columns;
+			zero.y = rowHeight * (float)targetRow / scrollableSize.y;
 		}
 		else
 		{
-			float num5 = bounds.size.y / (float)this.listItems.Count;
-			zero.y = num5 * (float)itemIndex / vector.y;
+			float itemHeight = bounds.size.y / (float)this.listItems.Count;
+			zero.y = itemHeight * (float)itemIndex / scrollableSize.y;
 		}
 		this.SetScrollValue(zero);
 	}
@@ -1437,23 +1437,23 @@ public abstract class ListContainerBase : BaseScript
 		// Instantiates listItemPrefab under the table; GetComponent returns null if the prefab
 		// lacks a T component.
 		GameObject gameObject = NGUITools.AddChild(this.itemContainerTable.gameObject, this.listItemPrefab.gameObject);
-		T component = gameObject.GetComponent<T>();
+		T newItem = gameObject.GetComponent<T>();
 		if (isCache)
 		{
-			this.AddListItemToCache(component);
+			this.AddListItemToCache(newItem);
 		}
-		return component;
+		return newItem;
 	}
 
 	public T GenerateListItemObject<T>(T itemPrefab, bool isCache = false) where T : ListItemBase
 	{
 		GameObject gameObject = NGUITools.AddChild(this.itemContainerTable.gameObject, itemPrefab.gameObject);
-		T component = gameObject.GetComponent<T>();
+		T generatedItem = gameObject.GetComponent<T>();
 		if (isCache)
 		{
-			this.AddListItemToCache(component);
+			this.AddListItemToCache(generatedItem);
 		}
-		return component;
+		return generatedItem;
 	}
 
 	private T GetListItemObject<T>() where T : ListItemBase
