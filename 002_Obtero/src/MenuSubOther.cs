@@ -93,8 +93,8 @@ public class MenuSubOther : Beltelio.Scene.BaseScript
     private void OnTapStarRating()
     {
         string uid = GalleTec.API.GetUserInfo().uid;
-        string[] temp = uid.Split('_');
-        GalleTec.API.NewStarRating(1, "0", temp[temp.Length - 1], OnNewRatingCallback);
+        string[] uidParts = uid.Split('_');
+        GalleTec.API.NewStarRating(1, "0", uidParts[uidParts.Length - 1], OnNewRatingCallback);
     }
 
     private void OnTapSupport()

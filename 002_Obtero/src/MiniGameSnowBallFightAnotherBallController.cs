@@ -44,17 +44,17 @@ public class MiniGameSnowBallFightAnotherBallController : BaseScript
         // loop ends only through Stop.
         while (true)
         {
-            var num = Random.Range(0, _balls.Length);
-            if (!_balls[num].isPlaying)
+            var ballIndex = Random.Range(0, _balls.Length);
+            if (!_balls[ballIndex].isPlaying)
             {
-                _balls[num].Play();    
+                _balls[ballIndex].Play();    
             }
-            num = Random.Range(0, _balls.Length);
-            if (!_balls[num].isPlaying)
+            ballIndex = Random.Range(0, _balls.Length);
+            if (!_balls[ballIndex].isPlaying)
             {
-                _balls[num].Play();    
+                _balls[ballIndex].Play();    
             }
-            num = Random.Range(0, _balls.Length);
+            ballIndex = Random.Range(0, _balls.Length);
             yield return new WaitForSeconds(0.1f);
         }
     }

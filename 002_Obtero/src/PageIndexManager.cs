@@ -111,13 +111,13 @@ public class PageIndexManager : PageManager
             {
                 if (i >= _pageIcons.Count)
                 {
-                    GameObject obj = GameObject.Instantiate(pageIndexImagePrefab) as GameObject;
-                    obj.name = pageIndexImagePrefab.name + i.ToString("_000");
+                    GameObject pageIconObject = GameObject.Instantiate(pageIndexImagePrefab) as GameObject;
+                    pageIconObject.name = pageIndexImagePrefab.name + i.ToString("_000");
                     // Keeps the prefab's depth (z) but centres it; the table lays it out later.
-                    var z = obj.transform.localPosition.z;
-                    obj.transform.parent = pageIndexsTable.transform;
-                    obj.transform.localPosition = new Vector3 (0, 0, z);
-                    this._pageIcons.Add(obj.GetComponent<UISprite>());
+                    var z = pageIconObject.transform.localPosition.z;
+                    pageIconObject.transform.parent = pageIndexsTable.transform;
+                    pageIconObject.transform.localPosition = new Vector3 (0, 0, z);
+                    this._pageIcons.Add(pageIconObject.GetComponent<UISprite>());
                 }
 
                 if (i == pageIndex)

@@ -98,10 +98,10 @@ using UnityEngine;
         } else {
             _recordDataLabel.gameObject.SetActive(true);
 
-            string str = Localization.instance.Get("personal_total_score_record_date");
+            string dateFormat = Localization.instance.Get("personal_total_score_record_date");
             // The date range uses the first and last score times, e.g. "2019/4/1" with no zero
             // padding.
-            _recordDataLabel.text = string.Format(str, playerTotalScore.scoreFirstAt.ToString("yyyy/M/d"), playerTotalScore.scoreLastAt.ToString("yyyy/M/d"));
+            _recordDataLabel.text = string.Format(dateFormat, playerTotalScore.scoreFirstAt.ToString("yyyy/M/d"), playerTotalScore.scoreLastAt.ToString("yyyy/M/d"));
 
             _battingScore.SetBattingScore(playerTotalScore.battingTotalScore);
             _pitchingScore.SetPitchingScore(playerTotalScore.pitchingTotalScore);

@@ -179,16 +179,16 @@ public class PracticeTeamFishingListItem : PracticeListEventAreaItem
 
     private void RefreshFeverLevelGauge()
     {
-        string str = null;
+        string remainText = null;
 
         if (_fishingPracticeData.teamEventFeverPoint.expiredAt >= DateTimeUtil.Now)
         {
             var remainTime = _fishingPracticeData.teamEventFeverPoint.expiredAt - DateTimeUtil.Now;
             // Minutes wrap at the hour here too. For example, 1 h 05 m 30 s shows as "05:30".
-            str = new DateTime(0).Add(remainTime).ToString("mm:ss");
+            remainText = new DateTime(0).Add(remainTime).ToString("mm:ss");
         }
         _feverGauge.gameObject.SetActive(true);
-        _feverGauge.SetupWithRemainText(_fishingPracticeData.teamEventFeverPoint.percent, _fishingPracticeData.teamEventFeverPoint.level, str);
+        _feverGauge.SetupWithRemainText(_fishingPracticeData.teamEventFeverPoint.percent, _fishingPracticeData.teamEventFeverPoint.level, remainText);
     }
 
     private void RefreshNushiRemainTime()

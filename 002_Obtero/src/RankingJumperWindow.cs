@@ -165,9 +165,9 @@ public class RankingJumperWindow : WindowSceneRoot
 
   private RankingJumperButton AddButton()
   {
-    GameObject obj = NGUITools.AddChild(_table, _jumperButtonPrefab.gameObject);
-    RankingJumperButton button = obj.GetComponent<RankingJumperButton>();
-    WireTaps(new GameObject[] { obj }, new string[] { "OnTapJumper" }); // as the prefab wired: each rank button
+    GameObject buttonObject = NGUITools.AddChild(_table, _jumperButtonPrefab.gameObject);
+    RankingJumperButton button = buttonObject.GetComponent<RankingJumperButton>();
+    WireTaps(new GameObject[] { buttonObject }, new string[] { "OnTapJumper" }); // as the prefab wired: each rank button
     _buttonList.Add(button);
     return button;
   }
@@ -181,8 +181,8 @@ public class RankingJumperWindow : WindowSceneRoot
     if (0 < offset) {
       position.x = (offset / 2) * -1;
     }
-    foreach(var obj in buttons) {
-      obj.transform.localPosition = position;
+    foreach(var rowButton in buttons) {
+      rowButton.transform.localPosition = position;
       position.x += _button_offset.x;
     }
   }

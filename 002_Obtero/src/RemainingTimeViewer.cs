@@ -188,14 +188,14 @@ public class RemainingTimeViewer : BaseScript
 			{
 				// From one hour up, the minutes field carries the total, e.g. 1 h 5 min 7 s shows
 				// "65:07"; below an hour, 5 min 7 s shows "05:07".
-				string str = string.Format("{0:00}:{1:00}", (60.0 <= timeSpan.TotalMinutes) ? ((int)timeSpan.TotalMinutes) : timeSpan.Minutes, timeSpan.Seconds);
+				string timeText = string.Format("{0:00}:{1:00}", (60.0 <= timeSpan.TotalMinutes) ? ((int)timeSpan.TotalMinutes) : timeSpan.Minutes, timeSpan.Seconds);
 				if (_remainingTime != null)
 				{
-					_remainingTime.SetNumberFormat(str);
+					_remainingTime.SetNumberFormat(timeText);
 				}
 				if (_remainingLabel != null)
 				{
-					_remainingLabel.text = str;
+					_remainingLabel.text = timeText;
 				}
 			}
 			else

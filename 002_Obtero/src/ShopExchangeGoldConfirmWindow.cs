@@ -123,18 +123,18 @@ public class ShopExchangeGoldConfirmWindow : DialogWindow
         string text = (_sceneParam.showType != ShowType.ExchangeGoldConfirm) ? Localization.instance.Get("shop_exchange_gold_result_title") : Localization.instance.Get("shop_exchange_gold_confirm_title");
         _sceneParam.title = text;
         _itemIcon.SetCoinData(1);
-        int num = 0;
+        int coinAmount = 0;
         // Gold data takes priority when both are set. Gold exchanges count coin plus bonus; e.g.
         // 100 coin + 20 bonus shows 120.
         if (_sceneParam.goldExchangeData != null)
         {
             _exchangeIconSprite.spriteName = goldSpriteName;
-            num = _sceneParam.goldExchangeData.coin + _sceneParam.goldExchangeData.bonusCoin;
+            coinAmount = _sceneParam.goldExchangeData.coin + _sceneParam.goldExchangeData.bonusCoin;
         }
         else if (_sceneParam.gachaPointExchangeData != null)
         {
             _exchangeIconSprite.spriteName = gachaPointSpriteName;
-            num = _sceneParam.gachaPointExchangeData.coin;
+            coinAmount = _sceneParam.gachaPointExchangeData.coin;
         }
         _exchangeIconSprite.MakePixelPerfect();
         if (_sceneParam.showType == ShowType.ExchangeGoldConfirm)
@@ -154,7 +154,7 @@ public class ShopExchangeGoldConfirmWindow : DialogWindow
             }
             // The format string takes the coin count as {0}.
             string format = Localization.instance.Get("shop_exchange_gold_confirm_message");
-            _confirmLabel.text = string.Format(format, num);
+            _confirmLabel.text = string.Format(format, coinAmount);
         }
         else
         {
@@ -164,7 +164,7 @@ public class ShopExchangeGoldConfirmWindow : DialogWindow
             // overflowMessage is used as a format string, so any {0} in it is replaced by the coin
             // count.
             format2 = ((!string.IsNullOrEmpty(_sceneParam.overflowMessage)) ? _sceneParam.overflowMessage : Localization.instance.Get("shop_exchange_gold_result_message"));
-            _resultLabel.text = string.Format(format2, num);
+            _resultLabel.text = string.Format(format2, coinAmount);
             if (_sceneParam.gachaPointExchangeData != null)
             {
                 _resultGachaPointGroup.SetActive(value: true);

@@ -20,8 +20,8 @@ public class TeamBandViewer : RemainingTimeViewer
 		}
 		base.Setup( expiredAt ) ;
 		
-		bool b = !isExpired ;
-		if( b ) {
+		bool isStillValid = !isExpired ;
+		if( isStillValid ) {
 			if( _playerName != null ) {
 				// The local user's own band shows the name from the main player data instead of
 				// the band's player.
@@ -35,6 +35,6 @@ public class TeamBandViewer : RemainingTimeViewer
 			}
 		}
 		// Hidden when expired, right after SlideOut is requested.
-		gameObject.SetActive( b ) ;
+		gameObject.SetActive( isStillValid ) ;
 	}
 }

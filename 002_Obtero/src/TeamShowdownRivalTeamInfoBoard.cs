@@ -96,8 +96,8 @@ public class TeamShowdownRivalTeamInfoBoard : BaseScript
 			TimeSpan span = (_teamData.timeAttackExpiredAt.Subtract(DateTimeUtil.Now));
 			// Only minutes and seconds are shown; any whole hours in the remaining time are
 			// dropped.
-			string str = string.Format("{0:00}:{1:00}", span.Minutes, span.Seconds);
-			_bonusRemainTime.SetNumberFormat(str);
+			string remainText = string.Format("{0:00}:{1:00}", span.Minutes, span.Seconds);
+			_bonusRemainTime.SetNumberFormat(remainText);
 		}
 	}
 
@@ -221,8 +221,8 @@ public class TeamShowdownRivalTeamInfoBoard : BaseScript
 				_normalBonusSlide.Hide();
 			}
 
-			string str = string.Format("{0:00}:{1:00}", span.Minutes, span.Seconds);
-			_bonusRemainTime.SetNumberFormat(str);
+			string remainTimeText = string.Format("{0:00}:{1:00}", span.Minutes, span.Seconds);
+			_bonusRemainTime.SetNumberFormat(remainTimeText);
 		}
 		else
 		{

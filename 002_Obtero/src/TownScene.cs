@@ -560,13 +560,13 @@ public class TownScene : TransitionSceneRoot {
     /// </summary>
     private void StadiumSetting(StadiumInfoIndex index = StadiumInfoIndex.Null) {
         // スタジアム上部のオノマトペ
-        foreach (GameObject obj in _stadiumOnomatopes) {
-            obj.SetActive(false);
+        foreach (GameObject onomatope in _stadiumOnomatopes) {
+            onomatope.SetActive(false);
         }
 
         // スタジアムのボード　配置計算
-        foreach (GameObject obj in stadiumBoard.stadiumInfoObjects) {
-            obj.SetActive(false);
+        foreach (GameObject infoObject in stadiumBoard.stadiumInfoObjects) {
+            infoObject.SetActive(false);
         }
         stadiumBoard.timerRoot.SetActive(false);
 
@@ -595,8 +595,8 @@ public class TownScene : TransitionSceneRoot {
                     // the board are hidden and the method returns, so the game button sprite and
                     // the board state below are not updated in this case.
                     _koshienRoot.gameObject.SetActive(true);
-                    foreach (GameObject obj in _stadiumObjects) {
-                        obj.SetActive(false);
+                    foreach (GameObject stadiumObject in _stadiumObjects) {
+                        stadiumObject.SetActive(false);
                     }
                     KoshienSetting();
                     stadiumBoard.root.SetActive(false);

@@ -131,16 +131,16 @@ public class TrainingSkillPlayerDetailPanel : MonoBehaviour
                 uISprite2.MakePixelPerfect();
             }
         }
-        int num = 0;
+        int skillIndex = 0;
         foreach (PlayerSkillPanel skillPanel2 in _skillPanels)
         {
             // Skills fill the slots in order, and any extra slots are cleared; skills beyond the
             // slot count are not shown.
-            if (playerData.playerSkills != null && num < playerData.playerSkills.Count)
+            if (playerData.playerSkills != null && skillIndex < playerData.playerSkills.Count)
             {
-                PlayerSkillData skillData = playerData.playerSkills[num];
+                PlayerSkillData skillData = playerData.playerSkills[skillIndex];
                 skillPanel2.Setup(skillData);
-                num++;
+                skillIndex++;
             }
             else
             {

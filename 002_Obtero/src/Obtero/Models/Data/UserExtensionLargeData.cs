@@ -473,9 +473,9 @@ namespace Obtero.Models.Data
 				return false;
 			}
 
-			for(int num = 0; num < skillIds.Count; num++)
+			for(int skillIndex = 0; skillIndex < skillIds.Count; skillIndex++)
 			{
-				if(skillIds[num] != compare.skillIds[num])
+				if(skillIds[skillIndex] != compare.skillIds[skillIndex])
 				{
 					return false;
 				}
