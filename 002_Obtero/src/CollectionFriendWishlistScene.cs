@@ -277,7 +277,7 @@ public class CollectionFriendWishlistScene : SceneRoot
 				});
 				// Error id 21003 does not abort; it falls through to remove the row, as if it had
 				// been granted.
-				if (errorData.error.id == 21003)
+				if (errorData.error.id == (int)ErrorData.ErrorId.CollectionHasGranted)
 				{
 					effectAlreadyGranted = true;
 				}

@@ -737,16 +737,16 @@ public class TownScene : TransitionSceneRoot {
         if (userMissionProgressList != null) {
             foreach (var userMissionProgress in userMissionProgressList) {
                 if (isCumulate) {
-                    if (userMissionProgress.cumulateStatus == 2) {
+                    if (userMissionProgress.cumulateStatus == (int)UserMissionProgressLargeData.CumulateStatus.Completed) {
                         return MissionStatus.CumulativeComplete;
                     }
-                    else if (userMissionProgress.cumulateStatus == 1) {
+                    else if (userMissionProgress.cumulateStatus == (int)UserMissionProgressLargeData.CumulateStatus.Cleared) {
                         missionStatus = MissionStatus.CumulativeClear;
                     }
                 }
                 else {
-                    if (userMissionProgress.cumulateStatus == 0 &&
-                        userMissionProgress.status == 2) {
+                    if (userMissionProgress.cumulateStatus == (int)UserMissionProgressLargeData.CumulateStatus.None &&
+                        userMissionProgress.status == (int)UserMissionProgressLargeData.Status.Cleared) {
                         return MissionStatus.Clear;
                     }
 
