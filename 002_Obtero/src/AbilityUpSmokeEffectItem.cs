@@ -177,11 +177,11 @@ public class AbilityUpSmokeEffectItem : BaseScript
 	}
 
 	/// <summary>
-	/// Plays from the last particle down to index num, one every duration seconds.
+	/// Plays from the last particle down to index lowestIndex, one every duration seconds.
 	/// </summary>
-	private IEnumerator CoPlayAnimation(int num, float duration)
+	private IEnumerator CoPlayAnimation(int lowestIndex, float duration)
 	{
-		for (int i = _smokeParticles.Length - 1; i >= num; i--) {
+		for (int i = _smokeParticles.Length - 1; i >= lowestIndex; i--) {
 			Vector3 position = new Vector3 (_target.transform.position.x, _target.transform.position.y, _smokeParticles [i].transform.position.z);
 			_smokeParticles [i].Reset ();
 			_smokeParticles [i].transform.position = position;
@@ -192,9 +192,9 @@ public class AbilityUpSmokeEffectItem : BaseScript
 		}
 	}
 
-	private IEnumerator CoPlayNormalAnimation(int num, float duration)
+	private IEnumerator CoPlayNormalAnimation(int lowestIndex, float duration)
 	{
-		for (int i = _smokes.Length - 1; i >= num; i--) {
+		for (int i = _smokes.Length - 1; i >= lowestIndex; i--) {
 			Vector3 position = new Vector3 (_target.transform.position.x, _target.transform.position.y, _smokes [i].transform.position.z);
 			_smokes [i].transform.position = position;
 			_smokes [i].gameObject.SetActive (true);

@@ -29,8 +29,8 @@ public static class ActiveSwitcherConditionProcess
     {
         // Awake内では、GetComponentをするのは多少なりともオーバーヘッドがかかる処理なので、処理の流れ上それがわかっていても処理を分けておいた感じ。
         _replacer = replacer;
-        var array = target.GetComponentsInChildren<ActiveSwitcherCondition>(true);
-        foreach (var element in array)
+        var switchers = target.GetComponentsInChildren<ActiveSwitcherCondition>(true);
+        foreach (var element in switchers)
         {
             // Every switcher under the target, including inactive ones, shares these static
             // handlers.
@@ -40,7 +40,7 @@ public static class ActiveSwitcherConditionProcess
 
         if (withCallFunction)
         {
-            foreach (var element in array)
+            foreach (var element in switchers)
             {
                 element.ActiveSwitch();
             }
@@ -49,7 +49,7 @@ public static class ActiveSwitcherConditionProcess
         // The replacer given by the caller is used only during this call; later evaluations fall
         // back to SourceReplacer.GetInstance().
         _replacer = null;
-        return new List<ActiveSwitcherCondition>(array);
+        return new List<ActiveSwitcherCondition>(switchers);
     }
 
     /// <summary>

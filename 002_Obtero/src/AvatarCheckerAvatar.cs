@@ -115,10 +115,10 @@ public class AvatarCheckerAvatar : MonoBehaviour
 	public void SetPosition(Vector3 inPosition)
 	{
 		this._avatar.transform.localPosition = inPosition;
-		BoxCollider component = this.GetComponent<BoxCollider>();
+		BoxCollider boxCollider = this.GetComponent<BoxCollider>();
 		// The click area sits 100 units above the avatar's position, sized 160x240.
-		component.center = new Vector3(inPosition.x, inPosition.y + 100f, inPosition.z);
-		component.size = this._colliderSize;
+		boxCollider.center = new Vector3(inPosition.x, inPosition.y + 100f, inPosition.z);
+		boxCollider.size = this._colliderSize;
 	}
 
 	public void ChangeAtlasTexture()
@@ -163,9 +163,9 @@ public class AvatarCheckerAvatar : MonoBehaviour
 		transform.parent = base.transform;
 		transform.localPosition = Vector3.zero;
 		transform.localScale = Vector3.one;
-		Animation component = avatar.GetComponent<Animation>();
-		component.playAutomatically = true;
-		component.wrapMode = WrapMode.Loop;
+		Animation avatarAnimation = avatar.GetComponent<Animation>();
+		avatarAnimation.playAutomatically = true;
+		avatarAnimation.wrapMode = WrapMode.Loop;
 		// Keeps the avatar's render queue in step with the target widget so it draws in the right
 		// order with NGUI.
 		RenderQueueAdjuster renderQueueAdjuster = base.gameObject.AddComponent<RenderQueueAdjuster>();
@@ -300,12 +300,12 @@ public class AvatarCheckerAvatar : MonoBehaviour
 		int width = inTextureAtlas.material.mainTexture.width;
 		int height = inTextureAtlas.material.mainTexture.height;
 		Texture2D texture2D = new Texture2D(width, height, TextureFormat.ARGB32, false);
-		Color[] array = new Color[width * height];
-		for (int i = 0; i < array.Length; i++)
+		Color[] clearPixels = new Color[width * height];
+		for (int i = 0; i < clearPixels.Length; i++)
 		{
-			array[i] = Color.clear;
+			clearPixels[i] = Color.clear;
 		}
-		texture2D.SetPixels(array);
+		texture2D.SetPixels(clearPixels);
 		return texture2D;
 	}
 

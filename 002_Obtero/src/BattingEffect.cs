@@ -57,9 +57,9 @@ public class BattingEffect : BaseGameAnimation
 	private IEnumerator CoPlayAnimation()
 	{
 		// 始動
-		foreach (SpriteAnimationObject obj in _spriteAnimations)
+		foreach (SpriteAnimationObject spriteAnimationObject in _spriteAnimations)
 		{
-			if (obj != null) obj.Play();
+			if (spriteAnimationObject != null) spriteAnimationObject.Play();
 		}
 
 		// The callback fires a fixed 0.3 s after the sprites start, not when their animations end.

@@ -106,19 +106,19 @@ public class CaptureAvatarExporterImportPlayersView : CaptureAvatarExporterViewB
                 // Key、Valueを辞書登録
                 dictionaryList = new List<Dictionary<string, string>>(); 
                 // A file with only a header yields an empty list, not null.
-                for (int i1 = 1; i1 < splitLineArrayList.Count; i1++)
+                for (int rowIndex = 1; rowIndex < splitLineArrayList.Count; rowIndex++)
                 {
                     var dictionary = new Dictionary<string, string>();
-                    string[] valueArray = splitLineArrayList[i1];
+                    string[] valueArray = splitLineArrayList[rowIndex];
 
                     // Short rows are padded with empty strings and extra cells past the header
                     // width are ignored. For a header "name\tuser_id" and a row "Taro", user_id
                     // becomes "".
-                    for (int i2 = 0; i2 < keyArray.Length; i2++)
+                    for (int columnIndex = 0; columnIndex < keyArray.Length; columnIndex++)
                     {
                         // If a header name is repeated, the later column overwrites the earlier
                         // one.
-                        dictionary[keyArray[i2]] = i2 < valueArray.Length ? valueArray[i2] : string.Empty;
+                        dictionary[keyArray[columnIndex]] = columnIndex < valueArray.Length ? valueArray[columnIndex] : string.Empty;
                     }
                     dictionaryList.Add(dictionary);
                 }

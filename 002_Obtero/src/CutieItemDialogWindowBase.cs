@@ -168,9 +168,9 @@ public class CutieItemDialogWindowBase : WindowSceneRoot
             // Background and button sprites share the colour suffix, e.g. Pink gives
             // "window_bg_panel" plus the pink suffix.
             _background.spriteName = "window_bg_panel" + colorSuffix;
-            foreach (var b in _buttonSprite)
+            foreach (var buttonSprite in _buttonSprite)
             {
-                b.spriteName = "btn_l" + colorSuffix;
+                buttonSprite.spriteName = "btn_l" + colorSuffix;
             }
         }
 

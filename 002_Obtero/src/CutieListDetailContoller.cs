@@ -268,14 +268,14 @@ public class CutieListDetailContoller : MonoBehaviour
 		if( onTapSpeciality == null ){
 			onTapItem = OpenSpecialityDetail;
 		}
-		int num = 0;
+		int slotIndex = 0;
 		foreach( var specialityItem in _specialityItems ){
-			if( data != null && data.specialityIds != null && num < data.specialityIds.Count ){
-				specialityItem.Setup( _userCutieData, _cutie, data.specialityIds[num], onTapItem );
+			if( data != null && data.specialityIds != null && slotIndex < data.specialityIds.Count ){
+				specialityItem.Setup( _userCutieData, _cutie, data.specialityIds[slotIndex], onTapItem );
 			}else{
 				specialityItem.Setup( _userCutieData, _cutie, 0, onTapItem );
 			}
-			++num;
+			++slotIndex;
 		}
 	}
 
@@ -288,14 +288,14 @@ public class CutieListDetailContoller : MonoBehaviour
 		if( onTapSpeciality == null ){
 			onTapItem = OpenSpecialityDetail;
 		}
-		int num = 0;
+		int slotIndex = 0;
 		foreach( var specialityItem in _specialityItems ){
-			if( data != null && data.originalSpecialityIds != null && num < data.originalSpecialityIds.Count ){
-				specialityItem.Setup( _userCutieData, _cutie, data.originalSpecialityIds[num], onTapItem );
+			if( data != null && data.originalSpecialityIds != null && slotIndex < data.originalSpecialityIds.Count ){
+				specialityItem.Setup( _userCutieData, _cutie, data.originalSpecialityIds[slotIndex], onTapItem );
 			}else{
 				specialityItem.Setup( _userCutieData, _cutie, 0, onTapItem );
 			}
-			++num;
+			++slotIndex;
 		}
 	}
 

@@ -48,10 +48,10 @@ public class CyclingLogic
 		if (!state.eventId.HasValue || !state.playerId.HasValue)
 		{
 			Clear();
-			Metadata obj = Metadata.CreateError(ErrorData.ErrorId.ClientError);
+			Metadata clientError = Metadata.CreateError(ErrorData.ErrorId.ClientError);
 			if (onFailure != null)
 			{
-				onFailure(obj);
+				onFailure(clientError);
 			}
 		}
 		else

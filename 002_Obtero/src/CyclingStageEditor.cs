@@ -81,12 +81,12 @@ public class CyclingStageEditor : MonoBehaviour
 				ceh.Setup(h, atlas);
 			}
 
-			foreach (var b in unitData.thingList)
+			foreach (var thing in unitData.thingList)
 			{
 				var oo = new GameObject("Thing");
 				oo.transform.parent = world;
 				CyclingEditorThing cet = oo.AddComponent<CyclingEditorThing>();
-				cet.Setup(b, atlas);
+				cet.Setup(thing, atlas);
 			}
 		}
 	}
@@ -196,9 +196,9 @@ public class CyclingStageEditor : MonoBehaviour
 	/// </summary>
 	public CyclingEditorObject CreateHeart(CyclingStageHeartData.HeartType heartType = CyclingStageHeartData.HeartType.Normal)
 	{
-		var obj = new GameObject("Heart");
-		obj.transform.parent = world;
-		var o = obj.AddComponent<CyclingEditorHeart> ();
+		var heartObject = new GameObject("Heart");
+		heartObject.transform.parent = world;
+		var o = heartObject.AddComponent<CyclingEditorHeart> ();
 		var data = new CyclingStageHeartData ();
 		data.type = heartType;
 		data.position = Vector2.zero;
@@ -208,9 +208,9 @@ public class CyclingStageEditor : MonoBehaviour
 	
 	public CyclingEditorObject CreatePlatform()
 	{
-		var obj = new GameObject("Platform");
-		obj.transform.parent = world;
-		var o = obj.AddComponent<CyclingEditorPlatform> ();
+		var platformObject = new GameObject("Platform");
+		platformObject.transform.parent = world;
+		var o = platformObject.AddComponent<CyclingEditorPlatform> ();
 		var data = new CyclingPlatformData ();
 		data.position = Vector2.zero;
 		data.platformType = CyclingPlatformData.PlatformType.Middle;
@@ -222,9 +222,9 @@ public class CyclingStageEditor : MonoBehaviour
 
 	public CyclingEditorThing CreateThing(CyclingThingData.Type type = CyclingThingData.Type.Obstacle)
 	{
-		var obj = new GameObject("Thing");
-		obj.transform.parent = world;
-		var o = obj.AddComponent<CyclingEditorThing> ();
+		var thingObject = new GameObject("Thing");
+		thingObject.transform.parent = world;
+		var o = thingObject.AddComponent<CyclingEditorThing> ();
 		var data = new CyclingThingData ();
 		data.position = Vector2.zero;
 		data.type = type;

@@ -103,8 +103,8 @@ public class DebugPullDownWindow : BaseScript
 		
 		// Every item created by SetUp is destroyed here. If SetUp was never called, _itemObjects
 		// is null and this loop throws.
-		foreach (GameObject obj in _itemObjects)
-			Destroy (obj);
+		foreach (GameObject itemObject in _itemObjects)
+			Destroy (itemObject);
 	}
 	
 	public void ItemSelected (int index)

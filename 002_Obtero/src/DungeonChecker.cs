@@ -180,11 +180,11 @@ public class DungeonChecker : SceneRoot
         // with the same name would make Add throw.
         foreach (var enemy in _enemys)
         {
-            DungeonEnemyAvatar obj = enemy.CloneGameObject(_avatarRoot);
-            string key = obj.gameObject.name.Replace("(Clone)", string.Empty);
-            obj.gameObject.name = key;
-            _enemyDictionary.Add(key, obj);
-            obj.gameObject.SetActive(false);
+            DungeonEnemyAvatar enemyAvatar = enemy.CloneGameObject(_avatarRoot);
+            string key = enemyAvatar.gameObject.name.Replace("(Clone)", string.Empty);
+            enemyAvatar.gameObject.name = key;
+            _enemyDictionary.Add(key, enemyAvatar);
+            enemyAvatar.gameObject.SetActive(false);
         }
         // These run after the avatars exist, and the setters push their values to labels and the
         // root transform. id comes last because its setter calls UpdateAvatar. 1001 is used when
@@ -226,14 +226,14 @@ public class DungeonChecker : SceneRoot
             foreach (AnimationState state in an)
             {
                 string key = state.name;
-                Button obj = _buttonPrefab.CloneGameObject(_animationSelectTable.transform);
-                obj.gameObject.name = key;
-                obj.UpdateLabel(key);
-                obj.gameObject.SetActive(true);
-                UIButtonMessage msg = obj.gameObject.GetComponent<UIButtonMessage>();
+                Button animationButton = _buttonPrefab.CloneGameObject(_animationSelectTable.transform);
+                animationButton.gameObject.name = key;
+                animationButton.UpdateLabel(key);
+                animationButton.gameObject.SetActive(true);
+                UIButtonMessage msg = animationButton.gameObject.GetComponent<UIButtonMessage>();
                 msg.target = gameObject;
                 msg.functionName = "OnSelectAnimation";
-                _animationButtons.Add(obj);
+                _animationButtons.Add(animationButton);
             }
             _animationSelectTable.repositionNow = true;
         }

@@ -391,10 +391,10 @@ public class DungeonResultIncentive : MonoBehaviour
     for (int i = 0; i < this.state.dropItemList.Count; i++)
     {
       GameObject gameObject = NGUITools.AddChild(this._chestListRoot.gameObject, this._chestPrefab.gameObject);
-      DungeonResultChestListItem component = gameObject.GetComponent<DungeonResultChestListItem>();
-      component.SetUp(this.state.dropItemList[i]);
-      component.name = string.Format(this._chestPrefab.name + "_{0:000}", i);
-      this._chestListItems.Add(component);
+      DungeonResultChestListItem chestItem = gameObject.GetComponent<DungeonResultChestListItem>();
+      chestItem.SetUp(this.state.dropItemList[i]);
+      chestItem.name = string.Format(this._chestPrefab.name + "_{0:000}", i);
+      this._chestListItems.Add(chestItem);
     }
     this._chestListRoot.repositionNow = true;
     // The handler is added on every call and removed only in Clear, so calling this repeatedly

@@ -68,16 +68,16 @@ public class EventRewardListContainer : ListContainerBase
 
 	public virtual void Set<T>(List<ListItemParam> listItemParams, bool reposition) where T : ListItemBase
     {
-        // Only the first num params are built. The rest are swapped in while scrolling.
-        int num = Mathf.Min(listItemParams.Count, _oneTimeItems);
+        // Only the first initialItemCount params are built. The rest are swapped in while scrolling.
+        int initialItemCount = Mathf.Min(listItemParams.Count, _oneTimeItems);
 
         _allItemParams.Clear();
         _allItemParams.AddRange(listItemParams);
         // Recorded so that CheckPosition only reacts to panel movement after this point.
         _prePanelY = panel.transform.localPosition.y;
 
-        List<ListItemBase> items = base.Set<T>(num, reposition);
-        for (int i = 0; i < num; i++)
+        List<ListItemBase> items = base.Set<T>(initialItemCount, reposition);
+        for (int i = 0; i < initialItemCount; i++)
         {
             T item = (T)items[i];
             item.paramIndex = i;

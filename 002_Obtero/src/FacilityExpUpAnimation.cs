@@ -74,14 +74,14 @@ public class FacilityExpUpAnimation : BaseGameAnimation
 		}
 		set
 		{
-			int num = Mathf.FloorToInt(value);
+			int wholeValue = Mathf.FloorToInt(value);
 			// Crossing into a new whole number shows a full bar and starts the level-up sequence
 			// instead of wrapping to the fraction.
-			if (this._prevIntValue < num)
+			if (this._prevIntValue < wholeValue)
 			{
 				this.OnFullExpGauge();
 				this._expSlider.value = 1f;
-				this._prevIntValue = num;
+				this._prevIntValue = wholeValue;
 			}
 			else
 			{
@@ -150,12 +150,12 @@ public class FacilityExpUpAnimation : BaseGameAnimation
 		// crossed level plays its jump one at a time.
 		HOTween.Pause(this);
 		this._upLevel++;
-		int num = this._currentLevel + this._upLevel;
-		this._facilityLevel.number = num;
+		int newLevel = this._currentLevel + this._upLevel;
+		this._facilityLevel.number = newLevel;
 		if (this._facility != null)
 		{
-			this._facilityName.text = this._facility.GetFacilityName(num);
-			this._facilityIcon.spriteName = this._facility.GetImageName(num);
+			this._facilityName.text = this._facility.GetFacilityName(newLevel);
+			this._facilityIcon.spriteName = this._facility.GetImageName(newLevel);
 		}
 		this._isPlayingLevelUpAnimation = true;
 		// Started by name so it runs as a Unity coroutine on this component.

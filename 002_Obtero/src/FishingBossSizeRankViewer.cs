@@ -54,14 +54,14 @@ public class FishingBossSizeRankViewer : MonoBehaviour
 		this._newIcon.Setup();
 		this._newIcon.gameObject.SetActive(false);
 		string text = Localization.instance.Get("fishing_size_format");
-		string text2 = (before != null) ? string.Format(text, before.size) : "-----";
-		this._sizeBefore.SetNumberFormat(text2);
+		string beforeSizeText = (before != null) ? string.Format(text, before.size) : "-----";
+		this._sizeBefore.SetNumberFormat(beforeSizeText);
 		this._sizeBefore.color = this._sizeNormalColor;
-		string text3 = string.Format(text, after.size);
-		this._sizeAfter.SetNumberFormat(text3);
+		string afterSizeText = string.Format(text, after.size);
+		this._sizeAfter.SetNumberFormat(afterSizeText);
 		this._afterSizeColorObject.UpdateWidgets();
-		bool flag = before == null || (before != null && before.size != after.size);
-		this._afterSizeColorObject.color = ((!flag) ? this._sizeNormalColor : this._sizeNewColor);
+		bool sizeChanged = before == null || (before != null && before.size != after.size);
+		this._afterSizeColorObject.color = ((!sizeChanged) ? this._sizeNormalColor : this._sizeNewColor);
 	}
 
 	public void Play()

@@ -76,16 +76,16 @@ public class GameResultDrawScene : GameAdditionalEffectScene
         this.GetContext().BeginLoad<GameObject>(assetInfo.AssetBundleName, assetInfo.AssetName)
             .ContinueWith(op =>
             {
-                GameObject obj = op.Result;
-                if (obj != null)
+                GameObject skyPrefab = op.Result;
+                if (skyPrefab != null)
                 {
                     _defaultSky.SetActive(false);
-                    _sky = obj.CloneGameObject(_skyRoot);
+                    _sky = skyPrefab.CloneGameObject(_skyRoot);
                     _sky.transform.localPosition = Vector3.zero;
                     _sky.transform.localScale = Vector3.one;
                     // Materials on the asset are shared, so fixing a shader here also covers the
                     // clone.
-                    var renderers = obj.GetComponentsInChildren<ParticleSystemRenderer>();
+                    var renderers = skyPrefab.GetComponentsInChildren<ParticleSystemRenderer>();
                     foreach (var renderer in renderers)
                     {
                         var materials = renderer.sharedMaterials;

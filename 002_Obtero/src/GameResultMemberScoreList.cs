@@ -42,9 +42,9 @@ public class GameResultMemberScoreList : MonoBehaviour
         {
             // Players without an order number sort last; subtraction stays safe because order
             // numbers are small.
-            int num = ((!a.participatedOrderNumber.HasValue) ? int.MaxValue : a.participatedOrderNumber.Value);
-            int num2 = ((!b.participatedOrderNumber.HasValue) ? int.MaxValue : b.participatedOrderNumber.Value);
-            return num - num2;
+            int orderA = ((!a.participatedOrderNumber.HasValue) ? int.MaxValue : a.participatedOrderNumber.Value);
+            int orderB = ((!b.participatedOrderNumber.HasValue) ? int.MaxValue : b.participatedOrderNumber.Value);
+            return orderA - orderB;
         });
         foreach (GamePlayerData playerData in playerDatas)
         {
@@ -55,12 +55,12 @@ public class GameResultMemberScoreList : MonoBehaviour
                 gameResultMemberListItem.SetUp(playerData, gameData, true, pitcherCount, OnSelectMember);
                 // Pitcher rows are named from 2000 and batter rows from 9000, so in the
                 // name-sorted table pitchers come before batters, each group ordered by phase.
-                int num = 2000;
+                int pitcherSortKey = 2000;
                 if (playerData.participatedPhase.HasValue)
                 {
-                    num += playerData.participatedPhase.Value * 10;
+                    pitcherSortKey += playerData.participatedPhase.Value * 10;
                 }
-                ((Object)gameResultMemberListItem).name = $"{num}.PitchingScoreListItem";
+                ((Object)gameResultMemberListItem).name = $"{pitcherSortKey}.PitchingScoreListItem";
                 _listItems.Add(gameResultMemberListItem);
             }
             if (playerData.gameBattingScore != null)
@@ -68,18 +68,18 @@ public class GameResultMemberScoreList : MonoBehaviour
                 batterCount++;
                 GameResultMemberListItem gameResultMemberListItem2 = ObjectUtil.CloneGameObject(_listItemPrefab, _table.transform);
                 gameResultMemberListItem2.SetUp(playerData, gameData, false, 1, OnSelectMember);
-                int num = 9000;
+                int batterSortKey = 9000;
                 if (playerData.participatedOrderNumber.HasValue)
                 {
                     // Batting order dominates phase: order 3 at phase 1 gives 9310, so a
                     // substitute sorts right after the starter in the same slot.
-                    num += playerData.participatedOrderNumber.Value * 100;
+                    batterSortKey += playerData.participatedOrderNumber.Value * 100;
                 }
                 if (playerData.participatedPhase.HasValue)
                 {
-                    num += playerData.participatedPhase.Value * 10;
+                    batterSortKey += playerData.participatedPhase.Value * 10;
                 }
-                ((Object)gameResultMemberListItem2).name = $"{num:D4}.BattingScoreListItem";
+                ((Object)gameResultMemberListItem2).name = $"{batterSortKey:D4}.BattingScoreListItem";
                 _listItems.Add(gameResultMemberListItem2);
             }
         }

@@ -155,20 +155,20 @@ public class GameResultWinScene : GameAdditionalEffectScene {
         this.GetContext().BeginLoad<GameObject>(assetInfo.AssetBundleName, assetInfo.AssetName)
             .ContinueWith((op) =>
             {
-                var obj = op.Result;
-                if (obj != null)
+                var skyPrefab = op.Result;
+                if (skyPrefab != null)
                 {
                     _defaultSky.SetActive(false);
                     // The loaded sky is cloned under _skyRoot and its position and scale are reset
                     // so that it lines up with the root regardless of how the asset was saved.
-                    _sky = obj.CloneGameObject(_skyRoot);
+                    _sky = skyPrefab.CloneGameObject(_skyRoot);
                     _sky.transform.localPosition = Vector3.zero;
                     _sky.transform.localScale = Vector3.one;
 
                     // The renderers are walked on the loaded asset itself, and its shared
                     // materials are the ones patched. A missing or error shader is replaced with
                     // the mobile additive particle shader so the particles still draw.
-                    var particleSystemRenderers = obj.GetComponentsInChildren<ParticleSystemRenderer>();
+                    var particleSystemRenderers = skyPrefab.GetComponentsInChildren<ParticleSystemRenderer>();
                     foreach (var pr in particleSystemRenderers)
                     {
                         var mats = pr.sharedMaterials;

@@ -168,17 +168,17 @@ public class GameTimelineScene : SceneRoot
 			attr = GameServiceGenerated.New().GetSelectedGameDetail().data.weatherAttribute;
 		AssetInfo info = AssetInfo.GetGameMainBg (attr);
 		this.GetContext ().BeginLoad<GameObject> (info.AssetBundleName, info.AssetName).ContinueWith (op => {
-			GameObject obj = op.Result;
+			GameObject skyPrefab = op.Result;
 			// A loaded sky replaces the default one; if loading yields nothing the default sky
 			// stays shown.
-			if(obj != null) {
+			if(skyPrefab != null) {
 				_defaultSky.SetActive(false);
-				_sky = ObjectUtil.CloneGameObject(obj, _skyRoot);
+				_sky = ObjectUtil.CloneGameObject(skyPrefab, _skyRoot);
 				_sky.transform.localPosition = Vector3.zero;
 				_sky.transform.localScale = Vector3.one;
 
                 //get component in child
-                ParticleSystemRenderer[] rendererChilds = obj.GetComponentsInChildren<ParticleSystemRenderer>();
+                ParticleSystemRenderer[] rendererChilds = skyPrefab.GetComponentsInChildren<ParticleSystemRenderer>();
                 foreach (var child in rendererChilds) {
                     var mats = child.sharedMaterials;
                     if (mats == null || mats.Length <= 0) continue;

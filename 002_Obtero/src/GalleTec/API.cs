@@ -34,9 +34,9 @@ namespace GalleTec
 		{
 			if(_instance == null)
 			{
-				GameObject obj = new GameObject(GAME_OBJECT_NAME);
-				_instance = obj.AddComponent<API>();
-				DontDestroyOnLoad(obj);
+				GameObject apiObject = new GameObject(GAME_OBJECT_NAME);
+				_instance = apiObject.AddComponent<API>();
+				DontDestroyOnLoad(apiObject);
 				Utilities.DebugLog("GalleTec API Initialized");
 			}
 			return _instance;

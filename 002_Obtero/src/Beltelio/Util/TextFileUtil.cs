@@ -233,8 +233,8 @@ namespace Beltelio.Util {
 			
 			// StreamWriter overwrites any existing file and needs the folder to already exist.
 			using ( StreamWriter sw = new StreamWriter( _persistentDataPath + "/" + filePath ) ) {
-				foreach ( string str in stringList ) {
-					sw.WriteLine( str );
+				foreach ( string textLine in stringList ) {
+					sw.WriteLine( textLine );
 				}
 				sw.Close();
 			}
