@@ -458,8 +458,8 @@ public class MeteorLogic
     {
         // The combined recover and refill title is shown only with a positive refill id and a
         // callback.
-        bool flag = refillBallId > 0 && onRefillBall != null;
-        string text = (!flag) ? Localization.instance.Get("recovery_physical_window_title") : Localization.instance.Get("meteor_recover_physical_window_title_recover_and_refill");
+        bool withRefill = refillBallId > 0 && onRefillBall != null;
+        string text = (!withRefill) ? Localization.instance.Get("recovery_physical_window_title") : Localization.instance.Get("meteor_recover_physical_window_title_recover_and_refill");
         RecoveryPhysicalWindow.Open(text, delegate(RecoveryPhysicalWindow.ButtonType button, object obj)
         {
             switch (button)
@@ -638,14 +638,14 @@ public class MeteorLogic
                     // Bonus points are scaled by cheer and item ratios, and each ratio applies
                     // only when it is above 1. Example: bonus 10, cheer 2, item 1.5 gives 30;
                     // bonus 7, ratio 1.5 gives 10.5, which CeilToInt rounds up to 11.
-                    float num = (float)lotsData.bonusPoint;
+                    float scaledBonus = (float)lotsData.bonusPoint;
                     if (shotStatus.cheerRatio != null)
                     {
                         int? shotCheerRatio = shotStatus.cheerRatio;
-                        float? num2 = (shotCheerRatio == null) ? null : new float?((float)shotCheerRatio.GetValueOrDefault());
-                        if (num2 != null && num2.GetValueOrDefault() > 1f)
+                        float? cheerRatioValue = (shotCheerRatio == null) ? null : new float?((float)shotCheerRatio.GetValueOrDefault());
+                        if (cheerRatioValue != null && cheerRatioValue.GetValueOrDefault() > 1f)
                         {
-                            num *= shotStatus.cheerRatio.Value;
+                            scaledBonus *= shotStatus.cheerRatio.Value;
                         }
                     }
                     if (shotStatus.itemRatio != null)
@@ -653,10 +653,10 @@ public class MeteorLogic
                         float? itemRatio = shotStatus.itemRatio;
                         if (itemRatio != null && itemRatio.GetValueOrDefault() > 1f)
                         {
-                            num *= shotStatus.itemRatio.Value;
+                            scaledBonus *= shotStatus.itemRatio.Value;
                         }
                     }
-                    int value = Mathf.CeilToInt(num);
+                    int value = Mathf.CeilToInt(scaledBonus);
                     long mk = meteorBrickData.mk;
                     bool isInUserFever = shotStatus.isInUserFever;
                     int? cheerRatio = shotStatus.cheerRatio;
@@ -712,7 +712,7 @@ public class MeteorLogic
                 }
             }
         }
-        List<DestroyedMeteorBrickData> list2 = new List<DestroyedMeteorBrickData>();
+        List<DestroyedMeteorBrickData> destroyedBricks = new List<DestroyedMeteorBrickData>();
         if (list.Count > 0)
         {
             using (List<MeteorDropData>.Enumerator enumerator2 = list.GetEnumerator())
@@ -723,17 +723,17 @@ public class MeteorLogic
                     // Drops are grouped per brick: several drops sharing one mk (a BP drop and an
                     // item drop from the same brick) merge into a single DestroyedMeteorBrickData
                     // through SetData.
-                    DestroyedMeteorBrickData destroyedMeteorBrickData = list2.Find((DestroyedMeteorBrickData m) => m.mk == drop.mk);
+                    DestroyedMeteorBrickData destroyedMeteorBrickData = destroyedBricks.Find((DestroyedMeteorBrickData m) => m.mk == drop.mk);
                     if (destroyedMeteorBrickData == null)
                     {
                         destroyedMeteorBrickData = new DestroyedMeteorBrickData();
-                        list2.Add(destroyedMeteorBrickData);
+                        destroyedBricks.Add(destroyedMeteorBrickData);
                     }
                     destroyedMeteorBrickData.SetData(drop);
                 }
             }
         }
-        return list2;
+        return destroyedBricks;
     }
 
     /// <summary>
@@ -846,7 +846,7 @@ public class MeteorLogic
         }
         currentDrops.Clear();
         List<DestroyedMeteorBrickData> list = null;
-        List<DestroyedMeteorBrickData> list2 = null;
+        List<DestroyedMeteorBrickData> bossBricks = null;
         if (meteorInfo.collectedDrops.Count > 0)
         {
             using (List<MeteorDropData>.Enumerator enumerator2 = meteorInfo.collectedDrops.GetEnumerator())
@@ -856,15 +856,15 @@ public class MeteorLogic
                     MeteorDropData drop = enumerator2.Current;
                     if (drop.IsBossDrop())
                     {
-                        if (list2 == null)
+                        if (bossBricks == null)
                         {
-                            list2 = new List<DestroyedMeteorBrickData>();
+                            bossBricks = new List<DestroyedMeteorBrickData>();
                         }
-                        DestroyedMeteorBrickData destroyedMeteorBrickData = list2.Find((DestroyedMeteorBrickData m) => m.mk == drop.mk);
+                        DestroyedMeteorBrickData destroyedMeteorBrickData = bossBricks.Find((DestroyedMeteorBrickData m) => m.mk == drop.mk);
                         if (destroyedMeteorBrickData == null)
                         {
                             destroyedMeteorBrickData = new DestroyedMeteorBrickData();
-                            list2.Add(destroyedMeteorBrickData);
+                            bossBricks.Add(destroyedMeteorBrickData);
                         }
                         destroyedMeteorBrickData.SetData(drop);
                     }
@@ -889,7 +889,7 @@ public class MeteorLogic
         {
             MeteorLogic.Supply(onCompleteCollect, onFailure, showLoading, list);
         }
-        else if (list2 != null)
+        else if (bossBricks != null)
         {
             // While a boss is alive but its fight has not started, boss drops are held back. The
             // callback reports a skip (isSkip true) with no server call.
@@ -899,7 +899,7 @@ public class MeteorLogic
                 onCompleteCollect(0L, false, null, true);
                 return;
             }
-            MeteorLogic.BossSupply(onCompleteCollect, onFailure, showLoading, list2);
+            MeteorLogic.BossSupply(onCompleteCollect, onFailure, showLoading, bossBricks);
         }
         else
         {
@@ -941,9 +941,9 @@ public class MeteorLogic
             if (destroyedMeteorBrickData.friend > 0)
             {
                 DestroyedMeteorBrickData destroyedMeteorBrickData2 = destroyedMeteorBrickData;
-                int? num = destroyedMeteorBrickData2.point;
-                int? num2 = (num == null) ? null : new int?(num.GetValueOrDefault() + destroyedMeteorBrickData.friend);
-                destroyedMeteorBrickData2.point = num2;
+                int? oldPoint = destroyedMeteorBrickData2.point;
+                int? newPoint = (oldPoint == null) ? null : new int?(oldPoint.GetValueOrDefault() + destroyedMeteorBrickData.friend);
+                destroyedMeteorBrickData2.point = newPoint;
             }
         }
         // The flag is cleared in both the success and failure callbacks. If a callback throws
@@ -957,9 +957,9 @@ public class MeteorLogic
         {
             info.lastCollectMetadata = null;
             StringBuilder stringBuilder = new StringBuilder();
-            for (int num3 = 0; num3 < sendData.destroyedMeteorBricks.Count; num3++)
+            for (int brickIndex = 0; brickIndex < sendData.destroyedMeteorBricks.Count; brickIndex++)
             {
-                DestroyedMeteorBrickData brick = sendData.destroyedMeteorBricks[num3];
+                DestroyedMeteorBrickData brick = sendData.destroyedMeteorBricks[brickIndex];
                 // Find returns 0 when nothing matches, so any sent brick the server did not
                 // acknowledge goes into the mismatch list. A brick whose mk is 0 or below would
                 // also land there.
@@ -1028,9 +1028,9 @@ public class MeteorLogic
             if (destroyedMeteorBrickData.friend > 0)
             {
                 DestroyedMeteorBrickData destroyedMeteorBrickData2 = destroyedMeteorBrickData;
-                int? num = destroyedMeteorBrickData2.point;
-                int? num2 = (num == null) ? null : new int?(num.GetValueOrDefault() + destroyedMeteorBrickData.friend);
-                destroyedMeteorBrickData2.point = num2;
+                int? oldPoint = destroyedMeteorBrickData2.point;
+                int? newPoint = (oldPoint == null) ? null : new int?(oldPoint.GetValueOrDefault() + destroyedMeteorBrickData.friend);
+                destroyedMeteorBrickData2.point = newPoint;
             }
         }
         MeteorLogic.isRequestedSupply = true;
