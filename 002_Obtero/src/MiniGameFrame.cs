@@ -86,18 +86,18 @@ public class MiniGameFrame : BaseScript
 
 		foreach (var hardmode in _hardmodes)
 		{
-			Vector3 temp = hardmode.transform.localPosition;
+			Vector3 position = hardmode.transform.localPosition;
 			if (CameraManager.hasSafeArea)
 			{
 				// Each piece is moved to a fixed height keeping its sign, top above and bottom
 				// below, with a smaller offset when the screen has a safe area.
-				temp.y = hardmode.transform.localPosition.y < 0 ? -230 : 230;
+				position.y = hardmode.transform.localPosition.y < 0 ? -230 : 230;
 			}
 			else
 			{
-				temp.y = hardmode.transform.localPosition.y < 0 ? -252 : 252;
+				position.y = hardmode.transform.localPosition.y < 0 ? -252 : 252;
 			}
-			hardmode.transform.localPosition = temp;
+			hardmode.transform.localPosition = position;
 			hardmode.SetActive(isEnable);
 		}
 	}

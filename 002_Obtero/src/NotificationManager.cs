@@ -34,12 +34,12 @@ public class NotificationManager : Singleton<NotificationManager>
         public int GetNotificationTypeId()
         {
             int notificationTypeId = 0;
-            string str = string.Empty;
+            string typeIdText = string.Empty;
 
-            str = this.notificationTypeId;
+            typeIdText = this.notificationTypeId;
 
             // A missing or non-numeric type gives 0, which later gets the default icon.
-            int.TryParse(str, out notificationTypeId);
+            int.TryParse(typeIdText, out notificationTypeId);
 
             return notificationTypeId;
         }

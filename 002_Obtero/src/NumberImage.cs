@@ -233,7 +233,7 @@ public class NumberImage : UIWidgetGroup
         List<UIWidget> _widgetsList = new List<UIWidget>();
         
         Vector3 pos = new Vector3();
-        var num = numbers.Count;
+        var existingCount = numbers.Count;
         var totalWidth = 0f;
         var oldWidth = 0f;
         var maxHeight = 0f;
@@ -281,7 +281,7 @@ public class NumberImage : UIWidgetGroup
                 UISprite aSprite = null;
                 // A null slot means the sprite was destroyed outside this code; a new one is added
                 // at the end of the list instead of into that slot.
-                if ((num <= i) || (numbers[i] == null))
+                if ((existingCount <= i) || (numbers[i] == null))
                 {
                     // The digit prefab is a sprite; without the editor data that set it, a plain sprite stands for it.
                     GameObject newGo = numberSpritePrefab != null && numberSpritePrefab.GetComponent<UISprite>() != null ? NGUITools.AddChild(numbersContainer.gameObject, numberSpritePrefab) : NGUITools.AddChild<UISprite>(numbersContainer.gameObject).gameObject;
@@ -447,18 +447,18 @@ public class NumberImage : UIWidgetGroup
             
             if (isDepthIncrementAsc)
             {
-                for (int num = 0; num < widgetsLength; num++)
+                for (int widgetIndex = 0; widgetIndex < widgetsLength; widgetIndex++)
                 {
-                    widgets[num].depth = widgets[num].depth + num;
-                    widgets[num].Update();
+                    widgets[widgetIndex].depth = widgets[widgetIndex].depth + widgetIndex;
+                    widgets[widgetIndex].Update();
                 }
             }
             else
             {
-                for (int num = 0; num < widgetsLength; num++)
+                for (int widgetSlot = 0; widgetSlot < widgetsLength; widgetSlot++)
                 {
-                    widgets[num].depth = widgets[num].depth + (widgetsLength - num - 1);
-                    widgets[num].Update();
+                    widgets[widgetSlot].depth = widgets[widgetSlot].depth + (widgetsLength - widgetSlot - 1);
+                    widgets[widgetSlot].Update();
                 }
             }   
         }

@@ -60,9 +60,9 @@ public class PackAtlasTester : MonoBehaviour
                 int idxia = GetIndexByPrecedence(i);
                 int idxib = GetIndexByPrecedence(j);
                 if (_textureList[idxia].size < _textureList[idxib].size) {
-                    int temp = _textureList[idxia].precedence;
+                    int savedPrecedence = _textureList[idxia].precedence;
                     _textureList[idxia].precedence = _textureList[idxib].precedence;
-                    _textureList[idxib].precedence = temp;
+                    _textureList[idxib].precedence = savedPrecedence;
                 }
             }
         }
@@ -72,9 +72,9 @@ public class PackAtlasTester : MonoBehaviour
     {
         int idxa = GetIndexByPrecedence(a);
         int idxb = GetIndexByPrecedence(b);
-        int temp = textureList[idxa].precedence;
+        int savedPrecedence = textureList[idxa].precedence;
         textureList[idxa].precedence = textureList[idxb].precedence;
-        textureList[idxb].precedence = temp;
+        textureList[idxb].precedence = savedPrecedence;
         Debug.Log(textureList[idxa].precedence);
         Debug.Log(textureList[idxb].precedence);
     }

@@ -247,8 +247,8 @@ public class PersonalProfileAbilityInfo : Beltelio.Scene.BaseScript
 
 	private void SwitchSyncedLeagueObjects(bool isSyncedLeagueView)
 	{
-		foreach(var obj in _activeSwitchWhenSyncedLeagueObjects) {
-			obj.SetActive(isSyncedLeagueView);
+		foreach(var syncedLeagueObject in _activeSwitchWhenSyncedLeagueObjects) {
+			syncedLeagueObject.SetActive(isSyncedLeagueView);
 		}
 
 		_totalAbility.gameObject.SetActive(!isSyncedLeagueView);

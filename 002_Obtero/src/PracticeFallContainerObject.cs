@@ -76,8 +76,8 @@ public class PracticeFallContainerObject : BaseScript
 
         for (int i = 0; i < _amount; i++)
         {
-            PracticeFallObject obj = _practiceFallObjects[i];
-            obj.Play(_target, AnimationCompleted);
+            PracticeFallObject fallObject = _practiceFallObjects[i];
+            fallObject.Play(_target, AnimationCompleted);
 
             yield return new WaitForSeconds(0.01f);
         }

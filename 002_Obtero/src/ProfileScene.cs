@@ -436,9 +436,9 @@ public class ProfileScene : SceneRoot {
 	{
 		var currentIndex = (int)contentsIndex;
 		for (int i = 0; i < _userStatusContentsRoots.Length; ++i) {
-			var obj = _userStatusContentsRoots [i];
-			if (obj != null) {
-				obj.SetActive (i == currentIndex);
+			var contentsRoot = _userStatusContentsRoots [i];
+			if (contentsRoot != null) {
+				contentsRoot.SetActive (i == currentIndex);
 			}
 		}
 

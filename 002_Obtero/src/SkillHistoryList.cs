@@ -127,8 +127,8 @@ public class SkillHistoryList : BaseScript
 			GamePlayerData player = detail.GetGamePlayerData(skill.playerId);
 			// The player is on the own team when their team id matches the team of the viewer's
 			// inning side.
-			bool flag = detail.GetTeamId(detail.identityGameInningType) == player.teamId;
-			AddList(detail.data, player, skill.playerWeatherAttribute, flag, skill.skillIds, skill.isWeatherBoosted, (!flag) ? _enemyTeamTable.transform : _myTeamTable.transform);
+			bool isOwnTeam = detail.GetTeamId(detail.identityGameInningType) == player.teamId;
+			AddList(detail.data, player, skill.playerWeatherAttribute, isOwnTeam, skill.skillIds, skill.isWeatherBoosted, (!isOwnTeam) ? _enemyTeamTable.transform : _myTeamTable.transform);
 		}
 		_myTeamTable.repositionNow = true;
 		_enemyTeamTable.repositionNow = true;
@@ -180,20 +180,20 @@ public class SkillHistoryList : BaseScript
 	/// </summary>
 	private void AddList(GameData gameData, GamePlayerData gamePlayer, WeatherAttribute playerWeatherAttribute, bool isMyTeam, List<int> skillIds, List<int> skillBoostInfoList, Transform parent)
 	{
-		int num = 0;
+		int playerOrder = 0;
 		if (isMyTeam)
 		{
 			_myTeamSkillNum++;
-			num = _myTeamSkillNum;
+			playerOrder = _myTeamSkillNum;
 		}
 		else
 		{
 			_enemyTeamSkillNum++;
-			num = _enemyTeamSkillNum;
+			playerOrder = _enemyTeamSkillNum;
 		}
-		int num2 = 0;
-		bool flag = false;
-		int num3 = 0;
+		int skillOrder = 0;
+		bool hasBenchSkill = false;
+		int listItemIndex = 0;
 		List<int> list = new List<int>();
 		for (int i = 0; i < skillIds.Count; i++)
 		{
@@ -201,7 +201,7 @@ public class SkillHistoryList : BaseScript
 			// A missing or short boost list counts as not boosted for that skill.
 			int isBoosted = (skillBoostInfoList != null && skillBoostInfoList.Count > i) ? skillBoostInfoList[i] : 0;
 			WeatherAttribute skillWeatherAttribute = GetSkillWeatherAttribute(id, isBoosted, playerWeatherAttribute, gameData.weatherAttribute);
-			num2++;
+			skillOrder++;
 			SkillHistoryListItem skillHistoryListItem = ObjectUtil.CloneGameObject(_skillListItemPrefab, parent);
 			skillHistoryListItem.SetUp(id, skillWeatherAttribute);
 			skillHistoryListItem.skillIcon.OnClickIcon = delegate(int _id)
@@ -214,40 +214,40 @@ public class SkillHistoryList : BaseScript
 			switch (skillHistoryListItem.skillIcon.skillPlayerType)
 			{
 			case SkillPlayerType.Batter:
-				num3 = GetListItemIndex(SkillCode.Batter, num);
+				listItemIndex = GetListItemIndex(SkillCode.Batter, playerOrder);
 				break;
 			case SkillPlayerType.Pitcher:
-				num3 = GetListItemIndex(SkillCode.Pitcher, num);
+				listItemIndex = GetListItemIndex(SkillCode.Pitcher, playerOrder);
 				break;
 			case SkillPlayerType.Fielding:
-				num3 = GetListItemIndex(SkillCode.Fielding, num);
+				listItemIndex = GetListItemIndex(SkillCode.Fielding, playerOrder);
 				break;
 			case SkillPlayerType.Bench:
 				// Stays true for the rest of this player's skills once a bench skill has been
 				// seen.
-				flag = true;
-				num3 = GetListItemIndex(SkillCode.Bench, num);
+				hasBenchSkill = true;
+				listItemIndex = GetListItemIndex(SkillCode.Bench, playerOrder);
 				break;
 			}
 			SetSkillNameLabel(isMyTeam, skillHistoryListItem.skillIcon.skillPlayerType);
-			int num4 = (skillHistoryListItem.skillIcon.skillActionType == Obtero.Const.SkillActionType.Active) ? 1 : 2;
+			int actionCode = (skillHistoryListItem.skillIcon.skillActionType == Obtero.Const.SkillActionType.Active) ? 1 : 2;
 			// Name = category*100000 + player order*1000 + action*100 + skill order. E.g. batter
 			// (3), third player, active (1), second skill: 300000+3000+100+2 =
 			// "303102_PlayerSkillList". Its header is "303000_PlayerData", which sorts first. A
 			// skill order above 99 spills into the action digit, and a player order above 99
 			// spills into the category digit.
-			skillHistoryListItem.name = string.Format("{0:D6}_PlayerSkillList", num3 + num4 * 100 + num2);
+			skillHistoryListItem.name = string.Format("{0:D6}_PlayerSkillList", listItemIndex + actionCode * 100 + skillOrder);
 			_listItems.Add(skillHistoryListItem);
 			// Only one header per category per player.
-			if (!list.Contains(num3))
+			if (!list.Contains(listItemIndex))
 			{
-				list.Add(num3);
+				list.Add(listItemIndex);
 				GameResultSkillHistoryPlayerData gameResultSkillHistoryPlayerData = ObjectUtil.CloneGameObject(_playerDataPrefab, parent);
 				// The header shows the weather only when the player's attribute matches the
 				// game's.
 				WeatherAttribute playerWeatherAttribute2 = (playerWeatherAttribute != gameData.weatherAttribute) ? WeatherAttribute.None : playerWeatherAttribute;
-				gameResultSkillHistoryPlayerData.SetUp(gamePlayer, flag, playerWeatherAttribute2);
-				gameResultSkillHistoryPlayerData.name = string.Format("{0:D6}_PlayerData", num3);
+				gameResultSkillHistoryPlayerData.SetUp(gamePlayer, hasBenchSkill, playerWeatherAttribute2);
+				gameResultSkillHistoryPlayerData.name = string.Format("{0:D6}_PlayerData", listItemIndex);
 				_listItems.Add(gameResultSkillHistoryPlayerData);
 			}
 		}

@@ -26,8 +26,8 @@ public class SliderPosFix : MonoBehaviour {
 		// below that point. With deltaX 10, startFixFrom 0.2 and value 0.1, it moves 5. At value 0
 		// it moves the full deltaX. A startFixFrom of 0 makes the division by zero at value 0.
 		if (_slider.value <= startFixFrom) {
-			var tmp = deltaX * (startFixFrom - _slider.value) / startFixFrom;
-			fgTrans.localPosition = originPosition - new Vector3(tmp, 0, 0);
+			var offsetX = deltaX * (startFixFrom - _slider.value) / startFixFrom;
+			fgTrans.localPosition = originPosition - new Vector3(offsetX, 0, 0);
 		} else {
 			fgTrans.localPosition = originPosition;
 		}

@@ -270,8 +270,8 @@ public partial class SystemMessageManager : Singleton<SystemMessageManager>
 	private void OpenDialog(DialogParam param)
 	{
 		Type sceneType = Singleton<SceneManager>.Instance.currentMainScene;
-		SceneRoot tmp = (SceneRoot)Singleton<SceneManager>.Instance.GetScene(sceneType);
-		SpriteNameUtil.ColorType colorType = (tmp != null) ? tmp.GetSystemMessageDialogColor() : SpriteNameUtil.ColorType.Default;
+		SceneRoot currentScene = (SceneRoot)Singleton<SceneManager>.Instance.GetScene(sceneType);
+		SpriteNameUtil.ColorType colorType = (currentScene != null) ? currentScene.GetSystemMessageDialogColor() : SpriteNameUtil.ColorType.Default;
 		string backSpriteName = "btn_l" + SpriteNameUtil.GetColorSuffix(colorType);
 		// Only one dialog is shown at a time; later requests are queued and shown by CloseDialog.
 		if (_isDialogOpened)

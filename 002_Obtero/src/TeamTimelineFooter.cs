@@ -157,8 +157,8 @@ public class TeamTimelineFooter : GameMainContent
 	{
 		if (_input != null && !string.IsNullOrEmpty(input.value))
 		{
-			string str = input.value.Trim();
-			input.value = str;
+			string trimmedValue = input.value.Trim();
+			input.value = trimmedValue;
 			UpdateTalkButtonEnable();
 		}
 	}

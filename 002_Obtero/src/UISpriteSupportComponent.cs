@@ -56,9 +56,9 @@ public class UISpriteSupportComponent : MonoBehaviour {
         // returned.
         if (obj != null) {
             //コンポーネント発見
-            T component = obj.GetComponent<T>();
-            if (component != null) {
-                inFindComponents.Add(component);
+            T foundComponent = obj.GetComponent<T>();
+            if (foundComponent != null) {
+                inFindComponents.Add(foundComponent);
             }
             //子要素
             foreach (Transform child in obj.transform) {

@@ -387,11 +387,11 @@ namespace Obtero.Service
 				// from=30 and 20 entries expected. Since=8 gives from=1 and 7 expected.
 				long from = sinceSeqNumber - MAX_TIMELINE_COUNT;
 				from = (from > 1) ? from : 1;
-				long num = sinceSeqNumber - from;
+				long expectedCount = sinceSeqNumber - from;
 				List<GameTimelineLargeData> currentTimelines = detail.GetTimeline(from, sinceSeqNumber);
 				// The cache is only used when every expected entry is present. A gap falls through
 				// to the server request.
-				if(currentTimelines.Count == num)
+				if(currentTimelines.Count == expectedCount)
 				{
 					detail.MergeTimeline(currentTimelines);
 					onSuccess.Invoke();
@@ -458,9 +458,9 @@ namespace Obtero.Service
 			{
 				long from = sinceSeqNumber - MAX_TIMELINE_COUNT;
 				from = (from > 1) ? from : 1;
-				long num = sinceSeqNumber - from;
+				long expectedCount = sinceSeqNumber - from;
 				List<GameTimelineLargeData> currentTimelines = detail.GetTimeline(from, sinceSeqNumber);
-				if(currentTimelines.Count == num)
+				if(currentTimelines.Count == expectedCount)
 				{
 					detail.MergeTimeline(currentTimelines);
 					onSuccess.Invoke();

@@ -17,8 +17,8 @@ namespace Obtero.Util
 			Type t = typeof(T);
 			if (!t.IsEnum) return null;
 
-			var array = (T[])Enum.GetValues(t);
-			return new List<T>(array);
+			var values = (T[])Enum.GetValues(t);
+			return new List<T>(values);
 		}
 
 		/// <summary>
