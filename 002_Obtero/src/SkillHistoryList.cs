@@ -230,7 +230,7 @@ public class SkillHistoryList : BaseScript
 				break;
 			}
 			SetSkillNameLabel(isMyTeam, skillHistoryListItem.skillIcon.skillPlayerType);
-			int actionCode = (skillHistoryListItem.skillIcon.skillActionType == Obtero.Const.SkillActionType.Active) ? 1 : 2;
+			int actionCode = (skillHistoryListItem.skillIcon.skillActionType == Obtero.Const.SkillActionType.Active) ? (int)SkillActionType.Active : (int)SkillActionType.Normal;
 			// Name = category*100000 + player order*1000 + action*100 + skill order. E.g. batter
 			// (3), third player, active (1), second skill: 300000+3000+100+2 =
 			// "303102_PlayerSkillList". Its header is "303000_PlayerData", which sorts first. A
