@@ -45,12 +45,12 @@ public class ActiveSwitcherController : MonoBehaviour
     /// </summary>
     public void SwitchActive()
     {
-        ActiveSwitcher[] array = GetComponentsInChildren<ActiveSwitcher>(true);
-        if (array == null)
+        ActiveSwitcher[] switchers = GetComponentsInChildren<ActiveSwitcher>(true);
+        if (switchers == null)
         {
             return;
         }
-        foreach (ActiveSwitcher switcher in array)
+        foreach (ActiveSwitcher switcher in switchers)
         {
             bool trueIsActive = _keys.Contains(switcher.key);
             // A switcher is active when key presence matches trueIsActive. With trueIsActive

@@ -610,11 +610,11 @@ public class CaptureAvatarExporterImportPlayerGameTeamsView : CaptureAvatarExpor
             var gamePlayerData = gameTeamData.gamePlayers[i];
             // The label uses user.id, while SortGamePlayerLeaderAndPickupHero matches on
             // player.userId.
-            string str = string.Format(
+            string playerLabel = string.Format(
                 "{0} (uid:{1})",
                 gamePlayerData.player.name,
                 gamePlayerData.user.id);
-            playerList.Add(str);
+            playerList.Add(playerLabel);
         }
 
         OpenPullDownListWindow(

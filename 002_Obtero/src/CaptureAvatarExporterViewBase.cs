@@ -132,26 +132,26 @@ public abstract  class CaptureAvatarExporterViewBase : Beltelio.Scene.BaseScript
 
             if (0 < errorAvatarIds.Count)
             {
-                string[] array = new string[errorAvatarIds.Count];
+                string[] avatarIdTexts = new string[errorAvatarIds.Count];
 
                 for (int i = 0; i < errorAvatarIds.Count; ++i)
                 {
-                    array[i] = errorAvatarIds[i].ToString();
+                    avatarIdTexts[i] = errorAvatarIds[i].ToString();
                 }
 
-                message += "avatar ids：\n" + string.Join(",", array) + "\n";
+                message += "avatar ids：\n" + string.Join(",", avatarIdTexts) + "\n";
             }
 
             if (0 < errorGameItemIds.Count)
             {
-                string[] array = new string[errorGameItemIds.Count];
+                string[] gameItemIdTexts = new string[errorGameItemIds.Count];
 
                 for (int i = 0; i < errorGameItemIds.Count; ++i)
                 {
-                    array[i] = errorGameItemIds[i].ToString();
+                    gameItemIdTexts[i] = errorGameItemIds[i].ToString();
                 }
 
-                message += "game item ids：\n" + string.Join(",", array) + "\n";
+                message += "game item ids：\n" + string.Join(",", gameItemIdTexts) + "\n";
             }
 
             OpenErrorDialog(message);
