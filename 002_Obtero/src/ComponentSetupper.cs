@@ -25,36 +25,36 @@ public static class ComponentSetupper {
 		var btns = target.GetComponentsInChildren< ButtonSetting >( true );
 		if( btns == null ) return;
 
-		foreach( var b in btns )
+		foreach( var buttonSetting in btns )
 		{
-			var button = b.gameObject.GetComponent< Button >();
-			if( button == null ) button = b.gameObject.AddComponent< Button >();
+			var button = buttonSetting.gameObject.GetComponent< Button >();
+			if( button == null ) button = buttonSetting.gameObject.AddComponent< Button >();
 
 			// Every ButtonSetting object gets an effect component added here, so running this
 			// twice on the same tree stacks a second effect on each button.
-			AddButtonEffect( b.gameObject );
+			AddButtonEffect( buttonSetting.gameObject );
 
 			var params1 = new Button.ButtonParams();
-			params1.playSound = b.seId;
+			params1.playSound = buttonSetting.seId;
 			// ChangeSceneType.None and any unlisted value leave onClicked unset, so the button
 			// only plays its sound.
-			switch( b.changeSceneType )
+			switch( buttonSetting.changeSceneType )
 			{
 				case ButtonSetting.ChangeSceneType.Add:
 				case ButtonSetting.ChangeSceneType.Change:
-					params1.onClicked = CreateButtonAction( b );
+					params1.onClicked = CreateButtonAction( buttonSetting );
 					break;
 				case ButtonSetting.ChangeSceneType.Remove:
-					params1.onClicked = CreateRemoveButtonAction( b );
+					params1.onClicked = CreateRemoveButtonAction( buttonSetting );
 					break;
 				case ButtonSetting.ChangeSceneType.Link:
-					params1.onClicked = CreateLinkButtonAction( b );
+					params1.onClicked = CreateLinkButtonAction( buttonSetting );
 					break;
 				case ButtonSetting.ChangeSceneType.MynetConnect:
-					params1.onClicked = CreateZenvonoConnectButtonAction( b );
+					params1.onClicked = CreateZenvonoConnectButtonAction( buttonSetting );
 					break;
 				case ButtonSetting.ChangeSceneType.MynetMission:
-					params1.onClicked = CreateZenvonoMissionButtonAction( b );
+					params1.onClicked = CreateZenvonoMissionButtonAction( buttonSetting );
 					break;
 			}
 			button.SetUp( params1 );
@@ -62,8 +62,8 @@ public static class ComponentSetupper {
 			// The message target is only replaced when the setting asks for it and a target is
 			// passed; otherwise the UIButtonMessage keeps its serialized target, which the Remove,
 			// Link and ZenvonoConnect actions send to.
-			if( b.isSetMessageTarget && buttonMessageTarget != null ){
-				var bm = b.gameObject.GetComponent< UIButtonMessage >();
+			if( buttonSetting.isSetMessageTarget && buttonMessageTarget != null ){
+				var bm = buttonSetting.gameObject.GetComponent< UIButtonMessage >();
 				if( bm != null ){
 					bm.target = buttonMessageTarget;
 				}
@@ -343,8 +343,8 @@ public static class ComponentSetupper {
 
 		foreach( var o in alignObjects )
 		{
-			var component = o.gameObject.AddComponent< AlignObject >();
-			component.SetParams( o.target, o.offset, new AlignObject.Freeze( o.freeze.x, o.freeze.y ), o.pivot, o.auto, o.runOnlyOnce );
+			var alignObject = o.gameObject.AddComponent< AlignObject >();
+			alignObject.SetParams( o.target, o.offset, new AlignObject.Freeze( o.freeze.x, o.freeze.y ), o.pivot, o.auto, o.runOnlyOnce );
 		}
 	}
 
@@ -454,12 +454,12 @@ public static class ComponentSetupper {
 	{
 		if( !setting.enabled ) return;
 
-		ActiveChangeReceiver component = setting.gameObject.AddComponent< ActiveChangeReceiver >();
+		ActiveChangeReceiver activeChangeReceiver = setting.gameObject.AddComponent< ActiveChangeReceiver >();
 
 		var targetParam = setting.paramList.Find( (a) => (a.key == "target" ));
 		if( targetParam != null )
 		{
-			component.target = targetParam.gameObjectValue;
+			activeChangeReceiver.target = targetParam.gameObjectValue;
 		}
 	}
 
@@ -733,9 +733,9 @@ public static class ComponentSetupper {
 		{
 			var numObject = amountParam.gameObjectValue;
 
-			var num = numObject.GetComponent< NumberImage >();
-			if( num != null ) {
-				itemIcon.amountNumber = num;
+			var numberImage = numObject.GetComponent< NumberImage >();
+			if( numberImage != null ) {
+				itemIcon.amountNumber = numberImage;
 			}
 		}
 	}
@@ -744,7 +744,7 @@ public static class ComponentSetupper {
 	{
 		if( !setting.enabled ) return;
 
-		CopyToClipboardActionReceiver component = setting.gameObject.AddComponent< CopyToClipboardActionReceiver >();
+		CopyToClipboardActionReceiver clipboardReceiver = setting.gameObject.AddComponent< CopyToClipboardActionReceiver >();
 
 		var buttonParam = setting.paramList.Find( (m) => (m.key == "button") );
 		if( buttonParam != null )
@@ -754,7 +754,7 @@ public static class ComponentSetupper {
 			if( buttonMessage == null ) {
 				buttonMessage = button.AddComponent< UIButtonMessage >();
 			}
-			buttonMessage.target = component.gameObject;
+			buttonMessage.target = clipboardReceiver.gameObject;
 			buttonMessage.functionName = "CopyClipboard";
 		}
 
