@@ -645,8 +645,8 @@ public class CorpsController : BaseScript
         if (selectedEnemyId != enemyAvatar.enemyData.id &&
             _enemyController.enemyAvatars.ContainsKey(selectedEnemyId))
         {
-            CorpsEnemyAvatar tmp = enemyController.enemyAvatars[selectedEnemyId];
-            tmp.ClearTarget();
+            CorpsEnemyAvatar previousEnemy = enemyController.enemyAvatars[selectedEnemyId];
+            previousEnemy.ClearTarget();
         }
         enemyAvatar.SelectTarget();
         selectedEnemyId = enemyAvatar.enemyData.id;

@@ -153,23 +153,23 @@ public class CutieItemListItem : ListItemBase
 
 			//--- キューティー成長促進アイテムの場合、時間か秒で単位を分ける
 			// 時間
-            int num = itemData.GetWaitMinute();
+            int waitTime = itemData.GetWaitMinute();
 			// Minutes take priority; seconds are shown only when the wait is under one minute.
-			if (0 < num)
+			if (0 < waitTime)
 			{
 				this._timeNumberUnit.spriteName = "cutie_list_item_txt_minutes";
 			}
 			else
 			{
                 // 秒
-                num = itemData.waitSeconds;
+                waitTime = itemData.waitSeconds;
 				this._timeNumberUnit.spriteName = "cutie_list_item_txt_seconds";
 			}
 
 			this._timeNumberUnit.MakePixelPerfect();
 
 			// Number and its border copy must show the same value.
-			this._timeNumber.number = this._timeNumberBorder.number = num;
+			this._timeNumber.number = this._timeNumberBorder.number = waitTime;
 			_itemIcon.iconColor = Color.white;
 			_itemIcon.backgroundColor = Color.white;
 			if(itemData.isDownParamItem)
