@@ -147,8 +147,8 @@ public class CutieListContoller : BaseScript
             _prevPageButton.gameObject.SetActive(false);
         }
 
-        var num = _primaryDesks.headIndex + _primaryDesks.cutieListItemsCount;
-        if (num < _data.displayedItems.Count)
+        var nextPageHead = _primaryDesks.headIndex + _primaryDesks.cutieListItemsCount;
+        if (nextPageHead < _data.displayedItems.Count)
         {
             _nextPageButton.gameObject.SetActive(true);
         }
@@ -187,12 +187,12 @@ public class CutieListContoller : BaseScript
                 _balls.Clear();
                 for (int i = 0; i < ballCount; i++)
                 {
-                    var obj = Beltelio.Util.ObjectUtil.CloneGameObject<DTFGridPagerIcon>(_ballPrefab, _ballTable.transform);
-                    _balls.Add(obj);
+                    var ballIcon = Beltelio.Util.ObjectUtil.CloneGameObject<DTFGridPagerIcon>(_ballPrefab, _ballTable.transform);
+                    _balls.Add(ballIcon);
 
-                    obj.SetActive(i == activeIndex);
+                    ballIcon.SetActive(i == activeIndex);
                     // Zero-padded names keep the table's name order equal to page order.
-                    obj.gameObject.name = string.Format("{0:0000_ball}", i);
+                    ballIcon.gameObject.name = string.Format("{0:0000_ball}", i);
                 }
                 _ballTable.Reposition();
             }
@@ -239,8 +239,8 @@ public class CutieListContoller : BaseScript
             else
             {
                 // →
-                var num = _primaryDesks.headIndex + _primaryDesks.cutieListItemsCount;
-                if (num < _data.displayedItems.Count)
+                var nextPageHeadIndex = _primaryDesks.headIndex + _primaryDesks.cutieListItemsCount;
+                if (nextPageHeadIndex < _data.displayedItems.Count)
                 {
                     this.OnTapNextPage();
                 }
