@@ -147,17 +147,17 @@ public class CyclingCutieRankingTopScene : SceneRoot
 			UserCutieLargeData userCutieData = MyUserData.Instance.GetUserCutieData(cutie.id);
 			EventCutieUserRankingEmblemData rankData = rankings.Find((EventCutieUserRankingEmblemData r) => r.cutieId == cutie.id);
 			// Display condition types not handled below leave the cutie hidden.
-			bool flag = false;
+			bool isShown = false;
 			switch (cutie.displayConditionType)
 			{
 			case CutieData.CutieDisplayConditionType.None:
-				flag = true;
+				isShown = true;
 				break;
 			case CutieData.CutieDisplayConditionType.NeedUnlockData:
-				flag = (userUnlockedCutieData != null);
+				isShown = (userUnlockedCutieData != null);
 				break;
 			}
-			if (flag)
+			if (isShown)
 			{
 				CyclingCutieRankingListItem.CutieListShowItemParam cutieListShowItemParam = new CyclingCutieRankingListItem.CutieListShowItemParam(cutie, userUnlockedCutieData, userCutieData, rankData);
 				_listContainer.Add<CyclingCutieRankingListItem>(new ListItemParam(cutieListShowItemParam, OnTapListItem), reposition: false);
@@ -248,9 +248,9 @@ public class CyclingCutieRankingTopScene : SceneRoot
 	{
 		// The flag is read before base.SetupFooter builds the buttons; index 0 is the first footer
 		// button, the cutie list.
-		bool flag = MyUserData.Instance.IsPassedTutorialExpansionPhase(TutorialPhaseLargeData.ExpansionPhaseClass.Mission);
+		bool missionTutorialPassed = MyUserData.Instance.IsPassedTutorialExpansionPhase(TutorialPhaseLargeData.ExpansionPhaseClass.Mission);
 		base.SetupFooter();
-		CommonScene.Instance.UpdateButtonEnabled(0, flag);
+		CommonScene.Instance.UpdateButtonEnabled(0, missionTutorialPassed);
 	}
 
 	protected override CommonScene.NaviType GetNaviType()
