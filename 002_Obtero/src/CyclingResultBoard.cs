@@ -68,17 +68,17 @@ public class CyclingResultBoard : MonoBehaviour
         _itemSprite.UpdateSprite(_state.eventId.Value, _state.GetGoodsItemId());
         _itemGetRoot.gameObject.SetActive(false);
 
-        var num = _state.cyclingInfo.acquireItems.Count;
+        var itemCount = _state.cyclingInfo.acquireItems.Count;
         // The count badge is only shown for two or more items; its sprite name is based on the
         // count, for example 3 gives "goods_num_3".
-        if (num <= 1)
+        if (itemCount <= 1)
         {
             _itemAmount.gameObject.SetActive(false);
         }
         else
         {
             _itemAmount.gameObject.SetActive(true);
-            _itemAmount.spriteName = string.Format("goods_num_{0}", num);
+            _itemAmount.spriteName = string.Format("goods_num_{0}", itemCount);
             _itemAmount.MakePixelPerfect();
         }
 

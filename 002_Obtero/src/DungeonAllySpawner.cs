@@ -56,11 +56,11 @@ public class DungeonAllySpawner : MonoBehaviour
 
 		// An existing avatar for the same user is reused and just repositioned.
 		if (!list.ContainsKey (allyData.userId)) {
-			DungeonAllyController obj = ObjectUtil.CloneGameObject (
+			DungeonAllyController allyAvatar = ObjectUtil.CloneGameObject (
 				                            _allyAvatarPrefab, emptyPosition.transform
 			                            );
 
-			list [allyData.userId] = obj;
+			list [allyData.userId] = allyAvatar;
 		}
 
 		// 位置セット
