@@ -243,11 +243,11 @@ public class EasyCompositionFilter
                         // スキル（ポジション)一致しているか
                         if (IsFilterMatch(baseItem, extension) == false) continue;
                         // 素材AddCell
-                        TrainingRoomGameItemDataSet temp = new TrainingRoomGameItemDataSet();
-                        temp.gameItem = baseItem;
-                        temp.extensionData = extension;
-                        temp.extensionGameItem = null;
-                        easyBuildList.Add(temp);
+                        TrainingRoomGameItemDataSet extensionPair = new TrainingRoomGameItemDataSet();
+                        extensionPair.gameItem = baseItem;
+                        extensionPair.extensionData = extension;
+                        extensionPair.extensionGameItem = null;
+                        easyBuildList.Add(extensionPair);
                     }
 
                     // GameItemを含んだ拡張
@@ -273,12 +273,12 @@ public class EasyCompositionFilter
                         if (IsFilterMatch(baseItem, extensionItem) == false) continue;
 
                         // 素材AddCell
-                        TrainingRoomGameItemDataSet temp = new TrainingRoomGameItemDataSet();
-                        temp.gameItem = baseItem;
-                        temp.extensionData = null;
-                        temp.extensionGameItem = extensionItem;
-                        easyBuildList.Add(temp);
-                        sameItemList.Add(temp);
+                        TrainingRoomGameItemDataSet gameItemPair = new TrainingRoomGameItemDataSet();
+                        gameItemPair.gameItem = baseItem;
+                        gameItemPair.extensionData = null;
+                        gameItemPair.extensionGameItem = extensionItem;
+                        easyBuildList.Add(gameItemPair);
+                        sameItemList.Add(gameItemPair);
                     }
                     sameItemList.Clear();
                 }
