@@ -105,7 +105,7 @@ public class EasyCompositionItemListItem : ListItemBase
 		this._extensionIcon.backgroundColor = white;
 		this._extensionIcon.extensionsColor = white;
 		this._extensionIcon.gradeStarsColor = white;
-		bool flag = true;
+		bool showEquipedLabel = true;
 		if (gameItem.isEquipped)
 		{
 			if (gameItem.IsMainEquiped())
@@ -125,10 +125,10 @@ public class EasyCompositionItemListItem : ListItemBase
 		}
 		else
 		{
-			flag = false;
+			showEquipedLabel = false;
 		}
-		this._equipedSprite.gameObject.SetActive(flag);
-		bool flag2 = true;
+		this._equipedSprite.gameObject.SetActive(showEquipedLabel);
+		bool showEquipedExLabel = true;
 		if (this._param.extensionGameItem != null && this._param.extensionGameItem.isEquipped)
 		{
 			if (this._param.extensionGameItem != null && this._param.extensionGameItem.IsMainEquiped())
@@ -148,9 +148,9 @@ public class EasyCompositionItemListItem : ListItemBase
 		}
 		else
 		{
-			flag2 = false;
+			showEquipedExLabel = false;
 		}
-		this._equipedExSprite.gameObject.SetActive(flag2);
+		this._equipedExSprite.gameObject.SetActive(showEquipedExLabel);
 		// A base item with all extension slots filled is grayed out and loses its tap handler.
 		if (gameItem.IsFullExtensionSlot())
 		{
@@ -159,30 +159,30 @@ public class EasyCompositionItemListItem : ListItemBase
 		if (this._equippedTxtSprite != null)
 		{
 			// This optional text follows the extension item's equipped state, not the base item's.
-			this._equippedTxtSprite.gameObject.SetActive(flag2);
+			this._equippedTxtSprite.gameObject.SetActive(showEquipedExLabel);
 		}
 		if (gameItem != null)
 		{
-			bool flag3 = false;
+			bool normalSkillLevelsUp = false;
 			if (userExtensionLargeData != null)
 			{
-				flag3 = this.CheckLevelUp(gameItem.normalSkillData, userExtensionLargeData.normalSkillData);
+				normalSkillLevelsUp = this.CheckLevelUp(gameItem.normalSkillData, userExtensionLargeData.normalSkillData);
 			}
 			string arg = "easy_composition_skill";
-			if (flag3)
+			if (normalSkillLevelsUp)
 			{
 				arg = "easy_composition_skill_levelup";
 			}
 			// Format arguments are name, current level and current level + 1; the +1 slot is null
 			// when the level is null.
 			this._normalSkillName.text = ((gameItem.normalSkillData == null) ? Localization.instance.Get("easy_composition_skill_none") : string.Format(Localization.instance.Get(arg), gameItem.normalSkillData.name, gameItem.normalSkillData.level, (gameItem.normalSkillData.level == null) ? null : new int?(gameItem.normalSkillData.level.Value + 1)));
-			bool flag4 = false;
+			bool activeSkillLevelsUp = false;
 			if (userExtensionLargeData != null)
 			{
-				flag4 = this.CheckLevelUp(gameItem.activeSkillData, userExtensionLargeData.activeSkillData);
+				activeSkillLevelsUp = this.CheckLevelUp(gameItem.activeSkillData, userExtensionLargeData.activeSkillData);
 			}
 			arg = "easy_composition_skill";
-			if (flag4)
+			if (activeSkillLevelsUp)
 			{
 				arg = "easy_composition_skill_levelup";
 			}
@@ -250,26 +250,26 @@ public class EasyCompositionItemListItem : ListItemBase
 	{
 		// Ability columns follow the main player's fielding position, so rows differ by position.
 		AbilityType[] abilityTypeList = MyUserData.Instance.mainPlayer.fieldingPositionType.GetAbilityTypeList();
-		KeyValuePair<AbilityType, int>[] array = new KeyValuePair<AbilityType, int>[abilityTypeList.Length];
+		KeyValuePair<AbilityType, int>[] abilityValues = new KeyValuePair<AbilityType, int>[abilityTypeList.Length];
 		for (int i = 0; i < abilityTypeList.Length; i++)
 		{
 			AbilityType key = abilityTypeList[i];
-			int num = 0;
+			int abilityValue = 0;
 			if (isBase)
 			{
-				num = this._param.gameItem.GetAbilityValue(key);
+				abilityValue = this._param.gameItem.GetAbilityValue(key);
 			}
 			else if (this._param.extensionData != null)
 			{
-				num = this._param.extensionData.GetAbilityValue(key);
+				abilityValue = this._param.extensionData.GetAbilityValue(key);
 			}
 			else if (this._param.extensionGameItem != null)
 			{
-				num = this._param.extensionGameItem.GetExtensionData().GetAbilityValue(key);
+				abilityValue = this._param.extensionGameItem.GetExtensionData().GetAbilityValue(key);
 			}
-			array[i] = new KeyValuePair<AbilityType, int>(key, num);
+			abilityValues[i] = new KeyValuePair<AbilityType, int>(key, abilityValue);
 		}
-		this._abilityTable.Setup(isBase, array);
+		this._abilityTable.Setup(isBase, abilityValues);
 	}
 
 	private void GrayOut()
