@@ -120,17 +120,17 @@ public class EquipStatusView : MonoBehaviour
 		{
 			NumberImage numberImage = _currentParamNumbers[i];
 			_currentParamNumbers[i].SetNumber(_currentParams[i]);
-			bool flag = false;
+			bool isValueCapped = false;
 			if (_isCappedCurrentParams != null && i < _isCappedCurrentParams.Length)
 			{
-				flag = _isCappedCurrentParams[i];
+				isValueCapped = _isCappedCurrentParams[i];
 			}
-			Debug.Log("isCapped:" + flag + " i:" + i);
+			Debug.Log("isCapped:" + isValueCapped + " i:" + i);
 			if (_currentParamAlertIcons != null && i < _currentParamAlertIcons.Count)
 			{
-				_currentParamAlertIcons[i].gameObject.SetActive(flag);
+				_currentParamAlertIcons[i].gameObject.SetActive(isValueCapped);
 			}
-			if (flag)
+			if (isValueCapped)
 			{
 				// A capped value shifts right so it sits after its alert icon: icon x + 30 + the
 				// number's half width. For example, with the icon at x=100 and a half width of 20,
@@ -191,13 +191,13 @@ public class EquipStatusView : MonoBehaviour
 		for (int i = 0; i < _equippedParams.Length && i < _equippedParamNumbers.Length; i++)
 		{
 			NumberImage numberImage = _equippedParamNumbers[i];
-			int num = _equippedParams[i];
+			int equippedParam = _equippedParams[i];
 			Color color;
-			if (num > 0)
+			if (equippedParam > 0)
 			{
 				color = _plusEquippedParamColor;
 			}
-			else if (num < 0)
+			else if (equippedParam < 0)
 			{
 				color = _minusEquippedParamColor;
 			}
@@ -205,7 +205,7 @@ public class EquipStatusView : MonoBehaviour
 			{
 				color = _zeroEquippedParamColor;
 			}
-			numberImage.SetNumber(num);
+			numberImage.SetNumber(equippedParam);
 			numberImage.color = color;
 		}
 	}
@@ -281,12 +281,12 @@ public class EquipStatusView : MonoBehaviour
 	{
 		// The tapped icon's list index is used as an index into the ability type list for the
 		// player's position, so the icon order must match that list.
-		int num = _currentParamAlertIcons.FindIndex((GameObject m) => m == button);
-		if (num != -1)
+		int iconIndex = _currentParamAlertIcons.FindIndex((GameObject m) => m == button);
+		if (iconIndex != -1)
 		{
 			FieldingPositionType fieldingPositionType = MyUserData.Instance.mainPlayer.fieldingPositionType;
-			AbilityType[] array = ((fieldingPositionType != FieldingPositionType.Pitcher) ? Obtero.Const.fielderAbilityTypes : Obtero.Const.pitcherAbilityTypes);
-			AbilityType type = array[num];
+			AbilityType[] abilityTypes = ((fieldingPositionType != FieldingPositionType.Pitcher) ? Obtero.Const.fielderAbilityTypes : Obtero.Const.pitcherAbilityTypes);
+			AbilityType type = abilityTypes[iconIndex];
 			SceneRoot sceneRoot = Singleton<SceneManager>.Instance.GetCurrentMainScene() as SceneRoot;
 			EquippedAbilityCapProcess.StartProcess(type, MyUserData.Instance.GetMyEquippedItemsData(1).ToList(), MyUserData.Instance.league, sceneRoot.GetSystemMessageDialogColor());
 		}
