@@ -54,10 +54,10 @@ public class EquipView : BaseScript
 	{
 		// Priority is 1-based, so priority 1 maps to column 0. A priority of 0 or less gives a
 		// negative index and is not guarded.
-		int num = priority - 1;
-		if (num < _equipColumns.Count)
+		int columnIndex = priority - 1;
+		if (columnIndex < _equipColumns.Count)
 		{
-			return _equipColumns[num];
+			return _equipColumns[columnIndex];
 		}
 		return null;
 	}

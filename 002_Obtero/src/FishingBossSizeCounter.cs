@@ -139,8 +139,8 @@ public class FishingBossSizeCounter : BaseScript
 			ColorObject colorObject = this._numberEffect.AddComponent<ColorObject>();
 			colorObject.UpdateWidgets();
 			colorObject.ChangeAlpha(0f, 0.3f, null, EaseType.EaseOutSine);
-			Vector3 vector = new Vector3(1.7f, 1.7f, 1f);
-			HOTween.To(transform, 0.3f, new TweenParms().Prop("localScale", vector).Ease(EaseType.EaseOutSine).OnComplete(new Holoville.HOTween.Core.TweenDelegate.TweenCallback(this.OnCompleteNumberEffect)));
+			Vector3 targetScale = new Vector3(1.7f, 1.7f, 1f);
+			HOTween.To(transform, 0.3f, new TweenParms().Prop("localScale", targetScale).Ease(EaseType.EaseOutSine).OnComplete(new Holoville.HOTween.Core.TweenDelegate.TweenCallback(this.OnCompleteNumberEffect)));
 		}
 	}
 
