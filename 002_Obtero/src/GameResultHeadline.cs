@@ -39,30 +39,30 @@ public class GameResultHeadline : MonoBehaviour
         _teamName.text = $"{detailData.GetTeamName(detailData.identityGameInningType)}高校";
         // Scales the name label horizontally so its rendered width becomes _teamNameWidth; a label
         // 700 wide gets x-scale 0.5, and one 175 wide is stretched to 2.
-        float num = _teamNameWidth / _teamName.width;
-        _teamName.gameObject.transform.localScale = new Vector3(num, 1f, 1f);
+        float nameScaleX = _teamNameWidth / _teamName.width;
+        _teamName.gameObject.transform.localScale = new Vector3(nameScaleX, 1f, 1f);
         _membersAnimation.animationStopCount = 0;
         // Margin from this team's side: 8 or more is a big win, 1 to 7 a win, 0 a draw, anything
         // negative a loss.
-        int num2 = myTeamScore - enemyScore;
+        int scoreMargin = myTeamScore - enemyScore;
         // Interleague games use their own subheadline sprite family, e.g.
         // "subheadline_interleague_win_1".
         string text = (detailData.isInterleague ? "interleague_" : string.Empty);
-        if (num2 >= 8)
+        if (scoreMargin >= 8)
         {
             _largeHeadline.spriteName = "np_ttl_main_win_1";
             _smallHeadline.spriteName = "subheadline_" + text + "win_1";
             _membersAnimation.prefix = "anim_top_win_";
             _backSky.spriteName = "sky_blue";
         }
-        else if (num2 > 0)
+        else if (scoreMargin > 0)
         {
             _largeHeadline.spriteName = "np_ttl_main_win_2";
             _smallHeadline.spriteName = "subheadline_" + text + "win_2";
             _membersAnimation.prefix = "anim_top_win_";
             _backSky.spriteName = "sky_blue";
         }
-        else if (num2 == 0)
+        else if (scoreMargin == 0)
         {
             _largeHeadline.spriteName = "np_ttl_main_draw_1";
             _smallHeadline.spriteName = "subheadline_" + text + "draw_1";

@@ -90,10 +90,10 @@ namespace GalleTec
 			{
 				return (bool)value;
 			}
-			bool flag;
-			if (value is string && bool.TryParse((string)value, out flag))
+			bool parsedBool;
+			if (value is string && bool.TryParse((string)value, out parsedBool))
 			{
-				return flag;
+				return parsedBool;
 			}
 			double number;
 			if (TryNumber(value, out number))
