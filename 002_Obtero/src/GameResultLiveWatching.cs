@@ -53,18 +53,18 @@ public class GameResultLiveWatching : BaseScript
         _playerNameLabel.gameObject.SetActive(value: true);
         _getRoot.SetActive(detail.isLiveWatching);
         _notGetRoot.SetActive(!detail.isLiveWatching);
-        int num = 0;
+        int designNumber = 0;
         // A Koshien design applies only to games played from league start up to, but not
         // including, the in-game Koshien start.
         if (detail.season.leagueStartedAt <= detail.data.playAt && detail.data.playAt < detail.season.inGameKoshienStartAt)
         {
-            num = detail.season.GetKoshienDesignNumber();
+            designNumber = detail.season.GetKoshienDesignNumber();
         }
         // Design number 0 means no special design, so the built-in images are shown and the
         // fallback sprites stay hidden.
-        if (num != 0)
+        if (designNumber != 0)
         {
-            SetImage(num);
+            SetImage(designNumber);
         }
         else
         {

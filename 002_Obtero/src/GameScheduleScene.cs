@@ -115,10 +115,10 @@ public class GameScheduleScene : SceneRoot {
             _nextFinalsNameLabel.text = Localization.instance.Get("game_schedule_finals_name");
             _nextFinalsDateLabel.text = DateTimeUtil.ParseToString(nextSeason.koshienStartedAt);
 
-            int num = MyUserData.Instance.koshienSpot != null ? MyUserData.Instance.koshienSpot.num : 0;
-            _topRankTeamNum.SetNumber(num);
+            int spotCount = MyUserData.Instance.koshienSpot != null ? MyUserData.Instance.koshienSpot.num : 0;
+            _topRankTeamNum.SetNumber(spotCount);
             // The spot count is hidden when it is zero, including when the user has no spot data.
-            _topRankTeamNumRoot.SetActive(num > 0);
+            _topRankTeamNumRoot.SetActive(spotCount > 0);
 
             // Additional spots are shown only once interleague has ended. Until then the
             // "unstable" sprite stands in, but only on layouts that have an additional-spot root.
@@ -155,14 +155,14 @@ public class GameScheduleScene : SceneRoot {
         /// otherwise returns "start～end".
         /// </summary>
         private string GetDateFormatString(DateTime start, DateTime end) {
-            string str1 = DateTimeUtil.ParseToString(start);
+            string startText = DateTimeUtil.ParseToString(start);
             if (start < end) {
-                string str2 = DateTimeUtil.ParseToString(end);
-                if (str1 != str2) {
-                    return str1 + "～" + str2;
+                string endText = DateTimeUtil.ParseToString(end);
+                if (startText != endText) {
+                    return startText + "～" + endText;
                 }
             }
-            return str1;
+            return startText;
         }
     }
     #region Members
