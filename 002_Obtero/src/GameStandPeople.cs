@@ -58,15 +58,15 @@ public class GameStandPeople : MonoBehaviour
 		}
 		else
 		{
-			bool flag = false;
+			bool hasRunner = false;
 			foreach (long runner in runners)
 			{
 				if (runner > 0)
 				{
-					flag = true;
+					hasRunner = true;
 				}
 			}
-			if (flag)
+			if (hasRunner)
 			{
 				Play(PlayMode.Move);
 			}

@@ -173,7 +173,7 @@ public class InterleagueGameListScene : SceneRoot
 			DateTime now = DateTimeUtil.Now;
 			if ((now - _lastUpdate).TotalSeconds > 10.0)
 			{
-				bool flag = false;
+				bool needsUpdate = false;
 				foreach (ListItemBase item in _listContainer.items)
 				{
 					// A direct cast throws if the container holds another item type; the null
@@ -181,10 +181,10 @@ public class InterleagueGameListScene : SceneRoot
 					ShowcaseGameListItem showcaseGameListItem = (ShowcaseGameListItem)item;
 					if (showcaseGameListItem != null)
 					{
-						flag |= showcaseGameListItem.isRequireUpdate;
+						needsUpdate |= showcaseGameListItem.isRequireUpdate;
 					}
 				}
-				if (flag)
+				if (needsUpdate)
 				{
 					// Set before the request so a slow response does not trigger repeated fetches
 					// each frame.
