@@ -68,7 +68,7 @@ public class MiniGameHitPointGauge : MiniGameHitPointMultiLayerGauge
 		string name = string.Empty;
 		// Knock, fishing and corps games leave the gauge's slide position as it is; the others get
 		// the default or wide screen position.
-		bool flag = true;
+		bool placeSlide = true;
 		// ミニゲーム情報が存在している時..
 		if (miniGameState != null && miniGameState.miniGame != null)
 		{
@@ -82,7 +82,7 @@ public class MiniGameHitPointGauge : MiniGameHitPointMultiLayerGauge
 					name = practiceState.raidInfo.userRaid.raidData.name;
 					if (miniGameState.miniGame.miniGameType == MinigameType.Knock)
 					{
-						flag = false;
+						placeSlide = false;
 					}
 					break;
 				}
@@ -93,7 +93,7 @@ public class MiniGameHitPointGauge : MiniGameHitPointMultiLayerGauge
 					name = raidTeamState.teamMultiRaid.multiRaid.name;
 					if (miniGameState.miniGame.miniGameType == MinigameType.Knock)
 					{
-						flag = false;
+						placeSlide = false;
 					}
 					break;
 				}
@@ -102,7 +102,7 @@ public class MiniGameHitPointGauge : MiniGameHitPointMultiLayerGauge
 					FishingState fishingState = RaidFishingServiceGenerated.New().GetState();
 					remainLife = fishingState.userFishingRaid.remainLife;
 					name = fishingState.userFishingRaid.fishingRaidData.name;
-					flag = false;
+					placeSlide = false;
 					break;
 				}
 			case EventMinigameType.TeamShowdown:
@@ -119,7 +119,7 @@ public class MiniGameHitPointGauge : MiniGameHitPointMultiLayerGauge
 						remainLife = opponent.teamShowdownInfo.npcIdRivaldata.remainLife;
 						name = opponent.teamShowdownInfo.npcIdRivaldata.name;
 					}
-					flag = true;
+					placeSlide = true;
 					break;
 				}
 			case EventMinigameType.Corps:
@@ -127,7 +127,7 @@ public class MiniGameHitPointGauge : MiniGameHitPointMultiLayerGauge
 					CorpsState corpsState = CorpsLogic.GetState();
 					remainLife = corpsState.corpsInfo.teamCorpsRaidEnemy.remainLife;
 					name = corpsState.corpsInfo.teamCorpsRaidEnemy.name;
-					flag = false;
+					placeSlide = false;
 					break;
 				}
 			case EventMinigameType.Duel:
@@ -138,7 +138,7 @@ public class MiniGameHitPointGauge : MiniGameHitPointMultiLayerGauge
 					break;
 				}
 			}
-			if (flag)
+			if (placeSlide)
 			{
 				switch (Obtero.Const.GetScreenType(miniGameState.miniGame.eventMinigameType))
 				{
