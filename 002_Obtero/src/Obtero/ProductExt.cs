@@ -117,8 +117,8 @@ namespace Obtero
         public static string GetProductNameWithOutAmount(this ProductEntity product)
         {
             string name = string.Empty;
-            int num = 1;
-            product.SetProductNameAndNum(out name, out num);
+            int unusedCount = 1;
+            product.SetProductNameAndNum(out name, out unusedCount);
 
             return name;
         }
@@ -162,13 +162,13 @@ namespace Obtero
                 case Const.ProductType.Skillbook:
                     {
                         string name = string.Empty;
-                        int num = 1;
-                        product.SetProductNameAndNum(out name, out num);
+                        int itemCount = 1;
+                        product.SetProductNameAndNum(out name, out itemCount);
                         // The count comes back as product.amount for these types, so an amount of
                         // 0 or 1 shows the name alone.
-                        if (num > 1)
+                        if (itemCount > 1)
                         {
-                            return string.Format(Localization.instance.Get("num_item_with_name"), name, num);
+                            return string.Format(Localization.instance.Get("num_item_with_name"), name, itemCount);
                         }
                         return name;
                     }

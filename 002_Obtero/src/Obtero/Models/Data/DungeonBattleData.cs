@@ -77,11 +77,11 @@ namespace Obtero.Models.Data
 				string[] data = command.Split(':');
 				CommandParam param = new CommandParam();
 
-				int temp;
+				int typeValue;
 				// A command whose type is not an integer is logged and skipped.
-				if (int.TryParse (data [0], out temp))
+				if (int.TryParse (data [0], out typeValue))
 				{
-					param.type = (CommandType)temp;
+					param.type = (CommandType)typeValue;
 					param.args = new int[data.Length - 1];
 					for (int i = 0; i < data.Length - 1; i++) 
 					{
