@@ -83,9 +83,9 @@ public class Onomatope : BaseScript {
         SoundManager.Instance.StopFadeLoopSE (0.3f);
 
         // Shaking is stopped before hiding so the loops do not keep running on inactive objects.
-        foreach( var obj in _motions ) {
-            obj.Stop();
-            obj.gameObject.SetActive( false );
+        foreach( var shakeMotion in _motions ) {
+            shakeMotion.Stop();
+            shakeMotion.gameObject.SetActive( false );
         }
     }
 }

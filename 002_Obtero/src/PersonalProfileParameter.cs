@@ -105,8 +105,8 @@ public class PersonalProfileParameter
 		// Call again after the number changes size; uncapped values are left at their base
 		// position.
 		if(_isValueCapped) {
-			Bounds b = NGUIMath.CalculateRelativeWidgetBounds(_value.transform.parent, _value.transform);
-			float pos = _abilityAlertIcon.transform.localPosition.x + 30f + b.extents.x;
+			Bounds valueBounds = NGUIMath.CalculateRelativeWidgetBounds(_value.transform.parent, _value.transform);
+			float pos = _abilityAlertIcon.transform.localPosition.x + 30f + valueBounds.extents.x;
 			_value.transform.LocalX(pos);
 			_valueBG.transform.LocalX(pos);
 		}
