@@ -224,8 +224,8 @@ public class PracticeFacilityScene : CanFadeSceneRoot
 		{
 			// On success the row is highlighted only after the selection list has accepted it, so
 			// the list and the view stay in step.
-			bool flag = this.UseFacility(userFacility);
-			if (flag)
+			bool used = this.UseFacility(userFacility);
+			if (used)
 			{
 				Singleton<SoundManager>.Instance.PlaySE(SeId.GetCoinL, 0);
 				selectInfo.listItem.Select(true, true);
@@ -260,28 +260,28 @@ public class PracticeFacilityScene : CanFadeSceneRoot
 
 	private int CalcUsingCoin()
 	{
-		int num = 0;
+		int totalCoin = 0;
 		foreach (UserFacilityLargeData current in this._selectedUserFacilityList)
 		{
-			num += current.GetFacilityEffect().necessaryCoin;
+			totalCoin += current.GetFacilityEffect().necessaryCoin;
 		}
-		return num;
+		return totalCoin;
 	}
 
 	private void ShowFacilityUseNum()
 	{
-		int num = this._selectedUserFacilityList.Count;
-		int num2 = this._practiceData.facilitySquareCount;
+		int selectedCount = this._selectedUserFacilityList.Count;
+		int slotCount = this._practiceData.facilitySquareCount;
 		string text = Localization.instance.Get("practice_list_selecting_facility");
-		this._selectingNumber.text = string.Format(text, num, num2);
+		this._selectingNumber.text = string.Format(text, selectedCount, slotCount);
 	}
 
 	private bool UseFacility(UserFacilityLargeData userFacility)
 	{
 		// A row that is already selected asks to deselect, so reaching this branch points to a
 		// view that disagrees with the list.
-		bool flag = this._selectedUserFacilityList.FindIndex((UserFacilityLargeData m) => m.id == userFacility.id) != -1;
-		if (flag)
+		bool alreadySelected = this._selectedUserFacilityList.FindIndex((UserFacilityLargeData m) => m.id == userFacility.id) != -1;
+		if (alreadySelected)
 		{
 			Debug.LogError("Already Selected");
 			return false;
@@ -295,8 +295,8 @@ public class PracticeFacilityScene : CanFadeSceneRoot
 		// Worked in long so the subtraction cannot overflow; for example 300 coins left minus a
 		// cost of 500 gives -200, which is refused and opens the shortage dialog.
 		long coin = (long)this.CalcRemainingCoin();
-		long num = coin - (long)necessaryCoin;
-		if (0L <= num)
+		long coinAfterUse = coin - (long)necessaryCoin;
+		if (0L <= coinAfterUse)
 		{
 			this._selectedUserFacilityList.Add(userFacility);
 			// The remaining coins are recalculated after the add, so the animation shows the
@@ -314,13 +314,13 @@ public class PracticeFacilityScene : CanFadeSceneRoot
 	{
 		// RemoveAll by id, so duplicates are cleared too; if nothing was removed, the coin display
 		// is left alone.
-		bool flag = this._selectedUserFacilityList.RemoveAll((UserFacilityLargeData m) => m.id == userFacility.id) > 0;
-		if (flag)
+		bool anyRemoved = this._selectedUserFacilityList.RemoveAll((UserFacilityLargeData m) => m.id == userFacility.id) > 0;
+		if (anyRemoved)
 		{
 			this.PlayCoin(this.CalcRemainingCoin());
 			this.ShowFacilityUseNum();
 		}
-		return flag;
+		return anyRemoved;
 	}
 
 	private void PopupShortageCoinDialog(long need, long now)
@@ -406,8 +406,8 @@ public class PracticeFacilityScene : CanFadeSceneRoot
 		}
 		this._isExplanationOpen = true;
 		TutorialManager.Explanation explanation = TutorialManager.Explanation.PracticeFacility;
-		bool flag = Singleton<TutorialManager>.Instance.HasReadExplanation(explanation);
-		if (!flag)
+		bool hasRead = Singleton<TutorialManager>.Instance.HasReadExplanation(explanation);
+		if (!hasRead)
 		{
 			ExplanationBoardScene.SceneParam param = new ExplanationBoardScene.SceneParam(explanation, null, 0.1f);
 			ExplanationBoardScene.Open(param);
