@@ -113,10 +113,10 @@ public class PracticeListAreaItem : PracticeListEventAreaItem
         int count = this._areaData.abilityTypes.Count;
         // One or two abilities are written out on two lines; zero or three or more show the
         // balance label instead.
-        bool flag = count == 1 || count == 2;
-        this._abilityTypeLine1.gameObject.SetActive(flag);
-        this._abilityTypeLine2.gameObject.SetActive(flag);
-        this._abilityTypeBalance.gameObject.SetActive(!flag);
+        bool showAbilityLines = count == 1 || count == 2;
+        this._abilityTypeLine1.gameObject.SetActive(showAbilityLines);
+        this._abilityTypeLine2.gameObject.SetActive(showAbilityLines);
+        this._abilityTypeBalance.gameObject.SetActive(!showAbilityLines);
         if (count == 1)
         {
             this._abilityTypeLine1.text = this._areaData.abilityTypes[0].Label();
@@ -163,17 +163,17 @@ public class PracticeListAreaItem : PracticeListEventAreaItem
 
         this.RefreshAssetBundleImages();
         this.SetupRaidLevel();
-        bool flag2 = this._areaStatus.CanPractice();
-        this._lockMask.SetActive(!flag2);
+        bool canPractice = this._areaStatus.CanPractice();
+        this._lockMask.SetActive(!canPractice);
         // The new marker is never shown on event areas or on locked ones.
-        bool active = this._areaStatus.HasNewStage() && !isEvent && flag2;
+        bool active = this._areaStatus.HasNewStage() && !isEvent && canPractice;
         this._newIcon.SetActive(active);
         this._specialRoot.SetActive(this._isSpecialArea);
         if (this._isSpecialArea)
         {
             this.UpdateRemainingTime();
-            LabelWidthResizer component = this._areaName.GetComponent<LabelWidthResizer>();
-            component.maxWidth = 300;
+            LabelWidthResizer nameResizer = this._areaName.GetComponent<LabelWidthResizer>();
+            nameResizer.maxWidth = 300;
         }
 
         this.SetupCycling();
@@ -189,13 +189,13 @@ public class PracticeListAreaItem : PracticeListEventAreaItem
     {
         AssetInfo assetInfo = AssetInfo.FromPracticeStageForThumb(this._areaData.stageId);
         string text = SpriteNameUtil.GetPracticeStageIconName(this._areaData.stageId);
-        bool flag = false;
+        bool isCheerActive = false;
         if (this._eventId > 0)
         {
             TeamEventCheerDetailData teamEventCheer = MyUserData.Instance.GetTeamEventCheer(TeamEventCheerLargeData.Type.TeamEventFierceFighting);
             if (teamEventCheer != null && teamEventCheer.eventId == this._eventId)
             {
-                flag = true;
+                isCheerActive = true;
                 // The cheer image uses the stage icon name plus "_cheer"; if the atlas has no such
                 // sprite, the default fierce-fight icon is used.
                 text += "_cheer";
@@ -203,7 +203,7 @@ public class PracticeListAreaItem : PracticeListEventAreaItem
         }
 
         this._areaImage.Show(assetInfo.AssetBundleName, assetInfo.AssetName, text);
-        if (this._areaImage.atlas.GetSprite(text) == null && flag)
+        if (this._areaImage.atlas.GetSprite(text) == null && isCheerActive)
         {
             this._areaImage.spriteName = SpriteNameUtil.GetPracticeStzageDefaultFierceStageIconName();
             this._areaImage.enabled = true;
