@@ -184,12 +184,12 @@ public class PracticeMeteorListItem : PracticeListEventAreaItem
 		}
 
 		// With no practice data the count is 0, and the root is hidden whenever the count is 0.
-		int num = _meteorPracticeData != null 
+		int allyPlayerCount = _meteorPracticeData != null 
 			? _meteorPracticeData.currentAllyPlayerNum 
 			: 0;
 	
-		_attackedPlayerNum.SetNumber (num);
-		_attackedPlayerRoot.SetActive (num > 0);
+		_attackedPlayerNum.SetNumber (allyPlayerCount);
+		_attackedPlayerRoot.SetActive (allyPlayerCount > 0);
 	}
 
 

@@ -42,16 +42,16 @@ public class PullDownListWindow : WindowSceneRoot
     }
     _itemObjects = new GameObject[_items.Count];
     for (int i = 0; i < _items.Count; i++) {
-      var obj = NGUITools.AddChild(itemContainerTable.gameObject, itemPrefab);
-      UIPanel panel = obj.GetComponent<UIPanel>();
+      var itemObject = NGUITools.AddChild(itemContainerTable.gameObject, itemPrefab);
+      UIPanel panel = itemObject.GetComponent<UIPanel>();
       if (panel != null) {
         // Removes any per-item panel so every row draws and clips inside the shared scroll panel.
         Destroy(panel);
       }
-      obj.GetComponent<PullDownListItem>().Init(i, _items[i], ItemSelected);
-      _itemObjects[i] = obj;
+      itemObject.GetComponent<PullDownListItem>().Init(i, _items[i], ItemSelected);
+      _itemObjects[i] = itemObject;
       // Drags on an item scroll the list instead of being swallowed by the item.
-      obj.GetComponent<UIDragScrollView>().scrollView = draggablePanel;
+      itemObject.GetComponent<UIDragScrollView>().scrollView = draggablePanel;
     }
     // Layout must be settled before the scroll position reset, or the reset measures stale bounds.
     itemContainerTable.Reposition();
