@@ -61,81 +61,81 @@ public class ShooterTarget : MotionObject
 	/// </summary>
 	private Vector3 GetTargetPosition()
 	{
-		UIWidget component = base.GetComponent<UIWidget>();
+		UIWidget thisWidget = base.GetComponent<UIWidget>();
 
-		Vector3 vector = Vector3.zero;
-		if(component != null)
+		Vector3 localOffset = Vector3.zero;
+		if(thisWidget != null)
 		{
 			// Size in local units after scale; for example width 100 at scale 2 gives 200, so a
 			// half offset is 100.
-			Vector3 vector2 = new Vector3(base.transform.localScale.x * (float)component.width, base.transform.localScale.y * (float)component.height, base.transform.localScale.z);
+			Vector3 scaledSize = new Vector3(base.transform.localScale.x * (float)thisWidget.width, base.transform.localScale.y * (float)thisWidget.height, base.transform.localScale.z);
 
 			switch(this.targetPivot)
 			{
 				case UIWidget.Pivot.Bottom:
-					vector = new Vector3(0f, -vector2.y / 2f, vector2.z);
+					localOffset = new Vector3(0f, -scaledSize.y / 2f, scaledSize.z);
 					break;
 				case UIWidget.Pivot.BottomLeft:
-					vector = new Vector3(-vector2.x / 2f, -vector2.y / 2f, vector2.z);
+					localOffset = new Vector3(-scaledSize.x / 2f, -scaledSize.y / 2f, scaledSize.z);
 					break;
 				case UIWidget.Pivot.BottomRight:
-					vector = new Vector3(vector2.x / 2f, -vector2.y / 2f, vector2.z);
+					localOffset = new Vector3(scaledSize.x / 2f, -scaledSize.y / 2f, scaledSize.z);
 					break;
 				case UIWidget.Pivot.Top:
-					vector = new Vector3(0f, vector2.y / 2f, vector2.z);
+					localOffset = new Vector3(0f, scaledSize.y / 2f, scaledSize.z);
 					break;
 				case UIWidget.Pivot.TopLeft:
-					vector = new Vector3(-vector2.x / 2f, vector2.y / 2f, vector2.z);
+					localOffset = new Vector3(-scaledSize.x / 2f, scaledSize.y / 2f, scaledSize.z);
 					break;
 				case UIWidget.Pivot.TopRight:
-					vector = new Vector3(vector2.x / 2f, vector2.y / 2f, vector2.z);
+					localOffset = new Vector3(scaledSize.x / 2f, scaledSize.y / 2f, scaledSize.z);
 					break;
 				case UIWidget.Pivot.Center:
-					vector = new Vector3(0f, 0f, vector2.z);
+					localOffset = new Vector3(0f, 0f, scaledSize.z);
 					break;
 				case UIWidget.Pivot.Left:
-					vector = new Vector3(-vector2.x / 2f, 0f, vector2.z);
+					localOffset = new Vector3(-scaledSize.x / 2f, 0f, scaledSize.z);
 					break;
 				case UIWidget.Pivot.Right:
-					vector = new Vector3(vector2.x / 2f, 0f, vector2.z);
+					localOffset = new Vector3(scaledSize.x / 2f, 0f, scaledSize.z);
 					break;
 			}
 
 			// Shifts from the widget's pivot to its centre, so the first switch is measured from
 			// the centre. For example a BottomLeft widget aimed at TopRight gives (x, y).
-			switch(component.pivot)
+			switch(thisWidget.pivot)
 			{
 				case UIWidget.Pivot.Bottom:
-					vector = new Vector3(0f, vector2.y / 2f, vector2.z) + vector;
+					localOffset = new Vector3(0f, scaledSize.y / 2f, scaledSize.z) + localOffset;
 					break;
 				case UIWidget.Pivot.BottomLeft:
-					vector = new Vector3(vector2.x / 2f, vector2.y / 2f, vector2.z) + vector;
+					localOffset = new Vector3(scaledSize.x / 2f, scaledSize.y / 2f, scaledSize.z) + localOffset;
 					break;
 				case UIWidget.Pivot.BottomRight:
-					vector = new Vector3(-vector2.x / 2f, vector2.y / 2f, vector2.z) + vector;
+					localOffset = new Vector3(-scaledSize.x / 2f, scaledSize.y / 2f, scaledSize.z) + localOffset;
 					break;
 				case UIWidget.Pivot.Top:
-					vector = new Vector3(0f, -vector2.y / 2f, vector2.z) + vector;
+					localOffset = new Vector3(0f, -scaledSize.y / 2f, scaledSize.z) + localOffset;
 					break;
 				case UIWidget.Pivot.TopLeft:
-					vector = new Vector3(vector2.x / 2f, -vector2.y / 2f, vector2.z) + vector;
+					localOffset = new Vector3(scaledSize.x / 2f, -scaledSize.y / 2f, scaledSize.z) + localOffset;
 					break;
 				case UIWidget.Pivot.TopRight:
-					vector = new Vector3(-vector2.x / 2f, -vector2.y / 2f, vector2.z) + vector;
+					localOffset = new Vector3(-scaledSize.x / 2f, -scaledSize.y / 2f, scaledSize.z) + localOffset;
 					break;
 				case UIWidget.Pivot.Center:
-					vector = new Vector3(0f, 0f, vector2.z) + vector;
+					localOffset = new Vector3(0f, 0f, scaledSize.z) + localOffset;
 					break;
 				case UIWidget.Pivot.Left:
-					vector = new Vector3(vector2.x / 2f, 0f, vector2.z) + vector;
+					localOffset = new Vector3(scaledSize.x / 2f, 0f, scaledSize.z) + localOffset;
 					break;
 				case UIWidget.Pivot.Right:
-					vector = new Vector3(-vector2.x / 2f, 0f, vector2.z) + vector;
+					localOffset = new Vector3(-scaledSize.x / 2f, 0f, scaledSize.z) + localOffset;
 					break;
 			}
 		}
 
-		return base.transform.TransformPoint(vector);
+		return base.transform.TransformPoint(localOffset);
 	}
 
 	public void Hit()
