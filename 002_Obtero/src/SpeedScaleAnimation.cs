@@ -39,8 +39,8 @@ public class SpeedScaleAnimation : BaseGameAnimation
 			animationParam.speed = timeScale;
 		}
 
-		var component = GetComponent<Animation>();
-		while (component.isPlaying)
+		var animationComponent = GetComponent<Animation>();
+		while (animationComponent.isPlaying)
 		{
 			yield return 0;
 		}
