@@ -67,9 +67,9 @@ public class TeamEventFeverGaugeUI : BaseScript
             bool isMax = (_data.level == TeamEventFeverPointDetailData.Level.LevelMax);
 
             _feverGaugeRoot.gameObject.SetActive(!isMax);
-            foreach(GameObject obj in _teamEventFeverMaxDisplayObjects)
+            foreach(GameObject displayObject in _teamEventFeverMaxDisplayObjects)
             {
-                obj.SetActive(isMax);
+                displayObject.SetActive(isMax);
             }
 
             // The countdown is started only once; later max updates keep the running timer.
@@ -83,9 +83,9 @@ public class TeamEventFeverGaugeUI : BaseScript
 
     public void OnExpire()
     {
-        foreach(GameObject obj in _teamEventFeverMaxDisplayObjects)
+        foreach(GameObject feverMaxObject in _teamEventFeverMaxDisplayObjects)
         {
-            obj.SetActive(false);
+            feverMaxObject.SetActive(false);
         }
 
         _teamEventFeverMax.gameObject.SetActive(false);

@@ -77,16 +77,16 @@ public class TickerLabel : BaseScript
                 _importTweener = null;
 
                 // 右に延長する場合は消える場所を変更する
-                float tmp = clip;
+                float exitDistance = clip;
                 // A label narrower than the clip exits just past its own width. With clip 400 and
                 // width 300 it stops at -350; with width 600 it stops at -400.
-                if (_label.width < tmp)
+                if (_label.width < exitDistance)
                 {
-                    tmp = _label.width + 50;
+                    exitDistance = _label.width + 50;
                 }
 
                 _exportTweener = HOTween.To(_labelRoot, exportTime, new TweenParms()
-                    .Prop("localPosition", new Vector3(-tmp, 0, 0))
+                    .Prop("localPosition", new Vector3(-exitDistance, 0, 0))
                     .Ease(EaseType.Linear)
                     .OnComplete(() =>
                     {

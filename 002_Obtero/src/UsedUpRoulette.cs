@@ -237,11 +237,11 @@ public class UsedUpRoulette : BaseScript
 	/// <summary>
 	/// 土煙エフェクト再生
 	/// </summary>
-	/// <param name="num"></param>
-	private void UsedUpEffectPlay(int num)
+	/// <param name="poseIndex"></param>
+	private void UsedUpEffectPlay(int poseIndex)
 	{
 		// Each pose index has its own smoke position; any other value reuses pose 4's position.
-		switch(num)
+		switch(poseIndex)
 		{
 			case 0:
 				
