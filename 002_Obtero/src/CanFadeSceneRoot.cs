@@ -26,11 +26,11 @@ public class CanFadeSceneRoot : SceneRoot
 		_onFadeOutComplete = null;
 		if (_isUseFadeIn)
 		{
-			foreach (GameObject obj in _noFadeObjects)
+			foreach (GameObject noFadeObject in _noFadeObjects)
 			{
 				// The objects excluded from the fade are hidden until the fade-in finishes, when
 				// OnFadeInComplete shows them again.
-				obj.SetActive(false);
+				noFadeObject.SetActive(false);
 			}
 		}
 	}
@@ -58,9 +58,9 @@ public class CanFadeSceneRoot : SceneRoot
 	protected virtual void OnFadeInComplete()
 	{
 		ShieldManager.Instance.HideClearShield();
-		foreach (GameObject obj in _noFadeObjects)
+		foreach (GameObject noFadeObject in _noFadeObjects)
 		{
-			obj.SetActive(true);
+			noFadeObject.SetActive(true);
 		}
 	}
 
@@ -76,9 +76,9 @@ public class CanFadeSceneRoot : SceneRoot
 		if (this.gameObject.activeInHierarchy && _isUseFadeOut)
 		{
 			ShieldManager.Instance.DisplayClearShield();
-			foreach (GameObject obj in _noFadeObjects)
+			foreach (GameObject noFadeObject in _noFadeObjects)
 			{
-				obj.SetActive(false);
+				noFadeObject.SetActive(false);
 			}
 			// base.Remove runs only after the hide finishes, so the clear shield blocks input
 			// during the fade.

@@ -16,9 +16,9 @@ public class ChildEffectGameAnimation : SpeedScaleAnimation
     /// <param name="args"></param>
     public override void SetUp(params object[] args)
     {
-        foreach (var obj in _childEffectRoot)
+        foreach (var childEffect in _childEffectRoot)
         {
-            obj.gameObject.SetActive(false);
+            childEffect.gameObject.SetActive(false);
         }
 
         base.SetUp(args);

@@ -109,8 +109,8 @@ namespace Beltelio.Util
 		/// <returns>圧縮済byte列</returns>
 		public static byte[] TextToCompressedData(string text)
 		{
-			var b = Encoding.UTF8.GetBytes(text);
-			return CompressUtil.Compress(b);
+			var textBytes = Encoding.UTF8.GetBytes(text);
+			return CompressUtil.Compress(textBytes);
 		}
 
 		/// <summary>
