@@ -64,8 +64,8 @@ public class CollectionItemCell : BaseScript
 		}
 		else
 		{
-			bool flag = MyUserData.Instance.IsGotItem(item.itemId);
-			iconDisableColorName = ((!flag) ? iconDisableColorName : Color.white);
+			bool isGot = MyUserData.Instance.IsGotItem(item.itemId);
+			iconDisableColorName = ((!isGot) ? iconDisableColorName : Color.white);
 		}
 		_itemIcon.iconColor = iconDisableColorName;
 		RefreshItemHavingAmount();
@@ -77,12 +77,12 @@ public class CollectionItemCell : BaseScript
 	public void RefreshItemHavingAmount()
 	{
 		// Shows 0 when the player has no record of this item.
-		int num = 0;
+		int amount = 0;
 		if (_userItem != null)
 		{
-			num = _userItem.havingAmount;
+			amount = _userItem.havingAmount;
 		}
-		_amountLabel.SetNumber(num);
+		_amountLabel.SetNumber(amount);
 	}
 
 	public void ActiveRequestingIcon(bool isActive)

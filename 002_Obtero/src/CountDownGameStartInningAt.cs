@@ -61,9 +61,9 @@ public class CountDownGameStartInningAt : CountDownTimeObjectBase
 		}
 	}
 
-	private string GetFormatString(int num)
+	private string GetFormatString(int minutesOrSeconds)
 	{
-		return string.Format(_format, num);
+		return string.Format(_format, minutesOrSeconds);
 	}
 
     public void SetTutorialLastInningTime()
