@@ -49,10 +49,10 @@ public class CyclingStageUnit : BaseScript
         for (int i = 0; i < unitData.platformList.Count; i++)
         {
             CyclingPlatformData platform = unitData.platformList[i];
-            CyclingPlatform obj = ObjectUtil.CloneGameObject(_platformPrefab, _cachedTransform);
-            obj.name = "CyclingPlatform: " + i;
-            obj.Setup(_controller, platform);
-            _objectList.Add(obj);
+            CyclingPlatform cyclingPlatform = ObjectUtil.CloneGameObject(_platformPrefab, _cachedTransform);
+            cyclingPlatform.name = "CyclingPlatform: " + i;
+            cyclingPlatform.Setup(_controller, platform);
+            _objectList.Add(cyclingPlatform);
         }
 
         // Platform data is kept apart from the objects so FindOne can search it without asking the
@@ -93,8 +93,8 @@ public class CyclingStageUnit : BaseScript
                 }
             }
 
-            CyclingHeart obj = ObjectUtil.CloneGameObject(_heartPrefab, _cachedTransform);
-            obj.name = "CyclingHeart: " + i ;
+            CyclingHeart cyclingHeart = ObjectUtil.CloneGameObject(_heartPrefab, _cachedTransform);
+            cyclingHeart.name = "CyclingHeart: " + i ;
             // The gold stage swaps Silver for Gold and Big for BigGold in a copy, leaving the
             // stage data unchanged.
             if (state.isEnableGoldStageForGame)
@@ -113,8 +113,8 @@ public class CyclingStageUnit : BaseScript
                 heart = data;
             }
             // Love card ratio is truncated to an int here.
-            obj.Setup(_controller, heart,(int)state.loveCardRatioForGame);
-            _objectList.Add(obj);
+            cyclingHeart.Setup(_controller, heart,(int)state.loveCardRatioForGame);
+            _objectList.Add(cyclingHeart);
         }
 
         // thingのリストを作成
@@ -125,26 +125,26 @@ public class CyclingStageUnit : BaseScript
             {
                 case CyclingThingData.Type.Obstacle:
                     {
-                        CyclingObstacle obj = ObjectUtil.CloneGameObject(_obstaclePrefab, _cachedTransform);
-                        obj.name = "CyclingObstacle: " + i;
+                        CyclingObstacle obstacle = ObjectUtil.CloneGameObject(_obstaclePrefab, _cachedTransform);
+                        obstacle.name = "CyclingObstacle: " + i;
                         float ratio = state.cyclingInfo.obstaclePenaltyRatio;
-                        obj.Setup(_controller, thing, ratio);
+                        obstacle.Setup(_controller, thing, ratio);
                     }
                     break;
                 case CyclingThingData.Type.Trigger:
                     {
-                        CyclingTrigger obj = ObjectUtil.CloneGameObject(_triggerPrefab, _cachedTransform);
-                        obj.name = "CyclingTrigger: " + i;
-                        obj.Setup(_controller, thing);
+                        CyclingTrigger trigger = ObjectUtil.CloneGameObject(_triggerPrefab, _cachedTransform);
+                        trigger.name = "CyclingTrigger: " + i;
+                        trigger.Setup(_controller, thing);
                     }
                     break;
                 case CyclingThingData.Type.Grass:
                 case CyclingThingData.Type.Guardrail:
                 case CyclingThingData.Type.Bikesignal:
                     {
-                        CyclingDecoration obj = ObjectUtil.CloneGameObject(_decorationPrefab, _cachedTransform);
-                        obj.name = "CyclingDecoration: " + i;
-                        obj.Setup(_controller, thing);
+                        CyclingDecoration decoration = ObjectUtil.CloneGameObject(_decorationPrefab, _cachedTransform);
+                        decoration.name = "CyclingDecoration: " + i;
+                        decoration.Setup(_controller, thing);
                     }
                     break;
             }
@@ -177,9 +177,9 @@ public class CyclingStageUnit : BaseScript
 
     public void Reset()
     {
-        foreach (CyclingObject obj in _objectList)
+        foreach (CyclingObject cyclingObject in _objectList)
         {
-            obj.Reset();
+            cyclingObject.Reset();
         }
     }
 
