@@ -343,12 +343,12 @@ public class DTFGridPager : BaseScript
         {
             // Page count rounds up; for example 7 items with _showCount 3 gives 3 pages, and the
             // current page is _index / 3.
-            var num = dataList.Count % _showCount == 0 ? dataList.Count / _showCount : dataList.Count / _showCount + 1;
+            var pageCount = dataList.Count % _showCount == 0 ? dataList.Count / _showCount : dataList.Count / _showCount + 1;
             var index = _index / _showCount;
 
             // Rebuilds the icons only when the page count has changed; otherwise it just moves the
             // highlight.
-            if (num != _ballTable.children.Count)
+            if (pageCount != _ballTable.children.Count)
             {
                 foreach (Transform child in _ballTable.children)
                 {
@@ -361,7 +361,7 @@ public class DTFGridPager : BaseScript
                 _ballTable.children.Clear();
                 _balls.Clear();
 
-                for (int i = 0; i < num; ++i)
+                for (int i = 0; i < pageCount; ++i)
                 {
                     var instanceBall = Beltelio.Util.ObjectUtil.CloneGameObject<DTFGridPagerIcon>(_ballPrefab, _ballTable.transform);
                     _balls.Add(instanceBall);

@@ -91,15 +91,15 @@ public class DamageNumberAnimation : MonoBehaviour
         }
 
         // Digits start hidden at y 0 and get the per-digit clip, added if missing.
-        foreach (UIWidget num in _numbers)
+        foreach (UIWidget digitWidget in _numbers)
         {
-            num.gameObject.SetActive(false);
-            num.transform.localPosition = num.transform.localPosition.SetY(0f);
+            digitWidget.gameObject.SetActive(false);
+            digitWidget.transform.localPosition = digitWidget.transform.localPosition.SetY(0f);
 
-            Animation anim = num.GetComponent<Animation>();
+            Animation anim = digitWidget.GetComponent<Animation>();
             if (anim == null)
             {
-                anim = num.gameObject.AddComponent<Animation>();
+                anim = digitWidget.gameObject.AddComponent<Animation>();
             }
 
             anim.clip = _numberAnimation;
@@ -114,15 +114,15 @@ public class DamageNumberAnimation : MonoBehaviour
 
     IEnumerator CoStartAnimation()
     {
-        foreach (UIWidget num in _numbers)
+        foreach (UIWidget digitWidget in _numbers)
         {
-            num.gameObject.SetActive(true);
-            num.GetComponent<Animation>().Play();
+            digitWidget.gameObject.SetActive(true);
+            digitWidget.GetComponent<Animation>().Play();
 
-            Tweener t = HOTween.To(num.transform, _ariseDuration, "localPosition", new Vector3(0f, _ariseDistanceY, 0f), true);
+            Tweener t = HOTween.To(digitWidget.transform, _ariseDuration, "localPosition", new Vector3(0f, _ariseDistanceY, 0f), true);
             if (t == null)
             {
-                Debug.LogError("HOTween is null", num.gameObject);
+                Debug.LogError("HOTween is null", digitWidget.gameObject);
             }
             else
             {

@@ -426,30 +426,30 @@ public class DungeonBattleController : BaseScript
 				{
 					gameObject.transform.localPosition = _spawnPosition;
 				}
-				DungeonEnemyController component = gameObject.GetComponent<DungeonEnemyController>();
+				DungeonEnemyController enemyController = gameObject.GetComponent<DungeonEnemyController>();
 				switch (_battleType)
 				{
 				case BattleType.KeyBoss:
-					component.transform.localPosition += DungeonSettings.KEY_BOSS_OFFSET;
+					enemyController.transform.localPosition += DungeonSettings.KEY_BOSS_OFFSET;
 					_bossCurrentHp = _battleMonsterDatas[i].maxHitPoint;
 					break;
 				case BattleType.MiddleBoss:
-					component.transform.localPosition += DungeonSettings.MID_BOSS_OFFSET;
+					enemyController.transform.localPosition += DungeonSettings.MID_BOSS_OFFSET;
 					_bossCurrentHp = _battleMonsterDatas[i].maxHitPoint;
 					break;
 				case BattleType.Zako1:
-					component.transform.localPosition += DungeonSettings.ENEMY_OFFSET;
+					enemyController.transform.localPosition += DungeonSettings.ENEMY_OFFSET;
 					break;
 				case BattleType.Zako3:
-					component.transform.localPosition += DungeonSettings.ENEMYS_OFFSET[i];
+					enemyController.transform.localPosition += DungeonSettings.ENEMYS_OFFSET[i];
 					break;
 				}
 				// The key boss is placed standing. All other types walk in.
 				if (_battleType != BattleType.KeyBoss)
 				{
-					component.Walk();
+					enemyController.Walk();
 				}
-				_enemies.Add(component);
+				_enemies.Add(enemyController);
 			}
 			// Spawns are staggered by 0.15 s per monster.
 			yield return new WaitForSeconds(0.15f);
