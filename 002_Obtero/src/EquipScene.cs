@@ -304,13 +304,13 @@ public class EquipScene : EquipSceneBase
         _equipStatusView.PlayColumnClose();
         // Info view hides both sub and main condition groups; OnListSetComplete turns one group
         // back on.
-        foreach (var obj in _displayWithSubGameEquippedParam)
+        foreach (var subSlotObject in _displayWithSubGameEquippedParam)
         {
-            obj.SetActive(false);
+            subSlotObject.SetActive(false);
         }
-        foreach (var obj in _hideWithSubGameEquippedParam)
+        foreach (var mainSlotObject in _hideWithSubGameEquippedParam)
         {
-            obj.SetActive(false);
+            mainSlotObject.SetActive(false);
         }
 
 
@@ -425,13 +425,13 @@ public class EquipScene : EquipSceneBase
         // Sub-slot-only objects show for sub slots and the rest show for the main slot;
         // ShowEquipmentInfo turns both groups off again.
         var isMainEquipItemPriority = _equipView.GetPriority() == UserGameItemLargeData.mainEquipItemPriority;
-        foreach (var obj in _displayWithSubGameEquippedParam)
+        foreach (var subSlotObject in _displayWithSubGameEquippedParam)
         {
-            obj.SetActive(!isMainEquipItemPriority);
+            subSlotObject.SetActive(!isMainEquipItemPriority);
         }
-        foreach (var obj in _hideWithSubGameEquippedParam)
+        foreach (var mainSlotObject in _hideWithSubGameEquippedParam)
         {
-            obj.SetActive(isMainEquipItemPriority);
+            mainSlotObject.SetActive(isMainEquipItemPriority);
         }
 
     }

@@ -49,12 +49,12 @@ public class EventCutieRankingDetailScene : EventRankingScene
 	{
 		string text = Localization.instance.Get("header_event_cycling_cutie_ranking_detail");
 		UserUnlockedCutieData userUnlockedCutieData = MyUserData.Instance.GetUserUnlockedCutieData(_cutieId);
-		bool flag = MyUserData.Instance.IsPassedTutorialExpansionPhase(TutorialPhaseLargeData.ExpansionPhaseClass.Mission);
+		bool isMissionPhasePassed = MyUserData.Instance.IsPassedTutorialExpansionPhase(TutorialPhaseLargeData.ExpansionPhaseClass.Mission);
 		string arg;
 		// After the mission tutorial phase, a cutie name is shown only once it is unlocked. Before
 		// that phase, only cutie 201 is named, and that path uses the unlocked data without a null
 		// check.
-		if (flag)
+		if (isMissionPhasePassed)
 		{
 			arg = ((userUnlockedCutieData == null) ? "???" : MasterDataManager.GetCutie(userUnlockedCutieData.cutieId).name);
 		}
@@ -113,7 +113,7 @@ public class EventCutieRankingDetailScene : EventRankingScene
 		int totalPageEntries2 = ((_pager != null) ? _pager.totalEntries : 0);
 		int sortOrder = _ownRankingData.GetSortOrder();
 		RankingJumperWindow.OnJumpToDelegate onJumpTo = OnJumpTo;
-		int[] array2 = rankingAwardRanks.ToArray();
-		RankingJumperWindow.Open(new RankingJumperWindow.Param(totalPageEntries2, sortOrder, onJumpTo, SpriteNameUtil.ColorType.Default, array2));
+		int[] awardRanks = rankingAwardRanks.ToArray();
+		RankingJumperWindow.Open(new RankingJumperWindow.Param(totalPageEntries2, sortOrder, onJumpTo, SpriteNameUtil.ColorType.Default, awardRanks));
 	}
 }

@@ -238,9 +238,9 @@ public class EventDungeonFloorRankingScene : EventRankingSceneBase
 		else
 		{
 			int totalEntries = _pager != null ? _pager.totalEntries : 0;
-			int num = _ownRankingData.GetSortOrder();
+			int sortOrder = _ownRankingData.GetSortOrder();
 			var jumpDelegate = new RankingJumperWindow.OnJumpToDelegate(JumpTo);
-			RankingJumperWindow.Open(new RankingJumperWindow.Param(totalEntries, num, jumpDelegate, SpriteNameUtil.ColorType.Default, award_ranks.ToArray()));
+			RankingJumperWindow.Open(new RankingJumperWindow.Param(totalEntries, sortOrder, jumpDelegate, SpriteNameUtil.ColorType.Default, award_ranks.ToArray()));
 		}
 	}
 
