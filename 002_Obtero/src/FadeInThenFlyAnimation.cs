@@ -76,17 +76,17 @@ public class FadeInThenFlyAnimation : Beltelio.Scene.BaseScript
 			targetMotion.Setup();
 		}
 
-		foreach (FadeInThenFlyObject obj in _animateObjects)
+		foreach (FadeInThenFlyObject animateObject in _animateObjects)
 		{
-			obj.SetAlpha(0);
+			animateObject.SetAlpha(0);
 		}
 	}
 
 	public void ActiveAllObjects(bool isActive)
 	{
-		foreach (FadeInThenFlyObject obj in _animateObjects)
+		foreach (FadeInThenFlyObject animateObject in _animateObjects)
 		{
-			obj.gameObject.SetActive(isActive);
+			animateObject.gameObject.SetActive(isActive);
 		}
 	}
 
@@ -96,9 +96,9 @@ public class FadeInThenFlyAnimation : Beltelio.Scene.BaseScript
 		_onFirstContact = onCompleteOnce;
 		_onComplete = onCompleteAll;
 
-		foreach(FadeInThenFlyObject obj in _animateObjects)
+		foreach(FadeInThenFlyObject animateObject in _animateObjects)
 		{
-			obj.Setup(updateOriginPosition);
+			animateObject.Setup(updateOriginPosition);
 		}
 		isPlaying = true;
 		_isFirstContact = true;
@@ -114,9 +114,9 @@ public class FadeInThenFlyAnimation : Beltelio.Scene.BaseScript
 
 		if (!_requireSkip)
 		{
-			foreach (FadeInThenFlyObject obj in _animateObjects)
+			foreach (FadeInThenFlyObject animateObject in _animateObjects)
 			{
-				if (obj.gameObject.activeSelf)
+				if (animateObject.gameObject.activeSelf)
 				{
 					waitForSeconds = _delayAnimateTime;
 
@@ -130,7 +130,7 @@ public class FadeInThenFlyAnimation : Beltelio.Scene.BaseScript
 						break;
 					}
 
-					obj.FadeIn(_fadeInTime);
+					animateObject.FadeIn(_fadeInTime);
 				}
 			}
 		}
@@ -143,11 +143,11 @@ public class FadeInThenFlyAnimation : Beltelio.Scene.BaseScript
 
 		if (_requireSkip)
 		{
-			foreach(FadeInThenFlyObject obj in _animateObjects)
+			foreach(FadeInThenFlyObject animateObject in _animateObjects)
 			{
-				if (obj.gameObject.activeSelf)
+				if (animateObject.gameObject.activeSelf)
 				{
-					obj.CompleteShow();
+					animateObject.CompleteShow();
 				}
 			}
 		}
@@ -169,11 +169,11 @@ public class FadeInThenFlyAnimation : Beltelio.Scene.BaseScript
 		// Cleared here, so the flight itself ignores Skip. Only Complete ends it early.
 		_requireSkip = false;
 
-		foreach (FadeInThenFlyObject obj in _animateObjects)
+		foreach (FadeInThenFlyObject animateObject in _animateObjects)
 		{
-			if (obj.gameObject.activeSelf)
+			if (animateObject.gameObject.activeSelf)
 			{
-				obj.Fly(_fireTime, OnCompleteOnce);
+				animateObject.Fly(_fireTime, OnCompleteOnce);
 				_remainTask++;
 				yield return new WaitForSeconds(_delayAnimateTime);
 			}
@@ -222,9 +222,9 @@ public class FadeInThenFlyAnimation : Beltelio.Scene.BaseScript
 	{
 		// Stops the sequence at once and reports completion without waiting for the flights.
 		StopAllCoroutines();
-		foreach(FadeInThenFlyObject obj in _animateObjects)
+		foreach(FadeInThenFlyObject animateObject in _animateObjects)
 		{
-			obj.Cancel();
+			animateObject.Cancel();
 		}
 		OnCompleteAll();
 	}
