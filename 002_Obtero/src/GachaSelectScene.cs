@@ -298,16 +298,16 @@ public class GachaSelectScene : SceneRoot
             // Picks the layout by machine count, capped at the number of layouts: 2 lotteries with
             // 4 layouts uses layout index 1; 6 lotteries with 4 layouts uses index 3 and shows
             // only the first 4.
-            int num = Mathf.Min(this._gachaInfoList.Count, this._machineSettingList.Length);
-            var settingData = this._machineSettingList[num - 1];
+            int machineCount = Mathf.Min(this._gachaInfoList.Count, this._machineSettingList.Length);
+            var settingData = this._machineSettingList[machineCount - 1];
             Transform[] positions = settingData.positions;
             GachaLotteryMachine gachaLotteryMachine = settingData.prefab;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < machineCount; i++)
             {
                 var gachaInfo = this._gachaInfoList[i];
 
                 // Each machine is cloned under the i-th position of the chosen layout, so that
-                // layout needs at least num positions.
+                // layout needs at least machineCount positions.
                 GachaLotteryMachine gachaLotteryMachine2 = ObjectUtil.CloneGameObject<GachaLotteryMachine>(gachaLotteryMachine, positions[i]);
 
                 gachaLotteryMachine2.Setup(this._wheelAtlas, this._wheelBalloonAtlas, this._gachaGroupInfo, gachaInfo, new GachaLotteryMachine.TapDelegate(this.OnTapLotteryMachine));

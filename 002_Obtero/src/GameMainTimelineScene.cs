@@ -76,13 +76,13 @@ public class GameMainTimelineScene : SceneRoot
                     Destroy(_waveBg);
                 }
 
-                GameObject obj = op.Result;
-                if (obj != null)
+                GameObject waveBgPrefab = op.Result;
+                if (waveBgPrefab != null)
                 {
                     // The default background is hidden only when a loaded asset replaces it; a
                     // null result shows it again.
                     _defaultWaveBg.SetActive(false);
-                    _waveBg = obj.CloneGameObject(_waveBgRoot);
+                    _waveBg = waveBgPrefab.CloneGameObject(_waveBgRoot);
                     _waveBg.transform.localPosition = Vector3.zero;
                     _waveBg.transform.localScale = Vector3.one;
                     // The clone's children need the same replace, component and active-switch

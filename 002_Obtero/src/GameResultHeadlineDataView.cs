@@ -42,7 +42,7 @@ public class GameResultHeadlineDataView : MonoBehaviour
     public void SetUp(GameState.GameDetailData detail)
     {
         List<GamePlayerData> list = new List<GamePlayerData>();
-        List<GamePlayerData> list2 = new List<GamePlayerData>();
+        List<GamePlayerData> fieldFirstHomerunBatters = new List<GamePlayerData>();
         if (detail == null || detail.data == null)
         {
             return;
@@ -56,7 +56,7 @@ public class GameResultHeadlineDataView : MonoBehaviour
             {
                 // Value 0 of GameInningType is skipped; only the two batting sides are real
                 // half-innings.
-                if (item != 0)
+                if (item != GameInningType.None)
                 {
                     List<ScorebookData> scorebookDataList = detail.GetScorebookDataList(item, i);
                     if (scorebookDataList == null)
@@ -77,11 +77,11 @@ public class GameResultHeadlineDataView : MonoBehaviour
                         GamePlayerData gamePlayerData = detail.GetGamePlayerData(scorebookData.batterPlayerId);
                         if (scorebookData.GetScoreBookResult() == ScoreBookResult.Homerun || scorebookData.GetScoreBookResult() == ScoreBookResult.Homerun_with_fine_play)
                         {
-                            List<GamePlayerData> list3 = ((item == GameInningType.BattingFirst) ? list : list2);
+                            List<GamePlayerData> sideHomerunBatters = ((item == GameInningType.BattingFirst) ? list : fieldFirstHomerunBatters);
                             // A batter who homers more than once is listed only once.
-                            if (!list3.Contains(gamePlayerData))
+                            if (!sideHomerunBatters.Contains(gamePlayerData))
                             {
-                                list3.Add(gamePlayerData);
+                                sideHomerunBatters.Add(gamePlayerData);
                             }
                         }
                     }
@@ -108,9 +108,9 @@ public class GameResultHeadlineDataView : MonoBehaviour
         Array values2 = Enum.GetValues(typeof(GameInningType));
         foreach (GameInningType item2 in values2)
         {
-            if (item2 != 0)
+            if (item2 != GameInningType.None)
             {
-                List<GamePlayerData> list4 = ((item2 == GameInningType.BattingFirst) ? list : list2);
+                List<GamePlayerData> homerunBatters = ((item2 == GameInningType.BattingFirst) ? list : fieldFirstHomerunBatters);
                 UILabel uILabel = ((item2 == GameInningType.BattingFirst) ? _battingFirstHomerunBatter : _fieldFirstHomerunBatter);
                 string text = string.Empty;
                 // k is declared outside the loop because it is checked afterwards: with three
@@ -118,16 +118,16 @@ public class GameResultHeadlineDataView : MonoBehaviour
                 int k;
                 for (k = 0; k < _showHomerunBatterCount; k++)
                 {
-                    if (k < list4.Count)
+                    if (k < homerunBatters.Count)
                     {
                         if (text.Length > 0)
                         {
                             text += "、";
                         }
-                        text += list4[k].name;
+                        text += homerunBatters[k].name;
                     }
                 }
-                if (k < list4.Count)
+                if (k < homerunBatters.Count)
                 {
                     text += " 他";
                 }
