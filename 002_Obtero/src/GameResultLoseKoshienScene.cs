@@ -123,9 +123,9 @@ public class GameResultLoseKoshienScene : GameAdditionalEffectScene
 
 	private IEnumerator CoStartAnimation()
 	{
-		int num = _avatarContainers.Count;
+		int containerCount = _avatarContainers.Count;
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < containerCount; i++)
 		{
 			if(i < _players.Count)
 			{

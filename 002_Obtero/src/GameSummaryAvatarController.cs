@@ -257,9 +257,9 @@ public class GameSummaryAvatarController : MonoBehaviour {
     /// S|VS̕ύX
     /// </summary>
     public IEnumerator CoMoveAllInGamePlayer( GameDetailData current, GameInningType type, int inning, float attackerDuration, float defenderDuration ) {
-        foreach( GameInningType tmp in System.Enum.GetValues( typeof( GameInningType ) ) ) {
-            if( tmp == GameInningType.None ) { continue; }
-            List<GamePlayerData> gamePlayerList = current.GetParticipantMember( tmp );
+        foreach( GameInningType inningType in System.Enum.GetValues( typeof( GameInningType ) ) ) {
+            if( inningType == GameInningType.None ) { continue; }
+            List<GamePlayerData> gamePlayerList = current.GetParticipantMember( inningType );
             foreach( GamePlayerData participant in gamePlayerList ) {
                 PlayerAvatarAnimation pa = _summaryRoot.GetAvatar( participant.playerId );
                 if( pa != null ) {

@@ -176,21 +176,21 @@ public class KoshienData
 			key = "seasonId=";
 			// Substring match: a token holding the key anywhere is parsed from just after it.
 			if (item.IndexOf(key) >= 0) {
-				var num = item.Substring (item.IndexOf (key) + key.Length);
-				Debug.Log (num);
-				this.seasonId = Int32.Parse (num);
+				var seasonIdText = item.Substring (item.IndexOf (key) + key.Length);
+				Debug.Log (seasonIdText);
+				this.seasonId = Int32.Parse (seasonIdText);
 			}
 			key = "leagueId=";
 			if (item.IndexOf(key) >= 0) {
-				var num2 = item.Substring (item.IndexOf (key) + key.Length);
-				Debug.Log (num2);
-				this.leagueId = Int32.Parse (num2);
+				var leagueIdText = item.Substring (item.IndexOf (key) + key.Length);
+				Debug.Log (leagueIdText);
+				this.leagueId = Int32.Parse (leagueIdText);
 			}
 			key = "section=";
 			if (item.IndexOf(key) >= 0) {
-				var num3 = item.Substring (item.IndexOf (key) + key.Length);
-				Debug.Log (num3);
-				this.section = Int32.Parse (num3);
+				var sectionText = item.Substring (item.IndexOf (key) + key.Length);
+				Debug.Log (sectionText);
+				this.section = Int32.Parse (sectionText);
 			}
 		}
 	}
