@@ -92,8 +92,8 @@ public class LeagueChangeSearchTeamScene : LeagueChangeSceneBase {
         // The default text goes first so pull-down index 0 means no block filter.
         names.Add(_defaultText);
 
-        foreach(var b in _blockDatas) {
-            names.Add(b.name);
+        foreach(var blockData in _blockDatas) {
+            names.Add(blockData.name);
         }
 
         return names;
