@@ -31,8 +31,8 @@ namespace Obtero.Models.Data
         public bool Lot(int odds)
         {
             System.Random random = new System.Random();
-            int num = random.Next(MasterDataManager.defaultProbabilityDenominator);
-            return (num < odds);
+            int roll = random.Next(MasterDataManager.defaultProbabilityDenominator);
+            return (roll < odds);
         }
 
         #endregion

@@ -35,18 +35,18 @@ namespace Obtero.Models.Data
 
 		[JsonIgnore]
 		public string blockName {
-			get { var b = block; return b != null ? b.name : string.Empty; }
+			get { var blockData = block; return blockData != null ? blockData.name : string.Empty; }
 		}
 
 		[JsonIgnore]
 		public string shortBlockName {
-			get { var b = block; return b != null ? b.GetShortName() : string.Empty; }
+			get { var blockData = block; return blockData != null ? blockData.GetShortName() : string.Empty; }
 		}
 
 		public int GetLeagueId()
 		{
-			var b = block;
-			return b != null ? b.leagueId : 0;
+			var blockData = block;
+			return blockData != null ? blockData.leagueId : 0;
 		}
 
 		public LeagueMinimumData GetLeague()
