@@ -165,8 +165,8 @@ public class PersonalScoreHistoryScene : SceneRoot {
                 // stay visible.
                 _noPitchingData.SetActive(false);
                 if (null != _playerSeasonScore && null != _playerSeasonScore.battingScores) {
-                    foreach (SeasonBattingScoreDetailData b in _playerSeasonScore.battingScores) {
-                        var t = new PersonalScoreListItem.PersonalScoreListItemParam(b);
+                    foreach (SeasonBattingScoreDetailData battingScore in _playerSeasonScore.battingScores) {
+                        var t = new PersonalScoreListItem.PersonalScoreListItemParam(battingScore);
                         itemList.Add(t);
                     }
                 }

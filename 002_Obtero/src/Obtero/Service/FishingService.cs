@@ -611,13 +611,13 @@ namespace Obtero.Service
             GalleTec.Utilities.DebugLog("practiceId = " + practiceId);
             if (isEnd == "0")
             {
-                string[] array = new string[] { "1", isEnd, practiceId.ToString() };
-                GalleTec.API.EventLog("MISSION", array);
+                string[] missionParams = new string[] { "1", isEnd, practiceId.ToString() };
+                GalleTec.API.EventLog("MISSION", missionParams);
             }
             else if (isEnd == "1")
             {
-                string[] array = new string[] { "1", isEnd, practiceId.ToString() };
-                GalleTec.API.EventLog("MISSION", array);
+                string[] missionParams = new string[] { "1", isEnd, practiceId.ToString() };
+                GalleTec.API.EventLog("MISSION", missionParams);
                 // The rank and ability comparison is skipped when there is no earlier player.
                 if (state.beforePlayer != null && content.player != null)
                 {
