@@ -370,17 +370,17 @@ public class PracticeTeamFishingDetailScene : CanFadeSceneRoot
         }
         else if(_fishingPracticeData.userFishingRaid == null && _fishingPracticeData.teamEventFeverPoint != null)
         {
-            string str = null;
-            // Once expired, str stays null and the gauge is shown with no remaining-time text. The
+            string remainText = null;
+            // Once expired, remainText stays null and the gauge is shown with no remaining-time text. The
             // fever gauge first appears on the first tick, not in SetData.
             if (_fishingPracticeData.teamEventFeverPoint.expiredAt >= DateTimeUtil.Now)
             {
                 var remainTime = _fishingPracticeData.teamEventFeverPoint.expiredAt - DateTimeUtil.Now;
                 // "mm:ss" drops hours. For example, 1 h 05 m 30 s shows as "05:30".
-                str = new DateTime(0).Add(remainTime).ToString("mm:ss");
+                remainText = new DateTime(0).Add(remainTime).ToString("mm:ss");
             }
             _fishingFeverLevelGauge.gameObject.SetActive(true);
-            _fishingFeverLevelGauge.SetupWithRemainText(_fishingPracticeData.teamEventFeverPoint.percent, _fishingPracticeData.teamEventFeverPoint.level, str);
+            _fishingFeverLevelGauge.SetupWithRemainText(_fishingPracticeData.teamEventFeverPoint.percent, _fishingPracticeData.teamEventFeverPoint.level, remainText);
         }
     }
 

@@ -59,15 +59,15 @@ public class RankingAwardListItem : ListItemBase
 		_itemIcon.SetData(data);
 
 		string name;
-		int num;
-		data.SetProductNameAndNum(out name, out num);
+		int productCount;
+		data.SetProductNameAndNum(out name, out productCount);
 
 		_nameLabel.text = name;
 		//1個売りの場合、個数表示しない
-		if (num > 1)
+		if (productCount > 1)
 		{
 			_amountRoot.SetActive(true);
-			_amountNumberImage.SetNumber(num);
+			_amountNumberImage.SetNumber(productCount);
 		}
 		else
 		{
