@@ -332,9 +332,9 @@ public class SceneRoot : SceneRootBase
 		// The atlas objects are switched on after loading whether it succeeded or not.
 		if (_assetBundleAtlasObjects != null)
 		{
-			foreach (var obj in _assetBundleAtlasObjects)
+			foreach (var atlasObject in _assetBundleAtlasObjects)
 			{
-				if (obj != null) obj.SetActive(true);
+				if (atlasObject != null) atlasObject.SetActive(true);
 			}
 		}
 
@@ -1009,13 +1009,13 @@ public class SceneRoot : SceneRootBase
 	{
 		if (_assetBundleAtlasObjects != null)
 		{
-			foreach (var obj in _assetBundleAtlasObjects)
+			foreach (var atlasObject in _assetBundleAtlasObjects)
 			{
-				if (obj != null)
+				if (atlasObject != null)
 				{
 					// This reverses CompleteLoadAssetBundleAtlas by switching the atlas objects
 					// back off.
-					obj.SetActive(false);
+					atlasObject.SetActive(false);
 				}
 				else
 				{
