@@ -100,39 +100,39 @@ public class ScoutProfileEditView : ScoutProfileViewBase
     private void Prepare()
     {
         //プレイスタイル
-        var list1 = new List<string>();
+        var playStyleLabels = new List<string>();
         foreach (var playStyle in playStyleList)
         {
-            list1.Add(playStyle.GetLabel());
+            playStyleLabels.Add(playStyle.GetLabel());
         }
 
         //所属先
-        var list2 = new List<string>();
+        var blockLabels = new List<string>();
         // Index 0 is the "none" entry, so block indices in the pull-down are offset by one from
         // _blockDatas.
-        list2.Add(Localization.instance.Get("scout_select_none"));
+        blockLabels.Add(Localization.instance.Get("scout_select_none"));
         _blockDatas = MyUserData.Instance.GetBlockDataList();
         foreach (var block in _blockDatas)
         {
-            list2.Add(block.name);
+            blockLabels.Add(block.name);
         }
 
         //アピールタイプ
-        var list3 = new List<string>();
+        var talkTypeLabels = new List<string>();
         foreach (var talkType in talkTypeList)
         {
-            list3.Add(talkType.GetLabel());
+            talkTypeLabels.Add(talkType.GetLabel());
         }
 
         //デフォルトの設定
-        _playStylePullDown.SetUpDefault(list1, 0, OnSelectPlayStyle);
+        _playStylePullDown.SetUpDefault(playStyleLabels, 0, OnSelectPlayStyle);
         if (_blockPullDown != null)
         {
            // The block pull-down is optional; every use of it checks for null.
-           _blockPullDown.SetUpDefault(list2, 0, OnSelectBlock);
+           _blockPullDown.SetUpDefault(blockLabels, 0, OnSelectBlock);
         }
 
-        _talkTypePullDown.SetUpDefault(list3, 0, OnSelectTalkType);
+        _talkTypePullDown.SetUpDefault(talkTypeLabels, 0, OnSelectTalkType);
 
         bool isEnableAppealEdit = ApplicationLogic.IsEnableGameFunction(ApplicationLogic.GameFunction.Enable_V4_0_0);
 

@@ -155,7 +155,7 @@ public class ShopCommonWindow : WindowSceneRoot
         base.Awake();
         // The prefab held two buttons in the button table (a step shows one or two), and its counter reported here.
         _counter.eventReceiver = gameObject; _counter.methodName = "OnChangeAmount";
-        while (_buttons.Count < 2) { Button b = NGUITools.AddChild<Button>(_buttonTable.gameObject); b.name = "_button" + _buttons.Count; _buttons.Add(b); }
+        while (_buttons.Count < 2) { Button addedButton = NGUITools.AddChild<Button>(_buttonTable.gameObject); addedButton.name = "_button" + _buttons.Count; _buttons.Add(addedButton); }
         // The view tables are built once per instance and reused. The lambdas read fields at call
         // time, so they show the current item every time the window opens.
         if (_purchaseViewParamDict == null)

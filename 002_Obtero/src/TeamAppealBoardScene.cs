@@ -23,7 +23,7 @@ public class TeamAppealBoardScene : AppealBoardSceneBase
         base.Awake();
         // Each state maps to the view it shows, the serif text it plays and the back action; only
         // Update goes back to the Default info view instead of leaving the scene.
-        AppealBoardSceneBase.ViewParam[] array = new AppealBoardSceneBase.ViewParam[]
+        AppealBoardSceneBase.ViewParam[] viewParams = new AppealBoardSceneBase.ViewParam[]
         {
             new AppealBoardSceneBase.ViewParam(StateType.Default, () => this._infoView, () => Localization.instance.Get("team_appeal_board_serif_default"), delegate()
             {
@@ -44,7 +44,7 @@ public class TeamAppealBoardScene : AppealBoardSceneBase
         };
         // Keyed by state type, so a later entry with the same state would replace an earlier one.
         this._viewParamDict = new Dictionary<AppealBoardSceneBase.StateType, AppealBoardSceneBase.ViewParam>();
-        foreach (AppealBoardSceneBase.ViewParam viewParam in array)
+        foreach (AppealBoardSceneBase.ViewParam viewParam in viewParams)
         {
             this._viewParamDict[viewParam.stateType] = viewParam;
         }
