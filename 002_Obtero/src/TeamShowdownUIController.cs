@@ -248,14 +248,14 @@ public class TeamShowdownUIController : BaseScript
 	}
 
 	private void SetTeamworkTimeObjects(bool isTeamworkTime) {
-		foreach (var obj in _teamworkTimeEffects) {
-			if (obj != null) {
-				obj.SetActive (isTeamworkTime);
+		foreach (var effectObject in _teamworkTimeEffects) {
+			if (effectObject != null) {
+				effectObject.SetActive (isTeamworkTime);
 			}
 		}
-		foreach (var obj in _teamworkTimeDisableObjs) {
-			if (obj != null) {
-				obj.SetActive (!isTeamworkTime);
+		foreach (var disableObject in _teamworkTimeDisableObjs) {
+			if (disableObject != null) {
+				disableObject.SetActive (!isTeamworkTime);
 			}
 		}
 	}

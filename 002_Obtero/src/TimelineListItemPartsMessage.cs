@@ -321,7 +321,7 @@ public class TimelineListItemPartsMessage : TimelineListItemPartsBase
     private void SetBallonSprite(TimelineListItem.MessageActionParam param)
     {
         // Background numbers of zero or below fall back to balloon 1.
-        var num = 0 < param.backgroundNumber ? param.backgroundNumber : 1;
+        var balloonNumber = 0 < param.backgroundNumber ? param.backgroundNumber : 1;
 
         balloonBodySprite = _backgroundSprite;
         balloonTailSprite = _backgroundSpriteArrow;
@@ -330,7 +330,7 @@ public class TimelineListItemPartsMessage : TimelineListItemPartsBase
         // 独演（天候発動）かどうか
         if (param.UsedSkillMatchedToGameWehather())
         {
-            num = WEATHER_ATTRIBUTE_BALLON_NUM;
+            balloonNumber = WEATHER_ATTRIBUTE_BALLON_NUM;
             balloonBodySprite = _effectBalloonBodySprite;
             balloonTailSprite = _effectBalloonTailSprite;
             _messageOffset = EFFECT_MESSAGE_OFFSET_HEIGHT;
@@ -341,8 +341,8 @@ public class TimelineListItemPartsMessage : TimelineListItemPartsBase
             return;
         }
 
-        balloonBodySprite.spriteName = string.Format(BALLON_BODY_SPRITE_NAME_FORMAT, num);
-        balloonTailSprite.spriteName = string.Format(BALLON_TAIL_SPRITE_NAME_FORMAT, num);
+        balloonBodySprite.spriteName = string.Format(BALLON_BODY_SPRITE_NAME_FORMAT, balloonNumber);
+        balloonTailSprite.spriteName = string.Format(BALLON_TAIL_SPRITE_NAME_FORMAT, balloonNumber);
     }
 
     private void OnClickButton()

@@ -240,13 +240,13 @@ public class XMLBody: MonoBehaviour {
 			items = new List<XMLItem>();
 		}
 
-		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(prefab);
+		GameObject itemObject = (GameObject)UnityEngine.Object.Instantiate(prefab);
 
-		obj.transform.parent = this.gameObject.transform;
-		obj.transform.localPosition = new Vector3(0, 0, 0);
-		obj.transform.localScale = new Vector3(1f, 1f, 1f);
+		itemObject.transform.parent = this.gameObject.transform;
+		itemObject.transform.localPosition = new Vector3(0, 0, 0);
+		itemObject.transform.localScale = new Vector3(1f, 1f, 1f);
 
-		XMLItem comp = obj.GetComponent<XMLItem>();
+		XMLItem comp = itemObject.GetComponent<XMLItem>();
 		items.Add(comp);
 		
 		// Names follow creation order with four digits, e.g. the eleventh item is XMLItem0010.
