@@ -65,12 +65,12 @@ public class OwnerButtonController : Beltelio.Scene.BaseScript
 				// Priority: a non-cumulative clear returns at once, then CumulativeComplete, then
 				// CumulativeClear, then Unread, which is set only while nothing higher has been
 				// found.
-				if (p.cumulateStatus == 0 && p.status == 2) { //累積対象外で達成済
+				if (p.cumulateStatus == (int)UserMissionProgressLargeData.CumulateStatus.None && p.status == (int)UserMissionProgressLargeData.Status.Cleared) { //累積対象外で達成済
 					// 複数のミッションがある場合でも、達成済みミッションがあれば省略せずに“達成済みミッション”とするためreturnする。
 					return MissionStatus.Clear;
-				} else if (p.cumulateStatus == 2) { //累積まで達成済
+				} else if (p.cumulateStatus == (int)UserMissionProgressLargeData.CumulateStatus.Completed) { //累積まで達成済
 					missionStatus = MissionStatus.CumulativeComplete;
-				} else if (p.cumulateStatus == 1 && missionStatus != MissionStatus.CumulativeComplete) { //累積進行中
+				} else if (p.cumulateStatus == (int)UserMissionProgressLargeData.CumulateStatus.Cleared && missionStatus != MissionStatus.CumulativeComplete) { //累積進行中
 					// Never overwrites CumulativeComplete, which may have come from an earlier
 					// entry.
 					missionStatus = MissionStatus.CumulativeClear;
