@@ -324,24 +324,24 @@ public class CharaListScene : SceneRoot
 
         if (_currentViewType == ViewType.AddPlayer)
         {
-            var activeScene = SceneManager.Instance.GetActiveScene<AddPlayerPositionScene>();
-            if(activeScene != null)
+            var positionScene = SceneManager.Instance.GetActiveScene<AddPlayerPositionScene>();
+            if(positionScene != null)
             {
-                activeScene.OnBackButtonClick();
+                positionScene.OnBackButtonClick();
                 return;
             }
 
-            var activeScene2 = SceneManager.Instance.GetActiveScene<AddPlayerAvatarNameScene>();
-            if(activeScene2 != null)
+            var avatarNameScene = SceneManager.Instance.GetActiveScene<AddPlayerAvatarNameScene>();
+            if(avatarNameScene != null)
             {
-                activeScene2.OnBackButtonClick();
+                avatarNameScene.OnBackButtonClick();
                 return;
             }
 
-            var activeScene3 = SceneManager.Instance.GetActiveScene<AddPlayerCheckScene>();
-            if(activeScene3 != null)
+            var checkScene = SceneManager.Instance.GetActiveScene<AddPlayerCheckScene>();
+            if(checkScene != null)
             {
-                activeScene3.OnBackButtonClick();
+                checkScene.OnBackButtonClick();
                 return;
             }
         }

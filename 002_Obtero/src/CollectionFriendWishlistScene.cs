@@ -350,9 +350,9 @@ public class CollectionFriendWishlistScene : SceneRoot
 			UpdateItemHavingAmount();
 			if (grantResultAmount > 0)
 			{
-				string message2 = Localization.instance.Get("collection_friend_wishlist_grant_result_message_with_amount");
-				message2 = string.Format(message2, selectedItemData.name, grantResultAmount);
-				DialogWindow.Open(Localization.instance.Get("collection_friend_wishlist_grant_result_title"), message2, null, null, null, false, null);
+				string resultMessage = Localization.instance.Get("collection_friend_wishlist_grant_result_message_with_amount");
+				resultMessage = string.Format(resultMessage, selectedItemData.name, grantResultAmount);
+				DialogWindow.Open(Localization.instance.Get("collection_friend_wishlist_grant_result_title"), resultMessage, null, null, null, false, null);
 			}
 			if (effectAllGranted)
 			{
