@@ -266,10 +266,10 @@ public class CutieSpecialityLevelDownScene : SceneRoot {
     // selection.
     var beforeSpeciality = MasterDataManager.GetCutieSpeciality(_before.specialityId);
     var afterSpeciality = MasterDataManager.GetCutieSpeciality(_after.specialityId);
-    var message1 = string.Format(Localization.instance.Get("cutie_level_down_confirm_message"),
+    var confirmMessage = string.Format(Localization.instance.Get("cutie_level_down_confirm_message"),
                                  beforeSpeciality.GetName(), afterSpeciality.GetName());
-    var title1 = Localization.instance.Get("cutie_level_down_dialog_title");
-    DialogWindow.Open(title1, message1,
+    var confirmTitle = Localization.instance.Get("cutie_level_down_dialog_title");
+    DialogWindow.Open(confirmTitle, confirmMessage,
                       new Button.ButtonParams("btn_sub_txt_speciality_level_down_cancel", null,
                                               SeId.Cancel, labelAtlas: _dialogButtonAtlas,
                                               buttonSpriteName: "btn_l_pink",
