@@ -79,8 +79,8 @@ public class CyclingLogic
 		// state afterwards.
 		CyclingState state = GetState();
 		Clear();
-		Obtero.Models.State.PracticeState state2 = PracticeServiceGenerated.New().GetState();
-		state2.eventUnlockPractices = state.cyclingInfo.eventUnlockPractices;
+		Obtero.Models.State.PracticeState practiceState = PracticeServiceGenerated.New().GetState();
+		practiceState.eventUnlockPractices = state.cyclingInfo.eventUnlockPractices;
 	}
 
 	public static void Clear()
@@ -214,9 +214,9 @@ public class CyclingLogic
 		Task<object> task = new Task<object>();
 		task.Add(delegate(Task<object>.Callbacks callbacks, object lastResult)
 		{
-			CyclingService cyclingService2 = CyclingServiceGenerated.New();
-			CyclingState state2 = GetState();
-			cyclingService2.PrepareStart(state2.eventId.Value, state2.practiceId, state2.abilityType.Value, state2.cutieId, state2.IsAmuletEnabled, delegate
+			CyclingService prepareService = CyclingServiceGenerated.New();
+			CyclingState prepareState = GetState();
+			prepareService.PrepareStart(prepareState.eventId.Value, prepareState.practiceId, prepareState.abilityType.Value, prepareState.cutieId, prepareState.IsAmuletEnabled, delegate
 			{
 				callbacks.onFinish(Metadata.CreateSuccess());
 			}, delegate(Metadata meta)
