@@ -261,21 +261,21 @@ public class CyclingPlayer : CyclingObject
             break;
 
         case Status.Middle :
-            bool change = false;
+            bool foundFromMiddle = false;
             for (int i = 0; i < _controller.stageUnitList.Count; i++)
             {
                 CyclingStageUnit stage = _controller.stageUnitList[i];
                 if (stage.FindOne(CyclingPlatformData.PlatformType.High, constMiddleToHigh, ref _currentRight))
                 {
                     _status = Status.High;
-                    change = true;
+                    foundFromMiddle = true;
                     break;
                 }
             }
 
             // No higher platform in reach, so stay on Middle only if a Middle platform lies under
             // the same-height landing point, else fall to the ground.
-            if (!change)
+            if (!foundFromMiddle)
             {
                 for (int i = 0; i < _controller.stageUnitList.Count; i++)
                 {
@@ -283,13 +283,13 @@ public class CyclingPlayer : CyclingObject
                     if (stage.FindOne(CyclingPlatformData.PlatformType.Middle, constNoChange, ref _currentRight))
                     {
                         _status = Status.Middle;
-                        change = true;
+                        foundFromMiddle = true;
                         break;
                     }
                 }
             }
 
-            if (!change)
+            if (!foundFromMiddle)
             {
                 _status = Status.Bottom;
             }
@@ -297,20 +297,20 @@ public class CyclingPlayer : CyclingObject
             break;
 
         case Status.High :
-            bool change2 = false;
+            bool foundFromHigh = false;
             for (int i = 0; i < _controller.stageUnitList.Count; i++)
             {
                 CyclingStageUnit stage = _controller.stageUnitList[i];
                 if (stage.FindOne(CyclingPlatformData.PlatformType.High, constNoChange, ref _currentRight))
                 {
                     _status = Status.High;
-                    change2 = true;
+                    foundFromHigh = true;
                     break;
                 }
             }
 
             // Stays on High; the search already refreshed _currentRight.
-            if (change2)
+            if (foundFromHigh)
             {
                 return;
             }
@@ -321,12 +321,12 @@ public class CyclingPlayer : CyclingObject
                 if (stage.FindOne(CyclingPlatformData.PlatformType.Middle, constHighToMiddle, ref _currentRight))
                 {
                     _status = Status.Middle;
-                    change2 = true;
+                    foundFromHigh = true;
                     break;
                 }
             }
 
-            if (!change2)
+            if (!foundFromHigh)
             {
                 _status = Status.Bottom;
             }

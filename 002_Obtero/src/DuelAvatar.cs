@@ -154,16 +154,16 @@ public class DuelAvatar : BaseScript
 		// Measured in parent local space, so speed is local units per second. For example, 800
 		// units at 400 takes 2s.
 		float distance = Vector2.Distance(_cacheTransform.localPosition, _cacheTransform.parent.InverseTransformPoint(targetPosition));
-		float time2 = distance / this.movingSpeed;
+		float moveDuration = distance / this.movingSpeed;
 		if (time != null)
 		{
-			time2 = (float)time;
+			moveDuration = (float)time;
 		}
 
 		// Drop any running tween so two moves never fight over the transform.
 		HOTween.Kill(_cacheTransform);
 
-		HOTween.To(_cacheTransform, time2, 
+		HOTween.To(_cacheTransform, moveDuration, 
 			new TweenParms().Prop("position", targetPosition)
 				.Prop("localScale", targetScale)
 				.Ease(EaseType.Linear)
