@@ -110,10 +110,10 @@ public class EventCutieRankingDetailScene : EventRankingScene
 			RankingJumperWindow.Open(new RankingJumperWindow.Param(totalPageEntries, -1, OnJumpTo, SpriteNameUtil.ColorType.Default, rankingAwardRanks.ToArray()));
 			return;
 		}
-		int totalPageEntries2 = ((_pager != null) ? _pager.totalEntries : 0);
+		int entryCount = ((_pager != null) ? _pager.totalEntries : 0);
 		int sortOrder = _ownRankingData.GetSortOrder();
 		RankingJumperWindow.OnJumpToDelegate onJumpTo = OnJumpTo;
 		int[] awardRanks = rankingAwardRanks.ToArray();
-		RankingJumperWindow.Open(new RankingJumperWindow.Param(totalPageEntries2, sortOrder, onJumpTo, SpriteNameUtil.ColorType.Default, awardRanks));
+		RankingJumperWindow.Open(new RankingJumperWindow.Param(entryCount, sortOrder, onJumpTo, SpriteNameUtil.ColorType.Default, awardRanks));
 	}
 }

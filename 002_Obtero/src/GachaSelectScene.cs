@@ -301,18 +301,18 @@ public class GachaSelectScene : SceneRoot
             int machineCount = Mathf.Min(this._gachaInfoList.Count, this._machineSettingList.Length);
             var settingData = this._machineSettingList[machineCount - 1];
             Transform[] positions = settingData.positions;
-            GachaLotteryMachine gachaLotteryMachine = settingData.prefab;
+            GachaLotteryMachine machinePrefab = settingData.prefab;
             for (int i = 0; i < machineCount; i++)
             {
                 var gachaInfo = this._gachaInfoList[i];
 
                 // Each machine is cloned under the i-th position of the chosen layout, so that
                 // layout needs at least machineCount positions.
-                GachaLotteryMachine gachaLotteryMachine2 = ObjectUtil.CloneGameObject<GachaLotteryMachine>(gachaLotteryMachine, positions[i]);
+                GachaLotteryMachine lotteryMachine = ObjectUtil.CloneGameObject<GachaLotteryMachine>(machinePrefab, positions[i]);
 
-                gachaLotteryMachine2.Setup(this._wheelAtlas, this._wheelBalloonAtlas, this._gachaGroupInfo, gachaInfo, new GachaLotteryMachine.TapDelegate(this.OnTapLotteryMachine));
+                lotteryMachine.Setup(this._wheelAtlas, this._wheelBalloonAtlas, this._gachaGroupInfo, gachaInfo, new GachaLotteryMachine.TapDelegate(this.OnTapLotteryMachine));
 
-                this._machineList.Add(gachaLotteryMachine2);
+                this._machineList.Add(lotteryMachine);
 
                 // The detail button is shown if any placed machine has a draw action; once true,
                 // the remaining machines are not asked.
