@@ -105,13 +105,13 @@ public class GameResultHeadlineDataView : MonoBehaviour
         }
         _battingFirstTeamName.text = detail.GetTeamShortName(GameInningType.BattingFirst);
         _fieldFirstTeamName.text = detail.GetTeamShortName(GameInningType.FieldFirst);
-        Array values2 = Enum.GetValues(typeof(GameInningType));
-        foreach (GameInningType item2 in values2)
+        Array inningTypes = Enum.GetValues(typeof(GameInningType));
+        foreach (GameInningType inningType in inningTypes)
         {
-            if (item2 != GameInningType.None)
+            if (inningType != GameInningType.None)
             {
-                List<GamePlayerData> homerunBatters = ((item2 == GameInningType.BattingFirst) ? list : fieldFirstHomerunBatters);
-                UILabel uILabel = ((item2 == GameInningType.BattingFirst) ? _battingFirstHomerunBatter : _fieldFirstHomerunBatter);
+                List<GamePlayerData> homerunBatters = ((inningType == GameInningType.BattingFirst) ? list : fieldFirstHomerunBatters);
+                UILabel uILabel = ((inningType == GameInningType.BattingFirst) ? _battingFirstHomerunBatter : _fieldFirstHomerunBatter);
                 string text = string.Empty;
                 // k is declared outside the loop because it is checked afterwards: with three
                 // hitters, k stops at 2, and 2 < 3 adds " 他".

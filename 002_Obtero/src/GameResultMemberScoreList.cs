@@ -51,8 +51,8 @@ public class GameResultMemberScoreList : MonoBehaviour
             if (playerData.gamePitchingScore != null)
             {
                 pitcherCount++;
-                GameResultMemberListItem gameResultMemberListItem = ObjectUtil.CloneGameObject(_listItemPrefab, _table.transform);
-                gameResultMemberListItem.SetUp(playerData, gameData, true, pitcherCount, OnSelectMember);
+                GameResultMemberListItem pitcherItem = ObjectUtil.CloneGameObject(_listItemPrefab, _table.transform);
+                pitcherItem.SetUp(playerData, gameData, true, pitcherCount, OnSelectMember);
                 // Pitcher rows are named from 2000 and batter rows from 9000, so in the
                 // name-sorted table pitchers come before batters, each group ordered by phase.
                 int pitcherSortKey = 2000;
@@ -60,14 +60,14 @@ public class GameResultMemberScoreList : MonoBehaviour
                 {
                     pitcherSortKey += playerData.participatedPhase.Value * 10;
                 }
-                ((Object)gameResultMemberListItem).name = $"{pitcherSortKey}.PitchingScoreListItem";
-                _listItems.Add(gameResultMemberListItem);
+                ((Object)pitcherItem).name = $"{pitcherSortKey}.PitchingScoreListItem";
+                _listItems.Add(pitcherItem);
             }
             if (playerData.gameBattingScore != null)
             {
                 batterCount++;
-                GameResultMemberListItem gameResultMemberListItem2 = ObjectUtil.CloneGameObject(_listItemPrefab, _table.transform);
-                gameResultMemberListItem2.SetUp(playerData, gameData, false, 1, OnSelectMember);
+                GameResultMemberListItem batterItem = ObjectUtil.CloneGameObject(_listItemPrefab, _table.transform);
+                batterItem.SetUp(playerData, gameData, false, 1, OnSelectMember);
                 int batterSortKey = 9000;
                 if (playerData.participatedOrderNumber.HasValue)
                 {
@@ -79,8 +79,8 @@ public class GameResultMemberScoreList : MonoBehaviour
                 {
                     batterSortKey += playerData.participatedPhase.Value * 10;
                 }
-                ((Object)gameResultMemberListItem2).name = $"{batterSortKey:D4}.BattingScoreListItem";
-                _listItems.Add(gameResultMemberListItem2);
+                ((Object)batterItem).name = $"{batterSortKey:D4}.BattingScoreListItem";
+                _listItems.Add(batterItem);
             }
         }
         // UITable orders its children by name, which is why the rows get numeric name prefixes.
