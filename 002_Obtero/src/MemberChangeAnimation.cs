@@ -167,8 +167,8 @@ public class MemberChangeAnimation : BaseGameAnimation
 		Singleton<SoundManager>.Instance.PlaySEByEffect(SeId.ExperiencePointUP, 0, EffectSESourceIndex.Index3, 2f);
 		yield return new WaitForSeconds(0.2f);
 		_fukidashi.gameObject.SetActive(true);
-		Tweener tweener = HOTween.To(_fukidashi.transform, 0.1f, new TweenParms().Prop("localScale", new Vector3(1f, 1f, 1f)).Ease(EaseType.EaseOutBack));
-		while (!tweener.isComplete)
+		Tweener fukidashiTweener = HOTween.To(_fukidashi.transform, 0.1f, new TweenParms().Prop("localScale", new Vector3(1f, 1f, 1f)).Ease(EaseType.EaseOutBack));
+		while (!fukidashiTweener.isComplete)
 		{
 			yield return new WaitForEndOfFrame();
 		}
@@ -264,8 +264,8 @@ public class MemberChangeAnimation : BaseGameAnimation
 		targetAvatar.Play(PlayerAvatarAnimation.AnimationName.ShoutWin);
 		yield return new WaitForSeconds(0.3f);
 		_kiaifukidashi.gameObject.SetActive(true);
-		Tweener tweener2 = HOTween.To(_kiaifukidashi.transform, 0.1f, new TweenParms().Prop("localScale", new Vector3(1f, 1f, 1f)).Ease(EaseType.EaseOutBack));
-		while (!tweener2.isComplete)
+		Tweener kiaiFukidashiTweener = HOTween.To(_kiaifukidashi.transform, 0.1f, new TweenParms().Prop("localScale", new Vector3(1f, 1f, 1f)).Ease(EaseType.EaseOutBack));
+		while (!kiaiFukidashiTweener.isComplete)
 		{
 			yield return new WaitForEndOfFrame();
 		}

@@ -23,8 +23,8 @@ public class MiniGameRivalStatus : BaseScript
 
     public void Setup()
     {
-        MiniGameState state = MiniGameHelper.GetMiniGameState();
-        EventMinigameType type = state.miniGame.eventMinigameType;
+        MiniGameState miniGameState = MiniGameHelper.GetMiniGameState();
+        EventMinigameType type = miniGameState.miniGame.eventMinigameType;
         switch (type)
         {
             // A team showdown uses the player rival when there is one, otherwise the NPC rival.
@@ -39,9 +39,9 @@ public class MiniGameRivalStatus : BaseScript
 
             default:
                 {
-                    PracticeState state2 = PracticeServiceGenerated.New().GetState();
-                    _nameLabel.text = state2.teamBattle.rivalData.name;
-                    _schoolLabel.text = state2.teamBattle.rivalTeam.fullName;
+                    PracticeState practiceState = PracticeServiceGenerated.New().GetState();
+                    _nameLabel.text = practiceState.teamBattle.rivalData.name;
+                    _schoolLabel.text = practiceState.teamBattle.rivalTeam.fullName;
                 }
                 break;
         }
