@@ -110,10 +110,10 @@ public class PlayerRankupPopupWindow : WindowSceneRoot
         if ((_param == null) || (_param.beforePlayer == null) || (_param.afterPlayer == null)) { Debug.LogError("_param is null"); return ; }
 
         //ns_rating_five=0 未認証　=1 ランク5未満認証済　=2 ランク5以上認証済
-        int rating5 = StickyPlayerPrefs.GetInt("ns_rating_five", 0);
+        int ratingPromptStatus = StickyPlayerPrefs.GetInt("ns_rating_five", 0);
         // A value of 2 means the rank 10 prompt has been handled, so the ad count query is skipped
         // from then on.
-        if (rating5 < 2)
+        if (ratingPromptStatus < 2)
         {
 			AdServiceGenerated.New()
 				.AdCount(8,

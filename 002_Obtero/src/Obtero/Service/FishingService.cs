@@ -500,33 +500,33 @@ namespace Obtero.Service
                 state.fishingPlayers = updateInfo.players.FindAll(delegate(FishingPlayerData player) { return player.userId != MyUserData.Instance.id; });
             }
 
-            FishingState state2 = this.GetState();
+            FishingState fishingState = this.GetState();
             // These fields are written even when they are null in the update.
-            state2.teamEventCheers = updateInfo.teamEventCheers;
+            fishingState.teamEventCheers = updateInfo.teamEventCheers;
             MyUserData.Instance.teamEventCheers = updateInfo.teamEventCheers;
-            state2.teamEventFeverPoint = updateInfo.teamEventFeverPoint;
+            fishingState.teamEventFeverPoint = updateInfo.teamEventFeverPoint;
 
-            state2.fishingInfo.teamEventPoints = updateInfo.teamEventPoints;
+            fishingState.fishingInfo.teamEventPoints = updateInfo.teamEventPoints;
 
             // 最後に取得した UserFishingId を保存する
             foreach (UserFishingLargeData userFishing in updateInfo.userFishings)
             {
                 // userFishings is read without a null check, so it must never be null.
-                if (state2.lastUserFishingId.HasValue)
+                if (fishingState.lastUserFishingId.HasValue)
                 {
                     // userFishing.id が保存している ID より大きかった場合のみ上書きを行う
-                    if (state2.lastUserFishingId.Value >= userFishing.id)
+                    if (fishingState.lastUserFishingId.Value >= userFishing.id)
                     {
                         continue;
                     }
                 }
-                state2.lastUserFishingId = userFishing.id;
+                fishingState.lastUserFishingId = userFishing.id;
             }
 
-            if (state2.userFishingRaid != null)
+            if (fishingState.userFishingRaid != null)
             {
                 //レイド時は出現する魚を無くす
-                state2.userFishings.Clear();
+                fishingState.userFishings.Clear();
             }
             else
             {
@@ -541,17 +541,17 @@ namespace Obtero.Service
                     // added. Matching is by id, so a repeat is skipped.
                     if (userFishing.userId != MyUserData.Instance.id
                         && !userFishing.IsExpiredForPlaying()
-                        && state2.userFishings.Find(us => us.id == userFishing.id) == null)
+                        && fishingState.userFishings.Find(us => us.id == userFishing.id) == null)
                     {
                         // 他人が残した魚のうち有効期限切れでないものだけがリストに登録される
-                        state2.userFishings.Add(userFishing);
+                        fishingState.userFishings.Add(userFishing);
                     }
                 }
 
                 // (すでにどこかで釣った or 通り過ぎた or 有効期限切れ) なものをドバッと削除
-                for (int i = 0; i < state2.userFishings.Count; i++)
+                for (int i = 0; i < fishingState.userFishings.Count; i++)
                 {
-                    UserFishingLargeData userFishing = state2.userFishings[i];
+                    UserFishingLargeData userFishing = fishingState.userFishings[i];
                     if (userFishing.playingStatus == UserFishingLargeData.PlayingStatus.Played
                         || userFishing.playingStatus == UserFishingLargeData.PlayingStatus.Skipped
                         || userFishing.IsExpiredForPlaying()
@@ -559,7 +559,7 @@ namespace Obtero.Service
                     {
                         // i is decremented after RemoveAt, so the element that slides into this
                         // index is still checked.
-                        state2.userFishings.RemoveAt(i);
+                        fishingState.userFishings.RemoveAt(i);
                         i--;
                     }
                 }
