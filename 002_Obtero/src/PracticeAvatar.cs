@@ -141,13 +141,13 @@ public class PracticeAvatar : BaseScript {
 
     public void FixPosition(RuntimeSquareBase square, OnComplete onComplete = null) {
         playerAvatar.direction = square.nextDirection;
-        Vector3 position = square.GetAvatarPosition(true);
+        Vector3 mainPosition = square.GetAvatarPosition(true);
         // Only the main avatar's tween reports completion; the pair tween runs with the same 0.1s
         // but has no callback.
         HOTween.To(
                 playerAvatarTransform, 0.1f,
                 new Holoville.HOTween.TweenParms().
-                    Prop("localPosition", position).
+                    Prop("localPosition", mainPosition).
                     OnComplete(() => {
                         if (onComplete != null) onComplete();
                     })
@@ -155,11 +155,11 @@ public class PracticeAvatar : BaseScript {
 
         if (_pairAvatar != null) {
             _pairAvatar.direction = square.nextDirection;
-            Vector3 position2 = square.GetOptionAvatarPosition(false);
+            Vector3 pairPosition = square.GetOptionAvatarPosition(false);
             HOTween.To(
                     _pairAvatarTransform, 0.1f,
                     new Holoville.HOTween.TweenParms().
-                        Prop("localPosition", position2)
+                        Prop("localPosition", pairPosition)
                     );
         }
     }

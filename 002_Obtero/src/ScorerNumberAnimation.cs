@@ -58,12 +58,12 @@ public class ScorerNumberAnimation : SpeedScaleAnimation
 		if (args.Length > 2)
 		{
 			string text = (string)args[0];
-			int number = (int)args[1];
-			int number2 = (int)args[2];
+			int beforeScore = (int)args[1];
+			int afterScore = (int)args[2];
 			_myTeam = (bool)args[3];
 			_name.text = text;
-			_beforeNumber.SetNumber(number);
-			_afterNumber.SetNumber(number2);
+			_beforeNumber.SetNumber(beforeScore);
+			_afterNumber.SetNumber(afterScore);
 			// Both numbers start at zero scale so the clip can grow them in.
 			_beforeNumber.gameObject.transform.localScale = new Vector3(0f, 0f, 1f);
 			_afterNumber.gameObject.transform.localScale = new Vector3(0f, 0f, 1f);
