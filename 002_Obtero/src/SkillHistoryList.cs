@@ -245,8 +245,8 @@ public class SkillHistoryList : BaseScript
 				GameResultSkillHistoryPlayerData gameResultSkillHistoryPlayerData = ObjectUtil.CloneGameObject(_playerDataPrefab, parent);
 				// The header shows the weather only when the player's attribute matches the
 				// game's.
-				WeatherAttribute playerWeatherAttribute2 = (playerWeatherAttribute != gameData.weatherAttribute) ? WeatherAttribute.None : playerWeatherAttribute;
-				gameResultSkillHistoryPlayerData.SetUp(gamePlayer, hasBenchSkill, playerWeatherAttribute2);
+				WeatherAttribute headerWeatherAttribute = (playerWeatherAttribute != gameData.weatherAttribute) ? WeatherAttribute.None : playerWeatherAttribute;
+				gameResultSkillHistoryPlayerData.SetUp(gamePlayer, hasBenchSkill, headerWeatherAttribute);
 				gameResultSkillHistoryPlayerData.name = string.Format("{0:D6}_PlayerData", listItemIndex);
 				_listItems.Add(gameResultSkillHistoryPlayerData);
 			}
