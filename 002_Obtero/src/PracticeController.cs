@@ -1793,8 +1793,8 @@ public class PracticeController : BaseScript
                 TeamBattleSquare square  = (TeamBattleSquare)_squares[index];
 
                 int syllablesCount = MasterDataManager.teamBattleSyllables.Count;
-                int rand2 = UnityEngine.Random.Range( 0, syllablesCount );
-                TeamBattleSyllableData syllable = MasterDataManager.teamBattleSyllables[rand2];
+                int syllableIndex = UnityEngine.Random.Range( 0, syllablesCount );
+                TeamBattleSyllableData syllable = MasterDataManager.teamBattleSyllables[syllableIndex];
 
                 square.PlaySerif( syllable.syllable );
             }
@@ -1807,10 +1807,10 @@ public class PracticeController : BaseScript
     {
         // Random delay within ±20% of the rate. Example: rate 10 gives 8 to 12 seconds.
         float minusRate = _teamBattleSerifRate * 0.2f;
-        float rate1 = _teamBattleSerifRate - minusRate;
-        float rate2 = _teamBattleSerifRate + minusRate;
+        float minDelay = _teamBattleSerifRate - minusRate;
+        float maxDelay = _teamBattleSerifRate + minusRate;
 
-        return UnityEngine.Random.Range( rate1, rate2 );
+        return UnityEngine.Random.Range( minDelay, maxDelay );
     }
     #endregion
 
