@@ -296,12 +296,12 @@ public class PracticeSelectScene : SceneRoot
 		_npcAvatar.direction = BaseAvatarAnimation.Direction.FrontRight;
 		if (_npcAvatarData == null)
 		{
-			PracticeState practiceState = PracticeServiceGenerated.New().GetState();
+			PracticeState npcPracticeState = PracticeServiceGenerated.New().GetState();
 			// Area character type 2 selects an NPC and type 3 a cutie. With no area character, the
 			// user's current cutie is shown.
-			if (practiceState.area != null && practiceState.area.hasCharacter && practiceState.area.characterType == 2)
+			if (npcPracticeState.area != null && npcPracticeState.area.hasCharacter && npcPracticeState.area.characterType == 2)
 			{
-				NpcData npc = MasterDataManager.GetNpc(practiceState.area.characterId.Value);
+				NpcData npc = MasterDataManager.GetNpc(npcPracticeState.area.characterId.Value);
 				_npcAvatarData = npc.avatarAnimationData;
 				_currentShow = AvatarType.Npc;
 				_currentId = _npcAvatarData.npcId;
@@ -323,14 +323,14 @@ public class PracticeSelectScene : SceneRoot
 		_cutieAvatar.direction = BaseAvatarAnimation.Direction.FrontRight;
 		if (_cutieAvatarData == null)
 		{
-			PracticeState practiceState2 = PracticeServiceGenerated.New().GetState();
-			if (practiceState2.area == null || !practiceState2.area.hasCharacter)
+			PracticeState cutiePracticeState = PracticeServiceGenerated.New().GetState();
+			if (cutiePracticeState.area == null || !cutiePracticeState.area.hasCharacter)
 			{
 				_cutieAvatarData = MyUserData.Instance.GetCurrentCutieData().avatarAnimationData;
 			}
-			else if (practiceState2.area.characterType == 3)
+			else if (cutiePracticeState.area.characterType == 3)
 			{
-				CutieData cutie = MasterDataManager.GetCutie(practiceState2.area.characterId.Value);
+				CutieData cutie = MasterDataManager.GetCutie(cutiePracticeState.area.characterId.Value);
 				// A cutie id missing from the master data falls back to the user's current cutie
 				// instead of leaving the slot empty.
 				if (cutie == null)
@@ -762,27 +762,27 @@ public class PracticeSelectScene : SceneRoot
 	private void PrepairCacheScene()
 	{
 		PracticeState practiceState = PracticeServiceGenerated.New().GetState();
-		PracticeFacilityScene activeScene = Singleton<SceneManager>.Instance.GetActiveScene<PracticeFacilityScene>();
-		PracticePairTrainingSelectScene activeScene2 = Singleton<SceneManager>.Instance.GetActiveScene<PracticePairTrainingSelectScene>();
-		PracticeTeamMultiRaidDetailScene activeScene3 = Singleton<SceneManager>.Instance.GetActiveScene<PracticeTeamMultiRaidDetailScene>();
-		PracticeTeamFishingDetailScene activeScene4 = Singleton<SceneManager>.Instance.GetActiveScene<PracticeTeamFishingDetailScene>();
+		PracticeFacilityScene facilityScene = Singleton<SceneManager>.Instance.GetActiveScene<PracticeFacilityScene>();
+		PracticePairTrainingSelectScene pairTrainingScene = Singleton<SceneManager>.Instance.GetActiveScene<PracticePairTrainingSelectScene>();
+		PracticeTeamMultiRaidDetailScene multiRaidScene = Singleton<SceneManager>.Instance.GetActiveScene<PracticeTeamMultiRaidDetailScene>();
+		PracticeTeamFishingDetailScene fishingScene = Singleton<SceneManager>.Instance.GetActiveScene<PracticeTeamFishingDetailScene>();
 		// Checked in a fixed order, and the first active sub-scene wins. With none active, the
 		// plain list is recorded.
-		if (activeScene != null)
+		if (facilityScene != null)
 		{
 			// Facility selections are saved with the scene type so they survive the trip away.
-			practiceState.selectedUserFacilityIds = activeScene.SelectedFacilityToIds();
+			practiceState.selectedUserFacilityIds = facilityScene.SelectedFacilityToIds();
 			practiceState.practiceListCurrentScene = typeof(PracticeFacilityScene);
 		}
-		else if (activeScene2 != null)
+		else if (pairTrainingScene != null)
 		{
 			practiceState.practiceListCurrentScene = typeof(PracticePairTrainingSelectScene);
 		}
-		else if (activeScene3 != null)
+		else if (multiRaidScene != null)
 		{
 			practiceState.practiceListCurrentScene = typeof(PracticeTeamMultiRaidDetailScene);
 		}
-		else if (activeScene4 != null)
+		else if (fishingScene != null)
 		{
 			practiceState.practiceListCurrentScene = typeof(PracticeTeamFishingDetailScene);
 		}
