@@ -210,10 +210,10 @@ public class MeteorLogic
                 {
                     MeteorLogic.DeleteResumeData(null);
                     MeteorLogic.Clear();
-                    Metadata metadata2 = Metadata.CreateError(ErrorData.ErrorId.ClientError);
+                    Metadata apiInitError = Metadata.CreateError(ErrorData.ErrorId.ClientError);
                     if (onFailure != null)
                     {
-                        onFailure(metadata2);
+                        onFailure(apiInitError);
                     }
                     return;
                 }
@@ -242,10 +242,10 @@ public class MeteorLogic
             });
             MeteorLogic.DeleteResumeData(null);
             MeteorLogic.Clear();
-            Metadata metadata3 = Metadata.CreateError(ErrorData.ErrorId.ClientError);
+            Metadata invalidResumeError = Metadata.CreateError(ErrorData.ErrorId.ClientError);
             if (onFailure != null)
             {
-                onFailure(metadata3);
+                onFailure(invalidResumeError);
             }
             return;
         }
@@ -262,8 +262,8 @@ public class MeteorLogic
             if (state.meteorInfo.boss.userBoss != null && state.meteorInfo.meteorGameStatus == MeteorInfo.MeteorGameStatus.Default)
             {
                 state.meteorInfo.meteorGameStatus = MeteorInfo.MeteorGameStatus.BossDefault;
-                ErrorServiceGenerated errorServiceGenerated4 = ErrorServiceGenerated.New();
-                errorServiceGenerated4.Report("invalid game status : user boss only server", null, "invalid game status : user boss only server", null, null, new long?(MyUserData.Instance.id), delegate
+                ErrorServiceGenerated serverBossErrorService = ErrorServiceGenerated.New();
+                serverBossErrorService.Report("invalid game status : user boss only server", null, "invalid game status : user boss only server", null, null, new long?(MyUserData.Instance.id), delegate
                 {
                 }, delegate(Metadata metadata)
                 {
@@ -272,8 +272,8 @@ public class MeteorLogic
             else if (state.meteorInfo.boss.userBoss == null && state.meteorInfo.meteorGameStatus == MeteorInfo.MeteorGameStatus.BossDefault)
             {
                 state.meteorInfo.meteorGameStatus = MeteorInfo.MeteorGameStatus.Default;
-                ErrorServiceGenerated errorServiceGenerated5 = ErrorServiceGenerated.New();
-                errorServiceGenerated5.Report("invalid game status : user boss only client", null, "invalid game status : user boss only client", null, null, new long?(MyUserData.Instance.id), delegate
+                ErrorServiceGenerated clientBossErrorService = ErrorServiceGenerated.New();
+                clientBossErrorService.Report("invalid game status : user boss only client", null, "invalid game status : user boss only client", null, null, new long?(MyUserData.Instance.id), delegate
                 {
                 }, delegate(Metadata metadata)
                 {
@@ -284,18 +284,18 @@ public class MeteorLogic
             if (state.meteorInfo.meteorGameStatus == MeteorInfo.MeteorGameStatus.Default || state.meteorInfo.meteorGameStatus == MeteorInfo.MeteorGameStatus.BossDefault)
             {
                 List<MeteorDropData> list = new List<MeteorDropData>();
-                foreach (MeteorDropData meteorDropData in state.meteorInfo.currentDrops)
+                foreach (MeteorDropData currentDrop in state.meteorInfo.currentDrops)
                 {
-                    if ((meteorDropData.IsBossDrop() && state.meteorInfo.meteorGameStatus == MeteorInfo.MeteorGameStatus.Default) || (!meteorDropData.IsBossDrop() && state.meteorInfo.meteorGameStatus == MeteorInfo.MeteorGameStatus.BossDefault))
+                    if ((currentDrop.IsBossDrop() && state.meteorInfo.meteorGameStatus == MeteorInfo.MeteorGameStatus.Default) || (!currentDrop.IsBossDrop() && state.meteorInfo.meteorGameStatus == MeteorInfo.MeteorGameStatus.BossDefault))
                     {
-                        list.Add(meteorDropData);
+                        list.Add(currentDrop);
                     }
                 }
-                foreach (MeteorDropData meteorDropData2 in state.meteorInfo.collectedDrops)
+                foreach (MeteorDropData collectedDrop in state.meteorInfo.collectedDrops)
                 {
-                    if ((meteorDropData2.IsBossDrop() && state.meteorInfo.meteorGameStatus == MeteorInfo.MeteorGameStatus.Default) || (!meteorDropData2.IsBossDrop() && state.meteorInfo.meteorGameStatus == MeteorInfo.MeteorGameStatus.BossDefault))
+                    if ((collectedDrop.IsBossDrop() && state.meteorInfo.meteorGameStatus == MeteorInfo.MeteorGameStatus.Default) || (!collectedDrop.IsBossDrop() && state.meteorInfo.meteorGameStatus == MeteorInfo.MeteorGameStatus.BossDefault))
                     {
-                        list.Add(meteorDropData2);
+                        list.Add(collectedDrop);
                     }
                 }
                 if (list.Count > 0)
@@ -306,8 +306,8 @@ public class MeteorLogic
                         state.meteorInfo.collectedDrops.Remove(item);
                     }
                     Debug.Log("已同步:" + state.meteorInfo.currentDrops.Count + "," + state.meteorInfo.collectedDrops.Count);
-                    ErrorServiceGenerated errorServiceGenerated6 = ErrorServiceGenerated.New();
-                    errorServiceGenerated6.Report("invalid drop datas", null, string.Format("remove drops count:{0}", list.Count), null, null, new long?(MyUserData.Instance.id), delegate
+                    ErrorServiceGenerated dropErrorService = ErrorServiceGenerated.New();
+                    dropErrorService.Report("invalid drop datas", null, string.Format("remove drops count:{0}", list.Count), null, null, new long?(MyUserData.Instance.id), delegate
                     {
                     }, delegate(Metadata metadata)
                     {
@@ -623,11 +623,11 @@ public class MeteorLogic
         List<MeteorBrickData> currentBricks = meteorInfo.currentBricks;
         MeteorInfo.CurrentShotStatus shotStatus = meteorInfo.shotStatus;
         List<MeteorDropData> list = new List<MeteorDropData>();
-        using (List<MeteorBrickData>.Enumerator enumerator = currentBricks.GetEnumerator())
+        using (List<MeteorBrickData>.Enumerator brickEnumerator = currentBricks.GetEnumerator())
         {
-            while (enumerator.MoveNext())
+            while (brickEnumerator.MoveNext())
             {
-                MeteorBrickData meteorBrickData = enumerator.Current;
+                MeteorBrickData meteorBrickData = brickEnumerator.Current;
                 MeteorDropData meteorDropData = null;
                 // Both the lots data and the sub type depend on fever, so a brick can yield
                 // different rewards and even a different drop type while the user fever is active.
@@ -660,10 +660,10 @@ public class MeteorLogic
                     long mk = meteorBrickData.mk;
                     bool isInUserFever = shotStatus.isInUserFever;
                     int? cheerRatio = shotStatus.cheerRatio;
-                    float? cheerRatio2 = (cheerRatio == null) ? null : new float?((float)cheerRatio.GetValueOrDefault());
+                    float? bonusDropCheerRatio = (cheerRatio == null) ? null : new float?((float)cheerRatio.GetValueOrDefault());
                     // The scaled value is sent as the point and the unscaled bonus as rawPoint, so
                     // the raw figure stays alongside the boosted one.
-                    meteorDropData = new MeteorDropData(mk, isInUserFever, cheerRatio2, shotStatus.friendNum, meteorSubType, MeteorDropData.Type.BP, value, 0, state.abilityType.Value, lotsData.bonusPoint);
+                    meteorDropData = new MeteorDropData(mk, isInUserFever, bonusDropCheerRatio, shotStatus.friendNum, meteorSubType, MeteorDropData.Type.BP, value, 0, state.abilityType.Value, lotsData.bonusPoint);
                     list.Add(meteorDropData);
                 }
                 MeteorDropData.Type type = MeteorDropData.Type.None;
@@ -704,10 +704,10 @@ public class MeteorLogic
                     long mk = meteorBrickData.mk;
                     bool isInUserFever = shotStatus.isInUserFever;
                     int? cheerRatio = shotStatus.cheerRatio;
-                    float? cheerRatio2 = (cheerRatio == null) ? null : new float?((float)cheerRatio.GetValueOrDefault());
+                    float? subTypeDropCheerRatio = (cheerRatio == null) ? null : new float?((float)cheerRatio.GetValueOrDefault());
                     // Non-BP drops carry zero point and zero rawPoint; their amount or item id
                     // travels in value instead.
-                    meteorDropData = new MeteorDropData(mk, isInUserFever, cheerRatio2, shotStatus.friendNum, meteorSubType, type, 0, value2, state.abilityType.Value, 0);
+                    meteorDropData = new MeteorDropData(mk, isInUserFever, subTypeDropCheerRatio, shotStatus.friendNum, meteorSubType, type, 0, value2, state.abilityType.Value, 0);
                     list.Add(meteorDropData);
                 }
             }
@@ -715,11 +715,11 @@ public class MeteorLogic
         List<DestroyedMeteorBrickData> destroyedBricks = new List<DestroyedMeteorBrickData>();
         if (list.Count > 0)
         {
-            using (List<MeteorDropData>.Enumerator enumerator2 = list.GetEnumerator())
+            using (List<MeteorDropData>.Enumerator dropEnumerator = list.GetEnumerator())
             {
-                while (enumerator2.MoveNext())
+                while (dropEnumerator.MoveNext())
                 {
-                    MeteorDropData drop = enumerator2.Current;
+                    MeteorDropData drop = dropEnumerator.Current;
                     // Drops are grouped per brick: several drops sharing one mk (a BP drop and an
                     // item drop from the same brick) merge into a single DestroyedMeteorBrickData
                     // through SetData.
@@ -754,11 +754,11 @@ public class MeteorLogic
         List<DestroyedMeteorBrickData> list = null;
         if (meteorInfo.collectedDrops.Count > 0)
         {
-            using (List<MeteorDropData>.Enumerator enumerator2 = meteorInfo.collectedDrops.GetEnumerator())
+            using (List<MeteorDropData>.Enumerator dropEnumerator = meteorInfo.collectedDrops.GetEnumerator())
             {
-                while (enumerator2.MoveNext())
+                while (dropEnumerator.MoveNext())
                 {
-                    MeteorDropData drop = enumerator2.Current;
+                    MeteorDropData drop = dropEnumerator.Current;
                     if (!drop.IsBossDrop())
                     {
                         if (list == null)
@@ -802,11 +802,11 @@ public class MeteorLogic
         List<DestroyedMeteorBrickData> list = null;
         if (meteorInfo.collectedDrops.Count > 0)
         {
-            using (List<MeteorDropData>.Enumerator enumerator2 = meteorInfo.collectedDrops.GetEnumerator())
+            using (List<MeteorDropData>.Enumerator dropEnumerator = meteorInfo.collectedDrops.GetEnumerator())
             {
-                while (enumerator2.MoveNext())
+                while (dropEnumerator.MoveNext())
                 {
-                    MeteorDropData drop = enumerator2.Current;
+                    MeteorDropData drop = dropEnumerator.Current;
                     if (drop.IsBossDrop())
                     {
                         if (list == null)
@@ -849,24 +849,24 @@ public class MeteorLogic
         List<DestroyedMeteorBrickData> bossBricks = null;
         if (meteorInfo.collectedDrops.Count > 0)
         {
-            using (List<MeteorDropData>.Enumerator enumerator2 = meteorInfo.collectedDrops.GetEnumerator())
+            using (List<MeteorDropData>.Enumerator dropEnumerator = meteorInfo.collectedDrops.GetEnumerator())
             {
-                while (enumerator2.MoveNext())
+                while (dropEnumerator.MoveNext())
                 {
-                    MeteorDropData drop = enumerator2.Current;
+                    MeteorDropData drop = dropEnumerator.Current;
                     if (drop.IsBossDrop())
                     {
                         if (bossBricks == null)
                         {
                             bossBricks = new List<DestroyedMeteorBrickData>();
                         }
-                        DestroyedMeteorBrickData destroyedMeteorBrickData = bossBricks.Find((DestroyedMeteorBrickData m) => m.mk == drop.mk);
-                        if (destroyedMeteorBrickData == null)
+                        DestroyedMeteorBrickData bossBrick = bossBricks.Find((DestroyedMeteorBrickData m) => m.mk == drop.mk);
+                        if (bossBrick == null)
                         {
-                            destroyedMeteorBrickData = new DestroyedMeteorBrickData();
-                            bossBricks.Add(destroyedMeteorBrickData);
+                            bossBrick = new DestroyedMeteorBrickData();
+                            bossBricks.Add(bossBrick);
                         }
-                        destroyedMeteorBrickData.SetData(drop);
+                        bossBrick.SetData(drop);
                     }
                     else
                     {
@@ -874,13 +874,13 @@ public class MeteorLogic
                         {
                             list = new List<DestroyedMeteorBrickData>();
                         }
-                        DestroyedMeteorBrickData destroyedMeteorBrickData2 = list.Find((DestroyedMeteorBrickData m) => m.mk == drop.mk);
-                        if (destroyedMeteorBrickData2 == null)
+                        DestroyedMeteorBrickData normalBrick = list.Find((DestroyedMeteorBrickData m) => m.mk == drop.mk);
+                        if (normalBrick == null)
                         {
-                            destroyedMeteorBrickData2 = new DestroyedMeteorBrickData();
-                            list.Add(destroyedMeteorBrickData2);
+                            normalBrick = new DestroyedMeteorBrickData();
+                            list.Add(normalBrick);
                         }
-                        destroyedMeteorBrickData2.SetData(drop);
+                        normalBrick.SetData(drop);
                     }
                 }
             }
@@ -940,10 +940,10 @@ public class MeteorLogic
             // null.
             if (destroyedMeteorBrickData.friend > 0)
             {
-                DestroyedMeteorBrickData destroyedMeteorBrickData2 = destroyedMeteorBrickData;
-                int? oldPoint = destroyedMeteorBrickData2.point;
+                DestroyedMeteorBrickData boostedBrick = destroyedMeteorBrickData;
+                int? oldPoint = boostedBrick.point;
                 int? newPoint = (oldPoint == null) ? null : new int?(oldPoint.GetValueOrDefault() + destroyedMeteorBrickData.friend);
-                destroyedMeteorBrickData2.point = newPoint;
+                boostedBrick.point = newPoint;
             }
         }
         // The flag is cleared in both the success and failure callbacks. If a callback throws
@@ -1027,10 +1027,10 @@ public class MeteorLogic
         {
             if (destroyedMeteorBrickData.friend > 0)
             {
-                DestroyedMeteorBrickData destroyedMeteorBrickData2 = destroyedMeteorBrickData;
-                int? oldPoint = destroyedMeteorBrickData2.point;
+                DestroyedMeteorBrickData boostedBrick = destroyedMeteorBrickData;
+                int? oldPoint = boostedBrick.point;
                 int? newPoint = (oldPoint == null) ? null : new int?(oldPoint.GetValueOrDefault() + destroyedMeteorBrickData.friend);
-                destroyedMeteorBrickData2.point = newPoint;
+                boostedBrick.point = newPoint;
             }
         }
         MeteorLogic.isRequestedSupply = true;
@@ -1078,18 +1078,18 @@ public class MeteorLogic
         meteorResult.validMks = new List<long>();
         for (int i = 0; i < meteorInfo.currentBricks.Count; i++)
         {
-            MeteorBrickData meteorBrickData = meteorInfo.currentBricks[i];
-            if (meteorBrickData != null)
+            MeteorBrickData boardBrick = meteorInfo.currentBricks[i];
+            if (boardBrick != null)
             {
-                meteorResult.validMks.Add(meteorBrickData.mk);
+                meteorResult.validMks.Add(boardBrick.mk);
             }
         }
         for (int j = 0; j < meteorInfo.supplyBricks.Count; j++)
         {
-            MeteorBrickData meteorBrickData2 = meteorInfo.supplyBricks[j];
-            if (meteorBrickData2 != null)
+            MeteorBrickData supplyBrick = meteorInfo.supplyBricks[j];
+            if (supplyBrick != null)
             {
-                meteorResult.validMks.Add(meteorBrickData2.mk);
+                meteorResult.validMks.Add(supplyBrick.mk);
             }
         }
         return meteorResult;
