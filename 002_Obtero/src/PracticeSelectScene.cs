@@ -299,7 +299,7 @@ public class PracticeSelectScene : SceneRoot
 			PracticeState npcPracticeState = PracticeServiceGenerated.New().GetState();
 			// Area character type 2 selects an NPC and type 3 a cutie. With no area character, the
 			// user's current cutie is shown.
-			if (npcPracticeState.area != null && npcPracticeState.area.hasCharacter && npcPracticeState.area.characterType == 2)
+			if (npcPracticeState.area != null && npcPracticeState.area.hasCharacter && npcPracticeState.area.characterType == (int)Obtero.Const.CharacterType.Npc)
 			{
 				NpcData npc = MasterDataManager.GetNpc(npcPracticeState.area.characterId.Value);
 				_npcAvatarData = npc.avatarAnimationData;
@@ -328,7 +328,7 @@ public class PracticeSelectScene : SceneRoot
 			{
 				_cutieAvatarData = MyUserData.Instance.GetCurrentCutieData().avatarAnimationData;
 			}
-			else if (cutiePracticeState.area.characterType == 3)
+			else if (cutiePracticeState.area.characterType == (int)Obtero.Const.CharacterType.Cutie)
 			{
 				CutieData cutie = MasterDataManager.GetCutie(cutiePracticeState.area.characterId.Value);
 				// A cutie id missing from the master data falls back to the user's current cutie
