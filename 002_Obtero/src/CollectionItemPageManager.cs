@@ -100,10 +100,10 @@ public class CollectionItemPageManager : PageFlickManager
             page2Count = items.Count - _iconDisplayNumPerPage;
         }
 
-        List<ItemData> items1 = items.GetRange(page1Index, page1Count);
-        List<ItemData> items2 = items.GetRange(page2Index, page2Count);
+        List<ItemData> page1Items = items.GetRange(page1Index, page1Count);
+        List<ItemData> page2Items = items.GetRange(page2Index, page2Count);
 
-        SetAsync(SetUpCollectionItemPage, items1, items2);
+        SetAsync(SetUpCollectionItemPage, page1Items, page2Items);
     }
 
     #region private

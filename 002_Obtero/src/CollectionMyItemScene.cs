@@ -86,7 +86,7 @@ public class CollectionMyItemScene : SceneRoot
 		
 		// The fetch reports failure metadata to onFinish instead of stopping, so the view is set
 		// up and the scene finishes init even when the wishlist request fails.
-		Task<object>.OnStartTaskDelegate task0 = (Task<object>.Callbacks callbacks, object result) => {
+		Task<object>.OnStartTaskDelegate fetchWishlist = (Task<object>.Callbacks callbacks, object result) => {
 			CollectionServiceGenerated.New ().WishlistListInfo(() => {
 				callbacks.onFinish (Metadata.CreateSuccess ());
 			}, 
@@ -96,7 +96,7 @@ public class CollectionMyItemScene : SceneRoot
 		};
 	
 		Task<object> task = new Task<object> ();
-		task.Add (task0);
+		task.Add (fetchWishlist);
 		task.OnFinish (() => {
 			this._collectionView.SetActive (true);
 			this._collectionView.Setup (OnSelectCollection, OnCollectionItemClick);

@@ -519,10 +519,10 @@ public static class ComponentSetupper {
 		// on, the names no longer sort in number order.
 		table.sorted = true;
 
-		var paddingWidget0 = CreatePaddingWidget( 120, 186, iconTableTrans, isScroll );
-		paddingWidget0.name = "0_padding";
-		var paddingWidget9 = CreatePaddingWidget( 120, 186, iconTableTrans, isScroll );
-		paddingWidget9.name = "9_padding";
+		var leadingPadding = CreatePaddingWidget( 120, 186, iconTableTrans, isScroll );
+		leadingPadding.name = "0_padding";
+		var trailingPadding = CreatePaddingWidget( 120, 186, iconTableTrans, isScroll );
+		trailingPadding.name = "9_padding";
 
 		//incentive item icons
 		{

@@ -70,10 +70,10 @@ public class CustomCurveTrail : CurveTrail
 
         if (this.pointArray.Count > 0)
         {
-            LinePoint lp0 = this.pointArray.Peek() as LinePoint;
+            LinePoint oldestPoint = this.pointArray.Peek() as LinePoint;
 
             // Only one expired point is removed per frame, even if several have run out.
-            if (lp0.ltime <= 0)
+            if (oldestPoint.ltime <= 0)
             {
                 this.pointArray.Dequeue();
                 if (this.pointArray.Count > 0)

@@ -1018,7 +1018,7 @@ public class DTFViewYell : DTFooterViewBase
         {
             var iconNumber = SpriteNameUtil.GetStaminaIconNumber(_current.yellParam.data.stamina);
             animationB.Play(selectAnimationNames[iconNumber]);
-            for (int i = 0, length2 = _yellAnimation.effect.Count; i < length2; i++)
+            for (int i = 0, effectCount = _yellAnimation.effect.Count; i < effectCount; i++)
             {
                 if (_yellAnimation.effect[i] != null)
                 {

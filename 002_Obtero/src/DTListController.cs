@@ -401,25 +401,25 @@ public class DTListController : GameMainContent
 		List<ListItemBase> items = this._timeline.items;
 		for (int i = 0; i < items.Count; i++)
 		{
-			TimelineListItem timelineListItem = (TimelineListItem)items[i];
-			if (timelineListItem.param.seqNumber == param.seqNumber)
+			TimelineListItem existingItem = (TimelineListItem)items[i];
+			if (existingItem.param.seqNumber == param.seqNumber)
 			{
 				this.InsertComplete(callback, param);
 				return;
 			}
-			if (timelineListItem.param.seqNumber > 0L && timelineListItem.param.seqNumber < param.seqNumber)
+			if (existingItem.param.seqNumber > 0L && existingItem.param.seqNumber < param.seqNumber)
 			{
 				index = i;
 				break;
 			}
 		}
-		TimelineListItem timelineListItem2 = this._timeline.Insert<TimelineListItem>(index, true, false);
-		timelineListItem2.SetUp(param, startupAlpha);
+		TimelineListItem insertedItem = this._timeline.Insert<TimelineListItem>(index, true, false);
+		insertedItem.SetUp(param, startupAlpha);
 		this._timeline.Reposition(false, true, 0);
 		this.SetListBottom();
 		if (playAddAnimation)
 		{
-			base.StartCoroutine(timelineListItem2.CoPlayAddAnimation(delegate
+			base.StartCoroutine(insertedItem.CoPlayAddAnimation(delegate
 			{
 				this.InsertComplete(callback, param);
 			}));

@@ -235,11 +235,11 @@ public class EasyCompositionItemListItem : ListItemBase
 		{
 			return itemSkillData;
 		}
-		int? level = itemSkillData.level;
-		int? level2 = extensionSkillData.level;
+		int? itemLevel = itemSkillData.level;
+		int? extensionLevel = extensionSkillData.level;
 		// Same series with item level <= extension level, e.g. 2 <= 3, moves to the next level's
 		// skill; a null level or no next level keeps the current skill.
-		return (level != null && level2 != null && level.GetValueOrDefault() <= level2.GetValueOrDefault() && MasterDataManager.GetNextLevelSkillData(itemSkillData.id) != null) ? MasterDataManager.GetNextLevelSkillData(itemSkillData.id) : itemSkillData;
+		return (itemLevel != null && extensionLevel != null && itemLevel.GetValueOrDefault() <= extensionLevel.GetValueOrDefault() && MasterDataManager.GetNextLevelSkillData(itemSkillData.id) != null) ? MasterDataManager.GetNextLevelSkillData(itemSkillData.id) : itemSkillData;
 	}
 
 	/// <summary>

@@ -38,8 +38,8 @@ public class EquipmentSetChangeDialogWindow : WindowSceneRoot
 		SceneParam sceneParam = new SceneParam();
 		sceneParam.equipmentSetList = list;
 		sceneParam.onChange = onChange;
-		SceneParam sceneParam2 = sceneParam;
-		Singleton<SceneManager>.Instance.AddScene<EquipmentSetChangeDialogWindow>(null, sceneParam2);
+		SceneParam dialogParam = sceneParam;
+		Singleton<SceneManager>.Instance.AddScene<EquipmentSetChangeDialogWindow>(null, dialogParam);
 	}
 
 	public override void Awake()

@@ -47,15 +47,15 @@ public class GachaResultScene : SceneRoot {
 
     public void Setup(GachaGameItemData gameItemData)
     {
-        var base1 = gameItemData.GetGameItemData();
+        var itemData = gameItemData.GetGameItemData();
 
-        _nameLabel.text = base1.name;
-        _equipStatusView.ShowCurrentParams(MyUserData.Instance.gachaDrawPositionType, base1);
-        _expParameters.SetParameter(FieldingPositionType.None, null, base1, gameItemData.normalSkillId, gameItemData.activeSkillId, 0, 0, SpriteNameUtil.ColorType.Default);
+        _nameLabel.text = itemData.name;
+        _equipStatusView.ShowCurrentParams(MyUserData.Instance.gachaDrawPositionType, itemData);
+        _expParameters.SetParameter(FieldingPositionType.None, null, itemData, gameItemData.normalSkillId, gameItemData.activeSkillId, 0, 0, SpriteNameUtil.ColorType.Default);
 
         // Clamped to the number of animations; for example, grade 7 with 5 animations uses index
         // 4. A grade of 0 would give -1.
-        _currentGradeIndex = Mathf.Min(base1.grade, _gradeAnimations.Length) - 1;
+        _currentGradeIndex = Mathf.Min(itemData.grade, _gradeAnimations.Length) - 1;
     }
 
     public void Play(AnimationDelegate onPlay)

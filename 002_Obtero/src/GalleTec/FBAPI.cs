@@ -633,8 +633,8 @@ namespace GalleTec
 						Hashtable extTable = (Hashtable)pack.userData;
 						if (extTable.ContainsKey("userData") && extTable["userData"] != null && extTable["userData"].GetType () == typeof(Hashtable))
 						{
-							Hashtable extTable2 = (Hashtable)extTable["userData"];
-							userData = extTable2["userData"];
+							Hashtable loginReplayTable = (Hashtable)extTable["userData"];
+							userData = loginReplayTable["userData"];
 						}
 						else
 						{
@@ -653,9 +653,9 @@ namespace GalleTec
 					Hashtable extTable = (Hashtable)pack.userData;
 					if (extTable.ContainsKey("userData") && extTable["userData"] != null && extTable["userData"].GetType () == typeof(Hashtable))
 					{
-						Hashtable extTable2 = (Hashtable)extTable["userData"];
-						mFeedInfo.wasLoggedIn = Utilities.LoadBool (extTable2["wasLoggedIn"], true);
-						userData = extTable2["userData"];
+						Hashtable loginReplayTable = (Hashtable)extTable["userData"];
+						mFeedInfo.wasLoggedIn = Utilities.LoadBool (loginReplayTable["wasLoggedIn"], true);
+						userData = loginReplayTable["userData"];
 					}
 					else
 					{
@@ -885,25 +885,25 @@ namespace GalleTec
 					// check each element.
 					mFBAppRequestQueryInfo.fbAppRequests = new FBAppRequests[arrayList.Count];
 					
-					ArrayList table2 = new ArrayList ();
+					ArrayList senderList = new ArrayList ();
 					for (int index = 0; index < arrayList.Count; index++)
 					{
-						Hashtable tempTable3 = (Hashtable)arrayList[index];
-						Hashtable tempTable2 = (Hashtable)tempTable3["application"];
+						Hashtable requestTable = (Hashtable)arrayList[index];
+						Hashtable appTable = (Hashtable)requestTable["application"];
 						
-						if (Utilities.LoadString(tempTable2["id"], string.Empty) == "YOUR_FACEBOOK_APP_ID"
-						    && ((string)tempTable3["data"] == "BBS"))
+						if (Utilities.LoadString(appTable["id"], string.Empty) == "YOUR_FACEBOOK_APP_ID"
+						    && ((string)requestTable["data"] == "BBS"))
 						{
-							Hashtable tempTable1 = (Hashtable)tempTable3["from"];
+							Hashtable fromTable = (Hashtable)requestTable["from"];
 							
 							mFBAppRequestQueryInfo.fbAppRequests[index] = new FBAppRequests ();
 
-							mFBAppRequestQueryInfo.fbAppRequests[index].requestID = Utilities.LoadString(tempTable3["id"], string.Empty);;
-							mFBAppRequestQueryInfo.fbAppRequests[index].fromID = Utilities.LoadString(tempTable1["id"], string.Empty);
-							mFBAppRequestQueryInfo.fbAppRequests[index].fromName = Utilities.LoadString(tempTable1["name"], string.Empty);
-							mFBAppRequestQueryInfo.fbAppRequests[index].type = Utilities.LoadString(tempTable3["data"], string.Empty);
+							mFBAppRequestQueryInfo.fbAppRequests[index].requestID = Utilities.LoadString(requestTable["id"], string.Empty);;
+							mFBAppRequestQueryInfo.fbAppRequests[index].fromID = Utilities.LoadString(fromTable["id"], string.Empty);
+							mFBAppRequestQueryInfo.fbAppRequests[index].fromName = Utilities.LoadString(fromTable["name"], string.Empty);
+							mFBAppRequestQueryInfo.fbAppRequests[index].type = Utilities.LoadString(requestTable["data"], string.Empty);
 							
-							string createTime = Utilities.LoadString(tempTable3["created_time"], string.Empty);
+							string createTime = Utilities.LoadString(requestTable["created_time"], string.Empty);
 
 							if (createTime != string.Empty)
 							{
@@ -918,15 +918,15 @@ namespace GalleTec
 							Utilities.DebugLog(mFBAppRequestQueryInfo.fbAppRequests[index].createTime);
 						
 
-							// table2 keeps one {"fbid": senderID} entry per distinct sender. For
+							// senderList keeps one {"fbid": senderID} entry per distinct sender. For
 							// example, three requests from A, A and B give two entries, [A, B], in
 							// giftJson.
 							Hashtable buff = new Hashtable();
 							buff.Add("fbid",mFBAppRequestQueryInfo.fbAppRequests[index].fromID);
 							int exist = 0;
-							for(int j=0;j< table2.Count;j++)
+							for(int j=0;j< senderList.Count;j++)
 							{
-								Hashtable bufq = (Hashtable)table2[j];
+								Hashtable bufq = (Hashtable)senderList[j];
 								if(Utilities.LoadString(bufq["fbid"], string.Empty) == mFBAppRequestQueryInfo.fbAppRequests[index].fromID)
 								{
 									exist++;
@@ -937,7 +937,7 @@ namespace GalleTec
 
 							if(exist <=0)
 							{
-								table2.Add(buff);
+								senderList.Add(buff);
 							}
 
 
@@ -945,13 +945,13 @@ namespace GalleTec
 					}
 					
 					Hashtable giftTable = new Hashtable();
-					giftTable.Add("data",table2);
+					giftTable.Add("data",senderList);
 					string gift = MiniJSON.jsonEncode(giftTable);
 					
 					mFBAppRequestQueryInfo.giftTable = giftTable;
 					mFBAppRequestQueryInfo.giftJson = gift;
 					
-					Utilities.DebugLog("AppRequest Count : " + table2.Count);
+					Utilities.DebugLog("AppRequest Count : " + senderList.Count);
 				}
 				
 				CallAction(pack, true, userData);
