@@ -370,10 +370,10 @@ public class GameTimelineFotter : GameMainContent
 		foreach (object viewValue in Enum.GetValues(typeof(GameTimelineFotter.View)))
 		{
 			GameTimelineFotter.View view = (GameTimelineFotter.View)((int)viewValue);
-			TimelineFooterViewBase view2 = this.GetView(view);
-			if (view2 != null)
+			TimelineFooterViewBase footerView = this.GetView(view);
+			if (footerView != null)
 			{
-				view2.Initialize();
+				footerView.Initialize();
 			}
 		}
 		this.OnDeselectInput();
@@ -390,9 +390,9 @@ public class GameTimelineFotter : GameMainContent
 			this._setPhrasesButton.IsEnabled = false;
 			this._stampButton.IsEnabled = false;
 		}
-		TimelineFooterViewBase view3 = this.GetView(this._view);
-		view3.gameObject.SetActive(true);
-		view3.SlideIn(null);
+		TimelineFooterViewBase currentView = this.GetView(this._view);
+		currentView.gameObject.SetActive(true);
+		currentView.SlideIn(null);
 		return null;
 	}
 
@@ -474,15 +474,15 @@ public class GameTimelineFotter : GameMainContent
 				{
 					this.TweenTo("localPosition", newView.transform, duration, new Vector3(0f, 0f, 0f), delegate
 					{
-						int count2 = completeCount;
-						completeCount = count2 + 1;
+						int previousCount = completeCount;
+						completeCount = previousCount + 1;
 					}, Holoville.HOTween.EaseType.EaseOutCubic);
 				}
 				else
 				{
 					newView.transform.localPosition = new Vector3(0f, 0f, 0f);
-					int count2 = completeCount;
-					completeCount = count2 + 1;
+					int previousCount = completeCount;
+					completeCount = previousCount + 1;
 				}
 			});
 		});

@@ -231,10 +231,10 @@ public class InterleagueGameListScene : SceneRoot
 			case ShowcaseGameListItem.GameListItemButtonCode.ShowGame:
 			case ShowcaseGameListItem.GameListItemButtonCode.ShowResult:
 			{
-				CommonScene scene2 = Singleton<SceneManager>.Instance.GetScene<CommonScene>();
-				if (scene2 != null)
+				CommonScene commonScene = Singleton<SceneManager>.Instance.GetScene<CommonScene>();
+				if (commonScene != null)
 				{
-					scene2.PlayGameScene(data, default(int?), typeof(InterleagueGameListScene), false, false);
+					commonScene.PlayGameScene(data, default(int?), typeof(InterleagueGameListScene), false, false);
 				}
 				break;
 			}
@@ -244,8 +244,8 @@ public class InterleagueGameListScene : SceneRoot
 				// the same state object.
 				GameState state = GameServiceGenerated.New().GetState();
 				GameState.GameDetailData detail = GameServiceGenerated.New().GetState().SelectGame(data);
-				GameService instance = GameServiceGenerated.New();
-				instance.Detail(data.id, 0, delegate
+				GameService gameService = GameServiceGenerated.New();
+				gameService.Detail(data.id, 0, delegate
 				{
 					Type resultScene = detail.GetResultScene();
 					detail.playStartScene = typeof(InterleagueGameListScene);
@@ -253,8 +253,8 @@ public class InterleagueGameListScene : SceneRoot
 					// data before the result scene can show it.
 					if (detail.data.koshienGame != null && detail.data.koshienGame.seasonId == MasterDataManager.currentSeason.id)
 					{
-						KoshienServiceGenerated instance2 = KoshienServiceGenerated.New();
-						instance2.KoshienTournament(detail.data.seasonId, detail.data.leagueId, delegate(Obtero.Models.Data.Response.KoshienTournamentResponse content)
+						KoshienServiceGenerated koshienService = KoshienServiceGenerated.New();
+						koshienService.KoshienTournament(detail.data.seasonId, detail.data.leagueId, delegate(Obtero.Models.Data.Response.KoshienTournamentResponse content)
 						{
 							state.koshienData.seasonId = detail.data.seasonId;
 							state.koshienData.leagueId = detail.data.leagueId;

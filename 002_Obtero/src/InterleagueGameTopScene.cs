@@ -86,23 +86,23 @@ public class InterleagueGameTopScene : TransitionSceneRoot
 		if (ApplicationLogic.IsEnableGameFunction(ApplicationLogic.GameFunction.Enable_Revive_Weather))
 		{
 			CommonScene.FooterType footerType = CommonScene.FooterType.Center2;
-			bool none = false;
-			bool center = true;
+			bool weatherIsScroll = false;
+			bool weatherUseLine = true;
 			object[] buttonParams = new object[3];
 			buttonParams[0] = new Button.ButtonParams(null, OnGameListButtonClick, SeId.Button, false, null, "btn_game_today", _buttonAtlas);
 			buttonParams[1] = new Button.ButtonParams(null, OnTapInterleagueInfo, SeId.Button, false, null, "btn_details", _buttonAtlas);
 			buttonParams[2] = new Button.ButtonParams(null, OnWeatherReportButtonClick, SeId.Button, false, null, "btn_news_02", _buttonAtlas);
-			return new SceneRoot.FooterParam(footerType, none, center, buttonParams);
+			return new SceneRoot.FooterParam(footerType, weatherIsScroll, weatherUseLine, buttonParams);
 		}
 		else
 		{
-			CommonScene.FooterType footerType2 = CommonScene.FooterType.Center2;
-			bool none2 = false;
-			bool center2 = true;
+			CommonScene.FooterType scheduleFooterType = CommonScene.FooterType.Center2;
+			bool scheduleIsScroll = false;
+			bool scheduleUseLine = true;
 			object[] buttonParams2 = new object[2];
 			buttonParams2[0] = new Button.ButtonParams("btn_sub_txt_todaygame", OnGameListButtonClick, SeId.Button, false, _buttonAtlas);
 			buttonParams2[1] = new Button.ButtonParams("btn_txt_compe-schedule", OnGameScheduleClick, SeId.Button, false, _buttonAtlas);
-			return new SceneRoot.FooterParam(footerType2, none2, center2, buttonParams2);
+			return new SceneRoot.FooterParam(scheduleFooterType, scheduleIsScroll, scheduleUseLine, buttonParams2);
 		}
 	}
 	
@@ -210,14 +210,14 @@ public class InterleagueGameTopScene : TransitionSceneRoot
 		{
 			GameState state = GameServiceGenerated.New().GetState();
 			GameState.GameDetailData detail = state.SelectGame(data);
-			GameService instance = GameServiceGenerated.New();
-			instance.Detail(data.id, 0, delegate
+			GameService gameService = GameServiceGenerated.New();
+			gameService.Detail(data.id, 0, delegate
 			{
 				Type resultScene = detail.GetResultScene();
 				if (detail.data.koshienGame != null && detail.data.koshienGame.seasonId == MasterDataManager.currentSeason.id)
 				{
-					KoshienServiceGenerated instance2 = KoshienServiceGenerated.New();
-					instance2.KoshienTournament(detail.data.seasonId, detail.data.leagueId, delegate(KoshienTournamentResponse content)
+					KoshienServiceGenerated koshienService = KoshienServiceGenerated.New();
+					koshienService.KoshienTournament(detail.data.seasonId, detail.data.leagueId, delegate(KoshienTournamentResponse content)
 					{
 						state.koshienData.seasonId = detail.data.seasonId;
 						state.koshienData.leagueId = detail.data.leagueId;

@@ -1552,11 +1552,11 @@ public class ItemIcon : Beltelio.Scene.BaseScript
             if (equalityResult)
             {
                 // A null attribute array and an empty one count as equal, both having length 0.
-                int count = (extensionElementalAttributes != null ? extensionElementalAttributes.Length : 0);
-                int count2 = (concreteTarget.extensionElementalAttributes != null ? concreteTarget.extensionElementalAttributes.Length : 0);
-                if (count != count2) return false;
+                int attributeCount = (extensionElementalAttributes != null ? extensionElementalAttributes.Length : 0);
+                int targetAttributeCount = (concreteTarget.extensionElementalAttributes != null ? concreteTarget.extensionElementalAttributes.Length : 0);
+                if (attributeCount != targetAttributeCount) return false;
 
-                for (int i = 0; i < count; ++i)
+                for (int i = 0; i < attributeCount; ++i)
                 {
                     if (extensionElementalAttributes[i] != concreteTarget.extensionElementalAttributes[i])
                     {

@@ -659,15 +659,15 @@ public abstract class ListContainerBase : BaseScript
 			int indexBefore = this.listItems.IndexOf(listItemBase) - 1;
 			for (int j = indexBefore; j >= 0; j--)
 			{
-				ListItemBase listItemBase2 = this.listItems[j];
-				if (!listItemBase2.isSpacer)
+				ListItemBase precedingItem = this.listItems[j];
+				if (!precedingItem.isSpacer)
 				{
 					break;
 				}
 				this.SpacerCount--;
-				this.listItems.Remove(listItemBase2);
-				this.deactivateTargets.Remove(listItemBase2);
-				this.DestroyListItem(listItemBase2);
+				this.listItems.Remove(precedingItem);
+				this.deactivateTargets.Remove(precedingItem);
+				this.DestroyListItem(precedingItem);
 			}
 		}
 		if (this.SpacerCount < 0)
@@ -1074,11 +1074,11 @@ public abstract class ListContainerBase : BaseScript
 		}
 		if (waitForScaleChanged)
 		{
-			foreach (ListItemBase item2 in this.listItems)
+			foreach (ListItemBase offscreenItem in this.listItems)
 			{
 				// Items are pushed far off to the left while scales settle for three frames,
 				// keeping them out of view and out of the clip test.
-				item2.transform.localPosition = new Vector3(-5000f, 0f, 0f);
+				offscreenItem.transform.localPosition = new Vector3(-5000f, 0f, 0f);
 			}
 			yield return new WaitForEndOfFrame();
 			yield return new WaitForEndOfFrame();

@@ -31,11 +31,11 @@ public class OtherPlayerSkillList : BaseScript
 	/// </summary>
 	private IEnumerator CoRefreshList(List<GameSkillData> gameSkills)
 	{
-		foreach (OtherPlayerSkillListItem item in _listItems)
+		foreach (OtherPlayerSkillListItem oldRow in _listItems)
 		{
 			// DestroyImmediate rather than Destroy, so the old rows have left the table before new
 			// ones are added and it repositions.
-			Object.DestroyImmediate(item.gameObject);
+			Object.DestroyImmediate(oldRow.gameObject);
 		}
 		_listItems.Clear();
 		yield return 0;
@@ -45,9 +45,9 @@ public class OtherPlayerSkillList : BaseScript
 			string playerName = detail.GetGamePlayerData(gameSkill.playerId).name;
 			foreach (int skillId in gameSkill.skillIds)
 			{
-				OtherPlayerSkillListItem item2 = ObjectUtil.CloneGameObject(_otherPlayerSkillListItemPrefab, _table.transform);
-				item2.SetUp(playerName, MasterDataManager.GetSkillData(skillId).name);
-				_listItems.Add(item2);
+				OtherPlayerSkillListItem newRow = ObjectUtil.CloneGameObject(_otherPlayerSkillListItemPrefab, _table.transform);
+				newRow.SetUp(playerName, MasterDataManager.GetSkillData(skillId).name);
+				_listItems.Add(newRow);
 			}
 		}
 		// Asks the table to lay out the new rows on its next update.

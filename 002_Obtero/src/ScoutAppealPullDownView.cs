@@ -70,9 +70,9 @@ public class ScoutAppealPullDownView : MonoBehaviour
 		Setup(_blockPullDown, blockItems, blockIndex);
 
 		var talkTypeItems = new List<string>();
-		foreach (var talkType2 in _talkTypes)
+		foreach (var talkTypeOption in _talkTypes)
 		{
-			talkTypeItems.Add(talkType2.GetLabel());
+			talkTypeItems.Add(talkTypeOption.GetLabel());
 		}
 		Setup(_talkTypePullDown, talkTypeItems, System.Array.IndexOf(_talkTypes, talkType));
 	}

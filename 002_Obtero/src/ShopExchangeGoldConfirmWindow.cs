@@ -153,18 +153,18 @@ public class ShopExchangeGoldConfirmWindow : DialogWindow
                 _currentGachaPoint.SetNumber(MyUserData.Instance.gachaPoint);
             }
             // The format string takes the coin count as {0}.
-            string format = Localization.instance.Get("shop_exchange_gold_confirm_message");
-            _confirmLabel.text = string.Format(format, coinAmount);
+            string confirmFormat = Localization.instance.Get("shop_exchange_gold_confirm_message");
+            _confirmLabel.text = string.Format(confirmFormat, coinAmount);
         }
         else
         {
             _confirmTypeObject.SetActive(value: false);
             _resultTypeObject.SetActive(value: true);
-            string format2 = null;
+            string resultFormat = null;
             // overflowMessage is used as a format string, so any {0} in it is replaced by the coin
             // count.
-            format2 = ((!string.IsNullOrEmpty(_sceneParam.overflowMessage)) ? _sceneParam.overflowMessage : Localization.instance.Get("shop_exchange_gold_result_message"));
-            _resultLabel.text = string.Format(format2, coinAmount);
+            resultFormat = ((!string.IsNullOrEmpty(_sceneParam.overflowMessage)) ? _sceneParam.overflowMessage : Localization.instance.Get("shop_exchange_gold_result_message"));
+            _resultLabel.text = string.Format(resultFormat, coinAmount);
             if (_sceneParam.gachaPointExchangeData != null)
             {
                 _resultGachaPointGroup.SetActive(value: true);

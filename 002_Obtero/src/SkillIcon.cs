@@ -359,16 +359,16 @@ public class SkillIcon : ColorEnableButton {
 			if (skillData.actionType == SkillActionType.Normal) {
 				// 後に装備してる同系統スキルのレベルが同じか上である場合はfalse
 
-				foreach (var id2 in equippedSkills) {
-					if (id == id2) {
+				foreach (var otherSkillId in equippedSkills) {
+					if (id == otherSkillId) {
 						continue;
 					}
-					SkillData otherSkillData = MasterDataManager.GetSkillData(id2);
+					SkillData otherSkillData = MasterDataManager.GetSkillData(otherSkillId);
 					if (otherSkillData != null && skillData.codeId == otherSkillData.codeId) {
 						// When either level is null the pair is never compared, so both stay
 						// working.
 						if (skillData.level != null && otherSkillData.level != null && skillData.level <= otherSkillData.level) {
-							if (equippedSkills.IndexOf(id) < equippedSkills.IndexOf(id2)) {
+							if (equippedSkills.IndexOf(id) < equippedSkills.IndexOf(otherSkillId)) {
 								isCanUse = false;
 								break;
 							}

@@ -148,8 +148,8 @@ public class TeamBattleSquare : PlayerSquare
 
 		MiniGameScene.SceneParam minigameSceneParam = GetMinigameSceneParam();
 
-		PracticeState practiceState2 = PracticeService.New().GetState();
-		switch(practiceState2.miniGame.miniGameType)
+		PracticeState practiceServiceState = PracticeService.New().GetState();
+		switch(practiceServiceState.miniGame.miniGameType)
 		{
 		case MinigameType.Batting:
 			MiniGameBattingScene.PlayEventAnimation(minigameSceneParam);
@@ -319,9 +319,9 @@ public class TeamBattleSquare : PlayerSquare
 
 	private void PlayExplanationBoard(ExplanationBoardScene.CompleteDelegate onComplete)
 	{
-		PracticeState practiceState2 = PracticeService.New().GetState();
+		PracticeState practiceServiceState = PracticeService.New().GetState();
 		TutorialManager.Explanation explanation = TutorialManager.Explanation.MinigameBatting;
-		switch(practiceState2.miniGame.miniGameType)
+		switch(practiceServiceState.miniGame.miniGameType)
 		{
 		case MinigameType.Pitching:
 		case MinigameType.PitchingDuel:

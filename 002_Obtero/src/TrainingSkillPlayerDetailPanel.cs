@@ -120,31 +120,31 @@ public class TrainingSkillPlayerDetailPanel : MonoBehaviour
         {
             for (int j = 0; j < _personalities.Length; j++)
             {
-                UISprite uISprite2 = _personalities[j];
+                UISprite personalityIcon = _personalities[j];
                 if (j >= avatar.personalityIds.Count)
                 {
-                    uISprite2.gameObject.SetActive(false);
+                    personalityIcon.gameObject.SetActive(false);
                     continue;
                 }
-                uISprite2.gameObject.SetActive(true);
-                uISprite2.spriteName = "personality_" + avatar.personalityIds[j];
-                uISprite2.MakePixelPerfect();
+                personalityIcon.gameObject.SetActive(true);
+                personalityIcon.spriteName = "personality_" + avatar.personalityIds[j];
+                personalityIcon.MakePixelPerfect();
             }
         }
         int skillIndex = 0;
-        foreach (PlayerSkillPanel skillPanel2 in _skillPanels)
+        foreach (PlayerSkillPanel slotPanel in _skillPanels)
         {
             // Skills fill the slots in order, and any extra slots are cleared; skills beyond the
             // slot count are not shown.
             if (playerData.playerSkills != null && skillIndex < playerData.playerSkills.Count)
             {
                 PlayerSkillData skillData = playerData.playerSkills[skillIndex];
-                skillPanel2.Setup(skillData);
+                slotPanel.Setup(skillData);
                 skillIndex++;
             }
             else
             {
-                skillPanel2.Setup(null);
+                slotPanel.Setup(null);
             }
         }
     }
@@ -164,23 +164,23 @@ public class TrainingSkillPlayerDetailPanel : MonoBehaviour
         // is later applied.
         PlayerSkillState state = PlayerSkillServiceGenerated.New().GetState();
         PlayerSkillPanel targetPanel = null;
-        foreach (PlayerSkillPanel skillPanel in _skillPanels)
+        foreach (PlayerSkillPanel sameSeriesCandidate in _skillPanels)
         {
-            if (skillPanel.playerSkillData != null && skillPanel.playerSkillData.skillBookSeriesId == userSkillBookData.master.skillBookSeriesId)
+            if (sameSeriesCandidate.playerSkillData != null && sameSeriesCandidate.playerSkillData.skillBookSeriesId == userSkillBookData.master.skillBookSeriesId)
             {
                 state.skillNoteUseStatus = PlayerSkillState.SkillNoteUseStatus.Update;
-                targetPanel = skillPanel;
+                targetPanel = sameSeriesCandidate;
                 break;
             }
         }
         if (targetPanel == null)
         {
-            foreach (PlayerSkillPanel skillPanel2 in _skillPanels)
+            foreach (PlayerSkillPanel emptyCandidate in _skillPanels)
             {
-                if (skillPanel2.playerSkillData == null)
+                if (emptyCandidate.playerSkillData == null)
                 {
                     state.skillNoteUseStatus = PlayerSkillState.SkillNoteUseStatus.New;
-                    targetPanel = skillPanel2;
+                    targetPanel = emptyCandidate;
                     break;
                 }
             }
@@ -194,15 +194,15 @@ public class TrainingSkillPlayerDetailPanel : MonoBehaviour
                     state.skillNoteUseStatus = PlayerSkillState.SkillNoteUseStatus.Override;
                     targetPanel = _skillPanels[overrideIndex - 1];
                     {
-                        foreach (PlayerSkillPanel skillPanel3 in _skillPanels)
+                        foreach (PlayerSkillPanel overrideIndexPanel in _skillPanels)
                         {
-                            if (skillPanel3 == targetPanel)
+                            if (overrideIndexPanel == targetPanel)
                             {
-                                skillPanel3.SetSkillBookData(userSkillBookData, true);
+                                overrideIndexPanel.SetSkillBookData(userSkillBookData, true);
                             }
                             else
                             {
-                                skillPanel3.Reflash();
+                                overrideIndexPanel.Reflash();
                             }
                         }
                         return;
@@ -216,9 +216,9 @@ public class TrainingSkillPlayerDetailPanel : MonoBehaviour
                     {
                         state.overrideIndex = 0;
                         state.selectedSkillBook = null;
-                        foreach (PlayerSkillPanel skillPanel5 in _skillPanels)
+                        foreach (PlayerSkillPanel cancelledPanel in _skillPanels)
                         {
-                            skillPanel5.Reflash();
+                            cancelledPanel.Reflash();
                         }
                         if (onCantSelectedSkillNote != null)
                         {
@@ -230,15 +230,15 @@ public class TrainingSkillPlayerDetailPanel : MonoBehaviour
                         state.skillNoteUseStatus = PlayerSkillState.SkillNoteUseStatus.Override;
                         state.overrideIndex = index;
                         targetPanel = _skillPanels[index - 1];
-                        foreach (PlayerSkillPanel skillPanel4 in _skillPanels)
+                        foreach (PlayerSkillPanel dialogChoicePanel in _skillPanels)
                         {
-                            if (skillPanel4 == targetPanel)
+                            if (dialogChoicePanel == targetPanel)
                             {
-                                skillPanel4.SetSkillBookData(userSkillBookData, true);
+                                dialogChoicePanel.SetSkillBookData(userSkillBookData, true);
                             }
                             else
                             {
-                                skillPanel4.Reflash();
+                                dialogChoicePanel.Reflash();
                             }
                         }
                     }
@@ -251,15 +251,15 @@ public class TrainingSkillPlayerDetailPanel : MonoBehaviour
         }
         // New and Update do not overwrite anything, so a previous override index is reset.
         state.overrideIndex = 0;
-        foreach (PlayerSkillPanel skillPanel6 in _skillPanels)
+        foreach (PlayerSkillPanel newOrUpdatePanel in _skillPanels)
         {
-            if (skillPanel6 == targetPanel)
+            if (newOrUpdatePanel == targetPanel)
             {
-                skillPanel6.SetSkillBookData(userSkillBookData, false);
+                newOrUpdatePanel.SetSkillBookData(userSkillBookData, false);
             }
             else
             {
-                skillPanel6.Reflash();
+                newOrUpdatePanel.Reflash();
             }
         }
     }
