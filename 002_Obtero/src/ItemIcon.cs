@@ -1055,28 +1055,28 @@ public class ItemIcon : Beltelio.Scene.BaseScript
         }
 
         // 帽子
-        if (itemId == 70000)
+        if (itemId == ITEM_ID_CAP_EMPTY)
         {
             SetIconData(new ItemIconData(emptyItemType: ItemData.ItemType.Cap), amount);
             return;
         }
 
         // 顔アクセサリー
-        if (itemId == 80000)
+        if (itemId == ITEM_ID_FACE_EMPTY)
         {
             SetIconData(new ItemIconData(emptyItemType: ItemData.ItemType.Face), amount);
             return;
         }
 
         // エンブレム
-        if (itemId == 110000)
+        if (itemId == ITEM_ID_EMBLEM_EMPTY)
         {
             SetIconData(new ItemIconData(emptyItemType: ItemData.ItemType.Emblem), amount);
             return;
         }
 
         // アミュレット
-        if (itemId == 99999)
+        if (itemId == ITEM_ID_BELT_EMPTY)
         {
             SetIconData(new ItemIconData(emptyItemType: ItemData.ItemType.Belt), amount);
             return;
