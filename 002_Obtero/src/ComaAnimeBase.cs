@@ -232,9 +232,8 @@ public class ComaAnimeBase : BaseScript
 
     public virtual BaseAvatarAnimation GetCutieAvatar()
     {
-        var animation = Singleton<PoolingManager>.Instance.GetPoolingObject<CutieAvatarAnimation>();
+        var avatar = Singleton<PoolingManager>.Instance.GetPoolingObject<CutieAvatarAnimation>();
 
-        var avatar = animation;
         NGUITools.SetLayer(avatar.gameObject, gameObject.layer);
         avatars.Add(avatar);
         return avatar;
