@@ -215,13 +215,13 @@ public class MotionObject : ColorObject
 
     public void Scaling(Vector3 from, Vector3 to, float duration, Action callback, EaseType easeType = EaseType.Linear)
 	{
-        _callback = callback;
         // The running tween is completed first, so its OnComplete fires before _callback is
         // replaced and a new tween on the same transform does not conflict.
         if (HOTween.IsTweening(this.cacheTransform))
         {
             HOTween.Complete(this.cacheTransform);
         }
+        _callback = callback;
         cacheTransform.localScale = from;
 		HOTween.To(this.cacheTransform, duration, new TweenParms()
                                                                 .Prop("localScale", to)

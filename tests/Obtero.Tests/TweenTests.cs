@@ -30,5 +30,22 @@ namespace Obtero.Tests
 			Assert.Equal(new Vector3(0, 70, 0), container.localPosition);
 			Assert.Equal(0f, score.GetComponentInChildren<ColorObject>(true).alpha);
 		}
+
+		[Fact]
+		public void ANewScalingCompletesTheRunningOneWithItsOwnCallback()
+		{
+			var motion = new GameObject("motion").AddComponent<MotionObject>();
+			int first = 0, second = 0;
+
+			motion.Scaling(1f, 2f, 1f, () => first++);
+			EngineHost.Step(0.1f);
+			motion.Scaling(1f, 3f, 1f, () => second++);
+			Assert.Equal(1, first);
+			Assert.Equal(0, second);
+
+			Assert.True(TestEngine.StepUntil(() => second > 0, 60));
+			Assert.Equal(1, first);
+			Assert.Equal(new Vector3(3, 3, 3), motion.transform.localScale);
+		}
 	}
 }
