@@ -63,12 +63,12 @@ public class AbilityUpBgController : BaseScript
       _bgStraight.gameObject.SetActive(true);
       _bgRadiation.gameObject.SetActive(true);
       _thunder.gameObject.SetActive(true);
-      _bgStraight.transform.localPosition = new Vector3(-426, 0, 0);
-      _bgRadiation.transform.localPosition = new Vector3(156, 0, 0);
       _currentBg = _bgStraight;
-      // Reset runs after the Double positions are set but zeroes them again; only the normal
+      // Reset runs before the Double positions are set, as it zeroes them; only the normal
       // background is hidden in this case.
       Reset(true, _currentBg);
+      _bgStraight.transform.localPosition = new Vector3(-426, 0, 0);
+      _bgRadiation.transform.localPosition = new Vector3(156, 0, 0);
       break;
     }
     // Shown immediately; the hide of the others is deferred to end of frame, so both are briefly

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 namespace Obtero.Tests
@@ -125,6 +126,32 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/SubmitExtensionAnimationScene/_submitExtensionAnimation/_okButton");
 			Assert.True(_game.ScreenShows("label /CharacterSerifScene/_character/_text: training_room_chara_serif_submit_item_select"));
 			Assert.True(_game.ScreenShows("number /TrainingRoomTopScene/_submitController/_userCoinNumber: 900"));
+		}
+	}
+
+	/// <summary>The ability-up screens' background.</summary>
+	[Collection("engine")]
+	public class AbilityUpTests
+	{
+		public AbilityUpTests()
+		{
+			TestEngine.Start();
+		}
+
+		[Fact]
+		public void TheDoubleBackgroundShowsStraightAndRadiationSideBySide()
+		{
+			var bg = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("AbilityUpBgController")).GetComponent<AbilityUpBgController>();
+			EngineHost.Step();
+
+			bg.Switch(AbilityUpBgController.BgType.Double);
+			EngineHost.Step();
+
+			var straight = bg.transform.Find("_bgStraight");
+			var radiation = bg.transform.Find("_bgRadiation");
+			Assert.True(straight.gameObject.activeSelf && radiation.gameObject.activeSelf);
+			Assert.Equal(new Vector3(-426, 0, 0), straight.localPosition);
+			Assert.Equal(new Vector3(156, 0, 0), radiation.localPosition);
 		}
 	}
 }
