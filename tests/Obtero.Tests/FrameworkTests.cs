@@ -155,5 +155,15 @@ namespace Obtero.Tests
 			Assert.Equal("token-\u00e9-1", MyUserData.Instance.token);
 			Assert.Equal("token-\u00e9-1", PlayerPrefs.GetString("kwt_token"));
 		}
+
+		[Fact]
+		public void TextIsReadFromAUrlLineByLine()
+		{
+			using (var server = new TestServer())
+			{
+				server.Reply = "first\nsecond";
+				Assert.Equal(new[] { "first", "second" }, TextFileUtil.ReadFromUrl(server.Url + "lines.txt"));
+			}
+		}
 	}
 }

@@ -194,15 +194,15 @@ namespace Beltelio.Util {
         {
             var req = (HttpWebRequest)HttpWebRequest.Create(url);
 
-            // HaveResponse is checked before GetResponse has been called.
+            // GetResponse is synchronous and blocks the calling thread until the server answers;
+            // it throws on HTTP errors instead of returning null.
+            var result = req.GetResponse();
+
+            // HaveResponse is checked once GetResponse has been called.
             if(req.HaveResponse == false)
             {
                 return null;
             }
-            
-            // GetResponse is synchronous and blocks the calling thread until the server answers;
-            // it throws on HTTP errors instead of returning null.
-            var result = req.GetResponse();
 
             var stream = result.GetResponseStream();
 
