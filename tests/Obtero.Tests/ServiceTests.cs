@@ -86,6 +86,25 @@ namespace Obtero.Tests
 		}
 
 		[Fact]
+		public void FriendWishlistWithSortingOnLeavesOutTheFiltersNotGiven()
+		{
+			_server.ReplyResult("{\"user_collection_wishlists_with_user_info\":[],\"pager\":{\"current_page\":1},\"is_exist_unread_collection_wishlist\":0}");
+			var switches = (System.Collections.Generic.Dictionary<string, int>)typeof(Obtero.Logic.ApplicationLogic).GetField("_featureSwitches", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+			switches["Enable_Collection_Sort"] = 1;
+			try
+			{
+				var sent = Call((done, fail) => CollectionService.New().WishlistFriendListInfo(1, null, null, CollectionService.SortColumn.Collection, Const.SortOrder.Descending, () => done(), fail));
+
+				Assert.Equal("/api/collection/wishlist/friend_list_info", sent.Path);
+				Assert.Equal("page=1&sort_column=2&sort_order=2&session=S1", sent.Query);
+			}
+			finally
+			{
+				switches.Remove("Enable_Collection_Sort");
+			}
+		}
+
+		[Fact]
 		public void ServerErrorReachesOnFailure()
 		{
 			_server.ReplyResult("{}", 1002);

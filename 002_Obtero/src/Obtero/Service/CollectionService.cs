@@ -213,12 +213,12 @@ namespace Obtero.Service
 			var request = new CollectionWishlistFriendListInfoRequest();
 			if (page != null)
 				request.parameters.Add("page", page.Value);
-			// With sorting enabled, teamFilter and friendFilter must be non-null, because .Value
-			// on a null int? throws before the request is sent. With sorting disabled, the filters
-			// and sort values are not sent at all.
+			// With sorting disabled, the filters and sort values are not sent at all.
 			if (Obtero.Logic.ApplicationLogic.IsEnableGameFunction(ApplicationLogic.GameFunction.Enable_Collection_Sort)) {
-				request.parameters.Add("team_filter", teamFilter.Value);
-				request.parameters.Add("friend_filter", friendFilter.Value);
+				if (teamFilter != null)
+					request.parameters.Add("team_filter", teamFilter.Value);
+				if (friendFilter != null)
+					request.parameters.Add("friend_filter", friendFilter.Value);
 				request.parameters.Add("sort_column", (int)sortColumn);
 				request.parameters.Add("sort_order", (int)sortOrder);
 			}
