@@ -95,8 +95,8 @@ public class NewsSubjectListItem : SubjectListItem
 			_texture.enabled = false;
 			
 			_textureAsSprite = _texture.gameObject.AddComponent<TextureAsSprite>();
-			_textureAsSprite.Show(Beltelio.Singleton<SceneManager>.Instance, Config.IMAGE_URL + imageName, OnLoadImageComplete);
 		}
+		_textureAsSprite.Show(Beltelio.Singleton<SceneManager>.Instance, Config.IMAGE_URL + imageName, OnLoadImageComplete);
 	}
 	
 	private void OnLoadImageComplete()

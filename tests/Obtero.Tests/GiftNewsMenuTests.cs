@@ -190,3 +190,43 @@ namespace Obtero.Tests
 		}
 	}
 }
+
+namespace Obtero.Tests
+{
+	using UnityEngine;
+
+	[Collection("engine")]
+	public class NewsRowTests : IDisposable
+	{
+		readonly TestServer _server = new TestServer();
+
+		public NewsRowTests()
+		{
+			TestEngine.Start();
+			Config.SetHost(_server.Url);
+		}
+
+		public void Dispose()
+		{
+			_server.Dispose();
+		}
+
+		static SubjectListItem.SubjectListItemParam News(int id, string imageName)
+		{
+			var news = new Obtero.Models.Data.NewsMinimumData { id = id, title = "news" + id, imageName = imageName };
+			return new SubjectListItem.SubjectListItemParam(new Obtero.Models.Data.NewsItemData(news), null);
+		}
+
+		[Fact]
+		public void ARowSetUpAgainForAnotherNewsLoadsItsBanner()
+		{
+			var row = Object.Instantiate(Resources.Load<GameObject>("NewsSubjectListItem")).GetComponent<NewsSubjectListItem>();
+			EngineHost.Step();
+			row.SetUp(News(1, "banner1.png"));
+			Assert.True(TestEngine.StepUntil(() => _server.Requests.Exists(r => r.Path.EndsWith("/banner1.png"))));
+
+			row.SetUp(News(2, "banner2.png"));
+			Assert.True(TestEngine.StepUntil(() => _server.Requests.Exists(r => r.Path.EndsWith("/banner2.png"))));
+		}
+	}
+}
