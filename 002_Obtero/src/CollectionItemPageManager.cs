@@ -58,8 +58,8 @@ public class CollectionItemPageManager : PageFlickManager
         ItemData oldItem = itemPageContent1.DeleteOldIcon();
         if (oldItem != null)
         {
-            ShowPageButton();
             itemPageContent2.CreateNewIcon(oldItem);
+            ShowPageButton();
         }
     }
 

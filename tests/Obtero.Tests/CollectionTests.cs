@@ -68,3 +68,34 @@ namespace Obtero.Tests
 		}
 	}
 }
+
+namespace Obtero.Tests
+{
+	using UnityEngine;
+
+	[Collection("engine")]
+	public class CollectionItemPageTests
+	{
+		public CollectionItemPageTests()
+		{
+			TestEngine.Start();
+		}
+
+		[Fact]
+		public void ASixthIconPushedOntoTheEmptySecondPageLetsThePagesTurn()
+		{
+			var manager = Object.Instantiate(Resources.Load<GameObject>("CollectionItemPageManager")).GetComponent<CollectionItemPageManager>();
+			manager.pagePrefab = Resources.Load<GameObject>("CollectionItemPageContent");
+			EngineHost.Step();
+			var items = new System.Collections.Generic.List<Obtero.Models.Data.ItemData>();
+			for (int i = 0; i < 5; i++) items.Add(new Obtero.Models.Data.ItemData());
+			manager.SetUp(items);
+			Assert.True(TestEngine.StepUntil(() => manager.GetCollectionItemPage(1) != null));
+
+			manager.CreateNewIcon(new Obtero.Models.Data.ItemData());
+			Assert.Single(manager.GetCollectionItemPage(1).iconSprites);
+			manager.NextPage();
+			Assert.Equal(1, manager.CurrentPage);
+		}
+	}
+}
