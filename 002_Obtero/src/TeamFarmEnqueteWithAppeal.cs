@@ -72,10 +72,10 @@ public class TeamFarmEnqueteWithAppeal : TeamFarmEnquete
         }
         else
         {
-            // A new appeal fills every slot with -1, so each pulldown opens in the unanswered
-            // state and confirm stays disabled until all are chosen.
+            // A new appeal fills the league's question slots with -1, so each pulldown opens in
+            // the unanswered state and confirm stays disabled until all are chosen.
             oldChoices = new List<int>();
-            for (int i = 0, count = _questions.Length; i < count; ++i)
+            for (int i = 0, count = MasterDataManager.GetFarmQuestions(farmLeagueId).Count; i < count; ++i)
             {
                 oldChoices.Add(-1);
             }

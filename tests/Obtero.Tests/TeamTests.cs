@@ -342,10 +342,19 @@ namespace Obtero.Tests
 
 		const string FarmAppealForm = "/TeamFarmAppealRegisterScene/_enqueteWithAppeal";
 
+		/// <summary>The general league asks three questions: the form gets a third row, which the member's league leaves hidden.</summary>
+		static void TheGeneralLeagueAsksThreeQuestions(string server)
+		{
+			string path = Path.Combine(server, "client_data.json");
+			JObject data = JObject.Parse(File.ReadAllText(path));
+			for (int i = 1; i <= 3; i++) ((JArray)data["questionnaires"]).Add(new JObject { ["id"] = 10 + i, ["league_id"] = 2, ["name"] = "Q" + i, ["sort_order"] = i });
+			File.WriteAllText(path, data.ToString());
+		}
+
 		[Fact]
 		public void TheLeaderPostsTheFarmsAppealWithTheChosenAnswersAndTypedText()
 		{
-			OpenSchoolGuide();
+			OpenSchoolGuide(TheGeneralLeagueAsksThreeQuestions);
 			_game.TapWhenShown("/SchoolGuideScene/_leaderTopButtonObj");
 			_game.TapWhenShown("/LeaderTopScene/OnTapFarmInvitationButton");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/farm/appeal_board/appeal_info", 300));
