@@ -54,5 +54,15 @@ namespace Obtero.Tests
 			Assert.Equal(117, lines[1].actualCharacterId);
 			Assert.Equal("", story.storySerifs[0].characterName);
 		}
+
+		[Fact]
+		public void ADetailedSeasonScoreTakesEveryFieldOfAFetchedOne()
+		{
+			var detail = new TeamSeasonScoreDetailData { game = 3, rank = 5, win = 1, lose = 2, battingAverage = ".250" };
+			detail.Merge(new TeamSeasonScoreLargeData { seasonId = 2, earnedRun = 30, run = 40, game = 10, rank = 1, win = 7, lose = 3, canPlayAtKoshien = true });
+			Assert.Equal(new long[] { 2, 30, 40, 10, 1, 7, 3 }, new long[] { detail.seasonId, detail.earnedRun, detail.run, detail.game, detail.rank, detail.win, detail.lose });
+			Assert.True(detail.canPlayAtKoshien);
+			Assert.Equal(".250", detail.battingAverage);
+		}
 	}
 }

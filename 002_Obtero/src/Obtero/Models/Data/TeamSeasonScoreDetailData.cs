@@ -49,15 +49,18 @@ namespace Obtero.Models.Data
 		public string winAverage;
 
 		/// <summary>
-		/// Copies only the TeamSeasonScoreLargeData fields it names; game, win, lose and
-		/// canPlayAtKoshien from the normal level are not copied, nor are the detail fields.
+		/// Copies every TeamSeasonScoreLargeData field; the detail fields keep their values.
 		/// </summary>
 		public virtual void Merge(TeamSeasonScoreLargeData data)
 		{
 			seasonId = data.seasonId;
 			earnedRun = data.earnedRun;
 			run = data.run;
+			game = data.game;
 			rank = data.rank;
+			win = data.win;
+			lose = data.lose;
+			canPlayAtKoshien = data.canPlayAtKoshien;
 		}
 	}
 }
