@@ -56,8 +56,7 @@ public class GameListAvatarAnimation : BaseGameAnimation
     {
         if (_playerAvatarInstance != null)
         {
-            // Only the reference is dropped; the pooled avatar is not returned here, and the next
-            // Init takes a fresh one.
+            Beltelio.Singleton<PoolingManager>.Instance.ReleasePoolingObject<PlayerAvatarAnimation>(_playerAvatarInstance);
             _playerAvatarInstance = null;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 namespace Obtero.Tests
@@ -298,6 +299,29 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "GET /api/game/archive/list", 300));
 			Assert.True(_game.ScreenShows("tap /GameArchiveListScene/_listContainer/itemContainerTable/TextListItem00000000"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+	}
+
+	/// <summary>The avatar a game list row shows, taken from the shared pool.</summary>
+	[Collection("engine")]
+	public sealed class GameListAvatarAnimationTests
+	{
+		public GameListAvatarAnimationTests()
+		{
+			TestEngine.Start();
+		}
+
+		[Fact]
+		public void TheAvatarGoesBackToThePoolOnFormatAndIsTakenAgain()
+		{
+			var animation = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GameListAvatarAnimation")).GetComponent<GameListAvatarAnimation>();
+			EngineHost.Step();
+			animation.Init();
+			var avatar = animation.playerAvatar;
+			animation.Format();
+			Assert.NotSame(animation.transform, avatar.transform.parent);
+			animation.Init();
+			Assert.Same(avatar, animation.playerAvatar);
 		}
 	}
 }
