@@ -44,6 +44,10 @@ public class InterleagueTeamStatus : MonoBehaviour
                 currentCheerCount = upperCheerCount;
         }
 
+        _currentNumberBorder.SetNumber(currentCheerCount);
+        _currentNumber.SetNumber(currentCheerCount);
+        _upperNumberBorder.SetNumber(upperCheerCount);
+        _upperNumber.SetNumber(upperCheerCount);
         if (_slider != null) _slider.SetValue(currentCheerCount, upperCheerCount);
     }
 

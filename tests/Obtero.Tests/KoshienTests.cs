@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using Obtero.Models.Data;
+using Obtero.Models.State;
+using UnityEngine;
 using Xunit;
 
 namespace Obtero.Tests
@@ -239,6 +242,29 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/LeagueChangeSelectLeagueScene/_selectItem0");
 			Assert.True(_game.ScreenShows("label /DialogWindow/_dialog/titleLabel: league_change_select_team_error_title"));
 			Assert.True(_game.ScreenShows("label /LeagueChangeSelectLeagueScene/_currentLeague"));
+		}
+	}
+
+	/// <summary>An interleague game's cheer gauge for one team.</summary>
+	[Collection("engine")]
+	public sealed class InterleagueTeamStatusTests
+	{
+		public InterleagueTeamStatusTests()
+		{
+			TestEngine.Start();
+		}
+
+		[Fact]
+		public void TheTeamsCheerCountAndItsUpperBoundAreDrawn()
+		{
+			var status = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("InterleagueTeamStatus")).GetComponent<InterleagueTeamStatus>();
+			EngineHost.Step();
+			var detail = new GameState.GameDetailData(new GameData());
+			// With no teams the side's team id is 0, as is the cheer info's.
+			detail.cheerInfo = new System.Collections.Generic.List<GameCheerInfoData> { new GameCheerInfoData { currentCheerCount = 40, upperCheerCount = 100 } };
+			status.Setup(detail, detail.identityGameInningType);
+			Assert.Equal(40, status.transform.Find("_currentNumber").GetComponent<NumberImage>().number);
+			Assert.Equal(100, status.transform.Find("_upperNumber").GetComponent<NumberImage>().number);
 		}
 	}
 }
