@@ -20,8 +20,7 @@ public class DungeonEnemyAvatar : DungeonEnemyEvents
     }
 
     /// <summary>
-    /// The atlas is used right after BeginLoad, so parts are set up only if ContinueWith has
-    /// already run by this point. Otherwise the warning is logged.
+    /// The parts are set up once the atlas has loaded; if it cannot be loaded the warning is logged.
     /// </summary>
     public void SetUpWithAssetBundle(int id)
     {
@@ -37,18 +36,18 @@ public class DungeonEnemyAvatar : DungeonEnemyEvents
                 {
                     avatarAtlas = op.Result;
                 }
-            });
 
-        if (avatarAtlas != null)
-        {
-            foreach (DungeonEnemyAvatarParts placeHolder in _parts)
-            {
-                placeHolder.SetUpWithAssetBundle(avatarAtlas, id, depth++, _spriteScale);
-            }
-        }
-        else
-        {
-            UnityEngine.Debug.LogWarning("Monster's asset bundle cannot be loaded: " + avatarAssetInfo.AssetBundleName);
-        }
+                if (avatarAtlas != null)
+                {
+                    foreach (DungeonEnemyAvatarParts placeHolder in _parts)
+                    {
+                        placeHolder.SetUpWithAssetBundle(avatarAtlas, id, depth++, _spriteScale);
+                    }
+                }
+                else
+                {
+                    UnityEngine.Debug.LogWarning("Monster's asset bundle cannot be loaded: " + avatarAssetInfo.AssetBundleName);
+                }
+            });
     }
 }

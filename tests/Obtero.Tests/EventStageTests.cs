@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
+using UnityEngine;
 using Xunit;
 
 namespace Obtero.Tests
@@ -234,6 +237,33 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/TeamMultiRaidResultScene/_nextButtonRoot");
 			Assert.True(_game.ScreenShows("label " + Duel + "/_areaName: 投打對決"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+	}
+}
+
+namespace Obtero.Tests
+{
+	[Collection("engine")]
+	public class DungeonEnemyAvatarTests
+	{
+		readonly string _data = TestEngine.Start();
+
+		/// <summary>The enemy's atlas comes from its bundle a few frames after the set-up: each part then draws its sprite from it.</summary>
+		[Fact]
+		public void EnemyPartsTakeTheirSpritesFromTheAtlasOnceItHasLoaded()
+		{
+			string bundle = Path.Combine(_data, "dungeon_avatar_7.unity3d");
+			File.WriteAllText(bundle, "dungeon_avatar_7 UIAtlas\n");
+			Beltelio.Assets.AssetBundleDatabase.Set("dungeon_avatar_7", 1, new Uri(bundle).AbsoluteUri);
+			var avatar = new GameObject("enemy").AddComponent<DungeonEnemyAvatar>();
+			var part = NGUITools.AddChild<DungeonEnemyAvatarParts>(avatar.gameObject);
+			// The prefab's list of parts.
+			typeof(DungeonEnemyAvatar).GetField("_parts", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(avatar, new List<DungeonEnemyAvatarParts> { part });
+
+			avatar.SetUpWithAssetBundle(7);
+
+			Assert.True(TestEngine.StepUntil(() => part.GetComponent<UISprite>() != null && part.GetComponent<UISprite>().atlas != null));
+			Assert.Equal("7_", part.GetComponent<UISprite>().spriteName);
 		}
 	}
 }
