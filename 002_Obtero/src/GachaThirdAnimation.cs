@@ -262,16 +262,14 @@ public class GachaThirdAnimation : BaseScript
 		// テキストも非表示
 		_text.gameObject.SetActive(false);
 
+		// 参照を消す
+		_coroutine = null;
+
 		// 終わったのでコールバックを呼び出し
 		if (onCompleteCallback != null)
 		{
-			// The callback runs before the handle is cleared, so a callback that starts a new run
-			// has its handle overwritten with null.
 			onCompleteCallback();
 		}
-
-		// 参照を消す
-		_coroutine = null;
 	}
 
 	/// <summary>
@@ -404,14 +402,14 @@ public class GachaThirdAnimation : BaseScript
 		_blackShield.ChangeAlpha(0.5f, 0.3f);
 		_gradeAnimations[_currentGradeIndex].gameObject.SetActive(true);
 
+		// 参照を消す
+		_coroutine = null;
+
 		// 終わったのでコールバックを呼び出し
 		if (onCompleteCallback != null)
 		{
 			onCompleteCallback();
 		}
-
-		// 参照を消す
-		_coroutine = null;
 	}
 
 	/// <summary>

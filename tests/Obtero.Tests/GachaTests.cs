@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Obtero.Tests
@@ -28,6 +30,41 @@ namespace Obtero.Tests
 			int drawn = (int)GameSession.Data("gacha/draw.json")["user_game_items"][0]["game_item_id"];
 			string name = GameSession.Data("client_data.json")["game_items"].First(item => (int)item["id"] == drawn)["name"].ToString();
 			Assert.True(_game.ScreenShows("label /GachaResultScene/_nameLabel: " + name));
+		}
+	}
+}
+
+namespace Obtero.Tests
+{
+	[Collection("engine")]
+	public class GachaThirdAnimationTests
+	{
+		public GachaThirdAnimationTests()
+		{
+			TestEngine.Start();
+			string clientData = File.ReadAllText(Path.Combine(TestEngine.RepoRoot, "stubs", "GameServer", "data", "client_data.json"));
+			Obtero.Logic.ApplicationLogic.Instance.PrepareBootstrap(clientData, () => { }, status => { });
+		}
+
+		/// <summary>A short reveal whose end starts the next one, then a skip: the skip stops the next one too.</summary>
+		[Fact]
+		public void ASkipStopsTheShortRevealThatTheLastOnesEndStarted()
+		{
+			var third = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GachaThirdAnimation")).GetComponent<GachaThirdAnimation>();
+			var player = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("PlayerAvatarAnimation")).GetComponent<PlayerAvatarAnimation>();
+			EngineHost.Step();
+			third.Prepare();
+			third.Setup(player, new Obtero.Models.Data.GachaGameItemData { gameItemId = 20002 });
+			int ended = 0;
+			third.PlayShort(GachaThirdAnimation.ShortAnimatioinStatus.Start, () => {
+				ended++;
+				third.PlayShort(GachaThirdAnimation.ShortAnimatioinStatus.Between, () => ended++);
+			});
+			Assert.True(TestEngine.StepUntil(() => ended == 1));
+
+			third.SkipAnimation();
+			TestEngine.StepUntil(() => ended == 2, 60);
+			Assert.Equal(1, ended);
 		}
 	}
 }
