@@ -269,6 +269,8 @@ public class PlayerRankupPopupWindow : WindowSceneRoot
     /// </summary>
     void OnSuccessCheckCount(int todayTotalTimes, int todayRemainingTimes)
     {
+        // The window closed while the count was on its way: Format has cleared _param.
+        if (_param == null) { return; }
          if (todayRemainingTimes > 0)
         {
             // 1度もランクレビューを表示したことがない

@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using Obtero.Models.Data;
+using UnityEngine;
 using Xunit;
 
 namespace Obtero.Tests
@@ -79,6 +83,55 @@ namespace Obtero.Tests
 			_game.TapWhenShown("/SystemMessageManager(Clone)/dialog/buttonContainerTable/buttonPrefab00");
 			Assert.True(_game.ScreenShows("label /CharaListScene/_charaListPager/_grid/Item_1/_playerName: 次郎"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+	}
+}
+
+namespace Obtero.Tests
+{
+	[Collection("engine")]
+	public class PlayerRankupPopupWindowTests : IDisposable
+	{
+		readonly TestServer _server = new TestServer();
+
+		public PlayerRankupPopupWindowTests()
+		{
+			TestEngine.Start();
+			Config.SetHost(_server.Url);
+			MyUserData.Instance.session = "S1";
+			string clientData = File.ReadAllText(Path.Combine(TestEngine.RepoRoot, "stubs", "GameServer", "data", "client_data.json"));
+			Obtero.Logic.ApplicationLogic.Instance.PrepareBootstrap(clientData, () => { }, status => { });
+		}
+
+		public void Dispose()
+		{
+			_server.Dispose();
+		}
+
+		/// <summary>The member's player at the rank given.</summary>
+		static PlayerLargeData Player(int rank)
+		{
+			var player = GameSession.Data("member/userinfo.json")["players"][0];
+			player["rank"] = rank;
+			return player.ToObject<PlayerLargeData>();
+		}
+
+		/// <summary>The popup closed once its animation is over, while the ad count it asked for is on its way: the count comes back to no error.</summary>
+		[Fact]
+		public void AdCountThatComesBackAfterThePopupClosedIsTakenQuietly()
+		{
+			_server.ReplyResult("{\"today_total_times\":3,\"today_remaining_times\":1}");
+			var errors = new List<string>();
+			Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception) errors.Add(text); };
+			Application.logMessageReceived += onLog;
+			PlayerRankupPopupWindow.Open(Player(4), Player(5), null);
+			Assert.True(TestEngine.StepUntil(() => _server.Requests.Exists(r => r.Path == "/api/ad/info"), 600));
+
+			// The close's pop-down over, the window goes.
+			SceneManager.Instance.RemoveScene(typeof(PlayerRankupPopupWindow), false);
+			TestEngine.StepUntil(() => errors.Count > 0);
+			Application.logMessageReceived -= onLog;
+			Assert.Empty(errors);
 		}
 	}
 }
