@@ -1379,12 +1379,12 @@ public class ItemIcon : Beltelio.Scene.BaseScript
 
     public void FormatData()
     {
-        _iconData = null;
-
         if (lockSprite != null && lockSprite.gameObject != null)
         {
             lockSprite.gameObject.SetActive(false);
         }
+
+        _iconData = null;
     }
 
     /// <summary>

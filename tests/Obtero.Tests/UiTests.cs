@@ -30,6 +30,23 @@ namespace Obtero.Tests
 			EngineHost.Tap(button.gameObject);
 			Assert.True(TestEngine.StepUntil(() => clicked));
 		}
+
+		[Fact]
+		public void ALockedGameItemsLockGoesWhenTheIconShowsCoins()
+		{
+			string clientData = System.IO.File.ReadAllText(System.IO.Path.Combine(TestEngine.RepoRoot, "stubs", "GameServer", "data", "client_data.json"));
+			Obtero.Logic.ApplicationLogic.Instance.PrepareBootstrap(clientData, () => { }, status => { });
+			var icon = ItemIcon.CreateItemIcon();
+			icon.isDisplayLockIcon = true;
+			icon.SetGameItemData(Obtero.Common.MasterDataManager.GetGameItem(20002), isLocked: true);
+			EngineHost.Step();
+			var gameItemLock = icon.lockSprite;
+			Assert.True(gameItemLock.gameObject.activeSelf);
+
+			icon.SetCoinData(100);
+			EngineHost.Step();
+			Assert.False(gameItemLock.gameObject.activeSelf);
+		}
 	}
 }
 
