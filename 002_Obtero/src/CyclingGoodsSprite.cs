@@ -18,6 +18,8 @@ public class CyclingGoodsSprite : Beltelio.Scene.BaseScript
     [SerializeField]
     private bool _isMakePixelPerfect;
 
+    private float _size;
+
     public void Show()
     {
         if (_spriteRender == null && _uiSprite == null)
@@ -50,6 +52,10 @@ public class CyclingGoodsSprite : Beltelio.Scene.BaseScript
                     if (this != null && _spriteRender != null && _spriteRender.enabled)
                     {
                         _spriteRender.sprite = op.Result;
+                        if (_size > 0)
+                        {
+                            ChangeSize(_size);
+                        }
                     }
                 }
             }
@@ -74,11 +80,12 @@ public class CyclingGoodsSprite : Beltelio.Scene.BaseScript
     }
 
     /// <summary>
-    /// Scales so the sprite's bounds measure size by size; this does nothing until a sprite has
-    /// loaded into the SpriteRenderer.
+    /// Scales so the sprite's bounds measure size by size; a size asked before a sprite has
+    /// loaded into the SpriteRenderer is applied when it loads.
     /// </summary>
     public void ChangeSize(float size)
     {
+        _size = size;
         if (_spriteRender != null && _spriteRender.sprite != null)
         {
             var bound = _spriteRender.sprite.bounds;
