@@ -451,8 +451,8 @@ public class DuelUIController : EventStageUIController
     }
 
     /// <summary>
-    /// onComplete is never invoked here; the board, middle and timer reappear after the header
-    /// finishes sliding in.
+    /// The board, middle and timer reappear after the header finishes sliding in, and then
+    /// onComplete is invoked.
     /// </summary>
     public void Show(SlideInOutObject.OnComplete onComplete = null)
     {
@@ -462,6 +462,7 @@ public class DuelUIController : EventStageUIController
             ShowTeamBoard();
             _middle.SetActive(true);
             _tournamentTimer.gameObject.SetActive(true);
+            onComplete?.Invoke();
         });
     }
 

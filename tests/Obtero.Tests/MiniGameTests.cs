@@ -78,3 +78,35 @@ namespace Obtero.Tests
 		}
 	}
 }
+
+namespace Obtero.Tests
+{
+	using UnityEngine;
+	using Obtero.Models.State;
+
+	/// <summary>Mini-games: the duel stage's UI and the rivals' HP gauge, on the engine stand-in.</summary>
+	[Collection("engine")]
+	public class MiniGameUiTests
+	{
+		public MiniGameUiTests()
+		{
+			TestEngine.Start();
+		}
+
+		/// <summary>The duel stage's UI shown again calls back once its header has slid in.</summary>
+		[Fact]
+		public void TheDuelStageUiShownAgainCallsBackOnceSlidIn()
+		{
+			DuelState state = DuelLogic.GetState();
+			state.eventId = 2771;
+			state.nextGameData = new Obtero.Models.Data.DuelGameMinimumData();
+			state.npcTeamData = new Obtero.Models.Data.DuelGameNpcTeamData();
+			var ui = Object.Instantiate(Resources.Load<GameObject>("DuelUIController")).GetComponent<DuelUIController>();
+			EngineHost.Step();
+			ui.Setup(Object.Instantiate(Resources.Load<GameObject>("DuelController")).GetComponent<DuelController>());
+			bool shown = false;
+			ui.Show(() => shown = true);
+			Assert.True(TestEngine.StepUntil(() => shown));
+		}
+	}
+}
