@@ -13,7 +13,7 @@ public class MiniGameHitPointMultiLayerGauge : MiniGameHitPointGaugeBase
 
     private UIAtlas _avatarFaceAtlas;
 
-    private float _alertPercent;
+    private float _alertPercent = 0.25f;
     [SerializeField]
     private UISprite _gaugeBelow;
 

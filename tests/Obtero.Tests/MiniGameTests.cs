@@ -108,5 +108,18 @@ namespace Obtero.Tests
 			ui.Show(() => shown = true);
 			Assert.True(TestEngine.StepUntil(() => shown));
 		}
+
+		/// <summary>A rival's HP on the gauge's last bar falling to a fifth shows the alert colour and the alert face.</summary>
+		[Fact]
+		public void ARivalLowOnTheLastBarShowsTheAlert()
+		{
+			MiniGameHelper.SetMinigameStateType(typeof(DuelState));
+			DuelLogic.GetState();
+			var gauge = Object.Instantiate(Resources.Load<GameObject>("MiniGameHitPointMultiLayerGauge")).GetComponent<MiniGameHitPointMultiLayerGauge>();
+			EngineHost.Step();
+			gauge.Setup(20, 100, 100, 1);
+			Assert.Equal("icon_5", gauge.transform.Find("_iconSprite").GetComponent<UISprite>().spriteName);
+			Assert.Equal(Beltelio.Util.ColorUtil.HexToColor("ee0000"), gauge.transform.Find("_hpForeground").GetComponent<UISprite>().color);
+		}
 	}
 }
