@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
+using Obtero.Logic;
+using Obtero.Models.Data;
 using Xunit;
 
 namespace Obtero.Tests
@@ -100,6 +102,31 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/raid/fishing/complete  {\"event_id\":2851,\"raid_token\":\"fishing-raid-token-0001\",\"damage\":" + damage + ",", 600));
 			Assert.True(_game.ScreenShows("number /FishingResultBossDestroyedScene/_bossSizeAnimation/_bossKillBonusForEffect: 100"));
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
+		}
+	}
+
+	/// <summary>Fishing records, through the game's own code on the engine stand-in with the server's client data.</summary>
+	[Collection("engine")]
+	public sealed class FishingRecordTests
+	{
+		public FishingRecordTests()
+		{
+			TestEngine.Start();
+			bool loaded = false;
+			ApplicationLogic.Instance.PrepareBootstrap("{\"status\":200,\"error\":0,\"timestamp\":1,\"result\":" + GameSession.Data("client_data.json") + "}", () => loaded = true, s => { });
+			Assert.True(TestEngine.StepUntil(() => loaded));
+		}
+
+		/// <summary>A record whose fish was read, merged with another catch: its fish is the new one.</summary>
+		[Fact]
+		public void AMergedRecordShowsTheMergedFish()
+		{
+			var record = new UserFishingChallengeData { fishId = 2853 };
+			Assert.Equal(2853, record.fishData.id);
+
+			record.Merge(new UserFishingLargeData { fishId = 2854 });
+
+			Assert.Equal(2854, record.fishData.id);
 		}
 	}
 }

@@ -99,9 +99,9 @@ namespace Obtero.Models.Data
 		FishLargeData _fishData;
 		public FishLargeData fishData {
 			get {
-				// Cached after the first successful lookup; a null result is retried on the next
-				// read.
-				if (_fishData == null) {
+				// Cached after the first successful lookup; a null result, or one for another fishId
+				// (Merge changes it), is looked up again on the next read.
+				if (_fishData == null || _fishData.id != this.fishId) {
 					_fishData = MasterDataManager.GetFish(this.fishId);
 				}
 
