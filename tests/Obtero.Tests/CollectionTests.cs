@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 namespace Obtero.Tests
@@ -67,11 +68,6 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("collection/medal/exchange", _game.ServerLog.ToString());
 		}
 	}
-}
-
-namespace Obtero.Tests
-{
-	using UnityEngine;
 
 	[Collection("engine")]
 	public class CollectionItemPageTests
@@ -84,7 +80,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void ASixthIconPushedOntoTheEmptySecondPageLetsThePagesTurn()
 		{
-			var manager = Object.Instantiate(Resources.Load<GameObject>("CollectionItemPageManager")).GetComponent<CollectionItemPageManager>();
+			var manager = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("CollectionItemPageManager")).GetComponent<CollectionItemPageManager>();
 			manager.pagePrefab = Resources.Load<GameObject>("CollectionItemPageContent");
 			EngineHost.Step();
 			var items = new System.Collections.Generic.List<Obtero.Models.Data.ItemData>();

@@ -239,10 +239,7 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 	}
-}
 
-namespace Obtero.Tests
-{
 	[Collection("engine")]
 	public class DungeonEnemyAvatarTests
 	{

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using Obtero.Logic;
 using Obtero.Models.Data;
 using Xunit;
 
@@ -112,9 +111,7 @@ namespace Obtero.Tests
 		public FishingRecordTests()
 		{
 			TestEngine.Start();
-			bool loaded = false;
-			ApplicationLogic.Instance.PrepareBootstrap("{\"status\":200,\"error\":0,\"timestamp\":1,\"result\":" + GameSession.Data("client_data.json") + "}", () => loaded = true, s => { });
-			Assert.True(TestEngine.StepUntil(() => loaded));
+			TestEngine.LoadServerMasterData();
 		}
 
 		/// <summary>A record whose fish was read, merged with another catch: its fish is the new one.</summary>

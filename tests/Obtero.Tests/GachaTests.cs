@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -32,18 +31,14 @@ namespace Obtero.Tests
 			Assert.True(_game.ScreenShows("label /GachaResultScene/_nameLabel: " + name));
 		}
 	}
-}
 
-namespace Obtero.Tests
-{
 	[Collection("engine")]
 	public class GachaThirdAnimationTests
 	{
 		public GachaThirdAnimationTests()
 		{
 			TestEngine.Start();
-			string clientData = File.ReadAllText(Path.Combine(TestEngine.RepoRoot, "stubs", "GameServer", "data", "client_data.json"));
-			Obtero.Logic.ApplicationLogic.Instance.PrepareBootstrap(clientData, () => { }, status => { });
+			TestEngine.LoadServerMasterData();
 		}
 
 		/// <summary>A short reveal whose end starts the next one, then a skip: the skip stops the next one too.</summary>

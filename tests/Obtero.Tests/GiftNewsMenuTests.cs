@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 namespace Obtero.Tests
@@ -189,11 +190,6 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 	}
-}
-
-namespace Obtero.Tests
-{
-	using UnityEngine;
 
 	[Collection("engine")]
 	public class NewsRowTests : IDisposable
@@ -220,7 +216,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void ARowSetUpAgainForAnotherNewsLoadsItsBanner()
 		{
-			var row = Object.Instantiate(Resources.Load<GameObject>("NewsSubjectListItem")).GetComponent<NewsSubjectListItem>();
+			var row = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("NewsSubjectListItem")).GetComponent<NewsSubjectListItem>();
 			EngineHost.Step();
 			row.SetUp(News(1, "banner1.png"));
 			Assert.True(TestEngine.StepUntil(() => _server.Requests.Exists(r => r.Path.EndsWith("/banner1.png"))));

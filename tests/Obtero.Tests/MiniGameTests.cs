@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using Obtero.Models.State;
+using UnityEngine;
 using Xunit;
 
 namespace Obtero.Tests
@@ -77,12 +79,6 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("raid/team/prepare_start", _game.ServerLog.ToString());
 		}
 	}
-}
-
-namespace Obtero.Tests
-{
-	using UnityEngine;
-	using Obtero.Models.State;
 
 	/// <summary>Mini-games: the duel stage's UI and the rivals' HP gauge, on the engine stand-in.</summary>
 	[Collection("engine")]
@@ -101,9 +97,9 @@ namespace Obtero.Tests
 			state.eventId = 2771;
 			state.nextGameData = new Obtero.Models.Data.DuelGameMinimumData();
 			state.npcTeamData = new Obtero.Models.Data.DuelGameNpcTeamData();
-			var ui = Object.Instantiate(Resources.Load<GameObject>("DuelUIController")).GetComponent<DuelUIController>();
+			var ui = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DuelUIController")).GetComponent<DuelUIController>();
 			EngineHost.Step();
-			ui.Setup(Object.Instantiate(Resources.Load<GameObject>("DuelController")).GetComponent<DuelController>());
+			ui.Setup(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DuelController")).GetComponent<DuelController>());
 			bool shown = false;
 			ui.Show(() => shown = true);
 			Assert.True(TestEngine.StepUntil(() => shown));
@@ -115,7 +111,7 @@ namespace Obtero.Tests
 		{
 			MiniGameHelper.SetMinigameStateType(typeof(DuelState));
 			DuelLogic.GetState();
-			var gauge = Object.Instantiate(Resources.Load<GameObject>("MiniGameHitPointMultiLayerGauge")).GetComponent<MiniGameHitPointMultiLayerGauge>();
+			var gauge = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MiniGameHitPointMultiLayerGauge")).GetComponent<MiniGameHitPointMultiLayerGauge>();
 			EngineHost.Step();
 			gauge.Setup(20, 100, 100, 1);
 			Assert.Equal("icon_5", gauge.transform.Find("_iconSprite").GetComponent<UISprite>().spriteName);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Obtero.Models.Data;
 using UnityEngine;
 using Xunit;
@@ -85,10 +84,7 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 	}
-}
 
-namespace Obtero.Tests
-{
 	[Collection("engine")]
 	public class PlayerRankupPopupWindowTests : IDisposable
 	{
@@ -99,8 +95,7 @@ namespace Obtero.Tests
 			TestEngine.Start();
 			Config.SetHost(_server.Url);
 			MyUserData.Instance.session = "S1";
-			string clientData = File.ReadAllText(Path.Combine(TestEngine.RepoRoot, "stubs", "GameServer", "data", "client_data.json"));
-			Obtero.Logic.ApplicationLogic.Instance.PrepareBootstrap(clientData, () => { }, status => { });
+			TestEngine.LoadServerMasterData();
 		}
 
 		public void Dispose()

@@ -41,6 +41,14 @@ namespace Obtero.Tests
 			return data;
 		}
 
+		/// <summary>Loads the server stand-in's client data as the game's master data.</summary>
+		public static void LoadServerMasterData()
+		{
+			bool loaded = false;
+			Obtero.Logic.ApplicationLogic.Instance.PrepareBootstrap(File.ReadAllText(Path.Combine(RepoRoot, "stubs", "GameServer", "data", "client_data.json")), () => loaded = true, status => { });
+			Assert.True(loaded);
+		}
+
 		/// <summary>Steps frames until the condition holds; false when it never does.</summary>
 		public static bool StepUntil(Func<bool> condition, int maxFrames = 300)
 		{

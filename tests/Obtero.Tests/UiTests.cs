@@ -34,8 +34,7 @@ namespace Obtero.Tests
 		[Fact]
 		public void ALockedGameItemsLockGoesWhenTheIconShowsCoins()
 		{
-			string clientData = System.IO.File.ReadAllText(System.IO.Path.Combine(TestEngine.RepoRoot, "stubs", "GameServer", "data", "client_data.json"));
-			Obtero.Logic.ApplicationLogic.Instance.PrepareBootstrap(clientData, () => { }, status => { });
+			TestEngine.LoadServerMasterData();
 			var icon = ItemIcon.CreateItemIcon();
 			icon.isDisplayLockIcon = true;
 			icon.SetGameItemData(Obtero.Common.MasterDataManager.GetGameItem(20002), isLocked: true);
