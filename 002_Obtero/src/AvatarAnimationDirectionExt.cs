@@ -13,8 +13,7 @@ public static class AvatarAnimationDirectionExt
 	}
 
 	/// <summary>
-	/// Maps only the four listed values. Any other direction is returned unchanged, so applying
-	/// Flip twice does not always restore the input.
+	/// Maps each of the four directions to its mirror, so applying Flip twice restores the input.
 	/// </summary>
 	public static BaseAvatarAnimation.Direction Flip(this BaseAvatarAnimation.Direction direction)
 	{
