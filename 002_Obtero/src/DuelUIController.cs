@@ -342,12 +342,13 @@ public class DuelUIController : EventStageUIController
     }
 
     /// <summary>
-    /// Fever transitions only happen during batting; the header background's active flag records
-    /// whether fever is currently shown, so show and hide each fire once per change.
+    /// Fever transitions only happen while the stage is idle (None, where DuelController polls this);
+    /// the header background's active flag records whether fever is currently shown, and
+    /// PlayBonusTime and BonusTimeEnd leave None as they start, so show and hide each fire once per change.
     /// </summary>
     private void CheckBonusFever()
     {
-        if (_state.gameState != EventStageState.GameState.Gaming)
+        if (_state.gameState != EventStageState.GameState.None)
         {
             return;
         }

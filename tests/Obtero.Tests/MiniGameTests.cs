@@ -105,6 +105,37 @@ namespace Obtero.Tests
 			Assert.True(TestEngine.StepUntil(() => shown));
 		}
 
+		/// <summary>A bonus time shown at setup that expires while the stage is idle is ended by the next poll, once.</summary>
+		[Fact]
+		public void TheDuelStageHidesABonusTimeThatEndedWhileIdle()
+		{
+			MiniGameHelper.SetMinigameStateType(typeof(DuelState));
+			DuelState state = DuelLogic.GetState();
+			state.eventId = 2771;
+			state.nextGameData = new Obtero.Models.Data.DuelGameMinimumData();
+			state.npcTeamData = new Obtero.Models.Data.DuelGameNpcTeamData();
+			state.bonusTimePoint = new Obtero.Models.Data.TeamEventFeverPointDetailData { point = 100, maxPoint = 100, expiredAt = Beltelio.Util.DateTimeUtil.Now.AddHours(1) };
+			TestEngine.LoadServerMasterData();
+			state.batterRival = new Obtero.Models.Data.UserRivalData { eventId = 2771, rivalId = 2771, rivalLevelId = 2771, remainLife = 300 };
+			state.pitcherRival = new Obtero.Models.Data.UserRivalData { eventId = 2771, rivalId = 2772, rivalLevelId = 2772, remainLife = 300 };
+			state.bonusBatterRival = new Obtero.Models.Data.UserRivalData { eventId = 2771, rivalId = 2773, rivalLevelId = 2771, remainLife = 300 };
+			PoolingManager.Instance.CheckAndAddPoolingObject(Resources.Load<DuelRivalAvatar>("DuelRivalAvatar"), 3);
+			PoolingManager.Instance.CheckAndAddPoolingObject(Resources.Load<NpcAvatarAnimation>("NpcAvatarAnimation"), 3);
+			var controller = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DuelController")).GetComponent<DuelController>();
+			EngineHost.Step();
+			// DuelController.Setup's own first steps; its player avatar would need a whole player.
+			typeof(DuelController).GetField("_state", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(controller, state);
+			controller.rivalController.Setup();
+			controller.uiController.Setup(controller);
+			Assert.True(state.isShowingBonusFever);
+			state.bonusTimePoint.expiredAt = Beltelio.Util.DateTimeUtil.Now.AddHours(-1);
+			state.gameState = EventStageState.GameState.None;
+			controller.uiController.RepeatCheck();
+			Assert.False(state.isShowingBonusFever);
+			// BonusTimeEnd leaves the idle state as it starts, so the next poll does not end it again.
+			Assert.Equal(EventStageState.GameState.Animating, state.gameState);
+		}
+
 		/// <summary>A rival's HP on the gauge's last bar falling to a fifth shows the alert colour and the alert face.</summary>
 		[Fact]
 		public void ARivalLowOnTheLastBarShowsTheAlert()
