@@ -784,6 +784,7 @@ public class MeteorGameController : BaseScript
             // and leave the state for retry.
             if ( boss.userBoss != null )
             {
+                _clearShield.SetActive( false );
                 yield break;
             }
             
