@@ -985,13 +985,13 @@ public class MeteorGameController : BaseScript
                 // The boss is broken and gone: the game idles again without it, as CoBossShot sets after an escape.
                 _info.meteorGameStatus = MeteorInfo.MeteorGameStatus.Default;
             }
+            else
+            {
+                // エラーが起こったのでメトにステータスを戻す
+                _state.meteorInfo.GameStatusBack();
+            }
             // Saved whether or not the server call failed.
             _state.SaveResumeData();
-        }
-        else
-        {
-            // エラーが起こったのでメトにステータスを戻す
-            _state.meteorInfo.GameStatusBack();
         }
 
         if ( onComplete != null )

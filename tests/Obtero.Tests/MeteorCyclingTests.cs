@@ -111,6 +111,28 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		/// <summary>The boss broken by the others (meteor/boss/update_info brings it with no life left) is completed; the server
+		/// fails the completion with an error the player closes, and the completion goes out again once it is closed.</summary>
+		[Fact]
+		public void ABossCompletionTheServerFailedIsSentAgain()
+		{
+			const string Complete = "POST /api/meteor/boss/complete  {";
+			OpenBoss(_game, data =>
+			{
+				Replace("meteor/boss/update_info.json", "\"remain_life\": 3000,", "\"remain_life\": 0,")(data);
+				File.WriteAllText(Path.Combine(data, "meteor/boss/complete.json"), "{");
+				Replace("client_data.json", "\"ClientCantParseResponse\",\n\t\t\t\"action_type\": 1,", "\"ClientCantParseResponse\",\n\t\t\t\"action_type\": 3,")(data);
+			});
+			Assert.True(GameSession.WaitFor(_game.ServerLog, Complete, 600));
+			_game.TapWhenShown("/SystemMessageManager(Clone)/dialog/buttonContainerTable/buttonPrefab00");
+			Func<int> sent = () => _game.ServerLog.ToString().Split(Complete).Length - 1;
+			for (int i = 0; i < 30 && sent() < 2; i++)
+			{
+				System.Threading.Thread.Sleep(1000);
+			}
+			Assert.Equal(2, sent());
+		}
+
 		/// <summary>From the cycling row to its stage's waiting screen (cycling/enter), past the help and the ability choice.</summary>
 		static void OpenCycling(GameSession game, Action<string> edit = null)
 		{
