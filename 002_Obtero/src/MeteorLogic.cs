@@ -148,9 +148,8 @@ public class MeteorLogic
             return false;
         }
 
-        // An old save is discarded only if it belongs to a different event and has also expired. A
-        // different event that has not yet expired is still restored.
-        if (meteorState.eventId != null && state.eventId != null && meteorState.eventId.Value != state.eventId.Value && DateTimeUtil.Now >= meteorState.expiredAt)
+        // A save of a different event is discarded, expired or not, so the event entered is the one played.
+        if (meteorState.eventId != null && state.eventId != null && meteorState.eventId.Value != state.eventId.Value)
         {
             MeteorState.DeleteResumeData();
             Debug.Log("以前的咚的情報被完整移除了");

@@ -216,4 +216,36 @@ namespace Obtero.Tests
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cycling/prepare_start  {\"event_id\":2951,\"practice_id\":4,\"ability_type\":6,\"cutie_id\":201,\"is_use_amulet\":false"));
 		}
 	}
+
+	[Collection("engine")]
+	public sealed class MeteorResumeTests : IDisposable
+	{
+		public MeteorResumeTests()
+		{
+			TestEngine.Start();
+			// Past the first tutorial, where the game saves no resume data.
+			Obtero.Models.Data.MyUserData.Instance.userTutorialPhase = new Obtero.Models.Data.UserTutorialPhaseLargeData();
+		}
+
+		public void Dispose()
+		{
+			Obtero.Models.Data.MyUserData.Instance.userTutorialPhase = null;
+		}
+
+		/// <summary>The save of another meteor event, still on, is not resumed into the event entered, which stays the one played.</summary>
+		[Fact]
+		public void AnotherEventsSaveStillOnIsNotResumedIntoTheEventEntered()
+		{
+			MeteorLogic.Setup(2900, null);
+			var other = MeteorLogic.GetState();
+			other.expiredAt = new DateTime(2099, 12, 31);
+			other.SaveResumeInitialData();
+			other.SaveResumeData();
+			MeteorLogic.Clear();
+
+			MeteorLogic.Setup(2901, null);
+			Assert.False(MeteorLogic.RestoreStateFromResumeData());
+			Assert.Equal(2901, MeteorLogic.GetState().eventId);
+		}
+	}
 }
