@@ -784,6 +784,7 @@ public class MeteorGameController : BaseScript
             // and leave the state for retry.
             if ( boss.userBoss != null )
             {
+                _clearShield.SetActive( false );
                 yield break;
             }
             
@@ -984,13 +985,13 @@ public class MeteorGameController : BaseScript
                 // The boss is broken and gone: the game idles again without it, as CoBossShot sets after an escape.
                 _info.meteorGameStatus = MeteorInfo.MeteorGameStatus.Default;
             }
+            else
+            {
+                // エラーが起こったのでメトにステータスを戻す
+                _state.meteorInfo.GameStatusBack();
+            }
             // Saved whether or not the server call failed.
             _state.SaveResumeData();
-        }
-        else
-        {
-            // エラーが起こったのでメトにステータスを戻す
-            _state.meteorInfo.GameStatusBack();
         }
 
         if ( onComplete != null )

@@ -111,6 +111,28 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 
+		/// <summary>The boss broken by the others (meteor/boss/update_info brings it with no life left) is completed; the server
+		/// fails the completion with an error the player closes, and the completion goes out again once it is closed.</summary>
+		[Fact]
+		public void ABossCompletionTheServerFailedIsSentAgain()
+		{
+			const string Complete = "POST /api/meteor/boss/complete  {";
+			OpenBoss(_game, data =>
+			{
+				Replace("meteor/boss/update_info.json", "\"remain_life\": 3000,", "\"remain_life\": 0,")(data);
+				File.WriteAllText(Path.Combine(data, "meteor/boss/complete.json"), "{");
+				Replace("client_data.json", "\"ClientCantParseResponse\",\n\t\t\t\"action_type\": 1,", "\"ClientCantParseResponse\",\n\t\t\t\"action_type\": 3,")(data);
+			});
+			Assert.True(GameSession.WaitFor(_game.ServerLog, Complete, 600));
+			_game.TapWhenShown("/SystemMessageManager(Clone)/dialog/buttonContainerTable/buttonPrefab00");
+			Func<int> sent = () => _game.ServerLog.ToString().Split(Complete).Length - 1;
+			for (int i = 0; i < 30 && sent() < 2; i++)
+			{
+				System.Threading.Thread.Sleep(1000);
+			}
+			Assert.Equal(2, sent());
+		}
+
 		/// <summary>From the cycling row to its stage's waiting screen (cycling/enter), past the help and the ability choice.</summary>
 		static void OpenCycling(GameSession game, Action<string> edit = null)
 		{
@@ -192,6 +214,38 @@ namespace Obtero.Tests
 			Assert.DoesNotContain("cycling/prepare_start", _game.ServerLog.ToString());
 			_game.TapWhenShown("/DialogWindow/_dialog/buttonContainerTable/buttonPrefab01");
 			Assert.True(GameSession.WaitFor(_game.ServerLog, "POST /api/cycling/prepare_start  {\"event_id\":2951,\"practice_id\":4,\"ability_type\":6,\"cutie_id\":201,\"is_use_amulet\":false"));
+		}
+	}
+
+	[Collection("engine")]
+	public sealed class MeteorResumeTests : IDisposable
+	{
+		public MeteorResumeTests()
+		{
+			TestEngine.Start();
+			// Past the first tutorial, where the game saves no resume data.
+			Obtero.Models.Data.MyUserData.Instance.userTutorialPhase = new Obtero.Models.Data.UserTutorialPhaseLargeData();
+		}
+
+		public void Dispose()
+		{
+			Obtero.Models.Data.MyUserData.Instance.userTutorialPhase = null;
+		}
+
+		/// <summary>The save of another meteor event, still on, is not resumed into the event entered, which stays the one played.</summary>
+		[Fact]
+		public void AnotherEventsSaveStillOnIsNotResumedIntoTheEventEntered()
+		{
+			MeteorLogic.Setup(2900, null);
+			var other = MeteorLogic.GetState();
+			other.expiredAt = new DateTime(2099, 12, 31);
+			other.SaveResumeInitialData();
+			other.SaveResumeData();
+			MeteorLogic.Clear();
+
+			MeteorLogic.Setup(2901, null);
+			Assert.False(MeteorLogic.RestoreStateFromResumeData());
+			Assert.Equal(2901, MeteorLogic.GetState().eventId);
 		}
 	}
 }
