@@ -80,15 +80,15 @@ public class GameHeader : GameMainContent
         #endregion
 
         #region Set
-        // Clicks stay disabled until the tween's completion callback turns them back on. When the
-        // value is unchanged, no tween runs, and clickable stays false.
+        // Clicks stay disabled from the start of a move until the tween's completion callback turns
+        // them back on. When the value is unchanged, nothing moves and clickable is left as it is.
         set
         {
-            //Playなどから俺の好きに動かすと、手動で多重クリックが起きる
-            _scoreboard.clickable = false;
             //現在のポジション状態から指定したポジション状態に移動
             if (_headerPosition != value)
             {
+                //Playなどから俺の好きに動かすと、手動で多重クリックが起きる
+                _scoreboard.clickable = false;
                 // When hiding, the sub content slides away first, and only then does the header
                 // move.
                 if(value == GameHeaderPosition.Hide)

@@ -324,4 +324,28 @@ namespace Obtero.Tests
 			Assert.Same(avatar, animation.playerAvatar);
 		}
 	}
+
+	/// <summary>The live game's header, which slides between its positions and keeps its scoreboard's taps off while it moves.</summary>
+	[Collection("engine")]
+	public sealed class GameHeaderPositionTests
+	{
+		public GameHeaderPositionTests()
+		{
+			TestEngine.Start();
+		}
+
+		[Fact]
+		public void TheScoreboardStaysClickableWhenTheHeaderIsSetWhereItIs()
+		{
+			// The summary leaves the header Full; the timeline it hands over to shows it Full again.
+			var header = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GameHeader")).GetComponent<GameHeader>();
+			EngineHost.Step();
+			header.headerPosition = GameHeaderPosition.Full;
+			Assert.True(TestEngine.StepUntil(() => !header.isTweening()));
+			Assert.True(header.scoreboard.clickable);
+			header.headerPosition = GameHeaderPosition.Full;
+			EngineHost.Step();
+			Assert.True(header.scoreboard.clickable);
+		}
+	}
 }
