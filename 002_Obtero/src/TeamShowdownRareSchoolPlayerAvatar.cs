@@ -219,7 +219,7 @@ public class TeamShowdownRareSchoolPlayerAvatar : TeamShowdownRivalPlayerAvatar
 		if (_playerAvatarAnimation != null)
 		{
 			_materialReplacer.UpdateTextureName(_playerAvatarAnimation, materialName, materialName);
-			_playerAvatarAnimation.Play(PlayerAvatarAnimation.AnimationName.Run);
+			_playerAvatarAnimation.Play(PlayerAvatarAnimation.AnimationName.RareSchoolRun);
 		}
 	}
 }

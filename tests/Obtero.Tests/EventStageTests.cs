@@ -263,4 +263,29 @@ namespace Obtero.Tests
 			Assert.Equal("7_", part.GetComponent<UISprite>().spriteName);
 		}
 	}
+
+	[Collection("engine")]
+	public class TeamShowdownRareSchoolPlayerAvatarTests
+	{
+		public TeamShowdownRareSchoolPlayerAvatarTests()
+		{
+			TestEngine.Start();
+		}
+
+		/// <summary>The rare school's entrance run swaps in the event's run texture and plays the rare-school run, not the plain run.</summary>
+		[Fact]
+		public void TheEntranceRunPlaysTheRareSchoolRun()
+		{
+			TeamShowdownLogic.Setup(2781, 10);
+			var rival = new GameObject("rareSchool").AddComponent<TeamShowdownRareSchoolPlayerAvatar>();
+			var player = new GameObject("player").AddComponent<PlayerAvatarAnimation>();
+			// The prefab's avatar and material replacer.
+			typeof(TeamShowdownAvatar).GetField("_playerAvatarAnimation", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(rival, player);
+			typeof(TeamShowdownRareSchoolPlayerAvatar).GetField("_materialReplacer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(rival, rival.gameObject.AddComponent<AvatarMaterialReplacer>());
+
+			rival.PlayRareSchoolRun();
+
+			Assert.Equal("RareSchoolRun", player.lastAnimationName);
+		}
+	}
 }
