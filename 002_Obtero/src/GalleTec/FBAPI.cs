@@ -664,8 +664,8 @@ namespace GalleTec
 				}
 				
 				// Different platforms report completion differently: "posted", "didComplete"==1,
-				// or only a "postId" key. Any one of these counts as posted.
-				bool isPosted = Utilities.LoadBool(resultTable["posted"], false) || Utilities.LoadInt(resultTable["didComplete"], 0) == 1;
+				// an "id", or only a "postId" key. Any one of these counts as posted.
+				bool isPosted = Utilities.LoadBool(resultTable["posted"], false) || Utilities.LoadInt(resultTable["didComplete"], 0) == 1 || mFeedInfo.postID != string.Empty;
 				// Falls back to "postId" only when no "id" came back, so a present "id" is never
 				// overwritten.
 				if (!isPosted && mFeedInfo.postID == string.Empty)
