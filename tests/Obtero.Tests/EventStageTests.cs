@@ -184,8 +184,10 @@ namespace Obtero.Tests
 			// Back to the waiting screen once the result's animation is over: the dungeon is entered again.
 			_game.Send("frames 900");
 			_game.TapWhenShown("/DungeonScene/OnTapReturnWaiting");
-			for (int i = 0; i < 300 && Regex.Matches(_game.ServerLog.ToString(), "dungeon/enter").Count < 2; i++) Thread.Sleep(100);
-			Assert.Equal(2, Regex.Matches(_game.ServerLog.ToString(), "dungeon/enter").Count);
+			// The server's log grows on another thread: read it under its lock, as GameSession.WaitFor does.
+			Func<int> entered = () => { lock (_game.ServerLog) return Regex.Matches(_game.ServerLog.ToString(), "dungeon/enter").Count; };
+			for (int i = 0; i < 300 && entered() < 2; i++) Thread.Sleep(100);
+			Assert.Equal(2, entered());
 			Assert.DoesNotContain("Exception", _game.Log.ToString());
 		}
 

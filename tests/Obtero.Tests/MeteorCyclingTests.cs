@@ -125,7 +125,8 @@ namespace Obtero.Tests
 			});
 			Assert.True(GameSession.WaitFor(_game.ServerLog, Complete, 600));
 			_game.TapWhenShown("/SystemMessageManager(Clone)/dialog/buttonContainerTable/buttonPrefab00");
-			Func<int> sent = () => _game.ServerLog.ToString().Split(Complete).Length - 1;
+			// The server's log grows on another thread: read it under its lock, as GameSession.WaitFor does.
+			Func<int> sent = () => { lock (_game.ServerLog) return _game.ServerLog.ToString().Split(Complete).Length - 1; };
 			for (int i = 0; i < 30 && sent() < 2; i++)
 			{
 				System.Threading.Thread.Sleep(1000);
